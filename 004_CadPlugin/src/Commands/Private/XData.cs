@@ -1,0 +1,9 @@
+namespace CadPlugin.Commands.Private
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    class XData
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace CadPlugin
+{
+    /// <summary>
+    /// A single unit of work, advanced once for each progress step.
+    /// </summary>
+    interface IProgressBarStep
+    {
+        void PerformIteration();
+    }
+}

@@ -1,0 +1,62 @@
+using CadPlugin.Common;
+using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens.Schachts;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens;
+using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries.Geometriedatens;
+using System.Collections.Generic;
+using Autodesk.AutoCAD.Colors;
+
+namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_14s.Drawers
+{
+    /// <summary>
+    /// KOP point drawer for GeoObjektArt 14. It writes the name, type, drainage kind, height and
+    /// owner, and scales the block to the cover length.
+    /// </summary>
+    class KOP : ICustomDrawer, ICustomDrawerPunkt
+    {
+        public BlockReference Draw(TransactionData data, SewageObject obj, Punkt point, Point3d position, BlockAssociations blocks, CadPlugin.Inventories.Drawers.DrawerManager drawer)
+        {
+            AbwassertechnischeAnlagen objAbw = obj.Abwasser;
+
+            var attributes = new System.Collections.Generic.Dictionary<string, string>();
+
+            //additional additional Attributes
+            attributes.Add(ATTRIBUT_TAGS.BEZEICHNUNG, objAbw.Objektbezeichnung);
+            // The TYPE attribute holds the class name "KOP".
+            attributes.Add(ATTRIBUT_TAGS.TYPE, GetType().Name);
+            attributes.Add(ATTRIBUT_TAGS.ART, objAbw.Entwaesserungsart);
+            attributes.Add(ATTRIBUT_TAGS.HOEHE, position.Z.ToStringInvariant());
+            // An owner is added only when one is found, so the BETREIBER tag may be missing.
+            var owner = objAbw == null ? null : SewageObjectHelpers.GetOwner(objAbw);
+            if (owner != null)
+                attributes.Add(ATTRIBUT_TAGS.BETREIBER, owner);
+
+
+            var blockReference = MainDrawer.CreateBlockReference(data, typeof(V_101_14), GetType(), blocks, objAbw, point, position, attributes);
+
+            // This is the scale used when the cover length is not known.
+            double ANormal = 0.625;
+            {
+                var schacht = CadPlugin.SewageHelpers.ShaftSewageObjectHelper.GetSchacht(objAbw);
+                if (schacht != null)
+                {
+                    var abdeckung = schacht.Abdeckung;
+                    if (abdeckung != null)
+                    {
+                        if (abdeckung.LaengeDeckelIsSet)
+                            ANormal = abdeckung.LaengeDeckel;
+                    }
+                }
+            }
+            // Scaling comes after creation. A cover length of 0.8, for example, replaces the 0.625
+            // default.
+            CadPlugin.Common.CADBlockHelper.ScaleBlockReference(data.Tr, blockReference, ANormal, false);
+
+            // The attributes stay on the block but are hidden.
+            CadPlugin.Common.CADBlockHelper.MakeAttributesInvisible(blockReference, data.Tr);
+
+            return blockReference;
+        }
+    }
+}

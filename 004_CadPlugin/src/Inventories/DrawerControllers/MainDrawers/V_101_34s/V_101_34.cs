@@ -1,0 +1,36 @@
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Colors;
+using CadPlugin.Common;
+using CadPlugin.Inventories.Drawers;
+using Einzelhaus.SewageObjectInformations;
+using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries.Geometriedatens;
+using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
+using CadPlugin.SewageHelpers;
+using MyUtilities.Extensions;
+using CadPlugin.Extensions;
+
+namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_34s
+{
+	///<summary>
+	///"Prüfschacht" class handles data provided by GeoObjektArt 34 <para/>
+	/// Prüfschacht
+	///</summary>
+	class V_101_34 : MainDrawer
+	{
+		/// <summary>
+		/// Selects which objects this drawer handles: only objects of survey object type 34 reach
+		/// it. Each type number must map to exactly one MainDrawer subclass.
+		/// </summary>
+		public override int GeoObjektArt => 34;
+
+		/// <summary>
+		/// Each point is drawn as a block reference through the classes in the matching Drawers
+		/// namespace.
+		/// </summary>
+		public override void Draw(TransactionData data, SewageObject obj, BlockAssociations blocks, DrawerManager drawer)
+		{
+			DrawPointsAsBlockReference(data, obj, blocks, drawer);
+		}
+	}
+}

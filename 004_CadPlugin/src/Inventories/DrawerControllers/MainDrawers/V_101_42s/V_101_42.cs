@@ -1,0 +1,20 @@
+using Autodesk.AutoCAD.Runtime;
+
+namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_42s
+{
+    /// <summary>
+    /// Object kind 42 is drawn as one block per point.
+    /// </summary>
+    internal class V_101_42 : MainDrawer
+    {
+        /// <summary>
+        /// This number selects the drawer for object kind 42.
+        /// </summary>
+        public override int GeoObjektArt => 42;
+
+        public override void Draw(Common.TransactionData data, SewageObject obj, BlockAssociations blocks, CadPlugin.Inventories.Drawers.DrawerManager drawer)
+        {
+            base.DrawPointsAsBlockReference(data, obj, blocks, drawer);
+        }
+    }
+}

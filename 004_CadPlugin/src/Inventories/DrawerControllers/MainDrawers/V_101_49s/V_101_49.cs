@@ -1,0 +1,20 @@
+using Autodesk.AutoCAD.Runtime;
+
+namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_49s
+{
+    /// <summary>
+    /// Object kind 49 is drawn as one block per point.
+    /// </summary>
+    internal class V_101_49 : MainDrawer
+    {
+        /// <summary>
+        /// This number selects the drawer for object kind 49.
+        /// </summary>
+        public override int GeoObjektArt => 49;
+
+        public override void Draw(Common.TransactionData data, SewageObject obj, BlockAssociations blocks, Drawers.DrawerManager drawer)
+        {
+            base.DrawPointsAsBlockReference(data, obj, blocks, drawer);
+        }
+    }
+}

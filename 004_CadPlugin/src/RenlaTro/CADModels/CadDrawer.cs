@@ -1,0 +1,161 @@
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using CadPlugin.RenlaTro.CADModels.NamedObjectsDictionary;
+using CadPlugin.RenlaTro.CADModels.Validation;
+using CadPlugin.RenlaTro.Networks;
+using CadPlugin.RenlaTro.SewageElements;
+using System.Collections.Generic;
+using static Autodesk.AutoCAD.ApplicationServices.CADDocumentExtensions;
+
+namespace CadPlugin.RenlaTro.CADModels
+{
+    class CadDrawer
+    {
+        public Document Document { get; }
+
+        public ObjectId LayoutId { get; private set; }
+
+        private SewageNetworkNod networkNod { get; }
+
+        private Layouts.ILayout layout { get; set; }
+
+        private DrawingSettings currentSettings { get; }
+
+        public Layouts.LayoutModes CurrentMode { get; private set; }
+
+        private DrawingSettingsNod settingsNod { get; set; }
+
+        public DrawingSettings Settings => currentSettings.Clone();
+
+        private ISewageNetwork network { get; }
+
+        private XDataManager xdata { get; }
+
+        public CadDrawer(
+            Document document,
+            ISewageNetwork network,
+            SewageNetworkNod networkNod,
+            XDataManager xdata,
+            DrawingSettings initialSettings = null)
+        {
+            Document = document;
+            this.networkNod = networkNod;
+            this.network = network;
+            this.xdata = xdata;
+
+            // The layout sub-dictionary under the network's dictionary is opened or created first,
+            // because the settings are stored under its id.
+            using (var transaction = document.StartTransaction())
+            {
+                var networkDic = transaction.GetObjectRead<DBDictionary>(networkNod.GetDictionaryForNetwork(network.Id));
+                var dictionary = networkDic.OpenOrCreateSubDictionary(transaction, NodLayoutBase.LayoutDataEntry);
+                LayoutId = dictionary.ObjectId;
+                transaction.Commit();
+            }
+
+            settingsNod = new DrawingSettingsNod(document, LayoutId);
+
+            // Given settings are cloned so later changes by the caller do not reach the drawer;
+            // without any, saved settings are loaded and defaults used as the last resort.
+            var settings = initialSettings?.Clone();
+
+            if (settings == null)
+            {
+                settings = settingsNod.Load() ?? new DrawingSettings();
+            }
+
+            currentSettings = settings;
+
+            // Saved immediately so the document always holds the settings in use.
+            settingsNod.Save(currentSettings);
+        }
+
+        public void LoadLayoutFromNod()
+        {
+            // The layout is built without redrawing, since existing entities are restored from the
+            // document dictionary.
+            CreateLayout(redraw: false);
+            layout.LoadFromNod();
+        }
+
+        public void DrawElements(IEnumerable<SewageElement> elements)
+        {
+            if (layout == null)
+                CreateLayout();
+
+            layout.DrawElements(elements);
+        }
+
+        public void DrawWithDelete(IEnumerable<SewageElement> elements)
+        {
+            if (layout == null)
+                CreateLayout();
+
+            layout.DrawElementsWithDelete(elements);
+        }
+
+        public void DeleteAllVisibleEntities()
+        {
+            layout?.DeleteLayout();
+            layout = null;
+        }
+
+        public void DeleteVisibleEntities(IEnumerable<SewageElement> elements)
+        {
+            layout?.DeleteElements(elements);
+        }
+
+        private void CreateLayout(bool redraw = true)
+        {
+            // Existing entities are deleted first so switching layouts leaves no leftover drawing.
+            if (redraw)
+                DeleteAllVisibleEntities();
+
+            var helper = new Layouts.LayoutHelper(Document, network.Id, xdata, currentSettings, LayoutId);
+            switch (currentSettings.LayoutDraw)
+            {
+                case Layouts.LayoutModes.Layout2d:
+                    layout = new Layouts.Layout2d(helper);
+                    break;
+                case Layouts.LayoutModes.Layout3d:
+                    layout = new Layouts.Layout3d(helper);
+                    break;
+                case Layouts.LayoutModes.Layout3dVisual:
+                    layout = new Layouts.Layout3dVisual(helper);
+                    break;
+                // An unknown mode leaves layout unchanged, which is null after a redraw and makes
+                // the DrawElements call below throw.
+                default:
+                    break;
+            }
+
+            if (redraw)
+                layout.DrawElements(network.GetAllElements());
+        }
+
+        public void UpdateSettings(DrawingSettings newSettings)
+        {
+            // A snapshot of the old settings is taken before assigning, so the layout can compare
+            // old against new values.
+            var old = Settings.Clone();
+
+            currentSettings.AssignFrom(newSettings);
+
+            // A changed layout mode requires a new layout object, which also redraws every
+            // element.
+            if (layout == null || old.LayoutDraw != newSettings.LayoutDraw)
+            {
+                CreateLayout();
+            }
+            layout.UpdateDrawingSettings(old, network.GetAllElements());
+            layout.RefreshColors();
+
+            settingsNod.Save(newSettings);
+        }
+
+        public ElementEntities GetEntities(int elementId)
+        {
+            return layout?.GetEntities(elementId);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+namespace CadPlugin.RenlaTro.Calculations
+{
+    /// <summary>
+    /// One changed property of an element; IsError marks the change as failing rather than just
+    /// informative.
+    /// </summary>
+    internal class ReportItem
+    {
+        public object NewValue { get; set; }
+        public object OldValue { get; set; }
+        public string PropertyName { get; set; }
+        public string ErrorMessage { get; set; }
+        public bool IsError { get; set; }
+    }
+}

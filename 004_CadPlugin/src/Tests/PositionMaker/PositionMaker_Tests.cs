@@ -1,0 +1,16 @@
+namespace CadPlugin.Tests.PositionMaker
+{
+    using Inventory.CAD.GeometryAssignment.Data;
+    using Inventory.CAD.GeometryAssignment.GeometryCache;
+
+    class PositionMaker_Tests
+    {
+        /// <summary>
+        /// Currently does nothing.
+        /// </summary>
+        public static void Run()
+        {
+            
+        }
+    }
+}

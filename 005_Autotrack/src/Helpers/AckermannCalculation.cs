@@ -1,0 +1,9 @@
+using ZwSoft.ZwCAD.Geometry;
+
+
+namespace Autotrack.Helpers
+{
+    class AckermannCalculation
+    {
+    }
+}

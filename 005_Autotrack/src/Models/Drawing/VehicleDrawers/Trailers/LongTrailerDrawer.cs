@@ -1,0 +1,45 @@
+using Autotrack.Models.VehicleSimulation;
+using System.Collections.Generic;
+using ZwSoft.ZwCAD.ApplicationServices;
+using ZwSoft.ZwCAD.DatabaseServices;
+
+namespace Autotrack.Models.Drawing.VehicleDrawers.Trailers {
+    public class LongTrailerDrawer : Trailer {
+        public LongTrailerDrawer(Vehicle vehicle, bool drawRearAttachPoint = false) : base(vehicle, drawRearAttachPoint) { }
+
+        /// <summary>
+        /// Wheels are drawn first, then the chassis is created, the attach point updated and the
+        /// chassis aligned to the vehicle position.
+        /// </summary>
+        public override void Draw(TransactionWrapper tw) {
+            DrawWheels(tw);
+
+            InitializeChasis(tw);
+
+            drawOrUpdateAttach(tw);
+
+            AlignToNewPosition(tw, chasisId);
+        }
+
+        public override IEnumerable<ObjectId> GetObjectIds() {
+            return base.GetObjectIds();
+        }
+
+        public override void Delete(Document document) {
+            base.Delete(document);
+        }
+
+        public override void Dispose() {
+            base.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// Draws exactly like a long trailer; only the type differs.
+    /// </summary>
+    public class ConnectionTrailerDrawer : LongTrailerDrawer {
+
+        public ConnectionTrailerDrawer(Vehicle vehicle, bool drawRearAttachPoint = false) : base(vehicle, drawRearAttachPoint) { }
+
+    }
+}

@@ -1,0 +1,16 @@
+using ZwSoft.ZwCAD.ApplicationServices;
+using ZwSoft.ZwCAD.DatabaseServices;
+using ZwSoft.ZwCAD.Geometry;
+
+namespace Autotrack.Models.Drawing.VehicleDrawers
+{
+    /// <summary>
+    /// Shared base for trucks, adding nothing beyond the vehicle drawer.
+    /// </summary>
+    public abstract class Truck : VehicleDrawer
+    {
+        public Truck(Vehicle vehicle,  bool drawRearAttachPoint) : base(vehicle, drawRearAttachPoint)
+        {
+        }
+    }
+}

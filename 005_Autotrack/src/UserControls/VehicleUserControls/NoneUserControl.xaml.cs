@@ -1,0 +1,21 @@
+using System.Windows.Controls;
+using Autotrack.Models;
+using Autotrack.Models.VehicleBuilders;
+using ZwSoft.ZwCAD.Runtime;
+
+namespace Autotrack.UserControls.VehicleUserControls
+{
+    /// <summary>
+    /// Interaction logic for NoneUserControl.xaml
+    /// </summary>
+    public partial class NoneUserControl : UserControl
+    {
+        /// <summary>
+        /// Has no content of its own; the XAML declares an empty control.
+        /// </summary>
+        public NoneUserControl()
+        {
+            InitializeComponent();
+        }
+    }
+}

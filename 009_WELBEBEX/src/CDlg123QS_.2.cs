@@ -1,0 +1,7 @@
+using System.Windows.Forms;
+
+using C123Helper;
+
+namespace WELBEBEX
+{
+}

@@ -1,0 +1,5 @@
+namespace WELBEBEX
+{
+    using System.Windows.Forms;
+    using Microsoft.Win32;
+}

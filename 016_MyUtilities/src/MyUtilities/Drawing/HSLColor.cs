@@ -1,0 +1,58 @@
+using System;
+using System.Windows.Media;
+
+namespace MyUtilities.Drawing
+{
+    public struct HSLColor
+    {
+        public float Hue { get; set; }
+        public float Saturation { get; set; }
+        public float Luminance { get; set; }
+
+        public HSLColor(float h, float s, float l)
+        {
+            Hue = h;
+            Saturation = s;
+            Luminance = l;
+        }
+
+        public override string ToString()
+        {
+            return String.Format("H={0}, S={1}, L={2}", Hue, Saturation, Luminance);
+        }
+
+        /// <summary>
+        /// Each component matches within a tolerance of 0.01, so colours that differ only by
+        /// rounding compare equal.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            if(!(obj is HSLColor))
+            {
+                return false;
+            }
+            var otherCol = (HSLColor)obj;
+            if(!DoubleHelper.AreEqual(this.Hue, otherCol.Hue, 0.01))
+            {
+                return false;
+            }
+            if(!DoubleHelper.AreEqual(this.Saturation, otherCol.Saturation, 0.01))
+            {
+                return false;
+            }
+            if(!DoubleHelper.AreEqual(this.Luminance, otherCol.Luminance, 0.01))
+            {
+                return false;
+            }
+            return true;
+        }
+
+        public override int GetHashCode()
+        {
+            // This hash uses exact text, so two colours that Equals treats as equal can still get
+            // different hash codes.
+            return String.Format("{0}{1}{2}", Hue, Saturation, Luminance).GetHashCode();
+        }
+
+    }
+}

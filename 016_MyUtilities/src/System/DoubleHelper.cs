@@ -1,0 +1,61 @@
+namespace System
+{
+    using System.Globalization;
+
+    public static class DoubleHelper
+    {
+        #region Methods
+
+        /// <summary>
+        /// The comparison is strict: a difference exactly equal to precision counts as unequal, and
+        /// so does any NaN.
+        /// </summary>
+        public static bool AreEqual(this double d1, double d2, double precision)
+        {
+            return Math.Abs(d1 - d2) < precision;
+        }
+
+        /// <summary>
+        /// Rounds to a fixed number of decimals with '.' as separator, e.g. 3.14159 with 2 gives
+        /// "3.14". Negative decimals throw.
+        /// </summary>
+        public static string ToStringInvariant(this double d, int decimals = 2)
+        {
+            string pattern = new string('0', decimals);
+            return d.ToString("0." + pattern, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// double.TryParse with invariant culture
+        /// </summary>
+        public static bool TryParseDoubleInvariant(string s, out double d)
+        {
+            // d stays 0 whenever false is returned.
+            d = 0.0;
+            if (string.IsNullOrEmpty(s))
+            {
+                return false;
+            }
+            double val;
+            // Float allows a sign, an exponent and surrounding whitespace but no thousands
+            // separator, so "1,5" fails.
+            if (double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out val))
+            {
+                d = val;
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// double.TryParse with invariant culture
+        /// </summary>
+        public static bool CheckParseToDoubleInvariant(string s)
+        {
+            double val;
+            return double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out val);
+        }
+
+        #endregion Methods
+    }
+}

@@ -1,0 +1,21 @@
+using ZwSoft.ZwCAD.EditorInput;
+using ZwSoft.ZwCAD.DatabaseServices;
+using ZwSoft.ZwCAD.Geometry;
+
+namespace Alvolor.Islands
+{
+    /// <summary>
+    /// Abstrakte Klasse für ein kleines Dreieck
+    /// </summary>
+    public abstract class SmallIslandAbstract : Island
+    {
+        #region Konstruktor
+
+        /// <summary>
+        /// Only passes its arguments on to Island; the small island shapes share this base.
+        /// </summary>
+        protected SmallIslandAbstract(Editor e, Database d, LineInfo ml, LineInfo sl) : base(e, d, ml, sl) { }
+
+        #endregion
+    }
+}

@@ -1,0 +1,25 @@
+using ZwSoft.ZwCAD.Geometry;
+using ZwSoft.ZwCAD.Runtime;
+using ZwSoft.ZwCAD.EditorInput;
+using ZwSoft.ZwCAD.DatabaseServices;
+
+namespace Alvolor
+{
+    /// <summary>
+    /// Плагин Zwcad - с его помощью надстройка загружается в Zwd
+    /// </summary>
+    public class MyPlugin : IExtensionApplication
+    {
+        /// <summary>
+        /// Nothing is set up at load time; each command fills in the Helper fields itself.
+        /// </summary>
+        void IExtensionApplication.Initialize()
+        {
+        }
+
+        void IExtensionApplication.Terminate()
+        {
+
+        }
+    }
+}

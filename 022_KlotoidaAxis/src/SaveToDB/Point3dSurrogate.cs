@@ -1,0 +1,30 @@
+using System;
+using System.Runtime.Serialization;
+using Teigha.Geometry;
+
+namespace Klotoida.Axis.SaveToDB
+{
+    public class Point3dSurrogate : ISerializationSurrogate
+    {
+        // Method called to serialize a Point3d object.
+        public void GetObjectData(Object obj, SerializationInfo info, StreamingContext context)
+        {
+            // Stored as three doubles named "X", "Y" and "Z". SetObjectData reads these same
+            // names, so they must not change once data is saved.
+            Point3d point = (Point3d)obj;
+            info.AddValue("X", point.X);
+            info.AddValue("Y", point.Y);
+            info.AddValue("Z", point.Z);
+
+        }
+
+        // Method called to deserialize a Point3d object.
+        public Object SetObjectData(Object obj, SerializationInfo info, StreamingContext context, ISurrogateSelector selector)
+        {
+            // A new point is built from the stored values; the incoming obj is ignored.
+            Point3d point = new Point3d((double)info.GetDouble("X"), (double)info.GetDouble("Y"), (double)info.GetDouble("Z"));
+            return point;
+
+        }
+    }
+}

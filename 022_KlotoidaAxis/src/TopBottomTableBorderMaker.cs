@@ -1,0 +1,57 @@
+using iTextSharp.text.pdf;
+
+namespace Klotoida.Axis
+{
+    /// <summary>
+    /// After layout, strokes one rectangle on the line canvas around the table.
+    /// </summary>
+    internal class TopBottomTableBorderMaker : IPdfPTableEvent
+    {
+        iTextSharp.text.BaseColor _borderColor;
+        float _borderWidth;
+
+        public TopBottomTableBorderMaker(iTextSharp.text.BaseColor borderColor, float borderWidth)
+        {
+            _borderColor = borderColor;
+            _borderWidth = borderWidth;
+        }
+
+        public void TableLayout(PdfPTable table, float[][] widths, float[] heights, int headerRows, int rowStart, PdfContentByte[] canvases)
+        {
+          
+            // widths holds one array of column-edge x values per row. heights holds the y of each
+            // row boundary, decreasing down the page.
+            float[] rightmostColumnWidthHistory = widths[0];
+            float[] topHistory = widths[widths.Length - 1];
+
+            float tableLeftX = rightmostColumnWidthHistory[0];
+            float tableWidth = rightmostColumnWidthHistory[rightmostColumnWidthHistory.Length - 1] - tableLeftX;
+
+            float tableTopX = topHistory[0];
+            float tableHeight = topHistory[topHistory.Length - 1] - tableTopX;
+
+            float table1Y = heights[0];
+            float borderHeight = heights[1] - table1Y;
+
+            float TableData1Y = heights[heights.Length - 1];
+
+
+
+            float leftmostColumnWidthHistory0 = heights[heights.Length - 1];
+            float rowHeight0 = heights[heights.Length - 2] - leftmostColumnWidthHistory0;
+            PdfContentByte cbTop = canvases[PdfPTable.LINECANVAS];
+            // SaveState/RestoreState keep this line width and stroke colour from affecting later
+            // drawing on the canvas.
+            cbTop.SaveState();
+            cbTop.SetLineWidth(_borderWidth);
+            cbTop.SetColorStroke(_borderColor);
+            // Rectangle takes x, y, width and height. The width comes from the last row's edges,
+            // and the height is the first boundary's y minus 20.
+            cbTop.Rectangle(tableTopX, leftmostColumnWidthHistory0, tableHeight, table1Y - 20);
+
+            cbTop.Stroke();
+            cbTop.RestoreState();
+        }
+    }
+
+}

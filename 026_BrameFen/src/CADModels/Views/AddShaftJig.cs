@@ -1,0 +1,26 @@
+using CadPlugin.Common.CAD;
+using ZwSoft.ZwCAD.DatabaseServices;
+using ZwSoft.ZwCAD.Geometry;
+using ZwSoft.ZwCAD.GraphicsInterface;
+
+namespace BrameFen.CADModels.Views
+{
+    /// <summary>
+    /// Preview of a new shaft: its circle at the cursor and a line back to the start point.
+    /// </summary>
+    class AddShaftJig : DrawJigBase
+    {
+        public double Diameter { get; }
+        public AddShaftJig(Point3d startPosition, double diameter) : base(startPosition)
+        {
+            Diameter = diameter;
+        }
+
+        protected override void DrawEntities(Vector3d moveFromLastPoint, Matrix3d transformFromLastPoint, WorldGeometry draw)
+        {
+            // Circle radius is half the diameter.
+            draw.Circle(CurrentPosition, Diameter / 2, Vector3d.ZAxis);
+            draw.WorldLine(startPosition, CurrentPosition);
+        }
+    }
+}

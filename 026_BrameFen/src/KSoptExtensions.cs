@@ -1,0 +1,10 @@
+using BrameFen.CADModels;
+using ZwSoft.ZwCAD.Geometry;
+
+namespace BrameFen
+{
+    public class KSoptExtensions
+    {
+
+    }
+}

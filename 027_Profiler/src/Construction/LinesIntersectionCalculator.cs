@@ -1,0 +1,7 @@
+namespace Profiler.Construction {
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class LinesIntersectionCalculator {
+    }
+}

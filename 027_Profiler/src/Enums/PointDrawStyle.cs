@@ -1,0 +1,12 @@
+namespace Profiler.Enums
+{
+    /// <summary>
+    /// Marker shapes for points.
+    /// </summary>
+    public enum PointDrawStyle
+    {
+        X,
+        PLUS,
+        CIRCLE
+    }
+}

@@ -1,0 +1,9 @@
+namespace Profiler.Language
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class MainMenuErrorMessages
+    {
+    }
+}

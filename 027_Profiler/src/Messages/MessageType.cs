@@ -1,0 +1,12 @@
+namespace Profiler.Messages
+{
+    /// <summary>
+    /// Severity of a message.
+    /// </summary>
+    public enum MessageType
+    {
+        ERROR,
+        INFO,
+        WARNING
+    }
+}

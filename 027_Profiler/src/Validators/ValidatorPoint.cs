@@ -1,0 +1,9 @@
+namespace Profiler.Validators
+{
+    /// <summary>
+    /// Has no members of its own.
+    /// </summary>
+    public class ValidatorPoint : ValidatorBase
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using ZwSoft.ZwCAD.Geometry;
+
+namespace SlopeMarker.Markings.Models.Core
+{
+    interface IPointSideCheckManager
+    {
+        /// <summary>
+        /// Keeps only the points on the valid side of the source line at sourceDistance.
+        /// </summary>
+        List<Point3d> GetValidPoints(double sourceDistance, List<Point3d> testPoints);
+    }
+}
