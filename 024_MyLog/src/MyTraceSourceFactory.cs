@@ -24,7 +24,7 @@ namespace MyLog
 
                 // This is a base name; GetFirstAvailableName appends a number (and .html) to it,
                 // for example "log0.txt.html".
-                fileName = filePath + @"\" + config.Name;
+                fileName = Path.Combine(filePath, config.Name);
 
                 try
                 {
@@ -135,7 +135,7 @@ namespace MyLog
             {
                 try
                 {
-                    fileName = dir + @"\" + name + increment + ext;
+                    fileName = Path.Combine(dir, name + increment + ext);
 
                     if (createXml)
                         fileName += ".html";

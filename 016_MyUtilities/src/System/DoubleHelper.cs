@@ -6,6 +6,11 @@ namespace System
     {
         #region Methods
 
+        public static double DegreesToRadians(this double deg)
+        {
+            return MyUtilities.Helpers.Calculations.DegreesToRadians(deg);
+        }
+
         /// <summary>
         /// The comparison is strict: a difference exactly equal to precision counts as unequal, and
         /// so does any NaN.

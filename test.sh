@@ -1,0 +1,9 @@
+#!/usr/bin/env bash
+# Builds the solution and runs every test assembly (bin/*.Tests.dll) with xunit's console runner
+# under Mono and Xvfb.
+set -euo pipefail
+cd "$(dirname "$0")"
+dotnet build Main.slnx -nologo -v q
+runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+export MONO_IOMAP=all
+xvfb-run -a mono "$runner" bin/*.Tests.dll -parallel none -noshadow
