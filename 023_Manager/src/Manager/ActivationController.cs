@@ -134,7 +134,7 @@ namespace Manager
                 }
                 else
                 {
-                    string key = data["Activation"];
+                    string key = data["Password1"];
                     key = RegistryManager.Instance.DecodeString(key);
                     view.TextBox_ActivationKey.Text = key;
                     view.ActivationMode = ActivationMode.OFFLINE;

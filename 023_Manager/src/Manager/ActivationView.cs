@@ -4,6 +4,7 @@ namespace Manager
     using System.ComponentModel;
     using System.Drawing;
     using System.Windows.Forms;
+    using Manager.Model;
 
     /// <summary>
     /// Form that exposes its controls as properties through IActivationView. Only the close button
