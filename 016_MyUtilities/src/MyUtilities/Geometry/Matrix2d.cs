@@ -107,21 +107,22 @@ namespace MyUtilities.Geometry
         /// </summary>
         public static Matrix2d CreateRotation(double angleDeg)
         {
-            System.Windows.Media.Matrix matrix = new System.Windows.Media.Matrix();
+            // Identity rather than new Matrix(): Mono's default Matrix is all zeros, not the identity.
+            System.Windows.Media.Matrix matrix = System.Windows.Media.Matrix.Identity;
             matrix.Rotate(angleDeg);
             return new Matrix2d(matrix);
         }
 
         public static Matrix2d CreateTranslation(Vector2d offset)
         {
-            System.Windows.Media.Matrix matrix = new System.Windows.Media.Matrix();
+            System.Windows.Media.Matrix matrix = System.Windows.Media.Matrix.Identity;
             matrix.Translate(offset.X, offset.Y);
             return new Matrix2d(matrix);
         }
 
         public static Matrix2d CreateScale(Vector2d scaling)
         {
-            System.Windows.Media.Matrix matrix = new System.Windows.Media.Matrix();
+            System.Windows.Media.Matrix matrix = System.Windows.Media.Matrix.Identity;
             matrix.Scale(scaling.X, scaling.Y);
             return new Matrix2d(matrix);
         }
