@@ -6,4 +6,4 @@ cd "$(dirname "$0")"
 dotnet build Main.slnx -nologo -v q
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 export MONO_IOMAP=all
-xvfb-run -a mono "$runner" bin/*.Tests.dll -parallel none -noshadow
+xvfb-run -a mono "$runner" bin/*.Tests.dll -parallel none -noshadow -noappdomain
