@@ -33,6 +33,10 @@ namespace Autodesk.AutoCAD.Runtime
         UserBreak,
         InvalidExtents,
         NotThatKindOfClass,
+        UnknownHandle,
+        NotTopTransaction,
+        UndefinedLineType,
+        EndOfFile,
     }
 
     public class Exception : System.Exception
