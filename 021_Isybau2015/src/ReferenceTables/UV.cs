@@ -34,3 +34,9 @@ namespace Isybau2015.ReferenceTables.V
     public class V103 : ReferenceTable<V103> { }
     public class V104 : ReferenceTable<V104> { }
 }
+
+namespace Isybau2015.ReferenceTables.S
+{
+    /// <summary> Bauwerksteil; A, E, G and Z are the parts of a pipe. </summary>
+    public class S103 : ReferenceTable<S103> { public S103() { Add("A", "A"); Add("E", "E"); Add("G", "G"); Add("Z", "Z"); } }
+}

@@ -15,6 +15,7 @@ namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs
         public AbwassertechnischeAnlagen(Stammdatenkollektiv parent) : base(parent) { }
         public string Objektbezeichnung { get => Get<string>(); set => Set(value); }
         public int Objektart { get => Get<int>(); set => Set(value); }
+        public bool ObjektartIsSet { get => IsSet(); set => SetIsSet(value); }
         public string ObjektartComboBoxValue => ComboBoxValue();
         public string AlteObjektbezeichnung { get => Get<string>(); set => Set(value); }
         public string LISA_GUID { get => Get<string>(); set => Set(value); }

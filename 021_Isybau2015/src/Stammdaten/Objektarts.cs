@@ -21,10 +21,12 @@ namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwas
         public bool KnotenZulaufIsSet { get => IsSet(); set => SetIsSet(value); }
         public int KnotenZulaufTyp { get => Get<int>(); set => Set(value); }
         public bool KnotenZulaufTypIsSet { get => IsSet(); set => SetIsSet(value); }
+        public string KnotenZulaufTypComboBoxValue => ComboBoxValue();
         public string KnotenAblauf { get => Get<string>(); set => Set(value); }
         public bool KnotenAblaufIsSet { get => IsSet(); set => SetIsSet(value); }
         public int KnotenAblaufTyp { get => Get<int>(); set => Set(value); }
         public bool KnotenAblaufTypIsSet { get => IsSet(); set => SetIsSet(value); }
+        public string KnotenAblaufTypComboBoxValue => ComboBoxValue();
         public double SohlhoeheZulauf { get => Get<double>(); set => Set(value); }
         public string SohlhoeheZulaufFormatted => Formatted();
         public double SohlhoeheAblauf { get => Get<double>(); set => Set(value); }
@@ -129,6 +131,11 @@ namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwas
         public Aufbau Aufbau { get => Get<Aufbau>(); set => Set(value); }
         public UntereSchachtzone UntereSchachtzone { get => Get<UntereSchachtzone>(); set => Set(value); }
         public Unterteil Unterteil { get => Get<Unterteil>(); set => Set(value); }
+    }
+    public class Bauwerk : IsybauObject<Knoten>
+    {
+        public Bauwerk(Knoten parent) : base(parent) { }
+        public int Bauwerkstyp { get => Get<int>(); set => Set(value); }
     }
 }
 

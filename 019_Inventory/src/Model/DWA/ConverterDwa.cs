@@ -1,14 +1,6 @@
 using System;
 using System.Xml;
 using Isybau2015;
-using Isybau2015.Id.Admi;
-using Isybau2015.Isybau2015.Id.Admi;
-using Isybau2015.Isybau2015.Id.Date;
-using Isybau2015.Isybau2015.Id.Date.Kenn;
-using Isybau2015.Isybau2015.Id.Date.Kenn.Koll.Koll;
-using Isybau2015.Isybau2015.Id.Date.Stam.Objekt.Abwas;
-using Isybau2015.Isybau2015.Id.Date.Zust.Insp;
-using Datum = Isybau2015.Isybau2015.Id.Admi.Datum;
 using MyLog;
 
 namespace Inventory.Model.DWA
@@ -100,8 +92,8 @@ namespace Inventory.Model.DWA
             // This overwrites the "123" assigned to the same property a few lines above.
             liegenschaft.Liegenschaftsbezeichnung = "TALNORIO";
             //verw
-            id.Admindaten.Verwaltung = new Isybau2015.Isybau2015.Id.Admi.Verwaltung( id.Admindaten);
-            Isybau2015.Isybau2015.Id.Admi.Verwaltung verw = id.Admindaten.Verwaltung;
+            id.Admindaten.Verwaltung = new Isybau2015.Identifikations.Admindatens.Verwaltung( id.Admindaten);
+            Isybau2015.Identifikations.Admindatens.Verwaltung verw = id.Admindaten.Verwaltung;
             verw.Zustaendigkeit = (int) E_Zustaendigkeit.ABWASSERBETRIEB;
 
             //datenkollektive
@@ -110,10 +102,10 @@ namespace Inventory.Model.DWA
             id.Datenkollektive.Kommentar = "ISYBAU 2013";
             // Each collective is either master data or condition data, so at most one of the two
             // casts below is non-null.
-            foreach (Isybau2015.Isybau2015.Id.Date.Kenn.Kollektiv koll in id.Datenkollektive.Kennungen.Kollektiv)
+            foreach (Isybau2015.Identifikations.Datenkollektives.Kennungens.Kollektiv koll in id.Datenkollektive.Kennungen.Kollektiv)
             {
-                Isybau2015.Isybau2015.Id.Date.Kenn.Koll.Koll.Stammdaten  sd = koll.Auswahlelement as Isybau2015.Isybau2015.Id.Date.Kenn.Koll.Koll.Stammdaten;
-                Isybau2015.Isybau2015.Id.Date.Kenn.Koll.Koll.Zustandsdaten zd = koll.Auswahlelement as Isybau2015.Isybau2015.Id.Date.Kenn.Koll.Koll.Zustandsdaten;
+                Isybau2015.Identifikations.Datenkollektives.Kennungens.Kollektivs.Stammdaten  sd = koll.Auswahlelement as Isybau2015.Identifikations.Datenkollektives.Kennungens.Kollektivs.Stammdaten;
+                Isybau2015.Identifikations.Datenkollektives.Kennungens.Kollektivs.Zustandsdaten zd = koll.Auswahlelement as Isybau2015.Identifikations.Datenkollektives.Kennungens.Kollektivs.Zustandsdaten;
                 if (sd != null)
                 {
                     sd.Bautechnik = false;

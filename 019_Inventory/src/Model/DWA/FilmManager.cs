@@ -67,14 +67,14 @@ namespace Inventory.Model.DWA
             //set film flag for zustands where films are defined
             foreach (ZD zust in id.Datenkollektive.Zustandsdatenkollektiv)
             {
-                foreach (Isybau2015.Isybau2015.Id.Date.Kenn.Kollektiv kenn in id.Datenkollektive.Kennungen.Kollektiv)
+                foreach (Isybau2015.Identifikations.Datenkollektives.Kennungens.Kollektiv kenn in id.Datenkollektive.Kennungen.Kollektiv)
                 {
                     // Only the Kennung entry that matches this collective is updated. Its
                     // Auswahlelement is assumed to be Zustandsdaten, and any other type throws
                     // InvalidCastException.
                     if (kenn.Kennung != zust.Kennung)
                         continue;
-                    ((Isybau2015.Isybau2015.Id.Date.Kenn.Koll.Koll.Zustandsdaten)kenn.Auswahlelement).Film = filmsPerStKennung.ContainsKey(kenn.Kennung); 
+                    ((Isybau2015.Identifikations.Datenkollektives.Kennungens.Kollektivs.Zustandsdaten)kenn.Auswahlelement).Film = filmsPerStKennung.ContainsKey(kenn.Kennung); 
                 }
 
             }

@@ -1,6 +1,5 @@
 using Isybau2015;
-using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektiv;
-using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektiv;
+using Isybau2015.Identifikations.Datenkollektives;
 using Isybau2015.Orders;
 using System.Windows.Forms;
 
@@ -49,7 +48,7 @@ namespace Inventory.View.FileExportManager
             {
                 // The XML is built from the manager's current Identifikation, not from the one
                 // whose counts the dialog shows.
-                IsybauSave.SaveToXMLFile(dialog.FileName, Manager.Instance.IsybauManager.Identifikation, mainDataExport, statusDataExport);
+                IsybauSave.SaveToXMLFile(dialog.FileName, Manager.Instance.IsybauManager.Identifikation, true, true, mainDataExport, statusDataExport);
                 FileManager.Save(Manager.Instance.IsybauManager, dialog.FileName);
                 // The changed flag is cleared only after both saves return; an exception from
                 // either leaves it set.

@@ -649,7 +649,7 @@ namespace Inventory.View.StatusDataControl
 
                 // An assessment is created on the first manual entry for an object that had none.
                 if (pipe.Bewertung == null)
-                    pipe.Bewertung = new Isybau2015.Isybau2015.Id.Date.Zust.Insp.Opti.Rohr.Bewertung(pipe);
+                    pipe.Bewertung = new Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Rohrleitungs.Bewertung(pipe);
 
                 if (value == "")
                     pipe.Bewertung.ClearKlasseManuell();
