@@ -75,7 +75,7 @@ namespace Isybau2015
     /// </summary>
     public abstract class IsybauObject<TParent> : IsybauObject
     {
-        public TParent Parent { get; internal set; }
+        public TParent Parent { get; set; }
 
         protected IsybauObject(TParent parent)
         {

@@ -49,7 +49,7 @@ namespace CadPlugin.Inventories.Drawers.PipeDrawers
             // stopping the drawing.
             try
             {
-                profileType = kante?.Profil?.Profilart ?? Isybau2015Klassifizierung.S104_Profiltyp.AndersnotierterQuerschnittToDo;
+                profileType = (Isybau2015Klassifizierung.S104_Profiltyp?)kante?.Profil?.Profilart ?? Isybau2015Klassifizierung.S104_Profiltyp.AndersnotierterQuerschnittToDo;
             }
             catch
             {
