@@ -50,9 +50,14 @@ namespace Profiler
         public static bool TEST_PROJECT = false;
 
         #region MAIN
+        /// <summary>
+        /// Opens the 066 file named on the command line in the main window.
+        /// </summary>
         [STAThread]
-        private static void Main()
+        private static void Main(string[] args)
         {
+            Application.EnableVisualStyles();
+            TestStartProfilerExternally(System.IO.Path.GetFileName(args[0]), File066.LoadFile(args[0]), ProgramType.AUTOCAD);
         }
         #endregion
         #region TEST project
@@ -67,7 +72,7 @@ namespace Profiler
             {
                 string applicationFolder = System.Reflection.Assembly.GetExecutingAssembly().Location;
                 // Keeps the folder part including the trailing backslash.
-                applicationFolder = applicationFolder.Substring(0, applicationFolder.LastIndexOf(@"\") + 1);
+                applicationFolder = applicationFolder.Substring(0, applicationFolder.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1);
                 string asd = applicationFolder + @"language.xml";
                 if (System.IO.File.Exists(asd))
                 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Format066Holder;
-using Profiler.Utils;
 using Profiler.Settings;
 using Profiler.Enums;
 

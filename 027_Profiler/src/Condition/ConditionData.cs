@@ -1,7 +1,6 @@
 using Profiler.Construction;
 using Profiler.Select;
 using Profiler.Settings;
-using Profiler.Utilities;
 using Profiler.Enums;
 using Profiler.Actions;
 

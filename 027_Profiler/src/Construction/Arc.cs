@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Format066Holder;
 using Profiler.Drawing;
 using Profiler.Settings;
-using Profiler.Settings.Values;
 using Profiler.Enums;
 
 namespace Profiler.Construction

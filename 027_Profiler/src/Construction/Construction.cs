@@ -5,7 +5,6 @@ using Profiler.Actions;
 using Profiler.Condition;
 using Profiler.Enums;
 using Profiler.IntersectionPoint;
-using Profiler.Polyline;
 using Profiler.Select;
 using Profiler.Settings;
 
@@ -486,8 +485,8 @@ namespace Profiler.Construction
                 double eAngle = AppSettings.GetDoubleFromString(innerNode["endAngle"].Value);
                 bool isInverted = this.BoolFromString(innerNode["inverted"].Value);
                 // Angles are stored in degrees. The arc centre is passed as (0,0), and the
-                // inverted flag picks ArcType.INV over NRM.
-                parameters = new ArcAngleParameters(rad, Angle.CreateFromDegrees(sAngle), Angle.CreateFromDegrees(eAngle), numberOfPoints,  new Format066Holder.Point2D(0,0), isInverted ? Profiler.Enums.ArcType.INV : Profiler.Enums.ArcType.NRM);
+                // inverted flag picks ArcType.CONVEX over CONCAVE.
+                parameters = new ArcAngleParameters(rad, Angle.CreateFromDegrees(sAngle), Angle.CreateFromDegrees(eAngle), numberOfPoints,  new Format066Holder.Point2D(0,0), isInverted ? Profiler.Enums.ArcType.CONVEX : Profiler.Enums.ArcType.CONCAVE);
             }
 
             ArcData data = new ArcData()

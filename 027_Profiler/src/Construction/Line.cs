@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Format066Holder;
 using Profiler.Drawing;
 using Profiler.Enums;
-using Profiler.ActionsDone.Data;
 using Profiler.Settings;
 
 namespace Profiler.Construction {

@@ -4,7 +4,6 @@ using Format066Holder;
 using Profiler.Enums;
 using Profiler.Drawing;
 using Profiler.IntersectionPoint;
-using Profiler.ActionsDone.Data;
 using Profiler.Settings;
 
 namespace Profiler.Construction {

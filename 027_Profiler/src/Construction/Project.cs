@@ -4,12 +4,10 @@ using Profiler.Condition;
 using Profiler.Enums;
 using Profiler.Settings;
 using Profiler.Actions;
-using Profiler.Utilities;
 using Profiler.Select;
 using Profiler.IntersectionPoint;
 using System.Diagnostics;
 using System.Xml;
-using Profiler.Line;
 using Action = Profiler.Actions.Action;
 
 namespace Profiler.Construction
@@ -453,9 +451,9 @@ namespace Profiler.Construction
                     switch (action.Category)
                     {
                         case ActionCategory.POINT:
-                        // INTERSECTION is written like a point, so it replays through the POINT
+                        // A middle point is written like a point, so it replays through the POINT
                         // path.
-                        case ActionCategory.INTERSECTION:
+                        case ActionCategory.MIDDLE_POINT:
                             writePoint(selected.GetPointForEdit(id.ObjectName, id.ObjectSide), writer);
                             break;
                         case ActionCategory.LINE:

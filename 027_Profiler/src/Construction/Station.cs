@@ -41,7 +41,7 @@ namespace Profiler.Construction
         {
             double xMin = -12, yMin = -5;
             bool firstCompare = false;
-            if (Provider.Instance.Displayed == DisplayMode.PROFILE_PLAP)
+            if (Provider.Instance.Displayed == DisplayedOptions.LEVELLINES)
             {
                 if (this.StationLevel != null)
                 {
@@ -123,7 +123,7 @@ namespace Profiler.Construction
         {
             double xMax = 12, yMax = 5;
             bool firstCompare = false;
-            if (Provider.Instance.Displayed == DisplayMode.PROFILE_PLAP)
+            if (Provider.Instance.Displayed == DisplayedOptions.LEVELLINES)
             {
                 if (this.StationLevel != null)
                 {
@@ -205,7 +205,7 @@ namespace Profiler.Construction
         /// </summary>
         public virtual void Draw(IDrawer drawer)
         {
-            if(Provider.Instance.Displayed == Enums.DisplayMode.PROFILE_PLAP)
+            if(Provider.Instance.Displayed == DisplayedOptions.LEVELLINES)
             {
                 this.StationLevel.Draw(drawer);
                 return;

@@ -185,7 +185,7 @@ namespace Profiler.Construction {
                 return;
             // In topography mode only the first station's terrain is drawn and construction
             // objects are skipped.
-            if(Provider.Instance.Displayed == MeasurementPointsDisplayed.Topography) {
+            if(Provider.Instance.Displayed == DisplayedOptions.LEVELLINES) {
                 first.StationLevel.Draw(drawer);
                 return;
             }

@@ -1526,7 +1526,7 @@ namespace Profiler.Controllers
 
         internal void Save066File(bool isOrderedByStations)
         {
-            Export066Order order = isOrderedByStations ? Export066Order.BY_STATION : Export066Order.BY_POINT;
+            Export066Order order = isOrderedByStations ? Export066Order.BY_STATIONS : Export066Order.BY_LEVELS;
             Action.CreateAction(Enums.ActionType.SAVE, Enums.ActionCategory.FILE_066, new OtherActionData<Export066Order>(order)).Execute();
         }
 
@@ -1844,7 +1844,7 @@ namespace Profiler.Controllers
         internal void CreateHumus(string offset)
         {
             double offset_double = 0;
-            if (!Settings.AppSettings.CheckDoubleFromString(offset, out offset_double))
+            if (!Settings.AppSettings.CheckDoubleFromString(offset, ref offset_double))
             {
                 return;
             }

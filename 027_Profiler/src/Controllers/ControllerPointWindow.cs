@@ -259,7 +259,7 @@ namespace Profiler.Controllers
         {
           if (conditionData.Side == DisplaySide.LEFT)
           {
-            Construction.Point pointForEdit1 = (Construction.Point) Selection.SelectedStation.GetPointForEdit(conditionData.FirstPoint, DisplaySide.LEFT);
+            Profiler.Construction.Point pointForEdit1 = (Profiler.Construction.Point) Selection.SelectedStation.GetPointForEdit(conditionData.FirstPoint, DisplaySide.LEFT);
             bool flag1 = true;
             // A condition point that is missing on this side does not exclude the condition. Only
             // points that are present and have a higher level than the from point exclude it.
@@ -267,7 +267,7 @@ namespace Profiler.Controllers
             {
               flag1 = pointForEdit1.Level <= num;
             }
-            Construction.Point pointForEdit2 = (Construction.Point) Selection.SelectedStation.GetPointForEdit(conditionData.SecondPoint, DisplaySide.LEFT);
+            Profiler.Construction.Point pointForEdit2 = (Profiler.Construction.Point) Selection.SelectedStation.GetPointForEdit(conditionData.SecondPoint, DisplaySide.LEFT);
             bool flag2 = true;
             if (pointForEdit2 != null)
             {
@@ -280,13 +280,13 @@ namespace Profiler.Controllers
           }
           else
           {
-            Construction.Point pointForEdit3 = (Construction.Point) Selection.SelectedStation.GetPointForEdit(conditionData.FirstPoint, DisplaySide.RIGHT);
+            Profiler.Construction.Point pointForEdit3 = (Profiler.Construction.Point) Selection.SelectedStation.GetPointForEdit(conditionData.FirstPoint, DisplaySide.RIGHT);
             bool flag1 = true;
             if (pointForEdit3 != null)
             {
               flag1 = pointForEdit3.Level <= num;
             }
-            Construction.Point pointForEdit4 = (Construction.Point) Selection.SelectedStation.GetPointForEdit(conditionData.SecondPoint, DisplaySide.RIGHT);
+            Profiler.Construction.Point pointForEdit4 = (Profiler.Construction.Point) Selection.SelectedStation.GetPointForEdit(conditionData.SecondPoint, DisplaySide.RIGHT);
             bool flag2 = true;
             if (pointForEdit4 != null)
             {

@@ -666,7 +666,7 @@ namespace Profiler.Controllers
                 List<Point2D> positions = Select.Selection.SelectedStation.GetPositionsOfPLAPObject(id);
 
                 List<Point2D> positionsAdj = new List<Point2D>(positions.Count);
-                int xC = id.ObjectSide == ProfileSide.LEFT ? -1 : 1;
+                int xC = id.ObjectSide == DisplaySide.LEFT ? -1 : 1;
                 if (xC == -1)
                 {
                     foreach (Point2D point in positions)

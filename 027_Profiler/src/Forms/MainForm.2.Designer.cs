@@ -2605,7 +2605,8 @@ namespace Profiler.Forms
             // 
             this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
             this.imageList1.TransparentColor = System.Drawing.Color.White;
-            this.imageList1.Images.SetKeyName(0, "construction test.png");
+            // The list's one image, "construction test.png", is not in the tree, so the list stays
+            // empty (MainForm.resx has no ImageStream) and its key is not set.
             // 
             // labelZoomMinus
             // 

@@ -7,11 +7,8 @@ using System.Reflection;
 using Profiler.Controllers;
 using Profiler.Enums;
 using Profiler.Settings;
-using Profiler.Exceptions;
-using Profiler.Definitions;
 using Profiler.PDFSupport;
 using Profiler.Construction;
-using Profiler.GeneralPurpose;
 
 namespace Profiler.Forms
 {
@@ -700,7 +697,7 @@ public partial class MainForm : Form
         // This keeps the executable's folder with its trailing backslash. For example,
         // C:\Tools\Profiler.exe gives C:\Tools\.
         string _path = Assembly.GetExecutingAssembly().Location;
-        _path = _path.Substring(0, _path.LastIndexOf('\\') + 1);
+        _path = _path.Substring(0, _path.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1);
 
         // The first two characters of DefaultProjectFolder are dropped before it is appended, so
         // the setting must hold at least two characters.

@@ -11,7 +11,7 @@ namespace Profiler.Language
         public static void LoadLanguageFile(string fileName, Languages language)
         {
             // Any language other than ENGLISH loads the "ger" texts.
-            string lang = ((int)language == (int)Languages.ENGLISH) ? "eng" : "ger";
+            string lang = ((int)language == (int)Languages.English) ? "eng" : "ger";
 
             XmlDocument doc = new XmlDocument();
             doc.Load(fileName);

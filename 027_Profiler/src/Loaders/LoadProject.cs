@@ -10,5 +10,9 @@ namespace Profiler.Loaders
     /// </summary>
     public class LoadProject : Actions.Action
     {
+        public override void Execute()
+        {
+            throw new NotSupportedException();
+        }
     }
 }

@@ -1,0 +1,9 @@
+namespace Profiler.Loaders
+{
+    /// <summary>
+    /// A file loader.
+    /// </summary>
+    public interface IFileLoad
+    {
+    }
+}
