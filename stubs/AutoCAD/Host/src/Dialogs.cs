@@ -1,0 +1,82 @@
+// Part of the host program of the stand-in for the CAD host: modal WinForms dialogs open for real
+// and the script's next line answers them, as a user would:
+//   a file dialog: the file name (typed into its file name box, then Open/Save); empty line or
+//   "*cancel*": Cancel. Any other modal form (e.g. a message box): the text of the button to press;
+//   an empty line presses its accept button; "*cancel*" its cancel button (or closes it).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.AutoCAD.ApplicationServices;
+
+namespace AcadHost
+{
+    static class Dialogs
+    {
+        static readonly HashSet<Form> answered = new HashSet<Form>();
+
+        internal static void Attach() => System.Windows.Forms.Application.Idle += OnIdle;
+        internal static void Detach()
+        {
+            System.Windows.Forms.Application.Idle -= OnIdle;
+            answered.Clear();
+        }
+
+        static void OnIdle(object sender, EventArgs e)
+        {
+            answered.RemoveWhere(f => f.IsDisposed);
+            foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToList())
+            {
+                if (!form.Modal || !form.Visible || answered.Contains(form))
+                    continue;
+                answered.Add(form);
+                HostSession.Output.Write("Dialog \"" + form.Text + "\": ");
+                Answer(form, HostSession.ReadAnswer());
+            }
+        }
+
+        static IEnumerable<Control> All(Control parent) =>
+            parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+
+        static void Answer(Form form, string answer)
+        {
+            bool cancel = answer == null || answer.Equals("*cancel*", StringComparison.OrdinalIgnoreCase) || answer == "^C";
+            // a file dialog has an editable file name box of plain ComboBox type
+            var fileName = All(form).OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+            if (fileName != null && form.AcceptButton != null)
+            {
+                if (cancel || answer.Length == 0)
+                    Press(form, form.CancelButton, DialogResult.Cancel);
+                else
+                {
+                    fileName.Text = answer;
+                    form.AcceptButton.PerformClick();
+                }
+                return;
+            }
+            if (cancel)
+                Press(form, form.CancelButton, DialogResult.Cancel);
+            else if (answer.Length == 0)
+                Press(form, form.AcceptButton, DialogResult.OK);
+            else
+            {
+                var button = All(form).OfType<Button>().FirstOrDefault(b => b.Visible && b.Text.Replace("&", "").Equals(answer, StringComparison.OrdinalIgnoreCase));
+                if (button != null)
+                    button.PerformClick();
+                else
+                {
+                    HostSession.Output.WriteLine("No button \"" + answer + "\" in the dialog.");
+                    answered.Remove(form);
+                }
+            }
+        }
+
+        static void Press(Form form, IButtonControl button, DialogResult result)
+        {
+            if (button != null)
+                button.PerformClick();
+            else
+                form.DialogResult = result;
+        }
+    }
+}
