@@ -11,11 +11,12 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.Runtime;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
+using CadPlugin.Common;
 
 namespace FileConverter
 {
@@ -25,7 +26,7 @@ namespace FileConverter
 	/// </summary>
 	public class MyCommands
 	{
-		static Document doc => ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+		static Document doc => Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
 		static Editor ed => doc.Editor;
 
 		public void DrawLandXMLFromFile(string fileName, bool drawDiagnostics)

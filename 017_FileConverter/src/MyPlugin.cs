@@ -3,11 +3,11 @@ using FileConverter.Models.LandXML;
 using FileConverter.Services.Converters;
 using FileConverter.Services.DA40;
 using FileConverter.Services.Formats;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.Runtime;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
 
 [assembly: ExtensionApplication(typeof(FileConverter.MyPlugin))]
 namespace FileConverter

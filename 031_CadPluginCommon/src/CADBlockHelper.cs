@@ -15,16 +15,20 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.Core;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.Core;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
-using Entity = ZwSoft.ZwCAD.DatabaseServices.Entity;
-using MText = ZwSoft.ZwCAD.DatabaseServices.MText;
-using Point2d = ZwSoft.ZwCAD.Geometry.Point2d;
+using Entity = Autodesk.AutoCAD.DatabaseServices.Entity;
+using MText = Autodesk.AutoCAD.DatabaseServices.MText;
+using Point2d = Autodesk.AutoCAD.Geometry.Point2d;
+using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
+using Vector2d = Autodesk.AutoCAD.Geometry.Vector2d;
+using Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
+using Matrix3d = Autodesk.AutoCAD.Geometry.Matrix3d;
 using UtilPoint2d = global::MyUtilities.Geometry.Point2d;
-using ZwSoft.ZwCAD.ApplicationServices;
+using Autodesk.AutoCAD.ApplicationServices;
 
 /// <summary> A cad block helper. </summary>
 public static class CADBlockHelper

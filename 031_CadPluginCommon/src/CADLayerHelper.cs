@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.Runtime;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Runtime;
 
 namespace CadPlugin.Common
 {
@@ -58,7 +58,7 @@ namespace CadPlugin.Common
         /// <param name="doc"></param>
         /// <param name="layerName"></param>
         /// <returns></returns>
-        public static bool SetCurrentLayer(Document doc, string layerName = null)
+        public static bool SetCurrentLayer(this Document doc, string layerName = null)
         {
             bool success = false;
             using (var tr = doc.StartTransaction())
@@ -87,7 +87,7 @@ namespace CadPlugin.Common
         /// Returns active layer in doc.
         /// </summary>
         /// <returns></returns>
-        public static string GetCurrentLayer(Document doc)
+        public static string GetCurrentLayer(this Document doc)
         {
             string res = null;
             using (var tr = doc.StartTransaction())
@@ -143,7 +143,7 @@ namespace CadPlugin.Common
         /// </summary>
         /// <param name="db"></param>
         /// <param name="layer"></param>
-        public static ObjectId AddLayerIfDoesntExist(Database db, string layer)
+        public static ObjectId AddLayerIfDoesntExist(this Database db, string layer)
         {
             ObjectId res = ObjectId.Null;
 
@@ -238,7 +238,7 @@ namespace CadPlugin.Common
         /// <param name="doc"></param>
         /// <param name="isFrozen"></param>
         /// <param name="layers"></param>
-        public static void SetLayersFrozenState(Document doc, bool isFrozen, params string[] layers)
+        public static void SetLayersFrozenState(this Document doc, bool isFrozen, params string[] layers)
         {
             using (var tr = doc.StartTransaction())
             {
@@ -334,7 +334,7 @@ namespace CadPlugin.Common
         /// </summary>
         /// <param name="doc"></param>
         /// <param name="data"></param>
-        public static void SetLayersData(Document doc, IEnumerable<LayerVisibilityData> data)
+        public static void SetLayersData(this Document doc, IEnumerable<LayerVisibilityData> data)
         {
             using (var tr = doc.StartTransaction())
             {
@@ -357,7 +357,7 @@ namespace CadPlugin.Common
         /// Returns all layers data by <see cref="LayerVisibilityData"/>.
         /// </summary>
         /// <param name="doc"></param>
-        public static IEnumerable<LayerVisibilityData> GetAllLayersData(Document doc)
+        public static IEnumerable<LayerVisibilityData> GetAllLayersData(this Document doc)
         {
             List<LayerVisibilityData> data = new List<LayerVisibilityData>();
             using (var tr = doc.StartTransaction())

@@ -3,12 +3,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
-using Point2d = ZwSoft.ZwCAD.Geometry.Point2d;
-using Point3d = ZwSoft.ZwCAD.Geometry.Point3d;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Point2d = Autodesk.AutoCAD.Geometry.Point2d;
+using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
 
 namespace CadPlugin.Common
 {
@@ -72,7 +72,7 @@ namespace CadPlugin.Common
                 }
 
             }
-            catch (ZwSoft.ZwCAD.Runtime.Exception ex)
+            catch (Autodesk.AutoCAD.Runtime.Exception ex)
             {
                 // A failure in the outer sweep or in any inner subtraction lands here. The solid
                 // is still returned and may be empty or partly cut.
@@ -118,7 +118,7 @@ namespace CadPlugin.Common
                 tw.CreateEntity<Solid3d>();
                 solid.CreateSweptSolid(c, helix, x.ToSweepOptions());
             }
-            catch (ZwSoft.ZwCAD.Runtime.Exception ex)
+            catch (Autodesk.AutoCAD.Runtime.Exception ex)
             {
                 string message = "Error occured while trying to draw Solid3d with Helix." + ex.Message;
                 message += "\nKeep Helix?";
@@ -279,7 +279,7 @@ namespace CadPlugin.Common
         {
 
             var vectorToHelix = start.GetAs2d().GetVectorTo(next.GetAs2d()).FromCADVector();
-            var xAxis = ZwSoft.ZwCAD.Geometry.Vector2d.XAxis.FromCADVector();
+            var xAxis = Autodesk.AutoCAD.Geometry.Vector2d.XAxis.FromCADVector();
 
             double angle = xAxis.GetAngleDeg(vectorToHelix);
             double newAngle = 90 + angle;
@@ -288,7 +288,7 @@ namespace CadPlugin.Common
             // otherwise 0.
             newAngle = angle > 0 ? 180 : 0;
             double newAngleInRadians = MyUtilities.Helpers.Calculations.DegreesToRadians(newAngle);
-            var rotationMatrix = Matrix3d.Rotation(newAngleInRadians, ZwSoft.ZwCAD.Geometry.Vector3d.ZAxis, Point3d.Origin);
+            var rotationMatrix = Matrix3d.Rotation(newAngleInRadians, Autodesk.AutoCAD.Geometry.Vector3d.ZAxis, Point3d.Origin);
             profile.TransformAll(rotationMatrix);
 
         }

@@ -53,6 +53,20 @@ namespace System
         }
 
         /// <summary>
+        /// double.Parse with invariant culture: sign, decimal point and thousands separators, no
+        /// exponent, so "1,234.5" gives 1234.5 and "1e3" throws.
+        /// </summary>
+        public static double ParseInvariantDouble(string s)
+        {
+            var style = NumberStyles.AllowLeadingWhite |
+                        NumberStyles.AllowTrailingWhite |
+                        NumberStyles.AllowLeadingSign |
+                        NumberStyles.AllowDecimalPoint |
+                        NumberStyles.AllowThousands;
+            return double.Parse(s, style, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
         /// double.TryParse with invariant culture
         /// </summary>
         public static bool CheckParseToDoubleInvariant(string s)

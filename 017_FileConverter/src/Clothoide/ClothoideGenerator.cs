@@ -1,6 +1,6 @@
 using FileConverter.Axis.Models; using FileConverter.Models.LandXML.Calculations;
-using System; using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices; using ZwSoft.ZwCAD.Geometry;
+using System; using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices; using Autodesk.AutoCAD.Geometry;
 namespace FileConverter.Clothoide
 {
     /// <summary>

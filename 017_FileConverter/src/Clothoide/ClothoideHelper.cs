@@ -1,4 +1,4 @@
-using System; using Cad = ZwSoft.ZwCAD;
+using System; using Cad = Autodesk.AutoCAD;
 namespace FileConverter.Clothoide
 {
     static class ClothoideHelper

@@ -1,8 +1,8 @@
 using CadPlugin.Common; using FileConverter.Axis.Format.LandXML.Models; using FileConverter.Axis.Models;
 using FileConverter.Clothoide.Calculations.Stages; using FileConverter.Models.LandXML.Calculations.Stages;
 using System; using System.Collections.Generic; using System.Linq;
-using Cad = ZwSoft.ZwCAD; using ZwSoft.ZwCAD.ApplicationServices; using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices; using ZwSoft.ZwCAD.Geometry;
+using Cad = Autodesk.AutoCAD; using Autodesk.AutoCAD.ApplicationServices; using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices; using Autodesk.AutoCAD.Geometry;
 namespace FileConverter.Clothoide
 {
     class FinalClothoideDrawer

@@ -1,8 +1,8 @@
 using System;
 using CadPlugin.Common;
 using FileConverter.Models.LandXML.Profiles;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace FileConverter.Helpers
 {
@@ -64,20 +64,20 @@ namespace FileConverter.Helpers
                 // point.
                 Line line12 = tr.CreateEntity<Line>();
                 line12.Layer = layer;
-                line12.Color = ZwSoft.ZwCAD.Colors.Color.FromColor(c);
+                line12.Color = Autodesk.AutoCAD.Colors.Color.FromColor(c);
                 line12.StartPoint = p1.To3d();
                 line12.EndPoint = p2.To3d();
 
                 Line line23 = tr.CreateEntity<Line>();
                 line23.Layer = layer;
-                line23.Color = ZwSoft.ZwCAD.Colors.Color.FromColor(c);
+                line23.Color = Autodesk.AutoCAD.Colors.Color.FromColor(c);
                 line23.StartPoint = p2.To3d();
                 line23.EndPoint = p3.To3d();
 
                 //centar, J
                 Circle centar = tr.CreateEntity<Circle>();
                 centar.Layer = layer;
-                centar.Color = ZwSoft.ZwCAD.Colors.Color.FromColor(System.Drawing.Color.Orange);
+                centar.Color = Autodesk.AutoCAD.Colors.Color.FromColor(System.Drawing.Color.Orange);
                 centar.Center = p2.To3d();
                 centar.Radius = Current.Length;
 
@@ -86,39 +86,39 @@ namespace FileConverter.Helpers
                 // 1 zraka
                 Line zrakaO1 = tr.CreateEntity<Line>();
                 zrakaO1.Layer = layer;
-                zrakaO1.Color = ZwSoft.ZwCAD.Colors.Color.FromColor(c);
+                zrakaO1.Color = Autodesk.AutoCAD.Colors.Color.FromColor(c);
                 zrakaO1.StartPoint = ReferencePoint11.To3d();
                 zrakaO1.EndPoint = ReferencePoint12.To3d();
 
                 // 2 zraka
                 Line zrakaO2 = tr.CreateEntity<Line>();
                 zrakaO2.Layer = layer;
-                zrakaO2.Color = ZwSoft.ZwCAD.Colors.Color.FromColor(c);
+                zrakaO2.Color = Autodesk.AutoCAD.Colors.Color.FromColor(c);
                 zrakaO2.StartPoint = ReferencePoint21.To3d();
                 zrakaO2.EndPoint = ReferencePoint22.To3d();
 
                 //O1
                 DBPoint referencePoint11 = tr.CreateEntity<DBPoint>();
                 referencePoint11.Layer = layer;
-                referencePoint11.Color = ZwSoft.ZwCAD.Colors.Color.FromColor(System.Drawing.Color.Purple);
+                referencePoint11.Color = Autodesk.AutoCAD.Colors.Color.FromColor(System.Drawing.Color.Purple);
                 referencePoint11.Position = ReferencePoint11.To3d();
 
                 //O1
                 DBPoint referencePoint12 = tr.CreateEntity<DBPoint>();
                 referencePoint12.Layer = layer;
-                referencePoint12.Color = ZwSoft.ZwCAD.Colors.Color.FromColor(System.Drawing.Color.Purple);
+                referencePoint12.Color = Autodesk.AutoCAD.Colors.Color.FromColor(System.Drawing.Color.Purple);
                 referencePoint12.Position = ReferencePoint12.To3d();
 
                 //O2
                 DBPoint referencePoint21 = tr.CreateEntity<DBPoint>();
                 referencePoint21.Layer = layer;
-                referencePoint21.Color = ZwSoft.ZwCAD.Colors.Color.FromColor(System.Drawing.Color.MediumPurple);
+                referencePoint21.Color = Autodesk.AutoCAD.Colors.Color.FromColor(System.Drawing.Color.MediumPurple);
                 referencePoint21.Position = ReferencePoint21.To3d();
 
                 //O2
                 DBPoint referencePoint22 = tr.CreateEntity<DBPoint>();
                 referencePoint22.Layer = layer;
-                referencePoint22.Color = ZwSoft.ZwCAD.Colors.Color.FromColor(System.Drawing.Color.MediumPurple);
+                referencePoint22.Color = Autodesk.AutoCAD.Colors.Color.FromColor(System.Drawing.Color.MediumPurple);
                 referencePoint22.Position = ReferencePoint22.To3d();
 
 
@@ -138,25 +138,25 @@ namespace FileConverter.Helpers
                     // radius as its radius.
                     Circle iCentar = tr.CreateEntity<Circle>();
                     iCentar.Layer = layer;
-                    iCentar.Color = ZwSoft.ZwCAD.Colors.Color.FromColor(System.Drawing.Color.Blue);
+                    iCentar.Color = Autodesk.AutoCAD.Colors.Color.FromColor(System.Drawing.Color.Blue);
                     iCentar.Center = IntersectionPoint.To3d();
                     iCentar.Radius = Current.Radius;
 
                     Line ibuttomLine = tr.CreateEntity<Line>();
                     ibuttomLine.Layer = layer;
-                    ibuttomLine.Color = ZwSoft.ZwCAD.Colors.Color.FromColor(System.Drawing.Color.Cyan);
+                    ibuttomLine.Color = Autodesk.AutoCAD.Colors.Color.FromColor(System.Drawing.Color.Cyan);
                     ibuttomLine.StartPoint = new Point3d(Current.Station, Current.Height, 0);
                     ibuttomLine.EndPoint = new Point3d(IntersectionPoint.X, IntersectionPoint.Y, 0);
 
                     Line iP1toPI = tr.CreateEntity<Line>();
                     iP1toPI.Layer = layer;
-                    iP1toPI.Color = ZwSoft.ZwCAD.Colors.Color.FromColor(c);
+                    iP1toPI.Color = Autodesk.AutoCAD.Colors.Color.FromColor(c);
                     iP1toPI.StartPoint = ReferencePoint11.To3d();
                     iP1toPI.EndPoint = IntersectionPoint.To3d();
 
                     Line iP2toPI = tr.CreateEntity<Line>();
                     iP2toPI.Layer = layer;
-                    iP2toPI.Color = ZwSoft.ZwCAD.Colors.Color.FromColor(c);
+                    iP2toPI.Color = Autodesk.AutoCAD.Colors.Color.FromColor(c);
                     iP2toPI.StartPoint = ReferencePoint21.To3d();
                     iP2toPI.EndPoint = IntersectionPoint.To3d();
                 }

@@ -5,9 +5,13 @@ using MyUtilities.Geometry;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
-using Colors = ZwSoft.ZwCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Point2d = Autodesk.AutoCAD.Geometry.Point2d;
+using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
+using Vector2d = Autodesk.AutoCAD.Geometry.Vector2d;
+using Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
+using Colors = Autodesk.AutoCAD.Colors;
 
 namespace FileConverter.Axis.Models;
 internal abstract class LandXMLSection
@@ -58,7 +62,7 @@ internal abstract class LandXMLSection
         var total = indexManager.TotalSections;
         var typeTotal = indexManager.GetTotalSectionOf(SectionType);
 
-        var startMarkLine = tw.CreateEntity<Line>(LayerHelper.Debug.axis_sectionMarks);
+        var startMarkLine = tw.CreateEntity<Line>(LandXMLLayers.LayerSectionMarks);
 
         startMarkLine.StartPoint = StartPoint;
 
@@ -66,7 +70,7 @@ internal abstract class LandXMLSection
         var dirRotated = StartDirection.RotateBy(Math.PI / 2, Vector3d.ZAxis).GetNormal() / 2;
         startMarkLine.EndPoint = startMarkLine.StartPoint.Add(dirRotated);
 
-        var dbText = tw.CreateEntity<DBText>(LayerHelper.Debug.axis_sectionMarks);
+        var dbText = tw.CreateEntity<DBText>(LandXMLLayers.LayerSectionMarks);
 
         dbText.Position = startMarkLine.StartPoint;
 
@@ -78,7 +82,7 @@ internal abstract class LandXMLSection
         dbText.TextString = s;
         dbText.Height = 0.5;
 
-        var endMarkLine = tw.CreateEntity<Line>(LayerHelper.Debug.axis_sectionMarks);
+        var endMarkLine = tw.CreateEntity<Line>(LandXMLLayers.LayerSectionMarks);
 
         endMarkLine.StartPoint = EndPoint;
 
@@ -87,7 +91,7 @@ internal abstract class LandXMLSection
         dirRotated = EndDirection.RotateBy(-Math.PI / 2, Vector3d.ZAxis).GetNormal();
         endMarkLine.EndPoint = endMarkLine.StartPoint.Add(dirRotated);
 
-        dbText = tw.CreateEntity<DBText>(LayerHelper.Debug.axis_sectionMarks);
+        dbText = tw.CreateEntity<DBText>(LandXMLLayers.LayerSectionMarks);
         // The end label is placed one direction step back so it does not overlap the following
         // section's start label.
         dbText.Position = endMarkLine.StartPoint.Add(EndDirection.Negate());
@@ -107,8 +111,8 @@ internal abstract class LandXMLSection
     }
     private void DrawDirections(TransactionWrapper tw)
     {
-        var dirLine = tw.CreateEntity<Polyline>(LayerHelper.Debug.axis_directions_start);
-        var dirLineEnd = tw.CreateEntity<Polyline>(LayerHelper.Debug.axis_directions_end);
+        var dirLine = tw.CreateEntity<Polyline>(LandXMLLayers.LayerStartDirections);
+        var dirLineEnd = tw.CreateEntity<Polyline>(LandXMLLayers.LayerEndDirections);
         dirLineEnd.Color = Colors.Color.FromColor(System.Drawing.Color.Orange);
 
         ArrowOptions a;

@@ -3,8 +3,12 @@ using FileConverter.Models.LandXML;
 using FileConverter.Services.Formats;
 using MyUtilities.Geometry;
 using System;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Point2d = Autodesk.AutoCAD.Geometry.Point2d;
+using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
+using Vector2d = Autodesk.AutoCAD.Geometry.Vector2d;
+using Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
 
 namespace FileConverter.Axis.Models;
 /// <summary>
@@ -51,7 +55,7 @@ internal class LandXMLSectionCurve : LandXMLSection
         newVec = MyUtilities.Geometry.Vector2d.XAxis;
         var endAngle = newVec.GetAngleRad(Center.GetVectorTo(EndPoint).To2d().FromCADVector());
 
-        var arc = tr.CreateEntity<Arc>(LayerHelper.Debug.axis_helpStructures);
+        var arc = tr.CreateEntity<Arc>(LandXMLLayers.LayerHelpStructures);
 
         // Abs keeps the helper arc valid even if a negative Diameter was stored.
         arc.Radius = Math.Abs(Diameter) / 2.0;

@@ -4,9 +4,9 @@ using FileConverter.Services.Formats;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
-using Transaction = ZwSoft.ZwCAD.DatabaseServices.Transaction;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Transaction = Autodesk.AutoCAD.DatabaseServices.Transaction;
 
 namespace FileConverter.Axis.Models
 {
@@ -76,7 +76,7 @@ namespace FileConverter.Axis.Models
 
             drawData.AddFinalEntity(this, resultPoly);
 
-            var center = tr.CreateEntity<Circle>(LayerHelper.Debug.axis_helpStructures);
+            var center = tr.CreateEntity<Circle>(LandXMLLayers.LayerHelpStructures);
 
             center.Center = Center;
             center.Diameter = Math.Abs(Diameter);

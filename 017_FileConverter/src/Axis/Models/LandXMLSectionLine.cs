@@ -1,6 +1,7 @@
 using CadPlugin.Common;
 using FileConverter.Services.Formats;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace FileConverter.Axis.Models;
 /// <summary>

@@ -1,13 +1,14 @@
+using CadPlugin.Common;
 using FileConverter.Models.LandXML;
 using FileConverter.Models.LandXML.Calculations.Stages;
 using FileConverter.Services.Formats;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
-using Colors = ZwSoft.ZwCAD.Colors;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Colors = Autodesk.AutoCAD.Colors;
 
 namespace FileConverter.Axis.Models;
 internal class LandXMLSectionSpiral : LandXMLSection
@@ -92,7 +93,7 @@ internal class LandXMLSectionSpiral : LandXMLSection
             // The centre lies one radius away from the start point, perpendicular to the start
             // direction on the inner side of the curve.
             end = start.Add(StartDirection.RotateBy(rotation, Vector3d.ZAxis) * StartRadius);
-            var s = tr.CreateEntity<Circle>(LayerHelper.Debug.axis_helpStructures_Spiral);
+            var s = tr.CreateEntity<Circle>(LandXMLLayers.LayerHelpStructuresSpiral);
             s.Center = end;
             s.Radius = StartRadius;
             s.Color = Colors.Color.FromColor(System.Drawing.Color.Blue);
@@ -103,7 +104,7 @@ internal class LandXMLSectionSpiral : LandXMLSection
             // Same for the end; for example EndRadius 200 places the centre 200 units from
             // EndPoint.
             var end2 = start.Add(EndDirection.RotateBy(rotation, Vector3d.ZAxis) * EndRadius);
-            var e = tr.CreateEntity<Circle>(LayerHelper.Debug.axis_helpStructures_Spiral);
+            var e = tr.CreateEntity<Circle>(LandXMLLayers.LayerHelpStructuresSpiral);
             e.Center = end2;
             e.Radius = EndRadius;
             e.Color = Colors.Color.FromColor(System.Drawing.Color.Red);

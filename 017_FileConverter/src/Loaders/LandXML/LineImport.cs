@@ -4,7 +4,7 @@ namespace FileConverter.Loaders.LandXML
 	using FileConverter.Loaders.LandXML.Core;
 	using FileConverter.Services.Formats;
 	using System.Xml.Linq;
-	using ZwSoft.ZwCAD.Geometry;
+	using Autodesk.AutoCAD.Geometry;
 
 	internal class LineImport : ImportBase
 	{

@@ -1,5 +1,5 @@
 using FileConverter.Models.LandXML;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
 
 namespace FileConverter.Models.DA40
 {

@@ -2,7 +2,7 @@ using CadPlugin.Common;
 using FileConverter.Helpers;
 using System;
 using System.Runtime.CompilerServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
 using Vector2d = MyUtilities.Geometry.Vector2d;
 
 namespace FileConverter.Models.DA40

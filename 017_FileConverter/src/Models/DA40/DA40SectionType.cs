@@ -1,6 +1,6 @@
 using FileConverter.Axis.Models; using FileConverter.Clothoide; using MyUtilities.Geometry; using System;
-using System.Collections.Generic; using System.Linq; using ZwSoft.ZwCAD.Geometry; using LineCAD = ZwSoft.ZwCAD.DatabaseServices.Line;
-using System.IO; using System.Runtime.InteropServices; using RDPro.Geometry;
+using System.Collections.Generic; using System.Linq; using Autodesk.AutoCAD.Geometry; using LineCAD = Autodesk.AutoCAD.DatabaseServices.Line;
+using System.IO; using System.Runtime.InteropServices;
 namespace FileConverter.Models.DA40
 {
     /// <summary>

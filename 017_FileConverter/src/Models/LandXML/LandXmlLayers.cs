@@ -1,7 +1,7 @@
 using CadPlugin.Common;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace FileConverter.Models.LandXML
 {

@@ -1,5 +1,5 @@
-using FileConverter.Common;
 using FileConverter.Models.DA40;
+using FileConverter.Models.DA40.Generator;
 using FileConverter.Models.LandXML;
 using System.Collections.Generic;
 using System.IO;

@@ -1,9 +1,8 @@
 using FileConverter.Models.DA40;
+using FileConverter.Models.DA40.Generator;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using FileConverter.Classes;
-using FileConverter.Common;
 using FileConverter.Models.LandXML;
 using FileConverter.Services.Converters.LandXML_DA40.Loaders;
 using FileConverter.Services.DA40.Models.Loaders.Core;

@@ -1,5 +1,3 @@
-using FileConverter.Classes;
-using FileConverter.Common;
 using FileConverter.Helpers;
 using FileConverter.Models.DA40;
 using FileConverter.Models.LandXML;
@@ -8,8 +6,9 @@ using FileConverter.Services.Formats;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace FileConverter.Services.DA40
 {

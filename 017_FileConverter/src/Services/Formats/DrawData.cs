@@ -1,8 +1,9 @@
 using FileConverter.Axis.Models;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using CadPlugin.Common;
 
 namespace FileConverter.Services.Formats
 {

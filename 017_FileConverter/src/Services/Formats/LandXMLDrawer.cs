@@ -7,9 +7,9 @@ namespace FileConverter.Services.Formats
 	using FileConverter.Services.LandXML.Loaders;
 	using System.Diagnostics;
 	using System.Linq;
-	using ZwSoft.ZwCAD.ApplicationServices;
-	using ZwSoft.ZwCAD.DatabaseServices;
-	using ZwSoft.ZwCAD.Geometry;
+	using Autodesk.AutoCAD.ApplicationServices;
+	using Autodesk.AutoCAD.DatabaseServices;
+	using Autodesk.AutoCAD.Geometry;
 
 	internal class LandXMLDrawer
 	{
@@ -35,7 +35,7 @@ namespace FileConverter.Services.Formats
 				Polyline diagPl = null;
 				if (drawManager.DrawDiagnosticsData) diagPl = tr.CreateEntity<Polyline>("123_Debug_Axis_PL_Points");
 				
-				pl.Color = ZwSoft.ZwCAD.Colors.Color.FromColor(System.Drawing.Color.Purple);
+				pl.Color = Autodesk.AutoCAD.Colors.Color.FromColor(System.Drawing.Color.Purple);
 
 				var data = new DrawData(diagPl, pl, drawManager.DrawDiagnosticsData);
 				foreach (var section in axis.Sections)

@@ -5,6 +5,7 @@ namespace FileConverter.Services.Formats
 	using FileConverter.Loaders.LandXML.Core;
 	using FileConverter.Models.LandXML;
 	using FileConverter.Services.LandXML.Loaders;
+	using System;
 	using System.Diagnostics;
 	using System.Linq;
 	using System.Xml.Linq;

@@ -1,6 +1,4 @@
 using CadPlugin.Common;
-using FileConverter.Classes;
-using FileConverter.Common;
 using FileConverter.Helpers;
 using FileConverter.Loaders.LandXML;
 using FileConverter.Loaders.LandXML.Core;
@@ -13,10 +11,10 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace FileConverter.Services.Formats
 {

@@ -1,10 +1,8 @@
-using FileConverter.Classes;
-using FileConverter.Common;
 using FileConverter.Services.LandXML;
 using System;
 using System.Linq;
 using System.Xml.Linq;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
 
 namespace FileConverter.Services.Formats
 {

@@ -2,7 +2,7 @@ namespace FileConverter.Services.LandXML
 {
 	using System;
 	using System.Linq;
-	using ZwSoft.ZwCAD.Geometry;
+	using Autodesk.AutoCAD.Geometry;
 
 	internal class Helper
 	{

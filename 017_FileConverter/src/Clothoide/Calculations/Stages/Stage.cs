@@ -1,5 +1,5 @@
 using FileConverter.Models.LandXML.Calculations.Stages; using System; using System.Collections.Generic;
-using System.Linq; using ZwSoft.ZwCAD.Geometry; using Cad = ZwSoft.ZwCAD;
+using System.Linq; using Autodesk.AutoCAD.Geometry; using Cad = Autodesk.AutoCAD;
 namespace FileConverter.Clothoide.Calculations.Stages
 {
     internal class ClothoideResult

@@ -2,7 +2,7 @@ using FileConverter.Axis.Format.LandXML.Models;
 using FileConverter.Axis.Models;
 using FileConverter.Services.Formats;
 using System.Xml.Linq;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
 
 namespace FileConverter.Loaders.LandXML.Core
 {

@@ -5,7 +5,7 @@ namespace FileConverter.Loaders.LandXML.Core
 	using FileConverter.Services.Formats;
 	using System;
 	using System.Xml.Linq;
-	using ZwSoft.ZwCAD.Geometry;
+	using Autodesk.AutoCAD.Geometry;
 
 	internal abstract class ImportBase
 	{

@@ -56,7 +56,7 @@ namespace FileConverter.Models.DA40.Generator
             return this;
         }
 
-        public DA40SectionLineGenerator AddDirectionAngle(ZwSoft.ZwCAD.Geometry.Vector2d direction)
+        public DA40SectionLineGenerator AddDirectionAngle(Autodesk.AutoCAD.Geometry.Vector2d direction)
         {
             var v = CADGraphicsConverter.FromCADVector(direction);
             // The direction is measured from the Y axis and wrapped to 0..360 degrees before it is
@@ -77,7 +77,7 @@ namespace FileConverter.Models.DA40.Generator
             return this;
         }
 
-        public DA40SectionLineGenerator AddPoint(ZwSoft.ZwCAD.Geometry.Point2d p)
+        public DA40SectionLineGenerator AddPoint(Autodesk.AutoCAD.Geometry.Point2d p)
         {
             var x = FormatDouble(p.X, 3, 12);
             var y = FormatDouble(p.Y, 3, 12);

@@ -1,11 +1,10 @@
 using System.Collections.Generic;
 using FileConverter.Axis.Models;
 using FileConverter.Clothoide.Calculations.Stages;
-using FileConverter.Clothoide.CurveFitters;
 using FileConverter.Models.LandXML.Calculations.Stages;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.Runtime;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
 using static System.Math;
 
 namespace FileConverter.Models.LandXML.Calculations

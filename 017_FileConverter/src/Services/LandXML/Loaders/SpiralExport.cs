@@ -4,7 +4,7 @@ using FileConverter.Loaders.LandXML.Core;
 using FileConverter.Services.Formats;
 using System;
 using System.Xml.Linq;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
 
 namespace FileConverter.Services.LandXML.Loaders
 {

@@ -4,8 +4,8 @@ using FileConverter.Models.LandXML;
 using FileConverter.Services.Formats;
 using System;
 using System.Xml.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace FileConverter.Services.LandXML.Loaders
 {

@@ -1,5 +1,5 @@
-using ZwSoft.ZwCAD.Geometry; using System.Collections.Generic; using System; using System.Linq;
-using FileConverter.Axis.Models; using FileConverter.Profile.Format.LandXML.Models;
+using Autodesk.AutoCAD.Geometry; using System.Collections.Generic; using System; using System.Linq;
+using FileConverter.Axis.Models;
 using FileConverter.Models.LandXML.Profiles;
 namespace FileConverter.Axis.Format.LandXML.Models
 {

@@ -1,10 +1,10 @@
 using FileConverter.Axis.Models;
 using FileConverter.Clothoide;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.Runtime;
-using Polyline = ZwSoft.ZwCAD.DatabaseServices.Polyline;
-using Spline = ZwSoft.ZwCAD.DatabaseServices.Spline;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
+using Polyline = Autodesk.AutoCAD.DatabaseServices.Polyline;
+using Spline = Autodesk.AutoCAD.DatabaseServices.Spline;
 
 namespace FileConverter.Models.LandXML.Calculations.Stages
 {
@@ -66,8 +66,8 @@ namespace FileConverter.Models.LandXML.Calculations.Stages
                 EndPoint = section.EndPoint,
                 StartRadius = cp.StartRadius,
                 EndRadius = cp.EndRadius,
-                StartL = ClothoideHelper.GetL(parameter: cp.A, startRadius: cp.StartRadius),
-                EndL = ClothoideHelper.GetL(parameter: cp.A, startRadius: cp.EndRadius),
+                StartL = ClothoideHelper.GetL(A: cp.A, R: cp.StartRadius),
+                EndL = ClothoideHelper.GetL(A: cp.A, R: cp.EndRadius),
                 A = cp.A,
                 L = cp.L,
                 ThetaRad = cp.Theta

@@ -1,5 +1,5 @@
 using FileConverter.Axis.Models; using FileConverter.Clothoide; using System.Collections.Generic;
-using FileConverter.Clothoide.Calculations.Stages; using ZwSoft.ZwCAD.ApplicationServices; using ZwSoft.ZwCAD.Geometry;
+using FileConverter.Clothoide.Calculations.Stages; using Autodesk.AutoCAD.ApplicationServices; using Autodesk.AutoCAD.Geometry;
 namespace FileConverter.Models.LandXML.Calculations.Stages
 {
     class StageManager

@@ -18,7 +18,7 @@ namespace FileConverter.Services.Converters.LandXML_DA40.Loaders
         protected override void FillInternal(DA40Section section)
         {
             DA40Clothoide clothoide = (DA40Clothoide)section;
-            double sign = clothoide.Rotation == Rotation.ccw ? 1 : -1;
+            double sign = clothoide.Rotation == Rotation.CounterClockwise ? 1 : -1;
 
             this.Buffer.ClothoideA = clothoide.A;
             this.Buffer.Radius = sign * clothoide.StartRadius;
@@ -31,7 +31,7 @@ namespace FileConverter.Services.Converters.LandXML_DA40.Loaders
         protected override void FillEndInternal(DA40Section section)
         {
             DA40Clothoide clothoide = (DA40Clothoide)section;
-            double sign = clothoide.Rotation == Rotation.ccw ? 1 : -1;
+            double sign = clothoide.Rotation == Rotation.CounterClockwise ? 1 : -1;
 
             Buffer.Radius = sign * clothoide.EndRadius;
         }

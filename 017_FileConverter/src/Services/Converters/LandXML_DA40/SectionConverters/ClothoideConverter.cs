@@ -3,8 +3,9 @@ using FileConverter.Axis.Models;
 using FileConverter.Models.DA40;
 using FileConverter.Services.Converters.DA40.SectionConverters.Core;
 using MyUtilities.Geometry;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Point2d = Autodesk.AutoCAD.Geometry.Point2d;
 
 namespace FileConverter.Services.Converters.LandXML_DA40.SectionConverters
 {

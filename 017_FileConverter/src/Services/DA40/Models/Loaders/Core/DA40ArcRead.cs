@@ -1,4 +1,3 @@
-using FileConverter.Common;
 using FileConverter.Models.DA40;
 using FileConverter.Models.LandXML;
 using System;
@@ -21,7 +20,7 @@ namespace FileConverter.Services.DA40.Models.Loaders.Core
             section.Radius = Math.Abs(current.Radius);
             // A positive radius means clockwise and a negative one counter-clockwise; the stored
             // radius is always positive.
-            section.Rotation = current.Radius > 0 ? Rotation.cw : Rotation.ccw;
+            section.Rotation = current.Radius > 0 ? Rotation.Clockwise : Rotation.CounterClockwise;
 
             return section;
         }

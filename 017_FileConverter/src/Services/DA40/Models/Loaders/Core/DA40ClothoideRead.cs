@@ -1,4 +1,3 @@
-using FileConverter.Common;
 using FileConverter.Models.DA40;
 using FileConverter.Models.LandXML;
 using System;
@@ -23,7 +22,7 @@ namespace FileConverter.Services.DA40.Models.Loaders.Core
             section.EndRadius = Math.Abs(next.Radius);
 
             // The turning direction comes from the sign of the parameter, not from the radii.
-            section.Rotation = current.ClothoideA > 0.0 ? Rotation.cw : Rotation.ccw;
+            section.Rotation = current.ClothoideA > 0.0 ? Rotation.Clockwise : Rotation.CounterClockwise;
 
             return section;
         }

@@ -1,4 +1,3 @@
-using FileConverter.Common;
 using FileConverter.Models.DA40;
 
 namespace FileConverter.Services.DA40.Models.Loaders.Core

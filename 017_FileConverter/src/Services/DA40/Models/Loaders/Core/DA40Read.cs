@@ -1,6 +1,7 @@
 using FileConverter.Models.DA40;
 using System;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace FileConverter.Services.DA40.Models.Loaders.Core
 {

@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+
+namespace CadPlugin.Common
+{
+    /// <summary> One polyline vertex: its point with the bulge and widths of the segment it starts. </summary>
+    public class PolylineVertex<T>
+    {
+        public PolylineVertex(T pt) : this(pt, 0.0, 0.0, 0.0)
+        {
+        }
+
+        public PolylineVertex(T pt, double bulge) : this(pt, bulge, 0.0, 0.0)
+        {
+        }
+
+        public PolylineVertex(T pt, double startWidth, double endWidth) : this(pt, 0.0, startWidth, endWidth)
+        {
+        }
+
+        public PolylineVertex(T pt, double bulge, double startWidth, double endWidth)
+        {
+            Point = pt;
+            Bulge = bulge;
+            StartWidth = startWidth;
+            EndWidth = endWidth;
+        }
+
+        public T Point { get; set; }
+        public double Bulge { get; set; }
+        public double StartWidth { get; set; }
+        public double EndWidth { get; set; }
+    }
+
+    public static class CADPolylineExtensions
+    {
+        /// <summary> Appends the points after the polyline's last vertex, straight segments. </summary>
+        public static void AddPoints(this Polyline pl, params Point2d[] points)
+            => AddPoints(pl, (IEnumerable<Point2d>)points);
+
+        public static void AddPoints(this Polyline pl, IEnumerable<Point2d> points)
+        {
+            foreach (var p in points)
+                pl.AddVertexAt(pl.NumberOfVertices, p, 0.0, 0.0, 0.0);
+        }
+
+        /// <summary> Appends the vertices after the polyline's last vertex, with bulges and widths. </summary>
+        public static void AddPoints(this Polyline pl, params PolylineVertex<Point2d>[] vertices)
+            => AddPoints(pl, (IEnumerable<PolylineVertex<Point2d>>)vertices);
+
+        public static void AddPoints(this Polyline pl, IEnumerable<PolylineVertex<Point2d>> vertices)
+        {
+            foreach (var v in vertices)
+                pl.AddVertexAt(pl.NumberOfVertices, v.Point, v.Bulge, v.StartWidth, v.EndWidth);
+        }
+
+        /// <summary> The polyline's vertices in order, with bulges and widths. </summary>
+        public static List<PolylineVertex<Point2d>> GetVertices(this Polyline pl)
+        {
+            var vertices = new List<PolylineVertex<Point2d>>();
+            for (int i = 0; i < pl.NumberOfVertices; i++)
+                vertices.Add(new PolylineVertex<Point2d>(pl.GetPoint2dAt(i), pl.GetBulgeAt(i), pl.GetStartWidthAt(i), pl.GetEndWidthAt(i)));
+            return vertices;
+        }
+    }
+}

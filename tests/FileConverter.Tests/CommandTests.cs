@@ -1,0 +1,98 @@
+using System.IO;
+using System.Linq;
+using Autodesk.AutoCAD.DatabaseServices;
+using Xunit;
+
+namespace FileConverter.Tests
+{
+    public class CommandTests
+    {
+        [Fact]
+        public void LoadLandXMLDrawsOnePolylinePerAlignmentOnItsLayer()
+        {
+            var xml = Samples.Write(Samples.NewDir(), "road.xml", Samples.LandXml);
+
+            var r = HostRun.Script("1234LoadLandXML", xml);
+
+            var axis = HostRun.Entities(r.Document).OfType<Polyline>().Single(p => p.Layer == "123_LandXML_Import_Axis_1");
+            // line 100 + clothoid 50 + arc 50, ending where the arc ends
+            Assert.Equal(200.0, axis.Length, 1);
+            var end = axis.GetPoint2dAt(axis.NumberOfVertices - 1);
+            Assert.Equal(198.241, end.X, 1);
+            Assert.Equal(14.419, end.Y, 1);
+            Assert.Contains("Axis (Axis 1) is drawn. Loaded lenght: 200.0000", r.Output);
+        }
+
+        [Fact]
+        public void LoadDA40DrawsTheAxisAndWritesGeneratedLandXML()
+        {
+            var dir = Samples.NewDir();
+            var da40 = Samples.Write(dir, "road.040", Samples.Da40);
+
+            var r = HostRun.Script("1234LoadDA40", da40);
+
+            var axis = HostRun.Entities(r.Document).OfType<Polyline>().Single(p => p.Layer.StartsWith("123_LandXML_Import"));
+            Assert.Equal(100.0, axis.Length, 3);
+            var generated = File.ReadAllText(Path.Combine(dir, "road.040 (generated).xml"));
+            Assert.Contains("<Line", generated);
+        }
+
+        [Theory]
+        [InlineData("No", 0)]
+        [InlineData("Yes", 1)]
+        public void ConvertLandXMLWritesDA40AndDA21PerAxis(string draw, int polylines)
+        {
+            var dir = Samples.NewDir();
+            var xml = Samples.Write(dir, "road.xml", Samples.LandXml);
+
+            var r = HostRun.Script("1234Convert_LandXML_DA40", xml, draw, "No");
+
+            var da40 = File.ReadAllLines(Path.Combine(dir, "road-1", "Axis 1.040"));
+            Assert.Equal(4, da40.Length); // line, clothoid, arc, end point
+            Assert.True(File.Exists(Path.Combine(dir, "road-1", "Axis 1.021")));
+            Assert.Contains("Axis 1: , [DA40] Axis 1.040, [DA21] Axis 1.021", r.Output);
+            Assert.Equal(polylines, HostRun.Entities(r.Document).OfType<Polyline>().Count(p => p.Layer == "123_LandXML_Import_Axis_1"));
+        }
+
+        [Fact]
+        public void ConvertDA40WritesLandXMLWithAlignmentAndProfile()
+        {
+            var dir = Samples.NewDir();
+            var da40 = Samples.Write(dir, "road.040", Samples.Da40);
+            var da21 = Samples.Write(dir, "road.021", Samples.Da21);
+
+            var r = HostRun.Script("1234Convert_DA40_LandXML", da40, da21);
+
+            var xml = File.ReadAllText(Path.Combine(dir, "road-1", "road.040.xml"));
+            Assert.Contains("<Alignment", xml);
+            Assert.Contains("<CircCurve", xml);
+            Assert.Contains("Conversion result: success", r.Output);
+        }
+
+        [Theory]
+        [InlineData("1234GenerateClothoide", null)]
+        [InlineData("1234GenerateClothoideBasic", "2")]
+        [InlineData("1234GenerateClothoideTransformed", "3")]
+        public void ClothoideCommandsDrawAPolyline(string command, string quadrant)
+        {
+            var r = quadrant == null ? HostRun.Script(command) : HostRun.Script(command, quadrant);
+
+            // the clothoid itself goes on the current layer, its diagnostics on 123_Debug_* layers
+            var pl = HostRun.Entities(r.Document).OfType<Polyline>().Single(p => p.Layer == "0");
+            Assert.True(pl.NumberOfVertices > 2);
+        }
+
+        [Fact]
+        public void BadDA40StationIsReportedWithItsLine()
+        {
+            var lines = Samples.Da40.Split('\n');
+            var bad = lines[0] + "\n" + lines[1].Substring(0, 5) + "   1x0.000" + lines[1].Substring(15) + "\n";
+            var da40 = Samples.Write(Samples.NewDir(), "bad.040", bad);
+
+            var r = HostRun.Script("1234LoadDA40", da40);
+
+            Assert.Contains("Invalid value of Station, on line 1", r.Output);
+            Assert.Empty(HostRun.Entities(r.Document));
+        }
+    }
+}
