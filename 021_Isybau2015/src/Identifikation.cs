@@ -11,34 +11,29 @@ using Isybau2015.Identifikations.Datenkollektives;
 using Isybau2015.Identifikations.Datenkollektives.Kennungens;
 using Isybau2015.Identifikations.Datenkollektives.Kennungens.Kollektivs;
 
-namespace Isybau2015
-{
+namespace Isybau2015 {
     /// <summary>
     /// Root of an ISYBAU exchange file: administrative data and the data collectives.
     /// Owners are side data (OwnershipManager) and are not part of the file.
     /// </summary>
-    public class Identifikation : IsybauObject
-    {
+    public class Identifikation : IsybauObject {
         public Admindaten Admindaten { get => Get<Admindaten>(); set => Set(value); }
         public Datenkollektive Datenkollektive { get => Get<Datenkollektive>(); set => Set(value); }
         public Owners Owners { get; } = new Owners();
 
-        public Identifikation()
-        {
+        public Identifikation() {
             Datenkollektive = new Datenkollektive(this);
         }
 
         /// <summary> Administrative data with an empty property and administration part. </summary>
-        public void AddDefaultAdminData()
-        {
+        public void AddDefaultAdminData() {
             Admindaten = new Admindaten(this);
             Admindaten.Liegenschaft = new Liegenschaft(Admindaten);
             Admindaten.Verwaltung = new Verwaltung(Admindaten);
         }
 
         /// <summary> Adds a master-data collective and its entry in Kennungen. </summary>
-        public Stammdatenkollektiv AddMainData(string kennung)
-        {
+        public Stammdatenkollektiv AddMainData(string kennung) {
             var stamm = new Stammdatenkollektiv(Datenkollektive) { Kennung = kennung };
             Datenkollektive.Stammdatenkollektiv.Add(stamm);
             AddKollektiv(kennung, k => new Stammdaten(k));
@@ -46,16 +41,14 @@ namespace Isybau2015
         }
 
         /// <summary> Adds a condition-data collective and its entry in Kennungen. </summary>
-        public Zustandsdatenkollektiv AddStatusData(string kennung)
-        {
+        public Zustandsdatenkollektiv AddStatusData(string kennung) {
             var zus = new Zustandsdatenkollektiv(Datenkollektive) { Kennung = kennung };
             Datenkollektive.Zustandsdatenkollektiv.Add(zus);
             AddKollektiv(kennung, k => new Zustandsdaten(k));
             return zus;
         }
 
-        void AddKollektiv(string kennung, Func<Kollektiv, object> kind)
-        {
+        void AddKollektiv(string kennung, Func<Kollektiv, object> kind) {
             if (Datenkollektive.Kennungen == null)
                 Datenkollektive.Kennungen = new Kennungen(Datenkollektive);
             var koll = new Kollektiv(Datenkollektive.Kennungen) { Kennung = kennung };
@@ -64,21 +57,17 @@ namespace Isybau2015
         }
     }
 
-    public static class IsybauLoader
-    {
+    public static class IsybauLoader {
         /// <summary>
         /// Reads an ISYBAU XML file. A file that is no XML, has another root than Identifikation,
         /// an unknown element or a value of the wrong kind raises IsybauFileFormatException.
         /// </summary>
-        public static Identifikation LoadFromXMLFile(string fileName)
-        {
+        public static Identifikation LoadFromXMLFile(string fileName) {
             XDocument doc;
-            try
-            {
+            try {
                 doc = XDocument.Load(fileName);
             }
-            catch (XmlException ex)
-            {
+            catch (XmlException ex) {
                 throw new IsybauFileFormatException($"File {fileName} is no XML file: {ex.Message}", ex);
             }
             if (doc.Root.Name.LocalName != nameof(Identifikation))
@@ -89,19 +78,16 @@ namespace Isybau2015
         }
     }
 
-    public static class IsybauSave
-    {
+    public static class IsybauSave {
         /// <summary>
         /// Writes the Identifikation as ISYBAU XML. addMCrLF ends lines with CR LF (else LF),
         /// indentXml indents the elements; mainData and statusData choose which collectives are written.
         /// </summary>
-        public static void SaveToXMLFile(string fileName, Identifikation id, bool addMCrLF, bool indentXml, bool mainData = true, bool statusData = true)
-        {
+        public static void SaveToXMLFile(string fileName, Identifikation id, bool addMCrLF, bool indentXml, bool mainData = true, bool statusData = true) {
             var root = IsybauXml.Write(nameof(Identifikation), id, part =>
                 (mainData || !(part is Stammdatenkollektiv || part is Kollektiv k && k.Auswahlelement is Stammdaten))
                 && (statusData || !(part is Zustandsdatenkollektiv || part is Kollektiv z && z.Auswahlelement is Zustandsdaten)));
-            var settings = new XmlWriterSettings
-            {
+            var settings = new XmlWriterSettings {
                 Indent = indentXml,
                 NewLineChars = addMCrLF ? "\r\n" : "\n",
                 NewLineHandling = NewLineHandling.Replace,
@@ -112,11 +98,9 @@ namespace Isybau2015
         }
     }
 
-    public static class GlobalData
-    {
+    public static class GlobalData {
         /// <summary> Parses a number written with a decimal point or a decimal comma. </summary>
-        public static double ParseDouble(string text)
-        {
+        public static double ParseDouble(string text) {
             return double.Parse(text.Trim().Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture);
         }
     }

@@ -21,7 +21,6 @@ namespace Isybau2015 {
         }
     }
 
-
     /// <summary>
     /// An Isybau Exception showing the IDs are already there
     /// </summary>

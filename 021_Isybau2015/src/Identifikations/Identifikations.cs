@@ -3,16 +3,14 @@ using System.Collections.Generic;
 using Isybau2015.Identifikations.Admindatens;
 using Isybau2015.Identifikations.Datenkollektives;
 
-namespace Isybau2015.Identifikations
-{
-    public class Admindaten : IsybauObject<Identifikation>
-    {
+namespace Isybau2015.Identifikations {
+    public class Admindaten : IsybauObject<Identifikation> {
         public Admindaten(Identifikation parent) : base(parent) { }
         public Liegenschaft Liegenschaft { get => Get<Liegenschaft>(); set => Set(value); }
         public Verwaltung Verwaltung { get => Get<Verwaltung>(); set => Set(value); }
     }
-    public class Datenkollektive : IsybauObject<Identifikation>
-    {
+
+    public class Datenkollektive : IsybauObject<Identifikation> {
         public Datenkollektive(Identifikation parent) : base(parent) { }
         public int Datenstatus { get => Get<int>(); set => Set(value); }
         public DateTime Erstellungsdatum { get => Get<DateTime>(); set => Set(value); }
@@ -23,10 +21,8 @@ namespace Isybau2015.Identifikations
     }
 }
 
-namespace Isybau2015.Identifikations.Admindatens
-{
-    public class Liegenschaft : IsybauObject<Admindaten>
-    {
+namespace Isybau2015.Identifikations.Admindatens {
+    public class Liegenschaft : IsybauObject<Admindaten> {
         public Liegenschaft(Admindaten parent) : base(parent) { }
         public string Liegenschaftsnummer { get => Get<string>(); set => Set(value); }
         public string Liegenschaftsbezeichnung { get => Get<string>(); set => Set(value); }
@@ -34,8 +30,8 @@ namespace Isybau2015.Identifikations.Admindatens
         public string Liegenschaftsort { get => Get<string>(); set => Set(value); }
         public string Objektnummer { get => Get<string>(); set => Set(value); }
     }
-    public class Verwaltung : IsybauObject<Admindaten>
-    {
+
+    public class Verwaltung : IsybauObject<Admindaten> {
         public Verwaltung(Admindaten parent) : base(parent) { }
         public int Zustaendigkeit { get => Get<int>(); set => Set(value); }
     }

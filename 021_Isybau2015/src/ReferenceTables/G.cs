@@ -2,8 +2,7 @@ using System;
 using System.Linq;
 using Isybau2015.Isybau2015.ReferenceTableEnums;
 
-namespace Isybau2015.ReferenceTables.G
-{
+namespace Isybau2015.ReferenceTables.G {
     /// <summary> Objektart. </summary>
     public class G100 : ReferenceTable<G100> { public G100() { Add("1", "Kante"); Add("2", "Knoten"); } }
 
@@ -14,19 +13,16 @@ namespace Isybau2015.ReferenceTables.G
     public enum PipeBending { Starr, Weich }
 
     /// <summary> Material, with the bending class of each material. </summary>
-    public class G102 : ReferenceTable<G102>
-    {
+    public class G102 : ReferenceTable<G102> {
         static readonly string[] weich = { "PE", "PP", "PVC", "GFK" };
 
-        public G102()
-        {
+        public G102() {
             Add("B", "Beton"); Add("STB", "Stahlbeton"); Add("STZ", "Steinzeug"); Add("GG", "Grauguss"); Add("MA", "Mauerwerk");
             Add("PE", "Polyethylen"); Add("PP", "Polypropylen"); Add("PVC", "Polyvinylchlorid"); Add("GFK", "Glasfaserverstaerkter Kunststoff");
         }
 
         /// <summary> Bending class of a material code, null for an unknown or empty code. </summary>
-        public PipeBending? GetBending(string material)
-        {
+        public PipeBending? GetBending(string material) {
             if (material == null || GetValue(material) == null)
                 return null;
             return weich.Contains(material) ? PipeBending.Weich : PipeBending.Starr;
@@ -41,8 +37,7 @@ namespace Isybau2015.ReferenceTables.G
     public class G106 : ReferenceTable<G106> { }
 
     /// <summary> Kantentyp. </summary>
-    public class G200 : ReferenceTable<G200>
-    {
+    public class G200 : ReferenceTable<G200> {
         public G200() { foreach (G200_Kantentyp t in Enum.GetValues(typeof(G200_Kantentyp))) Add(((int)t).ToString(), t.ToString()); }
     }
     /// <summary> Haltungsfunktion. </summary>
@@ -55,16 +50,14 @@ namespace Isybau2015.ReferenceTables.G
     public class G204 : ReferenceTable<G204> { }
 
     /// <summary> Profilart. </summary>
-    public class G205 : ReferenceTable<G205>
-    {
+    public class G205 : ReferenceTable<G205> {
         public G205() { foreach (G205_Profilart p in Enum.GetValues(typeof(G205_Profilart))) Add(((int)p).ToString(), p.ToString().Replace('_', ' ')); }
     }
     /// <summary> Anschlussart. </summary>
     public class G206 : ReferenceTable<G206> { }
 
     /// <summary> Knotentyp. </summary>
-    public class G300 : ReferenceTable<G300>
-    {
+    public class G300 : ReferenceTable<G300> {
         public G300() { foreach (G300_Knotentyp t in Enum.GetValues(typeof(G300_Knotentyp))) Add(((int)t).ToString(), t.ToString()); }
     }
     /// <summary> Schachtfunktion. </summary>

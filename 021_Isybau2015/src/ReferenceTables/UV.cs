@@ -1,5 +1,4 @@
-namespace Isybau2015.ReferenceTables.U
-{
+namespace Isybau2015.ReferenceTables.U {
     // Code lists of the condition data; the program asks only U103 by code.
     public class U100 : ReferenceTable<U100> { }
     /// <summary> Anlagentyp of an inspected object. </summary>
@@ -26,8 +25,7 @@ namespace Isybau2015.ReferenceTables.U
     public class U134 : ReferenceTable<U134> { }
 }
 
-namespace Isybau2015.ReferenceTables.V
-{
+namespace Isybau2015.ReferenceTables.V {
     /// <summary> GeoObjektart: 1 for a shaft's point, 4 and 5 for the line of a pipe and of a connection line. </summary>
     public class V101 : ReferenceTable<V101> { public V101() { Add("1", "Punkt"); Add("4", "Linie Haltung"); Add("5", "Linie Leitung"); } }
     public class V102 : ReferenceTable<V102> { }
@@ -35,8 +33,7 @@ namespace Isybau2015.ReferenceTables.V
     public class V104 : ReferenceTable<V104> { }
 }
 
-namespace Isybau2015.ReferenceTables.S
-{
+namespace Isybau2015.ReferenceTables.S {
     /// <summary> Bauwerksteil; A, E, G and Z are the parts of a pipe. </summary>
     public class S103 : ReferenceTable<S103> { public S103() { Add("A", "A"); Add("E", "E"); Add("G", "G"); Add("Z", "Z"); } }
 }

@@ -8,10 +8,8 @@ using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwassert
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens;
 using Isybau2015.ReferenceTables.G;
 
-namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs
-{
-    public class AbwassertechnischeAnlagen : IsybauObject<Stammdatenkollektiv>
-    {
+namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs {
+    public class AbwassertechnischeAnlagen : IsybauObject<Stammdatenkollektiv> {
         public AbwassertechnischeAnlagen(Stammdatenkollektiv parent) : base(parent) { }
         public string Objektbezeichnung { get => Get<string>(); set => Set(value); }
         public int Objektart { get => Get<int>(); set => Set(value); }
@@ -38,20 +36,20 @@ namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs
         /// <summary> The first geometry point with the given point attribute, else null. </summary>
         public Punkt GetPunktByAttribut(string attribut) => Geometrie?.GeometrieDaten?.Punkts.FirstOrDefault(p => p.PunktattributAbwasser == attribut);
     }
+
     /// <summary> Kind of an object (AbwassertechnischeAnlagen.Objektart). </summary>
     public enum Anlagenklasse { KANTE = 1, KNOTEN = 2 }
-    public static class AbwasserExtensions
-    {
+
+    public static class AbwasserExtensions {
         /// <summary> Name of the edge type (G200) or node type (G300) of the object, "" when it has none. </summary>
-        public static string GetSubtypeString(this AbwassertechnischeAnlagen ab)
-        {
+        public static string GetSubtypeString(this AbwassertechnischeAnlagen ab) {
             if (ab.Auswahlelement is Kante k) return G200.Instance.GetValue(k.KantenTyp.ToString()) ?? "";
             if (ab.Auswahlelement is Knoten n) return G300.Instance.GetValue(n.KnotenTyp.ToString()) ?? "";
             return "";
         }
     }
-    public class Auftrag : IsybauObject<Stammdatenkollektiv>
-    {
+
+    public class Auftrag : IsybauObject<Stammdatenkollektiv> {
         public Auftrag(Stammdatenkollektiv parent) : base(parent) { }
         public string Auftragsbezeichnung { get => Get<string>(); set => Set(value); }
         public bool AuftragsbezeichnungIsSet { get => IsSet(); set => SetIsSet(value); }
@@ -73,12 +71,10 @@ namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs
     }
 }
 
-namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens
-{
+namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens {
     using global::Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries;
     using global::Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Sanierungs;
-    public class Lage : IsybauObject<AbwassertechnischeAnlagen>
-    {
+    public class Lage : IsybauObject<AbwassertechnischeAnlagen> {
         public Lage(AbwassertechnischeAnlagen parent) : base(parent) { }
         public string Strassenschluessel { get => Get<string>(); set => Set(value); }
         public string StrassenschluesselFormatted => Formatted();
@@ -92,8 +88,8 @@ namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwas
         public string UeberschwemmungsgebietFormatted => Formatted();
         public string KommentarLage { get => Get<string>(); set => Set(value); }
     }
-    public class Umweltparameter : IsybauObject<AbwassertechnischeAnlagen>
-    {
+
+    public class Umweltparameter : IsybauObject<AbwassertechnischeAnlagen> {
         public Umweltparameter(AbwassertechnischeAnlagen parent) : base(parent) { }
         public int Abwasserart { get => Get<int>(); set => Set(value); }
         public string AbwasserartFormatted => Formatted();
@@ -104,13 +100,13 @@ namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwas
         public int Wasserschutzzone { get => Get<int>(); set => Set(value); }
         public string WasserschutzzoneFormatted => Formatted();
     }
-    public class Dokument : IsybauObject<AbwassertechnischeAnlagen>
-    {
+
+    public class Dokument : IsybauObject<AbwassertechnischeAnlagen> {
         public Dokument(AbwassertechnischeAnlagen parent) : base(parent) { }
         public string Dateiname { get => Get<string>(); set => Set(value); }
     }
-    public class Geometrie : IsybauObject<AbwassertechnischeAnlagen>
-    {
+
+    public class Geometrie : IsybauObject<AbwassertechnischeAnlagen> {
         public Geometrie(AbwassertechnischeAnlagen parent) : base(parent) { }
         public int GeoObjektart { get => Get<int>(); set => Set(value); }
         public int GeoObjekttyp { get => Get<int>(); set => Set(value); }
@@ -122,8 +118,8 @@ namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwas
         public string Kommentar { get => Get<string>(); set => Set(value); }
         public Geometriedaten GeometrieDaten { get => Get<Geometriedaten>(); set => Set(value); }
     }
-    public class Sanierung : IsybauObject<AbwassertechnischeAnlagen>
-    {
+
+    public class Sanierung : IsybauObject<AbwassertechnischeAnlagen> {
         public Sanierung(AbwassertechnischeAnlagen parent) : base(parent) { }
         public int ArtMassnahme { get => Get<int>(); set => Set(value); }
         public List<Massnahme> Massnahmes { get; } = new List<Massnahme>();

@@ -2,17 +2,15 @@ using System;
 using System.Collections.Generic;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries.Geometriedatens;
 
-namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries
-{
-    public class Geometriedaten : IsybauObject<Geometrie>
-    {
+namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries {
+    public class Geometriedaten : IsybauObject<Geometrie> {
         public Geometriedaten(Geometrie parent) : base(parent) { }
         public List<Punkt> Punkts { get; } = new List<Punkt>();
         public List<Kante> Kantes { get; } = new List<Kante>();
         public List<Polygon> Polygone { get; } = new List<Polygon>();
     }
-    public class Kante : IsybauObject<Geometriedaten>
-    {
+
+    public class Kante : IsybauObject<Geometriedaten> {
         public Kante(Geometriedaten parent) : base(parent) { }
         public Punkt Start { get => Get<Punkt>(); set => Set(value); }
         public Punkt Mitte { get => Get<Punkt>(); set => Set(value); }
@@ -20,10 +18,8 @@ namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwas
     }
 }
 
-namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries.Geometriedatens
-{
-    public class Punkt : IsybauObject<Geometriedaten>
-    {
+namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries.Geometriedatens {
+    public class Punkt : IsybauObject<Geometriedaten> {
         public Punkt(Geometriedaten parent) : base(parent) { }
         public string PunktattributAbwasser { get => Get<string>(); set => Set(value); }
         public double Rechtswert { get => Get<double>(); set => Set(value); }
@@ -33,18 +29,16 @@ namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwas
         public double Punkthoehe { get => Get<double>(); set => Set(value); }
         public bool PunkthoeheIsSet { get => IsSet(); set => SetIsSet(value); }
     }
-    public class Polygon : IsybauObject<Geometriedaten>
-    {
+
+    public class Polygon : IsybauObject<Geometriedaten> {
         public Polygon(Geometriedaten parent) : base(parent) { }
         public int PolygonArt { get => Get<int>(); set => Set(value); }
         public List<Polygons.Kante> Kantes { get; } = new List<Polygons.Kante>();
     }
 }
 
-namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries.Geometriedatens.Polygons
-{
-    public class Kante : IsybauObject<Polygon>
-    {
+namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries.Geometriedatens.Polygons {
+    public class Kante : IsybauObject<Polygon> {
         public Kante(Polygon parent) : base(parent) { }
         public Punkt Start { get => Get<Punkt>(); set => Set(value); }
         public Punkt Ende { get => Get<Punkt>(); set => Set(value); }

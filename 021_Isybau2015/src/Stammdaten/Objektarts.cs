@@ -5,15 +5,13 @@ using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwassert
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens.Schachts;
 
-namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts
-{
+namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts {
     /// <summary> The part chosen by an object's Objektart: a Kante or a Knoten. </summary>
-    public interface IObjektChild
-    {
+    public interface IObjektChild {
         AbwassertechnischeAnlagen Parent { get; }
     }
-    public class Kante : IsybauObject<AbwassertechnischeAnlagen>, IObjektChild
-    {
+
+    public class Kante : IsybauObject<AbwassertechnischeAnlagen>, IObjektChild {
         public Kante(AbwassertechnischeAnlagen parent) : base(parent) { }
         public int KantenTyp { get => Get<int>(); set => Set(value); }
         public string KantenTypComboBoxValue => ComboBoxValue();
@@ -38,8 +36,8 @@ namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwas
         public Profil Profil { get => Get<Profil>(); set => Set(value); }
         public IKanteChild Auswahlelement { get => Get<IKanteChild>(); set => Set(value); }
     }
-    public class Knoten : IsybauObject<AbwassertechnischeAnlagen>, IObjektChild
-    {
+
+    public class Knoten : IsybauObject<AbwassertechnischeAnlagen>, IObjektChild {
         public Knoten(AbwassertechnischeAnlagen parent) : base(parent) { }
         public int KnotenTyp { get => Get<int>(); set => Set(value); }
         public string KnotenTypComboBoxValue => ComboBoxValue();
@@ -48,37 +46,37 @@ namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwas
     }
 }
 
-namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Kantes
-{
+namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Kantes {
     /// <summary> The part chosen by an edge's KantenTyp: Haltung, Leitung, Rinne or Gerinne. </summary>
     public interface IKanteChild { }
+
     /// <summary> Kind of the node an edge runs into (Kante.KnotenAblaufTyp): a shaft or another edge. </summary>
     public enum KnotenAblaufTyp { KnotenAblaufTyp_ABW_Schacht = 0, KnotenAblaufTyp_ABW_Teileinsatz = 1 }
-    public class Haltung : IsybauObject<Kante>, IKanteChild
-    {
+
+    public class Haltung : IsybauObject<Kante>, IKanteChild {
         public Haltung(Kante parent) : base(parent) { }
         public int? HaltungsFunktion { get => Get<int?>(); set => Set(value); }
         public int Auskleidung { get => Get<int>(); set => Set(value); }
         public double Rohrlaenge { get => Get<double>(); set => Set(value); }
         public Anschlussdaten Anschlussdaten { get => Get<Anschlussdaten>(); set => Set(value); }
     }
-    public class Leitung : IsybauObject<Kante>, IKanteChild
-    {
+
+    public class Leitung : IsybauObject<Kante>, IKanteChild {
         public Leitung(Kante parent) : base(parent) { }
         public int? LeitungsFunktion { get => Get<int?>(); set => Set(value); }
     }
-    public class Rinne : IsybauObject<Kante>, IKanteChild
-    {
+
+    public class Rinne : IsybauObject<Kante>, IKanteChild {
         public Rinne(Kante parent) : base(parent) { }
         public int? RinnenFunktion { get => Get<int?>(); set => Set(value); }
     }
-    public class Gerinne : IsybauObject<Kante>, IKanteChild
-    {
+
+    public class Gerinne : IsybauObject<Kante>, IKanteChild {
         public Gerinne(Kante parent) : base(parent) { }
         public int? GerinnerFunktion { get => Get<int?>(); set => Set(value); }
     }
-    public class Profil : IsybauObject<Kante>
-    {
+
+    public class Profil : IsybauObject<Kante> {
         public Profil(Kante parent) : base(parent) { }
         public int ProfilID { get => Get<int>(); set => Set(value); }
         public string ProfilIDFormatted => Formatted();
@@ -94,19 +92,15 @@ namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwas
     }
 }
 
-namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Kantes.Haltungs
-{
-    public class Anschlussdaten : IsybauObject<Haltung>
-    {
+namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Kantes.Haltungs {
+    public class Anschlussdaten : IsybauObject<Haltung> {
         public Anschlussdaten(Haltung parent) : base(parent) { }
         public string Anschlussart { get => Get<string>(); set => Set(value); }
     }
 }
 
-namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens
-{
-    public class Schacht : IsybauObject<Knoten>
-    {
+namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens {
+    public class Schacht : IsybauObject<Knoten> {
         public Schacht(Knoten parent) : base(parent) { }
         public double Schachttiefe { get => Get<double>(); set => Set(value); }
         public bool SchachttiefeIsSet { get => IsSet(); set => SetIsSet(value); }
@@ -132,17 +126,15 @@ namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwas
         public UntereSchachtzone UntereSchachtzone { get => Get<UntereSchachtzone>(); set => Set(value); }
         public Unterteil Unterteil { get => Get<Unterteil>(); set => Set(value); }
     }
-    public class Bauwerk : IsybauObject<Knoten>
-    {
+
+    public class Bauwerk : IsybauObject<Knoten> {
         public Bauwerk(Knoten parent) : base(parent) { }
         public int Bauwerkstyp { get => Get<int>(); set => Set(value); }
     }
 }
 
-namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens.Schachts
-{
-    public class Abdeckung : IsybauObject<Schacht>
-    {
+namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens.Schachts {
+    public class Abdeckung : IsybauObject<Schacht> {
         public Abdeckung(Schacht parent) : base(parent) { }
         public string Deckelform { get => Get<string>(); set => Set(value); }
         public int Deckeltyp { get => Get<int>(); set => Set(value); }
@@ -162,8 +154,8 @@ namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwas
         public bool Schmutzfaenger { get => Get<bool>(); set => Set(value); }
         public string SchmutzfaengerFormatted => Formatted();
     }
-    public class Aufbau : IsybauObject<Schacht>
-    {
+
+    public class Aufbau : IsybauObject<Schacht> {
         public Aufbau(Schacht parent) : base(parent) { }
         public string Aufbauform { get => Get<string>(); set => Set(value); }
         public string MaterialAufbau { get => Get<string>(); set => Set(value); }
@@ -182,8 +174,8 @@ namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwas
         public bool Konus { get => Get<bool>(); set => Set(value); }
         public string KonusFormatted => Formatted();
     }
-    public class UntereSchachtzone : IsybauObject<Schacht>
-    {
+
+    public class UntereSchachtzone : IsybauObject<Schacht> {
         public UntereSchachtzone(Schacht parent) : base(parent) { }
         public string UntereSchachtzoneForm { get => Get<string>(); set => Set(value); }
         public string MaterialUnten { get => Get<string>(); set => Set(value); }
@@ -200,8 +192,8 @@ namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwas
         public bool Uebergangsplatte { get => Get<bool>(); set => Set(value); }
         public string UebergangsplatteFormatted => Formatted();
     }
-    public class Unterteil : IsybauObject<Schacht>
-    {
+
+    public class Unterteil : IsybauObject<Schacht> {
         public Unterteil(Schacht parent) : base(parent) { }
         public string Unterteilform { get => Get<string>(); set => Set(value); }
         public string MaterialUnterteil { get => Get<string>(); set => Set(value); }

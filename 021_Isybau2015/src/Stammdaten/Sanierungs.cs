@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Sanierungs.Massnahmens;
 
-namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Sanierungs
-{
-    public class Massnahme : IsybauObject<Sanierung>
-    {
+namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Sanierungs {
+    public class Massnahme : IsybauObject<Sanierung> {
         public Massnahme(Sanierung parent) : base(parent) { }
         public string BezeichnungMassnahme { get => Get<string>(); set => Set(value); }
         public string Verfahrensbezeichnung { get => Get<string>(); set => Set(value); }
@@ -17,10 +15,8 @@ namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwas
     }
 }
 
-namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Sanierungs.Massnahmens
-{
-    public class Lagedaten : IsybauObject<Massnahme>
-    {
+namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Sanierungs.Massnahmens {
+    public class Lagedaten : IsybauObject<Massnahme> {
         public Lagedaten(Massnahme parent) : base(parent) { }
         public double StationierungAnfang { get => Get<double>(); set => Set(value); }
         public bool StationierungAnfangIsSet { get => IsSet(); set => SetIsSet(value); }
@@ -35,8 +31,8 @@ namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwas
         public string Kommentar { get => Get<string>(); set => Set(value); }
         public bool KommentarIsSet { get => IsSet(); set => SetIsSet(value); }
     }
-    public class Materialkennwerte : IsybauObject<Massnahme>
-    {
+
+    public class Materialkennwerte : IsybauObject<Massnahme> {
         public Materialkennwerte(Massnahme parent) : base(parent) { }
         public string MaterialPrimaer { get => Get<string>(); set => Set(value); }
         public bool MaterialPrimaerIsSet { get => IsSet(); set => SetIsSet(value); }

@@ -5,10 +5,8 @@ using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.Inspiz
 using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Rohrleitungs;
 using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Rohrleitungs.Inspektionsdaten;
 
-namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions
-{
-    public class Rohrleitung : IsybauObject<OptischeInspektion>
-    {
+namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions {
+    public class Rohrleitung : IsybauObject<OptischeInspektion> {
         public Rohrleitung(OptischeInspektion parent) : base(parent) { }
         public int Rohrleitungstyp { get => Get<int>(); set => Set(value); }
         public string RohrleitungstypFormatted => Formatted();
@@ -25,8 +23,8 @@ namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.In
         public List<RZustand> RZustands { get; } = new List<RZustand>();
         public Rohrleitungs.Bewertung Bewertung { get => Get<Rohrleitungs.Bewertung>(); set => Set(value); }
     }
-    public class Knoten : IsybauObject<OptischeInspektion>
-    {
+
+    public class Knoten : IsybauObject<OptischeInspektion> {
         public Knoten(OptischeInspektion parent) : base(parent) { }
         public int ArtVideoreferenz { get => Get<int>(); set => Set(value); }
         public string ArtVideoreferenzFormatted => Formatted();
@@ -40,17 +38,15 @@ namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.In
     }
 }
 
-namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Knotens
-{
-    public class KGrunddaten : IsybauObject<Knoten>
-    {
+namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Knotens {
+    public class KGrunddaten : IsybauObject<Knoten> {
         public KGrunddaten(Knoten parent) : base(parent) { }
         public int ArtAuskleidung { get => Get<int>(); set => Set(value); }
         public string ArtAuskleidungFormatted => Formatted();
         public string Innenschutz { get => Get<string>(); set => Set(value); }
     }
-    public class Bewertung : IsybauObject<Knoten>
-    {
+
+    public class Bewertung : IsybauObject<Knoten> {
         public Bewertung(Knoten parent) : base(parent) { }
         public string Bewertungsverfahren { get => Get<string>(); set => Set(value); }
         public DateTime Bewertungsdatum { get => Get<DateTime>(); set => Set(value); }
@@ -74,11 +70,9 @@ namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.In
     }
 }
 
-namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Knotens.Inspektionsdaten
-{
+namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Knotens.Inspektionsdaten {
     using global::Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Knotens.Inspektionsdaten.KZustands;
-    public class KZustand : IsybauObject<Knoten>
-    {
+    public class KZustand : IsybauObject<Knoten> {
         public KZustand(Knoten parent) : base(parent) { }
         public string InspektionsKode { get => Get<string>(); set => Set(value); }
         public string Charakterisierung1 { get => Get<string>(); set => Set(value); }
@@ -106,11 +100,9 @@ namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.In
     }
 }
 
-namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Knotens.Inspektionsdaten.KZustands
-{
+namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Knotens.Inspektionsdaten.KZustands {
     using global::Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Knotens.Inspektionsdaten.KZustands.Klassifizierungs;
-    public class Klassifizierung : IsybauObject<KZustand>
-    {
+    public class Klassifizierung : IsybauObject<KZustand> {
         public Klassifizierung(KZustand parent) : base(parent) { }
         public double MaxSZeAuto { get => Get<double>(); set => Set(value); }
         public string MaxSZeAutoFormatted => Formatted();
@@ -122,26 +114,24 @@ namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.In
     }
 }
 
-namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Knotens.Inspektionsdaten.KZustands.Klassifizierungs
-{
-    public class Dichtheit : IsybauObject<Klassifizierung>
-    {
+namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Knotens.Inspektionsdaten.KZustands.Klassifizierungs {
+    public class Dichtheit : IsybauObject<Klassifizierung> {
         public Dichtheit(Klassifizierung parent) : base(parent) { }
         public double SZDeAuto { get => Get<double>(); set => Set(value); }
         public string SZDeAutoFormatted => Formatted();
         public int SKDeAuto { get => Get<int>(); set => Set(value); }
         public string SKDeAutoFormatted => Formatted();
     }
-    public class Standsicherheit : IsybauObject<Klassifizierung>
-    {
+
+    public class Standsicherheit : IsybauObject<Klassifizierung> {
         public Standsicherheit(Klassifizierung parent) : base(parent) { }
         public double SZSeAuto { get => Get<double>(); set => Set(value); }
         public string SZSeAutoFormatted => Formatted();
         public int SKSeAuto { get => Get<int>(); set => Set(value); }
         public string SKSeAutoFormatted => Formatted();
     }
-    public class Betriebssicherheit : IsybauObject<Klassifizierung>
-    {
+
+    public class Betriebssicherheit : IsybauObject<Klassifizierung> {
         public Betriebssicherheit(Klassifizierung parent) : base(parent) { }
         public double SZBeAuto { get => Get<double>(); set => Set(value); }
         public string SZBeAutoFormatted => Formatted();

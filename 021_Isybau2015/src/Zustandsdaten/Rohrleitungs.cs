@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Rohrleitungs.Inspektionsdaten.RZustands;
 
-namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Rohrleitungs
-{
-    public class RGrunddaten : IsybauObject<Rohrleitung>
-    {
+namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Rohrleitungs {
+    public class RGrunddaten : IsybauObject<Rohrleitung> {
         public RGrunddaten(Rohrleitung parent) : base(parent) { }
         public string KnotenZulauf { get => Get<string>(); set => Set(value); }
         public int KnotenZulaufTyp { get => Get<int>(); set => Set(value); }
@@ -31,8 +29,8 @@ namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.In
         public int ArtAuskleidung { get => Get<int>(); set => Set(value); }
         public string ArtAuskleidungFormatted => Formatted();
     }
-    public class Bewertung : IsybauObject<Rohrleitung>
-    {
+
+    public class Bewertung : IsybauObject<Rohrleitung> {
         public Bewertung(Rohrleitung parent) : base(parent) { }
         public string Bewertungsverfahren { get => Get<string>(); set => Set(value); }
         public string BewertungsverfahrenFormatted => Formatted();
@@ -57,10 +55,8 @@ namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.In
     }
 }
 
-namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Rohrleitungs.Inspektionsdaten
-{
-    public class RZustand : IsybauObject<Rohrleitung>
-    {
+namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Rohrleitungs.Inspektionsdaten {
+    public class RZustand : IsybauObject<Rohrleitung> {
         public RZustand(Rohrleitung parent) : base(parent) { }
         public double Station { get => Get<double>(); set => Set(value); }
         public string StationFormatted => Formatted();
@@ -99,13 +95,12 @@ namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.In
     }
 }
 
-namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Rohrleitungs.Inspektionsdaten.RZustands
-{
+namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Rohrleitungs.Inspektionsdaten.RZustands {
     using global::Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Rohrleitungs.Inspektionsdaten.RZustands.Klassifizierungs;
     /// <summary> Which of the two renovation codes RZustand.AuswahlelementSanierung holds. </summary>
     public enum AuswahlElementSanierung { BAKSanierung, BALSanierung }
-    public class Klassifizierung : IsybauObject<RZustand>
-    {
+
+    public class Klassifizierung : IsybauObject<RZustand> {
         public Klassifizierung(RZustand parent) : base(parent) { }
         public double MaxSZeAuto { get => Get<double>(); set => Set(value); }
         public string MaxSZeAutoFormatted => Formatted();
@@ -117,26 +112,24 @@ namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.In
     }
 }
 
-namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Rohrleitungs.Inspektionsdaten.RZustands.Klassifizierungs
-{
-    public class Dichtheit : IsybauObject<Klassifizierung>
-    {
+namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Rohrleitungs.Inspektionsdaten.RZustands.Klassifizierungs {
+    public class Dichtheit : IsybauObject<Klassifizierung> {
         public Dichtheit(Klassifizierung parent) : base(parent) { }
         public double SZDeAuto { get => Get<double>(); set => Set(value); }
         public string SZDeAutoFormatted => Formatted();
         public int SKDeAuto { get => Get<int>(); set => Set(value); }
         public string SKDeAutoFormatted => Formatted();
     }
-    public class Standsicherheit : IsybauObject<Klassifizierung>
-    {
+
+    public class Standsicherheit : IsybauObject<Klassifizierung> {
         public Standsicherheit(Klassifizierung parent) : base(parent) { }
         public double SZSeAuto { get => Get<double>(); set => Set(value); }
         public string SZSeAutoFormatted => Formatted();
         public int SKSeAuto { get => Get<int>(); set => Set(value); }
         public string SKSeAutoFormatted => Formatted();
     }
-    public class Betriebssicherheit : IsybauObject<Klassifizierung>
-    {
+
+    public class Betriebssicherheit : IsybauObject<Klassifizierung> {
         public Betriebssicherheit(Klassifizierung parent) : base(parent) { }
         public double SZBeAuto { get => Get<double>(); set => Set(value); }
         public string SZBeAutoFormatted => Formatted();

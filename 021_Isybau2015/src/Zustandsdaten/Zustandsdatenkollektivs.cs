@@ -5,17 +5,15 @@ using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.Filmes
 using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens;
 using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions;
 
-namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs
-{
-    public class Film : IsybauObject<Zustandsdatenkollektiv>
-    {
+namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs {
+    public class Film : IsybauObject<Zustandsdatenkollektiv> {
         public Film(Zustandsdatenkollektiv parent) : base(parent) { }
         public string Filmname { get => Get<string>(); set => Set(value); }
         public string Videoablagereferenz { get => Get<string>(); set => Set(value); }
         public List<FilmObjekt> Filmobjekts { get; } = new List<FilmObjekt>();
     }
-    public class InspizierteAbwassertechnischeAnlagen : IsybauObject<Zustandsdatenkollektiv>
-    {
+
+    public class InspizierteAbwassertechnischeAnlagen : IsybauObject<Zustandsdatenkollektiv> {
         public InspizierteAbwassertechnischeAnlagen(Zustandsdatenkollektiv parent) : base(parent) { }
         public string Objektbezeichnung { get => Get<string>(); set => Set(value); }
         public int Anlagentyp { get => Get<int>(); set => Set(value); }
@@ -31,10 +29,8 @@ namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs
     }
 }
 
-namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.Filmes.Films
-{
-    public class FilmObjekt : IsybauObject<Film>
-    {
+namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.Filmes.Films {
+    public class FilmObjekt : IsybauObject<Film> {
         public FilmObjekt(Film parent) : base(parent) { }
         public string Objektbezeichnung { get => Get<string>(); set => Set(value); }
         public int Typ { get => Get<int>(); set => Set(value); }
@@ -42,16 +38,14 @@ namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.Fi
     }
 }
 
-namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens
-{
-    public class Lage : IsybauObject<InspizierteAbwassertechnischeAnlagen>
-    {
+namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens {
+    public class Lage : IsybauObject<InspizierteAbwassertechnischeAnlagen> {
         public Lage(InspizierteAbwassertechnischeAnlagen parent) : base(parent) { }
         public string Strassenname { get => Get<string>(); set => Set(value); }
         public string Ortsteilname { get => Get<string>(); set => Set(value); }
     }
-    public class OptischeInspektion : IsybauObject<InspizierteAbwassertechnischeAnlagen>
-    {
+
+    public class OptischeInspektion : IsybauObject<InspizierteAbwassertechnischeAnlagen> {
         public OptischeInspektion(InspizierteAbwassertechnischeAnlagen parent) : base(parent) { }
         public DateTime Inspektionsdatum { get => Get<DateTime>(); set => Set(value); }
         public bool InspektionsdatumIsSet { get => IsSet(); set => SetIsSet(value); }
