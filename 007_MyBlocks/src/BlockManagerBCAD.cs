@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Teigha;
-using Teigha.DatabaseServices;
+using Autodesk.AutoCAD;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace MyBlocks
 {
@@ -32,7 +32,7 @@ namespace MyBlocks
             
             // Second argument true builds the database without an associated document.
             Database db = new Database(false, true);
-            db.ReadDwgFile(path + name, Teigha.DatabaseServices.FileOpenMode.OpenForReadAndAllShare, false, "");
+            db.ReadDwgFile(path + name, Autodesk.AutoCAD.DatabaseServices.FileOpenMode.OpenForReadAndAllShare, false, "");
 
 
             SingleBlockBCAD Block = new SingleBlockBCAD(name, path);

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace MyBlocks
 {

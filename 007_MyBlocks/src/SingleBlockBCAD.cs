@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using Teigha.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace MyBlocks
 {

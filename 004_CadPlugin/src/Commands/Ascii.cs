@@ -39,7 +39,7 @@ namespace CadPlugin.Commands
         {
             var layers = CADLayerHelper.GetLayers(document);
             var linetypes = CADLineTypeHelper.GetLineTypes(document);
-            var blockManager = new MyBlocks.BlockManagerACAD();
+            var blockManager = new MyBlocks.BlockManagerZWCAD();
             // When the dialog returns false, nothing is drawn and the command ends with only a
             // message.
             if (!_123ASCII.Program.ShowDialog(blockManager, layers, linetypes))
@@ -152,12 +152,12 @@ namespace CadPlugin.Commands
                     group.Layer = "0";
                 }
 
-                SingleBlockACAD singleBlock;
+                SingleBlockZWCAD singleBlock;
                 // If the block cannot be resolved, singleBlock stays null and the rows are drawn
                 // as plain points on the group layer.
                 try
                 {
-                    singleBlock = blockManager.GetSingleBlock(group.BlockName) as SingleBlockACAD;
+                    singleBlock = blockManager.GetSingleBlock(group.BlockName) as SingleBlockZWCAD;
                 }
                 catch (Exception)
                 {
@@ -329,10 +329,10 @@ namespace CadPlugin.Commands
                         group.Layer = "0";
                     }
 
-                    SingleBlockACAD singleBlock = null;
+                    SingleBlockZWCAD singleBlock = null;
                     try
                     {
-                        singleBlock = blockManager.GetSingleBlock(group.BlockName) as SingleBlockACAD;
+                        singleBlock = blockManager.GetSingleBlock(group.BlockName) as SingleBlockZWCAD;
                     }
                     catch (Exception)
                     {
@@ -464,9 +464,9 @@ namespace CadPlugin.Commands
         {
             var layers = CADLayerHelper.GetLayers(document);
             var linetypes = CADLineTypeHelper.GetLineTypes(document);
-            var blockManager = new MyBlocks.BlockManagerACAD();
+            var blockManager = new MyBlocks.BlockManagerZWCAD();
 
-            SingleBlockACAD singleBlock = null;
+            SingleBlockZWCAD singleBlock = null;
             // On cancel, nothing is drawn and no document is locked.
             if (!_123ASCII.Program.ShowDialog(blockManager, layers, linetypes))
             {
@@ -622,7 +622,7 @@ namespace CadPlugin.Commands
 
                 try
                 {
-                    singleBlock = blockManager.GetSingleBlock(group.BlockName) as SingleBlockACAD;
+                    singleBlock = blockManager.GetSingleBlock(group.BlockName) as SingleBlockZWCAD;
                 }
                 catch (Exception)
                 {
@@ -795,11 +795,11 @@ namespace CadPlugin.Commands
             }
         }
 
-        private static void GetSingleBlock(BlockManager manager, string name, ref SingleBlockACAD obj)
+        private static void GetSingleBlock(BlockManager manager, string name, ref SingleBlockZWCAD obj)
         {
             try
             {
-                obj = manager.GetSingleBlock(name) as SingleBlockACAD;
+                obj = manager.GetSingleBlock(name) as SingleBlockZWCAD;
             }
             catch (Exception ex)
             {

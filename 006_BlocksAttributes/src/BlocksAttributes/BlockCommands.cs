@@ -4,10 +4,10 @@ using GlobalConfig;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.Runtime;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
 
 namespace BlocksAttributes
 {
@@ -138,11 +138,11 @@ namespace BlocksAttributes
         /// Rebuilds the frame, leader and hatch of each selected labelled block. Plain inserts that
         /// are not labelled blocks are skipped.
         /// </summary>
-        public static void BlockRefresh(ZwSoft.ZwCAD.ApplicationServices.Document doc, Database db, Editor ed)
+        public static void BlockRefresh(Autodesk.AutoCAD.ApplicationServices.Document doc, Database db, Editor ed)
         {
             using (var tr = db.TransactionManager.StartTransaction())
             {
-                var data = new GlobalConfig.TransactionData(tr, doc, db);
+                var data = new TransactionData(tr, doc, db);
                 var blocks = selectBlockReferences(data, true);
                 if (blocks != null)
                 {
@@ -175,7 +175,7 @@ namespace BlocksAttributes
         /// When blockReferencesIds is given, no prompts are shown and elems is used as is.
         /// Otherwise the user selects inserts and chooses all elements or a dialog subset.
         /// </summary>
-        public static void BlockCreate(ZwSoft.ZwCAD.ApplicationServices.Document doc, Database db, Editor ed, IEnumerable<ObjectId> blockReferencesIds = null, SelectedBlockElements elems = null)
+        public static void BlockCreate(Autodesk.AutoCAD.ApplicationServices.Document doc, Database db, Editor ed, IEnumerable<ObjectId> blockReferencesIds = null, SelectedBlockElements elems = null)
         {
             try {
                 List<ObjectIdCollection> idCollections = new List<ObjectIdCollection>();
@@ -280,7 +280,7 @@ namespace BlocksAttributes
             }
         }
 
-        public static void BlockBoxRemove(ZwSoft.ZwCAD.ApplicationServices.Document doc, Database db, Editor ed)
+        public static void BlockBoxRemove(Autodesk.AutoCAD.ApplicationServices.Document doc, Database db, Editor ed)
         {
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
@@ -298,7 +298,7 @@ namespace BlocksAttributes
                 }
             }
         }
-        public static void BlockBoxCreate(ZwSoft.ZwCAD.ApplicationServices.Document doc, Database db, Editor ed)
+        public static void BlockBoxCreate(Autodesk.AutoCAD.ApplicationServices.Document doc, Database db, Editor ed)
         {
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
@@ -317,7 +317,7 @@ namespace BlocksAttributes
             }
         }
 
-        public static void BlockLeaderCreate(ZwSoft.ZwCAD.ApplicationServices.Document doc, Database db, Editor ed)
+        public static void BlockLeaderCreate(Autodesk.AutoCAD.ApplicationServices.Document doc, Database db, Editor ed)
         {
             using (Transaction tr = db.TransactionManager.StartTransaction()) {
                 var data = new TransactionData(tr, doc, db);
@@ -333,7 +333,7 @@ namespace BlocksAttributes
                 }
             }
         }
-        public static void BlockLeaderRemove(ZwSoft.ZwCAD.ApplicationServices.Document doc, Database db, Editor ed)
+        public static void BlockLeaderRemove(Autodesk.AutoCAD.ApplicationServices.Document doc, Database db, Editor ed)
         {
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
@@ -354,7 +354,7 @@ namespace BlocksAttributes
             }
         }
 
-        public static void BlockHatchCreate(ZwSoft.ZwCAD.ApplicationServices.Document doc, Database db, Editor ed)
+        public static void BlockHatchCreate(Autodesk.AutoCAD.ApplicationServices.Document doc, Database db, Editor ed)
         {
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
@@ -373,7 +373,7 @@ namespace BlocksAttributes
             }
         }
 
-        public static void BlockHatchRemove(ZwSoft.ZwCAD.ApplicationServices.Document doc, Database db, Editor ed)
+        public static void BlockHatchRemove(Autodesk.AutoCAD.ApplicationServices.Document doc, Database db, Editor ed)
         {
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
@@ -396,7 +396,7 @@ namespace BlocksAttributes
         /// Deletes the labelled block data for the given references, or for one picked reference
         /// when no ids are passed.
         /// </summary>
-        public static void BlockRemove(ZwSoft.ZwCAD.ApplicationServices.Document doc, Database db, Editor ed, IEnumerable<ObjectId> blockReferenceId = null)
+        public static void BlockRemove(Autodesk.AutoCAD.ApplicationServices.Document doc, Database db, Editor ed, IEnumerable<ObjectId> blockReferenceId = null)
         {
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
@@ -429,7 +429,7 @@ namespace BlocksAttributes
             }
         }
 
-        public static void BlockAttributesReset(ZwSoft.ZwCAD.ApplicationServices.Document doc, Database db, Editor ed)
+        public static void BlockAttributesReset(Autodesk.AutoCAD.ApplicationServices.Document doc, Database db, Editor ed)
         {
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
@@ -452,7 +452,7 @@ namespace BlocksAttributes
         /// Drags the attributes of a block, together with its frame and leader if present, while
         /// the insertion stays put. Changes are kept only when the drag ends with OK.
         /// </summary>
-        public static void BlockMove(ZwSoft.ZwCAD.ApplicationServices.Document doc, Database db, Editor ed)
+        public static void BlockMove(Autodesk.AutoCAD.ApplicationServices.Document doc, Database db, Editor ed)
         {
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
@@ -557,7 +557,7 @@ namespace BlocksAttributes
         /// Drags the block reference itself relative to its attributes, frame and leader, using the
         /// picked cursor point as base.
         /// </summary>
-        public static void BlockCenterMove(ZwSoft.ZwCAD.ApplicationServices.Document doc, Database db, Editor ed)
+        public static void BlockCenterMove(Autodesk.AutoCAD.ApplicationServices.Document doc, Database db, Editor ed)
         {
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
@@ -646,7 +646,7 @@ namespace BlocksAttributes
         /// Refreshes every labelled block in the drawing in one transaction, with modification
         /// events suspended until it finishes or fails.
         /// </summary>
-        public static void AllBlocksRefresh(ZwSoft.ZwCAD.ApplicationServices.Document doc, Database db, Editor ed)
+        public static void AllBlocksRefresh(Autodesk.AutoCAD.ApplicationServices.Document doc, Database db, Editor ed)
         {
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {

@@ -1,5 +1,5 @@
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.ApplicationServices;
 
 
 namespace BlocksAttributes

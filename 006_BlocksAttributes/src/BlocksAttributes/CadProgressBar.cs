@@ -1,6 +1,6 @@
 using System;
 
-using ZwSoft.ZwCAD.Runtime;
+using Autodesk.AutoCAD.Runtime;
 using System.Windows.Forms;
 
 namespace BlocksAttributes

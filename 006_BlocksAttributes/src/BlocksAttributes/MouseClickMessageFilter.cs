@@ -1,12 +1,12 @@
 using System.Diagnostics;
 using System.Windows.Forms;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.Runtime;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
 using BlocksAttributes.C123Blocks;
-using ZwSoft.ZwCAD.ApplicationServices;
+using Autodesk.AutoCAD.ApplicationServices;
 namespace BlocksAttributes
 {
     public class MyCommands

@@ -1,14 +1,13 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using System.Windows.Forms;
 
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.Runtime;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.BoundaryRepresentation;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.BoundaryRepresentation;
 using BlocksAttributes.C123Blocks;
 
 namespace BlocksAttributes
@@ -338,6 +337,26 @@ namespace BlocksAttributes
                 }
                 catch { }
             }
+        }
+
+        /// <summary>
+        /// Id of the layer of that name; a missing layer is created, with the colour when one is
+        /// given (an existing layer keeps its colour).
+        /// </summary>
+        public ObjectId GetLayerObjectId(string layerName, Autodesk.AutoCAD.Colors.Color color = null)
+        {
+            if (LayerTable.Has(layerName))
+                return LayerTable[layerName];
+
+            var layer = new LayerTableRecord();
+            layer.Name = layerName;
+            if (color != null)
+                layer.Color = color;
+            if (!LayerTable.IsWriteEnabled)
+                LayerTable.UpgradeOpen();
+            ObjectId id = LayerTable.Add(layer);
+            Transaction.AddNewlyCreatedDBObject(layer, true);
+            return id;
         }
     }
 }

@@ -18,6 +18,10 @@ namespace ProgramInfo
             var process = Process.GetCurrentProcess();
             var module = process.MainModule;
             var version = module.FileVersionInfo;
+            // Under Mono the main module is the runtime (mono-sgen), whose version info is empty;
+            // the host program is then the entry assembly.
+            if (version.CompanyName == null && System.Reflection.Assembly.GetEntryAssembly() != null)
+                version = FileVersionInfo.GetVersionInfo(System.Reflection.Assembly.GetEntryAssembly().Location);
 
             // BricsCAD is tested first, so a host matching both name sets counts as BricsCAD only.
             if (version.CompanyName.ToLower().Contains("bricsys")

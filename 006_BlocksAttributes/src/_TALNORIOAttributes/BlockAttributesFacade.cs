@@ -2,9 +2,9 @@ using BlocksAttributes;
 using BlocksAttributes.BlockElementsForm;
 using System.Collections.Generic;
 using System;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 using System.Linq;
 using BlocksAttributes.C123Blocks;
 

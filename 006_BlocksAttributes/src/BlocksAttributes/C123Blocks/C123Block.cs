@@ -1,5 +1,5 @@
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,6 +25,14 @@ namespace BlocksAttributes.C123Blocks
         public static string WELBEBEXBlock_Hatch = "hatch";
 
         public static string C123ExtensionBlock = "C123Block";
+
+        /// <summary> Vertex indexes of an underline leader: insertion point, then the underline's two ends. </summary>
+        public enum WELBEBEX_NOD_LeaderCorners
+        {
+            Center = 0,
+            Corner1 = 1,
+            Corner2 = 2
+        }
         #endregion
 
         #region private properties
@@ -100,7 +108,7 @@ namespace BlocksAttributes.C123Blocks
                     {
                         // The dictionary key is a decimal handle string, and here it is turned
                         // back into an ObjectId.
-                        var oId = data.Database.GetObjectId(id);
+                        var oId = data.Database.GetObjectId(false, new Handle(id), 0);
                         BlockReference br = null;
                         try
                         {
@@ -316,10 +324,10 @@ namespace BlocksAttributes.C123Blocks
                     var boxId = block.GetAt(b);
                     var dbObj = data.Transaction.GetObject(boxId, OpenMode.ForWrite);
                     var xRecord = dbObj as Xrecord;
-                    var value = xRecord.Data.GetHandle(0).Value;
+                    var value = ((Handle)xRecord.Data.AsArray()[0].Value).Value;
                     try
                     {
-                        data.Transaction.GetObject(data.Database.GetObjectId(value), OpenMode.ForWrite).Erase();
+                        data.Transaction.GetObject(data.Database.GetObjectId(false, new Handle(value), 0), OpenMode.ForWrite).Erase();
                     }catch(Exception e)
                     {
                         Debug.WriteLine($"{e.Message} happened when trying to erase {objName}!");
@@ -375,7 +383,7 @@ namespace BlocksAttributes.C123Blocks
             Xrecord extentionBlock = (Xrecord)data.Transaction.GetObject(extentionBlockId, OpenMode.ForRead);
             // A generated shape carries the owning block's handle as the first value of its
             // "C123Block" extension record.
-            Handle handle = extentionBlock.Data.GetHandle(0);
+            Handle handle = (Handle)extentionBlock.Data.AsArray()[0].Value;
 
             ObjectId blockReferenceId = data.Database.GetObjectId(false, handle, 0);
             if (blockReferenceId == ObjectId.Null) return null;

@@ -1,6 +1,6 @@
 using System.Diagnostics;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BlocksAttributes.C123Blocks
 {
@@ -25,7 +25,7 @@ namespace BlocksAttributes.C123Blocks
                     // Opened lazily and cached; Delete and Create reset the cache so a stale
                     // object is never returned.
                     if (_entity == null)
-                        _entity = block.TransactionData.Transaction.GetObject(block.TransactionData.Database.GetObjectId(Handle), OpenMode.ForRead) as T;
+                        _entity = block.TransactionData.Transaction.GetObject(block.TransactionData.Database.GetObjectId(false, new Handle(Handle), 0), OpenMode.ForRead) as T;
                     return _entity;
                 }
                 else
@@ -54,12 +54,12 @@ namespace BlocksAttributes.C123Blocks
                 Xrecord xrecord = dbObject as Xrecord;
                 // The Xrecord holds exactly one value, the entity handle, at index 0, as written
                 // by Create.
-                Handle = xrecord.Data.GetHandle(0).Value;
+                Handle = ((Handle)xrecord.Data.AsArray()[0].Value).Value;
 
                 // Do the object validity check
                 try
                 {
-                    ObjectId id = block.TransactionData.Database.GetObjectId(Handle);
+                    ObjectId id = block.TransactionData.Database.GetObjectId(false, new Handle(Handle), 0);
                     // Throws when the handle no longer resolves to a live object, for example
                     // after the entity was erased outside this code; the catch then drops the
                     // dangling entry so later lookups do not fail again.

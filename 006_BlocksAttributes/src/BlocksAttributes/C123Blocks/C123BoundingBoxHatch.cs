@@ -1,6 +1,6 @@
 using System.Drawing;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BlocksAttributes.C123Blocks
 {
@@ -14,9 +14,9 @@ namespace BlocksAttributes.C123Blocks
             if (!colorSet)
             {
 #if DARK
-                hatchColor = ZwSoft.ZwCAD.Colors.Color.FromRgb(33, 40, 48);
+                hatchColor = Autodesk.AutoCAD.Colors.Color.FromRgb(33, 40, 48);
 #else
-                hatchColor = ZwSoft.ZwCAD.Colors.Color.FromRgb(254, 254, 254);
+                hatchColor = Autodesk.AutoCAD.Colors.Color.FromRgb(254, 254, 254);
 #endif
                 colorSet = true;
                 block.TransactionData.GetLayerObjectId(block.HatchLayerName, hatchColor);
@@ -51,7 +51,7 @@ namespace BlocksAttributes.C123Blocks
             return h;
         }
         static private bool colorSet = false;
-        static private ZwSoft.ZwCAD.Colors.Color hatchColor;
+        static private Autodesk.AutoCAD.Colors.Color hatchColor;
         public static bool UseHatch = true;
         public override void Create()
         {

@@ -1,7 +1,7 @@
 using System;
 using GlobalConfig;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BlocksAttributes.C123Blocks
 {
@@ -77,8 +77,8 @@ namespace BlocksAttributes.C123Blocks
                 edgeCrossCoordinate = new Point2d(center.X + 0.5, center.Y + 0.5); // Magic number for offset when error ocurs
             // Inserting at 0 twice gives the order edge point, center; the old vertices are pushed
             // back and trimmed.
-            leader.AddVertexAt(0, center);
-            leader.AddVertexAt(0, edgeCrossCoordinate);
+            leader.AddVertexAt(0, center, 0, 0, 0);
+            leader.AddVertexAt(0, edgeCrossCoordinate, 0, 0, 0);
 
             // Remove the rest
             while (leader.NumberOfVertices > 2)
@@ -104,18 +104,18 @@ namespace BlocksAttributes.C123Blocks
             center = center.Add(moveCenter);
             corner1 = corner1.Add(moveUnderline);
             corner2 = corner2.Add(moveUnderline);
-            leader.AddVertexAt(0, center);
+            leader.AddVertexAt(0, center, 0, 0, 0);
             // When the underline lies left of the center, the leader meets it at its right end;
             // otherwise at its left end.
             if (corner2.X < center.X)
             {
-                leader.AddVertexAt(1, corner2);
-                leader.AddVertexAt(2, corner1);
+                leader.AddVertexAt(1, corner2, 0, 0, 0);
+                leader.AddVertexAt(2, corner1, 0, 0, 0);
             }
             else
             {
-                leader.AddVertexAt(1, corner1);
-                leader.AddVertexAt(2, corner2);
+                leader.AddVertexAt(1, corner1, 0, 0, 0);
+                leader.AddVertexAt(2, corner2, 0, 0, 0);
             }
             while (leader.NumberOfVertices > 3) leader.RemoveVertexAt(leader.NumberOfVertices - 1);
         }
@@ -159,9 +159,9 @@ namespace BlocksAttributes.C123Blocks
             Point2d underlineEnd = new Point2d(underlinePosition.X + attributeReferencePosition.X,
                 underlinePosition.Y + attributeReferencePosition.Y);
             Point2d end = new Point2d(attributeReferencePosition.X, attributeReferencePosition.Y);
-            LeaderLine.AddVertexAt(0, blockReferencePosition);
-            LeaderLine.AddVertexAt(1, end);
-            LeaderLine.AddVertexAt(2, underlineEnd);
+            LeaderLine.AddVertexAt(0, blockReferencePosition, 0, 0, 0);
+            LeaderLine.AddVertexAt(1, end, 0, 0, 0);
+            LeaderLine.AddVertexAt(2, underlineEnd, 0, 0, 0);
             // Zero offsets only reorder the three just-inserted points and trim the old vertices.
             RefreshWithUnderline(LeaderLine, new Vector2d(), new Vector2d());
             LeaderLine.Elevation = BlockReference.Position.Z;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace BlocksAttributes.C123Blocks
 {

@@ -1,0 +1,8 @@
+namespace ProgramInfo
+{
+    public enum ProgramVendor
+    {
+        AUTOCAD,
+        BRICSCAD
+    }
+}
