@@ -141,3 +141,9 @@ namespace Autodesk.AutoCAD.Windows.ToolPalette
     // Imported by the code, nothing taken from it: a namespace exists only with a type in it.
     internal static class NamespaceMarker { }
 }
+
+namespace Autodesk.AutoCAD.Internal
+{
+    // Imported by the code, nothing taken from it: a namespace exists only with a type in it.
+    internal static class NamespaceMarker { }
+}

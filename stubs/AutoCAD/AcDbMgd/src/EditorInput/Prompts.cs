@@ -146,6 +146,8 @@ namespace Autodesk.AutoCAD.EditorInput
         public PromptIntegerOptions(string message) : base(message) { }
         public bool AllowNone { get; set; }
         public bool AllowArbitraryInput { get; set; }
+        public bool AllowNegative { get; set; } = true;
+        public bool AllowZero { get; set; } = true;
         public int LowerLimit { get; set; } = int.MinValue;
         public int UpperLimit { get; set; } = int.MaxValue;
         public bool UseDefaultValue { get; set; }
@@ -157,6 +159,8 @@ namespace Autodesk.AutoCAD.EditorInput
         double defaultValue;
         public PromptDoubleOptions(string message) : base(message) { }
         public bool AllowNone { get; set; }
+        public bool AllowNegative { get; set; } = true;
+        public bool AllowZero { get; set; } = true;
         public bool AllowArbitraryInput { get; set; }
         public bool UseDefaultValue { get; set; }
         public double DefaultValue { get => defaultValue; set { defaultValue = value; UseDefaultValue = true; } }
