@@ -22,7 +22,7 @@ namespace Inventory.View.Orders.DataProviders
             {
                 // Built once from reference table S103 without the pipe codes and cached as an
                 // array, so later calls return the same list.
-                bauwerksteil = S.S103.Instance.Values.Where(x => !IsPipeBauwerksteil(x.Key)).Select(x => new ComboBoxDisplayItem(x.Key, x.Value)).ToArray();
+                bauwerksteil = Isybau2015.ReferenceTables.S.S103.Instance.Values.Where(x => !IsPipeBauwerksteil(x.Key)).Select(x => new ComboBoxDisplayItem(x.Key, x.Value)).ToArray();
             }
             return bauwerksteil;
         }
