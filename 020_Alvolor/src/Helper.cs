@@ -1,15 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace Alvolor
 {
     public static class Helper
     {
-        public static ZwSoft.ZwCAD.EditorInput.Editor editor;
-        public static ZwSoft.ZwCAD.DatabaseServices.Database database;
+        public static Autodesk.AutoCAD.EditorInput.Editor editor;
+        public static Autodesk.AutoCAD.DatabaseServices.Database database;
         public static ObjectId polylineForDelId;
         public static bool DeletePolyline;
 
@@ -104,7 +104,7 @@ namespace Alvolor
         public static List<LineSegment3d> GetTangentsToCircle(this CircularArc3d circle, CircularArc3d other)
         {
             Vector3d cirlceNormal = circle.Normal;
-            Plane curvePlane = new Plane(ZwSoft.ZwCAD.Geometry.Point3d.Origin, cirlceNormal);
+            Plane curvePlane = new Plane(Autodesk.AutoCAD.Geometry.Point3d.Origin, cirlceNormal);
             Matrix3d mat = Matrix3d.WorldToPlane(curvePlane);
             double circleZ = circle.Center.TransformBy(mat).Z;
             double otherZ = other.Center.TransformBy(mat).Z;
@@ -229,7 +229,7 @@ namespace Alvolor
             using (Transaction tr = database.TransactionManager.StartTransaction())
             {
                 // Entities that are not curves give null here, and the next line then throws.
-                var entity = tr.GetObject(objectId, OpenMode.ForWrite) as ZwSoft.ZwCAD.DatabaseServices.Curve;
+                var entity = tr.GetObject(objectId, OpenMode.ForWrite) as Autodesk.AutoCAD.DatabaseServices.Curve;
                 entity.Erase(true);
                 tr.Commit();
             }
@@ -253,9 +253,9 @@ namespace Alvolor
         /// Creates the layer only if it is missing and never changes an existing layer's colour;
         /// despite the name, it does not make the layer current.
         /// </summary>
-        public static void CreateAndAssignALayer(string sLayerName, ZwSoft.ZwCAD.Colors.Color color)
+        public static void CreateAndAssignALayer(string sLayerName, Autodesk.AutoCAD.Colors.Color color)
         {
-            ZwSoft.ZwCAD.ApplicationServices.Document doc = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+            Autodesk.AutoCAD.ApplicationServices.Document doc = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             Database db = doc.Database;
             #region //-----------------Here we create a new LayerTableRecord object if necessary--------
             Transaction tr = db.TransactionManager.StartTransaction();

@@ -1,4 +1,4 @@
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
 
 namespace Alvolor
 {
@@ -8,16 +8,16 @@ namespace Alvolor
     /// </summary>
     public class LineInfo
     {
-        private ZwSoft.ZwCAD.Geometry.Point3d _startPoint;
-        private ZwSoft.ZwCAD.Geometry.Point3d _endPoint;
-        private ZwSoft.ZwCAD.Geometry.Point2d _startPoint2D;
-        private ZwSoft.ZwCAD.Geometry.Point2d _endPoint2D;
-        public ZwSoft.ZwCAD.Geometry.Point3d StartPoint { get => _startPoint; set { _startPoint = value; _startPoint2D = Helper.ToPoint2d_Em(value); } }
-        public ZwSoft.ZwCAD.Geometry.Point3d EndPoint { get => _endPoint; set { _endPoint = value; _endPoint2D = Helper.ToPoint2d_Em(value); } }
-        public ZwSoft.ZwCAD.Geometry.Point2d EndPoint2D { get => _endPoint2D; set { _endPoint2D = value; _endPoint = Helper.ToPoint3d_Em(value); } }
-        public ZwSoft.ZwCAD.Geometry.Point2d StartPoint2D { get => _startPoint2D; set { _startPoint2D = value; _startPoint = Helper.ToPoint3d_Em(value); } }
+        private Autodesk.AutoCAD.Geometry.Point3d _startPoint;
+        private Autodesk.AutoCAD.Geometry.Point3d _endPoint;
+        private Autodesk.AutoCAD.Geometry.Point2d _startPoint2D;
+        private Autodesk.AutoCAD.Geometry.Point2d _endPoint2D;
+        public Autodesk.AutoCAD.Geometry.Point3d StartPoint { get => _startPoint; set { _startPoint = value; _startPoint2D = Helper.ToPoint2d_Em(value); } }
+        public Autodesk.AutoCAD.Geometry.Point3d EndPoint { get => _endPoint; set { _endPoint = value; _endPoint2D = Helper.ToPoint2d_Em(value); } }
+        public Autodesk.AutoCAD.Geometry.Point2d EndPoint2D { get => _endPoint2D; set { _endPoint2D = value; _endPoint = Helper.ToPoint3d_Em(value); } }
+        public Autodesk.AutoCAD.Geometry.Point2d StartPoint2D { get => _startPoint2D; set { _startPoint2D = value; _startPoint = Helper.ToPoint3d_Em(value); } }
 
-        public LineInfo(ZwSoft.ZwCAD.Geometry.Point3d sp, ZwSoft.ZwCAD.Geometry.Point3d ep)
+        public LineInfo(Autodesk.AutoCAD.Geometry.Point3d sp, Autodesk.AutoCAD.Geometry.Point3d ep)
         {
             _startPoint = sp;
             _endPoint = ep;

@@ -1,11 +1,11 @@
 using System;
-using ZwSoft.ZwCAD.Runtime;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
 using System.Windows.Forms;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace Alvolor
 {
@@ -16,9 +16,9 @@ namespace Alvolor
         public void IslandsCommand()
         {
             #region  //Necessary
-            ZwSoft.ZwCAD.ApplicationServices.Document docCurrent = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
-            ZwSoft.ZwCAD.EditorInput.Editor edCurrent = docCurrent.Editor;
-            ZwSoft.ZwCAD.DatabaseServices.Database dbCurrent = docCurrent.Database;
+            Autodesk.AutoCAD.ApplicationServices.Document docCurrent = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+            Autodesk.AutoCAD.EditorInput.Editor edCurrent = docCurrent.Editor;
+            Autodesk.AutoCAD.DatabaseServices.Database dbCurrent = docCurrent.Database;
             Helper.editor = edCurrent;
             Helper.database = dbCurrent;
             #endregion
@@ -51,13 +51,13 @@ namespace Alvolor
         public void OurHatchesCommand()
         {
             #region  //Necessary
-            ZwSoft.ZwCAD.ApplicationServices.Document docCurrent = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
-            ZwSoft.ZwCAD.EditorInput.Editor edCurrent = docCurrent.Editor;
-            ZwSoft.ZwCAD.DatabaseServices.Database dbCurrent = docCurrent.Database;
+            Autodesk.AutoCAD.ApplicationServices.Document docCurrent = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+            Autodesk.AutoCAD.EditorInput.Editor edCurrent = docCurrent.Editor;
+            Autodesk.AutoCAD.DatabaseServices.Database dbCurrent = docCurrent.Database;
             // The hatch is started by the first object BOUNDARY appends, not in this method; the
             // command only wires up the handlers and queues BOUNDARY.
             dbCurrent.ObjectAppended += OurHatchesEvent;
-            ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.CommandEnded += CommandCanceledEvnt;
+            Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.CommandEnded += CommandCanceledEvnt;
             #endregion
             edCurrent.Document.SendStringToExecute("_BOUNDARY\n", true, false, false);
         }
@@ -68,8 +68,8 @@ namespace Alvolor
             // commands are not affected.
             if (evtArgs.GlobalCommandName == "BOUNDARY")
             {
-                ZwSoft.ZwCAD.DatabaseServices.Database dbCurrent = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
-                ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.CommandEnded -= CommandCanceledEvnt;
+                Autodesk.AutoCAD.DatabaseServices.Database dbCurrent = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
+                Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.CommandEnded -= CommandCanceledEvnt;
                 dbCurrent.ObjectAppended -= OurHatchesEvent;
 
                 // The temporary boundary polyline is erased only after BOUNDARY has finished, not
@@ -88,9 +88,9 @@ namespace Alvolor
             try
             {
                 #region  //Necessary
-                ZwSoft.ZwCAD.ApplicationServices.Document docCurrent = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
-                ZwSoft.ZwCAD.EditorInput.Editor edCurrent = docCurrent.Editor;
-                ZwSoft.ZwCAD.DatabaseServices.Database dbCurrent = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
+                Autodesk.AutoCAD.ApplicationServices.Document docCurrent = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+                Autodesk.AutoCAD.EditorInput.Editor edCurrent = docCurrent.Editor;
+                Autodesk.AutoCAD.DatabaseServices.Database dbCurrent = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
                 Helper.editor = edCurrent;
                 Helper.database = dbCurrent;
                 // The handler unhooks itself at once, so only the first appended object is
@@ -120,7 +120,7 @@ namespace Alvolor
             catch (System.Exception ex)
             {
                 #region                           //Necessary
-                ZwSoft.ZwCAD.EditorInput.Editor edCurrent = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;
+                Autodesk.AutoCAD.EditorInput.Editor edCurrent = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;
                 edCurrent.WriteMessage(ex.Message);
                 #endregion
             }

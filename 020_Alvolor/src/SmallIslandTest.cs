@@ -1,9 +1,9 @@
 using System;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Runtime;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Runtime;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Colors;
 
 namespace Alvolor
 {

@@ -1,4 +1,4 @@
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
 
 namespace Alvolor.Hatches
 {
@@ -44,7 +44,8 @@ namespace Alvolor.Hatches
 
                 // A result whose second point is exactly (0,0) is treated as a single intersection
                 // and trimmed to one point, so a real crossing at the origin is dropped.
-                if (res[1].X == 0 && res[1].Y == 0)
+                // This host returns a single point as an array of one.
+                if (res.Length > 1 && res[1].X == 0 && res[1].Y == 0)
                 {
                     Point2d first = res[0];
                     res = new Point2d[1];

@@ -1,11 +1,9 @@
 namespace Alvolor.Islands
 {
 	using System.Collections.Generic;
-	using Alvolor.Model;
-	using Alvolor.Windows;
-	using ZwSoft.ZwCAD.DatabaseServices;
-	using ZwSoft.ZwCAD.EditorInput;
-	using ZwSoft.ZwCAD.Geometry;
+	using Autodesk.AutoCAD.DatabaseServices;
+	using Autodesk.AutoCAD.EditorInput;
+	using Autodesk.AutoCAD.Geometry;
 
 	public class BigIslandHighAngle : Island
 	{
@@ -165,7 +163,8 @@ namespace Alvolor.Islands
 			// IntersectWith here can return a second point of (0,0) when the circles meet only
 			// once; that slot is dropped so callers can test Length == 1. A genuine second
 			// intersection at the exact origin would be dropped as well.
-			if (res[1].X == 0 && res[1].Y == 0)
+			// This host returns a single point as an array of one.
+			if (res.Length > 1 && res[1].X == 0 && res[1].Y == 0)
 			{
 				Point2d temp = res[0];
 				res = new Point2d[1];

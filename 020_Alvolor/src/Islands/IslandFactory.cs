@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
 using System.Text;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.Runtime;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Runtime;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace Alvolor.Islands
 {
@@ -30,8 +30,8 @@ namespace Alvolor.Islands
         /// </summary>
         public static LineInfo SelectLine(string text)
         {
-            ed = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor; ;
-            db = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database; ;
+            ed = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor; ;
+            db = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database; ;
 
             LineInfo line = null;
 
@@ -56,8 +56,8 @@ namespace Alvolor.Islands
                 {
                     // Nach dem die Transaktion gestartet wurde, Lesen wir die selecktierte Linie
                     //
-                    ZwSoft.ZwCAD.DatabaseServices.Line l =
-                      trans.GetObject(per.ObjectId, OpenMode.ForRead) as ZwSoft.ZwCAD.DatabaseServices.Line;
+                    Autodesk.AutoCAD.DatabaseServices.Line l =
+                      trans.GetObject(per.ObjectId, OpenMode.ForRead) as Autodesk.AutoCAD.DatabaseServices.Line;
 
                     // Any other entity type is reported and the prompt repeats instead of
                     // returning.
@@ -111,8 +111,8 @@ namespace Alvolor.Islands
         /// </summary>
         public static CircleInfo SelectCircle(string text)
         {
-            ed = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor; ;
-            db = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database; ;
+            ed = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor; ;
+            db = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database; ;
 
             CircleInfo circle = null;
 
@@ -135,8 +135,8 @@ namespace Alvolor.Islands
                 {
                     // Nach dem die Transaktion gestartet wurde, Lesen wir den selecktierten Kreis
                     //
-                    ZwSoft.ZwCAD.DatabaseServices.Circle l =
-                      trans.GetObject(per.ObjectId, OpenMode.ForRead) as ZwSoft.ZwCAD.DatabaseServices.Circle;
+                    Autodesk.AutoCAD.DatabaseServices.Circle l =
+                      trans.GetObject(per.ObjectId, OpenMode.ForRead) as Autodesk.AutoCAD.DatabaseServices.Circle;
 
                     if (l != null)
                     {
@@ -200,8 +200,8 @@ namespace Alvolor.Islands
         // 
         public static Island CreateSmallIsland(LineInfo lineMain, LineInfo lineSecondary, ref double angle)
         {
-            ed = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor; ;
-            db = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database; ;
+            ed = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor; ;
+            db = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database; ;
 
             // This may swap the points of both lines, so the island is built from the reordered
             // lines.
@@ -220,8 +220,8 @@ namespace Alvolor.Islands
         // 
         public static Island CreateBigIsland(LineInfo lineMain, LineInfo lineSecondary, ref double angle, bool triangleStatus, int isTriangle,double value)
         {
-            ed = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor; ;
-            db = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database; ;
+            ed = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor; ;
+            db = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database; ;
 
             angle = CalculatePointsAndAngle(lineMain, lineSecondary);
 
@@ -365,8 +365,8 @@ namespace Alvolor.Islands
         /// </summary>
         public static Island CreateCircleIsland(LineInfo lineMain, CircleInfo circleMain)
         {
-            ed = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor; ;
-            db = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database; ;
+            ed = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor; ;
+            db = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database; ;
 
             if (circleMain.CenterPoint2D.GetDistanceTo(lineMain.StartPoint2D) > circleMain.CenterPoint2D.GetDistanceTo(lineMain.EndPoint2D))
             {

@@ -1,8 +1,8 @@
 using Alvolor.Islands;
 using System;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
 
 namespace Alvolor.Islands
 {
@@ -491,7 +491,7 @@ namespace Alvolor.Islands
                 BlockTableRecord btr = (BlockTableRecord)tr.GetObject(
                     bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
 
-                ZwSoft.ZwCAD.DatabaseServices.Arc arc = new ZwSoft.ZwCAD.DatabaseServices.Arc(
+                Autodesk.AutoCAD.DatabaseServices.Arc arc = new Autodesk.AutoCAD.DatabaseServices.Arc(
                     topIslandCircle.CenterPoint,
                     topIslandCircle.Radius,
                     startAngle,
@@ -526,13 +526,13 @@ namespace Alvolor.Islands
                 BlockTableRecord btr = (BlockTableRecord)tr.GetObject(
                     bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
 
-                ZwSoft.ZwCAD.DatabaseServices.Arc arcLeft = new ZwSoft.ZwCAD.DatabaseServices.Arc(
+                Autodesk.AutoCAD.DatabaseServices.Arc arcLeft = new Autodesk.AutoCAD.DatabaseServices.Arc(
                     rightTurnCircle.CenterPoint,
                     rightTurnCircle.Radius,
                     startAngleLeft,
                     endAngleLeft);
 
-                ZwSoft.ZwCAD.DatabaseServices.Arc arcRight = new ZwSoft.ZwCAD.DatabaseServices.Arc(
+                Autodesk.AutoCAD.DatabaseServices.Arc arcRight = new Autodesk.AutoCAD.DatabaseServices.Arc(
                     leftTurnCircle.CenterPoint,
                     leftTurnCircle.Radius,
                     startAngleRight,
@@ -567,9 +567,9 @@ namespace Alvolor.Islands
                 BlockTableRecord btr = (BlockTableRecord)tr.GetObject(
                     bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
 
-                ZwSoft.ZwCAD.DatabaseServices.Line line = new ZwSoft.ZwCAD.DatabaseServices.Line(leftStart, leftEnd);
+                Autodesk.AutoCAD.DatabaseServices.Line line = new Autodesk.AutoCAD.DatabaseServices.Line(leftStart, leftEnd);
 
-                ZwSoft.ZwCAD.DatabaseServices.Arc bigArcRight = new ZwSoft.ZwCAD.DatabaseServices.Arc(
+                Autodesk.AutoCAD.DatabaseServices.Arc bigArcRight = new Autodesk.AutoCAD.DatabaseServices.Arc(
                     mainCircle.CenterPoint,
                     mainCircle.Radius,
                     startAngleRight,
@@ -601,7 +601,7 @@ namespace Alvolor.Islands
                 BlockTableRecord btr = (BlockTableRecord)tr.GetObject(
                     bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
 
-                ZwSoft.ZwCAD.DatabaseServices.Arc arc = new ZwSoft.ZwCAD.DatabaseServices.Arc(
+                Autodesk.AutoCAD.DatabaseServices.Arc arc = new Autodesk.AutoCAD.DatabaseServices.Arc(
                     botIslandCircle.CenterPoint,
                     botIslandCircle.Radius,
                     startAngle,

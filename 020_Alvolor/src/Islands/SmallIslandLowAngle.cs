@@ -1,10 +1,9 @@
-using Alvolor.Windows;
 using System;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.Runtime;
-using ZwSoft.ZwCAD.Windows;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
+using Autodesk.AutoCAD.Windows;
 
 namespace Alvolor.Islands
 {
