@@ -129,6 +129,7 @@ namespace Isybau2015 {
                 case bool b: return b ? "true" : "false";
                 case DateTime d: return d.ToString(DateFormat, CultureInfo.InvariantCulture);
                 case Enum en: return en.ToString();
+                case double x: return x.ToString("R", CultureInfo.InvariantCulture);
                 case IFormattable f: return f.ToString(null, CultureInfo.InvariantCulture);
                 default: return v.ToString();
             }

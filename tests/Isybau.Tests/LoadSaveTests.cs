@@ -96,7 +96,7 @@ namespace Isybau.Tests
             g.GeometrieDaten = gd;
             var segment = new Geo.Kante(gd)
             {
-                Start = new Punkt(gd) { PunktattributAbwasser = "HALTUNGSPUNKT", Rechtswert = 1.125, Hochwert = 2, Punkthoehe = -0.5 },
+                Start = new Punkt(gd) { PunktattributAbwasser = "HALTUNGSPUNKT", Rechtswert = 1.0 / 3, Hochwert = 2, Punkthoehe = -0.5 },
                 Ende = new Punkt(gd) { PunktattributAbwasser = "LEITUNGSPUNKT", Rechtswert = 3, Hochwert = 4 },
             };
             gd.Kantes.Add(segment);
@@ -121,6 +121,7 @@ namespace Isybau.Tests
             Assert.IsType<Leitung>(kante.Auswahlelement);
             Assert.Equal(1, kante.KnotenAblaufTyp);
             Assert.Equal(-0.5, ab.Geometrie.GeometrieDaten.Kantes.Single().Start.Punkthoehe);
+            Assert.Equal(1.0 / 3, ab.Geometrie.GeometrieDaten.Kantes.Single().Start.Rechtswert);
             Assert.False(ab.Geometrie.GeometrieDaten.Kantes.Single().Ende.PunkthoeheIsSet);
             Assert.Contains("\r\n  <Admindaten>", File.ReadAllText(file));
         }
