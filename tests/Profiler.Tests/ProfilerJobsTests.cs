@@ -47,5 +47,55 @@ namespace Profiler.Tests
                 Assert.True(Ui.DrawnPixels((System.Drawing.Bitmap)form.PictureBoxMiddleLayer.Image) > empty + 200);
             });
         }
+
+        /// <summary> Answers the left-and-right line choice of the PDF export with the nth items. </summary>
+        internal static void ChooseLines(int left, int right)
+        {
+            Ui.Answer<SimpleItemsSelection>(choice =>
+            {
+                Ui.Find<ListBox>(choice, "listBox1").SelectedIndex = left;
+                Ui.Find<ListBox>(choice, "listBox2").SelectedIndex = right;
+                Ui.Click(choice, "buttonOk");
+            });
+        }
+
+        [Fact]
+        public void Job4_SavesBothOrdersOf066AndThePdfTable()
+        {
+            string byStations = Path.Combine(Ui.Dir, "job4-stations.066");
+            string byLevels = Path.Combine(Ui.Dir, "job4-levels.066");
+            string pdf = Path.Combine(Ui.Dir, "job4.pdf");
+            foreach (string file in new[] { byStations, byLevels, pdf })
+            {
+                File.Delete(file);
+            }
+            Ui.Run("job4", form =>
+            {
+                Ui.AnswerFile(byStations);
+                Ui.Click(form, "buttonExport066File");
+                Ui.Find<RadioButton>(form, "radioButtonExport66ByLevels").Checked = true;
+                Ui.AnswerFile(byLevels);
+                Ui.Click(form, "buttonExport066File");
+                ChooseLines(0, 0);
+                Ui.AnswerFile(pdf);
+                Ui.Click(form, "buttonPDFExport");
+            });
+
+            AxesHolder original = File066.LoadFile(Path.Combine(Ui.Dir, "job4.066"));
+            foreach (string file in new[] { byStations, byLevels })
+            {
+                Axis066 axis = File066.LoadFile(file).GetAllAxes()[0];
+                Assert.Equal(new[] { 0.0, 20.0, 40.0 }, axis.GetStations().Select(s => s.Distance));
+                Station066 expected = original.GetAllAxes()[0].GetStations()[2];
+                foreach (int level in new[] { 10, 20 })
+                {
+                    Assert.Equal(expected.GetLevel(level).GetPoints(), axis.GetStations()[2].GetLevel(level).GetPoints());
+                }
+            }
+            string[] stationLines = File.ReadAllLines(byStations), levelLines = File.ReadAllLines(byLevels);
+            Assert.Equal(stationLines.OrderBy(l => l), levelLines.OrderBy(l => l));
+            Assert.NotEqual(stationLines, levelLines);
+            Assert.StartsWith("%PDF", File.ReadAllText(pdf));
+        }
     }
 }
