@@ -251,7 +251,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         ListEnd = 5017, DottedPair = 5018, Nil = 5019, DxfCode0 = 5020, T_atom = 5021
     }
 
-    public enum Intersect { OnBothOperands = 0, ExtendThis = 1, ExtendArgument = 2, ExtendBoth = 3 }
+    public enum Intersect { OnBothOperands = 0, ExtendNone = 0, ExtendThis = 1, ExtendArgument = 2, ExtendBoth = 3 }
     public enum SegmentType { Line = 0, Arc = 1, Coincident = 2, Point = 3, Empty = 4 }
     public enum Poly3dType { SimplePoly = 0, QuadSplinePoly = 1, CubicSplinePoly = 2 }
     public enum Poly2dType { SimplePoly = 0, FitCurvePoly = 1, QuadSplinePoly = 2, CubicSplinePoly = 3 }

@@ -412,10 +412,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public virtual void ReverseCurve() => throw new Runtime.Exception(Runtime.ErrorStatus.NotApplicable, GetType().Name + " cannot be reversed");
 
-        public void JoinEntity(Entity secondaryEntity) => JoinEntities(new[] { secondaryEntity });
-
-        public virtual void JoinEntities(Entity[] otherEntities) => throw new Runtime.Exception(Runtime.ErrorStatus.NotApplicable, GetType().Name + " cannot be joined");
-
         internal static Point3d Tx(Matrix3d m, Point3d p) => p.TransformBy(m);
 
         /// <summary>True when the transform mirrors (its XY part turns the other way).</summary>
@@ -621,6 +617,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
             Touch();
             vertices.Insert(index, new PlVertex { X = pt.X, Y = pt.Y, Bulge = bulge, StartWidth = startWidth, EndWidth = endWidth });
         }
+
+        public void AddVertexAt(int index, Point2d pt) => AddVertexAt(index, pt, 0, 0, 0);
 
         public void RemoveVertexAt(int index)
         {

@@ -286,6 +286,10 @@ namespace Autodesk.AutoCAD.DatabaseServices
         /// <summary>Moves the entity's own geometry by the transform.</summary>
         internal virtual void DoTransform(Matrix3d m) => throw new Runtime.Exception(Runtime.ErrorStatus.NotApplicable, GetType().Name + " cannot be transformed");
 
+        public void JoinEntity(Entity secondaryEntity) => JoinEntities(new[] { secondaryEntity });
+
+        public virtual void JoinEntities(Entity[] otherEntities) => throw new Runtime.Exception(Runtime.ErrorStatus.NotApplicable, GetType().Name + " cannot be joined");
+
         public virtual Entity GetTransformedCopy(Matrix3d transform)
         {
             var c = (Entity)Clone();

@@ -130,6 +130,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return slot.ToId();
         }
 
+        public ObjectId GetObjectId(Handle objHandle) => GetObjectId(false, objHandle, 0);
+
         public bool TryGetObjectId(Handle objHandle, out ObjectId id)
         {
             id = Slots.TryGetValue(objHandle.Value, out DbSlot s) && !s.Removed ? s.ToId() : ObjectId.Null;

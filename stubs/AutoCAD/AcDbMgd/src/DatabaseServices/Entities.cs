@@ -533,6 +533,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         internal override void DoTransform(Matrix3d m)
         {
+            CopySubObjects(); // new loop arrays: a snapshot keeps the old ones
             bool mirror = Curve.Mirrors(m);
             double z = elevation;
             foreach (LoopData l in loops)
@@ -852,5 +853,27 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 return axisPoint + x * (r * Math.Cos(a)) + y * (r * Math.Sin(a)) + z * (height * f);
             }).ToList();
         }
+    }
+
+    /// <summary>A mesh of faces over vertices (faces as vertex count followed by that many indices).</summary>
+    public class SubDMesh : Entity
+    {
+        internal List<Point3d> vertices = new List<Point3d>();
+        internal List<int> faces = new List<int>();
+        internal int smoothLevel;
+
+        public void SetSubDMesh(Point3dCollection vertexArray, Int32Collection indexArray, int smoothLevel)
+        {
+            Touch();
+            vertices = vertexArray.Cast<Point3d>().ToList();
+            faces = indexArray.Cast<int>().ToList();
+            this.smoothLevel = smoothLevel;
+        }
+
+        public Point3dCollection Vertices => new Point3dCollection(vertices.ToArray());
+        public int NumberOfVertices => vertices.Count;
+        public int SmoothLevel => smoothLevel;
+        internal override IEnumerable<Point3d> ExtentPoints() => vertices;
+        internal override void DoTransform(Matrix3d m) => vertices = vertices.Select(p => p.TransformBy(m)).ToList();
     }
 }
