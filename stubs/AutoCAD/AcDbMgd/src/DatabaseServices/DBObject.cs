@@ -383,6 +383,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
 
         public void SetData(ResultBuffer value) => Data = value;
+        public void SetData(params TypedValue[] values) => Data = new ResultBuffer(values);
         public bool XlateReferences { get; set; } = true;
     }
 
