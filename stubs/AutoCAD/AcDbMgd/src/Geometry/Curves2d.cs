@@ -30,6 +30,27 @@ namespace Autodesk.AutoCAD.Geometry
         public double GetDistanceTo(Point2d point) => GetClosestPointTo(point).Point.GetDistanceTo(point);
         public bool IsOn(Point2d point) => GetDistanceTo(point) <= Tolerance.Global.EqualPoint * 1000;
 
+        /// <summary>Shortest distance between the two curves; 0 when they meet.</summary>
+        public double GetDistanceTo(Curve2d other)
+        {
+            if (IntersectWith(other) != null) return 0;
+            double best = Math.Min(Side(this, other), Side(other, this));
+            return best;
+        }
+
+        // Distances from this curve's candidate nearest points (ends; for an arc, toward the other's
+        // nearest point to its center) to the other curve.
+        private static double Side(Curve2d a, Curve2d b)
+        {
+            var cands = new List<Point2d>();
+            if (!(a is Line2d)) { cands.Add(a.StartPoint); cands.Add(a.EndPoint); }
+            if (a is LinearEntity2d la) cands.Add(la.GetClosestPointTo(b is CircularArc2d bc ? bc.Center : b.StartPoint).Point);
+            if (a is CircularArc2d ca) cands.Add(ca.GetClosestPointTo(b.GetClosestPointTo(ca.Center).Point).Point);
+            double best = double.MaxValue;
+            foreach (Point2d p in cands) best = Math.Min(best, b.GetDistanceTo(p));
+            return best;
+        }
+
         public Point2d[] IntersectWith(Curve2d other) => IntersectWith(other, Tolerance.Global);
 
         public Point2d[] IntersectWith(Curve2d other, Tolerance tolerance)
