@@ -28,7 +28,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public bool IsErased => erased;
         public bool IsWriteEnabled => Slot == null || writeEnabled;
         public bool IsReadEnabled => true;
-        public bool IsNewObject => Slot == null || (Slot.Db.TransactionManager.TopTransaction?.NewObjects.Contains(this) ?? false);
+        public bool IsNewObject => Slot == null || (Slot.Db.TransactionManager.TopTransaction?.NewSet.Contains(this) ?? false);
         public bool IsPersistent => Slot != null;
         public bool IsModified => Slot != null && (Slot.Db.TransactionManager.TopTransaction?.Snapshots.ContainsKey(this) ?? false);
 

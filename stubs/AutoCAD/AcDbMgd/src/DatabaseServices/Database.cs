@@ -274,6 +274,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         // live object -> its state before this transaction first changed it
         internal readonly Dictionary<DBObject, DBObject> Snapshots = new Dictionary<DBObject, DBObject>(RefEq.Instance);
         internal readonly List<DBObject> NewObjects = new List<DBObject>();
+        internal readonly HashSet<DBObject> NewSet = new HashSet<DBObject>(RefEq.Instance);
         internal readonly HashSet<DBObject> Opened = new HashSet<DBObject>(RefEq.Instance);
 
         internal Transaction(TransactionManager manager, Transaction parent)
@@ -322,13 +323,14 @@ namespace Autodesk.AutoCAD.DatabaseServices
         /// <summary>Keeps the state of obj (once per transaction) so that Abort can restore it.</summary>
         internal void Snapshot(DBObject obj)
         {
-            if (obj.Slot == null || Snapshots.ContainsKey(obj) || NewObjects.Contains(obj, RefEq.Instance)) return;
+            if (obj.Slot == null || Snapshots.ContainsKey(obj) || NewSet.Contains(obj)) return;
             Snapshots[obj] = ObjectState.Copy(obj);
         }
 
         internal void NoteNew(DBObject obj)
         {
             NewObjects.Add(obj);
+            NewSet.Add(obj);
             Opened.Add(obj);
         }
 
@@ -340,9 +342,10 @@ namespace Autodesk.AutoCAD.DatabaseServices
             if (parent != null)
             {
                 foreach (var kv in Snapshots)
-                    if (!parent.Snapshots.ContainsKey(kv.Key) && !parent.NewObjects.Contains(kv.Key, RefEq.Instance))
+                    if (!parent.Snapshots.ContainsKey(kv.Key) && !parent.NewSet.Contains(kv.Key))
                         parent.Snapshots[kv.Key] = kv.Value;
                 parent.NewObjects.AddRange(NewObjects);
+                parent.NewSet.UnionWith(NewObjects);
                 foreach (DBObject o in Opened) parent.Opened.Add(o);
                 return;
             }
