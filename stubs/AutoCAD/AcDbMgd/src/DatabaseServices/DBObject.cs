@@ -168,6 +168,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal Transparency transparency = new Transparency(TransparencyMethod.ByLayer);
         internal bool visible = true;
         [NonSerialized] internal bool highlighted;
+        internal List<HyperLink> hyperlinks = new List<HyperLink>();
+
+        public HyperLinkCollection Hyperlinks => new HyperLinkCollection(this);
 
         public string Layer
         {
@@ -341,6 +344,29 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
             return true;
         }
+    }
+
+    public class HyperLink
+    {
+        public string Name { get; set; } = "";
+        public string Description { get; set; } = "";
+        public string SubLocation { get; set; } = "";
+        public string DisplayString => string.IsNullOrEmpty(Description) ? Name : Description;
+    }
+
+    /// <summary>The hyperlinks kept on one entity.</summary>
+    public class HyperLinkCollection : Runtime.DisposableWrapper, IEnumerable<HyperLink>
+    {
+        private readonly Entity owner;
+        internal HyperLinkCollection(Entity owner) { this.owner = owner; }
+        public int Count => owner.hyperlinks.Count;
+        public HyperLink this[int index] => owner.hyperlinks[index];
+        public void Add(HyperLink link) { owner.Touch(); owner.hyperlinks.Add(link); }
+        public void AddAt(int index, HyperLink link) { owner.Touch(); owner.hyperlinks.Insert(index, link); }
+        public void RemoveAt(int index) { owner.Touch(); owner.hyperlinks.RemoveAt(index); }
+        public void Clear() { owner.Touch(); owner.hyperlinks.Clear(); }
+        public IEnumerator<HyperLink> GetEnumerator() => owner.hyperlinks.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public struct TypedValue : IEquatable<TypedValue>

@@ -122,7 +122,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             this.position = alignmentPoint = position; textString = text ?? ""; this.tag = tag ?? ""; this.prompt = prompt ?? ""; textStyleId = style;
         }
 
-        public string Tag { get => tag; set { Touch(); tag = (value ?? "").ToUpperInvariant(); } }
+        public string Tag { get => tag; set { Touch(); tag = value ?? ""; } }
         public string Prompt { get => prompt; set { Touch(); prompt = value ?? ""; } }
         public bool Invisible { get => invisible; set { Touch(); invisible = value; } }
         public bool Constant { get => constant; set { Touch(); constant = value; } }
@@ -143,7 +143,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             this.position = alignmentPoint = position; textString = text ?? ""; this.tag = tag ?? ""; textStyleId = style;
         }
 
-        public string Tag { get => tag; set { Touch(); tag = (value ?? "").ToUpperInvariant(); } }
+        public string Tag { get => tag; set { Touch(); tag = value ?? ""; } }
         public bool Invisible { get => invisible; set { Touch(); invisible = value; } }
         public bool LockPositionInBlock { get => lockPositionInBlock; set { Touch(); lockPositionInBlock = value; } }
         public bool IsConstant => isConstant;
