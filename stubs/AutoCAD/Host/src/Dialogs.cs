@@ -30,8 +30,22 @@ namespace AcadHost
                 if (!form.Modal || !form.Visible || answered.Contains(form))
                     continue;
                 answered.Add(form);
+                // a form that hides itself (e.g. to let the user pick in the drawing) and shows
+                // again is answered again, with the next line
+                form.VisibleChanged -= Forget;
+                form.VisibleChanged += Forget;
                 HostSession.Output.Write("Dialog \"" + form.Text + "\": ");
                 Answer(form, HostSession.ReadAnswer());
+            }
+        }
+
+        static void Forget(object sender, EventArgs e)
+        {
+            var form = (Form)sender;
+            if (!form.Visible)
+            {
+                form.VisibleChanged -= Forget;
+                answered.Remove(form);
             }
         }
 
