@@ -15,10 +15,24 @@ namespace AcadHost
     {
         static readonly HashSet<Form> answered = new HashSet<Form>();
 
-        internal static void Attach() => System.Windows.Forms.Application.Idle += OnIdle;
+        static bool attached;
+
+        /// <summary>Without a display (no X server) no form can open, and there is nothing to answer.</summary>
+        internal static void Attach()
+        {
+            try
+            {
+                System.Windows.Forms.Application.Idle += OnIdle;
+                attached = true;
+            }
+            catch (TypeInitializationException) { }
+        }
+
         internal static void Detach()
         {
-            System.Windows.Forms.Application.Idle -= OnIdle;
+            if (attached)
+                System.Windows.Forms.Application.Idle -= OnIdle;
+            attached = false;
             answered.Clear();
         }
 
