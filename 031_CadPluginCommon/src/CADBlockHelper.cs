@@ -50,7 +50,7 @@ public static class CADBlockHelper
     /// <param name="tw">   The tw to act on. </param>
     /// <param name="name"> The name. </param>
     /// <returns> True if block name exist, false if not. </returns>
-    public static bool DoesBlockNameExist ( TransactionWrapper tw, string name )
+    public static bool DoesBlockNameExist ( this TransactionWrapper tw, string name )
     {
         return tw.BlockTable.Has ( name );
     }
@@ -332,7 +332,7 @@ public static class CADBlockHelper
     /// <returns>
     /// <para> Result of operation as object of <see cref="BlockReference" /> type </para>
     /// </returns>
-    public static BlockReference CreateBlockReference ( TransactionWrapper tw, string blockName, Point2d insertionPoint, Dictionary < string, string > ? attNameValue = null, Dictionary < string, Color > ? attNameColor = null )
+    public static BlockReference CreateBlockReference ( this TransactionWrapper tw, string blockName, Point2d insertionPoint, Dictionary < string, string > ? attNameValue = null, Dictionary < string, Color > ? attNameColor = null )
     {
         // The 2D point is lifted to Z = 0.
         return CreateBlockReference ( tw, tw.BlockTable, tw.ModelSpace, blockName, insertionPoint.GetAs3d (), attNameValue, attNameColor );

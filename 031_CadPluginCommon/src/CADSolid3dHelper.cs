@@ -9,6 +9,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Point2d = Autodesk.AutoCAD.Geometry.Point2d;
 using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
+using Matrix3d = Autodesk.AutoCAD.Geometry.Matrix3d;
 
 namespace CadPlugin.Common
 {

@@ -56,6 +56,35 @@ namespace CadPlugin.Common
                 pl.AddVertexAt(pl.NumberOfVertices, v.Point, v.Bulge, v.StartWidth, v.EndWidth);
         }
 
+        /// <summary>
+        /// Appends 3d vertices; a polyline in the database gets them through the top transaction.
+        /// </summary>
+        public static void AddPoints(this Polyline3d pl, params Point3d[] points)
+            => AddPoints(pl, (IEnumerable<Point3d>)points);
+
+        public static void AddPoints(this Polyline3d pl, IEnumerable<Point3d> points)
+        {
+            foreach (var p in points)
+                AppendPoint(pl, p);
+        }
+
+        public static void AppendPoint(this Polyline3d pl, Point3d point)
+        {
+            var vertex = new PolylineVertex3d(point);
+            pl.AppendVertex(vertex);
+            if (!pl.ObjectId.IsNull)
+                pl.Database.TransactionManager.TopTransaction.AddNewlyCreatedDBObject(vertex, true);
+        }
+
+        /// <summary> The polyline's vertex points in order. </summary>
+        public static List<Point2d> GetPoints(this Polyline pl)
+        {
+            var points = new List<Point2d>();
+            for (int i = 0; i < pl.NumberOfVertices; i++)
+                points.Add(pl.GetPoint2dAt(i));
+            return points;
+        }
+
         /// <summary> The polyline's vertices in order, with bulges and widths. </summary>
         public static List<PolylineVertex<Point2d>> GetVertices(this Polyline pl)
         {

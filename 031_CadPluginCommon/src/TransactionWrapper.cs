@@ -34,6 +34,7 @@ namespace CadPlugin.Common
         public Document Doc { get; }
         public Database Db { get; }
         public Transaction Tr { get; }
+        public Database Database => Db;
 
         public BlockTable BlockTable
             => blockTable ??= (BlockTable)Tr.GetObject(Db.BlockTableId, OpenMode.ForRead);
@@ -67,20 +68,7 @@ namespace CadPlugin.Common
 
         /// <summary> As CreateEntity(layerName), appended to the given block table record. </summary>
         public T CreateEntity<T>(BlockTableRecord btr, string layerName = null) where T : Entity, new()
-        {
-            var entity = new T();
-            entity.SetDatabaseDefaults(Db);
-            if (layerName != null)
-            {
-                EnsureLayer(layerName);
-                entity.Layer = layerName;
-            }
-            if (!btr.IsWriteEnabled)
-                btr.UpgradeOpen();
-            btr.AppendEntity(entity);
-            Tr.AddNewlyCreatedDBObject(entity, true);
-            return entity;
-        }
+            => Tr.CreateEntity<T>(btr, layerName);
 
         /// <summary> Appends an entity not yet in the database to model space. </summary>
         public ObjectId AppendNewToModelSpace(Entity entity)
@@ -97,6 +85,17 @@ namespace CadPlugin.Common
         /// <summary> The object opened for write, or null when it is not a T. </summary>
         public T GetObjectWrite<T>(ObjectId id, bool openErased = false) where T : DBObject
             => Tr.GetObject(id, OpenMode.ForWrite, openErased) as T;
+
+        /// <summary> Erases the objects; ids already erased are skipped. </summary>
+        public void Erase(params ObjectId[] ids)
+        {
+            foreach (var id in ids)
+            {
+                if (id.IsNull || id.IsErased)
+                    continue;
+                Tr.GetObject(id, OpenMode.ForWrite).Erase();
+            }
+        }
 
         public void Commit()
         {
@@ -127,17 +126,6 @@ namespace CadPlugin.Common
             docLock?.Dispose();
             docLock = null;
         }
-
-        private void EnsureLayer(string layerName)
-        {
-            if (LayerTable.Has(layerName))
-                return;
-            if (!LayerTable.IsWriteEnabled)
-                LayerTable.UpgradeOpen();
-            var ltr = new LayerTableRecord { Name = layerName };
-            LayerTable.Add(ltr);
-            Tr.AddNewlyCreatedDBObject(ltr, true);
-        }
     }
 
     public static class TransactionWrapperExtensions
@@ -145,6 +133,41 @@ namespace CadPlugin.Common
         /// <summary> Starts a TransactionWrapper on the document (see TransactionWrapper). </summary>
         public static TransactionWrapper StartTransaction(this Document doc, bool forWrite = true)
             => new TransactionWrapper(doc, forWrite);
+
+        /// <summary>
+        /// A new entity of type T appended to the block table record; a layer name that is not
+        /// null puts it on that layer, which is added to the layer table first when missing.
+        /// </summary>
+        public static T CreateEntity<T>(this Transaction tr, BlockTableRecord btr, string layerName = null) where T : Entity, new()
+        {
+            var db = btr.Database;
+            var entity = new T();
+            entity.SetDatabaseDefaults(db);
+            if (layerName != null)
+            {
+                var layers = (LayerTable)tr.GetObject(db.LayerTableId, OpenMode.ForRead);
+                if (!layers.Has(layerName))
+                {
+                    layers.UpgradeOpen();
+                    var ltr = new LayerTableRecord { Name = layerName };
+                    layers.Add(ltr);
+                    tr.AddNewlyCreatedDBObject(ltr, true);
+                }
+                entity.Layer = layerName;
+            }
+            if (!btr.IsWriteEnabled)
+                btr.UpgradeOpen();
+            btr.AppendEntity(entity);
+            tr.AddNewlyCreatedDBObject(entity, true);
+            return entity;
+        }
+
+        /// <summary> Erases the objects in a transaction of their own. </summary>
+        public static void Erase(this Document doc, params ObjectId[] ids)
+        {
+            using (var tw = new TransactionWrapper(doc))
+                tw.Erase(ids);
+        }
 
         /// <summary> The object opened for read, or null when it is not a T. </summary>
         public static T GetObjectRead<T>(this Transaction tr, ObjectId id, bool openErased = false) where T : DBObject
