@@ -293,7 +293,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public double GetParameterAtPoint(Point3d point)
         {
             Closest(point, false, out int i, out double t, out Point3d q);
-            if (q.DistanceTo(point) > 1e-6 * Math.Max(1, Math.Abs(point.X) + Math.Abs(point.Y)) && q.DistanceTo(point) > 1e-6)
+            if (q.DistanceTo(point) > 1e-6 + 1e-11 * (Math.Abs(point.X) + Math.Abs(point.Y) + Math.Abs(point.Z)))
                 throw new Runtime.Exception(Runtime.ErrorStatus.InvalidInput, "the point is not on the curve");
             return SegToParam(Segs(), i, t);
         }
