@@ -2,7 +2,7 @@ using Autodesk.AutoCAD.EditorInput;
 
 namespace CadPlugin.Common
 {
-    public static class CADEditorExtensions
+    public static class CADEditorHelper
     {
         /// <summary>
         /// Editor.GetEntity that asks again while the pick is rejected (an entity of a type the
