@@ -124,11 +124,13 @@ namespace Alvolor
                 edCurrent.WriteMessage(ex.Message);
                 #endregion
             }
-
+            finally
+            {
             // This runs even when the dialog is cancelled or hatching fails, so the boundary is
             // always marked for deletion.
             Helper.polylineForDelId = (evtArgs.DBObject as Polyline).ObjectId;
             Helper.DeletePolyline = true;
+            }
         }
     }
 }
