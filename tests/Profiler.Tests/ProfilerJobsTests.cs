@@ -5,6 +5,7 @@ using Format066Holder;
 using Profiler.Enums;
 using Profiler.Forms;
 using Profiler.Select;
+using Profiler.Settings;
 using Xunit;
 
 namespace Profiler.Tests
@@ -96,6 +97,57 @@ namespace Profiler.Tests
             Assert.Equal(stationLines.OrderBy(l => l), levelLines.OrderBy(l => l));
             Assert.NotEqual(stationLines, levelLines);
             Assert.StartsWith("%PDF", File.ReadAllText(pdf));
+        }
+
+        /// <summary> Adds a point of the left side from A through the point dialog. </summary>
+        internal static void AddPoint(MainForm form, string name, string from, string degrees, string length)
+        {
+            Ui.Tab(form, "tabPageConstruction");
+            Ui.Tab(form, "tabPagePoints");
+            Ui.Answer<PointForm>(point =>
+            {
+                point.textBoxName.Text = name;
+                point.comboBoxFromPoint.SelectedItem = from;
+                point.comboBoxParameter.SelectedIndex = 2;
+                point.textBoxValue.Text = degrees;
+                point.textBoxLenght.Text = length;
+                point.buttonOK_Click(null, null);
+            });
+            Ui.Click(form, "buttonAddPoint");
+        }
+
+        private static bool HasPoint(int station, string name)
+        {
+            return Provider.Instance.GetAllAxes()[0].GetAllStations()[station].GetPointForEdit(name, DisplaySide.LEFT) != null;
+        }
+
+        [Fact]
+        public void Job3_ConstructionTemplateAndJournalAreReplayed()
+        {
+            string cns = Path.Combine(Ui.Dir, "job3.cns");
+            File.Delete(cns);
+            Ui.Run("job3", form =>
+            {
+                Ui.Find<RadioButton>(form, "radioButtonSingleSelection").Checked = true;
+                AddPoint(form, "P1", "A", "-5", "3");
+                Assert.True(HasPoint(0, "P1"));
+                Ui.AnswerFile(cns);
+                Ui.Click(form, "buttonSaveConstruction");
+
+                NewSelection(form, "rest", 1, 2);
+                Ui.AnswerFile(cns);
+                Ui.Click(form, "buttonLoadConstruction");
+                Assert.True(HasPoint(1, "P1") && HasPoint(2, "P1"));
+            });
+            Assert.Contains("<CONSTRUCTION>", File.ReadAllText(cns));
+            Assert.Contains("P1", File.ReadAllText(AppSettings.DefaultProjectFolder + "job3.123prj"));
+
+            // The next start on the same drawing loads the journal and replays it.
+            Ui.AnswerMessageBox("Yes");
+            Ui.Run("job3", form =>
+            {
+                Assert.True(HasPoint(0, "P1") && HasPoint(1, "P1") && HasPoint(2, "P1"));
+            }, keepJournal: true);
         }
     }
 }

@@ -29,16 +29,24 @@ namespace Profiler.Tests
         /// Runs the program on a copy of road.066 named name.066; the script runs in the main
         /// window, which then closes through its import button. Returns the axes handed back.
         /// </summary>
-        internal static AxesHolder Run(string name, Action<MainForm> script)
+        internal static AxesHolder Run(string name, Action<MainForm> script, bool keepJournal = false)
         {
             string file = Path.Combine(Dir, name + ".066");
             File.Copy(Path.Combine(Path.GetDirectoryName(typeof(Ui).Assembly.Location), "ProfilerTests", "road.066"), file, true);
-            File.Delete(AppSettings.DefaultProjectFolder + name + ".123prj");
+            if (!keepJournal)
+            {
+                File.Delete(AppSettings.DefaultProjectFolder + name + ".123prj");
+            }
             AxesHolder axes = File066.LoadFile(file);
             Exception failure = null;
             Timer timer = new Timer { Interval = 200 };
             timer.Tick += (s, e) =>
             {
+                // The program may first ask whether to load the journal of the earlier run.
+                if (MainForm.Instance == null || !MainForm.Instance.Visible)
+                {
+                    return;
+                }
                 timer.Stop();
                 try
                 {
@@ -48,10 +56,26 @@ namespace Profiler.Tests
                 {
                     failure = ex;
                 }
+                Tab(MainForm.Instance, "tabPageLevellines");
                 Click(MainForm.Instance, "buttonImportToAcad");
             };
             timer.Start();
+            // A dialog left unanswered fails the test instead of hanging it: its windows are closed.
+            Timer watchdog = new Timer { Interval = 20000 };
+            watchdog.Tick += (s, e) =>
+            {
+                watchdog.Stop();
+                List<Form> open = Application.OpenForms.Cast<Form>().ToList();
+                failure = failure ?? new TimeoutException("Open windows: " + string.Join(" | ", open.Select(f => f.GetType().Name + ": " + f.Text + " " + string.Join(" ", All<Label>(f).Select(l => l.Text)))));
+                open.Reverse();
+                foreach (Form form in open)
+                {
+                    form.Close();
+                }
+            };
+            watchdog.Start();
             bool result = Program.TestStartProfilerExternally(Path.GetFileName(file), axes, ProgramType.AUTOCAD);
+            watchdog.Stop();
             if (failure != null)
             {
                 throw new Exception("Script failed", failure);
@@ -93,6 +117,30 @@ namespace Profiler.Tests
                 All<Button>(form).First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
             };
             timer.Start();
+        }
+
+        /// <summary> Answers the next message box with the button of that text. </summary>
+        internal static void AnswerMessageBox(string button)
+        {
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+                if (form == null)
+                {
+                    return;
+                }
+                timer.Stop();
+                All<Button>(form).First(b => b.Text == button).PerformClick();
+            };
+            timer.Start();
+        }
+
+        /// <summary> Shows the tab page in its tab control. </summary>
+        internal static void Tab(Control root, string page)
+        {
+            TabPage tab = Find<TabPage>(root, page);
+            ((TabControl)tab.Parent).SelectedTab = tab;
         }
 
         internal static IEnumerable<T> All<T>(Control root) where T : Control
