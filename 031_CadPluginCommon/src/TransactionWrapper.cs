@@ -55,9 +55,9 @@ namespace CadPlugin.Common
         /// <summary> Code written for a plain transaction is handed the wrapper's one. </summary>
         public static implicit operator Transaction(TransactionWrapper tw) => tw.Tr;
 
-        /// <summary> The named object dictionary, opened for write. </summary>
+        /// <summary> The named object dictionary, opened for read (callers upgrade it to write). </summary>
         public DBDictionary NOD
-            => nod ??= (DBDictionary)Tr.GetObject(Db.NamedObjectsDictionaryId, OpenMode.ForWrite);
+            => nod ??= (DBDictionary)Tr.GetObject(Db.NamedObjectsDictionaryId, OpenMode.ForRead);
 
         /// <summary>
         /// A new entity of type T in model space; a layer name that is not null puts it on that
