@@ -37,6 +37,12 @@ namespace Alvolor.Islands
 		private CircleInfo botIslandCircle;
 		private LineInfo rightBotLine;
 
+		/// <summary>
+		/// Set by BigIslandLowAngle: the construction mirrored at the perpendicular to the main axis
+		/// (offsets at the secondary axis and the derived lines change sign, each arc runs the other way).
+		/// </summary>
+		protected bool mirrored;
+
 		public BigIslandHighAngle(Editor e, Database d, LineInfo ml, LineInfo sl)
 		: base(e, d, ml, sl)
 		{
@@ -128,8 +134,8 @@ namespace Alvolor.Islands
 			double Angle1 = new LineInfo(Helper.ToPoint3d_Em(turnCirkeTangentIntersection), Helper.ToPoint3d_Em(circTangentTurnCircle.Center)).GetVector2d().Angle;
 			double Angle2 = new LineInfo(Helper.ToPoint3d_Em(tangentPoint), Helper.ToPoint3d_Em(circTangentTurnCircle.Center)).GetVector2d().Angle;
 
-			this.Hatches.AddElement(new CircularArc2d(circTangentTurnCircle.Center, circTangentTurnCircle.Radius, Angle2, Angle1, Vector2d.XAxis, false));
-			Helper.DrawArc(Helper.ToPoint3d_Em(circTangentTurnCircle.Center), circTangentTurnCircle.Radius, Angle2, Angle1);
+			this.Hatches.AddElement(new CircularArc2d(circTangentTurnCircle.Center, circTangentTurnCircle.Radius, this.From(Angle2, Angle1), this.To(Angle2, Angle1), Vector2d.XAxis, false));
+			Helper.DrawArc(Helper.ToPoint3d_Em(circTangentTurnCircle.Center), circTangentTurnCircle.Radius, this.From(Angle2, Angle1), this.To(Angle2, Angle1));
 
 			this.Hatches.AddElement(new LineSegment2d(rightBotLine.EndPoint2D, tangentPoint));
 
@@ -141,13 +147,30 @@ namespace Alvolor.Islands
 			double AngleStart = new LineInfo(Helper.ToPoint3d_Em(smallCircle), leftBottomCircleArc.CenterPoint).GetVector2d().Angle;
 			double AngleEnd = new LineInfo(Helper.ToPoint3d_Em(bigCircle), leftBottomCircleArc.CenterPoint).GetVector2d().Angle;
 
-			this.Hatches.AddElement(new CircularArc2d(leftBottomCircleArc.CenterPoint2D, leftBottomCircleArc.Radius, AngleEnd, AngleStart, Vector2d.XAxis, false));
+			this.Hatches.AddElement(new CircularArc2d(leftBottomCircleArc.CenterPoint2D, leftBottomCircleArc.Radius, this.From(AngleEnd, AngleStart), this.To(AngleEnd, AngleStart), Vector2d.XAxis, false));
 
 			double AngleMainStart = new LineInfo(Helper.ToPoint3d_Em(turnCirkeTangentIntersection), mainCircle.CenterPoint).GetVector2d().Angle;
 			double AngleMainEnd = new LineInfo(Helper.ToPoint3d_Em(bigCircle), mainCircle.CenterPoint).GetVector2d().Angle;
 
-			this.Hatches.AddElement(new CircularArc2d(mainCircle.CenterPoint2D, mainCircle.Radius, AngleMainEnd, AngleMainStart, Vector2d.XAxis, false));
-			Helper.DrawArc(mainCircle.CenterPoint, mainCircle.Radius, AngleMainEnd, AngleMainStart);
+			this.Hatches.AddElement(new CircularArc2d(mainCircle.CenterPoint2D, mainCircle.Radius, this.From(AngleMainEnd, AngleMainStart), this.To(AngleMainEnd, AngleMainStart), Vector2d.XAxis, false));
+			Helper.DrawArc(mainCircle.CenterPoint, mainCircle.Radius, this.From(AngleMainEnd, AngleMainStart), this.To(AngleMainEnd, AngleMainStart));
+		}
+
+		/// <summary>The start of an arc given from startAngle to endAngle; mirrored, the arc runs from endAngle.</summary>
+		private double From(double startAngle, double endAngle)
+		{
+			return this.mirrored ? endAngle : startAngle;
+		}
+
+		private double To(double startAngle, double endAngle)
+		{
+			return this.mirrored ? startAngle : endAngle;
+		}
+
+		/// <summary>The sign of the offsets at the secondary axis and the lines derived from it.</summary>
+		private double Side()
+		{
+			return this.mirrored ? -1 : 1;
 		}
 
 		private Point2d[] TwoCircleIntersection(CircularArc2d firstCircle, CircularArc2d secondCircle)
@@ -213,7 +236,7 @@ namespace Alvolor.Islands
 			Line2d roadLine = this.mainLine.GetOffsetLine2d(bigRoadBot);
 			// The main circle center lies on the main line offset by the bottom lane and 50 units
 			// from the secondary line, which matches MainCircleRadiusConst.
-			Line2d offSetLine = this.secondaryLine.GetOffsetLine2d(-50);
+			Line2d offSetLine = this.secondaryLine.GetOffsetLine2d(-50 * this.Side());
 
 			Point2d[] res = roadLine.IntersectWith(offSetLine);
 
@@ -224,8 +247,8 @@ namespace Alvolor.Islands
 
 		public void CalculateCircleParallelLine_2()
 		{
-			// The guide line starts 2.5 back along the main line from the axis point and runs 20
-			// units perpendicular to it.
+			// The guide line starts 2.5 back (mirrored: forward) along the main line from the axis
+			// point and runs 20 units perpendicular to it.
 			Vector2d vec1 = this.mainLine.GetVector2d();
 			vec1 = vec1.GetNormal();
 			vec1 = vec1.GetPerpendicularVector();
@@ -235,7 +258,7 @@ namespace Alvolor.Islands
 
 			Vector2d vec2 = this.mainLine.GetVector2d();
 			vec2 = vec2.GetNormal();
-			vec2 *= -2.5;
+			vec2 *= -2.5 * this.Side();
 
 			Point2d loc2 = this.pointOfRoadAndAxcisIntersection + vec2;
 
@@ -251,7 +274,7 @@ namespace Alvolor.Islands
 			// The right turn circle center is offset by its radius from both the main line and the
 			// guide line, so the circle touches both.
 			Line2d mainLineOffset = this.mainLine.GetOffsetLine2d(this.turnCircleRadius);
-			Line2d circleLineOffset = this.lineCircleParOffset.GetOffsetLine2d(-this.turnCircleRadius);
+			Line2d circleLineOffset = this.lineCircleParOffset.GetOffsetLine2d(-this.turnCircleRadius * this.Side());
 			Point2d[] sdes = mainLineOffset.IntersectWith(circleLineOffset);
 
 			this.rightTurnCircle = new CircleInfo(Helper.ToPoint3d_Em(sdes[0]), this.turnCircleRadius);
@@ -377,7 +400,7 @@ namespace Alvolor.Islands
 			info1 = new LineInfo(this.topIslandCircle.CenterPoint, this.rightTurnCircle.CenterPoint);
 			double end1 = info1.GetVector2d().Angle;
 
-			this.DrawTopArc(start1, end1);
+			this.DrawTopArc(this.From(start1, end1), this.To(start1, end1));
 
 			info1 = new LineInfo(this.rightBotLine.StartPoint, this.leftTurnCircle.CenterPoint);
 			double start2 = info1.GetVector2d().Angle;
@@ -388,7 +411,7 @@ namespace Alvolor.Islands
 
 			// The angles are shared, so arcs meet end to end: end1 closes the top arc and opens
 			// the right arc, and start1 closes the left arc.
-			this.DrawLeftAndRightArc(end1, end3, start2, start1);
+			this.DrawLeftAndRightArc(this.From(end1, end3), this.To(end1, end3), this.From(start2, start1), this.To(start2, start1));
 
 			Vector2d vec1 = this.rightBotLine.GetVector2d();
 			vec1 = vec1.GetNormal();
@@ -408,15 +431,15 @@ namespace Alvolor.Islands
 			Vector2d v = info1.GetVector2d();
 			double end4 = v.Angle;
 
-			this.DrawLineAndArc(this.rightBotLine.StartPoint, Helper.ToPoint3d_Em(teglLoc), end3, end4);
+			this.DrawLineAndArc(this.rightBotLine.StartPoint, Helper.ToPoint3d_Em(teglLoc), this.From(end3, end4), this.To(end3, end4));
 
 			info1 = new LineInfo(Helper.ToPoint3d_Em(teglLoc), this.botIslandCircle.CenterPoint);
 
 			double end5 = info1.GetVector2d().Angle;
-			this.DrawBotArc(end4, end5);
+			this.DrawBotArc(this.From(end4, end5), this.To(end4, end5));
 			// The bottom arc is also added to the hatch boundary so the hatched area closes on the
 			// outline.
-			this.Hatches.AddElement(new CircularArc2d(this.botIslandCircle.CenterPoint2D, this.botIslandCircle.Radius, end4, end5, Vector2d.XAxis, false));
+			this.Hatches.AddElement(new CircularArc2d(this.botIslandCircle.CenterPoint2D, this.botIslandCircle.Radius, this.From(end4, end5), this.To(end4, end5), Vector2d.XAxis, false));
 		}
 
 		private void DrawTopArc(double startAngle, double endAngle)
