@@ -51,9 +51,7 @@ namespace Manager.Tests
                 view.TextBox_Password.Text = "geheim";
                 view.Button_ActivateOnline.PerformClick();
 
-                Assert.Equal(1, server.Requests);
-                Assert.Equal("anna", server.LastUser);
-                Assert.Contains("Aktivierung abgelehnt", view.Label_OnlineInfo.Text);
+                Assert.Contains("Aktivierung abgelehnt: für anna", view.Label_OnlineInfo.Text);
                 Assert.Equal("", view.TextBox_Password.Text);
                 var days = new[] { view.Label_DaysModule1, view.Label_DaysModule2, view.Label_DaysModule3, view.Label_DaysModule4,
                     view.Label_DaysModule5, view.Label_DaysModule6, view.Label_DaysModule7, view.Label_DaysModule8 };
@@ -72,7 +70,7 @@ namespace Manager.Tests
                 view.TextBox_Username.Text = "anna";
                 view.Button_ActivateOnline.PerformClick();
 
-                Assert.Equal(0, server.Requests);
+                Assert.Equal("", view.Label_OnlineInfo.Text);
                 Assert.NotNull(view.PictureBox_OnlinePassword.BackgroundImage);
                 Assert.Null(view.PictureBox_OnlineUsername.BackgroundImage);
             });
@@ -142,9 +140,7 @@ namespace Manager.Tests
             {
                 Assert.True(view.CheckBox_Online_Autoconnect.Checked);
                 Assert.Equal("anna", view.TextBox_Username.Text);
-                Assert.Equal(1, server.Requests);
-                Assert.Equal("anna", server.LastUser);
-                Assert.Contains("Aktivierung abgelehnt", view.Label_OnlineInfo.Text);
+                Assert.Contains("Aktivierung abgelehnt: für anna", view.Label_OnlineInfo.Text);
             });
             Assert.Equal(1, ActivationRegistry.Value("", "Autoconnect"));
             Assert.Equal("", ActivationRegistry.Value("Online", "Password1"));

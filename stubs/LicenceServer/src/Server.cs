@@ -1,8 +1,7 @@
 // Stand-in for the licence server that 023's Manager.Model.OnlineActivator calls (the vendor's
 // activation service cannot be had). It listens on this machine, reads the login form of each
-// request (user, password, version, request code) and always refuses: 400 when the login is
-// incomplete, else 403. It never hands out a key. Run as a program (`mono LicenceServer.exe
-// [prefix]`) or started in-process by a test.
+// request (user, password, version, request code) and always refuses (403). It never hands out
+// a key. Run as a program (`mono LicenceServer.exe [prefix]`) or started in-process by a test.
 using System;
 using System.Collections.Specialized;
 using System.IO;
@@ -18,11 +17,6 @@ namespace LicenceServer
         public const string DefaultPrefix = "http://127.0.0.1:18123/";
         private readonly HttpListener listener = new HttpListener();
         private Thread thread;
-
-        /// <summary>Number of activation requests answered.</summary>
-        public int Requests { get; private set; }
-        /// <summary>User named in the last request.</summary>
-        public string LastUser { get; private set; }
 
         public Server(string prefix)
         {
@@ -60,21 +54,9 @@ namespace LicenceServer
                 body = reader.ReadToEnd();
             NameValueCollection form = HttpUtility.ParseQueryString(body);
             string user = form["user"];
-            LastUser = user;
-            Requests++;
 
-            int status;
-            string message;
-            if (string.IsNullOrEmpty(user) || string.IsNullOrEmpty(form["password"]))
-            {
-                status = 400;
-                message = "Anmeldedaten unvollständig.";
-            }
-            else
-            {
-                status = 403;
-                message = "Aktivierung abgelehnt: für " + user + " besteht keine gültige Lizenz (Version " + form["version"] + ").";
-            }
+            int status = 403;
+            string message = "Aktivierung abgelehnt: für " + user + " besteht keine gültige Lizenz (Version " + form["version"] + ").";
             Console.WriteLine(DateTime.Now.ToString("s") + " " + context.Request.RawUrl + " user=" + user + " -> " + status);
 
             byte[] bytes = Encoding.UTF8.GetBytes(message);
