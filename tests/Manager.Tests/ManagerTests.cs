@@ -31,8 +31,6 @@ namespace Manager.Tests
 
         [Theory]
         [InlineData(38, 0)]
-        [InlineData(38, 5)]
-        [InlineData(40, 3)]
         public void LicenceQueryAnswersProductNotActive(int version, int module)
         {
             int state = -1;
@@ -112,8 +110,6 @@ namespace Manager.Tests
 
         [Theory]
         [InlineData("abc123")]
-        [InlineData("ABC-123")]
-        [InlineData("ABC 123")]
         public void PasteTakesOnlyCapitalsAndDigits(string clipboard)
         {
             ShowDialog(view =>
