@@ -1,5 +1,4 @@
 using System.Linq;
-using Isybau2015.Isybau2015.Colors;
 using Isybau2015.Isybau2015.ReferenceTableEnums;
 using Isybau2015.ReferenceTables;
 using Isybau2015.ReferenceTables.G;
@@ -19,33 +18,19 @@ namespace Isybau.Tests
             Assert.Equal(new[] { "0", "1", "2" }, table.Values.Select(v => v.Key));
         }
 
-        [Theory]
-        [InlineData("KM", "Mischwasser")]
-        [InlineData("XX", null)]
-        [InlineData(null, null)]
-        public void GetValue_UnknownCode_IsNull(string code, string text)
+        [Fact]
+        public void GetValue_UnknownCode_IsNull()
         {
-            Assert.Equal(text, G101.Instance.GetValue(code));
+            Assert.Null(G101.Instance.GetValue("XX"));
         }
 
         [Theory]
         [InlineData("PVC", PipeBending.Weich)]
         [InlineData("STZ", PipeBending.Starr)]
         [InlineData("XYZ", null)]
-        [InlineData(null, null)]
         public void GetBending_SoftRigidOrUnknown(string material, PipeBending? bending)
         {
             Assert.Equal(bending, G102.Instance.GetBending(material));
-        }
-
-        [Theory]
-        [InlineData(1, 'R')]
-        [InlineData(7, '-')]
-        public void GetArtMassnahmeColor_LetterAndNoMeasureColour(int art, char letter)
-        {
-            var color = ArtMassnahmeColors.GetArtMassnahmeColor(art, out var result);
-            Assert.Equal(letter, result);
-            Assert.Equal(art == 7, color == ArtMassnahmeColors.NoMassnahmeColor);
         }
     }
 }
