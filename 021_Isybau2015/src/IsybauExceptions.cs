@@ -21,6 +21,7 @@ namespace Isybau2015 {
         }
     }
 
+
     /// <summary>
     /// An Isybau Exception showing the IDs are already there
     /// </summary>
