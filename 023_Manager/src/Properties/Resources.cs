@@ -1,7 +1,6 @@
 namespace Manager.Properties
 {
     using System.Drawing;
-    using System.Globalization;
     using System.Resources;
 
     /// <summary>
@@ -21,26 +20,24 @@ namespace Manager.Properties
             }
         }
 
-        internal static CultureInfo Culture { get; set; }
-
         internal static Bitmap active_green_2
         {
-            get { return (Bitmap)ResourceManager.GetObject("active_green_2", Culture); }
+            get { return (Bitmap)ResourceManager.GetObject("active_green_2", null); }
         }
 
         internal static Bitmap error
         {
-            get { return (Bitmap)ResourceManager.GetObject("error", Culture); }
+            get { return (Bitmap)ResourceManager.GetObject("error", null); }
         }
 
         internal static Bitmap inactive
         {
-            get { return (Bitmap)ResourceManager.GetObject("inactive", Culture); }
+            get { return (Bitmap)ResourceManager.GetObject("inactive", null); }
         }
 
         internal static Bitmap warning
         {
-            get { return (Bitmap)ResourceManager.GetObject("warning", Culture); }
+            get { return (Bitmap)ResourceManager.GetObject("warning", null); }
         }
     }
 }
