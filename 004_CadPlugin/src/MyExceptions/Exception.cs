@@ -18,6 +18,10 @@ namespace MyExceptions
 		public UserCanceledException( string msg ) : base( msg, null ) { }
 	}
 
+	class DuplicateObjectException : Exception
+	{
+		public DuplicateObjectException( string msg ) : base( msg, null ) { }
+	}
 
 }
 
