@@ -149,5 +149,118 @@ namespace Profiler.Tests
                 Assert.True(HasPoint(0, "P1") && HasPoint(1, "P1") && HasPoint(2, "P1"));
             }, keepJournal: true);
         }
+
+        [Fact]
+        public void Job2_ConstructionsThroughTheirDialogsAndCutAndFill()
+        {
+            string cns = Path.Combine(Ui.Dir, "job2.cns");
+            File.Delete(cns);
+            Ui.Run("job2", form =>
+            {
+                Ui.Find<RadioButton>(form, "radioButtonSingleSelection").Checked = true;
+                Construction.Station station = Selection.SelectedStation;
+                AddPoint(form, "P1", "A", "-5", "3");
+
+                Ui.Tab(form, "tabPageLines");
+                Ui.Answer<LineForm>(line =>
+                {
+                    line.textBoxName.Text = "L1";
+                    line.comboBoxStartPoint.SelectedItem = "A";
+                    line.comboBoxEndPoint.SelectedItem = "P1";
+                    line.buttonOK_Click(null, null);
+                });
+                Ui.Click(form, "buttonAddLine");
+
+                Ui.Tab(form, "tabPageArcs");
+                Ui.Answer<ArcForm>(arc =>
+                {
+                    arc.textBoxName.Text = "B1";
+                    arc.comboBoxFromPoint.SelectedItem = "P1";
+                    arc.textBoxNumberOfPoints.Text = "4";
+                    arc.textBoxLenght.Text = "2";
+                    arc.textBoxDepth.Text = "0.5";
+                    arc.buttonOK_Click(null, null);
+                });
+                Ui.Click(form, "buttonAddArc");
+
+                Ui.Tab(form, "tabPagePoints");
+                Ui.Answer<MiddlePointForm>(middle =>
+                {
+                    middle.textBoxName.Text = "M1";
+                    middle.comboBoxFromPoint.SelectedItem = "A";
+                    middle.numericUpDownAngle.Value = -45;
+                    middle.textBoxLenght.Text = "1";
+                    middle.buttonOK_Click(null, null);
+                });
+                Ui.Click(form, "buttonAddMiddlePoint");
+
+                Ui.Tab(form, "tabPagePolylines");
+                Ui.Answer<PolylineForm>(polyline =>
+                {
+                    foreach (DataGridViewRow row in polyline.DataGridViewPoints.Rows)
+                    {
+                        if ((string)row.Cells[0].Value == "L" || (string)row.Cells[0].Value == "P1")
+                        {
+                            polyline.DataGridViewPoints.CurrentCell = row.Cells[0];
+                            polyline.buttonAdd.PerformClick();
+                        }
+                    }
+                    polyline.buttonOK_Click(null, null);
+                });
+                Ui.Click(form, "buttonAddPolyline");
+                Ui.Click(form, "buttonApplyPolyline");
+
+                Ui.Tab(form, "tabPageConditions");
+                Ui.Answer<ConditionForm>(condition =>
+                {
+                    condition.textBoxName.Text = "C1";
+                    condition.comboBoxPoint1.SelectedItem = "GroundLevel";
+                    condition.comboBoxPoint2.SelectedItem = "P1";
+                    condition.buttonOK_Click(null, null);
+                });
+                Ui.Click(form, "buttonAddCondition");
+
+                Ui.Tab(form, "tabPageIntersection");
+                Ui.Answer<IntersectionPointForm>(intersection =>
+                {
+                    intersection.textBoxName.Text = "I1";
+                    intersection.comboBoxFirstLine.SelectedItem = "L1";
+                    intersection.comboBoxSecondLine.SelectedItem = "GroundLevel";
+                    intersection.buttonOK_Click(null, null);
+                });
+                Ui.Click(form, "buttonAddIntersectionPoint");
+                form.DataGridViewIntersection.CurrentCell = form.DataGridViewIntersection.Rows[0].Cells[0];
+                Ui.Click(form, "buttonApplyIntersectionPointCurrent");
+
+                Assert.NotNull(station.GetLineForEdit("L1", DisplaySide.LEFT));
+                Assert.NotNull(station.GetArcForEdit("B1", DisplaySide.LEFT));
+                Assert.NotNull(station.GetPointForEdit("M1", DisplaySide.MIDDLE));
+                Assert.True(station.DoesLevellineExists(21));
+                Assert.True(Condition.Conditions.Instance.DoesConditionExist("C1", DisplaySide.LEFT));
+                Assert.NotNull(station.GetPointForEdit("I1", DisplaySide.LEFT));
+
+                Ui.Tab(form, "tabPageConstruction");
+                Ui.AnswerFile(cns);
+                Ui.Click(form, "buttonSaveConstruction");
+            });
+
+            // Cut and fill, on the next start, with the default conditions: each station falls in
+            // one of the four classes and gets that class's template (here the same one for all).
+            Ui.Run("job2", form =>
+            {
+                Ui.Answer<CutAndFillForm>(cutAndFill =>
+                {
+                    cutAndFill.textBoxFF.Text = cutAndFill.textBoxFC.Text = cutAndFill.textBoxCF.Text = cutAndFill.textBoxCC.Text = cns;
+                    cutAndFill.listBoxLeftCondition.SelectedIndex = 0;
+                    cutAndFill.listBoxRightCondition.SelectedIndex = 0;
+                    cutAndFill.buttonApply_Click(null, null);
+                });
+                Ui.Tab(form, "tabPageConstruction");
+                Ui.Click(form, "buttonCutAndFill1");
+                Assert.True(Condition.Conditions.Instance.DoesConditionExist(BasicObjectsNames.CutAndFillCondition, DisplaySide.RIGHT));
+                Assert.Equal(new[] { "FILL/FILL", "FILL/CUT", "CUT/FILL", "CutCut" }, Selection.SelectionHistory.Select(h => h.Name));
+                Assert.True(HasPoint(0, "P1") && HasPoint(1, "P1") && HasPoint(2, "P1"));
+            });
+        }
     }
 }

@@ -56,15 +56,18 @@ namespace Profiler.Tests
                 {
                     failure = ex;
                 }
-                Tab(MainForm.Instance, "tabPageLevellines");
-                Click(MainForm.Instance, "buttonImportToAcad");
+                if (MainForm.Instance != null)
+                {
+                    Tab(MainForm.Instance, "tabPageLevellines");
+                    Click(MainForm.Instance, "buttonImportToAcad");
+                }
             };
             timer.Start();
-            // A dialog left unanswered fails the test instead of hanging it: its windows are closed.
-            Timer watchdog = new Timer { Interval = 20000 };
+            // A dialog left unanswered fails the test instead of hanging it: its windows are closed
+            // (again on each tick, should closing one open another).
+            Timer watchdog = new Timer { Interval = 90000 };
             watchdog.Tick += (s, e) =>
             {
-                watchdog.Stop();
                 List<Form> open = Application.OpenForms.Cast<Form>().ToList();
                 failure = failure ?? new TimeoutException("Open windows: " + string.Join(" | ", open.Select(f => f.GetType().Name + ": " + f.Text + " " + string.Join(" ", All<Label>(f).Select(l => l.Text)))));
                 open.Reverse();

@@ -104,10 +104,10 @@ namespace Profiler.Controllers
                 string s = file;
                 // The display name keeps the last three path segments. For example, C:\a\b\c\d.dat
                 // is shown as b\c\d.dat, and a path with fewer backslashes is shown in full.
-                int lastSlash = s.LastIndexOf('\\');
-                lastSlash = s.LastIndexOf('\\', lastSlash - 1);
+                int lastSlash = s.LastIndexOf(Path.DirectorySeparatorChar);
+                lastSlash = s.LastIndexOf(Path.DirectorySeparatorChar, lastSlash - 1);
                 if (lastSlash != -1)
-                    lastSlash = s.LastIndexOf('\\', lastSlash - 1);
+                    lastSlash = s.LastIndexOf(Path.DirectorySeparatorChar, lastSlash - 1);
                 string displayPath = s.Substring(lastSlash + 1);
                 // The Tag holds the full path, which UseRecentConstruction and OpenFolder read
                 // back.

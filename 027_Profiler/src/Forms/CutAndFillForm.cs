@@ -51,18 +51,11 @@ namespace Profiler.Forms
         /// </summary>
         public static string[] GetCutAndFill(ControllerCutAndFill controller)
         {
-            try
-            {
-                using (CutAndFillForm form = new CutAndFillForm(controller))
-                {
-                    controller.PopulateData();
-                    return form.ShowDialog() == DialogResult.OK ? form.Result : null;
-                }
-            }
-            finally
-            {
-                Instance = null;
-            }
+            // The form stays the open instance after it closes: the controller reads the chosen
+            // conditions from it then.
+            CutAndFillForm form = new CutAndFillForm(controller);
+            controller.PopulateData();
+            return form.ShowDialog() == DialogResult.OK ? form.Result : null;
         }
 
         private TextBox FileRow(string label, string toButton, int y)
