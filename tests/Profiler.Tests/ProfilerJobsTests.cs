@@ -153,8 +153,9 @@ namespace Profiler.Tests
         [Fact]
         public void Job2_ConstructionsThroughTheirDialogsAndCutAndFill()
         {
-            string cns = Path.Combine(Ui.Dir, "job2.cns");
+            string cns = Path.Combine(Ui.Dir, "job2.cns"), pdf = Path.Combine(Ui.Dir, "job2.pdf");
             File.Delete(cns);
+            File.Delete(pdf);
             Ui.Run("job2", form =>
             {
                 Ui.Find<RadioButton>(form, "radioButtonSingleSelection").Checked = true;
@@ -260,7 +261,14 @@ namespace Profiler.Tests
                 Assert.True(Condition.Conditions.Instance.DoesConditionExist(BasicObjectsNames.CutAndFillCondition, DisplaySide.RIGHT));
                 Assert.Equal(new[] { "FILL/FILL", "FILL/CUT", "CUT/FILL", "CutCut" }, Selection.SelectionHistory.Select(h => h.Name));
                 Assert.True(HasPoint(0, "P1") && HasPoint(1, "P1") && HasPoint(2, "P1"));
+
+                // The station table of the line L1 that all stations have now.
+                ChooseLines(1, 0);
+                Ui.AnswerFile(pdf);
+                Ui.Tab(form, "tabPageLevellines");
+                Ui.Click(form, "buttonPDFExport");
             });
+            Assert.StartsWith("%PDF", File.ReadAllText(pdf));
         }
     }
 }
