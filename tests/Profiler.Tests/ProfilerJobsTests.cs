@@ -270,5 +270,23 @@ namespace Profiler.Tests
             });
             Assert.StartsWith("%PDF", File.ReadAllText(pdf));
         }
+
+        [Fact]
+        public void HumusLineIsTheGroundLevelMovedDownInEveryStation()
+        {
+            Ui.Run("humus", form =>
+            {
+                Ui.Find<TextBox>(form, "textBoxOffset").Text = "0.3";
+                Ui.Click(form, "buttonCreateHumus");
+                Assert.Equal(21, Construction.Level.HumusLevel);
+                foreach (Construction.Station station in Provider.Instance.GetAllAxes()[0].GetAllStations())
+                {
+                    var ground = station.GetGroundlevelPoints();
+                    var humus = station.GetHumuslinePoints();
+                    Assert.Equal(ground.Select(p => p.X), humus.Select(p => p.X));
+                    Assert.Equal(ground.Select(p => p.Y - 0.3), humus.Select(p => p.Y));
+                }
+            });
+        }
     }
 }
