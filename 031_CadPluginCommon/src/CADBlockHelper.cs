@@ -16,7 +16,6 @@ using System.IO;
 using System.Linq;
 
 using Autodesk.AutoCAD.Colors;
-using Autodesk.AutoCAD.Core;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 

@@ -9,6 +9,3 @@ namespace Autodesk.AutoCAD.PlottingServices { internal static class NamespacePla
 namespace Autodesk.AutoCAD.BoundaryRepresentation { internal static class NamespacePlaceholder { } }
 namespace Autodesk.AutoCAD.DatabaseServices.Filters { internal static class NamespacePlaceholder { } }
 namespace Autodesk.AutoCAD.ApplicationServices.PreferencesSystem { internal static class NamespacePlaceholder { } }
-// Not a host namespace (cad-api.md §2.1: declared by the project's missing files); kept only until the
-// stale `using Autodesk.AutoCAD.Core;` in 031 CADBlockHelper.cs is deleted (DESIGN §5), then removed.
-namespace Autodesk.AutoCAD.Core { internal static class NamespacePlaceholder { } }
