@@ -126,10 +126,10 @@ namespace Alvolor
             }
             finally
             {
-            // This runs even when the dialog is cancelled or hatching fails, so the boundary is
-            // always marked for deletion.
-            Helper.polylineForDelId = (evtArgs.DBObject as Polyline).ObjectId;
-            Helper.DeletePolyline = true;
+                // This runs even when the dialog is cancelled or hatching fails, so the boundary is
+                // always marked for deletion.
+                Helper.polylineForDelId = (evtArgs.DBObject as Polyline).ObjectId;
+                Helper.DeletePolyline = true;
             }
         }
     }
