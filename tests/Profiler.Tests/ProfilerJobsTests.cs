@@ -96,7 +96,13 @@ namespace Profiler.Tests
             string[] stationLines = File.ReadAllLines(byStations), levelLines = File.ReadAllLines(byLevels);
             Assert.Equal(stationLines.OrderBy(l => l), levelLines.OrderBy(l => l));
             Assert.NotEqual(stationLines, levelLines);
-            Assert.StartsWith("%PDF", File.ReadAllText(pdf));
+            // The station table of line 20: each station's distance, axis height, width and slope.
+            PdfSharp.Pdf.PdfPage page = PdfSharp.Pdf.IO.PdfReader.Open(pdf, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import).Pages[0];
+            string table = System.Text.Encoding.GetEncoding(28591).GetString(page.Contents.Elements.GetDictionary(0).Stream.UnfilteredValue);
+            foreach (string cell in new[] { "(0.000)", "(20.000)", "(40.000)", "(100.500)", "(101.000)", "(101.500)", "(3.500)", "(- 2.0)" })
+            {
+                Assert.Contains(cell, table);
+            }
         }
 
         /// <summary> Adds a point of the left side from A through the point dialog. </summary>
@@ -153,9 +159,8 @@ namespace Profiler.Tests
         [Fact]
         public void Job2_ConstructionsThroughTheirDialogsAndCutAndFill()
         {
-            string cns = Path.Combine(Ui.Dir, "job2.cns"), pdf = Path.Combine(Ui.Dir, "job2.pdf");
+            string cns = Path.Combine(Ui.Dir, "job2.cns");
             File.Delete(cns);
-            File.Delete(pdf);
             Ui.Run("job2", form =>
             {
                 Ui.Find<RadioButton>(form, "radioButtonSingleSelection").Checked = true;
@@ -261,14 +266,7 @@ namespace Profiler.Tests
                 Assert.True(Condition.Conditions.Instance.DoesConditionExist(BasicObjectsNames.CutAndFillCondition, DisplaySide.RIGHT));
                 Assert.Equal(new[] { "FILL/FILL", "FILL/CUT", "CUT/FILL", "CutCut" }, Selection.SelectionHistory.Select(h => h.Name));
                 Assert.True(HasPoint(0, "P1") && HasPoint(1, "P1") && HasPoint(2, "P1"));
-
-                // The station table of the line L1 that all stations have now.
-                ChooseLines(1, 0);
-                Ui.AnswerFile(pdf);
-                Ui.Tab(form, "tabPageLevellines");
-                Ui.Click(form, "buttonPDFExport");
             });
-            Assert.StartsWith("%PDF", File.ReadAllText(pdf));
         }
 
         [Fact]
