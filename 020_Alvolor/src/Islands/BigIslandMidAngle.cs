@@ -184,8 +184,8 @@ namespace Alvolor.Islands
 			this.DrawArc(this.leftSideCircle, sideLeft, topLeft);
 			this.DrawArc(this.rightSideCircle, topRight, sideRight);
 			this.DrawArc(this.botIslandCircle, botLeft, botRight);
-			this.DrawLine(this.leftLine.StartPoint, this.leftLine.EndPoint);
-			this.DrawLine(this.rightLine.StartPoint, this.rightLine.EndPoint);
+			Helper.DrawLine(this.leftLine.StartPoint, this.leftLine.EndPoint);
+			Helper.DrawLine(this.rightLine.StartPoint, this.rightLine.EndPoint);
 		}
 
 		private void DrawTriangle()
@@ -197,7 +197,7 @@ namespace Alvolor.Islands
 
 			for (int i = 0; i < this.triangle.Length; i++)
 			{
-				this.DrawLine(Helper.ToPoint3d_Em(this.triangle[i]), Helper.ToPoint3d_Em(this.triangle[(i + 1) % this.triangle.Length]));
+				Helper.DrawLine(Helper.ToPoint3d_Em(this.triangle[i]), Helper.ToPoint3d_Em(this.triangle[(i + 1) % this.triangle.Length]));
 			}
 		}
 
@@ -239,37 +239,7 @@ namespace Alvolor.Islands
 		private void DrawArc(CircleInfo circle, double startAngle, double endAngle)
 		{
 			CircularArc2d arc2d = this.GetArc(circle, startAngle, endAngle);
-
-			using (Transaction trans = this.database.TransactionManager.StartTransaction())
-			{
-				BlockTable blocktable = trans.GetObject(this.database.BlockTableId, OpenMode.ForRead) as BlockTable;
-				BlockTableRecord blockTableRecord =
-					trans.GetObject(blocktable[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
-
-				Arc arc = new Arc(circle.CenterPoint, circle.Radius, arc2d.StartAngle, arc2d.EndAngle);
-				blockTableRecord.AppendEntity(arc);
-				trans.AddNewlyCreatedDBObject(arc, true);
-				arc.Layer = "123_Knoten_Inseln";
-
-				trans.Commit();
-			}
-		}
-
-		private void DrawLine(Point3d start, Point3d end)
-		{
-			using (Transaction trans = this.database.TransactionManager.StartTransaction())
-			{
-				BlockTable blocktable = trans.GetObject(this.database.BlockTableId, OpenMode.ForRead) as BlockTable;
-				BlockTableRecord blockTableRecord =
-					trans.GetObject(blocktable[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
-
-				Line line = new Line(start, end);
-				blockTableRecord.AppendEntity(line);
-				trans.AddNewlyCreatedDBObject(line, true);
-				line.Layer = "123_Knoten_Inseln";
-
-				trans.Commit();
-			}
+			Helper.DrawArc(circle.CenterPoint, circle.Radius, arc2d.StartAngle, arc2d.EndAngle);
 		}
 	}
 }

@@ -147,7 +147,8 @@ namespace Alvolor.Islands
             DrawArc(leftTurnCircle, angleLeftLine, angleLeftTop);
             DrawArc(rightTurnCircle, angleRightTop, angleRightLine);
             DrawArc(botIslandCircle, angleBotLeft, angleBotRight);
-            DrawLines();
+            Helper.DrawLine(lineLeft.StartPoint, lineLeft.EndPoint);
+            Helper.DrawLine(lineRight.StartPoint, lineRight.EndPoint);
         }
 
         /// <summary>
@@ -163,38 +164,7 @@ namespace Alvolor.Islands
                 endAngle = temp;
             }
 
-            using (Transaction transaction = database.TransactionManager.StartTransaction())
-            {
-                BlockTable blockTable = transaction.GetObject(database.BlockTableId, OpenMode.ForRead) as BlockTable;
-                BlockTableRecord blockTableRecord = transaction.GetObject(blockTable[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
-
-                Arc arc = new Arc(circle.CenterPoint, circle.Radius, startAngle, endAngle);
-                blockTableRecord.AppendEntity(arc);
-                transaction.AddNewlyCreatedDBObject(arc, true);
-                arc.Layer = "123_Knoten_Inseln";
-
-                transaction.Commit();
-            }
-        }
-
-        private void DrawLines()
-        {
-            using (Transaction transaction = database.TransactionManager.StartTransaction())
-            {
-                BlockTable blockTable = transaction.GetObject(database.BlockTableId, OpenMode.ForRead) as BlockTable;
-                BlockTableRecord blockTableRecord = transaction.GetObject(blockTable[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
-
-                Line line1 = new Line(lineLeft.StartPoint, lineLeft.EndPoint);
-                Line line2 = new Line(lineRight.StartPoint, lineRight.EndPoint);
-                blockTableRecord.AppendEntity(line1);
-                transaction.AddNewlyCreatedDBObject(line1, true);
-                blockTableRecord.AppendEntity(line2);
-                transaction.AddNewlyCreatedDBObject(line2, true);
-                line1.Layer = "123_Knoten_Inseln";
-                line2.Layer = "123_Knoten_Inseln";
-
-                transaction.Commit();
-            }
+            Helper.DrawArc(circle.CenterPoint, circle.Radius, startAngle, endAngle);
         }
     }
 }
