@@ -56,7 +56,6 @@ namespace Profiler
         [STAThread]
         private static void Main(string[] args)
         {
-            Application.EnableVisualStyles();
             TestStartProfilerExternally(System.IO.Path.GetFileName(args[0]), File066.LoadFile(args[0]), ProgramType.AUTOCAD);
         }
         #endregion
