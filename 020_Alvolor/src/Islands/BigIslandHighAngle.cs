@@ -369,10 +369,10 @@ namespace Alvolor.Islands
 
 			// Each tangent is oriented to start near the left circle, and the one whose start is
 			// nearer the right turn circle is kept.
-			this.rightBotLine = this.GetCloserTangent(res, this.leftTurnCircle.CenterPoint2D, this.rightTurnCircle.CenterPoint2D);
+			this.rightBotLine = GetCloserTangent(res, this.leftTurnCircle.CenterPoint2D, this.rightTurnCircle.CenterPoint2D);
 		}
 
-		private LineInfo GetCloserTangent(List<LineSegment3d> tangentList, Point2d sortPoint, Point2d selectPoint)
+		internal static LineInfo GetCloserTangent(List<LineSegment3d> tangentList, Point2d sortPoint, Point2d selectPoint)
 		{
 			// This assumes the helper returns at least two tangents; with fewer, the index throws.
 			LineInfo tangentOne = new LineInfo(tangentList[0].StartPoint, tangentList[0].EndPoint);

@@ -1,7 +1,6 @@
 namespace Alvolor.Islands
 {
 	using System;
-	using System.Collections.Generic;
 	using Autodesk.AutoCAD.DatabaseServices;
 	using Autodesk.AutoCAD.EditorInput;
 	using Autodesk.AutoCAD.Geometry;
@@ -125,8 +124,8 @@ namespace Alvolor.Islands
 			CircularArc3d left = new CircularArc3d(this.leftSideCircle.CenterPoint, new Vector3d(0, 0, 1), this.leftSideCircle.Radius);
 			CircularArc3d right = new CircularArc3d(this.rightSideCircle.CenterPoint, new Vector3d(0, 0, 1), this.rightSideCircle.Radius);
 
-			this.leftLine = this.GetCloserTangent(Helper.GetTangentsToCircle(bot, left), this.leftSideCircle.CenterPoint2D, this.rightSideCircle.CenterPoint2D);
-			this.rightLine = this.GetCloserTangent(Helper.GetTangentsToCircle(bot, right), this.rightSideCircle.CenterPoint2D, this.leftSideCircle.CenterPoint2D);
+			this.leftLine = BigIslandHighAngle.GetCloserTangent(Helper.GetTangentsToCircle(bot, left), this.leftSideCircle.CenterPoint2D, this.rightSideCircle.CenterPoint2D);
+			this.rightLine = BigIslandHighAngle.GetCloserTangent(Helper.GetTangentsToCircle(bot, right), this.rightSideCircle.CenterPoint2D, this.leftSideCircle.CenterPoint2D);
 		}
 
 		/// <summary>
@@ -151,24 +150,6 @@ namespace Alvolor.Islands
 			Vector2d away = this.secondaryLine.GetVector2d().GetNormal() * -1;
 
 			this.triangle = new Point2d[] { corner, corner + (alongMain * edge), corner + (away * edge) };
-		}
-
-		private LineInfo GetCloserTangent(List<LineSegment3d> tangentList, Point2d sortPoint, Point2d selectPoint)
-		{
-			LineInfo tangentOne = new LineInfo(tangentList[0].StartPoint, tangentList[0].EndPoint);
-			LineInfo tangentTwo = new LineInfo(tangentList[1].StartPoint, tangentList[1].EndPoint);
-
-			if (sortPoint.GetDistanceTo(tangentOne.StartPoint2D) > sortPoint.GetDistanceTo(tangentOne.EndPoint2D))
-			{
-				tangentOne.SwapPoints();
-			}
-
-			if (sortPoint.GetDistanceTo(tangentTwo.StartPoint2D) > sortPoint.GetDistanceTo(tangentTwo.EndPoint2D))
-			{
-				tangentTwo.SwapPoints();
-			}
-
-			return selectPoint.GetDistanceTo(tangentOne.StartPoint2D) < selectPoint.GetDistanceTo(tangentTwo.StartPoint2D) ? tangentOne : tangentTwo;
 		}
 
 		public void DrawIsland()

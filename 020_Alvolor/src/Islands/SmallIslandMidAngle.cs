@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
@@ -110,25 +109,8 @@ namespace Alvolor.Islands
             CircularArc3d left = new CircularArc3d(leftTurnCircle.CenterPoint, Vector3d.ZAxis, leftTurnCircle.Radius);
             CircularArc3d right = new CircularArc3d(rightTurnCircle.CenterPoint, Vector3d.ZAxis, rightTurnCircle.Radius);
 
-            lineLeft = GetCloserTangent(Helper.GetTangentsToCircle(bot, left), leftTurnCircle.CenterPoint2D, rightTurnCircle.CenterPoint2D);
-            lineRight = GetCloserTangent(Helper.GetTangentsToCircle(bot, right), rightTurnCircle.CenterPoint2D, leftTurnCircle.CenterPoint2D);
-        }
-
-        /// <summary>
-        /// Orients both tangents to start near sortPoint and keeps the one whose start is nearer
-        /// selectPoint.
-        /// </summary>
-        private LineInfo GetCloserTangent(List<LineSegment3d> tangentList, Point2d sortPoint, Point2d selectPoint)
-        {
-            LineInfo tangentOne = new LineInfo(tangentList[0].StartPoint, tangentList[0].EndPoint);
-            LineInfo tangentTwo = new LineInfo(tangentList[1].StartPoint, tangentList[1].EndPoint);
-
-            if (sortPoint.GetDistanceTo(tangentOne.StartPoint2D) > sortPoint.GetDistanceTo(tangentOne.EndPoint2D))
-                tangentOne.SwapPoints();
-            if (sortPoint.GetDistanceTo(tangentTwo.StartPoint2D) > sortPoint.GetDistanceTo(tangentTwo.EndPoint2D))
-                tangentTwo.SwapPoints();
-
-            return selectPoint.GetDistanceTo(tangentOne.StartPoint2D) < selectPoint.GetDistanceTo(tangentTwo.StartPoint2D) ? tangentOne : tangentTwo;
+            lineLeft = BigIslandHighAngle.GetCloserTangent(Helper.GetTangentsToCircle(bot, left), leftTurnCircle.CenterPoint2D, rightTurnCircle.CenterPoint2D);
+            lineRight = BigIslandHighAngle.GetCloserTangent(Helper.GetTangentsToCircle(bot, right), rightTurnCircle.CenterPoint2D, leftTurnCircle.CenterPoint2D);
         }
 
         public void DrawIsland()
