@@ -35,11 +35,6 @@ namespace Alvolor.Hatches {
                 MessageBox.Show("Bitte eine “Zahl” eingeben!");
                 return;
             }
-            // A spacing or thickness of zero would never move the sweep line forward.
-            if(distance <= 0 || thickness <= 0) {
-                MessageBox.Show("Abstand und Linienstärke müssen größer als 0 sein!");
-                return;
-            }
             this.DistanceBetweenLines = distance;
             this.LineThickness = thickness;
             this.MinimumLineLenght = minLength;
