@@ -1,7 +1,6 @@
 namespace Alvolor.Properties
 {
     using System.Drawing;
-    using System.Globalization;
     using System.Resources;
 
     /// <summary>
@@ -21,26 +20,24 @@ namespace Alvolor.Properties
             }
         }
 
-        internal static CultureInfo Culture { get; set; }
-
         internal static Bitmap _talnorio_logo
         {
-            get { return (Bitmap)ResourceManager.GetObject("_talnorio_logo", Culture); }
+            get { return (Bitmap)ResourceManager.GetObject("_talnorio_logo", null); }
         }
 
         internal static Bitmap form_small
         {
-            get { return (Bitmap)ResourceManager.GetObject("form_small", Culture); }
+            get { return (Bitmap)ResourceManager.GetObject("form_small", null); }
         }
 
         internal static Bitmap form_big
         {
-            get { return (Bitmap)ResourceManager.GetObject("form_big", Culture); }
+            get { return (Bitmap)ResourceManager.GetObject("form_big", null); }
         }
 
         internal static Bitmap form_circle
         {
-            get { return (Bitmap)ResourceManager.GetObject("form_circle", Culture); }
+            get { return (Bitmap)ResourceManager.GetObject("form_circle", null); }
         }
     }
 }
