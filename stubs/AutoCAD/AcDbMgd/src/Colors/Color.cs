@@ -58,7 +58,6 @@ namespace Autodesk.AutoCAD.Colors
 
         public bool IsByLayer => ColorMethod == ColorMethod.ByLayer;
         public bool IsByBlock => ColorMethod == ColorMethod.ByBlock;
-        public bool IsByAci => ColorMethod == ColorMethod.ByAci;
         public bool IsByColor => ColorMethod == ColorMethod.ByColor;
 
         /// <summary>The palette index; for a true colour the nearest palette entry.</summary>

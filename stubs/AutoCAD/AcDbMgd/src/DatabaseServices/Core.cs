@@ -28,10 +28,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public bool IsNull => Slot == null;
         public bool IsValid => Slot != null && !Slot.Removed && Slot.Obj != null;
         public bool IsErased => Slot != null && (Slot.Removed || Slot.Obj == null || Slot.Obj.IsErased);
-        public bool IsEffectivelyErased => IsErased;
         public Handle Handle => new Handle(Slot?.Handle ?? 0);
         public Database Database => Slot?.Db;
-        public Runtime.RXClass ObjectClass => Slot?.Obj == null ? null : Runtime.RXClass.GetClass(Slot.Obj.GetType());
 
         internal DBObject Object => Slot == null || Slot.Removed ? null : Slot.Obj;
 
@@ -255,7 +253,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public enum SegmentType { Line = 0, Arc = 1, Coincident = 2, Point = 3, Empty = 4 }
     public enum Poly3dType { SimplePoly = 0, QuadSplinePoly = 1, CubicSplinePoly = 2 }
     public enum Poly2dType { SimplePoly = 0, FitCurvePoly = 1, QuadSplinePoly = 2, CubicSplinePoly = 3 }
-    public enum Vertex3dType { SimpleVertex = 0, ControlVertex = 1, FitVertex = 2 }
     public enum BooleanOperationType { BoolUnite = 0, BoolIntersect = 1, BoolSubtract = 2 }
     public enum FindFileHint { Default = 0, FontFile = 1, CompiledShapeFile = 2, TrueTypeFontFile = 3, EmbeddedImageFile = 4, XRefDrawing = 5, PatternFile = 6, ArxApplication = 7, FontMapFile = 8, UnderlayFile = 9 }
     public enum Visibility { Visible = 0, Invisible = 1 }

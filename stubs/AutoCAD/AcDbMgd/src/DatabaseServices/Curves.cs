@@ -199,8 +199,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public virtual Point3d EndPoint => GetPointAtParameter(EndParam);
         public bool Closed => ClosedCore;
         internal virtual bool ClosedCore => false;
-        public bool IsPeriodic => false;
-        public bool IsPlanar => true;
 
         private Seg[] CheckedSegs()
         {
@@ -308,13 +306,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
 
         public Vector3d GetFirstDerivative(Point3d point) => GetFirstDerivative(GetParameterAtPoint(point));
-
-        public Vector3d GetSecondDerivative(double value)
-        {
-            double h = 1e-6 * Math.Max(1, EndParam - StartParam);
-            double a = Math.Max(StartParam, value - h), b = Math.Min(EndParam, value + h);
-            return (GetFirstDerivative(b) - GetFirstDerivative(a)) / (b - a);
-        }
 
         /// <summary>Enclosed area of the curve closed by its chord (shoelace plus the arc caps).</summary>
         public double Area
@@ -535,7 +526,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Point3d Center { get => center; set { Touch(); center = value; } }
         public double Radius { get => radius; set { Touch(); radius = value; } }
         public double Diameter { get => 2 * radius; set => Radius = value / 2; }
-        public double Circumference { get => 2 * Math.PI * radius; set => Radius = value / (2 * Math.PI); }
         public Vector3d Normal { get => normal; set { Touch(); normal = value; } }
         public double Thickness { get => thickness; set { Touch(); thickness = value; } }
         internal override bool ClosedCore => true;
@@ -583,9 +573,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public double Thickness { get => thickness; set { Touch(); thickness = value; } }
         public Vector3d Normal { get => normal; set { Touch(); normal = value; } }
         public bool HasBulges => vertices.Any(v => v.Bulge != 0);
-        public bool HasWidth => vertices.Any(v => v.StartWidth != 0 || v.EndWidth != 0);
-        public bool IsOnlyLines => !HasBulges;
-        public bool Plinegen { get; set; }
 
         public double ConstantWidth
         {
@@ -685,14 +672,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             Seg s = CheckedSeg(index, SegmentType.Arc);
             Point3d m = s.PointAt(0.5);
             return new CircularArc2d(new Point2d(s.P0.X, s.P0.Y), new Point2d(m.X, m.Y), new Point2d(s.P1.X, s.P1.Y));
-        }
-
-        public bool OnSegmentAt(int index, Point2d pt2d, double value)
-        {
-            if (index < 0 || index >= SegmentCount) return false;
-            Seg s = SegAt(index);
-            var p = new Point3d(pt2d.X, pt2d.Y, elevation);
-            return s.PointAt(s.ClosestT(p, false, false)).DistanceTo(p) < 1e-6;
         }
 
         internal override void DoTransform(Matrix3d m)
@@ -837,10 +816,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public class PolylineVertex3d : Vertex
     {
-        internal Vertex3dType vertexType;
         public PolylineVertex3d() { }
         public PolylineVertex3d(Point3d position) { this.position = position; }
-        public Vertex3dType VertexType => vertexType;
     }
 
     public class Vertex2d : Vertex
@@ -976,8 +953,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
 
         public Poly2dType PolyType { get => polyType; set { Touch(); polyType = value; } }
-        public double DefaultStartWidth { get => defaultStartWidth; set { Touch(); defaultStartWidth = value; } }
-        public double DefaultEndWidth { get => defaultEndWidth; set { Touch(); defaultEndWidth = value; } }
         public double Thickness { get => thickness; set { Touch(); thickness = value; } }
         public Vector3d Normal { get => normal; set { Touch(); normal = value; } }
 
@@ -1013,10 +988,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public int NumFitPoints => fitPoints.Count;
         public int Degree => degree;
-        public Point3d GetFitPointAt(int index) => fitPoints[index];
         public void SetFitPointAt(int index, Point3d point) { Touch(); fitPoints[index] = point; }
         public void InsertFitPointAt(int index, Point3d point) { Touch(); fitPoints.Insert(index, point); }
-        public void RemoveFitPointAt(int index) { Touch(); fitPoints.RemoveAt(index); }
 
         internal override Seg[] Segs() => Enumerable.Range(0, Math.Max(0, fitPoints.Count - 1)).Select(i => Seg.Line(fitPoints[i], fitPoints[i + 1])).ToArray();
         internal override void DoTransform(Matrix3d m) => fitPoints = fitPoints.Select(p => p.TransformBy(m)).ToList();
@@ -1049,8 +1022,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
 
         public Point3d Center => center;
-        public Vector3d MajorAxis => majorAxis;
-        public double RadiusRatio => radiusRatio;
 
         /// <summary>The ellipse as 72 straight pieces per turn.</summary>
         internal override Seg[] Segs()

@@ -27,10 +27,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Database Database => Slot?.Db;
         public bool IsErased => erased;
         public bool IsWriteEnabled => Slot == null || writeEnabled;
-        public bool IsReadEnabled => true;
-        public bool IsNewObject => Slot == null || (Slot.Db.TransactionManager.TopTransaction?.NewSet.Contains(this) ?? false);
-        public bool IsPersistent => Slot != null;
-        public bool IsModified => Slot != null && (Slot.Db.TransactionManager.TopTransaction?.Snapshots.ContainsKey(this) ?? false);
 
         /// <summary>Records a change about to happen (for undo); called by every mutator that matters for Abort.</summary>
         internal void Touch() => Slot?.Db.BeforeWrite(this);
@@ -89,12 +85,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
         }
 
-        public ResultBuffer GetXDataForApplication(string applicationName)
-        {
-            var g = XDataGroups(xdata).FirstOrDefault(x => string.Equals((string)x[0].Value, applicationName, StringComparison.OrdinalIgnoreCase));
-            return g == null ? null : new ResultBuffer(g.ToArray());
-        }
-
         private static List<List<TypedValue>> XDataGroups(TypedValue[] values)
         {
             var groups = new List<List<TypedValue>>();
@@ -116,15 +106,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             if (Slot == null) throw new Runtime.Exception(Runtime.ErrorStatus.NotInDatabase);
             Touch();
             extensionDictionary = Slot.Db.AddObject(new DBDictionary(), ObjectId);
-        }
-
-        public void ReleaseExtensionDictionary()
-        {
-            if (!ExtensionDictionary.IsValid) return;
-            if (((DBDictionary)extensionDictionary.Object).Count > 0) throw new Runtime.Exception(Runtime.ErrorStatus.NotApplicable, "the extension dictionary is not empty");
-            Touch();
-            extensionDictionary.Object.SetErased(true);
-            extensionDictionary = ObjectId.Null;
         }
 
         /// <summary>A copy not in any database (sub-objects copied too, no extension dictionary).</summary>
@@ -293,13 +274,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public virtual void JoinEntities(Entity[] otherEntities) => throw new Runtime.Exception(Runtime.ErrorStatus.NotApplicable, GetType().Name + " cannot be joined");
 
-        public virtual Entity GetTransformedCopy(Matrix3d transform)
-        {
-            var c = (Entity)Clone();
-            c.DoTransform(transform);
-            return c;
-        }
-
         public void Explode(DBObjectCollection entitySet)
         {
             foreach (var o in Runtime.Overrule.GetOverrules<TransformOverrule>(this)) { o.Explode(this, entitySet); return; }
@@ -350,8 +324,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         public string Name { get; set; } = "";
         public string Description { get; set; } = "";
-        public string SubLocation { get; set; } = "";
-        public string DisplayString => string.IsNullOrEmpty(Description) ? Name : Description;
     }
 
     /// <summary>The hyperlinks kept on one entity.</summary>
@@ -362,7 +334,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public int Count => owner.hyperlinks.Count;
         public HyperLink this[int index] => owner.hyperlinks[index];
         public void Add(HyperLink link) { owner.Touch(); owner.hyperlinks.Add(link); }
-        public void AddAt(int index, HyperLink link) { owner.Touch(); owner.hyperlinks.Insert(index, link); }
         public void RemoveAt(int index) { owner.Touch(); owner.hyperlinks.RemoveAt(index); }
         public void Clear() { owner.Touch(); owner.hyperlinks.Clear(); }
         public IEnumerator<HyperLink> GetEnumerator() => owner.hyperlinks.GetEnumerator();
@@ -410,7 +381,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public void SetData(ResultBuffer value) => Data = value;
         public void SetData(params TypedValue[] values) => Data = new ResultBuffer(values);
-        public bool XlateReferences { get; set; } = true;
     }
 
     public struct DBDictionaryEntry
@@ -437,7 +407,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         private int Find(string key) => entries.FindIndex(e => string.Equals(e.Key, key, StringComparison.OrdinalIgnoreCase) && !e.Id.IsErased);
 
         public int Count => Live.Count();
-        public bool TreatElementsAsHard { get; set; }
 
         public bool Contains(string entryName) => Find(entryName) >= 0;
         public bool Contains(ObjectId objectId) => Live.Any(e => e.Id == objectId);
@@ -450,8 +419,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
 
         public ObjectId this[string key] => GetAt(key);
-
-        public string NameAt(ObjectId id) => Live.Where(e => e.Id == id).Select(e => e.Key).FirstOrDefault();
 
         /// <summary>Puts the object under the key (adding it to the database if new); an object stored
         /// under the key before is erased.</summary>
@@ -499,19 +466,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             if (i < 0) throw new Runtime.Exception(Runtime.ErrorStatus.KeyNotFound, id.ToString());
             Touch();
             entries.RemoveAt(i);
-        }
-
-        public void SetName(string oldName, string newName)
-        {
-            int i = Find(oldName);
-            if (i < 0) throw new Runtime.Exception(Runtime.ErrorStatus.KeyNotFound, oldName);
-            if (Find(newName) >= 0) throw new Runtime.Exception(Runtime.ErrorStatus.DuplicateKey, newName);
-            Touch();
-            ObjectId id = entries[i].Id;
-            entries.RemoveAt(i);
-            int at = entries.FindIndex(e => string.Compare(e.Key, newName, StringComparison.OrdinalIgnoreCase) > 0);
-            var entry = new DictEntry { Key = newName, Id = id };
-            if (at < 0) entries.Add(entry); else entries.Insert(at, entry);
         }
 
         public IEnumerator<DBDictionaryEntry> GetEnumerator() => Live.Select(e => new DBDictionaryEntry(e.Key, e.Id)).ToList().GetEnumerator();

@@ -56,17 +56,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId LayerTableId => layerTableId;
         public ObjectId LinetypeTableId => linetypeTableId;
         public ObjectId TextStyleTableId => textStyleTableId;
-        public ObjectId RegAppTableId => regAppTableId;
-        public ObjectId ViewportTableId => viewportTableId;
         public ObjectId NamedObjectsDictionaryId => namedObjectsDictionaryId;
         public ObjectId CurrentSpaceId => ((BlockTable)blockTableId.Object).GetId(BlockTableRecord.ModelSpace);
         public ObjectId LayerZero => ((LayerTable)layerTableId.Object).GetId("0");
         public ObjectId ContinuousLinetype => ((LinetypeTable)linetypeTableId.Object).GetId("Continuous");
-        public ObjectId ByLayerLinetype => ((LinetypeTable)linetypeTableId.Object).GetId("ByLayer");
-        public ObjectId ByBlockLinetype => ((LinetypeTable)linetypeTableId.Object).GetId("ByBlock");
         public MeasurementValue Measurement { get; set; } = MeasurementValue.Metric;
         public string Filename { get; internal set; } = "";
-        public Handle Handseed => new Handle(NextHandle);
 
         public ObjectId Clayer
         {
@@ -131,12 +126,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
 
         public ObjectId GetObjectId(Handle objHandle) => GetObjectId(false, objHandle, 0);
-
-        public bool TryGetObjectId(Handle objHandle, out ObjectId id)
-        {
-            id = Slots.TryGetValue(objHandle.Value, out DbSlot s) && !s.Removed ? s.ToId() : ObjectId.Null;
-            return !id.IsNull;
-        }
 
         /// <summary>Reads the stand-in's text drawing file (see DrawingFile.cs) into this database.</summary>
         public void ReadDwgFile(string fileName, FileOpenMode mode, bool allowCPConversion, string password)
@@ -239,7 +228,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public Database Database => db;
         public Transaction TopTransaction => Stack.Count == 0 ? null : Stack[Stack.Count - 1];
-        public int NumberOfActiveTransactions => Stack.Count;
 
         public Transaction StartTransaction()
         {
@@ -260,10 +248,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public void AddNewlyCreatedDBObject(DBObject obj, bool add) =>
             (TopTransaction ?? throw new Runtime.Exception(Runtime.ErrorStatus.NoActiveTransactions)).AddNewlyCreatedDBObject(obj, add);
-
-        public void QueueForGraphicsFlush() { }
-        public void FlushGraphics() { }
-        public void EnableGraphicsFlush(bool doIt) { }
     }
 
     public class Transaction : Runtime.RXObject

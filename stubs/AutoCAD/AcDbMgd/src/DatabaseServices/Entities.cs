@@ -39,17 +39,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal Vector3d normal = Vector3d.ZAxis;
 
         public Point3d Position { get => position; set { Touch(); position = value; if (IsLeftBase) alignmentPoint = value; } }
-        public Point3d AlignmentPoint { get => alignmentPoint; set { Touch(); alignmentPoint = value; } }
         public double Height { get => height; set { Touch(); height = value; } }
         public double Rotation { get => rotation; set { Touch(); rotation = value; } }
-        public double WidthFactor { get => widthFactor; set { Touch(); widthFactor = value; } }
-        public double Oblique { get => oblique; set { Touch(); oblique = value; } }
         public double Thickness { get => thickness; set { Touch(); thickness = value; } }
         public string TextString { get => textString; set { Touch(); textString = value ?? ""; } }
-        public TextHorizontalMode HorizontalMode { get => horizontalMode; set { Touch(); horizontalMode = value; } }
-        public TextVerticalMode VerticalMode { get => verticalMode; set { Touch(); verticalMode = value; } }
         public Vector3d Normal { get => normal; set { Touch(); normal = value; } }
-        public bool IsDefaultAlignment => IsLeftBase;
         private bool IsLeftBase => horizontalMode == TextHorizontalMode.TextLeft && verticalMode == TextVerticalMode.TextBase;
 
         public ObjectId TextStyleId
@@ -80,16 +74,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
         }
 
-        /// <summary>Puts the insertion point where the alignment point and the justification say.</summary>
-        public void AdjustAlignment(Database alignmentDb)
-        {
-            if (IsLeftBase) { alignmentPoint = position; return; }
-            Touch();
-            double w = TextWidth, dx = horizontalMode == TextHorizontalMode.TextRight ? w : horizontalMode == TextHorizontalMode.TextLeft ? 0 : w / 2;
-            double dy = verticalMode == TextVerticalMode.TextTop ? height : verticalMode == TextVerticalMode.TextVerticalMid ? height / 2 : 0;
-            position = alignmentPoint - new Vector3d(dx * Math.Cos(rotation) - dy * Math.Sin(rotation), dx * Math.Sin(rotation) + dy * Math.Cos(rotation), 0);
-        }
-
         internal double TextWidth => textString.Length * height * 0.6 * widthFactor;
 
         internal override IEnumerable<Point3d> ExtentPoints()
@@ -114,7 +98,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public class AttributeDefinition : DBText
     {
         internal string tag = "", prompt = "";
-        internal bool invisible, constant, verifiable, preset, lockPositionInBlock;
+        internal bool invisible, lockPositionInBlock;
 
         public AttributeDefinition() { }
         public AttributeDefinition(Point3d position, string text, string tag, string prompt, ObjectId style)
@@ -123,19 +107,14 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
 
         public string Tag { get => tag; set { Touch(); tag = value ?? ""; } }
-        public string Prompt { get => prompt; set { Touch(); prompt = value ?? ""; } }
         public bool Invisible { get => invisible; set { Touch(); invisible = value; } }
-        public bool Constant { get => constant; set { Touch(); constant = value; } }
-        public bool Verifiable { get => verifiable; set { Touch(); verifiable = value; } }
-        public bool Preset { get => preset; set { Touch(); preset = value; } }
         public bool LockPositionInBlock { get => lockPositionInBlock; set { Touch(); lockPositionInBlock = value; } }
-        public bool IsMTextAttributeDefinition => false;
     }
 
     public class AttributeReference : DBText
     {
         internal string tag = "";
-        internal bool invisible, lockPositionInBlock, isConstant;
+        internal bool invisible, lockPositionInBlock;
 
         public AttributeReference() { }
         public AttributeReference(Point3d position, string text, string tag, ObjectId style)
@@ -146,14 +125,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public string Tag { get => tag; set { Touch(); tag = value ?? ""; } }
         public bool Invisible { get => invisible; set { Touch(); invisible = value; } }
         public bool LockPositionInBlock { get => lockPositionInBlock; set { Touch(); lockPositionInBlock = value; } }
-        public bool IsConstant => isConstant;
-        public bool IsMTextAttribute => false;
 
         /// <summary>Takes the definition's text, tag and look, placed by the block transform.</summary>
         public void SetAttributeFromBlock(AttributeDefinition attDef, Matrix3d blockTransform)
         {
             Touch();
-            tag = attDef.tag; textString = attDef.textString; invisible = attDef.invisible; isConstant = attDef.constant;
+            tag = attDef.tag; textString = attDef.textString; invisible = attDef.invisible;
             lockPositionInBlock = attDef.lockPositionInBlock;
             position = attDef.position; alignmentPoint = attDef.alignmentPoint; height = attDef.height; rotation = attDef.rotation;
             widthFactor = attDef.widthFactor; oblique = attDef.oblique; horizontalMode = attDef.horizontalMode;
@@ -204,8 +181,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Scale3d ScaleFactors { get => scaleFactors; set { Touch(); scaleFactors = value; } }
         public Vector3d Normal { get => normal; set { Touch(); normal = value; } }
         public ObjectId BlockTableRecord { get => blockTableRecord; set { Touch(); blockTableRecord = value; } }
-        public ObjectId DynamicBlockTableRecord => blockTableRecord;
-        public ObjectId AnonymousBlockTableRecord => ObjectId.Null;
         public bool IsDynamicBlock => false;
         public string Name => (blockTableRecord.Object as BlockTableRecord)?.Name ?? "";
         public AttributeCollection AttributeCollection => new AttributeCollection(this);
@@ -279,13 +254,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public class MText : Entity
     {
         public static readonly string LineBreak = "\\P";
-        public static readonly string ParagraphBreak = "\\P";
 
         internal Point3d location;
         internal string contents = "";
         internal double textHeight = 2.5, width, height, rotation, lineSpacingFactor = 1, backgroundScaleFactor = 1.5;
         internal AttachmentPoint attachment = AttachmentPoint.TopLeft;
-        internal bool backgroundFill, useBackgroundColor;
+        internal bool backgroundFill;
         internal ObjectId textStyleId;
         internal Vector3d normal = Vector3d.ZAxis;
 
@@ -296,10 +270,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public double Height { get => height; set { Touch(); height = value; } }
         public double Rotation { get => rotation; set { Touch(); rotation = value; } }
         public double LineSpacingFactor { get => lineSpacingFactor; set { Touch(); lineSpacingFactor = value; } }
-        public AttachmentPoint Attachment { get => attachment; set { Touch(); attachment = value; } }
         public bool BackgroundFill { get => backgroundFill; set { Touch(); backgroundFill = value; } }
         public double BackgroundScaleFactor { get => backgroundScaleFactor; set { Touch(); backgroundScaleFactor = value; } }
-        public bool UseBackgroundColor { get => useBackgroundColor; set { Touch(); useBackgroundColor = value; } }
         public Vector3d Normal { get => normal; set { Touch(); normal = value; } }
         public ObjectId TextStyleId { get => textStyleId; set { Touch(); textStyleId = value; } }
         public Vector3d Direction => new Vector3d(Math.Cos(rotation), Math.Sin(rotation), 0);
@@ -353,24 +325,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
     }
 
-    public class BulgeVertex
-    {
-        public BulgeVertex(Point2d vertex, double bulge) { Vertex = vertex; Bulge = bulge; }
-        public Point2d Vertex { get; set; }
-        public double Bulge { get; set; }
-    }
-
-    public class BulgeVertexCollection : List<BulgeVertex> { }
-
-    /// <summary>One boundary of a hatch, kept as a closed chain of vertices with bulges.</summary>
-    public class HatchLoop
-    {
-        public HatchLoop(HatchLoopTypes loopType) { LoopType = loopType; }
-        public HatchLoopTypes LoopType { get; set; }
-        public BulgeVertexCollection Polyline { get; } = new BulgeVertexCollection();
-        public bool IsPolyline => true;
-    }
-
     [Flags]
     public enum HatchLoopTypes
     {
@@ -395,10 +349,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         {
             internal HatchLoopTypes Type;
             internal double[] Xs, Ys, Bulges;
-            internal ObjectId[] Sources;
         }
 
-        public HatchPatternType PatternType => patternType;
         public string PatternName => patternName;
         public double PatternScale { get => patternScale; set { Touch(); patternScale = value; } }
         public double PatternAngle { get => patternAngle; set { Touch(); patternAngle = value; } }
@@ -408,7 +360,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public double Elevation { get => elevation; set { Touch(); elevation = value; } }
         public Vector3d Normal { get => normal; set { Touch(); normal = value; } }
         public HatchStyle HatchStyle { get => hatchStyle; set { Touch(); hatchStyle = value; } }
-        public bool IsSolidFill => string.Equals(patternName, "SOLID", StringComparison.OrdinalIgnoreCase);
         public int NumberOfLoops => loops.Count;
 
         public void SetHatchPattern(HatchPatternType patType, string patName)
@@ -434,8 +385,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             loops.Add(new LoopData
             {
                 Type = loopType,
-                Xs = full.Select(s => s.P0.X).ToArray(), Ys = full.Select(s => s.P0.Y).ToArray(), Bulges = full.Select(s => s.Bulge).ToArray(),
-                Sources = dbObjIds.Cast<ObjectId>().ToArray()
+                Xs = full.Select(s => s.P0.X).ToArray(), Ys = full.Select(s => s.P0.Y).ToArray(), Bulges = full.Select(s => s.Bulge).ToArray()
             });
             elevation = segs[0].P0.Z;
         }
@@ -449,24 +399,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
             {
                 Type = loopType,
                 Xs = Enumerable.Range(0, n).Select(i => vertices[i].X).ToArray(), Ys = Enumerable.Range(0, n).Select(i => vertices[i].Y).ToArray(),
-                Bulges = Enumerable.Range(0, n).Select(i => bulges != null && i < bulges.Count ? bulges[i] : 0).ToArray(), Sources = new ObjectId[0]
+                Bulges = Enumerable.Range(0, n).Select(i => bulges != null && i < bulges.Count ? bulges[i] : 0).ToArray()
             });
-        }
-
-        public void AppendLoop(HatchLoop hatchLoop)
-        {
-            var pts = new Point2dCollection();
-            var bulges = new DoubleCollection();
-            foreach (BulgeVertex v in hatchLoop.Polyline) { pts.Add(v.Vertex); bulges.Add(v.Bulge); }
-            AppendLoop(hatchLoop.LoopType, pts, bulges);
-        }
-
-        public void InsertLoopAt(int index, HatchLoopTypes loopType, ObjectIdCollection dbObjIds)
-        {
-            AppendLoop(loopType, dbObjIds);
-            var l = loops[loops.Count - 1];
-            loops.RemoveAt(loops.Count - 1);
-            loops.Insert(index, l);
         }
 
         public void RemoveLoopAt(int loopIndex)
@@ -475,18 +409,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             Touch();
             loops.RemoveAt(loopIndex);
         }
-
-        public HatchLoop GetLoopAt(int loopIndex)
-        {
-            LoopData d = loops[loopIndex];
-            var l = new HatchLoop(d.Type);
-            for (int i = 0; i < d.Xs.Length; i++) l.Polyline.Add(new BulgeVertex(new Point2d(d.Xs[i], d.Ys[i]), d.Bulges[i]));
-            return l;
-        }
-
-        public HatchLoopTypes LoopTypeAt(int loopIndex) => loops[loopIndex].Type;
-
-        public ObjectIdCollection GetAssociatedObjectIdsAt(int loopIndex) => new ObjectIdCollection(loops[loopIndex].Sources);
 
         private static Seg[] LoopSegs(LoopData d, double z) => Enumerable.Range(0, d.Xs.Length).Select(i =>
         {
@@ -547,7 +469,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             patternScale *= Vector3d.XAxis.TransformBy(m).Length;
         }
 
-        internal override void CopySubObjects() => loops = loops.Select(l => new LoopData { Type = l.Type, Xs = (double[])l.Xs.Clone(), Ys = (double[])l.Ys.Clone(), Bulges = (double[])l.Bulges.Clone(), Sources = l.Sources }).ToList();
+        internal override void CopySubObjects() => loops = loops.Select(l => new LoopData { Type = l.Type, Xs = (double[])l.Xs.Clone(), Ys = (double[])l.Ys.Clone(), Bulges = (double[])l.Bulges.Clone() }).ToList();
     }
 
     /// <summary>A 3D face with three or four corners.</summary>
@@ -566,9 +488,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public Point3d GetVertexAt(short index) => corners[index];
         public void SetVertexAt(short index, Point3d point) { Touch(); corners[index] = point; }
-        public bool IsEdgeVisibleAt(short index) => edgeVisible[index];
-        public void MakeEdgeVisibleAt(short index) { Touch(); edgeVisible[index] = true; }
-        public void MakeEdgeInvisibleAt(short index) { Touch(); edgeVisible[index] = false; }
         internal override IEnumerable<Point3d> ExtentPoints() => corners;
         internal override void DoTransform(Matrix3d m) => corners = corners.Select(p => p.TransformBy(m)).ToArray();
         internal override Seg[] IntersectionSegs() => Enumerable.Range(0, 4).Select(i => Seg.Line(corners[i], corners[(i + 1) % 4])).Where(s => s.Length > 0).ToArray();
@@ -584,7 +503,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Solid(Point3d pt0, Point3d pt1, Point3d pt2) : this(pt0, pt1, pt2, pt2) { }
         public Solid(Point3d pt0, Point3d pt1, Point3d pt2, Point3d pt3) { corners = new[] { pt0, pt1, pt2, pt3 }; }
 
-        public Point3d GetPointAt(short index) => corners[index];
         public void SetPointAt(short index, Point3d point) { Touch(); corners[index] = point; }
         public double Thickness { get => thickness; set { Touch(); thickness = value; } }
         internal override IEnumerable<Point3d> ExtentPoints() => corners;
@@ -612,7 +530,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public class LoftOptions : Runtime.RXObject
     {
         public bool Closed { get; set; }
-        public bool Ruled { get; set; }
     }
 
     /// <summary>A 3D solid kept as the box it fills (made by frustum, sweep or loft, joined by boolean operations).</summary>
@@ -640,9 +557,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             double r = Math.Max(xRadius, topXRadius), ry = Math.Max(yRadius, yRadius * (xRadius == 0 ? 1 : topXRadius / xRadius));
             SetBox(new[] { new Point3d(-r, -ry, -height / 2), new Point3d(r, ry, height / 2) }, "frustum");
         }
-
-        public void CreateBox(double xLen, double yLen, double zLen) =>
-            SetBox(new[] { new Point3d(-xLen / 2, -yLen / 2, -zLen / 2), new Point3d(xLen / 2, yLen / 2, zLen / 2) }, "box");
 
         public void CreateSweptSolid(Entity sweepEntity, Entity pathEntity, SweepOptions sweepOptions)
         {
@@ -692,10 +606,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         internal string sourceFileName = "";
         internal double pixelsX, pixelsY, dpiX = 96, dpiY = 96;
-        internal bool loaded;
 
         public string SourceFileName { get => sourceFileName; set { Touch(); sourceFileName = value ?? ""; } }
-        public bool IsLoaded => loaded;
         public Vector2d Size => new Vector2d(pixelsX, pixelsY);
         public Vector2d ResolutionMMPerPixel => new Vector2d(25.4 / dpiX, 25.4 / dpiY);
 
@@ -710,10 +622,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 dpiX = img.HorizontalResolution > 0 ? img.HorizontalResolution : 96;
                 dpiY = img.VerticalResolution > 0 ? img.VerticalResolution : 96;
             }
-            loaded = true;
         }
-
-        public void Unload(bool modifyDatabase) { loaded = false; }
 
         public static ObjectId GetImageDictionary(Database database)
         {
@@ -734,10 +643,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal ObjectId imageDefId;
         internal Point3d origin;
         internal Vector3d u = Vector3d.XAxis, v = Vector3d.YAxis;
-        internal bool showImage = true;
 
         public ObjectId ImageDefId { get => imageDefId; set { Touch(); imageDefId = value; } }
-        public bool ShowImage { get => showImage; set { Touch(); showImage = value; } }
 
         public CoordinateSystem3d Orientation
         {
@@ -800,8 +707,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         internal override IEnumerable<DBObject> SubObjects() => items;
         internal override void CopySubObjects() => items = items.Select(v => (Vertex)v.Clone()).ToList();
-        public int NumVertices => items.OfType<PolyFaceMeshVertex>().Count();
-        public int NumFaces => items.OfType<FaceRecord>().Count();
 
         private ObjectId Append(Vertex v)
         {
@@ -820,39 +725,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    /// <summary>A helix (conical spiral) about its axis; its shape is the spline through 36 points per turn.</summary>
+    /// <summary>A helix; its shape is the spline through its fit points.</summary>
     public class Helix : Spline
     {
-        internal Point3d axisPoint, startPointDef = new Point3d(1, 0, 0);
-        internal Vector3d axisVector = Vector3d.ZAxis;
-        internal double height = 1, turns = 1, baseRadius = 1, topRadius = 1;
-        internal bool twistCcw = true;
+        internal double height = 1;
 
-        public Point3d AxisPoint { get => axisPoint; set { Touch(); axisPoint = value; } }
-        public Vector3d AxisVector { get => axisVector; set { Touch(); axisVector = value; } }
-        public Point3d StartPointDefinition { get => startPointDef; set { Touch(); startPointDef = value; } }
         public double Height { get => height; set { Touch(); height = value; } }
-        public double Turns { get => turns; set { Touch(); turns = value; } }
-        public double BaseRadius { get => baseRadius; set { Touch(); baseRadius = value; } }
-        public double TopRadius { get => topRadius; set { Touch(); topRadius = value; } }
-        public bool Twist { get => twistCcw; set { Touch(); twistCcw = value; } }
-
-        /// <summary>Builds the helix's points from its definition.</summary>
-        public void CreateHelix()
-        {
-            Touch();
-            Vector3d z = axisVector.GetNormal();
-            Vector3d x0 = axisPoint.GetVectorTo(startPointDef);
-            x0 = (x0 - z * x0.DotProduct(z));
-            if (x0.Length == 0) x0 = Vector3d.XAxis;
-            Vector3d x = x0.GetNormal(), y = z.CrossProduct(x) * (twistCcw ? 1 : -1);
-            int n = Math.Max(2, (int)Math.Ceiling(36 * Math.Abs(turns)));
-            fitPoints = Enumerable.Range(0, n + 1).Select(k =>
-            {
-                double f = (double)k / n, a = 2 * Math.PI * turns * f, r = baseRadius + (topRadius - baseRadius) * f;
-                return axisPoint + x * (r * Math.Cos(a)) + y * (r * Math.Sin(a)) + z * (height * f);
-            }).ToList();
-        }
     }
 
     /// <summary>A mesh of faces over vertices (faces as vertex count followed by that many indices).</summary>
@@ -872,7 +750,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public Point3dCollection Vertices => new Point3dCollection(vertices.ToArray());
         public int NumberOfVertices => vertices.Count;
-        public int SmoothLevel => smoothLevel;
         internal override IEnumerable<Point3d> ExtentPoints() => vertices;
         internal override void DoTransform(Matrix3d m) => vertices = vertices.Select(p => p.TransformBy(m)).ToList();
     }

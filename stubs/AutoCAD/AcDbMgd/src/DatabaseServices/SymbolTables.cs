@@ -22,7 +22,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public bool Has(string key) => !GetId(key).IsNull;
         public bool Has(ObjectId id) => Live.Contains(id);
-        public bool IncludingErased => false;
 
         public ObjectId this[string key]
         {
@@ -68,9 +67,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 name = value ?? "";
             }
         }
-
-        public bool IsDependent => name.Contains("|");
-        public bool IsResolved => true;
     }
 
     public sealed class BlockTable : SymbolTable { }
@@ -83,14 +79,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal List<ObjectId> entities = new List<ObjectId>();
         internal Point3d origin;
         internal string comments = "";
-        internal bool explodable = true;
 
         public Point3d Origin { get => origin; set { Touch(); origin = value; } }
         public string Comments { get => comments; set { Touch(); comments = value ?? ""; } }
-        public bool Explodable { get => explodable; set { Touch(); explodable = value; } }
         public bool IsLayout => string.Equals(Name, ModelSpace, StringComparison.OrdinalIgnoreCase) || Name.StartsWith("*Paper_Space", StringComparison.OrdinalIgnoreCase);
         public bool IsAnonymous => Name.StartsWith("*") && !IsLayout;
-        public bool IsFromExternalReference => false;
         public bool IsDynamicBlock => false;
         public ObjectId LayoutId => ObjectId.Null;
 
@@ -121,8 +114,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     ids.Add(br.ObjectId);
             return ids;
         }
-
-        public ObjectIdCollection GetAnonymousBlockIds() => new ObjectIdCollection();
 
         /// <summary>The block's draw order table, made on first use in its extension dictionary.</summary>
         public ObjectId DrawOrderTableId
@@ -171,9 +162,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
 
         public void MoveToBottom(ObjectIdCollection objectIds) => Place(objectIds, l => 0);
-        public void MoveToTop(ObjectIdCollection objectIds) => Place(objectIds, l => l.Count);
         public void MoveBelow(ObjectIdCollection objectIds, ObjectId target) => Place(objectIds, l => l.IndexOf(target));
-        public void MoveAbove(ObjectIdCollection objectIds, ObjectId target) => Place(objectIds, l => l.IndexOf(target) + 1);
     }
 
     public sealed class LayerTable : SymbolTable { }
@@ -181,8 +170,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public class LayerTableRecord : SymbolTableRecord
     {
         internal Color color = Color.FromColorIndex(ColorMethod.ByAci, 7);
-        internal bool isFrozen, isOff, isLocked, isHidden;
-        internal bool isPlottable = true;
+        internal bool isFrozen, isOff, isLocked;
         internal ObjectId linetypeObjectId;
         internal LineWeight lineWeight = LineWeight.ByLineWeightDefault;
         internal string description = "";
@@ -192,12 +180,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public bool IsFrozen { get => isFrozen; set { Touch(); isFrozen = value; } }
         public bool IsOff { get => isOff; set { Touch(); isOff = value; } }
         public bool IsLocked { get => isLocked; set { Touch(); isLocked = value; } }
-        public bool IsHidden { get => isHidden; set { Touch(); isHidden = value; } }
-        public bool IsPlottable { get => isPlottable; set { Touch(); isPlottable = value; } }
         public LineWeight LineWeight { get => lineWeight; set { Touch(); lineWeight = value; } }
         public string Description { get => description; set { Touch(); description = value ?? ""; } }
         public Transparency Transparency { get => transparency; set { Touch(); transparency = value; } }
-        public bool IsUsed => Database != null && Database.AllObjects().OfType<Entity>().Any(e => !e.IsErased && string.Equals(e.Layer, Name, StringComparison.OrdinalIgnoreCase));
 
         public ObjectId LinetypeObjectId
         {
@@ -212,22 +197,17 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         internal string comments = "";
         internal double patternLength;
-        internal bool isScaledToFit;
         internal List<Dash> dashes = new List<Dash>();
 
         internal struct Dash
         {
-            internal double Length, ShapeScale, ShapeRotation;
-            internal int ShapeNumber;
-            internal ObjectId ShapeStyle;
-            internal Vector2d ShapeOffset;
+            internal double Length, ShapeScale;
             internal string Text;
         }
 
         public string Comments { get => comments; set { Touch(); comments = value ?? ""; } }
         public string AsciiDescription { get => comments; set => Comments = value; }
         public double PatternLength { get => patternLength; set { Touch(); patternLength = value; } }
-        public bool IsScaledToFit { get => isScaledToFit; set { Touch(); isScaledToFit = value; } }
 
         public int NumDashes
         {
@@ -247,20 +227,13 @@ namespace Autodesk.AutoCAD.DatabaseServices
             dashes[index] = change(dashes[index]);
         }
 
-        public double DashLengthAt(int index) => dashes[index].Length;
         public void SetDashLengthAt(int index, double value)
         {
             SetDash(index, d => { d.Length = value; return d; });
             patternLength = dashes.Sum(d => Math.Abs(d.Length));
         }
         public void SetShapeScaleAt(int index, double value) => SetDash(index, d => { d.ShapeScale = value; return d; });
-        public double ShapeScaleAt(int index) => dashes[index].ShapeScale;
-        public void SetShapeRotationAt(int index, double value) => SetDash(index, d => { d.ShapeRotation = value; return d; });
-        public void SetShapeNumberAt(int index, int value) => SetDash(index, d => { d.ShapeNumber = value; return d; });
-        public void SetShapeStyleAt(int index, ObjectId value) => SetDash(index, d => { d.ShapeStyle = value; return d; });
-        public void SetShapeOffsetAt(int index, Vector2d value) => SetDash(index, d => { d.ShapeOffset = value; return d; });
         public void SetTextAt(int index, string value) => SetDash(index, d => { d.Text = value; return d; });
-        public string TextAt(int index) => dashes[index].Text ?? "";
     }
 
     public sealed class TextStyleTable : SymbolTable { }
@@ -276,7 +249,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public double TextSize { get => textSize; set { Touch(); textSize = value; } }
         public double XScale { get => xScale; set { Touch(); xScale = value; } }
         public double ObliquingAngle { get => obliquingAngle; set { Touch(); obliquingAngle = value; } }
-        public double PriorSize { get; set; }
     }
 
     public sealed class RegAppTable : SymbolTable { }
@@ -285,7 +257,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public abstract class AbstractViewTableRecord : SymbolTableRecord
     {
         internal Point2d centerPoint;
-        internal double height = 1, width = 1, viewTwist;
+        internal double height = 1, width = 1;
         internal Vector3d viewDirection = new Vector3d(0, 0, 1);
         internal Point3d target;
 
@@ -294,7 +266,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public double Width { get => width; set { Touch(); width = value; } }
         public Vector3d ViewDirection { get => viewDirection; set { Touch(); viewDirection = value; } }
         public Point3d Target { get => target; set { Touch(); target = value; } }
-        public double ViewTwist { get => viewTwist; set { Touch(); viewTwist = value; } }
     }
 
     public sealed class ViewportTable : SymbolTable { }

@@ -31,7 +31,6 @@ namespace Autodesk.AutoCAD.EditorInput
     {
         public bool AllowDuplicates { get; set; }
         public string MessageForAdding { get; set; } = "Select objects:";
-        public string MessageForRemoval { get; set; } = "Remove objects:";
     }
 
     public class SelectionAddedEventArgs : EventArgs

@@ -291,7 +291,6 @@ namespace Autodesk.AutoCAD.Geometry
         }
 
         public int NumFitPoints => points.Length;
-        public Point2d FitPointAt(int index) => points[index];
         public override Point2d StartPoint => points[0];
         public override Point2d EndPoint => points[points.Length - 1];
         internal IEnumerable<LineSegment2d> Segments => segments;

@@ -123,28 +123,9 @@ namespace Autodesk.AutoCAD.Geometry
             return new Matrix3d(r);
         }
 
-        public static Matrix3d Mirroring(Plane plane)
-        {
-            Vector3d n = plane.Normal;
-            Point3d o = plane.PointOnPlane;
-            double d = n.DotProduct(o.GetAsVector());
-            double[] r =
-            {
-                1 - 2 * n.X * n.X, -2 * n.X * n.Y, -2 * n.X * n.Z, 2 * d * n.X,
-                -2 * n.Y * n.X, 1 - 2 * n.Y * n.Y, -2 * n.Y * n.Z, 2 * d * n.Y,
-                -2 * n.Z * n.X, -2 * n.Z * n.Y, 1 - 2 * n.Z * n.Z, 2 * d * n.Z,
-                0, 0, 0, 1
-            };
-            return new Matrix3d(r);
-        }
-
         /// <summary>Maps the frame's local coordinates to world coordinates.</summary>
         internal static Matrix3d FromFrame(Point3d o, Vector3d x, Vector3d y, Vector3d z) =>
             new Matrix3d(new double[] { x.X, y.X, z.X, o.X, x.Y, y.Y, z.Y, o.Y, x.Z, y.Z, z.Z, o.Z, 0, 0, 0, 1 });
-
-        public static Matrix3d AlignCoordinateSystem(Point3d fromOrigin, Vector3d fromXAxis, Vector3d fromYAxis, Vector3d fromZAxis,
-            Point3d toOrigin, Vector3d toXAxis, Vector3d toYAxis, Vector3d toZAxis) =>
-            Multiply(FromFrame(toOrigin, toXAxis, toYAxis, toZAxis), FromFrame(fromOrigin, fromXAxis, fromYAxis, fromZAxis).Inverse());
 
         /// <summary>Plane coordinates (x, y, 0) to world; the plane's axes follow the arbitrary-axis rule for its normal.</summary>
         public static Matrix3d PlaneToWorld(Vector3d normal) => PlaneToWorld(new Plane(Point3d.Origin, normal));

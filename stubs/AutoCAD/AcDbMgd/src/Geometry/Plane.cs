@@ -44,12 +44,9 @@ namespace Autodesk.AutoCAD.Geometry
         internal Vector3d XAxis { get; }
         internal Vector3d YAxis { get; }
 
-        public CoordinateSystem3d GetCoordinateSystem() => new CoordinateSystem3d(PointOnPlane, XAxis, YAxis);
-
         /// <summary>Signed distance along the normal.</summary>
         public double SignedDistanceTo(Point3d point) => PointOnPlane.GetVectorTo(point).DotProduct(Normal);
         public double DistanceTo(Point3d point) => Math.Abs(SignedDistanceTo(point));
         public bool IsOn(Point3d point) => DistanceTo(point) <= Tolerance.Global.EqualPoint;
-        public Point3d ClosestPointTo(Point3d point) => point - Normal * SignedDistanceTo(point);
     }
 }

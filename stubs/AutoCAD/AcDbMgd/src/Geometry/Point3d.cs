@@ -31,13 +31,6 @@ namespace Autodesk.AutoCAD.Geometry
         public Point3d MultiplyBy(double f) => new Point3d(X * f, Y * f, Z * f);
         public Point3d DivideBy(double f) => new Point3d(X / f, Y / f, Z / f);
 
-        /// <summary>The foot of the perpendicular from this point onto the plane.</summary>
-        public Point3d OrthoProject(Plane plane)
-        {
-            Vector3d n = plane.Normal;
-            return Subtract(n.MultiplyBy(plane.PointOnPlane.GetVectorTo(this).DotProduct(n)));
-        }
-
         public bool IsEqualTo(Point3d p) => IsEqualTo(p, Tolerance.Global);
         public bool IsEqualTo(Point3d p, Tolerance t) => DistanceTo(p) <= t.EqualPoint;
 

@@ -39,8 +39,6 @@ namespace Autodesk.AutoCAD.Runtime
         public string GlobalName { get; }
         public string LocalizedNameId { get; }
         public CommandFlags Flags { get; }
-        public string HelpFileName { get; set; }
-        public string HelpTopic { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]

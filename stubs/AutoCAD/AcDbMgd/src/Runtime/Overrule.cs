@@ -22,11 +22,6 @@ namespace Autodesk.AutoCAD.Runtime
             else registry.Add(entry);
         }
 
-        public static void RemoveOverrule(RXClass targetClass, Overrule overrule)
-        {
-            registry.RemoveAll(e => e.Key == targetClass && e.Value == overrule);
-        }
-
         public static bool HasOverrule(RXObject subject, RXClass overruleClass) =>
             subject != null && GetOverrules<Overrule>(subject).Any(o => o.GetRXClass().IsDerivedFrom(overruleClass));
 

@@ -36,7 +36,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public class GripData : Runtime.RXObject
     {
-        public Point3d GripPoint { get; set; }
     }
 
     public class GripDataCollection : List<GripData>

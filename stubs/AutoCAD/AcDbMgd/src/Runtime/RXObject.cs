@@ -57,8 +57,6 @@ namespace Autodesk.AutoCAD.Runtime
 
         public string DxfName => dxfNames.TryGetValue(Type.Name, out string n) ? n : Type.Name.ToUpperInvariant();
 
-        public RXClass MyParent => Type.BaseType == null || Type.BaseType == typeof(object) ? null : GetClass(Type.BaseType);
-
         public bool IsDerivedFrom(RXClass other) => other != null && other.Type.IsAssignableFrom(Type);
 
         public static new RXClass GetClass(Type type)
