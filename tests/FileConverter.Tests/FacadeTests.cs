@@ -3,6 +3,9 @@ using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
 using Xunit;
 
+// The facade tests call MyCommands on the active drawing outside HostRun's lock.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace FileConverter.Tests
 {
     /// <summary> What 022 calls: MyCommands.Convert and DrawLandXMLFromFile on the active drawing. </summary>
