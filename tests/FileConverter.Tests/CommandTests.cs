@@ -70,16 +70,22 @@ namespace FileConverter.Tests
         }
 
         [Theory]
-        [InlineData("1234GenerateClothoide", null)]
-        [InlineData("1234GenerateClothoideBasic", "2")]
-        [InlineData("1234GenerateClothoideTransformed", "3")]
-        public void ClothoideCommandsDrawAPolyline(string command, string quadrant)
+        [InlineData("1234GenerateClothoide", null, 0, 0)]
+        [InlineData("1234GenerateClothoideBasic", "2", -1, 1)]
+        [InlineData("1234GenerateClothoideTransformed", "3", -1, -1)]
+        public void ClothoideCommandsDrawAPolylineInTheQuadrant(string command, string quadrant, int xSign, int ySign)
         {
             var r = quadrant == null ? HostRun.Script(command) : HostRun.Script(command, quadrant);
 
             // the clothoid itself goes on the current layer, its diagnostics on 123_Debug_* layers
             var pl = HostRun.Entities(r.Document).OfType<Polyline>().Single(p => p.Layer == "0");
             Assert.True(pl.NumberOfVertices > 2);
+            // every point after the start lies in the quadrant given (Q2 mirrors X, Q3 both; the 45° turn keeps Q3 here)
+            for (int i = 1; quadrant != null && i < pl.NumberOfVertices; i++)
+            {
+                var pt = pl.GetPoint2dAt(i);
+                Assert.Equal((xSign, ySign), (System.Math.Sign(pt.X), System.Math.Sign(pt.Y)));
+            }
         }
 
         [Fact]
