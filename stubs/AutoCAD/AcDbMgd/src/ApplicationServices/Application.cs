@@ -116,12 +116,6 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
     }
 }
 
-namespace Autodesk.AutoCAD.ApplicationServices.PreferencesSystem
-{
-    // Imported by the code, nothing taken from it: a namespace exists only with a type in it.
-    internal static class NamespaceMarker { }
-}
-
 namespace Autodesk.AutoCAD.Windows
 {
     /// <summary>A host window: its handle, usable as the owner of WinForms forms.</summary>
@@ -134,16 +128,4 @@ namespace Autodesk.AutoCAD.Windows
         /// <summary>Brings the window forward; the console host has no window to bring.</summary>
         public bool Focus() => Handle != IntPtr.Zero;
     }
-}
-
-namespace Autodesk.AutoCAD.Windows.ToolPalette
-{
-    // Imported by the code, nothing taken from it: a namespace exists only with a type in it.
-    internal static class NamespaceMarker { }
-}
-
-namespace Autodesk.AutoCAD.Internal
-{
-    // Imported by the code, nothing taken from it: a namespace exists only with a type in it.
-    internal static class NamespaceMarker { }
 }
