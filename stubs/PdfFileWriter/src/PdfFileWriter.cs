@@ -11,20 +11,15 @@ using PdfSharp.Fonts;
 
 namespace PdfFileWriter
 {
+    /// <summary> The paper sizes the callers use. </summary>
     public enum PaperType
     {
-        Letter,
-        Legal,
-        A3,
-        A4,
-        A5
+        A3
     }
 
+    /// <summary> The units the callers use. </summary>
     public enum UnitOfMeasure
     {
-        Point,
-        Inch,
-        cm,
         mm
     }
 
@@ -41,24 +36,9 @@ namespace PdfFileWriter
         public PdfDocument(PaperType paper, bool landscape, UnitOfMeasure unit, string fileName)
         {
             this.fileName = fileName;
-            switch (unit)
-            {
-                case UnitOfMeasure.Inch: Scale = 72.0; break;
-                case UnitOfMeasure.cm: Scale = 72.0 / 2.54; break;
-                case UnitOfMeasure.mm: Scale = 72.0 / 25.4; break;
-                default: Scale = 1.0; break;
-            }
-            double w, h;
-            switch (paper)
-            {
-                case PaperType.A3: w = 297; h = 420; break;
-                case PaperType.A4: w = 210; h = 297; break;
-                case PaperType.A5: w = 148; h = 210; break;
-                case PaperType.Legal: w = 215.9; h = 355.6; break;
-                default: w = 215.9; h = 279.4; break;
-            }
-            w *= 72.0 / 25.4;
-            h *= 72.0 / 25.4;
+            // mm, the only unit; A3 (297 x 420 mm), the only paper size
+            Scale = 72.0 / 25.4;
+            double w = 297 * Scale, h = 420 * Scale;
             PageWidth = landscape ? h : w;
             PageHeight = landscape ? w : h;
             FontResolver.Install();
