@@ -17,11 +17,14 @@ namespace Isybau2015 {
     /// Owners are side data (OwnershipManager) and are not part of the file.
     /// </summary>
     public class Identifikation : IsybauObject {
+        /// <summary> Version of the exchange format the file is written in (2013-02 for a new one). </summary>
+        public string Version { get => Get<string>(); set => Set(value); }
         public Admindaten Admindaten { get => Get<Admindaten>(); set => Set(value); }
         public Datenkollektive Datenkollektive { get => Get<Datenkollektive>(); set => Set(value); }
         public Owners Owners { get; } = new Owners();
 
         public Identifikation() {
+            Version = "2013-02";
             Datenkollektive = new Datenkollektive(this);
         }
 
@@ -36,7 +39,7 @@ namespace Isybau2015 {
         public Stammdatenkollektiv AddMainData(string kennung) {
             var stamm = new Stammdatenkollektiv(Datenkollektive) { Kennung = kennung };
             Datenkollektive.Stammdatenkollektiv.Add(stamm);
-            AddKollektiv(kennung, k => new Stammdaten(k));
+            AddKollektiv(kennung, 1, k => new Stammdaten(k));
             return stamm;
         }
 
@@ -44,14 +47,14 @@ namespace Isybau2015 {
         public Zustandsdatenkollektiv AddStatusData(string kennung) {
             var zus = new Zustandsdatenkollektiv(Datenkollektive) { Kennung = kennung };
             Datenkollektive.Zustandsdatenkollektiv.Add(zus);
-            AddKollektiv(kennung, k => new Zustandsdaten(k));
+            AddKollektiv(kennung, 2, k => new Zustandsdaten(k));
             return zus;
         }
 
-        void AddKollektiv(string kennung, Func<Kollektiv, object> kind) {
+        void AddKollektiv(string kennung, int kollektivart, Func<Kollektiv, object> kind) {
             if (Datenkollektive.Kennungen == null)
                 Datenkollektive.Kennungen = new Kennungen(Datenkollektive);
-            var koll = new Kollektiv(Datenkollektive.Kennungen) { Kennung = kennung };
+            var koll = new Kollektiv(Datenkollektive.Kennungen) { Kennung = kennung, Kollektivart = kollektivart };
             koll.Auswahlelement = kind(koll);
             Datenkollektive.Kennungen.Kollektiv.Add(koll);
         }
@@ -59,8 +62,9 @@ namespace Isybau2015 {
 
     public static class IsybauLoader {
         /// <summary>
-        /// Reads an ISYBAU XML file. A file that is no XML, has another root than Identifikation,
-        /// an unknown element or a value of the wrong kind raises IsybauFileFormatException.
+        /// Reads an ISYBAU XML file (UTF-8 or ISO-8859-1, as its declaration says). Elements the
+        /// model does not hold are skipped. A file that is no XML, has another root than
+        /// Identifikation or a value of the wrong kind raises IsybauFileFormatException.
         /// </summary>
         public static Identifikation LoadFromXMLFile(string fileName) {
             XDocument doc;
@@ -85,8 +89,8 @@ namespace Isybau2015 {
         /// </summary>
         public static void SaveToXMLFile(string fileName, Identifikation id, bool addMCrLF, bool indentXml, bool mainData = true, bool statusData = true) {
             var root = IsybauXml.Write(nameof(Identifikation), id, part =>
-                (mainData || !(part is Stammdatenkollektiv || part is Kollektiv k && k.Auswahlelement is Stammdaten))
-                && (statusData || !(part is Zustandsdatenkollektiv || part is Kollektiv z && z.Auswahlelement is Zustandsdaten)));
+                (mainData || !(part is Stammdatenkollektiv || part is Kollektiv k && k.Kollektivart == 1))
+                && (statusData || !(part is Zustandsdatenkollektiv || part is Kollektiv z && z.Kollektivart == 2)));
             var settings = new XmlWriterSettings {
                 Indent = indentXml,
                 NewLineChars = addMCrLF ? "\r\n" : "\n",

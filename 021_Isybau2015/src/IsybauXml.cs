@@ -9,12 +9,29 @@ using System.Xml.Linq;
 
 namespace Isybau2015 {
     /// <summary>
-    /// Maps the model to ISYBAU XML and back. An element carries the name of its property; the
-    /// items of a list carry their class name, and so does the object of a choice property
-    /// (Auswahlelement), which is typed as an interface or object.
+    /// The element of a model property in the published layout where it differs from the
+    /// property's name: Name is the element ("Gruppe/Element" for the items of a list inside a
+    /// grouping element, e.g. "Kanten/Kante"); for a value that is a number or a text, Name takes
+    /// the number and Text the text; Format is the text format of a DateTime.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property)]
+    internal class IsybauElementAttribute : Attribute {
+        public IsybauElementAttribute(string name = null) { Name = name; }
+        public string Name { get; }
+        public string Text { get; set; }
+        public string Format { get; set; }
+    }
+
+    /// <summary>
+    /// Maps the model to ISYBAU XML (the published layout, in its namespace) and back. An element
+    /// carries the name of its property unless IsybauElement names another; the items of a list
+    /// carry their class name, and so does the object of a choice property (Auswahlelement),
+    /// which is typed as an interface or object. Codes are written as their numbers, yes/no as
+    /// 1/0, dates as yyyy-MM-dd. On reading, elements the model does not hold are skipped.
     /// </summary>
     internal static class IsybauXml {
-        const string DateFormat = "yyyy-MM-ddTHH:mm:ss";
+        const string DateFormat = "yyyy-MM-dd";
+        internal static readonly XNamespace Ns = "http://www.ofd-hannover.la/Identifikation";
 
         static readonly Dictionary<Type, PropertyInfo[]> properties = new Dictionary<Type, PropertyInfo[]>();
 
@@ -43,26 +60,37 @@ namespace Isybau2015 {
 
         static bool IsChoice(PropertyInfo p) => p.PropertyType.IsInterface || p.PropertyType == typeof(object);
 
+        static IsybauElementAttribute Element(PropertyInfo p) => p.GetCustomAttribute<IsybauElementAttribute>();
+
+        static string ElementName(PropertyInfo p) => Element(p)?.Name ?? p.Name;
+
+        /// <summary> Grouping element (if any) and item element of a list. </summary>
+        static string[] ListPath(PropertyInfo p) => (Element(p)?.Name ?? ListItemType(p).Name).Split('/');
+
         /// <summary> Writes obj and its parts; keep (optional) leaves out the parts it refuses. </summary>
         internal static XElement Write(string name, IsybauObject obj, Func<IsybauObject, bool> keep = null) {
-            var e = new XElement(name);
+            var e = new XElement(Ns + name);
             foreach (var p in DataProperties(obj.GetType())) {
                 if (ListItemType(p) != null) {
-                    foreach (IsybauObject item in (IList)p.GetValue(obj))
-                        if (keep == null || keep(item))
-                            e.Add(Write(item.GetType().Name, item, keep));
+                    var path = ListPath(p);
+                    var items = ((IList)p.GetValue(obj)).Cast<IsybauObject>().Where(item => keep == null || keep(item))
+                        .Select(item => Write(path.Last(), item, keep)).ToList();
+                    if (items.Count > 0)
+                        e.Add(path.Length > 1 ? new XElement(Ns + path[0], items) : (object)items);
                     continue;
                 }
                 if (!obj.Values.TryGetValue(p.Name, out var v) || v == null)
                     continue;
                 if (v is IsybauObject child) {
                     if (keep == null || keep(child))
-                        e.Add(Write(IsChoice(p) ? child.GetType().Name : p.Name, child, keep));
+                        e.Add(Write(IsChoice(p) ? child.GetType().Name : ElementName(p), child, keep));
                 }
+                else if (p.PropertyType == typeof(object) && Element(p) != null)
+                    e.Add(new XElement(Ns + (v is string ? Element(p).Text : Element(p).Name), ToText(v)));
                 else if (p.PropertyType == typeof(object))
-                    e.Add(new XElement(p.Name, new XAttribute("type", v.GetType().Name), ToText(v)));
+                    e.Add(new XElement(Ns + p.Name, new XAttribute("type", v.GetType().Name), ToText(v)));
                 else
-                    e.Add(new XElement(p.Name, ToText(v)));
+                    e.Add(new XElement(Ns + ElementName(p), ToText(v, Element(p)?.Format)));
             }
             return e;
         }
@@ -71,8 +99,13 @@ namespace Isybau2015 {
             var props = DataProperties(obj.GetType());
             foreach (var c in e.Elements()) {
                 var name = c.Name.LocalName;
-                var p = props.FirstOrDefault(x => x.Name == name && ListItemType(x) == null && !IsChoice(x));
+                var p = props.FirstOrDefault(x => ElementName(x) == name && ListItemType(x) == null && !IsChoice(x));
                 var typed = props.FirstOrDefault(x => x.Name == name && x.PropertyType == typeof(object));
+                var number = props.FirstOrDefault(x => x.PropertyType == typeof(object) && (Element(x)?.Name == name || Element(x)?.Text == name));
+                if (number != null) {
+                    number.SetValue(obj, Parse(c, Element(number).Text == name ? typeof(string) : typeof(double)));
+                    continue;
+                }
                 if (typed != null && c.Attribute("type") != null) {
                     var type = new[] { typeof(string), typeof(int), typeof(double), typeof(bool), typeof(DateTime) }
                         .FirstOrDefault(t => t.Name == c.Attribute("type").Value)
@@ -87,9 +120,11 @@ namespace Isybau2015 {
                         p.SetValue(obj, Parse(c, p.PropertyType));
                     continue;
                 }
-                p = props.FirstOrDefault(x => ListItemType(x)?.Name == name);
+                p = props.FirstOrDefault(x => ListItemType(x) != null && ListPath(x)[0] == name);
                 if (p != null) {
-                    ((IList)p.GetValue(obj)).Add(ReadChild(c, ListItemType(p), obj));
+                    var path = ListPath(p);
+                    foreach (var item in path.Length > 1 ? c.Elements(c.Name.Namespace + path[1]) : new[] { c })
+                        ((IList)p.GetValue(obj)).Add(ReadChild(item, ListItemType(p), obj));
                     continue;
                 }
                 foreach (var choice in props.Where(IsChoice)) {
@@ -100,8 +135,6 @@ namespace Isybau2015 {
                         break;
                     }
                 }
-                if (p == null)
-                    throw new IsybauFileFormatException($"Unknown element <{name}> in <{e.Name.LocalName}>.");
             }
         }
 
@@ -124,11 +157,11 @@ namespace Isybau2015 {
             return child;
         }
 
-        static string ToText(object v) {
+        static string ToText(object v, string dateFormat = null) {
             switch (v) {
-                case bool b: return b ? "true" : "false";
-                case DateTime d: return d.ToString(DateFormat, CultureInfo.InvariantCulture);
-                case Enum en: return en.ToString();
+                case bool b: return b ? "1" : "0";
+                case DateTime d: return d.ToString(dateFormat ?? DateFormat, CultureInfo.InvariantCulture);
+                case Enum en: return Convert.ToInt32(en).ToString(CultureInfo.InvariantCulture);
                 case double x: return x.ToString("R", CultureInfo.InvariantCulture);
                 case IFormattable f: return f.ToString(null, CultureInfo.InvariantCulture);
                 default: return v.ToString();

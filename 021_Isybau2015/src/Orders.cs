@@ -16,12 +16,13 @@ namespace Isybau2015.Orders {
             if (collectives == null)
                 return;
             var doc = XDocument.Load(fileName);
-            var elements = doc.Root?.Element(nameof(Datenkollektive))?.Elements(nameof(Stammdatenkollektiv)) ?? Enumerable.Empty<XElement>();
+            var ns = doc.Root?.Name.Namespace;
+            var elements = doc.Root?.Element(ns + nameof(Datenkollektive))?.Elements(ns + nameof(Stammdatenkollektiv)) ?? Enumerable.Empty<XElement>();
             foreach (var element in elements) {
-                var stamm = collectives.FirstOrDefault(s => s.Kennung == (string)element.Element(nameof(Stammdatenkollektiv.Kennung)));
+                var stamm = collectives.FirstOrDefault(s => s.Kennung == (string)element.Element(ns + nameof(Stammdatenkollektiv.Kennung)));
                 if (stamm == null)
                     continue;
-                element.Elements(nameof(Auftrag)).Remove();
+                element.Elements(ns + nameof(Auftrag)).Remove();
                 element.Add(stamm.Auftrags.Select(a => IsybauXml.Write(nameof(Auftrag), a)));
             }
             doc.Save(fileName);

@@ -1,14 +1,13 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Xml.Linq;
 using Isybau2015;
-using Isybau2015.Identifikations.Datenkollektives.Kennungens.Kollektivs;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Kantes;
-using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens;
 using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions;
-using Isybau2015.Isybau2015.ReferenceTableEnums;
 using Xunit;
 using Geo = Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries;
 using Punkt = Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries.Geometriedatens.Punkt;
@@ -18,64 +17,99 @@ namespace Isybau.Tests
     public class LoadSaveTests
     {
         [Fact]
-        public void LoadFromXMLFile_ReadsMasterAndConditionData()
+        public void LoadFromXMLFile_ReadsObjectsGeometryAndInspectionOfThePublishedLayout()
         {
-            var id = IsybauLoader.LoadFromXMLFile(IsybauFiles.Write(IsybauFiles.Network));
+            var id = IsybauLoader.LoadFromXMLFile(IsybauFiles.Network);
 
-            Assert.Equal("4711", id.Admindaten.Liegenschaft.Liegenschaftsnummer);
-            var stamm = id.Datenkollektive.Stammdatenkollektiv.Single();
-            Assert.Equal("Reinigung", stamm.Auftrags.Single().Auftragsbezeichnung);
+            Assert.Equal("2013-02", id.Version);
+            Assert.Equal("Kläranlage Süd", id.Admindaten.Liegenschaft.Liegenschaftsbezeichnung);
+            Assert.Equal(new DateTime(2024, 5, 12), id.Datenkollektive.Erstellungsdatum);
+            Assert.Equal(new[] { 1, 2 }, id.Datenkollektive.Kennungen.Kollektiv.Select(k => k.Kollektivart));
+            var objects = id.Datenkollektive.Stammdatenkollektiv.Single().AbwassertechnischeAnlagen;
+            Assert.Equal(new[] { "S1", "S2", "H1" }, objects.Select(o => o.Objektbezeichnung));
 
-            var pipe = stamm.AbwassertechnischeAnlagen[0];
+            var s2 = objects[1];
+            Assert.Equal(2.6, s2.GetSchacht().Schachttiefe);
+            Assert.Equal("Mühlenweg", s2.Lage.Strassenname);
+            Assert.Equal(102.8, s2.Geometrie.GeometrieDaten.Punkts.Single().Punkthoehe);
+
+            var pipe = objects[2];
             var kante = (Kante)pipe.Auswahlelement;
-            Assert.Same(pipe, kante.Parent);
             Assert.IsType<Haltung>(kante.Auswahlelement);
-            Assert.Equal(KnotenAblaufTyp.KnotenAblaufTyp_ABW_Schacht, (KnotenAblaufTyp)kante.KnotenAblaufTyp);
-            Assert.True(kante.Profil.ProfilbreiteIsSet);
-            Assert.Equal(300, kante.Profil.Profilbreite);
+            Assert.Equal(("S1", "S2", 100.5, 100.2, 40.0), (kante.KnotenZulauf, kante.KnotenAblauf, kante.SohlhoeheZulauf, kante.SohlhoeheAblauf, kante.Laenge));
+            Assert.Equal(300, kante.Profil.Profilhoehe);
+            Assert.False(kante.Profil.SonderprofilVorhanden);
             var segment = pipe.Geometrie.GeometrieDaten.Kantes.Single();
-            Assert.Equal(99.25, segment.Start.Punkthoehe);
-            Assert.Equal(15, segment.Mitte.Rechtswert);
-            Assert.False(segment.Mitte.PunkthoeheIsSet);
-            Assert.Equal(1, pipe.Geometrie.GeometrieDaten.Polygone.Single().Kantes.Single().Ende.Rechtswert);
-            var massnahme = pipe.Sanierung.Massnahmes.Single();
-            Assert.Equal(7, massnahme.Lagedaten.StationierungEnde);
+            Assert.Equal((32500010.0, 32500050.0), (segment.Start.Rechtswert, segment.Ende.Rechtswert));
 
-            var shaft = stamm.AbwassertechnischeAnlagen[1];
-            Schacht schacht = shaft.GetSchacht();
-            Assert.Equal(2.75, schacht.Schachttiefe);
-            Assert.True(schacht.Abdeckung.LaengeDeckelIsSet);
-            Assert.Equal("B", schacht.Aufbau.MaterialAufbau);
-            Assert.Equal(102, shaft.GetPunktByAttribut(V106_PunktattributAbwasser.SCHACHTART_LAGEPUNKT.ToString()).Punkthoehe);
-            Assert.Same(id.Datenkollektive, shaft.Parent.Parent);
+            var insp = id.Datenkollektive.Zustandsdatenkollektiv.Single().InspizierteAbwassertechnischeAnlagens.Single();
+            Assert.True(insp.IsObjectPipe());
+            Assert.Equal("I", insp.GetInspektionDirection());
+            Assert.Equal(new TimeSpan(8, 30, 0), insp.OptischeInspektion.Uhrzeit.TimeOfDay);
+            var findings = ((Rohrleitung)insp.OptischeInspektion.Auswahlelement).RZustands;
+            Assert.Equal(new[] { "BAB", "BBA" }, findings.Select(f => f.InspektionsKode));
+            Assert.Equal(2.0, findings[0].Auswahlelement1Numerisch);
+            Assert.Equal("Wurzeln", findings[1].Auswahlelement1Numerisch);
+            Assert.Equal(12.3, findings[0].Station);
+        }
 
-            var zus = id.Datenkollektive.Zustandsdatenkollektiv.Single();
-            var pipeInsp = zus.InspizierteAbwassertechnischeAnlagens[0];
-            Assert.True(pipeInsp.IsObjectPipe());
-            Assert.Equal("I", pipeInsp.GetInspektionDirection());
-            Assert.Equal("04.05.2016", pipeInsp.OptischeInspektion.InspektionsdatumFormatted);
-            var damage = ((Rohrleitung)pipeInsp.OptischeInspektion.Auswahlelement).RZustands.Single();
-            Assert.Equal("BAB", damage.InspektionsKode);
-            Assert.Equal(12.5, damage.Auswahlelement1Numerisch);
-            Assert.Equal("lose", damage.Auswahlelement2Numerisch);
-            Assert.Equal("3", damage.Klassifizierung.Dichtheit.SKDeAutoFormatted);
-            Assert.Equal("", damage.PositionVonFormatted);
-            var shaftInsp = zus.InspizierteAbwassertechnischeAnlagens[1];
-            Assert.True(shaftInsp.IsObjectShaft());
-            Assert.Equal("DAB", ((Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Knoten)shaftInsp.OptischeInspektion.Auswahlelement).KZustands.Single().InspektionsKode);
-            Assert.Equal("H1", zus.Films.Single().Filmobjekts.Single().Objektbezeichnung);
-            Assert.True(((Zustandsdaten)id.Datenkollektive.Kennungen.Kollektiv[1].Auswahlelement).Film);
+        [Fact]
+        public void LoadFromXMLFile_Utf8FileReadsLikeTheLatin1One()
+        {
+            var latin1 = Encoding.GetEncoding("ISO-8859-1");
+            var text = File.ReadAllText(IsybauFiles.Network, latin1).Replace("ISO-8859-1", "UTF-8");
+            var file = IsybauFiles.Write("");
+            File.WriteAllText(file, text, new UTF8Encoding(false));
+
+            var id = IsybauLoader.LoadFromXMLFile(file);
+
+            Assert.Equal("Kläranlage Süd", id.Admindaten.Liegenschaft.Liegenschaftsbezeichnung);
+            Assert.Equal("Mühlenweg", id.Datenkollektive.Stammdatenkollektiv[0].AbwassertechnischeAnlagen[0].Lage.Strassenname);
+        }
+
+        [Fact]
+        public void LoadFromXMLFile_SkipsElementsTheModelDoesNotHold()
+        {
+            var file = IsybauFiles.Write($@"<Identifikation xmlns=""{IsybauFiles.Namespace}""><Version>2017-07</Version><Bearbeitung>x</Bearbeitung>
+<Datenkollektive><Hydraulikdatenkollektiv><Kennung>HYD01</Kennung></Hydraulikdatenkollektiv>
+<Stammdatenkollektiv><Kennung>STA01</Kennung><AbwassertechnischeAnlage><Objektbezeichnung>S1</Objektbezeichnung><Rohrleitung/>
+<Geometrie><Geometriedaten><Knoten><Punkt><Hochwert>5</Hochwert><Lagebezug>1</Lagebezug></Punkt><Linie/></Knoten></Geometriedaten></Geometrie>
+</AbwassertechnischeAnlage></Stammdatenkollektiv></Datenkollektive></Identifikation>");
+
+            var id = IsybauLoader.LoadFromXMLFile(file);
+
+            Assert.Equal("2017-07", id.Version);
+            var ab = id.Datenkollektive.Stammdatenkollektiv.Single().AbwassertechnischeAnlagen.Single();
+            Assert.Null(ab.Auswahlelement);
+            Assert.Equal(5, ab.Geometrie.GeometrieDaten.Punkts.Single().Hochwert);
         }
 
         [Theory]
         [InlineData("this is no xml")]
-        [InlineData("<Identifikation><Datenkollektive><Unbekannt/></Datenkollektive></Identifikation>")]
         [InlineData("<Identifikation><Datenkollektive><Datenstatus>eins</Datenstatus></Datenkollektive></Identifikation>")]
-        [InlineData("<Identifikation><Datenkollektive><Stammdatenkollektiv><AbwassertechnischeAnlagen><Rohrleitung/></AbwassertechnischeAnlagen></Stammdatenkollektiv></Datenkollektive></Identifikation>")]
         [InlineData("<DATA><HG/></DATA>")]
         public void LoadFromXMLFile_BadFile_RaisesFileFormatException(string text)
         {
             Assert.Throws<IsybauFileFormatException>(() => IsybauLoader.LoadFromXMLFile(IsybauFiles.Write(text)));
+        }
+
+        /// <summary> Element paths with their values, numbers compared by value. </summary>
+        static string[] Leaves(string file) => XDocument.Load(file).Descendants().Where(e => !e.HasElements)
+            .Select(e => string.Join("/", e.AncestorsAndSelf().Reverse().Select(a => a.Name.ToString())) + "="
+                + (double.TryParse(e.Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var x) ? x.ToString("R", System.Globalization.CultureInfo.InvariantCulture) : e.Value))
+            .OrderBy(s => s, StringComparer.Ordinal).ToArray();
+
+        [Fact]
+        public void SaveToXMLFile_LoadedNetworkSavedKeepsThePublishedLayoutAndValues()
+        {
+            var file = IsybauFiles.Write("");
+            IsybauSave.SaveToXMLFile(file, IsybauLoader.LoadFromXMLFile(IsybauFiles.Network), addMCrLF: true, indentXml: true);
+
+            Assert.Equal(Leaves(IsybauFiles.Network), Leaves(file));
+            var again = IsybauFiles.Write("");
+            IsybauSave.SaveToXMLFile(again, IsybauLoader.LoadFromXMLFile(file), addMCrLF: true, indentXml: true);
+            Assert.Equal(File.ReadAllText(file), File.ReadAllText(again));
+            Assert.Contains("\r\n  <Version>2013-02</Version>", File.ReadAllText(file));
         }
 
         /// <summary> Builds a network the way the CAD export does and saves it with SaveToXMLFile. </summary>
@@ -106,24 +140,28 @@ namespace Isybau.Tests
         }
 
         [Fact]
-        public void SaveToXMLFile_LoadingTheSavedFileGivesTheSameModel()
+        public void SaveToXMLFile_ExportedNetworkIsWrittenInThePublishedLayoutAndLoadsBack()
         {
             var file = IsybauFiles.Write("");
             IsybauSave.SaveToXMLFile(file, ExportLikeNetwork(), addMCrLF: true, indentXml: true);
 
-            var loaded = IsybauLoader.LoadFromXMLFile(file);
-            var again = IsybauFiles.Write("");
-            IsybauSave.SaveToXMLFile(again, loaded, addMCrLF: true, indentXml: true);
-            Assert.Equal(File.ReadAllText(file), File.ReadAllText(again));
+            var root = XDocument.Load(file).Root;
+            XNamespace ns = IsybauFiles.Namespace;
+            Assert.Equal(ns + "Identifikation", root.Name);
+            Assert.Equal("2013-02", (string)root.Element(ns + "Version"));
+            Assert.Equal(new[] { "1", "2" }, root.Descendants(ns + "Kollektivart").Select(e => e.Value));
+            var ab = root.Descendants(ns + "AbwassertechnischeAnlage").Single();
+            Assert.Equal("1", (string)ab.Element(ns + "Objektart"));
+            Assert.Single(ab.Elements(ns + "Geometrie").Elements(ns + "Geometriedaten").Elements(ns + "Kanten").Elements(ns + "Kante"));
+            Assert.Single(root.Descendants(ns + "InspizierteAbwassertechnischeAnlage"));
 
-            var ab = loaded.Datenkollektive.Stammdatenkollektiv.Single().AbwassertechnischeAnlagen.Single();
-            var kante = (Kante)ab.Auswahlelement;
+            var loaded = IsybauLoader.LoadFromXMLFile(file).Datenkollektive.Stammdatenkollektiv.Single().AbwassertechnischeAnlagen.Single();
+            var kante = (Kante)loaded.Auswahlelement;
             Assert.IsType<Leitung>(kante.Auswahlelement);
             Assert.Equal(1, kante.KnotenAblaufTyp);
-            Assert.Equal(-0.5, ab.Geometrie.GeometrieDaten.Kantes.Single().Start.Punkthoehe);
-            Assert.Equal(1.0 / 3, ab.Geometrie.GeometrieDaten.Kantes.Single().Start.Rechtswert);
-            Assert.False(ab.Geometrie.GeometrieDaten.Kantes.Single().Ende.PunkthoeheIsSet);
-            Assert.Contains("\r\n  <Admindaten>", File.ReadAllText(file));
+            var start = loaded.Geometrie.GeometrieDaten.Kantes.Single().Start;
+            Assert.Equal((1.0 / 3, -0.5), (start.Rechtswert, start.Punkthoehe));
+            Assert.False(loaded.Geometrie.GeometrieDaten.Kantes.Single().Ende.PunkthoeheIsSet);
         }
 
         [Theory]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Isybau2015;
+using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
 using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions;
 using Isybau2015.IsybauStructure;
 using Isybau2015.Orders;
@@ -13,16 +14,16 @@ namespace Isybau.Tests
 {
     public class StructureTests
     {
-        const string SecondFile = @"<Identifikation><Datenkollektive>
-  <Kennungen><Kollektiv><Kennung>STA02</Kennung><Stammdaten/></Kollektiv></Kennungen>
-  <Stammdatenkollektiv><Kennung>STA01</Kennung><AbwassertechnischeAnlagen><Objektbezeichnung>S9</Objektbezeichnung><Objektart>2</Objektart></AbwassertechnischeAnlagen></Stammdatenkollektiv>
-  <Stammdatenkollektiv><Kennung>STA02</Kennung><AbwassertechnischeAnlagen><Objektbezeichnung>S1</Objektbezeichnung></AbwassertechnischeAnlagen></Stammdatenkollektiv>
-  <Zustandsdatenkollektiv><Kennung>ZUS01</Kennung><InspizierteAbwassertechnischeAnlagen><Objektbezeichnung>S9</Objektbezeichnung></InspizierteAbwassertechnischeAnlagen></Zustandsdatenkollektiv>
+        const string SecondFile = @"<Identifikation xmlns=""http://www.ofd-hannover.la/Identifikation""><Version>2013-02</Version><Datenkollektive>
+  <Kennungen><Kollektiv><Kennung>STA02</Kennung><Kollektivart>1</Kollektivart></Kollektiv></Kennungen>
+  <Stammdatenkollektiv><Kennung>STA01</Kennung><AbwassertechnischeAnlage><Objektbezeichnung>S9</Objektbezeichnung><Objektart>2</Objektart></AbwassertechnischeAnlage></Stammdatenkollektiv>
+  <Stammdatenkollektiv><Kennung>STA02</Kennung><AbwassertechnischeAnlage><Objektbezeichnung>S1</Objektbezeichnung></AbwassertechnischeAnlage></Stammdatenkollektiv>
+  <Zustandsdatenkollektiv><Kennung>ZUS01</Kennung><InspizierteAbwassertechnischeAnlage><Objektbezeichnung>S9</Objektbezeichnung></InspizierteAbwassertechnischeAnlage></Zustandsdatenkollektiv>
 </Datenkollektive></Identifikation>";
 
         static IsybauStructureManager LoadNetwork(out string file)
         {
-            file = IsybauFiles.Write(IsybauFiles.Network);
+            file = IsybauFiles.CopyOfNetwork();
             var id = IsybauLoader.LoadFromXMLFile(file);
             var manager = new IsybauStructureManager();
             manager.LoadFile(file, id, IsybauStructureManager.GetAllGroupsData(id));
@@ -46,11 +47,11 @@ namespace Isybau.Tests
             var merged = manager.Identifikation.Datenkollektive;
             Assert.Equal(new[] { "STA01", "STA02" }, merged.Stammdatenkollektiv.Select(s => s.Kennung));
             var sta01 = merged.Stammdatenkollektiv[0];
-            Assert.Equal(new[] { "H1", "S1", "S9" }, sta01.AbwassertechnischeAnlagen.Select(a => a.Objektbezeichnung));
-            Assert.Same(sta01, sta01.AbwassertechnischeAnlagen[2].Parent);
+            Assert.Equal(new[] { "S1", "S2", "H1", "S9" }, sta01.AbwassertechnischeAnlagen.Select(a => a.Objektbezeichnung));
+            Assert.Same(sta01, sta01.AbwassertechnischeAnlagen[3].Parent);
             Assert.Same(manager.Identifikation, merged.Stammdatenkollektiv[1].Parent.Parent);
             Assert.Equal(new[] { "STA01", "ZUS01", "STA02" }, merged.Kennungen.Kollektiv.Select(k => k.Kennung));
-            Assert.Equal(2, merged.Zustandsdatenkollektiv.Single().InspizierteAbwassertechnischeAnlagens.Count);
+            Assert.Single(merged.Zustandsdatenkollektiv.Single().InspizierteAbwassertechnischeAnlagens);
             Assert.Throws<IsybauException>(() => manager.LoadFile(second, id, groups));
         }
 
@@ -72,7 +73,7 @@ namespace Isybau.Tests
         public void CreateShaftStatuses_AddsAShaftInspectionPerStatus()
         {
             var manager = LoadNetwork(out _);
-            var shaft = manager.Identifikation.Datenkollektive.Stammdatenkollektiv[0].AbwassertechnischeAnlagen[1];
+            var shaft = manager.Identifikation.Datenkollektive.Stammdatenkollektiv[0].AbwassertechnischeAnlagen[0];
 
             manager.CreateShaftStatuses(new List<ShaftStatusData>
             {
@@ -82,26 +83,25 @@ namespace Isybau.Tests
             var insp = manager.Identifikation.Datenkollektive.Zustandsdatenkollektiv[0].InspizierteAbwassertechnischeAnlagens.Last();
             Assert.Equal("S1", insp.Objektbezeichnung);
             Assert.True(insp.IsObjectShaft());
-            Assert.Equal("Hauptstrasse", insp.Lage.Strassenname);
+            Assert.Equal("Mühlenweg", insp.Lage.Strassenname);
             Assert.Equal("07.06.2020", insp.OptischeInspektion.InspektionsdatumFormatted);
             Assert.Equal("Deckel lose", insp.OptischeInspektion.Bemerkung);
             Assert.Equal("s1.jpg", ((Knoten)insp.OptischeInspektion.Auswahlelement).KZustands.Single().Fotodatei);
         }
 
         [Fact]
-        public void FileManagerSave_WritesTheChangedOrdersIntoTheFile()
+        public void FileManagerSave_WritesTheOrdersIntoTheFile()
         {
             var manager = LoadNetwork(out var file);
-            var order = manager.Identifikation.Datenkollektive.Stammdatenkollektiv[0].Auftrags.Single();
-            order.Auftragsbezeichnung = "Inspektion";
-            order.AuftragskennungIsSet = false;
+            var stamm = manager.Identifikation.Datenkollektive.Stammdatenkollektiv[0];
+            stamm.Auftrags.Add(new Auftrag(stamm) { Auftragsbezeichnung = "Inspektion" });
 
             FileManager.Save(manager, file);
 
             var saved = IsybauLoader.LoadFromXMLFile(file).Datenkollektive.Stammdatenkollektiv.Single();
             Assert.Equal("Inspektion", saved.Auftrags.Single().Auftragsbezeichnung);
-            Assert.False(saved.Auftrags.Single().AuftragskennungIsSet);
-            Assert.Equal(2, saved.AbwassertechnischeAnlagen.Count);
+            Assert.Equal(3, saved.AbwassertechnischeAnlagen.Count);
+            Assert.DoesNotContain("xmlns=\"\"", File.ReadAllText(file));
         }
 
         [Fact]
@@ -120,7 +120,7 @@ namespace Isybau.Tests
             }
 
             var objects = manager.Identifikation.Datenkollektive.Stammdatenkollektiv[0].AbwassertechnischeAnlagen;
-            Assert.Equal("Stadtwerke", manager.Identifikation.Owners.GetOwnership(objects[0])?.Owner);
+            Assert.Equal("Stadtwerke", manager.Identifikation.Owners.GetOwnership(objects[2])?.Owner);
             Assert.Null(objects[1].Parent.Parent.Parent.Owners.GetOwnership(objects[1]));
             Assert.False(OwnershipManager.LoadNew(manager));
         }

@@ -14,6 +14,7 @@ namespace Isybau2015.Identifikations.Datenkollektives {
         public Stammdatenkollektiv(Datenkollektive parent) : base(parent) { }
         public string Kennung { get => Get<string>(); set => Set(value); }
         public string Beschreibung { get => Get<string>(); set => Set(value); }
+        [IsybauElement("AbwassertechnischeAnlage")]
         public List<AbwassertechnischeAnlagen> AbwassertechnischeAnlagen { get; } = new List<AbwassertechnischeAnlagen>();
         public List<Auftrag> Auftrags { get; } = new List<Auftrag>();
     }
@@ -21,6 +22,7 @@ namespace Isybau2015.Identifikations.Datenkollektives {
     public class Zustandsdatenkollektiv : IsybauObject<Datenkollektive> {
         public Zustandsdatenkollektiv(Datenkollektive parent) : base(parent) { }
         public string Kennung { get => Get<string>(); set => Set(value); }
+        [IsybauElement("InspizierteAbwassertechnischeAnlage")]
         public List<InspizierteAbwassertechnischeAnlagen> InspizierteAbwassertechnischeAnlagens { get; } = new List<InspizierteAbwassertechnischeAnlagen>();
         public List<Film> Films { get; } = new List<Film>();
     }
@@ -30,6 +32,8 @@ namespace Isybau2015.Identifikations.Datenkollektives.Kennungens {
     public class Kollektiv : IsybauObject<Kennungen> {
         public Kollektiv(Kennungen parent) : base(parent) { }
         public string Kennung { get => Get<string>(); set => Set(value); }
+        /// <summary> 1 master data, 2 condition data. </summary>
+        public int Kollektivart { get => Get<int>(); set => Set(value); }
         public object Auswahlelement { get => Get<object>(); set => Set(value); }
     }
 }

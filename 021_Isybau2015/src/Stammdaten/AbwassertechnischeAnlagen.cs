@@ -116,6 +116,7 @@ namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwas
         public string Datenherkunft { get => Get<string>(); set => Set(value); }
         public string VorlaeufigeBezeichnung { get => Get<string>(); set => Set(value); }
         public string Kommentar { get => Get<string>(); set => Set(value); }
+        [IsybauElement("Geometriedaten")]
         public Geometriedaten GeometrieDaten { get => Get<Geometriedaten>(); set => Set(value); }
     }
 

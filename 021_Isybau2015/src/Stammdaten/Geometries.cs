@@ -5,8 +5,11 @@ using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwassert
 namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries {
     public class Geometriedaten : IsybauObject<Geometrie> {
         public Geometriedaten(Geometrie parent) : base(parent) { }
+        [IsybauElement("Knoten/Punkt")]
         public List<Punkt> Punkts { get; } = new List<Punkt>();
+        [IsybauElement("Kanten/Kante")]
         public List<Kante> Kantes { get; } = new List<Kante>();
+        [IsybauElement("Polygone/Polygon")]
         public List<Polygon> Polygone { get; } = new List<Polygon>();
     }
 
@@ -33,6 +36,7 @@ namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwas
     public class Polygon : IsybauObject<Geometriedaten> {
         public Polygon(Geometriedaten parent) : base(parent) { }
         public int PolygonArt { get => Get<int>(); set => Set(value); }
+        [IsybauElement("Kanten/Kante")]
         public List<Polygons.Kante> Kantes { get; } = new List<Polygons.Kante>();
     }
 }

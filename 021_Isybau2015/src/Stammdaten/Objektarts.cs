@@ -78,6 +78,8 @@ namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwas
 
     public class Profil : IsybauObject<Kante> {
         public Profil(Kante parent) : base(parent) { }
+        public bool SonderprofilVorhanden { get => Get<bool>(); set => Set(value); }
+        public string SonderprofilVorhandenFormatted => Formatted();
         public int ProfilID { get => Get<int>(); set => Set(value); }
         public string ProfilIDFormatted => Formatted();
         public int Profilart { get => Get<int>(); set => Set(value); }
@@ -87,8 +89,6 @@ namespace Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwas
         public string ProfilbreiteFormatted => Formatted();
         public int Profilhoehe { get => Get<int>(); set => Set(value); }
         public string ProfilhoeheFormatted => Formatted();
-        public bool SonderprofilVorhanden { get => Get<bool>(); set => Set(value); }
-        public string SonderprofilVorhandenFormatted => Formatted();
     }
 }
 

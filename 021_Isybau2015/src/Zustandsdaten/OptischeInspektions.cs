@@ -20,6 +20,7 @@ namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.In
         public int ArtVideoreferenz { get => Get<int>(); set => Set(value); }
         public string ArtVideoreferenzFormatted => Formatted();
         public RGrunddaten RGrunddaten { get => Get<RGrunddaten>(); set => Set(value); }
+        [IsybauElement("Inspektionsdaten/RZustand")]
         public List<RZustand> RZustands { get; } = new List<RZustand>();
         public Rohrleitungs.Bewertung Bewertung { get => Get<Rohrleitungs.Bewertung>(); set => Set(value); }
     }
@@ -33,6 +34,7 @@ namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.In
         public string BezugspunktVertikal { get => Get<string>(); set => Set(value); }
         public string BezugspunktVertikalFormatted => Formatted();
         public KGrunddaten KGrunddaten { get => Get<KGrunddaten>(); set => Set(value); }
+        [IsybauElement("Inspektionsdaten/KZustand")]
         public List<KZustand> KZustands { get; } = new List<KZustand>();
         public Knotens.Bewertung Bewertung { get => Get<Knotens.Bewertung>(); set => Set(value); }
     }
@@ -77,8 +79,10 @@ namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.In
         public string InspektionsKode { get => Get<string>(); set => Set(value); }
         public string Charakterisierung1 { get => Get<string>(); set => Set(value); }
         public string Charakterisierung2 { get => Get<string>(); set => Set(value); }
+        [IsybauElement("Quantifizierung1Numerisch", Text = "Quantifizierung1Text")]
         public object Auswahlelement1Numerisch { get => Get<object>(); set => Set(value); }
         public string Auswahlelement1NumerischFormatted => Formatted();
+        [IsybauElement("Quantifizierung2Numerisch", Text = "Quantifizierung2Text")]
         public object Auswahlelement2Numerisch { get => Get<object>(); set => Set(value); }
         public string Auswahlelement2NumerischFormatted => Formatted();
         public string Streckenschaden { get => Get<string>(); set => Set(value); }

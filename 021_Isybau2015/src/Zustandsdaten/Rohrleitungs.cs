@@ -67,8 +67,10 @@ namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.In
         public bool Charakterisierung1IsSet { get => IsSet(); set => SetIsSet(value); }
         public string Charakterisierung2 { get => Get<string>(); set => Set(value); }
         public bool Verbindung { get => Get<bool>(); set => Set(value); }
+        [IsybauElement("Quantifizierung1Numerisch", Text = "Quantifizierung1Text")]
         public object Auswahlelement1Numerisch { get => Get<object>(); set => Set(value); }
         public string Auswahlelement1NumerischFormatted => Formatted();
+        [IsybauElement("Quantifizierung2Numerisch", Text = "Quantifizierung2Text")]
         public object Auswahlelement2Numerisch { get => Get<object>(); set => Set(value); }
         public string Auswahlelement2NumerischFormatted => Formatted();
         public string Streckenschaden { get => Get<string>(); set => Set(value); }

@@ -50,6 +50,7 @@ namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.In
         public DateTime Inspektionsdatum { get => Get<DateTime>(); set => Set(value); }
         public bool InspektionsdatumIsSet { get => IsSet(); set => SetIsSet(value); }
         public string InspektionsdatumFormatted => Formatted();
+        [IsybauElement(Format = "HH:mm:ss")]
         public DateTime Uhrzeit { get => Get<DateTime>(); set => Set(value); }
         public bool UhrzeitIsSet { get => IsSet(); set => SetIsSet(value); }
         public string NameUntersucher { get => Get<string>(); set => Set(value); }
