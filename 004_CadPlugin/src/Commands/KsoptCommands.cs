@@ -180,7 +180,7 @@ namespace CadPlugin.Commands
             var origIndex = -1;
 
             if(origIndex_selected)
-                origIndex = wrapper.Sect.Index;
+                origIndex = wrapper.Sect.index;
 
             IEnumerable<int> allLSIndexes =
                 wrapper.Dwg.DoesLSectExist() > 0 ? wrapper.Dwg.GetLSects() : Enumerable.Empty<int>();            
@@ -191,7 +191,7 @@ namespace CadPlugin.Commands
                 wrapper.Sect.SetActiveLSect((short)lsIndex);
                 int netId = -1;
                 string userdata = "";
-                var currentIndex = wrapper.Sect.Index;
+                var currentIndex = wrapper.Sect.index;
                 var data = wrapper.Sect.GetNetworkDataForLS(currentIndex);
 
                 if (LsDataConverter.TryGetNetworkId(data, out netId, out userdata) == false)

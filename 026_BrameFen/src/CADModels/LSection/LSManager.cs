@@ -663,7 +663,7 @@ namespace BrameFen.CADModels.LSection
 						double station = ls.SectTerrain.GetStationAt3d(ref ctlPoint);
 						for (int i = 0; i < ls.SectTerrain.VertexCount; i++)
 						{
-							var vert = ls.SectTerrain.get_Vertex((short)i);
+							var vert = ls.SectTerrain[(short)i];
 							if (Math.Abs(station - vert.dStation) < 0.0001)
 							{
 								ls.SectTerrain.RemoveVertex((short)i);

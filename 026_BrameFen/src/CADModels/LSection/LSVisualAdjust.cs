@@ -36,9 +36,9 @@ namespace BrameFen.CADModels.LSection
 			var startVisibleStation = ls.Sect.VisibleStartStation;
 			var endVisibleStation = ls.Sect.VisibleEndStation;
 			var vertexCount = ls.SectTerrain.VertexCount;
-			var startTerrainStation = ls.SectTerrain.get_Vertex(0).dStation;
+			var startTerrainStation = ls.SectTerrain[0].dStation;
 			// Expects the terrain to have at least one vertex; the vertex index is a short.
-			var endTerrainStation = ls.SectTerrain.get_Vertex((short)(vertexCount - 1)).dStation;
+			var endTerrainStation = ls.SectTerrain[(short)(vertexCount - 1)].dStation;
 			var startLSTerrainStation = ls.SectTerrain.GetStationAsLSStation(startTerrainStation);
 			var endLSTerrainStation = ls.SectTerrain.GetStationAsLSStation(endTerrainStation);
 

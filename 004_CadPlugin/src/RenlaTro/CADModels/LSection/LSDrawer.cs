@@ -40,7 +40,7 @@ namespace CadPlugin.RenlaTro.CADModels.LSection
             {
                 short oldIndex = -1;
                 if (ls.Sect.IsLSSelected() != 0)
-                    oldIndex = ls.Sect.Index;
+                    oldIndex = ls.Sect.index;
 
                 using (var doclock = doc.LockDocument())
                 {
@@ -201,7 +201,7 @@ namespace CadPlugin.RenlaTro.CADModels.LSection
             {
                 short oldIndex = -1;
                 if (ls.Sect.IsLSSelected() != 0)
-                    oldIndex = ls.Sect.Index;
+                    oldIndex = ls.Sect.index;
 
                 var lsects = GetAllLs(doc, ls, network);
 
@@ -270,7 +270,8 @@ namespace CadPlugin.RenlaTro.CADModels.LSection
                             if (sh != null)
                             {
                                 MyUtilities.Geometry.Point3d p = sh.CenterDMP;
-                                double station = ls.SectTerrain.GetStationAt3d(new Interop.C123YardXRXLib.C123COMPoint3d() { dX = p.X, dY = p.Y, dZ = p.Z });
+                                var dmp1 = new Interop.C123YardXRXLib.C123COMPoint3d() { dX = p.X, dY = p.Y, dZ = p.Z };
+                                double station = ls.SectTerrain.GetStationAt3d(ref dmp1);
                                 double stationLS = ls.SectTerrain.GetStationAsLSStation(station);
                                 var currentDmp = ls.SectTerrain.GetPosition2dAtStation(station);
 
@@ -442,7 +443,7 @@ namespace CadPlugin.RenlaTro.CADModels.LSection
             {
                 short oldIndex = -1;
                 if (ls.Sect.IsLSSelected() != 0)
-                    oldIndex = ls.Sect.Index;
+                    oldIndex = ls.Sect.index;
 
                 var lsects = GetAllLs(doc, ls, sn);
 
@@ -476,7 +477,8 @@ namespace CadPlugin.RenlaTro.CADModels.LSection
                             MyUtilities.Geometry.Point3d p = previous.CenterSMP;
                             // One is added to the previous shaft's station before it is used as
                             // the lower bound of the midpoint.
-                            double lowerStation = ls.SectTerrain.GetStationAt3d(new Interop.C123YardXRXLib.C123COMPoint3d() { dX = p.X, dY = p.Y, dZ = p.Z }) + 1;
+                            var dmp2 = new Interop.C123YardXRXLib.C123COMPoint3d() { dX = p.X, dY = p.Y, dZ = p.Z };
+                            double lowerStation = ls.SectTerrain.GetStationAt3d(ref dmp2) + 1;
                             if (next == null)
                             {
                                 tolerance += 1;
@@ -484,7 +486,8 @@ namespace CadPlugin.RenlaTro.CADModels.LSection
                             else
                             {
                                 p = next.CenterSMP;
-                                double upperStation = ls.SectTerrain.GetStationAt3d(new Interop.C123YardXRXLib.C123COMPoint3d() { dX = p.X, dY = p.Y, dZ = p.Z });
+                                var dmp3 = new Interop.C123YardXRXLib.C123COMPoint3d() { dX = p.X, dY = p.Y, dZ = p.Z };
+                                double upperStation = ls.SectTerrain.GetStationAt3d(ref dmp3);
                                 tolerance = (lowerStation + upperStation) / 2;
                             }
                         }
@@ -519,7 +522,7 @@ namespace CadPlugin.RenlaTro.CADModels.LSection
             {
                 short oldIndex = -1;
                 if (ls.Sect.IsLSSelected() != 0)
-                    oldIndex = ls.Sect.Index;
+                    oldIndex = ls.Sect.index;
 
                 var lsects = GetAllLs(doc, ls, network);
 
