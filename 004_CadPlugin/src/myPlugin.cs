@@ -13,19 +13,18 @@ using System.Data;
 using System.Windows.Forms;
 
 using BlocksAttributes;
-using Sewage;
 using Manager;
 using System.CodeDom.Compiler;
 using Microsoft.CSharp;
 using System.Diagnostics;
 using System.Globalization;
 using MyLog;
-using Dynamical_Curves;
-using CadPlugin.DrawingUtilities.ProfileUtilities;
 using System.Windows;
 using CadPlugin.Commands;
+#if TOOLBARS
 using CadPlugin.HatchToolbars;
 using CadPlugin.LinetypeToolbars;
+#endif
 
 namespace CadPlugin
 {
@@ -48,7 +47,7 @@ namespace CadPlugin
             string loc = Assembly.GetExecutingAssembly().Location;
             // Strips the file name, leaving the folder; for example "C:\\a\\CadPlugin.dll" gives
             // "C:\\a". Falls back to that folder when no Libraries subfolder exists.
-            loc = loc.Substring(0, loc.LastIndexOf('\\'));
+            loc = loc.Substring(0, loc.LastIndexOf(Path.DirectorySeparatorChar));
             string res_loc = loc;
             if (Directory.Exists(loc + "\\Libraries"))
                 res_loc += "\\Libraries";
@@ -88,7 +87,11 @@ namespace CadPlugin
                 Assembly.LoadFrom(fullName);
                 // The command callback is built only when the optional library exists, so the
                 // extra command is registered only if its library is present.
+#if MYCOMMANDS
                 Action f = ((Action)(() => { MyCommands.Command_123Inventory(); }));
+#else
+                Action f = null;   // MyCommands is not in the build yet (myCommands.cs, README)
+#endif
                 LoadCompiledClass(inventoryClass, "CadPlugin_Compiled.Sewage", "init", f, ref inventoryAssembly);
             }
 
@@ -97,7 +100,11 @@ namespace CadPlugin
             {
 
                 Assembly.LoadFrom(fullName);
+#if MYCOMMANDS
                 Action f = ((Action)(() => { MyCommands.Command_123DynamicalCurves(); }));
+#else
+                Action f = null;
+#endif
                 LoadCompiledClass(dynamicCurvesClass, "CadPlugin_Compiled.DynamicCurves", "init", f, ref dynamicCurvesAssembly);
 
             }
@@ -147,7 +154,7 @@ namespace CadPlugin
             }
 
             parameters.ReferencedAssemblies.Add("mscorlib.dll");
-            parameters.ReferencedAssemblies.Add("system.dll");
+            parameters.ReferencedAssemblies.Add("System.dll");
 
 
             parameters.IncludeDebugInformation = false;
@@ -328,9 +335,13 @@ namespace CadPlugin
             ap.Initialize();
 
 
+#if TOOLBARS
             HatchToolbar.ApplicationInitialized();
             LinetypeToolbar.ApplicationInitialized();
+#endif
+#if INVENTORIES
             Tests.TestManager.RunTests();
+#endif
 
             LoadCui();
 
@@ -379,21 +390,27 @@ namespace CadPlugin
 
         private void Database_ObjectErased(object sender, ObjectErasedEventArgs e)
         {
+#if TOOLBARS
             HatchPlugin.ObjectErased(e.DBObject);
             LinetypePlugin.ObjectErased(e.DBObject);
+#endif
         }
 
         private void MdiActiveDocument_CommandEnded(object sender, Autodesk.AutoCAD.ApplicationServices.CommandEventArgs e)
         {
+#if TOOLBARS
             HatchPlugin.ApplyUpdates();
             LinetypePlugin.ApplyUpdates();
+#endif
         }
 
 
         private void Database_ObjectModified(object sender, ObjectEventArgs e)
         {
+#if TOOLBARS
             HatchPlugin.ObjectUpdated(e.DBObject);
             LinetypePlugin.ObjectUpdated(e.DBObject);
+#endif
         }
 
         /// <summary>
@@ -408,7 +425,9 @@ namespace CadPlugin
 
             // Both CommandEnded handlers are attached; toolbar updates are collected from modify
             // and erase events and applied once the command ends.
+#if MYCOMMANDS
             doc.CommandEnded += MyCommands.MdiActiveDocument_CommandEnded;
+#endif
 
             doc.CommandEnded += MdiActiveDocument_CommandEnded;
         }

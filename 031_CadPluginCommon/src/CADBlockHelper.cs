@@ -644,7 +644,7 @@ public static class CADBlockHelper
     /// <param name="tr">  The transaction to use. </param>
     /// <param name="br"> The BR to act on. </param>
     /// <returns> The block definition entities. </returns>
-    public static List < Entity > GetBlockDefinitionEntities ( Transaction tr, BlockReference br )
+    public static List < Entity > GetBlockDefinitionEntities ( this Transaction tr, BlockReference br )
     {
         List < Entity > blockDefinitions = new ();
 
@@ -672,7 +672,7 @@ public static class CADBlockHelper
     /// <returns>
     /// <para> Collection of all ObjectId (s) of type <see cref="BlockReference" /> </para>
     /// </returns>
-    public static IEnumerable < ObjectId > GetAllBlocksForName (TransactionWrapper data, string blockName )
+    public static IEnumerable < ObjectId > GetAllBlocksForName (this TransactionWrapper data, string blockName )
     {
         // An unknown name yields nothing instead of throwing.
         if ( !data.Bt.Has ( blockName ) ) 

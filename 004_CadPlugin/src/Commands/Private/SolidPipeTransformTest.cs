@@ -3,6 +3,7 @@ using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Runtime;
+using CadPlugin.Common;
 using AcadAp = Autodesk.AutoCAD.ApplicationServices.Application;
 
 namespace CadPlugin.Commands.Private

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MyClassBib;
 
 using Autodesk.AutoCAD.PlottingServices;
 using Autodesk.AutoCAD.Runtime;
