@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Bricscad.ApplicationServices;
-using Bricscad.EditorInput;
-using Teigha.DatabaseServices;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.DatabaseServices;
+using CadPlugin.Common;
+using Autodesk.AutoCAD.Geometry;
 
 
 namespace CadPlugin.Commands
@@ -132,8 +133,8 @@ namespace CadPlugin.Commands
             peo.AddAllowedClass(typeof(Polyline3d), true);
 
 
-            Bricscad.EditorInput.PromptEntityResult per = doc.Editor.GetEntity(peo);
-            if (per.Status != Bricscad.EditorInput.PromptStatus.OK)
+            Autodesk.AutoCAD.EditorInput.PromptEntityResult per = doc.Editor.GetEntity(peo);
+            if (per.Status != Autodesk.AutoCAD.EditorInput.PromptStatus.OK)
                 return;
 
             Boolean isClosed = false;
@@ -156,7 +157,7 @@ namespace CadPlugin.Commands
             // ArgumentException and nothing is changed.
             PromptPointResult ppr = doc.Editor.GetPoint(ppo);
 
-            if (ppr.Status != Bricscad.EditorInput.PromptStatus.OK)
+            if (ppr.Status != Autodesk.AutoCAD.EditorInput.PromptStatus.OK)
                 return;
 
             // Initialize Gap struct
@@ -174,7 +175,7 @@ namespace CadPlugin.Commands
                 pdo.UseDefaultValue = true;
 
                 PromptDoubleResult pdr = doc.Editor.GetDouble(pdo);
-                if (pdr.Status == Bricscad.EditorInput.PromptStatus.OK)
+                if (pdr.Status == Autodesk.AutoCAD.EditorInput.PromptStatus.OK)
                 {
                     gap.Length = pdr.Value;
                     // Any value at or below 0.0001, negatives included, turns the gap off.

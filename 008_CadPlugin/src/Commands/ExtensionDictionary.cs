@@ -1,9 +1,10 @@
-using Bricscad.ApplicationServices;
-using Bricscad.EditorInput;
-using Teigha.DatabaseServices;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.DatabaseServices;
+using CadPlugin.Common;
 using System;
 using System.Collections.Generic;
-using DBDocument = Teigha.DatabaseServices.Database;
+using DBDocument = Autodesk.AutoCAD.DatabaseServices.Database;
 
 namespace CadPlugin.Commands
 {
@@ -19,7 +20,7 @@ namespace CadPlugin.Commands
         public static void CheckXData(Document doc)
         {
             PromptEntityOptions peo = new PromptEntityOptions("Select entity:");
-            Bricscad.EditorInput.PromptEntityResult per = doc.Editor.GetEntity(peo);
+            Autodesk.AutoCAD.EditorInput.PromptEntityResult per = doc.Editor.GetEntity(peo);
             if (per.Status == PromptStatus.OK)
             {
                 List<String> xeddValues = new List<String>();

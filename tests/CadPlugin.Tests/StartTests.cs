@@ -1,0 +1,112 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Microsoft.CSharp;
+using Xunit;
+
+namespace CadPlugin.Tests
+{
+    /// <summary>
+    /// 004's plug-in start (job 1), run by the host program as a user starts it: CadPlugin.dll in a
+    /// plug-in folder of its own (a copy of bin/) with the module DLLs beside it, a home folder of
+    /// its own (the log, and the HKCU registry Mono keeps under it).
+    /// </summary>
+    public class StartTests
+    {
+        static readonly string Bin = Path.GetDirectoryName(typeof(StartTests).Assembly.Location);
+
+        /// <summary>
+        /// A plug-in folder: bin/'s files; a module another part builds and bin/ does not hold yet
+        /// is an empty assembly of that name (the start only loads it). HKCU\Software\talnorio
+        /// names the folder as LocationDir.
+        /// </summary>
+        static string PluginFolder(string name, params string[] without)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "cadplugin-tests-" + name + "-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            foreach (var file in Directory.GetFiles(Bin))
+                File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
+            foreach (var module in new[] { "Axis acad", "DTM acad", "Inventary" })
+                if (!File.Exists(Path.Combine(dir, module + ".dll")))
+                {
+                    var result = new CSharpCodeProvider().CompileAssemblyFromSource(
+                        new CompilerParameters { OutputAssembly = Path.Combine(dir, module + ".dll") }, "class Empty { }");
+                    Assert.Empty(result.Errors);
+                }
+            foreach (var module in without)
+                File.Delete(Path.Combine(dir, module));
+            // Mono's file registry for HKCU under the home folder
+            string key = Path.Combine(dir, "home", ".mono", "registry", "CurrentUser", "software", "talnorio");
+            Directory.CreateDirectory(key);
+            File.WriteAllText(Path.Combine(key, "values.xml"),
+                "<values>\n<value name=\"LocationDir\"\ntype=\"string\">" + dir + "/</value>\n</values>\n");
+            return dir;
+        }
+
+        static string Start(string dir, string script)
+        {
+            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(dir, "acad.exe") + "\" \"" + Path.Combine(dir, "CadPlugin.dll")
+                + "\" \"" + Path.Combine(dir, "CadPlugin.Tests.dll") + "\"")
+            { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = dir };
+            start.EnvironmentVariables["HOME"] = Path.Combine(dir, "home");
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (var host = Process.Start(start))
+            {
+                host.StandardInput.Write(script);
+                host.StandardInput.Close();
+                string output = host.StandardOutput.ReadToEnd() + host.StandardError.ReadToEnd();
+                Assert.True(host.WaitForExit(60000), output);
+                return output;
+            }
+        }
+
+        static string Log(string dir) => string.Concat(Directory.GetFiles(Path.Combine(dir, "home", "TALNORIO", "Log")).Select(File.ReadAllText));
+
+        static string Registry(string dir) =>
+            File.ReadAllText(Path.Combine(dir, "home", ".mono", "registry", "CurrentUser", "software", "talnorio", "values.xml"));
+
+        [Fact]
+        public void StartLoadsTheModulesCompilesTheInventoryCommandAndLoadsTheMenuOnce()
+        {
+            string dir = PluginFolder("start");
+            Directory.CreateDirectory(Path.Combine(dir, "Support"));
+            File.WriteAllText(Path.Combine(dir, "Support", "talnorio 3.8-black.cuix"), "");
+
+            string output = Start(dir, "Islands\n*cancel*\n123Inventary\nCPDI\nCPRESOURCES\nquit\n");
+
+            Assert.DoesNotContain("TypeInitializationException", output);
+            Assert.Contains("Dialog \"Plangleiche Knoten\"", output);          // Islands acad loaded, its command registered
+            Assert.DoesNotContain("Unknown command \"123INVENTARY\"", output);  // the class compiled at run time
+            Assert.Contains("DI document is the active one: True", output);
+            Assert.Contains("Resource assembly: CadPlugin", output);
+            string log = Log(dir);
+            Assert.Contains("Asembly loaded: Islands acad", log);              // buffered, written once MyLog started
+            Assert.DoesNotContain("Unable to load cui file", log);             // talnorio 3.8-black.cuix found
+            Assert.Contains("CuiLoaded", Registry(dir));
+
+            // Loaded once: the next start leaves the menu alone, even when its file is gone.
+            File.Delete(Path.Combine(dir, "Support", "talnorio 3.8-black.cuix"));
+            Start(dir, "quit\n");
+            Assert.DoesNotContain("Unable to load cui file", Log(dir));
+        }
+
+        [Fact]
+        public void StartWithoutARequiredModuleLeavesThePluginDeadAndWithoutOptionalFilesGoesOn()
+        {
+            string dir = PluginFolder("noaxis", "Axis acad.dll");
+            string output = Start(dir, "CPDI\nquit\n");
+            Assert.Contains("The type initializer for 'CadPlugin.MyPlugin' threw an exception", output);
+
+            // Without the inventory library there is no 123Inventary; the menu file named in the
+            // registry is missing too.
+            dir = PluginFolder("noinventory", "Inventary.dll");
+            output = Start(dir, "123Inventary\nquit\n");
+            Assert.DoesNotContain("TypeInitializationException", output);
+            Assert.Contains("Unknown command \"123INVENTARY\"", output);
+            Assert.Contains("Unable to load cui file", Log(dir));
+            Assert.Contains("CuiLoaded", Registry(dir));
+        }
+    }
+}
