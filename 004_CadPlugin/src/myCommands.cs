@@ -1136,7 +1136,9 @@ namespace CadPlugin
                 return;
             }
 
+#if DYNAMIC_CURVES   // DynamicCurves (DYC acad.dll) has no source anywhere: never defined, 123DC stays unregistered
             new DynamicCurves.MyCommands().CommandDC();
+#endif
         }
 
 
