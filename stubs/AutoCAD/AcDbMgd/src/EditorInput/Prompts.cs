@@ -168,10 +168,11 @@ namespace Autodesk.AutoCAD.EditorInput
 
     public class PromptResult
     {
+        /// <summary>A prompt without a text answer (cancelled, or a point or entity) has an empty one.</summary>
         internal PromptResult(PromptStatus status, string stringResult)
         {
             Status = status;
-            StringResult = stringResult;
+            StringResult = stringResult ?? "";
         }
         public PromptStatus Status { get; }
         public string StringResult { get; }
