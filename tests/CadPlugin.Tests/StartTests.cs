@@ -90,6 +90,7 @@ namespace CadPlugin.Tests
             File.Delete(Path.Combine(dir, "Support", "talnorio 3.8-black.cuix"));
             Start(dir, "quit\n");
             Assert.DoesNotContain("Unable to load cui file", Log(dir));
+            Directory.Delete(dir, true);
         }
 
         [Fact]
@@ -98,6 +99,7 @@ namespace CadPlugin.Tests
             string dir = PluginFolder("noaxis", "Axis acad.dll");
             string output = Start(dir, "CPDI\nquit\n");
             Assert.Contains("The type initializer for 'CadPlugin.MyPlugin' threw an exception", output);
+            Directory.Delete(dir, true);
 
             // Without the inventory library there is no 123Inventary; the menu file named in the
             // registry is missing too.
@@ -107,6 +109,7 @@ namespace CadPlugin.Tests
             Assert.Contains("Unknown command \"123INVENTARY\"", output);
             Assert.Contains("Unable to load cui file", Log(dir));
             Assert.Contains("CuiLoaded", Registry(dir));
+            Directory.Delete(dir, true);
         }
     }
 }
