@@ -111,5 +111,21 @@ namespace CadPlugin.Tests
             Assert.Contains("CuiLoaded", Registry(dir));
             Directory.Delete(dir, true);
         }
+
+        [Fact]
+        public void ModulesComeFromTheLibrariesSubfolderWhenThereIsOne()
+        {
+            string dir = PluginFolder("libraries");
+            string libraries = Path.Combine(dir, "Libraries");
+            Directory.CreateDirectory(libraries);
+            foreach (var module in new[] { "Islands acad.dll", "Axis acad.dll", "DTM acad.dll" })
+                File.Move(Path.Combine(dir, module), Path.Combine(libraries, module));
+
+            string output = Start(dir, "Islands\n*cancel*\nquit\n");
+
+            Assert.DoesNotContain("TypeInitializationException", output);
+            Assert.Contains("Dialog \"Plangleiche Knoten\"", output);
+            Directory.Delete(dir, true);
+        }
     }
 }
