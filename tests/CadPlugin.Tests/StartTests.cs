@@ -76,7 +76,7 @@ namespace CadPlugin.Tests
 
             string output = Start(dir, "Islands\n*cancel*\n123Inventary\nCPDI\nCPRESOURCES\nquit\n");
 
-            Assert.DoesNotContain("TypeInitializationException", output);
+            Assert.DoesNotContain("\nException: ", output);                    // start, Initialize, Terminate
             Assert.Contains("Dialog \"Plangleiche Knoten\"", output);          // Islands acad loaded, its command registered
             Assert.DoesNotContain("Unknown command \"123INVENTARY\"", output);  // the class compiled at run time
             Assert.Contains("DI document is the active one: True", output);
