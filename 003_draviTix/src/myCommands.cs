@@ -1,15 +1,13 @@
-using Bricscad.ApplicationServices;
-using Bricscad.EditorInput;
-using MyUtilities.Extensions;
-using SharedUtilities.ExceptionHandling;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.EditorInput;
 using System.Collections.Generic;
 using System.Linq;
-using Teigha.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 using System.Windows;
 using System;
 using CadPlugin.Common;
 using SharedUtilities.Geometry.PointCheck;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.Geometry;
 using System.Windows.Forms;
 using _draviTix.Views.LoadSelections;
 using _draviTix.Models.NAS.Models;
@@ -19,7 +17,7 @@ using _draviTix.ViewModel.NASConnectionModels;
 using _draviTix.Views;
 using _draviTix.Models.IO;
 using System.IO;
-using Application = Bricscad.ApplicationServices.Application;
+using Application = Autodesk.AutoCAD.ApplicationServices.Application;
 using DrawingData = _draviTix.Models.DrawingData;
 
 namespace _draviTix
@@ -126,7 +124,7 @@ namespace _draviTix
             }
         }
 
-        [Teigha.Runtime.CommandMethod("1234NASConnections")]
+        [Autodesk.AutoCAD.Runtime.CommandMethod("1234NASConnections")]
         public async void ConnectionsDisplayCommand()
         {
 
@@ -442,7 +440,7 @@ namespace _draviTix
                 //Product info
                 var textInfo = tw.CreateEntity<MText>();
                 textInfo.Contents = $"Alkis NAS: DEMO";
-                textInfo.Color = Teigha.Colors.Color.FromColor(System.Drawing.Color.DarkRed);
+                textInfo.Color = Autodesk.AutoCAD.Colors.Color.FromColor(System.Drawing.Color.DarkRed);
                 textInfo.TextHeight = 4;
                 // The title sits one text height plus one unit above the marker, and the link text
                 // sits just below it.
@@ -451,7 +449,7 @@ namespace _draviTix
                 //Add link and text that display on click
                 var text = tw.CreateEntity<MText>();
                 text.Contents = $"TALNORIO ingenieursoftware (UTM)";
-                text.Color = Teigha.Colors.Color.FromColor(System.Drawing.Color.Blue);
+                text.Color = Autodesk.AutoCAD.Colors.Color.FromColor(System.Drawing.Color.Blue);
                 text.TextHeight = 4;
                 text.Location = circle.Center.Add(new Vector3d(1, -1, 0));
 

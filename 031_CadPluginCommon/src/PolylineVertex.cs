@@ -20,6 +20,11 @@ namespace CadPlugin.Common
         {
         }
 
+        /// <summary> With one width for the whole segment (bulge nullable to stay apart from the (pt, startWidth, endWidth) form). </summary>
+        public PolylineVertex(T pt, double? bulge = null, double globalWidth = 0.0) : this(pt, bulge ?? 0.0, globalWidth, globalWidth)
+        {
+        }
+
         public PolylineVertex(T pt, double bulge, double startWidth, double endWidth)
         {
             Point = pt;
@@ -54,6 +59,14 @@ namespace CadPlugin.Common
         {
             foreach (var v in vertices)
                 pl.AddVertexAt(pl.NumberOfVertices, v.Point, v.Bulge, v.StartWidth, v.EndWidth);
+        }
+
+        /// <summary> The polyline's vertices replaced by these. </summary>
+        public static void ReplacePoints(this Polyline pl, params PolylineVertex<Point2d>[] vertices)
+        {
+            for (int i = pl.NumberOfVertices - 1; i >= 0; i--)
+                pl.RemoveVertexAt(i);
+            AddPoints(pl, vertices);
         }
 
         /// <summary>

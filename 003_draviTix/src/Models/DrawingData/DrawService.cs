@@ -3,15 +3,15 @@ using _draviTix.Models.DrawingData.Drawers;
 using _draviTix.Models.NAS;
 using _draviTix.Models.NAS.Models.Core;
 using _draviTix.Models.NAS.Models.NonDrawables.Core;
-using Bricscad.ApplicationServices;
+using Autodesk.AutoCAD.ApplicationServices;
 using CadPlugin.Common;
 using MyLog;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Teigha.DatabaseServices;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 using SharedUtilities.Geometry.PointCheck;
 using _draviTix.CADHelpers;
 
@@ -256,7 +256,7 @@ namespace _draviTix.Models.DrawingData
                 CADLayerHelper.AddLayerIfDoesntExist(tw.Db, group.Key);
                 var layerId = tw.LayerTable[group.Key];
                 var layer = tw.GetObjectWrite<LayerTableRecord>(layerId, false);
-                layer.Color = Teigha.Colors.Color.FromColor(color);
+                layer.Color = Autodesk.AutoCAD.Colors.Color.FromColor(color);
             }
 
             for (int i = 0; i < poses.Count; i++)
@@ -359,7 +359,7 @@ namespace _draviTix.Models.DrawingData
                     
                     created.Add(polyline);
 
-                    polyline.Color = Teigha.Colors.Color.FromColor(Def.Color);
+                    polyline.Color = Autodesk.AutoCAD.Colors.Color.FromColor(Def.Color);
                     hatch = HatchHelper.TryCreateHatch(tw, polyline.Id, Def.HatchColor, hatch);
                     if (hatch != null)
                     {

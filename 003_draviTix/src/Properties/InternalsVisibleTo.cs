@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+// The tests reach DrawService (internal) as LoadParcels does.
+[assembly: InternalsVisibleTo("DraviTix.Tests")]
