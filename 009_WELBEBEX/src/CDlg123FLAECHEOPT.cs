@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Text;
 using System.IO;
 
-using C123YardXRXLib;
 
 namespace WELBEBEX
 {

@@ -7,7 +7,6 @@ namespace WELBEBEX
 	using System.Windows.Forms;
 	using System.Text;
 
-	using C123YardXRXLib;
 
 	//--------------------------------------------------------------------------------
 

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 
-using C123Helper;
 
 namespace WELBEBEX
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
 
-using C123Helper;
 
 namespace WELBEBEX
 {

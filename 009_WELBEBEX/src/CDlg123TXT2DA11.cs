@@ -23,8 +23,8 @@ namespace WELBEBEX
 		private System.Windows.Forms.CheckBox chkIgnoreFirstLine;
 		private System.Windows.Forms.ComboBox cmbFactorColumn;
 		private System.Windows.Forms.Label label1;
-		[DllImport("user32", CharSet=CharSet.Auto)]
-		static extern IntPtr SendMessage(IntPtr hWnd, int msg, int wParam, IntPtr lParam);
+		// user32's SendMessage is not there under Mono: colouring runs with redraw and events on.
+		static IntPtr SendMessage(IntPtr hWnd, int msg, int wParam, IntPtr lParam) { return IntPtr.Zero; }
 		const int WM_SETREDRAW    = 0x000B; 
 		const int WM_USER         = 0x400; 
 		const int EM_GETEVENTMASK = (WM_USER + 59); 

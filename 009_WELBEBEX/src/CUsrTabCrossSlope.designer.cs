@@ -2,7 +2,6 @@ namespace WELBEBEX
 {
     using WELBEBEX.ExportImport.Core;
 
-    [System.Runtime.InteropServices.ComVisible(false)]
     partial class CUsrTabCrossSlope
     {
         

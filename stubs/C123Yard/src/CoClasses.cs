@@ -152,7 +152,7 @@ namespace Interop.C123YardXRXLib
 		public bool Draw2dEdges { get { return A.Draw2dEdges; } set { A.Draw2dEdges = value; } }
 		public bool Draw3dEdges { get { return A.Draw3dEdges; } set { A.Draw3dEdges = value; } }
 		public bool DrawGradientSpiders { get { return A.DrawGradientSpiders; } set { A.DrawGradientSpiders = value; } }
-		public bool CalcEdgeDistance { get { return A.CalcEdgeDistance; } set { A.CalcEdgeDistance = value; } }
+		public double CalcEdgeDistance { get { return A.CalcEdgeDistance; } set { A.CalcEdgeDistance = value; } }
 		public ERoadCrossSlopeEditMode CrossSlopeEditMode { get { return A.CrossSlopeEditMode; } set { A.CrossSlopeEditMode = value; } }
 		public void Update() { A.Updates++; }
 		public void ZoomExtents() { }
@@ -196,6 +196,25 @@ namespace Interop.C123YardXRXLib
 				value = (p[2] - A.ZAt(station)) / width;
 				flags = 1;
 			}
+			return 1;
+		}
+
+		/// <summary>
+		/// The pick gives the station and the point's offset from the axis (left negative); flags bit 1:
+		/// an offset was found, bit 2: the point has a height (z).
+		/// </summary>
+		public int PickWidthStation(IntPtr hwnd, out double station, out double offset, out double z, out short flags,
+			short left, double refStation, double searchValue)
+		{
+			double[] p = D.Pick();
+			station = offset = z = 0;
+			flags = 0;
+			if (p == null) return 0;
+			double off;
+			station = A.StationOf(p[0], p[1], out off);
+			offset = -off;
+			flags = (short)((off != 0 ? 1 : 0) | (p.Length > 2 ? 2 : 0));
+			z = p.Length > 2 ? p[2] : 0;
 			return 1;
 		}
 
@@ -340,7 +359,7 @@ namespace Interop.C123YardXRXLib
 		public bool DrawPerimeterValue { get { return A.DrawPerimeterValue; } set { A.DrawPerimeterValue = value; } }
 		public bool DrawTable { get { return A.DrawTable; } set { A.DrawTable = value; } }
 		public bool DrawVertices { get { return A.DrawVertices; } set { A.DrawVertices = value; } }
-		public double FrameWidth { get { return A.FrameWidth; } set { A.FrameWidth = value; } }
+		public string FrameWidth { get { return A.FrameWidth; } set { A.FrameWidth = value; } }
 		public short AreaValueDecimals { get { return A.AreaValueDecimals; } set { A.AreaValueDecimals = value; } }
 		public short PerimeterValueDecimals { get { return A.PerimeterValueDecimals; } set { A.PerimeterValueDecimals = value; } }
 		public short VertexDecimals { get { return A.VertexDecimals; } set { A.VertexDecimals = value; } }
@@ -353,7 +372,14 @@ namespace Interop.C123YardXRXLib
 		public int VertexCount { get { return A.Vertices.Count; } }
 		public double AreaValue { get { return A.Area; } }
 		public double PerimeterValue { get { return A.Perimeter; } }
-		public void AddVertex(double x, double y) { A.Vertices.Add(new[] { x, y }); }
+		/// <summary>Inserts a vertex after the given one, halfway to the next (the first, when closed).</summary>
+		public void AddVertex(int afterIndex)
+		{
+			var v = A.Vertices;
+			if (afterIndex < 0 || afterIndex >= v.Count) return;
+			double[] p = v[afterIndex], q = afterIndex + 1 < v.Count ? v[afterIndex + 1] : A.Closed ? v[0] : null;
+			v.Insert(afterIndex + 1, q == null ? new[] { p[0], p[1] } : new[] { (p[0] + q[0]) / 2, (p[1] + q[1]) / 2 });
+		}
 
 		public bool GetVertex(int index, out double x, out double y)
 		{
@@ -365,6 +391,45 @@ namespace Interop.C123YardXRXLib
 
 		public void RemoveVertex(int index) { if (index >= 0 && index < A.Vertices.Count) A.Vertices.RemoveAt(index); }
 		public bool PickOrigin() { double[] p = D.Pick(); if (p != null) A.Origin = p; return p != null; }
+
+		/// <summary>One origin for the areas (indices separated by blanks), the same offset for each.</summary>
+		public bool PickOriginMultiple(string indices)
+		{
+			double[] p = D.Pick();
+			if (p == null) return false;
+			foreach (AreaProofData a in Areas(indices)) a.Origin = p;
+			return true;
+		}
+
+		IEnumerable<AreaProofData> Areas(string indices)
+		{
+			return indices.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)
+				.Select(i => D.AreaProofs.FirstOrDefault(a => a.Index == int.Parse(i))).Where(a => a != null);
+		}
+
+		/// <summary>
+		/// Writes the area proof as text (of the areas listed in indices, separated by blanks, or of the
+		/// active one): per area its description, its vertices numbered from the start index, area and
+		/// perimeter with their prefixes, suffixes and decimals.
+		/// </summary>
+		public void ExportToFile(string file, string indices)
+		{
+			var text = new System.Text.StringBuilder();
+			foreach (AreaProofData a in indices == null ? new[] { A } : Areas(indices))
+			{
+				text.AppendLine("Flächennachweis: " + a.Description);
+				string vf = "F" + a.VertexDecimals;
+				for (int i = 0; i < a.Vertices.Count; i++)
+				{
+					double[] v = a.Vertices[(i + a.StartIndexOffset) % a.Vertices.Count];
+					text.AppendLine((a.StartIndex + i) + "\t" + v[0].ToString(vf, CultureInfo.InvariantCulture) + "\t" + v[1].ToString(vf, CultureInfo.InvariantCulture));
+				}
+				text.AppendLine("Fläche: " + a.AreaValuePrefix + a.Area.ToString("F" + a.AreaValueDecimals, CultureInfo.InvariantCulture) + a.AreaValueSuffix);
+				text.AppendLine("Umfang: " + a.PerimeterValuePrefix + a.Perimeter.ToString("F" + a.PerimeterValueDecimals, CultureInfo.InvariantCulture) + a.PerimeterValueSuffix);
+				text.AppendLine();
+			}
+			System.IO.File.WriteAllText(file, text.ToString());
+		}
 
 		/// <summary>The pick's first value is the polyline's id; its vertices replace the area's.</summary>
 		public bool PickPolyline()
@@ -387,8 +452,8 @@ namespace Interop.C123YardXRXLib
 		public bool PickVertexPosition(int index)
 		{
 			double[] p = D.Pick();
-			if (p == null || index < 0 || index > A.Vertices.Count) return false;
-			A.Vertices.Insert(index, new[] { p[0], p[1] });
+			if (p == null || index < 0 || index >= A.Vertices.Count) return false;
+			A.Vertices[index] = new[] { p[0], p[1] };
 			return true;
 		}
 
@@ -544,7 +609,7 @@ namespace Interop.C123YardXRXLib
 
 	/// <summary>
 	/// Labels of a polyline's segments: a block at each segment's middle with numeric attributes by
-	/// type (2 2D length, 3 3D length, 4 slope, 5 delta Z), numbering and special texts.
+	/// type (2 2D length, 3 3D length, 4 slope as a ratio, 5 delta Z), numbering and special texts.
 	/// </summary>
 	public class Co123PolySegClass : LabelInserter, I123PolySeg
 	{
@@ -580,11 +645,13 @@ namespace Interop.C123YardXRXLib
 					switch ((int)n[0])
 					{
 						case 3: v = Math.Sqrt(l2 * l2 + dz * dz); break;
-						case 4: v = l2 == 0 ? 0 : dz / l2 * 100; break;
+						case 4: v = l2 == 0 ? 0 : dz / l2; break;
 						case 5: v = dz; break;
 						default: v = l2; break;
 					}
-					if ((int)n[5] != 0) v = Math.Abs(v);
+					// sign 0: without sign, 2: turned round; the scale (e.g. 100 for a slope in percent) and the correction
+					if ((int)n[5] == 0) v = Math.Abs(v);
+					if ((int)n[5] == 2) v = -v;
 					v = v * (double)n[6] + (double)n[7];
 					r.Attributes[(string)n[1]] = Format(v, (string)n[2], (string)n[3], (int)n[4]);
 				}

@@ -77,7 +77,7 @@ namespace Interop.C123YardXRXLib
 		bool Draw2dEdges { get; set; }
 		bool Draw3dEdges { get; set; }
 		bool DrawGradientSpiders { get; set; }
-		bool CalcEdgeDistance { get; set; }
+		double CalcEdgeDistance { get; set; }
 		ERoadCrossSlopeEditMode CrossSlopeEditMode { get; set; }
 		void Update();
 		void ZoomExtents();
@@ -88,6 +88,8 @@ namespace Interop.C123YardXRXLib
 		int PickStation(IntPtr hwnd, out double station);
 		int PickCrossSlopeStation(IntPtr hwnd, out double station, out double value, out double width, out short flags,
 			short left, double refStation, double refValue);
+		int PickWidthStation(IntPtr hwnd, out double station, out double offset, out double z, out short flags,
+			short left, double refStation, double searchValue);
 		short CrossSlopeVertexCount(bool left);
 		bool GetCrossSlopeVertex(bool left, short index, out double station, out double value);
 		bool SetCrossSlopeVertex(bool left, short index, double station, double value, out short newIndex);
@@ -122,7 +124,7 @@ namespace Interop.C123YardXRXLib
 		bool DrawPerimeterValue { get; set; }
 		bool DrawTable { get; set; }
 		bool DrawVertices { get; set; }
-		double FrameWidth { get; set; }
+		string FrameWidth { get; set; }
 		short AreaValueDecimals { get; set; }
 		short PerimeterValueDecimals { get; set; }
 		short VertexDecimals { get; set; }
@@ -135,10 +137,11 @@ namespace Interop.C123YardXRXLib
 		int VertexCount { get; }
 		double AreaValue { get; }
 		double PerimeterValue { get; }
-		void AddVertex(double x, double y);
+		void AddVertex(int afterIndex);
 		bool GetVertex(int index, out double x, out double y);
 		void RemoveVertex(int index);
 		bool PickOrigin();
+		bool PickOriginMultiple(string indices);
 		bool PickPolyline();
 		bool PickStartIndexVertex();
 		bool PickVertexPosition(int index);
@@ -146,6 +149,7 @@ namespace Interop.C123YardXRXLib
 		void Erase();
 		void Update();
 		void ZoomExtents();
+		void ExportToFile(string file, string indices);
 	}
 
 	public interface I123QSectMultiInsert

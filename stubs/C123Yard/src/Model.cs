@@ -90,7 +90,8 @@ namespace C123Yard
 		public string Description;
 		public double StartStation;
 		public bool Erased;
-		public bool Draw2dEdges, Draw3dEdges, DrawGradientSpiders, CalcEdgeDistance;
+		public bool Draw2dEdges, Draw3dEdges, DrawGradientSpiders;
+		public double CalcEdgeDistance = 3;
 		public ERoadCrossSlopeEditMode CrossSlopeEditMode;
 		public double VisibleStart = double.NaN, VisibleEnd = double.NaN;
 		/// <summary>Plan polyline of the axis (x, y).</summary>
@@ -198,7 +199,7 @@ namespace C123Yard
 		public bool Erased;
 		public bool Closed = true;
 		public bool DrawAreaValue = true, DrawCenterOfGravity, DrawDescription = true, DrawFrame, DrawOrigin, DrawPerimeterValue, DrawTable, DrawVertices;
-		public double FrameWidth;
+		public string FrameWidth = "0";
 		public short AreaValueDecimals = 2, PerimeterValueDecimals = 2, VertexDecimals = 3;
 		public string AreaValuePrefix = "", AreaValueSuffix = "", PerimeterValuePrefix = "", PerimeterValueSuffix = "";
 		public int StartIndex = 1;

@@ -1,0 +1,91 @@
+// Answers modal dialogs as a user would, for the examples (from standard input) and the tests
+// (from a queue): a file dialog takes a file name (empty line or "*cancel*": Cancel); another
+// form the text of the button to press (empty line: its accept button, "*cancel*": its cancel
+// button); a queued action gets the form itself.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace C123Yard.Examples
+{
+	public static class DialogAnswers
+	{
+		/// <summary>Answers (a string or an Action&lt;Form&gt;) taken before the input is read.</summary>
+		public static readonly Queue<object> Queue = new Queue<object>();
+		/// <summary>Where further answers are read, one a line; none: the form is cancelled.</summary>
+		public static TextReader Input;
+		static readonly HashSet<Form> answered = new HashSet<Form>();
+
+		public static void Attach()
+		{
+			Application.Idle -= OnIdle;
+			Application.Idle += OnIdle;
+		}
+
+		static void OnIdle(object sender, EventArgs e)
+		{
+			answered.RemoveWhere(f => f.IsDisposed);
+			foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+			{
+				if (!form.Modal || !form.Visible || answered.Contains(form))
+					continue;
+				answered.Add(form);
+				form.VisibleChanged += (s, a) => { if (!form.Visible) answered.Remove(form); };
+				object answer = Queue.Count > 0 ? Queue.Dequeue() : Input != null ? Input.ReadLine() : null;
+				Console.WriteLine("Dialog \"" + form.Text + "\": " + (answer as string ?? (answer == null ? "*cancel*" : "(action)")));
+				var action = answer as Action<Form>;
+				if (action != null)
+					action(form);
+				else
+					Answer(form, (string)answer);
+			}
+		}
+
+		static IEnumerable<Control> All(Control parent)
+		{
+			return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+		}
+
+		static void Answer(Form form, string answer)
+		{
+			bool cancel = answer == null || answer.Equals("*cancel*", StringComparison.OrdinalIgnoreCase);
+			ComboBox fileName = All(form).OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+			if (fileName != null && form.AcceptButton != null)
+			{
+				if (cancel || answer.Length == 0)
+					Press(form, form.CancelButton, DialogResult.Cancel);
+				else
+				{
+					fileName.Text = answer;
+					form.AcceptButton.PerformClick();
+				}
+				return;
+			}
+			if (cancel)
+				Press(form, form.CancelButton, DialogResult.Cancel);
+			else if (answer.Length == 0)
+				Press(form, form.AcceptButton, DialogResult.OK);
+			else
+			{
+				Button button = All(form).OfType<Button>().FirstOrDefault(b => b.Visible && b.Text.Replace("&", "").Equals(answer, StringComparison.OrdinalIgnoreCase));
+				if (button != null)
+					button.PerformClick();
+				else
+				{
+					Console.WriteLine("No button \"" + answer + "\" in the dialog.");
+					Press(form, form.CancelButton, DialogResult.Cancel);
+				}
+			}
+		}
+
+		static void Press(Form form, IButtonControl button, DialogResult result)
+		{
+			if (button != null)
+				button.PerformClick();
+			else
+				form.DialogResult = result;
+		}
+	}
+}

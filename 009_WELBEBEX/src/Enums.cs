@@ -1,0 +1,28 @@
+namespace WELBEBEX
+{
+	/// <summary>Where axis height labels go; the first seven are the source list's order (0-6).</summary>
+	public enum KotePositions
+	{
+		GeometricPoints,
+		PolylineInterval,
+		AxisInterval,
+		AxisPoints,
+		Profiles,
+		LS,
+		Manual,
+		kLL,
+		kR,
+	}
+
+	/// <summary>How a road width runs from one vertex to the next.</summary>
+	public enum ERoadWidthConnType
+	{
+		eUnknown,
+		eLinear,
+		eStraight,
+		eArcStart,
+		eArcEnd,
+		e2Parabel,
+		e2ParabelWithLine,
+	}
+}
