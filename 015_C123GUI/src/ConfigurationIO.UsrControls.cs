@@ -494,5 +494,11 @@ namespace C123GUI
         {
             QSectLSectTerrains_SelectedIndexChanged();
         }
+        /// <summary>Shows the axis the cross section belongs to; station and curve come from the axis and are not edited here.</summary>
+        private void DisplayAssociation()
+        {
+            txtAssociated.Text = _itfSect.AssociatedAxisDescription;
+            EnableStationAndCurve(false);
+        }
     }
 }

@@ -1277,5 +1277,119 @@ namespace C123GUI
             if (dlgSectOpt.AutoZoom)
                 this._Opt.ISect.ZoomExtents();
         }
+        /// <summary>Reads the active cross section's areas into _aliAreas and fits them into the display.</summary>
+        private void UpdateAreaCollection()
+        {
+            _aliAreas = new System.Collections.ArrayList();
+            foreach (string sName in (string[])_itfSect.GetAreas())
+            {
+                _itfArea.SetActiveArea(sName);
+                _aliAreas.Add(new C123AreaContainer(_itfArea, usrAreaDisplay));
+            }
+            CheckLastSelectionForValidity();
+            usrAreaDisplay.CalculateDisplayAreas(ref _aliAreas);
+        }
+
+        /// <summary>Adds an area from a polyline picked in the drawing.</summary>
+        private void AddNewArea()
+        {
+            StoreAreaData();
+            if (_itfSect.AddAreaFromDwg(Handle) != null)
+                AreaAddedEvent();
+        }
+
+        /// <summary>Adds the selected area to other cross sections of the axis (dialog).</summary>
+        private void AddAreaMulti()
+        {
+            var pArea = GetActiveArea();
+            if (pArea is null)
+                return;
+            StoreAreaData();
+            short iIndex = _itfSect.index;
+            _itfArea.SetActiveArea(pArea._strName);
+            var dlg = new dlgMultiAdd();
+            dlg.InitializeArea(pArea._strName, ref _Opt, allQSects);
+            dlg.ShowDialog();
+            _itfSect.SetActiveQSect(iIndex);
+            AreaAddedEvent();
+        }
+
+        /// <summary>Removes the selected area's type from other cross sections of the axis (dialog).</summary>
+        private void EraseAreaMulti()
+        {
+            var pArea = GetActiveArea();
+            if (pArea is null)
+                return;
+            StoreAreaData();
+            short iIndex = _itfSect.index;
+            _itfArea.SetActiveArea(pArea._strName);
+            var dlg = new dlgMultiAdd();
+            dlg.InitializeAreaRemove(ref _Opt, allQSects, pArea._strName);
+            dlg.ShowDialog();
+            _itfSect.SetActiveQSect(iIndex);
+            _pLastSelection = null;
+            DisplayAreas();
+        }
+
+        /// <summary>A new vertex after the selected one (else the first), halfway to the next.</summary>
+        private void AddNewVertex()
+        {
+            var pArea = GetActiveArea();
+            if (pArea is null)
+                return;
+            pArea.StoreData(_itfArea);
+            _itfArea.SetActiveArea(pArea._strName);
+            _itfArea.InsertVertex((short)Math.Max(pArea._iSelectedVert - 1, 0));
+            DisplayAreas();
+        }
+
+        /// <summary>The selected vertex takes the point picked in the drawing.</summary>
+        private void EditVertex()
+        {
+            var pArea = GetActiveArea();
+            if (pArea is null || pArea._iSelectedVert < 1)
+                return;
+            pArea.StoreData(_itfArea);
+            _itfArea.SetActiveArea(pArea._strName);
+            if (_itfArea.PickVertexPosition(Handle, (short)(pArea._iSelectedVert - 1)) != 0)
+                DisplayAreas();
+        }
+
+        private void EraseVertex()
+        {
+            var pArea = GetActiveArea();
+            if (pArea is null || pArea._iSelectedVert < 1)
+                return;
+            pArea.StoreData(_itfArea);
+            _itfArea.SetActiveArea(pArea._strName);
+            _itfArea.RemoveVertex((short)(pArea._iSelectedVert - 1));
+            DisplayAreas();
+        }
+
+        /// <summary>Writes the section's areas and lengths to a text file: type, value and vertices.</summary>
+        private void CreateAreaTextFile()
+        {
+            StoreAreaData();
+            using (var dlg = new SaveFileDialog { Filter = C123_AREA_TEXT_FILE_FILTER, FileName = _itfSect.Description + ".txt" })
+            {
+                if (dlg.ShowDialog() != DialogResult.OK)
+                    return;
+                UpdateAreaCollection();
+                using (var w = new System.IO.StreamWriter(dlg.FileName))
+                {
+                    w.WriteLine(_itfSect.Description + "\t" + _itfSect.QSStation.ToString(C123SECTOPT.StationFormat));
+                    foreach (C123AreaContainer pArea in _aliAreas)
+                    {
+                        if (!pArea._bReal)
+                            continue;
+                        w.WriteLine((pArea._bClosed ? "Fläche" : "Länge") + "\t" + pArea._strType + "\t" + pArea._dValue.ToString("#0.000"));
+                        var lv = new ListView();
+                        pArea.UpdateVertexListView(lv);
+                        foreach (ListViewItem itm in lv.Items)
+                            w.WriteLine("\t" + itm.Text + "\t" + itm.SubItems[1].Text + "\t" + itm.SubItems[2].Text);
+                    }
+                }
+            }
+        }
     }
 }

@@ -76,5 +76,53 @@ namespace C123GUI
 			chkRowFrameRight.Enabled = bEnable;
 			lblFrame.Enabled = bEnable;
 		}
+		/// <summary>
+		/// Shows the rows (names) for editing: one row with its title; several with the first one's
+		/// height, decimals and frame, applied to all; none disables the fields.
+		/// </summary>
+		public void DisplayData(ref ArrayList strRows)
+		{
+			_strRows = strRows;
+			bool bAny = strRows != null && strRows.Count > 0;
+			EnableTitle(bAny && strRows.Count == 1);
+			EnableOthers(bAny);
+			if (!bAny)
+				return;
+			_itfRow.SetTableRow((string)strRows[0]);
+			if (strRows.Count == 1)
+				txtTitle.Text = _itfRow.Description;
+			txtRowHeight.Text = _itfRow.Height.ToString(C123SECTOPT.CoordFormat);
+			cmbDecimals.SelectedIndex = System.Math.Min((int)_itfRow.Precision, MAX_PRECISION);
+			short style = _itfRow.BorderStyle;
+			bool bAll = (style & BORDER_STYLE_ALL) != 0;
+			chkRowFrameTop.Checked = bAll || (style & BORDER_STYLE_TOP) != 0;
+			chkRowFrameBottom.Checked = bAll || (style & BORDER_STYLE_BOTTOM) != 0;
+			chkRowFrameLeft.Checked = bAll || (style & BORDER_STYLE_LEFT) != 0;
+			chkRowFrameRight.Checked = bAll || (style & BORDER_STYLE_RIGHT) != 0;
+		}
+
+		/// <summary>Writes the fields back to the rows shown.</summary>
+		public void StoreData()
+		{
+			if (_strRows == null || _strRows.Count == 0)
+				return;
+			short style = 0;
+			if (chkRowFrameTop.Checked) style |= BORDER_STYLE_TOP;
+			if (chkRowFrameBottom.Checked) style |= BORDER_STYLE_BOTTOM;
+			if (chkRowFrameLeft.Checked) style |= BORDER_STYLE_LEFT;
+			if (chkRowFrameRight.Checked) style |= BORDER_STYLE_RIGHT;
+			if (style == (BORDER_STYLE_TOP | BORDER_STYLE_BOTTOM | BORDER_STYLE_LEFT | BORDER_STYLE_RIGHT))
+				style = BORDER_STYLE_ALL;
+			foreach (string strRow in _strRows)
+			{
+				_itfRow.SetTableRow(strRow);
+				if (_strRows.Count == 1)
+					_itfRow.Description = txtTitle.Text;
+				_itfRow.Height = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(txtRowHeight.Text);
+				if (cmbDecimals.SelectedIndex >= 0)
+					_itfRow.Precision = (short)cmbDecimals.SelectedIndex;
+				_itfRow.BorderStyle = style;
+			}
+		}
 	}
 }

@@ -491,5 +491,54 @@ namespace C123GUI
             var d = Math.Sqrt((p0.dX - p1.dX) * (p0.dX - p1.dX) + (p0.dY - p1.dY) * (p0.dY - p1.dY));
             return (p1.dZ - p0.dZ) / d;
         }
+        /// <summary>
+        /// Shows the vertex (index -1: none) of the active terrain: station, height (2D) or X/Y/Z
+        /// (3D), the slope to the next vertex in percent, and a notice for helper or failed points.
+        /// </summary>
+        public void DisplayVertex(Interop.C123YardXRXLib.C123COMTerrainVertex vertex, short index)
+        {
+            _iVertexIndex = index;
+            _bHasSelection = index >= 0;
+            _bAllowStationChange = false;
+            _bAllowOwnStationChange = false;
+            if (_bHasSelection)
+            {
+                _TerrVertex = vertex;
+                bool b2d = _Opt.ITerr.ThirdDimension == 0;
+                SetVertexDimension(b2d);
+                txtDescription.Text = _Opt.ITerr.Description;
+                txtStation.Text = vertex.dStation.ToString(C123SECTOPT.StationFormat);
+                txtOwnStation.Text = _Opt.ITerr.OwnStation != 0 ? (vertex.dStation - _Opt.ITerr[0].dStation + _Opt.ITerr.OwnStartStation).ToString(C123SECTOPT.StationFormat) : "";
+                txtHeight.Text = vertex.dZ.ToString(C123SECTOPT.CoordFormat);
+                txtXCoor.Text = vertex.dX.ToString(C123SECTOPT.CoordFormat);
+                txtYCoor.Text = vertex.dY.ToString(C123SECTOPT.CoordFormat);
+                txtZCoor.Text = vertex.dZ.ToString(C123SECTOPT.CoordFormat);
+                if (index + 1 < _Opt.ITerr.VertexCount)
+                {
+                    var next = _Opt.ITerr[(short)(index + 1)];
+                    txtSlope.Text = (Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(GetSlopeToOtherVertex(ref _TerrVertex, ref next)) * 100).ToString("#0.00");
+                }
+                else
+                    txtSlope.Text = "";
+                ShowVertMessage(vertex.bReal != 0, vertex.bValid != 0);
+            }
+            EnableControls();
+        }
+
+        /// <summary>Writes the edited height (2D) or coordinates (3D) back to the vertex; helper points are not changed.</summary>
+        public void StoreVertex()
+        {
+            if (_iVertexIndex < 0 || _TerrVertex.bReal == 0 || _iVertexIndex >= _Opt.ITerr.VertexCount)
+                return;
+            // Unchanged fields are not written back, so the vertex keeps its full precision.
+            if (txtHeight.Text == _TerrVertex.dZ.ToString(C123SECTOPT.CoordFormat) && txtXCoor.Text == _TerrVertex.dX.ToString(C123SECTOPT.CoordFormat)
+                && txtYCoor.Text == _TerrVertex.dY.ToString(C123SECTOPT.CoordFormat) && txtZCoor.Text == _TerrVertex.dZ.ToString(C123SECTOPT.CoordFormat))
+                return;
+            if (_Opt.ITerr.ThirdDimension == 0)
+                _Opt.ITerr.UpdateVertex3d(_iVertexIndex, _TerrVertex.dX, _TerrVertex.dY, Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(txtHeight.Text));
+            else
+                _Opt.ITerr.UpdateVertex3d(_iVertexIndex, Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(txtXCoor.Text), Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(txtYCoor.Text), Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(txtZCoor.Text));
+            _TerrVertex = _Opt.ITerr[_iVertexIndex];
+        }
     }
 }

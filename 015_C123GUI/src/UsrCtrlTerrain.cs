@@ -506,5 +506,49 @@ namespace C123GUI
 			lblParallelDA66Code.Enabled = bEnable;
 			txtParallelDA66Code.Enabled = bEnable;
 		}
+		/// <summary>Shows the active terrain of the terrain interface; change events stay off while filling.</summary>
+		public void DisplayTerrainData()
+		{
+			_bIsUpdating = true;
+			txtDescription.Text = _itfTerr.Description;
+			cmbSourceDimension.SelectedIndex = _itfTerr.ThirdDimension != 0 ? 1 : 0;
+			txtDA66Code.Text = _itfTerr.BorderlineNumber;
+			DisplayOwnStation();
+			DisplayParallelTerrain();
+			_bIsUpdating = false;
+		}
+
+		private void cmbSourceDimension_SelectedIndexChanged(object sender, System.EventArgs e)
+		{
+			if (_bIsUpdating)
+			{
+				return;
+			}
+			BeforeChangingEventHandler beforeChangingEvent = BeforeChanging;
+			if (beforeChangingEvent != null)
+			{
+				beforeChangingEvent(RuntimeHelpers.GetObjectValue(sender), e);
+			}
+			_itfTerr.ThirdDimension = cmbSourceDimension.SelectedIndex == 1 ? 1 : 0;
+			AfterChangingEventHandler afterChangingEvent = AfterChanging;
+			if (afterChangingEvent != null)
+			{
+				afterChangingEvent(RuntimeHelpers.GetObjectValue(sender), e);
+			}
+			_bIsUpdating = true;
+			EnableBackwardsCheck(chkOwnStation.Checked);
+			EnableOwnStation(chkOwnStation.Checked);
+			_bIsUpdating = false;
+		}
+
+		/// <summary>Text that is not a number is marked red; StoreOwnStation converts it.</summary>
+		private void txtOwnStartStation_TextChanged(object sender, System.EventArgs e)
+		{
+			if (_bIsUpdating)
+			{
+				return;
+			}
+			txtOwnStartStation.BackColor = Microsoft.VisualBasic.Information.IsNumeric(txtOwnStartStation.Text) ? SystemColors.Window : Color.Red;
+		}
 	}
 }

@@ -929,5 +929,134 @@ namespace C123GUI
 		{
 			// Nothing to be done here.
 		}
+		/// <summary>Shows the active section's property rules, the terrains' vertex flags and the custom properties.</summary>
+		public void DisplayProps()
+		{
+			short rules = _itfSect.PropDrawRules;
+			chkPropsRegular.Checked = (rules & C123_SECT_PROP_DRAW_REGULAR) != 0;
+			chkPropAtStartVisible.Checked = (rules & C123_SECT_PROP_DRAW_START_VISIBLE) != 0;
+			chkPropAtEndVisible.Checked = (rules & C123_SECT_PROP_DRAW_END_VISIBLE) != 0;
+			chkPropAtTerrainEdges.Checked = (rules & C123_SECT_PROP_DRAW_TERRAIN_EDGES) != 0;
+			chkPropsAtQSects.Visible = _Opt.IsLSect;
+			chkPropsAtQSects.Checked = (rules & C123_SECT_PROP_DRAW_QSECT) != 0;
+			cmbRegPropDist.Text = _itfSect.PropRegularDistance.ToString();
+			cmbRegPropDist.Enabled = chkPropsRegular.Checked;
+			lstPropsAtTerrVertices.Items.Clear();
+			cmbHeightReference.Items.Clear();
+			cmbHeightReference.Items.Add(new HeightRefsComboBoxItem { _strName = C123_SCPHR_GRADIENT, _strDescr = C123_SCP_GRADIENT_TEXT });
+			cmbHeightReference.Items.Add(new HeightRefsComboBoxItem { _strName = C123_SCPHR_MAXIMUM, _strDescr = C123_SCP_MAXIMUM_TEXT });
+			foreach (string sName in (string[])_itfSect.GetTerrains())
+			{
+				_itfTerr.SetTerrain(sName);
+				var itm = new ListViewItem(_itfTerr.Description);
+				itm.Tag = sName;
+				itm.Checked = _itfTerr.DrawPropsAtVertices != 0;
+				lstPropsAtTerrVertices.Items.Add(itm);
+				cmbHeightReference.Items.Add(new HeightRefsComboBoxItem { _strName = sName, _strDescr = _itfTerr.Description });
+			}
+			cmbHeightReference.Items.Add(new HeightRefsComboBoxItem { _strName = C123_SCPHR_USER_DEF, _strDescr = C123_SCP_USER_DEF_TEXT });
+			_pCurrentCustomProp = null;
+			DisplayCustomProps(null);
+		}
+
+		/// <summary>Lists the custom properties by station and selects the named one.</summary>
+		private void DisplayCustomProps(string strSelName)
+		{
+			lstCustomProps.Items.Clear();
+			_pCurrentCustomProp = null;
+			foreach (string sName in (string[])_itfSect.GetCustomProps())
+			{
+				_itfProp.SetProp(sName);
+				var itm = new SectCustomPropItem { _pPropTab = this, _strName = sName, _dStation = _itfProp.Station };
+				itm.HeightRef = _itfProp.HeightRef;
+				itm.Text = itm.ToString();
+				itm.SubItems.Add(itm.HeightRefText);
+				lstCustomProps.Items.Add(itm);
+				if (sName == strSelName)
+					itm.Selected = true;
+			}
+			DisplayCustomPropDetails();
+		}
+
+		/// <summary>Shows the selected custom property (station, height reference, height, text, drawn at the axis).</summary>
+		private void DisplayCustomPropDetails()
+		{
+			_pCurrentCustomProp = lstCustomProps.SelectedItems.Count == 1 ? (SectCustomPropItem)lstCustomProps.SelectedItems[0] : null;
+			bool bEnable = _pCurrentCustomProp != null;
+			txtStation.Enabled = bEnable;
+			cmbHeightReference.Enabled = bEnable;
+			txtDescription.Enabled = bEnable;
+			chkDrawAtAxis.Enabled = bEnable;
+			btnPickCoords.Enabled = bEnable;
+			btnCustomPropRemove.Enabled = bEnable;
+			if (!bEnable)
+			{
+				txtStation.Text = "";
+				txtHeight.Text = "";
+				txtDescription.Text = "";
+				txtHeight.Enabled = false;
+				return;
+			}
+			_itfProp.SetProp(_pCurrentCustomProp._strName);
+			txtStation.Text = _itfProp.Station.ToString(C123SECTOPT.StationFormat);
+			txtDescription.Text = _itfProp.Text;
+			txtHeight.Text = _itfProp.Height.ToString(C123SECTOPT.CoordFormat);
+			chkDrawAtAxis.Checked = _itfProp.DrawAtAxis != 0;
+			foreach (HeightRefsComboBoxItem o in cmbHeightReference.Items)
+				if (o._strName == _itfProp.HeightRef)
+					cmbHeightReference.SelectedItem = o;
+		}
+
+		/// <summary>Writes the fields back to the custom property shown, and its list entry.</summary>
+		private void StoreCustomPropDetails()
+		{
+			if (_pCurrentCustomProp == null)
+				return;
+			_itfProp.SetProp(_pCurrentCustomProp._strName);
+			_itfProp.Station = Conversions.ToDouble(txtStation.Text);
+			_itfProp.Text = txtDescription.Text;
+			var pHeightRef = (HeightRefsComboBoxItem)cmbHeightReference.SelectedItem;
+			if (pHeightRef != null)
+				_itfProp.HeightRef = pHeightRef._strName;
+			if (_itfProp.HeightRef == C123_SCPHR_USER_DEF)
+				_itfProp.Height = Conversions.ToDouble(txtHeight.Text);
+			_itfProp.DrawAtAxis = chkDrawAtAxis.Checked ? 1 : 0;
+			_pCurrentCustomProp._dStation = _itfProp.Station;
+			_pCurrentCustomProp.HeightRef = _itfProp.HeightRef;
+			_pCurrentCustomProp.Text = _pCurrentCustomProp.ToString();
+			_pCurrentCustomProp.SubItems[1].Text = _pCurrentCustomProp.HeightRefText;
+		}
+
+		/// <summary>A new custom property at the start of the visible range, selected for editing.</summary>
+		private void AddCustomProp()
+		{
+			string sName = _itfSect.AddCustomProp(_itfSect.VisibleStartStation);
+			DisplayCustomProps(sName);
+		}
+
+		/// <summary>The selected custom property takes the station picked in the drawing.</summary>
+		private void SelectStation()
+		{
+			double dStation;
+			if (_pCurrentCustomProp == null || _itfSect.PickStation(Handle, out dStation) == 0)
+				return;
+			txtStation.Text = dStation.ToString(C123SECTOPT.StationFormat);
+			StoreCustomPropDetails();
+		}
+
+		/// <summary>The text shown for a height reference: the special ones by name, a terrain by its description.</summary>
+		public string GetHeightRefText(string strHeightRef)
+		{
+			switch (strHeightRef)
+			{
+				case C123_SCPHR_GRADIENT: return C123_SCP_GRADIENT_TEXT;
+				case C123_SCPHR_MAXIMUM: return C123_SCP_MAXIMUM_TEXT;
+				case C123_SCPHR_USER_DEF: return C123_SCP_USER_DEF_TEXT;
+			}
+			if (System.Array.IndexOf((string[])_itfSect.GetTerrains(), strHeightRef) < 0)
+				return strHeightRef;
+			_itfTerr.SetTerrain(strHeightRef);
+			return _itfTerr.Description;
+		}
 	}
 }

@@ -1106,11 +1106,11 @@ namespace C123GUI
                 // The imported station is divided by 1000 before matching, so 12345 is compared
                 // with station 12.345.
                 var tempStation = s.Station / 1000d;
-                Interop.C123YardXRXLib.C123COMTerrainVertex terrain = null;
+                Interop.C123YardXRXLib.C123COMTerrainVertex terrain = default;
                 var isfound = false;
                 // find terrain station
                 var vertexCount = countStringItems;
-                for (int i = 0; i <= vertexCount; i++)
+                for (int i = 0; i < vertexCount; i++)
                 {
                     var tt = _Opt.ITerr[(short)i];
                     // Stations count as equal when they differ by less than 0.00001.
@@ -1147,5 +1147,136 @@ namespace C123GUI
             }
         }
 
+        #region "Data"
+
+        /// <summary>
+        /// Shows the terrains of the active section: the one selected in the list (or the last
+        /// shown, else the first) with its data and vertices. sects, when given, are the dialog's
+        /// sections for the multi-station buttons.
+        /// </summary>
+        public void UpdateData(IEnumerable<dlgSectOpt.ListBoxSectItem> sects)
+        {
+            if (sects != null)
+                allQSects = sects;
+            var sel = lstTerrains.SelectedItem as TerrainListBoxItem;
+            ShowTerrain(sel != null ? sel._strName : _sCurrentTerrain);
+        }
+
+        private void ShowTerrain(string sName)
+        {
+            RebuildTerrainListBox(sName);
+            _itfTerr.SetTerrain(_sCurrentTerrain);
+            usrCtrlTerrain.DisplayTerrainData();
+            UpdateVertexList();
+            _bIsUpdating = false;
+        }
+
+        /// <summary>Writes the terrain data and the vertex being edited back to the current terrain.</summary>
+        public void StoreData()
+        {
+            if (_sCurrentTerrain == null)
+                return;
+            _itfTerr.SetTerrain(_sCurrentTerrain);
+            usrCtrlTerrain.StoreTerrainData();
+            usrTerrVertex.StoreVertex();
+        }
+
+        /// <summary>Adds a terrain from a line picked in the drawing and shows it.</summary>
+        private void AddTerrain()
+        {
+            StoreData();
+            tryAutoZoom();
+            string sName = _itfSect.AddTerrain(Handle);
+            if (sName != null)
+                ShowTerrain(sName);
+        }
+
+        /// <summary>Adds a terrain to several cross sections of the axis (dialog).</summary>
+        private void AddTerrainMulti()
+        {
+            StoreData();
+            short iIndex = _itfSect.index;
+            var dlg = new dlgMultiAdd();
+            dlg.InitializeTerrainAdd(ref _Opt, allQSects);
+            dlg.ShowDialog();
+            _itfSect.SetActiveQSect(iIndex);
+            ShowTerrain(_sCurrentTerrain);
+        }
+
+        /// <summary>Removes the current terrain from several cross sections of the axis (dialog).</summary>
+        private void ButtonDeleteMulti_Click(object sender, EventArgs e)
+        {
+            StoreData();
+            short iIndex = _itfSect.index;
+            _itfTerr.SetTerrain(_sCurrentTerrain);
+            var dlg = new dlgMultiAdd();
+            dlg.InitializeTerrainRemove(ref _Opt, allQSects, _sCurrentTerrain);
+            dlg.ShowDialog();
+            _itfSect.SetActiveQSect(iIndex);
+            ShowTerrain(null);
+        }
+
+        private void btnErase_Click(object sender, EventArgs e)
+        {
+            _itfSect.RemoveTerrain(_sCurrentTerrain);
+            _sCurrentTerrain = null;
+            ShowTerrain(null);
+        }
+
+        /// <summary>Inserts a vertex halfway between the selected vertex (else the first) and the next one.</summary>
+        private void AddVertex()
+        {
+            usrTerrVertex.StoreVertex();
+            int i = Math.Max(GetSelectedVertexIndex(), 0);
+            if (i + 1 >= _itfTerr.VertexCount)
+                return;
+            var p0 = _itfTerr[(short)i];
+            var p1 = _itfTerr[(short)(i + 1)];
+            _itfTerr.InsertVertexStation((p0.dX + p1.dX) / 2, (p0.dY + p1.dY) / 2, (p0.dZ + p1.dZ) / 2, (p0.dStation + p1.dStation) / 2);
+            UpdateVertexList();
+        }
+
+        private void RemoveVertex()
+        {
+            int i = GetSelectedVertexIndex();
+            if (i < 0)
+                return;
+            usrTerrVertex.VertIndex = -1;
+            _itfTerr.RemoveVertex((short)i);
+            UpdateVertexList();
+        }
+
+        /// <summary>The selected vertex takes the point picked in the drawing.</summary>
+        private void ChangeVertexPositionTroughPick()
+        {
+            int i = GetSelectedVertexIndex();
+            double x, y, z;
+            if (i < 0 || _Opt.IApp.GetPoint(Handle, out x, out y, out z) == 0)
+                return;
+            _itfTerr.UpdateVertex3d((short)i, x, y, z);
+            UpdateVertexList();
+        }
+
+        /// <summary>Writes the current terrain's vertices to a text file: station, X, Y, Z a line.</summary>
+        private void btnTerrExport_Click(object sender, EventArgs e)
+        {
+            StoreData();
+            using (var dlg = new SaveFileDialog { Filter = C123_TERRAIN_TEXT_FILE_FILTER, FileName = _itfTerr.Description + ".txt" })
+            {
+                if (dlg.ShowDialog() != DialogResult.OK)
+                    return;
+                using (var w = new System.IO.StreamWriter(dlg.FileName))
+                {
+                    w.WriteLine(_itfSect.Description + " - " + _itfTerr.Description);
+                    for (short i = 0; i < _itfTerr.VertexCount; i++)
+                    {
+                        var v = _itfTerr[i];
+                        w.WriteLine(v.dStation.ToString(C123SECTOPT.StationFormat) + "\t" + v.dX.ToString(C123SECTOPT.CoordFormat) + "\t" + v.dY.ToString(C123SECTOPT.CoordFormat) + "\t" + v.dZ.ToString(C123SECTOPT.CoordFormat));
+                    }
+                }
+            }
+        }
+
+        #endregion
     }
 }

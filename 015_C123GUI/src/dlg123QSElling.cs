@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
@@ -1062,5 +1063,90 @@ namespace C123GUI
             }
 
         }
+		/// <summary>Lists the axis groups; selecting the first one fills the dialog.</summary>
+		private void dlg123QSElling_Load(object sender, EventArgs e)
+		{
+			_itf123AxData = _Opt.IAxData;
+			_Elling = new C123Elling(_itf123AxData, _Opt);
+			cmbAxisGroups.Items.Clear();
+			foreach (short i in _itf123AxData.GetAxes())
+				cmbAxisGroups.Items.Add(new C123AxDataCmbItem { m_iIndex = i, m_sDescription = _itf123AxData.GetAxisDescription(i) });
+			if (cmbAxisGroups.Items.Count > 0)
+				cmbAxisGroups.SelectedIndex = 0;
+			RestoreLocation();
+		}
+
+		/// <summary>Writes the active area type's billing settings (position, sign, width) back.</summary>
+		private void StoreAreaType()
+		{
+			C123AreaType areaType = _Elling == null ? null : _Elling._pActiveArea;
+			if (areaType == null)
+				return;
+			var pos = cmbAreaPosition.SelectedItem as C123AccountPos;
+			areaType._strAccountPos = pos == null ? "" : pos._strPosNr;
+			areaType._bNegative = chkNegative.Checked;
+			double d;
+			if (double.TryParse(txtLengthWidth.Text, out d))
+				areaType._dLengthWidth = d;
+			_itf123AxData.SetAreaTypeBilling(areaType._strName, areaType._strAccountPos, areaType._bNegative ? 1 : 0, areaType._dLengthWidth);
+		}
+
+		/// <summary>
+		/// Shows the area type selected in the list: its description and billing settings, and the
+		/// axis group's cross sections (null sections included) with their quantities.
+		/// </summary>
+		private void UpdateDisplay()
+		{
+			bool bUpdating = _bIsUpdating;
+			_bIsUpdating = true;
+			lstQSectAreas.Items.Clear();
+			_Elling._pActiveArea = _Elling._aAreaTypes.Cast<C123AreaType>().FirstOrDefault(t => t._strName == Conversions.ToString(lstAreaTypes.SelectedItem));
+			C123AreaType areaType = _Elling._pActiveArea;
+			btnEditREB21013.Enabled = areaType != null;
+			btnDeleteREB21013.Enabled = areaType != null;
+			if (areaType != null)
+			{
+				string upper, lower, left, right, descr;
+				int isArea;
+				_itf123AxData.GetAreaType(areaType._strName, out descr, out isArea, out upper, out lower, out left, out right);
+				lblAreaTypeDescription.Text = !areaType._bArea ? AREATYPE_DESCR_LENGTH : upper.Length > 0 || lower.Length > 0 ? AREATYPE_DESCR_BORDERLINE : AREATYPE_DESCR_AREA;
+				UpdateColHeaders(areaType._bArea);
+				cmbAreaPosition.SelectedIndex = 0;
+				for (int i = 0; i < _Elling._aAccountPos.Count; i++)
+					if (((C123AccountPos)_Elling._aAccountPos[i])._strPosNr == areaType._strAccountPos)
+						cmbAreaPosition.SelectedIndex = i + 1;
+				chkNegative.Checked = areaType._bNegative;
+				txtLengthWidth.Text = areaType._dLengthWidth.ToString("#0.000");
+				foreach (C123EllingQSectBase qs in _Elling._aQSects)
+				{
+					var item = new ListViewItem("");
+					item.SubItems.Add(qs._strDescription);
+					item.SubItems.Add(qs.GetStation().ToString("#0.000"));
+					item.Tag = qs;
+					bool has = qs.HasArea(areaType._strName);
+					item.Checked = has && qs.IsChecked(areaType._strName);
+					if (!has)
+						item.ForeColor = System.Drawing.SystemColors.GrayText;
+					lstQSectAreas.Items.Add(item);
+				}
+				CalculateResults();
+			}
+			else
+				lblAreaTypeDescription.Text = "";
+			_bIsUpdating = bUpdating;
+		}
+
+		/// <summary>Deletes the selected area type of the axis group.</summary>
+		private void btnDeleteREB21013_Click(object sender, EventArgs e)
+		{
+			C123AreaType areaType = _Elling._pActiveArea;
+			if (areaType == null)
+				return;
+			if (MessageBox.Show("Flächentyp \"" + areaType._strName + "\" löschen?", Text, MessageBoxButtons.YesNo) != DialogResult.Yes)
+				return;
+			_itf123AxData.RemoveAreaType(areaType._strName);
+			_Elling._pActiveArea = null;
+			cmbAxisGroups_SelectedValueChanged(sender, e);
+		}
 	}
 }

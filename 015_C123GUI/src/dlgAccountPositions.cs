@@ -577,6 +577,96 @@ public partial class dlgAccountPositions : Form
 	private void btnGAEB_Click(object sender, EventArgs e)
 	{
 	}
+	private C123AccountPos SelectedPos()
+	{
+		return lstAccountPos.SelectedItems.Count == 1 ? lstAccountPos.SelectedItems[0].Tag as C123AccountPos : null;
+	}
+
+	/// <summary>Edit and delete act on a selected position row (not on its area-type rows).</summary>
+	private void lstAccountPos_SelectedIndexChanged(object sender, EventArgs e)
+	{
+		this.btnEdit.Enabled = SelectedPos() != null;
+		this.btnDelete.Enabled = SelectedPos() != null;
+	}
+
+	private void btnEdit_Click(object sender, EventArgs e)
+	{
+		C123AccountPos pos = SelectedPos();
+		if (pos == null)
+			return;
+		string strPosNr = pos._strPosNr;
+		string strDescr = pos._strDescription;
+		if (new dlgAccountEdit().Execute(ref strPosNr, ref strDescr))
+		{
+			this._itf123AxData.SetAccountPosition(pos._strPosNr, strPosNr, strDescr);
+			this._Elling.RebuildAll();
+			this.UpdateDisplay();
+		}
+	}
+
+	/// <summary>Deletes the position; its area types are then billed under none.</summary>
+	private void btnDelete_Click(object sender, EventArgs e)
+	{
+		C123AccountPos pos = SelectedPos();
+		if (pos == null)
+			return;
+		this._itf123AxData.RemoveAccountPosition(pos._strPosNr);
+		this._Elling.RebuildAll();
+		this.UpdateDisplay();
+	}
+
+	/// <summary>
+	/// Writes the positions' quantities as a REB 23.003 DA11 file: one record a position, the
+	/// quantity in thousandths, numbered by page and letter (A-Z without I, J, O, S, U) from page 1.
+	/// </summary>
+	private void btnExportDA11_Click(object sender, EventArgs e)
+	{
+		using (var dlg = new SaveFileDialog { Filter = "DA11 Dateien|*.d11|Alle Dateien|*.*" })
+		{
+			if (dlg.ShowDialog() != DialogResult.OK)
+				return;
+			const string letters = "ABCDEFGHKLMNPQRTVWXYZ";
+			int n = 0;
+			using (var w = new System.IO.StreamWriter(dlg.FileName))
+			{
+				foreach (C123AccountPos pos in _Elling._aAccountPos)
+				{
+					double sum = 0;
+					foreach (C123AreaType t in _Elling._aAreaTypes)
+						if (t._strAccountPos == pos._strPosNr)
+							sum += _itf123AxData.GetAreaTypeSum(t._strName) * (t._bNegative ? -1 : 1);
+					w.WriteLine("11" + pos._strPosNr.PadLeft(8) + "  Z                  " + Math.Round(sum * 1000).ToString().PadLeft(9) + "=                            " + (n / letters.Length + 1).ToString("0000") + letters[n % letters.Length] + "0");
+					n++;
+				}
+			}
+		}
+	}
+
+	/// <summary>Writes the quantity lists (REB 21.0xx) as text: per area type each cross section's station and area, then the sum.</summary>
+	private void btnREB21003_Click(object sender, EventArgs e)
+	{
+		using (var dlg = new SaveFileDialog { Filter = "Text Dateien|*.txt|Alle Dateien|*.*" })
+		{
+			if (dlg.ShowDialog() != DialogResult.OK)
+				return;
+			using (var w = new System.IO.StreamWriter(dlg.FileName))
+			{
+				foreach (C123AreaType t in _Elling._aAreaTypes)
+				{
+					w.WriteLine(t._strName + "\t" + t._strDescription + "\t" + t._strAccountPos);
+					foreach (C123EllingQSectBase qs in _Elling._aQSects)
+						if (qs.HasArea(t._strName))
+						{
+							var item = new ListViewItem("");
+							_Elling._pActiveArea = t;
+							qs.CalculateResults(item, null);
+							w.WriteLine("\t" + qs.GetStation().ToString("#0.000") + "\t" + item.SubItems[3].Text);
+						}
+					w.WriteLine("\t" + _itf123AxData.GetAreaTypeSum(t._strName).ToString("#0.000"));
+				}
+			}
+		}
+	}
 }
 
 }

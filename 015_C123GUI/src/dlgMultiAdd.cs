@@ -221,5 +221,87 @@ namespace C123GUI
             }
             DialogResult = DialogResult.Cancel;
         }
+        /// <summary>
+        /// Runs the step for each selected cross section in turn (made active, zoomed when automatic
+        /// zoom is on), showing which one is worked on; Cancel stops after the current one.
+        /// </summary>
+        private void ProcessSelected(Action step)
+        {
+            processing = true;
+            ButtonOk.Enabled = false;
+            foreach (dlgSectOpt.ListBoxSectItem qs in ListBoxProfiles.SelectedItems.Cast<dlgSectOpt.ListBoxSectItem>().ToList())
+            {
+                if (cancelRequested)
+                    break;
+                LabelCurrentQS.Text = qs._strDescr;
+                Application.DoEvents();
+                _Opt.ISect.SetActiveQSect(checked((short)qs._iIndex));
+                if (dlgSectOpt.AutoZoom)
+                    _Opt.ISect.ZoomExtents();
+                step();
+            }
+            processing = false;
+            ButtonOk.Enabled = true;
+        }
+
+        /// <summary>In each cross section a line picked in the drawing becomes the new terrain, with the name and level-line number given.</summary>
+        private void ProcessTerrainsAdd()
+        {
+            ProcessSelected(() =>
+            {
+                string sName = _Opt.ISect.AddTerrain(Handle);
+                if (sName == null)
+                    return;
+                _Opt.ISect.SetTerrainDescription(sName, TextBoxName.Text);
+                _Opt.ITerr.SetTerrain(sName);
+                _Opt.ITerr.BorderlineNumber = TextBoxLevelline.Text;
+                _Opt.ISect.Update();
+            });
+        }
+
+        /// <summary>Removes the terrain of that name (Tag) from each cross section that has it; TERR_0 stays.</summary>
+        private void ProcessTerrainsRemove()
+        {
+            string sName = Conversions.ToString(TextBoxName.Tag);
+            ProcessSelected(() =>
+            {
+                if (sName == "TERR_0" || !((string[])_Opt.ISect.GetTerrains()).Contains(sName))
+                    return;
+                _Opt.ISect.RemoveTerrain(sName);
+                _Opt.ISect.Update();
+            });
+        }
+
+        /// <summary>In each cross section a polyline picked in the drawing becomes an area of the chosen area's type.</summary>
+        private void ProcessAreas()
+        {
+            string sType = _Opt.IArea.AreaType;
+            ProcessSelected(() =>
+            {
+                string sName = _Opt.ISect.AddAreaFromDwg(Handle);
+                if (sName == null)
+                    return;
+                _Opt.IArea.SetActiveArea(sName);
+                _Opt.IArea.AreaType = sType;
+                _Opt.ISect.Update();
+                AreaCreatedEvent?.Invoke();
+            });
+        }
+
+        /// <summary>Removes the areas of the shown type from each cross section.</summary>
+        private void ProcessAreasRemove()
+        {
+            string sType = TextBoxName.Text;
+            ProcessSelected(() =>
+            {
+                foreach (string sName in (string[])_Opt.ISect.GetAreas())
+                {
+                    _Opt.IArea.SetActiveArea(sName);
+                    if (_Opt.IArea.AreaType == sType)
+                        _Opt.ISect.RemoveArea(sName);
+                }
+                _Opt.ISect.Update();
+            });
+        }
     }
 }

@@ -630,5 +630,79 @@ namespace C123GUI
 				this.ShowDetails();
 			}
 		}
+		/// <summary>The selected null section (a station node, or an area-type node below it) and area type.</summary>
+		private bool GetSelection(out C123EllingQSectBase sect, out C123AreaType areaType)
+		{
+			TreeNode node = trvNullQSects.SelectedNode;
+			sect = null;
+			areaType = null;
+			if (node == null)
+				return false;
+			if (node.Tag is C123AreaType)
+			{
+				areaType = (C123AreaType)node.Tag;
+				node = node.Parent;
+			}
+			sect = (C123EllingQSectBase)node.Tag;
+			return true;
+		}
+
+		/// <summary>Shows the station and area type of the selection; the delete and apply buttons need one.</summary>
+		private void ShowDetails()
+		{
+			C123EllingQSectBase sect;
+			C123AreaType areaType;
+			bool bSel = GetSelection(out sect, out areaType);
+			btnDelete.Enabled = bSel;
+			btnApply.Enabled = bSel && areaType != null;
+			if (!bSel)
+				return;
+			txtStation.Text = sect.GetStation().ToString("#0.000");
+			if (areaType != null)
+				cmbAreaTypes.SelectedItem = areaType._strName;
+		}
+
+		/// <summary>Moves the selected null section's area type to the station and type entered; false when nothing changes.</summary>
+		private bool StoreCurrent()
+		{
+			C123EllingQSectBase sect;
+			C123AreaType areaType;
+			double dStation;
+			if (!GetSelection(out sect, out areaType) || areaType == null || !double.TryParse(txtStation.Text, out dStation) || cmbAreaTypes.SelectedItem == null)
+				return false;
+			string strType = Conversions.ToString(cmbAreaTypes.SelectedItem);
+			if (Math.Abs(dStation - sect.GetStation()) < 0.0005 && strType == areaType._strName)
+				return false;
+			_itfAxData.RemoveNullQSect(sect.GetStation(), areaType._strName);
+			_itfAxData.AddNullQSect(dStation, strType);
+			return true;
+		}
+
+		/// <summary>A null section for the area type entered at the station entered.</summary>
+		private void btnNew_Click(object sender, EventArgs e)
+		{
+			double dStation;
+			if (!double.TryParse(txtStation.Text, out dStation) || cmbAreaTypes.SelectedItem == null)
+				return;
+			_itfAxData.AddNullQSect(dStation, Conversions.ToString(cmbAreaTypes.SelectedItem));
+			this._Elling.RebuildAll();
+			this.ShowNullQSects();
+			this.ShowDetails();
+		}
+
+		/// <summary>Deletes the selected area type of a null section, or the whole null section.</summary>
+		private void btnDelete_Click(object sender, EventArgs e)
+		{
+			C123EllingQSectBase sect;
+			C123AreaType areaType;
+			if (!GetSelection(out sect, out areaType))
+				return;
+			foreach (C123AreaType t in sect._aAreaTypes)
+				if (areaType == null || t == areaType)
+					_itfAxData.RemoveNullQSect(sect.GetStation(), t._strName);
+			this._Elling.RebuildAll();
+			this.ShowNullQSects();
+			this.ShowDetails();
+		}
 	}
 }

@@ -303,5 +303,53 @@ namespace C123GUI
             // leaves it at its default.
             _Opt.IApp.CallHelp(110);
         }
+        private C123ComboBox[] Borders()
+        {
+            return new[] { cmbUpperBorder, cmbLowerBorder, cmbLeftBorder, cmbRightBorder };
+        }
+
+        /// <summary>
+        /// Shows the area type (empty name: a new one) with its bounding terrains; the borders offer
+        /// the terrains of the active cross section (empty: none).
+        /// </summary>
+        private void DisplayData()
+        {
+            string descr = "", upper = "", lower = "", left = "", right = "";
+            int isArea;
+            if (!string.IsNullOrEmpty(_strAreaType))
+                _itfAxData.GetAreaType(_strAreaType, out descr, out isArea, out upper, out lower, out left, out right);
+            txtDescription.Text = _strAreaType ?? "";
+            string[] values = { upper, lower, left, right };
+            string[] terrains = (string[])_Opt.ISect.GetTerrains();
+            C123ComboBox[] borders = Borders();
+            for (int i = 0; i < borders.Length; i++)
+            {
+                borders[i].Items.Clear();
+                borders[i].Items.Add("");
+                foreach (string t in terrains)
+                {
+                    _Opt.ITerr.SetTerrain(t);
+                    borders[i].Items.Add(_Opt.ITerr.Description);
+                }
+                if (values[i].Length > 0 && !borders[i].Items.Contains(values[i]))
+                    borders[i].Items.Add(values[i]);
+                borders[i].SelectedItem = values[i];
+            }
+        }
+
+        /// <summary>Stores the area type under the name entered (renaming it) with its borders; a name is required.</summary>
+        private void btnOk_Click(object sender, EventArgs e)
+        {
+            string name = txtDescription.Text.Trim();
+            if (name.Length == 0)
+            {
+                MessageBox.Show("Bitte einen Namen für den Flächentyp eingeben.", Text);
+                return;
+            }
+            C123ComboBox[] b = Borders();
+            _itfAxData.SetAreaType(_strAreaType, name, "Fläche nach REB-VB 21.013", b[0].Text, b[1].Text, b[2].Text, b[3].Text);
+            _strAreaType = name;
+            DialogResult = DialogResult.OK;
+        }
     }
 }

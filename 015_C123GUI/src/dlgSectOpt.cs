@@ -1305,5 +1305,80 @@ namespace C123GUI
             if (AutoZoom)
                 _Opt.ISect.ZoomExtents();
         }
+        /// <summary>Shows the active section's general data on the general tab of its kind.</summary>
+        private void DisplayGeneral()
+        {
+            if (_Opt.IsLSect)
+            {
+                var l = (UsrLSectGenTab)usrGenTab;
+                l.txtDescription.Text = _Opt.ISect.Description;
+                l.txtAssociated.Text = _Opt.ISect.AssociatedAxisDescription;
+                l.txtScaleFactor.Text = _Opt.ISect.ScaleFactor.ToString(C123SECTOPT.ScaleFactorFormat);
+                l.txtHeightFactor.Text = _Opt.ISect.HeightFactor.ToString(C123SECTOPT.ScaleFactorFormat);
+                l.cmbScaleValue.Text = _Opt.ISect.ScaleValue.ToString();
+                l.chkHasDescriptionAxis.Checked = _Opt.ISect.HasAxisDescription != 0;
+                l.txtAxisDescTextHeight.Text = _Opt.ISect.AxisDescriptionTextHeight.ToString("#0.00");
+                l.txtAxisDescTextHeight.Enabled = l.chkHasDescriptionAxis.Checked;
+                l.chkGradientDraw.Checked = _Opt.ISect.HasGradient != 0;
+                l.LSGradientToggleGradientControls(l.chkGradientDraw.Checked);
+                l.usrRefHeight.DisplayRefHeight();
+                l.usrVisibiltyMargins.DisplayMargins();
+                l.usrTableExtensions.DisplayTableExtensions();
+            }
+            else if (_Opt.IsQSect)
+                ((UsrQSectGenTab)usrGenTab).DisplayQSGeneralData();
+        }
+
+        /// <summary>Writes the general tab back to the active section.</summary>
+        private void StoreGeneral()
+        {
+            if (_Opt.IsLSect)
+            {
+                var l = (UsrLSectGenTab)usrGenTab;
+                _Opt.ISect.Description = l.txtDescription.Text;
+                _Opt.ISect.ScaleFactor = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(l.txtScaleFactor.Text);
+                _Opt.ISect.HeightFactor = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(l.txtHeightFactor.Text);
+                _Opt.ISect.ScaleValue = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(l.cmbScaleValue.Text);
+                l.usrRefHeight.StoreRefHeight();
+                l.usrVisibiltyMargins.StoreMargins();
+                l.usrTableExtensions.StoreTableExtensions();
+            }
+            else if (_Opt.IsQSect)
+            {
+                var q = (UsrQSectGenTab)usrGenTab;
+                _Opt.ISect.Description = q.txtDescription.Text;
+                _Opt.ISect.ScaleFactor = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(q.txtScaleFactor.Text);
+                _Opt.ISect.HeightFactor = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(q.txtHeightFactor.Text);
+                _Opt.ISect.ScaleValue = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(q.cmbScaleValue.Text);
+                q.usrRefHeight.StoreRefHeight();
+                q.usrVisibiltyMargins.StoreMargins();
+                q.usrTableExtensions.StoreTableExtensions();
+            }
+        }
+
+        /// <summary>Makes the section selected in the list the active one.</summary>
+        private void SetSectionToSelected()
+        {
+            var item = (ListBoxSectItem)lstSections.SelectedItem;
+            if (item == null)
+                return;
+            if (_Opt.IsLSect)
+                _Opt.ISect.SetActiveLSect((short)item._iIndex);
+            else if (_Opt.IsQSect)
+                _Opt.ISect.SetActiveQSect((short)item._iIndex);
+        }
+
+        /// <summary>Selects the previous (bPrev) or next section in the list, if there is one, and makes it active.</summary>
+        private void BrowseSections(bool bPrev)
+        {
+            int i = lstSections.SelectedIndex + (bPrev ? -1 : 1);
+            if (i < 0 || i >= lstSections.Items.Count)
+                return;
+            _bUpdating = true;
+            lstSections.SelectedIndex = i;
+            _bUpdating = false;
+            SetSectionToSelected();
+            tryAutoZoom();
+        }
     }
 }

@@ -676,6 +676,81 @@ namespace C123GUI
             public string _strName;
             public int _iRowIndex;
         }
+        /// <summary>The dialog's cross sections for applying row changes to several stations, then the rows.</summary>
+        public void UpdateData(List<dlgSectOpt.ListBoxSectItem> sects)
+        {
+            this.ListBoxMultiProfiles.Items.Clear();
+            if (sects != null)
+                this.ListBoxMultiProfiles.Items.AddRange(sects.ToArray());
+            this.UpdateData((string)null);
+        }
+
+        /// <summary>
+        /// Lists the active section's drawn rows (with their number) and the others, and selects the
+        /// given row, else the one selected last while the section stays the same.
+        /// </summary>
+        public void UpdateData(string strSelRow)
+        {
+            if (this._iSectIndex != this._itfSect.index)
+                this._strLastSelName = null;
+            this._iSectIndex = this._itfSect.index;
+            string strSel = strSelRow ?? this._strLastSelName;
+            this.lstVisibleRows.BeginUpdate();
+            this.lstOtherRows.BeginUpdate();
+            this.lstVisibleRows.Items.Clear();
+            this.lstOtherRows.Items.Clear();
+            int iVisible = 0;
+            foreach (string strName in (string[])this._itfSect.GetTableRows())
+            {
+                this._itfRow.SetTableRow(strName);
+                var row = new SectRow { _strName = strName };
+                if (this._itfRow.Draw != 0)
+                {
+                    row._iRowIndex = iVisible++;
+                    row.Text = iVisible.ToString();
+                    row.SubItems.Add(this._itfRow.Description);
+                    this.lstVisibleRows.Items.Add(row);
+                    row.Selected = strName == strSel;
+                }
+                else
+                {
+                    row._iRowIndex = -1;
+                    row.Text = this._itfRow.Description;
+                    this.lstOtherRows.Items.Add(row);
+                }
+            }
+            this.lstVisibleRows.EndUpdate();
+            this.lstOtherRows.EndUpdate();
+            this.UpdateVisibleRowSelection();
+        }
+
+        /// <summary>Writes the selected row to a text file: its description, base terrain, and the terrain's stations and heights.</summary>
+        private void btnRowSave_Click(object sender, EventArgs e)
+        {
+            string strRow = this.UpdateVisibleRowSelection();
+            if (strRow == null)
+                return;
+            this._itfRow.SetTableRow(strRow);
+            using (var dlg = new SaveFileDialog { Filter = C123_ROW_TEXT_FILE_FILTER, FileName = this._itfRow.Description + ".txt" })
+            {
+                if (dlg.ShowDialog() != DialogResult.OK)
+                    return;
+                using (var w = new System.IO.StreamWriter(dlg.FileName))
+                {
+                    w.WriteLine(this._itfSect.Description + " - " + this._itfRow.Description);
+                    string terrain = this._itfRow.BaseTerrain;
+                    if (string.IsNullOrEmpty(terrain) || !((string[])this._itfSect.GetTerrains()).Contains(terrain))
+                        return;
+                    this._Opt.ITerr.SetTerrain(terrain);
+                    w.WriteLine(this._Opt.ITerr.Description);
+                    for (short i = 0; i < this._Opt.ITerr.VertexCount; i++)
+                    {
+                        var v = this._Opt.ITerr[i];
+                        w.WriteLine(v.dStation.ToString(C123SECTOPT.StationFormat) + "\t" + v.dZ.ToString(C123SECTOPT.CoordFormat));
+                    }
+                }
+            }
+        }
     }
 
 }

@@ -82,5 +82,11 @@ namespace C123GUI
             // COM boolean convention: checked is stored as -1, unchecked as 0.
             _Opt.ISect.HasAxisDescription = -((this.chkHasDescriptionAxis.Checked) ? 1 : 0);
         }
+		/// <summary>Redraws the section with the gradient settings of the tab (draw, end markers, overlengths).</summary>
+		public object LSGradientUpdateUserPoly()
+		{
+			_Opt.ISect.Update();
+			return null;
+		}
     }
 }

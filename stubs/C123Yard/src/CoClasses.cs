@@ -11,6 +11,15 @@ namespace Interop.C123YardXRXLib
 	{
 		public void CallHelp(short topic) { Yard.Drawing.HelpTopics.Add(topic); }
 		public void BreakCommand() { Yard.Drawing.Messages.Add("*Cancel*"); }
+
+		public int GetPoint(IntPtr hwnd, out double x, out double y, out double z)
+		{
+			double[] p = Yard.Drawing.Pick();
+			x = p == null ? 0 : p[0];
+			y = p == null ? 0 : p[1];
+			z = p != null && p.Length > 2 ? p[2] : 0;
+			return p == null ? 0 : 1;
+		}
 	}
 
 	public class CoDwgClass : CoDwg
@@ -668,7 +677,7 @@ namespace Interop.C123YardXRXLib
 		void Activate(bool l, int index)
 		{
 			SectData s = D.FindSect(l, index);
-			if (s != null) { D.ActiveSect = s; D.ActiveTerrain = null; D.ActiveRow = null; D.ActiveArea = null; }
+			if (s != null) D.ActiveSect = s;
 		}
 
 		public void SetActiveLSect(int index) { Activate(true, index); }
@@ -680,7 +689,7 @@ namespace Interop.C123YardXRXLib
 			type = S == null ? -1 : S.IsLSect ? 1 : 0;
 		}
 
-		public int index { get { return S.Index; } }
+		public short index { get { return (short)S.Index; } }
 		public string Description { get { return S.Description; } set { S.Description = value; } }
 		public int SortIndex { get { return S.SortIndex; } }
 		public string AssociatedAxisDescription { get { AxisData a = D.Axis(S.AxisIndex); return a == null ? "" : a.Description; } }
@@ -712,12 +721,12 @@ namespace Interop.C123YardXRXLib
 
 		public short GetQSectLSectTerrainCount() { return (short)S.LSectTerrains.Count; }
 
-		public void GetQSectLSectTerrain(short i, out int lsectIndex, out string lsectDescription, out string terrainName,
-			out string terrainDescription, out int draw, out int ownHeight, out double heightOffset)
+		public void GetQSectLSectTerrain(short i, out short lsectIndex, out string terrainName, out string text,
+			out string lsectText, out int draw, out short drawType, out double parameter)
 		{
 			LSectTerrainRef r = S.LSectTerrains[i];
-			lsectIndex = r.LSectIndex; lsectDescription = r.LSectDescription; terrainName = r.TerrainName;
-			terrainDescription = r.TerrainDescription; draw = r.Draw; ownHeight = r.OwnHeight; heightOffset = r.HeightOffset;
+			lsectIndex = r.LSectIndex; terrainName = r.TerrainName; text = r.Text;
+			lsectText = r.LSectText; draw = r.Draw; drawType = r.DrawType; parameter = r.Parameter;
 		}
 
 		public string[] GetTableRows() { return S.Rows.Select(r => r.Name).ToArray(); }
@@ -741,7 +750,7 @@ namespace Interop.C123YardXRXLib
 			RowData r = S.Rows.First(x => x.Name == row);
 			int n = 1;
 			while (S.Rows.Any(x => x.Name == row + "_" + n)) n++;
-			var c = new RowData { Name = row + "_" + n, Description = r.Description, TypeInt = r.TypeInt, Draw = r.Draw, Height = r.Height, BaseTerrain = r.BaseTerrain, OtherTerrainForHeightDiff = r.OtherTerrainForHeightDiff, Reasons = (int[])r.Reasons.Clone() };
+			var c = new RowData { Name = row + "_" + n, Description = r.Description, TypeInt = r.TypeInt, Draw = r.Draw, Height = r.Height, BaseTerrain = r.BaseTerrain, OtherTerrainForHeightDiff = r.OtherTerrainForHeightDiff, Reasons = (short[])r.Reasons.Clone() };
 			S.Rows.Insert(S.Rows.IndexOf(r) + 1, c);
 			return c.Name;
 		}
@@ -751,12 +760,28 @@ namespace Interop.C123YardXRXLib
 		public string[] GetLengthTypes() { return S.LengthTypes.ToArray(); }
 		public string[] GetAreas() { return S.Areas.Select(a => a.Name).ToArray(); }
 
-		public string AddArea(string type)
+		string NewName(string prefix, IEnumerable<string> names)
 		{
-			int n = S.Areas.Count;
-			while (S.Areas.Any(a => a.Name == "AREA_" + n)) n++;
-			S.Areas.Add(new AreaData { Name = "AREA_" + n, AreaType = type });
-			return "AREA_" + n;
+			var used = new HashSet<string>(names);
+			int n = 0;
+			while (used.Contains(prefix + n)) n++;
+			return prefix + n;
+		}
+
+		/// <summary>The picked polyline (the pick's first value is its id) becomes an area, closed when it ends where it starts.</summary>
+		public string AddAreaFromDwg(IntPtr hwnd)
+		{
+			double[] p = D.Pick();
+			List<double[]> pl;
+			if (p == null || !D.Polylines.TryGetValue((long)p[0], out pl) || pl.Count < 2) return null;
+			var a = new AreaData { Name = NewName("AREA_", S.Areas.Select(x => x.Name)), SourcePolyline = (long)p[0] };
+			a.Closed = pl.Count > 2 && pl[0][0] == pl[pl.Count - 1][0] && pl[0][1] == pl[pl.Count - 1][1];
+			a.Vertices = pl.Take(a.Closed ? pl.Count - 1 : pl.Count).Select(v => new[] { v[0], v[1] }).ToList();
+			var calc = new AreaProofData { Vertices = a.Vertices, Closed = a.Closed };
+			a.Value = a.Closed ? calc.Area : calc.Perimeter;
+			a.AreaType = a.Closed ? (S.AreaTypes.FirstOrDefault() ?? "") : (S.LengthTypes.FirstOrDefault() ?? "");
+			S.Areas.Add(a);
+			return a.Name;
 		}
 
 		public void RemoveArea(string name) { S.Areas.RemoveAll(a => a.Name == name); }
@@ -770,14 +795,29 @@ namespace Interop.C123YardXRXLib
 			return "PROP_" + n;
 		}
 
+		/// <summary>The pick's x in the section drawing gives the station (from the section's start, by its scale).</summary>
+		public int PickStation(IntPtr hwnd, out double station)
+		{
+			double[] p = D.Pick();
+			station = p == null ? 0 : S.StartStation + (p[0] - S.StartPosition[0]) / S.ScaleFactor;
+			return p == null ? 0 : 1;
+		}
+
 		public void EraseCustomProp(string name) { S.CustomProps.RemoveAll(p => p.Name == name); }
 
-		public string AddTerrain()
+		/// <summary>A new terrain from the picked polyline (the pick's first value is its id; x is the station, z the height); null when none is picked.</summary>
+		public string AddTerrain(IntPtr hwnd)
 		{
-			int n = S.Terrains.Count;
-			while (S.Terrains.Any(t => t.Name == "TERR_" + n)) n++;
-			S.Terrains.Add(new TerrainData { Name = "TERR_" + n, Description = "Gelände " + n });
-			return "TERR_" + n;
+			double[] p = D.Pick();
+			if (p == null || !D.Polylines.ContainsKey((long)p[0])) return null;
+			return AddNewTerrainFromPolyline(((long)p[0]).ToString("X"), "Gelände", null);
+		}
+
+		string NewTerrain()
+		{
+			string name = NewName("TERR_", S.Terrains.Select(t => t.Name));
+			S.Terrains.Add(new TerrainData { Name = name, Description = name });
+			return name;
 		}
 
 		public void RemoveTerrain(string name) { S.Terrains.RemoveAll(t => t.Name == name); }
@@ -787,7 +827,7 @@ namespace Interop.C123YardXRXLib
 		{
 			List<double[]> pl;
 			if (!D.Polylines.TryGetValue(Convert.ToInt64(handle, 16), out pl)) return null;
-			string name = AddTerrain();
+			string name = NewTerrain();
 			TerrainData t = S.Terrains.Last();
 			t.Description = description;
 			t.Vertices = pl.Select(v => new C123COMTerrainVertex { dX = v[0], dY = v[1], dZ = v.Length > 2 ? v[2] : 0, dStation = v[0], bReal = 1, bValid = 1 }).ToList();
@@ -919,16 +959,18 @@ namespace Interop.C123YardXRXLib
 		public string OtherTerrainForHeightDiff { get { return R.OtherTerrainForHeightDiff; } set { R.OtherTerrainForHeightDiff = value; } }
 		public short Draw { get { return R.Draw; } }
 		public double Height { get { return R.Height; } set { R.Height = value; } }
+		public short Precision { get { return R.Precision; } set { R.Precision = value; } }
+		public short BorderStyle { get { return R.BorderStyle; } set { R.BorderStyle = value; } }
 
-		public void GetReasons(out int r0, out int r1, out int r2, out int r3, out int r4, out int r5, out int r6, out int r7)
+		public void GetReasons(out short r0, out short r1, out short r2, out short r3, out short r4, out short r5, out short r6, out short r7)
 		{
-			int[] r = R.Reasons;
+			short[] r = R.Reasons;
 			r0 = r[0]; r1 = r[1]; r2 = r[2]; r3 = r[3]; r4 = r[4]; r5 = r[5]; r6 = r[6]; r7 = r[7];
 		}
 
-		public void SetReasons(int r0, int r1, int r2, int r3, int r4, int r5, int r6, int r7) { R.Reasons = new[] { r0, r1, r2, r3, r4, r5, r6, r7 }; }
-		public void GetHeightDiffDetails(out int mode, out double value) { mode = R.HeightDiffMode; value = R.HeightDiffValue; }
-		public void SetHeightDiffDetails(int mode, double value) { R.HeightDiffMode = mode; R.HeightDiffValue = value; }
+		public void SetReasons(short r0, short r1, short r2, short r3, short r4, short r5, short r6, short r7) { R.Reasons = new[] { r0, r1, r2, r3, r4, r5, r6, r7 }; }
+		public void GetHeightDiffDetails(out short mode, out double value) { mode = R.HeightDiffMode; value = R.HeightDiffValue; }
+		public void SetHeightDiffDetails(short mode, double value) { R.HeightDiffMode = mode; R.HeightDiffValue = value; }
 
 		/// <summary>Rows lie below the section's start, drawn rows one under the other.</summary>
 		public void GetDimensions(out C123COMPoint3d topLeft, out double width, out double height, out double textDistance)
@@ -950,19 +992,70 @@ namespace Interop.C123YardXRXLib
 	public class Co123QSectAreaClass : I123QSectArea
 	{
 		YardDrawing D { get { return Yard.Drawing; } }
+		AreaData A { get { return D.ActiveArea; } }
 
 		public void SetActiveArea(string name) { D.ActiveArea = D.ActiveSect.Areas.FirstOrDefault(a => a.Name == name); }
-		public string AreaType { get { return D.ActiveArea.AreaType; } set { D.ActiveArea.AreaType = value; } }
-		public int CanUpdateFromDwg() { return D.ActiveArea.SourcePolyline != 0 && D.Polylines.ContainsKey(D.ActiveArea.SourcePolyline) ? 1 : 0; }
+		public string Name { get { return A.Name; } }
+		public string AreaType { get { return A.AreaType; } set { A.AreaType = value; } }
+		public int Closed { get { return A.Closed ? 1 : 0; } }
+		public int Real { get { return A.Real ? 1 : 0; } }
+		public double Value { get { return A.Value; } }
+		public double CenterX { get { return A.CenterX; } }
+		public short VertexCount { get { return (short)A.Vertices.Count; } }
+
+		public void GetVertex(short index, out double x, out double y)
+		{
+			x = A.Vertices[index][0];
+			y = A.Vertices[index][1];
+		}
+
+		void Recalculate()
+		{
+			var p = new AreaProofData { Vertices = A.Vertices, Closed = A.Closed };
+			A.Value = A.Closed ? p.Area : p.Perimeter;
+		}
+
+		/// <summary>A new vertex after the given one, halfway to the next.</summary>
+		public void InsertVertex(short afterIndex)
+		{
+			var v = A.Vertices;
+			double[] p = v[afterIndex], q = afterIndex + 1 < v.Count ? v[afterIndex + 1] : A.Closed ? v[0] : p;
+			v.Insert(afterIndex + 1, new[] { (p[0] + q[0]) / 2, (p[1] + q[1]) / 2 });
+			Recalculate();
+		}
+
+		public void RemoveVertex(short index) { A.Vertices.RemoveAt(index); Recalculate(); }
+
+		public int PickVertexPosition(IntPtr hwnd, short index)
+		{
+			double[] p = D.Pick();
+			if (p == null) return 0;
+			A.Vertices[index] = new[] { p[0], p[1] };
+			Recalculate();
+			return 1;
+		}
+
+		public int CanUpdateFromDwg() { return A.SourcePolyline != 0 && D.Polylines.ContainsKey(A.SourcePolyline) ? 1 : 0; }
 
 		/// <summary>Takes the vertices of the area's polyline again and recomputes its value (area, or length for an open one).</summary>
 		public void UpdateFromDwg()
 		{
-			AreaData a = D.ActiveArea;
-			a.Vertices = D.Polylines[a.SourcePolyline].Select(v => new[] { v[0], v[1] }).ToList();
-			var p = new AreaProofData { Vertices = a.Vertices, Closed = a.Closed };
-			a.Value = a.Closed ? p.Area : p.Perimeter;
+			List<double[]> pl = D.Polylines[A.SourcePolyline];
+			A.Vertices = pl.Take(A.Closed && pl.Count > 2 && pl[0][0] == pl[pl.Count - 1][0] && pl[0][1] == pl[pl.Count - 1][1] ? pl.Count - 1 : pl.Count).Select(v => new[] { v[0], v[1] }).ToList();
+			Recalculate();
 		}
+	}
+
+	public class Co123SectPropClass : I123SectProp
+	{
+		PropData _prop;
+
+		public void SetProp(string name) { _prop = Yard.Drawing.ActiveSect.CustomProps.FirstOrDefault(p => p.Name == name); }
+		public double Station { get { return _prop.Station; } set { _prop.Station = value; } }
+		public string Text { get { return _prop.Text; } set { _prop.Text = value; } }
+		public string HeightRef { get { return _prop.HeightRef; } set { _prop.HeightRef = value; } }
+		public double Height { get { return _prop.Height; } set { _prop.Height = value; } }
+		public int DrawAtAxis { get { return _prop.DrawAtAxis; } set { _prop.DrawAtAxis = value; } }
 	}
 
 	public class Co123AxisDataClass : I123AxisData
@@ -974,21 +1067,96 @@ namespace Interop.C123YardXRXLib
 		public short[] GetAxes() { return D.AxisGroups.Select(g => g.Index).ToArray(); }
 		public string GetAxisDescription(short index) { AxisGroupData g = D.AxisGroups.FirstOrDefault(x => x.Index == index); return g == null ? null : g.Description; }
 
+		IEnumerable<SectData> Sects() { return D.Sects.Where(s => !s.IsLSect && !s.Erased && s.AxisIndex == _group.AxisIndex).OrderBy(s => s.QSStation); }
+		public int[] GetQSects() { return Sects().Select(s => s.Index).ToArray(); }
+		public string[] GetAreaTypeNames() { return _group.AreaTypes.Select(t => t.Name).ToArray(); }
+		AreaTypeData Type(string name) { return _group.AreaTypes.FirstOrDefault(t => t.Name == name); }
+
+		public void GetAreaType(string name, out string description, out int isArea, out string upper, out string lower, out string left, out string right)
+		{
+			AreaTypeData t = Type(name) ?? new AreaTypeData { Name = name };
+			description = t.Description; isArea = t.IsArea ? 1 : 0; upper = t.Upper; lower = t.Lower; left = t.Left; right = t.Right;
+		}
+
+		/// <summary>Adds the type (old name empty or not known) or changes it; a new name renames it in the sections' areas too.</summary>
+		public void SetAreaType(string oldName, string name, string description, string upper, string lower, string left, string right)
+		{
+			AreaTypeData t = Type(oldName ?? "");
+			if (t == null)
+				_group.AreaTypes.Add(t = new AreaTypeData());
+			else if (t.Name != name)
+				foreach (AreaData a in Sects().SelectMany(s => s.Areas).Where(a => a.AreaType == t.Name))
+					a.AreaType = name;
+			t.Name = name; t.Description = description; t.Upper = upper; t.Lower = lower; t.Left = left; t.Right = right;
+		}
+
+		public void RemoveAreaType(string name)
+		{
+			_group.AreaTypes.RemoveAll(t => t.Name == name);
+			_group.NullQSects.RemoveAll(n => n.Value == name);
+		}
+
+		public void GetAreaTypeBilling(string name, out string accountPos, out int negative, out double lengthWidth)
+		{
+			AreaTypeData t = Type(name) ?? new AreaTypeData();
+			accountPos = t.AccountPos; negative = t.Negative ? 1 : 0; lengthWidth = t.LengthWidth;
+		}
+
+		public void SetAreaTypeBilling(string name, string accountPos, int negative, double lengthWidth)
+		{
+			AreaTypeData t = Type(name);
+			if (t == null) return;
+			t.AccountPos = accountPos; t.Negative = negative != 0; t.LengthWidth = lengthWidth;
+		}
+
 		/// <summary>
-		/// Quantity of the area type along the group's axis by mean areas: for each two cross
-		/// sections in station order that both have it, (A1 + A2) / 2 times their distance.
+		/// Quantity of the area type along the group's axis by Elling's method: over the cross
+		/// sections that have it and the null sections (area 0) of the type, in station order,
+		/// (A1 k1 + A2 k2) / 2 times their distance, k = 1 - ys / R in a curve of radius R.
 		/// </summary>
 		public double GetAreaTypeSum(string areaType)
 		{
-			var qs = D.Sects.Where(s => !s.IsLSect && !s.Erased && s.AxisIndex == _group.AxisIndex).OrderBy(s => s.QSStation)
-				.Select(s => new { s.QSStation, A = s.Areas.Where(a => a.AreaType == areaType).ToList() })
-				.Where(x => x.A.Count > 0).ToList();
+			var qs = Sects().Where(s => s.Areas.Any(a => a.AreaType == areaType))
+				.Select(s =>
+				{
+					var l = s.Areas.Where(a => a.AreaType == areaType).ToList();
+					double area = l.Sum(a => a.Value);
+					double ys = area == 0 ? 0 : l.Sum(a => a.CenterX * a.Value) / area;
+					return new { s.QSStation, Ak = area * (s.Curve == 0 ? 1 : 1 - ys / s.Curve) };
+				})
+				.Concat(_group.NullQSects.Where(n => n.Value == areaType).Select(n => new { QSStation = n.Key, Ak = 0.0 }))
+				.OrderBy(x => x.QSStation).ToList();
 			double sum = 0;
 			for (int i = 1; i < qs.Count; i++)
-				sum += (qs[i - 1].A.Sum(a => a.Value) + qs[i].A.Sum(a => a.Value)) / 2 * (qs[i].QSStation - qs[i - 1].QSStation);
+				sum += (qs[i - 1].Ak + qs[i].Ak) / 2 * (qs[i].QSStation - qs[i - 1].QSStation);
 			return sum;
 		}
 
-		public void AddAccountPosition(string posNr, string description) { _group.AccountPositions.Add(posNr + " " + description); }
+		public string[] GetAccountPositions() { return _group.AccountPositions.ToArray(); }
+		public void AddAccountPosition(string posNr, string description) { _group.AccountPositions.Add(posNr + "|" + description); }
+
+		public void SetAccountPosition(string oldPosNr, string posNr, string description)
+		{
+			int i = _group.AccountPositions.FindIndex(p => p.Split('|')[0] == oldPosNr);
+			if (i < 0) return;
+			_group.AccountPositions[i] = posNr + "|" + description;
+			foreach (AreaTypeData t in _group.AreaTypes.Where(t => t.AccountPos == oldPosNr)) t.AccountPos = posNr;
+		}
+
+		public void RemoveAccountPosition(string posNr)
+		{
+			_group.AccountPositions.RemoveAll(p => p.Split('|')[0] == posNr);
+			foreach (AreaTypeData t in _group.AreaTypes.Where(t => t.AccountPos == posNr)) t.AccountPos = "";
+		}
+
+		public string[] GetNullQSects() { return _group.NullQSects.Select(n => n.Key.ToString("R", CultureInfo.InvariantCulture) + "|" + n.Value).ToArray(); }
+
+		public void AddNullQSect(double station, string areaType)
+		{
+			if (!_group.NullQSects.Any(n => n.Key == station && n.Value == areaType))
+				_group.NullQSects.Add(new KeyValuePair<double, string>(station, areaType));
+		}
+
+		public void RemoveNullQSect(double station, string areaType) { _group.NullQSects.RemoveAll(n => Math.Abs(n.Key - station) < 0.0005 && n.Value == areaType); }
 	}
 }

@@ -36,6 +36,7 @@ namespace Interop.C123YardXRXLib
 	{
 		void CallHelp(short topic);
 		void BreakCommand();
+		int GetPoint(IntPtr hwnd, out double x, out double y, out double z);
 	}
 
 	public interface I123Dwg
@@ -220,7 +221,7 @@ namespace Interop.C123YardXRXLib
 		void SetActiveLSect(int index);
 		void SetActiveQSect(int index);
 		void GetCurrentSectInfo(out short index, out int type);
-		int index { get; }
+		short index { get; }
 		string Description { get; set; }
 		int SortIndex { get; }
 		string AssociatedAxisDescription { get; }
@@ -245,8 +246,8 @@ namespace Interop.C123YardXRXLib
 		string[] GetTerrains();
 		void SetTerrainDescription(string name, string description);
 		short GetQSectLSectTerrainCount();
-		void GetQSectLSectTerrain(short i, out int lsectIndex, out string lsectDescription, out string terrainName,
-			out string terrainDescription, out int draw, out int ownHeight, out double heightOffset);
+		void GetQSectLSectTerrain(short i, out short lsectIndex, out string terrainName, out string text,
+			out string lsectText, out int draw, out short drawType, out double parameter);
 		string[] GetTableRows();
 		short VisibleRowCount { get; }
 		void MoveRow(string row, short down);
@@ -256,12 +257,13 @@ namespace Interop.C123YardXRXLib
 		string[] GetAreaTypes();
 		string[] GetLengthTypes();
 		string[] GetAreas();
-		string AddArea(string type);
+		string AddAreaFromDwg(IntPtr hwnd);
 		void RemoveArea(string name);
 		string[] GetCustomProps();
 		string AddCustomProp(double station);
+		int PickStation(IntPtr hwnd, out double station);
 		void EraseCustomProp(string name);
-		string AddTerrain();
+		string AddTerrain(IntPtr hwnd);
 		void RemoveTerrain(string name);
 		string AddNewTerrainFromPolyline(string handle, string description, object number);
 		void Update();
@@ -325,10 +327,12 @@ namespace Interop.C123YardXRXLib
 		string OtherTerrainForHeightDiff { get; set; }
 		short Draw { get; }
 		double Height { get; set; }
-		void GetReasons(out int r0, out int r1, out int r2, out int r3, out int r4, out int r5, out int r6, out int r7);
-		void SetReasons(int r0, int r1, int r2, int r3, int r4, int r5, int r6, int r7);
-		void GetHeightDiffDetails(out int mode, out double value);
-		void SetHeightDiffDetails(int mode, double value);
+		short Precision { get; set; }
+		short BorderStyle { get; set; }
+		void GetReasons(out short r0, out short r1, out short r2, out short r3, out short r4, out short r5, out short r6, out short r7);
+		void SetReasons(short r0, short r1, short r2, short r3, short r4, short r5, short r6, short r7);
+		void GetHeightDiffDetails(out short mode, out double value);
+		void SetHeightDiffDetails(short mode, double value);
 		void GetDimensions(out C123COMPoint3d topLeft, out double width, out double height, out double textDistance);
 	}
 
@@ -339,12 +343,25 @@ namespace Interop.C123YardXRXLib
 		void SetProp(string name);
 		double Station { get; set; }
 		string Text { get; set; }
+		string HeightRef { get; set; }
+		double Height { get; set; }
+		int DrawAtAxis { get; set; }
 	}
 
 	public interface I123QSectArea
 	{
 		void SetActiveArea(string name);
+		string Name { get; }
 		string AreaType { get; set; }
+		int Closed { get; }
+		int Real { get; }
+		double Value { get; }
+		double CenterX { get; }
+		short VertexCount { get; }
+		void GetVertex(short index, out double x, out double y);
+		void InsertVertex(short afterIndex);
+		void RemoveVertex(short index);
+		int PickVertexPosition(IntPtr hwnd, short index);
 		int CanUpdateFromDwg();
 		void UpdateFromDwg();
 	}
@@ -354,8 +371,21 @@ namespace Interop.C123YardXRXLib
 		void SetActive(short index);
 		short[] GetAxes();
 		string GetAxisDescription(short index);
+		int[] GetQSects();
+		string[] GetAreaTypeNames();
+		void GetAreaType(string name, out string description, out int isArea, out string upper, out string lower, out string left, out string right);
+		void SetAreaType(string oldName, string name, string description, string upper, string lower, string left, string right);
+		void RemoveAreaType(string name);
+		void GetAreaTypeBilling(string name, out string accountPos, out int negative, out double lengthWidth);
+		void SetAreaTypeBilling(string name, string accountPos, int negative, double lengthWidth);
 		double GetAreaTypeSum(string areaType);
+		string[] GetAccountPositions();
 		void AddAccountPosition(string posNr, string description);
+		void SetAccountPosition(string oldPosNr, string posNr, string description);
+		void RemoveAccountPosition(string posNr);
+		string[] GetNullQSects();
+		void AddNullQSect(double station, string areaType);
+		void RemoveNullQSect(double station, string areaType);
 	}
 }
 

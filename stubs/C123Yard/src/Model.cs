@@ -295,12 +295,14 @@ namespace C123Yard
 		}
 	}
 
+	/// <summary>A terrain of a longitudinal section (index -1: of the cross section itself) shown in a cross section.</summary>
 	public class LSectTerrainRef
 	{
-		public int LSectIndex;
-		public string LSectDescription, TerrainName, TerrainDescription;
-		public int Draw, OwnHeight;
-		public double HeightOffset;
+		public short LSectIndex;
+		public string TerrainName, Text, LSectText;
+		public int Draw;
+		public short DrawType;
+		public double Parameter;
 	}
 
 	public class TerrainData
@@ -318,8 +320,9 @@ namespace C123Yard
 		public int TypeInt;
 		public short Draw;
 		public double Height = 1;
-		public int[] Reasons = new int[8];
-		public int HeightDiffMode;
+		public short Precision = 2, BorderStyle;
+		public short[] Reasons = new short[8];
+		public short HeightDiffMode;
 		public double HeightDiffValue;
 	}
 
@@ -328,6 +331,24 @@ namespace C123Yard
 		public string Name, AreaType;
 		public double Value;
 		public bool Closed = true;
+		public bool Real = true;
+
+		/// <summary>Distance of the area's centre of gravity from the axis (x of the vertices' centroid).</summary>
+		public double CenterX
+		{
+			get
+			{
+				double a = 0, cx = 0;
+				for (int i = 0; i < Vertices.Count; i++)
+				{
+					double[] p = Vertices[i], q = Vertices[(i + 1) % Vertices.Count];
+					double c = p[0] * q[1] - q[0] * p[1];
+					a += c;
+					cx += (p[0] + q[0]) * c;
+				}
+				return a == 0 ? 0 : cx / (3 * a);
+			}
+		}
 		public List<double[]> Vertices = new List<double[]>();
 		/// <summary>Polyline handle in the drawing the area was taken from (UpdateFromDwg).</summary>
 		public long SourcePolyline;
@@ -335,17 +356,29 @@ namespace C123Yard
 
 	public class PropData
 	{
-		public string Name, Text;
-		public double Station;
+		public string Name, Text, HeightRef = "*GRADIENT";
+		public double Station, Height;
+		public int DrawAtAxis;
 	}
 
-	/// <summary>Quantities of one axis group: its area types, billing positions.</summary>
+	/// <summary>Quantities of one axis group: its area types, billing positions ("nr|description"), null sections.</summary>
 	public class AxisGroupData
 	{
 		public short Index;
 		public string Description;
 		public int AxisIndex;
+		public List<AreaTypeData> AreaTypes = new List<AreaTypeData>();
 		public List<string> AccountPositions = new List<string>();
+		/// <summary>Null sections: station and area type.</summary>
+		public List<KeyValuePair<double, string>> NullQSects = new List<KeyValuePair<double, string>>();
+	}
+
+	/// <summary>An area type (REB 21.013): bounding terrains, billing position, sign, width for lengths.</summary>
+	public class AreaTypeData
+	{
+		public string Name, Description = "", Upper = "", Lower = "", Left = "", Right = "", AccountPos = "";
+		public bool IsArea = true, Negative;
+		public double LengthWidth;
 	}
 
 	public class BlockRefData
