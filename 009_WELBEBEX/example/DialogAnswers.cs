@@ -10,7 +10,7 @@ using System.Windows.Forms;
 
 namespace C123Yard.Examples
 {
-	public static class DialogAnswers
+	internal static class DialogAnswers
 	{
 		/// <summary>Answers (a string or an Action&lt;Form&gt;) taken before the input is read.</summary>
 		public static readonly Queue<object> Queue = new Queue<object>();
