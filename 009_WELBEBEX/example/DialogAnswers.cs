@@ -17,6 +17,8 @@ namespace C123Yard.Examples
 		/// <summary>Where further answers are read, one a line; none: the form is cancelled.</summary>
 		public static TextReader Input;
 		static readonly HashSet<Form> answered = new HashSet<Form>();
+		/// <summary>File dialogs answered, with their file name: one still open on a later pass is answered again.</summary>
+		static readonly Dictionary<Form, string> fileAnswers = new Dictionary<Form, string>();
 
 		public static void Attach()
 		{
@@ -27,6 +29,11 @@ namespace C123Yard.Examples
 		static void OnIdle(object sender, EventArgs e)
 		{
 			answered.RemoveWhere(f => f.IsDisposed);
+			foreach (Form form in fileAnswers.Keys.ToList())
+				if (form.IsDisposed || !form.Visible)
+					fileAnswers.Remove(form);
+				else
+					Answer(form, fileAnswers[form]);
 			foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
 			{
 				if (!form.Modal || !form.Visible || answered.Contains(form))
@@ -59,6 +66,7 @@ namespace C123Yard.Examples
 				else
 				{
 					fileName.Text = answer;
+					fileAnswers[form] = answer;
 					form.AcceptButton.PerformClick();
 				}
 				return;

@@ -415,6 +415,8 @@ namespace WELBEBEX {
             var items = side == Side.Left ? lstLeftXSlope : lstRightXSlope;
             // The loop stops at one vertex, since the last one cannot be removed.
             while (items.Items.Count > 1) {
+                // RemoveVertex removes the selected vertex; without a selection it removes nothing.
+                items.SelectedIndex = items.Items.Count - 1;
                 RemoveVertex(side == Side.Left);
             }
         }
@@ -432,6 +434,8 @@ namespace WELBEBEX {
 
             // Remove all items except the first. Note that we cannot remove the last one.
             while (items.Items.Count > 1) {
+                // RemoveVertex removes the selected vertex; without a selection it removes nothing.
+                items.SelectedIndex = items.Items.Count - 1;
                 RemoveVertex(left); 
             }
 

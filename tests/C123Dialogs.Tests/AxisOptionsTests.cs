@@ -1,0 +1,56 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using C123Yard;
+using C123Yard.Examples;
+using WELBEBEX;
+using Xunit;
+
+namespace C123Dialogs.Tests
+{
+    /// <summary>009 job 1: axis options (CDlg123AXOPT): general data, road widths and cross slopes with their files.</summary>
+    public class AxisOptionsTests
+    {
+        [Fact]
+        public void GeneralDataAndWidthsAndSlopesThroughTheirFiles()
+        {
+            YardDrawing d = WelbebexModule.CreateDrawing();
+            string widthsOut = Path.Combine(Ui.Dir, "achse.WDH"), widthsIn = Path.Combine(Ui.Dir, "neu.WDH");
+            string slopesOut = Path.Combine(Ui.Dir, "achse.QNG"), slopesIn = Path.Combine(Ui.Dir, "neu.QNG");
+            File.Delete(widthsOut);
+            File.Delete(slopesOut);
+            File.WriteAllLines(widthsIn, new[] { "Neu", "L 0 2.75 1", "L 120 4 5", "L 50 3.25 1", "R 0 3 1" });
+            File.WriteAllLines(slopesIn, new[] { "Neu", "L 0 0.025", "L 60 0.04" });
+
+            var dlg = new CDlg123AXOPT(new ComManager());
+            Ui.Show(dlg, Ui.Do(f =>
+            {
+                Ui.Text(f, "txtDescription", "Hauptachse");
+                Ui.Text(f, "txtRefStation", "10");
+                Ui.Get<CheckBox>(f, "chkDraw2dEdge").Checked = true;
+                var tabs = Ui.Get<TabControl>(f, "tabMain");
+                tabs.SelectedTab = Ui.Get<TabPage>(f, "tabWidth");
+                Control widths = Ui.Get<Control>(f, "usrWidths");
+                Ui.Click(widths, "buttonExport");
+                Ui.Click(widths, "buttonImport");
+                tabs.SelectedTab = Ui.Get<TabPage>(f, "tabXSlope");
+                Control slopes = Ui.Get<Control>(f, "usrCrossSlopes");
+                Ui.Click(slopes, "buttonExport");
+                Ui.Click(slopes, "buttonImport");
+                Ui.Click(f, "btnOk");
+            }), widthsOut, widthsIn, slopesOut, slopesIn);
+            Ui.ThrowErrors();
+
+            AxisData a = d.Axes[0];
+            Assert.Equal("Hauptachse", a.Description);
+            Assert.Equal(10, a.StartStation);
+            Assert.True(a.Draw2dEdges);
+            Assert.Equal(new[] { "Hauptachse", "L 0 3 1", "L 200 3.5 1", "R 0 3 1", "R 200 3.5 1" }, File.ReadAllLines(widthsOut));
+            Assert.Equal(new[] { "0 2.75 1", "50 3.25 1", "120 4 5" }, a.Widths[0].Select(v => string.Join(" ", v)));
+            Assert.Equal(new[] { "0 3 1" }, a.Widths[1].Select(v => string.Join(" ", v)));
+            Assert.Equal(new[] { "Hauptachse", "L 0 0.025 0", "L 100 0.025 0", "R 0 -0.025 0", "R 100 -0.025 0" }, File.ReadAllLines(slopesOut));
+            Assert.Equal(new[] { "0 0.025", "60 0.04" }, a.Slopes[0].Select(v => string.Join(" ", v)));
+            Assert.Equal(2, a.Slopes[1].Count);
+        }
+    }
+}
