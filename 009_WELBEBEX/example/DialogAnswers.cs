@@ -41,7 +41,9 @@ namespace C123Yard.Examples
 				answered.Add(form);
 				form.VisibleChanged += (s, a) => { if (!form.Visible) answered.Remove(form); };
 				object answer = Queue.Count > 0 ? Queue.Dequeue() : Input != null ? Input.ReadLine() : null;
-				Console.WriteLine("Dialog \"" + form.Text + "\": " + (answer as string ?? (answer == null ? "*cancel*" : "(action)")));
+				var text = form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+				string title = form.Text.Length > 0 ? form.Text : text != null ? (string)text.GetValue(form) : "";
+				Console.WriteLine("Dialog \"" + title + "\": " + (answer as string ?? (answer == null ? "*cancel*" : "(action)")));
 				var action = answer as Action<Form>;
 				if (action != null)
 					action(form);

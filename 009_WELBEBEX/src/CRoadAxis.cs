@@ -7,7 +7,7 @@ namespace WELBEBEX
 	/// <summary>
 	/// The active road axis of the drawing, through the module's road-axis object: its data, its
 	/// road widths and cross slopes left and right (vertices by station), and picks in the drawing
-	/// (the dialog hides while the user picks).
+	/// (the form's window handed to the module).
 	/// </summary>
 	public class CRoadAxis
 	{
@@ -34,9 +34,7 @@ namespace WELBEBEX
 
 		static bool Picked(Form form, Func<IntPtr, int> pick)
 		{
-			form.Hide();
-			try { return pick(form.Handle) != 0; }
-			finally { form.Show(); }
+			return pick(form.Handle) != 0;
 		}
 
 		public bool PickStation(Form form, out double dStation)

@@ -107,17 +107,13 @@ namespace WELBEBEX
 
 		public bool PickRoadAxis(Form form, out int iIndex)
 		{
-			form.Hide();
-			try { iIndex = IDwg.PickRoadAxis(form.Handle); }
-			finally { form.Show(); }
+			iIndex = IDwg.PickRoadAxis(form.Handle);
 			return iIndex >= 0;
 		}
 
 		public bool PickSurface(Form form, out int iIndex)
 		{
-			form.Hide();
-			try { iIndex = IDwg.PickSurface(form.Handle); }
-			finally { form.Show(); }
+			iIndex = IDwg.PickSurface(form.Handle);
 			return iIndex >= 0;
 		}
 

@@ -1383,10 +1383,12 @@ namespace C123GUI
                         if (!pArea._bReal)
                             continue;
                         w.WriteLine((pArea._bClosed ? "Fläche" : "Länge") + "\t" + pArea._strType + "\t" + pArea._dValue.ToString("#0.000"));
-                        var lv = new ListView();
-                        pArea.UpdateVertexListView(lv);
-                        foreach (ListViewItem itm in lv.Items)
-                            w.WriteLine("\t" + itm.Text + "\t" + itm.SubItems[1].Text + "\t" + itm.SubItems[2].Text);
+                        using (var lv = new ListView())
+                        {
+                            pArea.UpdateVertexListView(lv);
+                            foreach (ListViewItem itm in lv.Items)
+                                w.WriteLine("\t" + itm.Text + "\t" + itm.SubItems[1].Text + "\t" + itm.SubItems[2].Text);
+                        }
                     }
                 }
             }

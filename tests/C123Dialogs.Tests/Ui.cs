@@ -24,13 +24,26 @@ namespace C123Dialogs.Tests
             }
         }
 
-        internal static DialogResult Show(Form form, params object[] answers)
+        /// <summary>The answers for the modal windows that open next.</summary>
+        internal static void Answers(params object[] answers)
         {
             DialogAnswers.Queue.Clear();
             foreach (object a in answers)
                 DialogAnswers.Queue.Enqueue(a);
             DialogAnswers.Input = null;
             DialogAnswers.Attach();
+        }
+
+        /// <summary>Runs a handler of a form that is not shown (e.g. btnOk_Click), as its control would.</summary>
+        internal static void Call(object form, string handler)
+        {
+            form.GetType().GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(form, new object[] { null, EventArgs.Empty });
+        }
+
+        internal static DialogResult Show(Form form, params object[] answers)
+        {
+            Answers(answers);
             Exception failure = null;
             var watchdog = new Timer { Interval = 30000 };
             watchdog.Tick += (s, e) =>
@@ -51,6 +64,8 @@ namespace C123Dialogs.Tests
             {
                 watchdog.Stop();
                 watchdog.Dispose();
+                // an undisposed form's double buffer is finalized later, which Mono's X11 driver does not survive
+                form.Dispose();
             }
             if (failure != null)
                 throw failure;
