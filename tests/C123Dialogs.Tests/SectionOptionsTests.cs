@@ -1,0 +1,114 @@
+using System.Linq;
+using System.Windows.Forms;
+using C123GUI;
+using C123Yard;
+using C123Yard.Examples;
+using Xunit;
+
+namespace C123Dialogs.Tests
+{
+    /// <summary>015 job 3: section options (dlgSectOpt) of a cross section: general data, terrains, rows, areas, several stations at once.</summary>
+    public class SectionOptionsTests
+    {
+        static Control Tab(Form f, string tab, string control)
+        {
+            var tabs = Ui.Get<TabControl>(f, "tabMain");
+            tabs.SelectedTab = Ui.Get<TabPage>(f, tab);
+            return Ui.Get<Control>(f, control);
+        }
+
+        static void SelectTerrain(Control terr, string description)
+        {
+            var list = Ui.Get<ListBox>(terr, "lstTerrains");
+            list.SelectedIndex = list.Items.Cast<object>().ToList().FindIndex(o => o.ToString() == description);
+        }
+
+        [Fact]
+        public void GeneralTerrainsAndRowsWithATerrainAddedAndRemovedAtStations()
+        {
+            YardDrawing d = C123GuiModule.CreateDrawing();
+            foreach (int i in Enumerable.Range(0, 3))
+                d.Picks.Enqueue(new[] { 81.0 });
+            var opt = new C123SECTOPT();
+            var dlg = new dlgSectOpt();
+            dlg.Initialize(ref opt);
+            Ui.Show(dlg,
+                Ui.Do(f =>
+                {
+                    Ui.Text(Ui.Get<Control>(f, "usrGenTab"), "txtScaleFactor", "2.5");
+                    Control terr = Tab(f, "tabTerrains", "usrTerrTab");
+                    SelectTerrain(terr, "Planum");
+                    Ui.Text(terr, "txtDescription", "Planum neu");
+                    Ui.Text(terr, "txtDA66Code", "25");
+                    Ui.Click(terr, "ButtonAddTerrainMulti");
+                    SelectTerrain(terr, "Oberboden");
+                    Ui.Click(terr, "ButtonDeleteMulti");
+                    Control rows = Tab(f, "tabRows", "usrRowTab");
+                    Ui.Get<ListView>(rows, "lstOtherRows").Items[0].Selected = true;
+                    Ui.Click(rows, "btnRowVisible");
+                    Ui.Click(f, "btnOk");
+                }),
+                Ui.Do(m =>
+                {
+                    // codes 10 and 25 are taken: the first free step of 10 is 20
+                    Assert.Equal("20", Ui.Get<TextBox>(m, "TextBoxLevelline").Text);
+                    Ui.Text(m, "TextBoxName", "Oberboden");
+                    Ui.Click(m, "ButtonOk");
+                }),
+                Ui.Do(m =>
+                {
+                    Assert.Equal("Oberboden", Ui.Get<TextBox>(m, "TextBoxName").Text);
+                    var profiles = Ui.Get<ListBox>(m, "ListBoxProfiles");
+                    profiles.SelectedItems.Remove(profiles.Items[0]);
+                    Ui.Click(m, "ButtonOk");
+                }));
+            Ui.ThrowErrors();
+
+            SectData s0 = d.Sects[0];
+            Assert.Equal(2.5, s0.ScaleFactor);
+            TerrainData planum = s0.Terrains.Single(t => t.Name == "TERR_1");
+            Assert.Equal("Planum neu", planum.Description);
+            Assert.Equal("25", planum.BorderlineNumber);
+            // added at the three stations from the picked line, removed again but at the first
+            TerrainData added = s0.Terrains.Single(t => t.Description == "Oberboden");
+            Assert.Equal("20", added.BorderlineNumber);
+            Assert.Equal(5, added.Vertices.Count);
+            Assert.All(d.Sects.Where(x => !x.IsLSect).Skip(1), s => Assert.Equal(new[] { "TERR_0", "TERR_1" }, s.Terrains.Select(t => t.Name)));
+            Assert.All(s0.Rows, r => Assert.Equal(1, r.Draw));
+        }
+
+        [Fact]
+        public void AreaAddedFromTheDrawingAndToTheOtherStations()
+        {
+            YardDrawing d = C123GuiModule.CreateDrawing();
+            foreach (int i in Enumerable.Range(0, 4))
+                d.Picks.Enqueue(new[] { 81.0 });
+            var opt = new C123SECTOPT();
+            var dlg = new dlgSectOpt();
+            dlg.Initialize(ref opt);
+            Ui.Show(dlg,
+                Ui.Do(f =>
+                {
+                    Control areas = Tab(f, "tabAreas", "usrAreaTab");
+                    Ui.Click(areas, "btnAddArea");
+                    var list = Ui.Get<ListView>(areas, "lstAreas");
+                    Assert.Equal(2, list.Items.Count);
+                    list.Items[1].Selected = true;
+                    Ui.Get<ComboBox>(areas, "cmbAreaType").Text = "Auftrag";
+                    Ui.Click(areas, "ButtonAddAreaMulti");
+                    Ui.Click(f, "btnOk");
+                }),
+                Ui.Do(m =>
+                {
+                    var profiles = Ui.Get<ListBox>(m, "ListBoxProfiles");
+                    profiles.SelectedItems.Remove(profiles.Items[0]);
+                    Ui.Click(m, "ButtonOk");
+                }));
+            Ui.ThrowErrors();
+
+            Assert.Equal(new[] { "Abtrag 10", "Auftrag 4" }, d.Sects[0].Areas.Select(a => a.AreaType + " " + a.Value));
+            Assert.Equal(new[] { "Abtrag 12", "Auftrag 4", "Auftrag 4" }, d.Sects[1].Areas.Select(a => a.AreaType + " " + a.Value));
+            Assert.Equal(3, d.Sects[2].Areas.Count(a => a.AreaType == "Auftrag") + d.Sects[2].Areas.Count(a => a.AreaType == "Abtrag"));
+        }
+    }
+}
