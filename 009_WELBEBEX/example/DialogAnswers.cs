@@ -26,6 +26,13 @@ namespace C123Yard.Examples
 			Application.Idle += OnIdle;
 		}
 
+		public static void Detach()
+		{
+			Application.Idle -= OnIdle;
+			answered.Clear();
+			fileAnswers.Clear();
+		}
+
 		static void OnIdle(object sender, EventArgs e)
 		{
 			answered.RemoveWhere(f => f.IsDisposed);

@@ -34,6 +34,12 @@ namespace C123Dialogs.Tests
             DialogAnswers.Attach();
         }
 
+        /// <summary>No more answers: modal windows of other tests in this process are left alone.</summary>
+        internal static void Done()
+        {
+            DialogAnswers.Detach();
+        }
+
         /// <summary>Runs a handler of a form that is not shown (e.g. btnOk_Click), as its control would.</summary>
         internal static void Call(object form, string handler)
         {
@@ -66,6 +72,7 @@ namespace C123Dialogs.Tests
                 watchdog.Dispose();
                 // an undisposed form's double buffer is finalized later, which Mono's X11 driver does not survive
                 form.Dispose();
+                DialogAnswers.Detach();
             }
             if (failure != null)
                 throw failure;

@@ -90,6 +90,7 @@ namespace C123Dialogs.Tests
             Ui.Call(f, "btnRowCols_Click");
             Ui.Call(f, "btnOk_Click");
             f.Dispose();
+            Ui.Done();
             Ui.ThrowErrors();
 
             var q = mgr.IQSectMultiInsert;
