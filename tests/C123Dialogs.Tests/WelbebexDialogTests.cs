@@ -146,6 +146,40 @@ namespace C123Dialogs.Tests
         }
 
         [Fact]
+        public void SegmentLabelsOfAPolyline()
+        {
+            YardDrawing d = WelbebexModule.CreateDrawing();
+            var roles = new System.Collections.Generic.Dictionary<string, string> { { "Nummerierung", "NR" }, { "2D-Länge des Segments", "STATION" }, { "Neigung", "HOEHE" } };
+            Ui.Show(new Dlg123POLYSEG(new ComManager(), 0x2A, new double[0]), Ui.Do(f =>
+            {
+                Select(Ui.Get<ComboBox>(f, "cmbBlocks"), "KOTE");
+                var functions = Ui.Get<ListBox>(f, "lstAttributeFunctions");
+                for (int i = 0; i < functions.Items.Count; i++)
+                {
+                    functions.SelectedIndex = i;
+                    string attr;
+                    var cmb = Ui.Get<ComboBox>(f, "cmbAttributes");
+                    if (roles.TryGetValue(functions.Items[i].ToString(), out attr))
+                        Select(cmb, attr);
+                    else
+                        cmb.SelectedIndex = 0;
+                    Ui.Get<ComboBox>(f, "cmbPrecision").SelectedIndex = 1;
+                    Ui.Get<ComboBox>(f, "cmbSign").SelectedIndex = 1;
+                    Ui.Get<ComboBox>(f, "cmbScale").SelectedIndex = 0;
+                    Ui.Text(f, "txtValue", i == 0 ? "1" : "0");
+                }
+                functions.SelectedIndex = 0;
+                Ui.Get<ComboBox>(f, "cmbOffsetType").SelectedIndex = 0;
+                Ui.Click(f, "btnOk");
+            }));
+            Ui.ThrowErrors();
+
+            // segments of the 3D polyline (0,0,100) (10,0,101) (20,0,100.5): 2D length 10, slope +10 % and -5 %
+            var labels = d.BlockRefs.Where(r => r.Block == "KOTE").Select(r => r.X + " " + r.Attributes["NR"] + " " + r.Attributes["STATION"] + " " + r.Attributes["HOEHE"]);
+            Assert.Equal(new[] { "5 1 10.0 10.0", "15 2 10.0 -5.0" }, labels);
+        }
+
+        [Fact]
         public void LinesOverBlocksAndTheirDuplicateCheck()
         {
             YardDrawing d = WelbebexModule.CreateDrawing();
