@@ -78,6 +78,35 @@ namespace C123Dialogs.Tests
         }
 
         [Fact]
+        public void LongitudinalSectionGeneralDataAndARowHidden()
+        {
+            YardDrawing d = C123GuiModule.CreateDrawing();
+            SectData ls = d.ActiveSect = d.Sects.First(s => s.IsLSect);
+            var opt = new C123SECTOPT();
+            Assert.True(opt.IsLSect);
+            var dlg = new dlgSectOpt();
+            dlg.Initialize(ref opt);
+            Ui.Show(dlg, Ui.Do(f =>
+            {
+                Assert.Null(f.Controls.Find("tabAreas", true).FirstOrDefault(c => c.Parent != null && c.Parent.Name == "tabMain"));
+                Control gen = Ui.Get<Control>(f, "usrGenTab");
+                Ui.Text(gen, "txtDescription", "LS Hauptachse");
+                Ui.Text(gen, "txtHeightFactor", "10");
+                Ui.Get<CheckBox>(gen, "chkHasDescriptionAxis").Checked = true;
+                Control rows = Tab(f, "tabRows", "usrRowTab");
+                Ui.Get<ListView>(rows, "lstVisibleRows").Items[0].Selected = true;
+                Ui.Click(rows, "btnRowInvisible");
+                Ui.Click(f, "btnOk");
+            }));
+            Ui.ThrowErrors();
+
+            Assert.Equal("LS Hauptachse", ls.Description);
+            Assert.Equal(10, ls.HeightFactor);
+            Assert.Equal(-1, ls.HasAxisDescription);
+            Assert.Equal(0, ls.Rows.Single().Draw);
+        }
+
+        [Fact]
         public void AreaAddedFromTheDrawingAndToTheOtherStations()
         {
             YardDrawing d = C123GuiModule.CreateDrawing();
