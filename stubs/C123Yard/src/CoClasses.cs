@@ -38,7 +38,6 @@ namespace Interop.C123YardXRXLib
 		public short GetCurrentAreaProofIndex() { return D.CurrentAreaProof; }
 		public short[] GetRoadAxes() { return D.Axes.Where(a => !a.Erased).Select(a => a.Index).ToArray(); }
 		public short[] GetSurfaces() { return Enumerable.Range(0, D.Surfaces.Count).Select(i => (short)i).ToArray(); }
-		public string GetSurfaceDescription(short index) { return index >= 0 && index < D.Surfaces.Count ? D.Surfaces[index] : null; }
 		public short[] GetAreaProofs() { return D.AreaProofs.Where(a => !a.Erased).Select(a => a.Index).ToArray(); }
 		public object GetBlockNames() { return D.Blocks.Keys.ToArray(); }
 		public object GetBlockAttributes(string block)

@@ -49,7 +49,6 @@ namespace Interop.C123YardXRXLib
 		short GetCurrentAreaProofIndex();
 		short[] GetRoadAxes();
 		short[] GetSurfaces();
-		string GetSurfaceDescription(short index);
 		short[] GetAreaProofs();
 		object GetBlockNames();
 		object GetBlockAttributes(string block);
