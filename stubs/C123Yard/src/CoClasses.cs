@@ -11,6 +11,15 @@ namespace Interop.C123YardXRXLib
 	{
 		public void CallHelp(short topic) { Yard.Drawing.HelpTopics.Add(topic); }
 		public void BreakCommand() { Yard.Drawing.Messages.Add("*Cancel*"); }
+
+		public int GetPoint(IntPtr hwnd, out double x, out double y, out double z)
+		{
+			double[] p = Yard.Drawing.Pick();
+			x = p == null ? 0 : p[0];
+			y = p == null ? 0 : p[1];
+			z = p != null && p.Length > 2 ? p[2] : 0;
+			return p == null ? 0 : 1;
+		}
 	}
 
 	public class CoDwgClass : CoDwg
@@ -29,7 +38,6 @@ namespace Interop.C123YardXRXLib
 		public short GetCurrentAreaProofIndex() { return D.CurrentAreaProof; }
 		public short[] GetRoadAxes() { return D.Axes.Where(a => !a.Erased).Select(a => a.Index).ToArray(); }
 		public short[] GetSurfaces() { return Enumerable.Range(0, D.Surfaces.Count).Select(i => (short)i).ToArray(); }
-		public string GetSurfaceDescription(short index) { return index >= 0 && index < D.Surfaces.Count ? D.Surfaces[index] : null; }
 		public short[] GetAreaProofs() { return D.AreaProofs.Where(a => !a.Erased).Select(a => a.Index).ToArray(); }
 		public object GetBlockNames() { return D.Blocks.Keys.ToArray(); }
 		public object GetBlockAttributes(string block)
@@ -152,7 +160,7 @@ namespace Interop.C123YardXRXLib
 		public bool Draw2dEdges { get { return A.Draw2dEdges; } set { A.Draw2dEdges = value; } }
 		public bool Draw3dEdges { get { return A.Draw3dEdges; } set { A.Draw3dEdges = value; } }
 		public bool DrawGradientSpiders { get { return A.DrawGradientSpiders; } set { A.DrawGradientSpiders = value; } }
-		public bool CalcEdgeDistance { get { return A.CalcEdgeDistance; } set { A.CalcEdgeDistance = value; } }
+		public double CalcEdgeDistance { get { return A.CalcEdgeDistance; } set { A.CalcEdgeDistance = value; } }
 		public ERoadCrossSlopeEditMode CrossSlopeEditMode { get { return A.CrossSlopeEditMode; } set { A.CrossSlopeEditMode = value; } }
 		public void Update() { A.Updates++; }
 		public void ZoomExtents() { }
@@ -196,6 +204,25 @@ namespace Interop.C123YardXRXLib
 				value = (p[2] - A.ZAt(station)) / width;
 				flags = 1;
 			}
+			return 1;
+		}
+
+		/// <summary>
+		/// The pick gives the station and the point's offset from the axis (left negative); flags bit 1:
+		/// an offset was found, bit 2: the point has a height (z).
+		/// </summary>
+		public int PickWidthStation(IntPtr hwnd, out double station, out double offset, out double z, out short flags,
+			short left, double refStation, double searchValue)
+		{
+			double[] p = D.Pick();
+			station = offset = z = 0;
+			flags = 0;
+			if (p == null) return 0;
+			double off;
+			station = A.StationOf(p[0], p[1], out off);
+			offset = -off;
+			flags = (short)((off != 0 ? 1 : 0) | (p.Length > 2 ? 2 : 0));
+			z = p.Length > 2 ? p[2] : 0;
 			return 1;
 		}
 
@@ -340,7 +367,7 @@ namespace Interop.C123YardXRXLib
 		public bool DrawPerimeterValue { get { return A.DrawPerimeterValue; } set { A.DrawPerimeterValue = value; } }
 		public bool DrawTable { get { return A.DrawTable; } set { A.DrawTable = value; } }
 		public bool DrawVertices { get { return A.DrawVertices; } set { A.DrawVertices = value; } }
-		public double FrameWidth { get { return A.FrameWidth; } set { A.FrameWidth = value; } }
+		public string FrameWidth { get { return A.FrameWidth; } set { A.FrameWidth = value; } }
 		public short AreaValueDecimals { get { return A.AreaValueDecimals; } set { A.AreaValueDecimals = value; } }
 		public short PerimeterValueDecimals { get { return A.PerimeterValueDecimals; } set { A.PerimeterValueDecimals = value; } }
 		public short VertexDecimals { get { return A.VertexDecimals; } set { A.VertexDecimals = value; } }
@@ -353,7 +380,14 @@ namespace Interop.C123YardXRXLib
 		public int VertexCount { get { return A.Vertices.Count; } }
 		public double AreaValue { get { return A.Area; } }
 		public double PerimeterValue { get { return A.Perimeter; } }
-		public void AddVertex(double x, double y) { A.Vertices.Add(new[] { x, y }); }
+		/// <summary>Inserts a vertex after the given one, halfway to the next (the first, when closed).</summary>
+		public void AddVertex(int afterIndex)
+		{
+			var v = A.Vertices;
+			if (afterIndex < 0 || afterIndex >= v.Count) return;
+			double[] p = v[afterIndex], q = afterIndex + 1 < v.Count ? v[afterIndex + 1] : A.Closed ? v[0] : null;
+			v.Insert(afterIndex + 1, q == null ? new[] { p[0], p[1] } : new[] { (p[0] + q[0]) / 2, (p[1] + q[1]) / 2 });
+		}
 
 		public bool GetVertex(int index, out double x, out double y)
 		{
@@ -365,6 +399,45 @@ namespace Interop.C123YardXRXLib
 
 		public void RemoveVertex(int index) { if (index >= 0 && index < A.Vertices.Count) A.Vertices.RemoveAt(index); }
 		public bool PickOrigin() { double[] p = D.Pick(); if (p != null) A.Origin = p; return p != null; }
+
+		/// <summary>One origin for the areas (indices separated by blanks), the same offset for each.</summary>
+		public bool PickOriginMultiple(string indices)
+		{
+			double[] p = D.Pick();
+			if (p == null) return false;
+			foreach (AreaProofData a in Areas(indices)) a.Origin = p;
+			return true;
+		}
+
+		IEnumerable<AreaProofData> Areas(string indices)
+		{
+			return indices.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)
+				.Select(i => D.AreaProofs.FirstOrDefault(a => a.Index == int.Parse(i))).Where(a => a != null);
+		}
+
+		/// <summary>
+		/// Writes the area proof as text (of the areas listed in indices, separated by blanks, or of the
+		/// active one): per area its description, its vertices numbered from the start index, area and
+		/// perimeter with their prefixes, suffixes and decimals.
+		/// </summary>
+		public void ExportToFile(string file, string indices)
+		{
+			var text = new System.Text.StringBuilder();
+			foreach (AreaProofData a in indices == null ? new[] { A } : Areas(indices))
+			{
+				text.AppendLine("Flächennachweis: " + a.Description);
+				string vf = "F" + a.VertexDecimals;
+				for (int i = 0; i < a.Vertices.Count; i++)
+				{
+					double[] v = a.Vertices[(i + a.StartIndexOffset) % a.Vertices.Count];
+					text.AppendLine((a.StartIndex + i) + "\t" + v[0].ToString(vf, CultureInfo.InvariantCulture) + "\t" + v[1].ToString(vf, CultureInfo.InvariantCulture));
+				}
+				text.AppendLine("Fläche: " + a.AreaValuePrefix + a.Area.ToString("F" + a.AreaValueDecimals, CultureInfo.InvariantCulture) + a.AreaValueSuffix);
+				text.AppendLine("Umfang: " + a.PerimeterValuePrefix + a.Perimeter.ToString("F" + a.PerimeterValueDecimals, CultureInfo.InvariantCulture) + a.PerimeterValueSuffix);
+				text.AppendLine();
+			}
+			System.IO.File.WriteAllText(file, text.ToString());
+		}
 
 		/// <summary>The pick's first value is the polyline's id; its vertices replace the area's.</summary>
 		public bool PickPolyline()
@@ -387,8 +460,8 @@ namespace Interop.C123YardXRXLib
 		public bool PickVertexPosition(int index)
 		{
 			double[] p = D.Pick();
-			if (p == null || index < 0 || index > A.Vertices.Count) return false;
-			A.Vertices.Insert(index, new[] { p[0], p[1] });
+			if (p == null || index < 0 || index >= A.Vertices.Count) return false;
+			A.Vertices[index] = new[] { p[0], p[1] };
 			return true;
 		}
 
@@ -544,7 +617,7 @@ namespace Interop.C123YardXRXLib
 
 	/// <summary>
 	/// Labels of a polyline's segments: a block at each segment's middle with numeric attributes by
-	/// type (2 2D length, 3 3D length, 4 slope, 5 delta Z), numbering and special texts.
+	/// type (2 2D length, 3 3D length, 4 slope as a ratio, 5 delta Z), numbering and special texts.
 	/// </summary>
 	public class Co123PolySegClass : LabelInserter, I123PolySeg
 	{
@@ -580,11 +653,13 @@ namespace Interop.C123YardXRXLib
 					switch ((int)n[0])
 					{
 						case 3: v = Math.Sqrt(l2 * l2 + dz * dz); break;
-						case 4: v = l2 == 0 ? 0 : dz / l2 * 100; break;
+						case 4: v = l2 == 0 ? 0 : dz / l2; break;
 						case 5: v = dz; break;
 						default: v = l2; break;
 					}
-					if ((int)n[5] != 0) v = Math.Abs(v);
+					// sign 0: without sign, 2: turned round; the scale (e.g. 100 for a slope in percent) and the correction
+					if ((int)n[5] == 0) v = Math.Abs(v);
+					if ((int)n[5] == 2) v = -v;
 					v = v * (double)n[6] + (double)n[7];
 					r.Attributes[(string)n[1]] = Format(v, (string)n[2], (string)n[3], (int)n[4]);
 				}
@@ -601,7 +676,7 @@ namespace Interop.C123YardXRXLib
 		void Activate(bool l, int index)
 		{
 			SectData s = D.FindSect(l, index);
-			if (s != null) { D.ActiveSect = s; D.ActiveTerrain = null; D.ActiveRow = null; D.ActiveArea = null; }
+			if (s != null) D.ActiveSect = s;
 		}
 
 		public void SetActiveLSect(int index) { Activate(true, index); }
@@ -613,7 +688,7 @@ namespace Interop.C123YardXRXLib
 			type = S == null ? -1 : S.IsLSect ? 1 : 0;
 		}
 
-		public int index { get { return S.Index; } }
+		public short index { get { return (short)S.Index; } }
 		public string Description { get { return S.Description; } set { S.Description = value; } }
 		public int SortIndex { get { return S.SortIndex; } }
 		public string AssociatedAxisDescription { get { AxisData a = D.Axis(S.AxisIndex); return a == null ? "" : a.Description; } }
@@ -645,12 +720,12 @@ namespace Interop.C123YardXRXLib
 
 		public short GetQSectLSectTerrainCount() { return (short)S.LSectTerrains.Count; }
 
-		public void GetQSectLSectTerrain(short i, out int lsectIndex, out string lsectDescription, out string terrainName,
-			out string terrainDescription, out int draw, out int ownHeight, out double heightOffset)
+		public void GetQSectLSectTerrain(short i, out short lsectIndex, out string terrainName, out string text,
+			out string lsectText, out int draw, out short drawType, out double parameter)
 		{
 			LSectTerrainRef r = S.LSectTerrains[i];
-			lsectIndex = r.LSectIndex; lsectDescription = r.LSectDescription; terrainName = r.TerrainName;
-			terrainDescription = r.TerrainDescription; draw = r.Draw; ownHeight = r.OwnHeight; heightOffset = r.HeightOffset;
+			lsectIndex = r.LSectIndex; terrainName = r.TerrainName; text = r.Text;
+			lsectText = r.LSectText; draw = r.Draw; drawType = r.DrawType; parameter = r.Parameter;
 		}
 
 		public string[] GetTableRows() { return S.Rows.Select(r => r.Name).ToArray(); }
@@ -674,7 +749,7 @@ namespace Interop.C123YardXRXLib
 			RowData r = S.Rows.First(x => x.Name == row);
 			int n = 1;
 			while (S.Rows.Any(x => x.Name == row + "_" + n)) n++;
-			var c = new RowData { Name = row + "_" + n, Description = r.Description, TypeInt = r.TypeInt, Draw = r.Draw, Height = r.Height, BaseTerrain = r.BaseTerrain, OtherTerrainForHeightDiff = r.OtherTerrainForHeightDiff, Reasons = (int[])r.Reasons.Clone() };
+			var c = new RowData { Name = row + "_" + n, Description = r.Description, TypeInt = r.TypeInt, Draw = r.Draw, Height = r.Height, BaseTerrain = r.BaseTerrain, OtherTerrainForHeightDiff = r.OtherTerrainForHeightDiff, Reasons = (short[])r.Reasons.Clone() };
 			S.Rows.Insert(S.Rows.IndexOf(r) + 1, c);
 			return c.Name;
 		}
@@ -684,12 +759,28 @@ namespace Interop.C123YardXRXLib
 		public string[] GetLengthTypes() { return S.LengthTypes.ToArray(); }
 		public string[] GetAreas() { return S.Areas.Select(a => a.Name).ToArray(); }
 
-		public string AddArea(string type)
+		string NewName(string prefix, IEnumerable<string> names)
 		{
-			int n = S.Areas.Count;
-			while (S.Areas.Any(a => a.Name == "AREA_" + n)) n++;
-			S.Areas.Add(new AreaData { Name = "AREA_" + n, AreaType = type });
-			return "AREA_" + n;
+			var used = new HashSet<string>(names);
+			int n = 0;
+			while (used.Contains(prefix + n)) n++;
+			return prefix + n;
+		}
+
+		/// <summary>The picked polyline (the pick's first value is its id) becomes an area, closed when it ends where it starts.</summary>
+		public string AddAreaFromDwg(IntPtr hwnd)
+		{
+			double[] p = D.Pick();
+			List<double[]> pl;
+			if (p == null || !D.Polylines.TryGetValue((long)p[0], out pl) || pl.Count < 2) return null;
+			var a = new AreaData { Name = NewName("AREA_", S.Areas.Select(x => x.Name)), SourcePolyline = (long)p[0] };
+			a.Closed = pl.Count > 2 && pl[0][0] == pl[pl.Count - 1][0] && pl[0][1] == pl[pl.Count - 1][1];
+			a.Vertices = pl.Take(a.Closed ? pl.Count - 1 : pl.Count).Select(v => new[] { v[0], v[1] }).ToList();
+			var calc = new AreaProofData { Vertices = a.Vertices, Closed = a.Closed };
+			a.Value = a.Closed ? calc.Area : calc.Perimeter;
+			a.AreaType = a.Closed ? (S.AreaTypes.FirstOrDefault() ?? "") : (S.LengthTypes.FirstOrDefault() ?? "");
+			S.Areas.Add(a);
+			return a.Name;
 		}
 
 		public void RemoveArea(string name) { S.Areas.RemoveAll(a => a.Name == name); }
@@ -703,14 +794,29 @@ namespace Interop.C123YardXRXLib
 			return "PROP_" + n;
 		}
 
+		/// <summary>The pick's x in the section drawing gives the station (from the section's start, by its scale).</summary>
+		public int PickStation(IntPtr hwnd, out double station)
+		{
+			double[] p = D.Pick();
+			station = p == null ? 0 : S.StartStation + (p[0] - S.StartPosition[0]) / S.ScaleFactor;
+			return p == null ? 0 : 1;
+		}
+
 		public void EraseCustomProp(string name) { S.CustomProps.RemoveAll(p => p.Name == name); }
 
-		public string AddTerrain()
+		/// <summary>A new terrain from the picked polyline (the pick's first value is its id; x is the station, z the height); null when none is picked.</summary>
+		public string AddTerrain(IntPtr hwnd)
 		{
-			int n = S.Terrains.Count;
-			while (S.Terrains.Any(t => t.Name == "TERR_" + n)) n++;
-			S.Terrains.Add(new TerrainData { Name = "TERR_" + n, Description = "Gelände " + n });
-			return "TERR_" + n;
+			double[] p = D.Pick();
+			if (p == null || !D.Polylines.ContainsKey((long)p[0])) return null;
+			return AddNewTerrainFromPolyline(((long)p[0]).ToString("X"), "Gelände", null);
+		}
+
+		string NewTerrain()
+		{
+			string name = NewName("TERR_", S.Terrains.Select(t => t.Name));
+			S.Terrains.Add(new TerrainData { Name = name, Description = name });
+			return name;
 		}
 
 		public void RemoveTerrain(string name) { S.Terrains.RemoveAll(t => t.Name == name); }
@@ -720,7 +826,7 @@ namespace Interop.C123YardXRXLib
 		{
 			List<double[]> pl;
 			if (!D.Polylines.TryGetValue(Convert.ToInt64(handle, 16), out pl)) return null;
-			string name = AddTerrain();
+			string name = NewTerrain();
 			TerrainData t = S.Terrains.Last();
 			t.Description = description;
 			t.Vertices = pl.Select(v => new C123COMTerrainVertex { dX = v[0], dY = v[1], dZ = v.Length > 2 ? v[2] : 0, dStation = v[0], bReal = 1, bValid = 1 }).ToList();
@@ -852,16 +958,18 @@ namespace Interop.C123YardXRXLib
 		public string OtherTerrainForHeightDiff { get { return R.OtherTerrainForHeightDiff; } set { R.OtherTerrainForHeightDiff = value; } }
 		public short Draw { get { return R.Draw; } }
 		public double Height { get { return R.Height; } set { R.Height = value; } }
+		public short Precision { get { return R.Precision; } set { R.Precision = value; } }
+		public short BorderStyle { get { return R.BorderStyle; } set { R.BorderStyle = value; } }
 
-		public void GetReasons(out int r0, out int r1, out int r2, out int r3, out int r4, out int r5, out int r6, out int r7)
+		public void GetReasons(out short r0, out short r1, out short r2, out short r3, out short r4, out short r5, out short r6, out short r7)
 		{
-			int[] r = R.Reasons;
+			short[] r = R.Reasons;
 			r0 = r[0]; r1 = r[1]; r2 = r[2]; r3 = r[3]; r4 = r[4]; r5 = r[5]; r6 = r[6]; r7 = r[7];
 		}
 
-		public void SetReasons(int r0, int r1, int r2, int r3, int r4, int r5, int r6, int r7) { R.Reasons = new[] { r0, r1, r2, r3, r4, r5, r6, r7 }; }
-		public void GetHeightDiffDetails(out int mode, out double value) { mode = R.HeightDiffMode; value = R.HeightDiffValue; }
-		public void SetHeightDiffDetails(int mode, double value) { R.HeightDiffMode = mode; R.HeightDiffValue = value; }
+		public void SetReasons(short r0, short r1, short r2, short r3, short r4, short r5, short r6, short r7) { R.Reasons = new[] { r0, r1, r2, r3, r4, r5, r6, r7 }; }
+		public void GetHeightDiffDetails(out short mode, out double value) { mode = R.HeightDiffMode; value = R.HeightDiffValue; }
+		public void SetHeightDiffDetails(short mode, double value) { R.HeightDiffMode = mode; R.HeightDiffValue = value; }
 
 		/// <summary>Rows lie below the section's start, drawn rows one under the other.</summary>
 		public void GetDimensions(out C123COMPoint3d topLeft, out double width, out double height, out double textDistance)
@@ -883,19 +991,70 @@ namespace Interop.C123YardXRXLib
 	public class Co123QSectAreaClass : I123QSectArea
 	{
 		YardDrawing D { get { return Yard.Drawing; } }
+		AreaData A { get { return D.ActiveArea; } }
 
 		public void SetActiveArea(string name) { D.ActiveArea = D.ActiveSect.Areas.FirstOrDefault(a => a.Name == name); }
-		public string AreaType { get { return D.ActiveArea.AreaType; } set { D.ActiveArea.AreaType = value; } }
-		public int CanUpdateFromDwg() { return D.ActiveArea.SourcePolyline != 0 && D.Polylines.ContainsKey(D.ActiveArea.SourcePolyline) ? 1 : 0; }
+		public string Name { get { return A.Name; } }
+		public string AreaType { get { return A.AreaType; } set { A.AreaType = value; } }
+		public int Closed { get { return A.Closed ? 1 : 0; } }
+		public int Real { get { return A.Real ? 1 : 0; } }
+		public double Value { get { return A.Value; } }
+		public double CenterX { get { return A.CenterX; } }
+		public short VertexCount { get { return (short)A.Vertices.Count; } }
+
+		public void GetVertex(short index, out double x, out double y)
+		{
+			x = A.Vertices[index][0];
+			y = A.Vertices[index][1];
+		}
+
+		void Recalculate()
+		{
+			var p = new AreaProofData { Vertices = A.Vertices, Closed = A.Closed };
+			A.Value = A.Closed ? p.Area : p.Perimeter;
+		}
+
+		/// <summary>A new vertex after the given one, halfway to the next.</summary>
+		public void InsertVertex(short afterIndex)
+		{
+			var v = A.Vertices;
+			double[] p = v[afterIndex], q = afterIndex + 1 < v.Count ? v[afterIndex + 1] : A.Closed ? v[0] : p;
+			v.Insert(afterIndex + 1, new[] { (p[0] + q[0]) / 2, (p[1] + q[1]) / 2 });
+			Recalculate();
+		}
+
+		public void RemoveVertex(short index) { A.Vertices.RemoveAt(index); Recalculate(); }
+
+		public int PickVertexPosition(IntPtr hwnd, short index)
+		{
+			double[] p = D.Pick();
+			if (p == null) return 0;
+			A.Vertices[index] = new[] { p[0], p[1] };
+			Recalculate();
+			return 1;
+		}
+
+		public int CanUpdateFromDwg() { return A.SourcePolyline != 0 && D.Polylines.ContainsKey(A.SourcePolyline) ? 1 : 0; }
 
 		/// <summary>Takes the vertices of the area's polyline again and recomputes its value (area, or length for an open one).</summary>
 		public void UpdateFromDwg()
 		{
-			AreaData a = D.ActiveArea;
-			a.Vertices = D.Polylines[a.SourcePolyline].Select(v => new[] { v[0], v[1] }).ToList();
-			var p = new AreaProofData { Vertices = a.Vertices, Closed = a.Closed };
-			a.Value = a.Closed ? p.Area : p.Perimeter;
+			List<double[]> pl = D.Polylines[A.SourcePolyline];
+			A.Vertices = pl.Take(A.Closed && pl.Count > 2 && pl[0][0] == pl[pl.Count - 1][0] && pl[0][1] == pl[pl.Count - 1][1] ? pl.Count - 1 : pl.Count).Select(v => new[] { v[0], v[1] }).ToList();
+			Recalculate();
 		}
+	}
+
+	public class Co123SectPropClass : I123SectProp
+	{
+		PropData _prop;
+
+		public void SetProp(string name) { _prop = Yard.Drawing.ActiveSect.CustomProps.FirstOrDefault(p => p.Name == name); }
+		public double Station { get { return _prop.Station; } set { _prop.Station = value; } }
+		public string Text { get { return _prop.Text; } set { _prop.Text = value; } }
+		public string HeightRef { get { return _prop.HeightRef; } set { _prop.HeightRef = value; } }
+		public double Height { get { return _prop.Height; } set { _prop.Height = value; } }
+		public int DrawAtAxis { get { return _prop.DrawAtAxis; } set { _prop.DrawAtAxis = value; } }
 	}
 
 	public class Co123AxisDataClass : I123AxisData
@@ -907,21 +1066,96 @@ namespace Interop.C123YardXRXLib
 		public short[] GetAxes() { return D.AxisGroups.Select(g => g.Index).ToArray(); }
 		public string GetAxisDescription(short index) { AxisGroupData g = D.AxisGroups.FirstOrDefault(x => x.Index == index); return g == null ? null : g.Description; }
 
+		IEnumerable<SectData> Sects() { return D.Sects.Where(s => !s.IsLSect && !s.Erased && s.AxisIndex == _group.AxisIndex).OrderBy(s => s.QSStation); }
+		public int[] GetQSects() { return Sects().Select(s => s.Index).ToArray(); }
+		public string[] GetAreaTypeNames() { return _group.AreaTypes.Select(t => t.Name).ToArray(); }
+		AreaTypeData Type(string name) { return _group.AreaTypes.FirstOrDefault(t => t.Name == name); }
+
+		public void GetAreaType(string name, out string description, out int isArea, out string upper, out string lower, out string left, out string right)
+		{
+			AreaTypeData t = Type(name) ?? new AreaTypeData { Name = name };
+			description = t.Description; isArea = t.IsArea ? 1 : 0; upper = t.Upper; lower = t.Lower; left = t.Left; right = t.Right;
+		}
+
+		/// <summary>Adds the type (old name empty or not known) or changes it; a new name renames it in the sections' areas too.</summary>
+		public void SetAreaType(string oldName, string name, string description, string upper, string lower, string left, string right)
+		{
+			AreaTypeData t = Type(oldName ?? "");
+			if (t == null)
+				_group.AreaTypes.Add(t = new AreaTypeData());
+			else if (t.Name != name)
+				foreach (AreaData a in Sects().SelectMany(s => s.Areas).Where(a => a.AreaType == t.Name))
+					a.AreaType = name;
+			t.Name = name; t.Description = description; t.Upper = upper; t.Lower = lower; t.Left = left; t.Right = right;
+		}
+
+		public void RemoveAreaType(string name)
+		{
+			_group.AreaTypes.RemoveAll(t => t.Name == name);
+			_group.NullQSects.RemoveAll(n => n.Value == name);
+		}
+
+		public void GetAreaTypeBilling(string name, out string accountPos, out int negative, out double lengthWidth)
+		{
+			AreaTypeData t = Type(name) ?? new AreaTypeData();
+			accountPos = t.AccountPos; negative = t.Negative ? 1 : 0; lengthWidth = t.LengthWidth;
+		}
+
+		public void SetAreaTypeBilling(string name, string accountPos, int negative, double lengthWidth)
+		{
+			AreaTypeData t = Type(name);
+			if (t == null) return;
+			t.AccountPos = accountPos; t.Negative = negative != 0; t.LengthWidth = lengthWidth;
+		}
+
 		/// <summary>
-		/// Quantity of the area type along the group's axis by mean areas: for each two cross
-		/// sections in station order that both have it, (A1 + A2) / 2 times their distance.
+		/// Quantity of the area type along the group's axis by Elling's method: over the cross
+		/// sections that have it and the null sections (area 0) of the type, in station order,
+		/// (A1 k1 + A2 k2) / 2 times their distance, k = 1 - ys / R in a curve of radius R.
 		/// </summary>
 		public double GetAreaTypeSum(string areaType)
 		{
-			var qs = D.Sects.Where(s => !s.IsLSect && !s.Erased && s.AxisIndex == _group.AxisIndex).OrderBy(s => s.QSStation)
-				.Select(s => new { s.QSStation, A = s.Areas.Where(a => a.AreaType == areaType).ToList() })
-				.Where(x => x.A.Count > 0).ToList();
+			var qs = Sects().Where(s => s.Areas.Any(a => a.AreaType == areaType))
+				.Select(s =>
+				{
+					var l = s.Areas.Where(a => a.AreaType == areaType).ToList();
+					double area = l.Sum(a => a.Value);
+					double ys = area == 0 ? 0 : l.Sum(a => a.CenterX * a.Value) / area;
+					return new { s.QSStation, Ak = area * (s.Curve == 0 ? 1 : 1 - ys / s.Curve) };
+				})
+				.Concat(_group.NullQSects.Where(n => n.Value == areaType).Select(n => new { QSStation = n.Key, Ak = 0.0 }))
+				.OrderBy(x => x.QSStation).ToList();
 			double sum = 0;
 			for (int i = 1; i < qs.Count; i++)
-				sum += (qs[i - 1].A.Sum(a => a.Value) + qs[i].A.Sum(a => a.Value)) / 2 * (qs[i].QSStation - qs[i - 1].QSStation);
+				sum += (qs[i - 1].Ak + qs[i].Ak) / 2 * (qs[i].QSStation - qs[i - 1].QSStation);
 			return sum;
 		}
 
-		public void AddAccountPosition(string posNr, string description) { _group.AccountPositions.Add(posNr + " " + description); }
+		public string[] GetAccountPositions() { return _group.AccountPositions.ToArray(); }
+		public void AddAccountPosition(string posNr, string description) { _group.AccountPositions.Add(posNr + "|" + description); }
+
+		public void SetAccountPosition(string oldPosNr, string posNr, string description)
+		{
+			int i = _group.AccountPositions.FindIndex(p => p.Split('|')[0] == oldPosNr);
+			if (i < 0) return;
+			_group.AccountPositions[i] = posNr + "|" + description;
+			foreach (AreaTypeData t in _group.AreaTypes.Where(t => t.AccountPos == oldPosNr)) t.AccountPos = posNr;
+		}
+
+		public void RemoveAccountPosition(string posNr)
+		{
+			_group.AccountPositions.RemoveAll(p => p.Split('|')[0] == posNr);
+			foreach (AreaTypeData t in _group.AreaTypes.Where(t => t.AccountPos == posNr)) t.AccountPos = "";
+		}
+
+		public string[] GetNullQSects() { return _group.NullQSects.Select(n => n.Key.ToString("R", CultureInfo.InvariantCulture) + "|" + n.Value).ToArray(); }
+
+		public void AddNullQSect(double station, string areaType)
+		{
+			if (!_group.NullQSects.Any(n => n.Key == station && n.Value == areaType))
+				_group.NullQSects.Add(new KeyValuePair<double, string>(station, areaType));
+		}
+
+		public void RemoveNullQSect(double station, string areaType) { _group.NullQSects.RemoveAll(n => Math.Abs(n.Key - station) < 0.0005 && n.Value == areaType); }
 	}
 }
