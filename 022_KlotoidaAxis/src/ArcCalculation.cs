@@ -2,14 +2,14 @@ using System;
 
 using static AxisCad.Helper;
 
-using Line = Teigha.Geometry.Line2d;
-using Vector = Teigha.Geometry.Vector2d;
-using Circle = Teigha.Geometry.CircularArc2d;
-using Point = Teigha.Geometry.Point2d;
+using Line = Autodesk.AutoCAD.Geometry.Line2d;
+using Vector = Autodesk.AutoCAD.Geometry.Vector2d;
+using Circle = Autodesk.AutoCAD.Geometry.CircularArc2d;
+using Point = Autodesk.AutoCAD.Geometry.Point2d;
 using LineCAD = AxisCad.LineInfo;
-using Teigha.Geometry;
-using Teigha.Colors;
-using Teigha.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace Klotoida.Axis
 {
@@ -125,7 +125,7 @@ namespace Klotoida.Axis
 
                 btr.AppendEntity(polyline);
                 trans.AddNewlyCreatedDBObject(polyline, true);
-                Teigha.DatabaseServices.ObjectId polylineID = polyline.ObjectId;
+                Autodesk.AutoCAD.DatabaseServices.ObjectId polylineID = polyline.ObjectId;
                 // The handle value is kept instead of the ObjectId, and later calls reopen the
                 // polyline through GetObjectId.
                 arcId = polylineID.Handle.Value;
@@ -138,7 +138,7 @@ namespace Klotoida.Axis
             var db = AxisCad.Helper.database;
             using (var trans = db.TransactionManager.StartTransaction())
             {
-                Teigha.DatabaseServices.ObjectId id = AxisCad.Helper.database.GetObjectId(false, new Teigha.DatabaseServices.Handle(this.arcId), 0);
+                Autodesk.AutoCAD.DatabaseServices.ObjectId id = AxisCad.Helper.database.GetObjectId(false, new Autodesk.AutoCAD.DatabaseServices.Handle(this.arcId), 0);
 
                 Polyline polyline = trans.GetObject(id, OpenMode.ForWrite) as Polyline;
 
@@ -153,7 +153,7 @@ namespace Klotoida.Axis
             var db = AxisCad.Helper.database;
             using (var trans = db.TransactionManager.StartTransaction())
             {
-                Teigha.DatabaseServices.ObjectId id = AxisCad.Helper.database.GetObjectId(false, new Teigha.DatabaseServices.Handle(this.arcId), 0);
+                Autodesk.AutoCAD.DatabaseServices.ObjectId id = AxisCad.Helper.database.GetObjectId(false, new Autodesk.AutoCAD.DatabaseServices.Handle(this.arcId), 0);
 
                 Polyline polyline = trans.GetObject(id, OpenMode.ForWrite) as Polyline;
 

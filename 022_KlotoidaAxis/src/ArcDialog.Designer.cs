@@ -1,5 +1,5 @@
 using System;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.Geometry;
 using System.Windows.Forms;
 
 namespace Klotoida.Axis

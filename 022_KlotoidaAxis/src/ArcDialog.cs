@@ -2,11 +2,12 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using System.Globalization;
+using AxisCad;
 
-using Teigha.Geometry;
-using Teigha.Colors;
-using Teigha.Runtime;
-using Teigha.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.Runtime;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace Klotoida.Axis
 {

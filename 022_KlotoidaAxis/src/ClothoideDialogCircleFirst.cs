@@ -4,9 +4,9 @@ using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
 using AxisCad;
-using Teigha.DatabaseServices;
-using Teigha.Geometry;
-using Teigha.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Colors;
 
 namespace Klotoida.Axis
 {

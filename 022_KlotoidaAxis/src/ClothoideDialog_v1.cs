@@ -5,8 +5,8 @@ using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
 using AxisCad;
-using Teigha.DatabaseServices;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace Klotoida.Axis
 {
@@ -93,7 +93,7 @@ namespace Klotoida.Axis
 
                 Polyline polyline = new Polyline();
 
-                polyline.Color = Teigha.Colors.Color.FromRgb(230, 184, 92);
+                polyline.Color = Autodesk.AutoCAD.Colors.Color.FromRgb(230, 184, 92);
                 polyline.AddVertexAt(0, point, 0, 0, 0);
 
                 blockTableRecord.AppendEntity(polyline);
@@ -170,7 +170,7 @@ namespace Klotoida.Axis
 
                 circle.Radius = radius;
 
-                circle.Color = Teigha.Colors.Color.FromRgb(0, 0, 0);
+                circle.Color = Autodesk.AutoCAD.Colors.Color.FromRgb(0, 0, 0);
 
                 blockTableRecord.AppendEntity(circle);
 

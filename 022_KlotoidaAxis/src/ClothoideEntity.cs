@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using AxisCad;
-using Teigha.Geometry;
+using FileConverter.Models.LandXML.Calculations;
+using Autodesk.AutoCAD.Geometry;
 
 namespace Klotoida.Axis
 {

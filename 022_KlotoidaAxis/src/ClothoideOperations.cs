@@ -1,8 +1,7 @@
-using Teigha.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 using System.Windows.Forms;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.Geometry;
 using AxisCad;
-using AutoCadHelper;
 
 namespace Klotoida.Axis
 {

@@ -1,8 +1,8 @@
 using AxisCad;
 using System;
-using Teigha.Colors;
-using Teigha.DatabaseServices;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace Klotoida.Axis
 {

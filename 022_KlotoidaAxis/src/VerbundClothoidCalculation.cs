@@ -1,9 +1,10 @@
 using AxisCad;
+using FileConverter.Models.LandXML.Calculations;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Teigha.DatabaseServices;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 using Klotoida.Axis;
 
 namespace Klotoida.Axis
@@ -167,7 +168,7 @@ namespace Klotoida.Axis
                 BlockTableRecord btr = ts.GetObject(blkt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
 
                 Polyline poly = new Polyline();
-                poly.Color = Teigha.Colors.Color.FromRgb(230, 184, 92);
+                poly.Color = Autodesk.AutoCAD.Colors.Color.FromRgb(230, 184, 92);
                 poly.AddVertexAt(0, point, 0.0, 0.0, 0.0);
                 btr.AppendEntity(poly);
                 ts.AddNewlyCreatedDBObject(poly, true);
@@ -186,7 +187,7 @@ namespace Klotoida.Axis
             {
                 // Each helper re-resolves the ObjectId from the stored handle and opens its own
                 // transaction.
-                var polylin = AxisCad.Helper.database.GetObjectId(false, new Teigha.DatabaseServices.Handle(this.polylineId), 0);
+                var polylin = AxisCad.Helper.database.GetObjectId(false, new Autodesk.AutoCAD.DatabaseServices.Handle(this.polylineId), 0);
                 Polyline poly = ts.GetObject(polylin, OpenMode.ForWrite) as Polyline;
                 poly.AddVertexAt(poly.NumberOfVertices, point2D, 0.0, 0.0, 0.0);
                 ts.Commit();
@@ -199,7 +200,7 @@ namespace Klotoida.Axis
             var db = AxisCad.Helper.database;
             using (Transaction ts = db.TransactionManager.StartTransaction())
             {
-                var polylin = AxisCad.Helper.database.GetObjectId(false, new Teigha.DatabaseServices.Handle(this.polylineId), 0);
+                var polylin = AxisCad.Helper.database.GetObjectId(false, new Autodesk.AutoCAD.DatabaseServices.Handle(this.polylineId), 0);
                 Polyline poly = ts.GetObject(polylin, OpenMode.ForWrite) as Polyline;
                 poly.AddVertexAt(poly.NumberOfVertices, point2D, 0.0, 0.0, 0.0);
                 // The bulge goes on the vertex just added, so it shapes the segment to the next
@@ -216,7 +217,7 @@ namespace Klotoida.Axis
             var db = AxisCad.Helper.database;
             using (Transaction ts = db.TransactionManager.StartTransaction())
             {
-                var polylin = AxisCad.Helper.database.GetObjectId(false, new Teigha.DatabaseServices.Handle(this.polylineId), 0);
+                var polylin = AxisCad.Helper.database.GetObjectId(false, new Autodesk.AutoCAD.DatabaseServices.Handle(this.polylineId), 0);
                 Polyline poly = ts.GetObject(polylin, OpenMode.ForWrite) as Polyline;
                 foreach (var point in pointList)
                 {

@@ -1,7 +1,7 @@
 using AxisCad;
 using System;
 using System.Windows.Forms;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.Geometry;
 
 namespace Klotoida.Axis
 {

@@ -1,5 +1,5 @@
-using Teigha.Geometry;
-using Teigha.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
 
 using Klotoida.Axis.Format.LandXML.Models;
 using Klotoida.Axis.Format.GenericModels;

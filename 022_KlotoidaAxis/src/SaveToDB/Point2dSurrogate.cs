@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.Serialization;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.Geometry;
 
 namespace Klotoida.Axis.SaveToDB
 {

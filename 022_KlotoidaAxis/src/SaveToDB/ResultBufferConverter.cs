@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using Teigha.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace Klotoida.Axis.SaveToDB
 {

@@ -1,4 +1,4 @@
-using Teigha.Geometry;
+using Autodesk.AutoCAD.Geometry;
 using System;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;

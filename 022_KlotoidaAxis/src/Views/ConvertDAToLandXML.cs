@@ -68,8 +68,8 @@ namespace Klotoida.Axis.Views
             // The D40 file is the main source and the D21 file is the secondary one. LandXML is
             // the only target.
             ConversionParameters res = new ConversionParameters() {
-                SourceType = FileType.Format40,
-                ExportTypes = new List<FileType>() { FileType.Landxml },
+                SourceType = FileType.DA40,
+                ExportTypes = new List<FileType>() { FileType.LandXML },
                 DrawAxisPolyline = checkBoxDrawAxes.Checked,
                 FullFilePath = selectedD40,
                 SecondaryFilePath = selectedD21,

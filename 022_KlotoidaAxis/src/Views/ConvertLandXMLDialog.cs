@@ -70,13 +70,13 @@ namespace Klotoida.Axis.Views
             ConversionParameters parameters = new ConversionParameters();
             parameters.DrawAxisPolyline = checkBoxDrawAxes.Checked;
             parameters.DrawDiagnostics = false;
-            parameters.SourceType = FileType.Landxml;
+            parameters.SourceType = FileType.LandXML;
             parameters.FullFilePath = selectedLandXML;
             // When both boxes are checked, D40 is added before D21.
             if (checkBoxExport40.Checked)
-                parameters.ExportTypes.Add(FileType.Format40);
+                parameters.ExportTypes.Add(FileType.DA40);
             if (checkBoxExport21.Checked)
-                parameters.ExportTypes.Add(FileType.Format21);
+                parameters.ExportTypes.Add(FileType.DA21);
 
 
             // Disabled before the try block, so any exception while awaiting still passes through

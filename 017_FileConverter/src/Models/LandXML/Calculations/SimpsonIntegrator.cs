@@ -2,7 +2,7 @@ using System;
 
 namespace FileConverter.Models.LandXML.Calculations
 {
-    internal class SimpsonIntegrator
+    public class SimpsonIntegrator
     {
         /// <summary>
         /// Provide integral of the function f from a to b.
