@@ -130,7 +130,7 @@ namespace Klotoida.Axis.Views
             {
                 // The conversion runs on a pool thread. Code after the await returns to the UI
                 // thread, so the list box is only touched there.
-                var result = await Task.Run(() => (new MyCommands()).Convert(parameters));
+                var result = await Task.Run(() => (new FileConverter.MyCommands()).Convert(parameters));
                 if (result.Success)
                 {
                     exportFolder = result.ExportDirectory;

@@ -116,7 +116,7 @@ namespace Klotoida.Axis.Views
             {
                 // The conversion runs on a pool thread. The messages below are added back on the
                 // UI thread after the await.
-                var result = await Task.Run(() => (new MyCommands()).Convert(parameters));
+                var result = await Task.Run(() => (new FileConverter.MyCommands()).Convert(parameters));
                 if (result.Success)
                 {
                     exportFolder = result.ExportDirectory;

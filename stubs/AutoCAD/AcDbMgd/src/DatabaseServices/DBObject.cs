@@ -85,6 +85,13 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
         }
 
+        /// <summary>The XData group of one application (its 1001 name first), or null.</summary>
+        public ResultBuffer GetXDataForApplication(string applicationName)
+        {
+            var group = XDataGroups(xdata).FirstOrDefault(g => string.Equals((string)g[0].Value, applicationName, StringComparison.OrdinalIgnoreCase));
+            return group == null ? null : new ResultBuffer(group.ToArray());
+        }
+
         private static List<List<TypedValue>> XDataGroups(TypedValue[] values)
         {
             var groups = new List<List<TypedValue>>();

@@ -56,6 +56,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId LayerTableId => layerTableId;
         public ObjectId LinetypeTableId => linetypeTableId;
         public ObjectId TextStyleTableId => textStyleTableId;
+        public ObjectId RegAppTableId => regAppTableId;
         public ObjectId NamedObjectsDictionaryId => namedObjectsDictionaryId;
         public ObjectId CurrentSpaceId => ((BlockTable)blockTableId.Object).GetId(BlockTableRecord.ModelSpace);
         public ObjectId LayerZero => ((LayerTable)layerTableId.Object).GetId("0");
