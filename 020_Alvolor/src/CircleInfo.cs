@@ -7,6 +7,7 @@ namespace Alvolor
     /// Keeps a circle's centre in both 3D and 2D form; setting either property refreshes the other,
     /// and the 2D-to-3D direction always puts the centre at Z = 0.
     /// </summary>
+    [System.Serializable]
     public class CircleInfo
     {
         private Point3d _centerPoint;

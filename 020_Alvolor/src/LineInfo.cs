@@ -6,6 +6,7 @@ namespace Alvolor
     /// Line endpoints kept in both 3D and 2D. Setting a 3D point keeps Z, but setting a 2D point
     /// resets Z to 0.
     /// </summary>
+    [System.Serializable]
     public class LineInfo
     {
         private Autodesk.AutoCAD.Geometry.Point3d _startPoint;

@@ -31,7 +31,7 @@ namespace Klotoida.Axis
         /// <summary> The line now runs from the picked point to its end point. </summary>
         public void CalcAndDrawArc(Point2d point)
         {
-            line.line.StartPoint2D = point;
+            line.From = point;
             CalcAndDrawArc();
         }
 
@@ -39,14 +39,14 @@ namespace Klotoida.Axis
         public void CalcAndDrawArc(double gon)
         {
             double angle = Helper.GonToRad(gon);
-            line.line.StartPoint2D = line.line.EndPoint2D - new Vector2d(Math.Cos(angle), Math.Sin(angle)) * line.line.Length;
+            line.From = line.To - new Vector2d(Math.Cos(angle), Math.Sin(angle)) * line.Length;
             CalcAndDrawArc();
         }
 
         public void CalcAndDrawArc()
         {
             Helper.EraseObject(arcId);
-            var backwards = new LineEntity(new LineInfo(line.line.EndPoint, line.line.StartPoint));
+            var backwards = LineEntity.Run(line.To, line.From);
             _cloth = ClothoideOperations.CalculateClothoide(backwards, circle);
             _cloth.inverseDirection = true;
             DrawPolyline(_cloth.GetClothoideDrawingPoints());

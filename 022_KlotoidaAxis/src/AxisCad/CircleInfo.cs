@@ -3,22 +3,12 @@ using Autodesk.AutoCAD.Geometry;
 
 namespace AxisCad
 {
-    /// <summary>
-    /// A circle of the axis: centre (3D and 2D) and radius. Like 020's Alvolor.CircleInfo, and
-    /// kept with the axis in the drawing (serializable), which that one is not.
-    /// </summary>
+    /// <summary> A circle of an axis: 020's Alvolor.CircleInfo (centre and radius), as a geometry circle too. </summary>
     [Serializable]
-    public class CircleInfo
+    public class CircleInfo : Alvolor.CircleInfo
     {
-        private Point3d _centerPoint;
-        public double Radius;
-        public Point3d CenterPoint { get => _centerPoint; set => _centerPoint = value; }
-        public Point2d CenterPoint2D { get => Helper.ToPoint2d_Em(_centerPoint); set => _centerPoint = Helper.ToPoint3d_Em(value); }
-
-        public CircleInfo(Point3d center, double radius)
+        public CircleInfo(Point3d center, double radius) : base(center, radius)
         {
-            _centerPoint = center;
-            Radius = radius;
         }
 
         public CircularArc2d GetCircularArc2d() => new CircularArc2d(CenterPoint2D, Radius);

@@ -86,7 +86,7 @@ namespace AxisCad
             firstInterPoint = place(flip(Local(A, L1)));
             secondInterPoint = place(flip(Local(A, L2)));
             Point2d along = place(new Point2d(1, 0));
-            axisLine = new LineInfo(Helper.ToPoint3d_Em(_startClotPoint), Helper.ToPoint3d_Em(along));
+            axisLine = new LineInfo(Helper.ToPoint3d_Em(along), Helper.ToPoint3d_Em(_startClotPoint));
         }
 
         /// <summary> Places the clothoid of the given A (e.g. read from a file) and returns its start tangent. </summary>

@@ -1,0 +1,128 @@
+using System;
+using System.Linq;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Klotoida.Axis;
+using Xunit;
+
+namespace Axis.Tests
+{
+    /// <summary>
+    /// Job 2: arcs and clothoids put into axes through the menu of 123Axis and their dialogs,
+    /// drawn as the axis polyline with station nodes on the 123_AX_ layers.
+    /// </summary>
+    public class CurveTests
+    {
+        static Drawing Corner(string name) => new Drawing(name).Run("ATAXIS", "newAxisBtn", "0,0", "100,0", "100,100", "");
+
+        static CircleEntity Arc(AxisModel axis) => axis.Entities.OfType<CircleEntity>().Single();
+
+        [Fact]
+        public void ArcOfTheTypedRadiusOrThroughAPickedPoint()
+        {
+            // the dialog's radius 50, accepted
+            var d = Corner("arc");
+            d.Run("ATAXIS", "arcBtn", d.Pick(50, 0), d.Pick(100, 50), "OK");
+            var arc = Arc(d.Axis());
+            Assert.True(arc.circle.CenterPoint2D.GetDistanceTo(new Point2d(50, 50)) < 1e-6);
+            Assert.Equal(50, arc.circle.Radius, 6);
+            Assert.Equal(50 + Math.PI * 25 + 50, d.AxisPolylines()[0].Length, 6);
+            Drawing.AssertSmooth(d.Axis(), 1e-9);
+            Assert.Equal(new[] { "0.000", "50.000", "128.540", "178.540" }, d.Texts("123_AX_Stationierung_Text_2"));
+            Assert.Contains("R = 50.000", d.Texts("123_AX_Radien_Text_2"));
+            Assert.Equal(4, d.Entities().OfType<Line>().Count(l => l.Layer == "123_AX_Achse_2"));
+
+            // a point the arc is to run through: radius 30 round (70,30)
+            d = Corner("arcpoint");
+            d.Run("ATAXIS", "arcBtn", d.Pick(50, 0), d.Pick(100, 50), "pointBtn", "91.2132034,8.7867966", "OK");
+            arc = Arc(d.Axis());
+            Assert.Equal(30, arc.circle.Radius, 4);
+            Assert.True(arc.startPoint.GetDistanceTo(new Point2d(70, 0)) < 1e-3);
+            // the dialog's preview is gone: only the axis polyline is left
+            Assert.Single(d.Entities().OfType<Polyline>());
+        }
+
+        [Fact]
+        public void ClothoidFromTheLineAndFromTheArc()
+        {
+            var d = Corner("clothoid");
+            d.Run("ATAXIS", "arcBtn", d.Pick(50, 0), d.Pick(100, 50), "OK",
+                // the circle's centre moved 5 away from the first line: a clothoid from the line onto the arc
+                "ATAXIS", "clothBtn", d.Pick(10, 0), d.Pick(85.3553, 14.6447), "Point", "50,55", "OK");
+            var axis = d.Axis();
+            Assert.Equal("Line,Clothoide,Circle,Line", Drawing.Types(axis));
+            var cloth = ((ClothoideEntity)axis.Entities[1]).clothoide;
+            Assert.Equal(cloth.A * cloth.A, cloth.R * cloth.L, 6);
+            Assert.Equal(cloth.L / (2 * cloth.R), cloth.Tau, 9);
+            Assert.Equal(50, Arc(axis).circle.CenterPoint2D.GetDistanceTo(cloth.endPoint), 6);
+            Assert.Equal(0, cloth.startPoint.Y, 9);
+            Assert.Contains("A = " + cloth.A.ToString("0.000"), d.Texts("123_AX_Radien_Text_2"));
+            // the construction circles of the dialog are gone
+            Assert.Empty(d.Entities().OfType<Circle>());
+
+            // from the arc onto the second line, turned to run through (105,50): smooth all along
+            d.Run("ATAXIS", "clothBtn", d.Pick(93.30127, 30), d.Pick(100, 90), "Point", "105,50", "OK");
+            axis = d.Axis();
+            Assert.Equal("Line,Clothoide,Circle,Clothoide,Line", Drawing.Types(axis));
+            Assert.Equal(new Point2d(100, 100), AxisModel.EndOf(axis.Entities[4]));
+            Drawing.AssertSmooth(axis);
+        }
+
+        /// <summary> The polylines of BTMAKE made axes (S-curve, egg, corner), in drawing order. </summary>
+        static Drawing Made(string name)
+        {
+            var d = new Drawing(name).Run("ATMAKE");
+            var made = d.Entities().OfType<Polyline>().Select(p => p.Handle.ToString()).ToList();
+            return d.Run("ATAUTO", made[0], "ATAUTO", made[1], "ATAUTO", made[2]);
+        }
+
+        [Fact]
+        public void WendeEggAndVerbundClothoids()
+        {
+            var d = Made("transitions");
+            double s = 1 / Math.Sqrt(2);
+            d.Run("ATAXIS", "wendeClothBtn", d.Pick(50 * s, 50 - 50 * s, 0), d.Pick(100 - 50 * s, 100 + 50 * s, 0),
+                "ATAXIS", "eggClothBtn", d.Pick(100 * s, -200 - 100 * s, 1), d.Pick(40 + 55 * s, -200 + 55 * s, 1),
+                "ATAXIS", "verbundKurveBtn", d.Pick(350, 0, 2), d.Pick(400, 50, 2), "OK");
+
+            var wende = d.Axis(0);
+            Assert.Equal("Line,Circle,Clothoide,Clothoide,Circle,Line", Drawing.Types(wende));
+            var (c1, c2) = (((ClothoideEntity)wende.Entities[2]).clothoide, ((ClothoideEntity)wende.Entities[3]).clothoide);
+            Assert.Equal(c1.A, c2.A, 6);
+            Assert.True(c1.startPoint.GetDistanceTo(c2.startPoint) < 1e-6);
+            Drawing.AssertSmooth(wende);
+
+            var egg = d.Axis(1);
+            Assert.Equal("Line,Circle,EggClothoide,Circle", Drawing.Types(egg));
+            var info = ((EggClothoideEntity)egg.Entities[2]).eggClothoide;
+            Assert.Equal(100, info.firstInterPoint.GetDistanceTo(new Point2d(0, -200)), 6);
+            Assert.Equal(55, info.secondInterPoint.GetDistanceTo(new Point2d(40, -200)), 6);
+            Assert.Equal(info.A * info.A / 100, info.L1, 6);
+            Assert.Equal(info.A * info.A / 55, info.L2, 6);
+            Drawing.AssertSmooth(egg);
+
+            var verbund = d.Axis(2);
+            Assert.Equal("Line,Clothoide,Circle,Clothoide,Line", Drawing.Types(verbund));
+            // the dialog's starting values: A 20, L 10, R 40 on both sides
+            Assert.Equal(40, ((CircleEntity)verbund.Entities[2]).circle.Radius);
+            Assert.Equal(20, ((ClothoideEntity)verbund.Entities[3]).clothoide.A, 6);
+            Assert.Equal(400 - AxisModel.EndOf(verbund.Entities[0]).X, AxisModel.StartOf(verbund.Entities[4]).Y, 6);
+            Drawing.AssertSmooth(verbund);
+        }
+
+        [Fact]
+        public void TransitionsNeedArcsOfTheRightTurn()
+        {
+            var d = Made("wrongturn");
+            double s = 1 / Math.Sqrt(2);
+            d.Run("ATAXIS", "eggClothBtn", d.Pick(50 * s, 50 - 50 * s, 0), d.Pick(100 - 50 * s, 100 + 50 * s, 0),
+                "ATAXIS", "wendeClothBtn", d.Pick(100 * s, -200 - 100 * s, 1), d.Pick(40 + 55 * s, -200 + 55 * s, 1),
+                "ATAXIS", "arcBtn", d.Pick(100 * s, -200 - 100 * s, 1), d.Pick(-50, -300, 1));
+            Assert.Contains("Ei-Klothoide: die Bögen müssen gleich drehen", d.Output);
+            Assert.Contains("Wende-Klothoide: die Bögen müssen entgegengesetzt drehen", d.Output);
+            Assert.Contains("Bitte zwei aufeinander folgende Geraden wählen.", d.Output);
+            Assert.Equal("Line,Circle,Line,Circle,Line", Drawing.Types(d.Axis(0)));
+            Assert.Equal("Line,Circle,Line,Circle", Drawing.Types(d.Axis(1)));
+        }
+    }
+}
