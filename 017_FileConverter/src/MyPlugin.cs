@@ -10,6 +10,8 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
 
 [assembly: ExtensionApplication(typeof(FileConverter.MyPlugin))]
+// 022's axis import and export ("Axis acad") go through the DA40 and LandXML classes here.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Axis acad")]
 namespace FileConverter
 {
     /// <summary>
