@@ -47,5 +47,48 @@ namespace Axis.Tests
             foreach (var cell in new[] { "Achse: Achse 1", "Klothoide", "A = 46.614", "R = 50.000", "407.244", "Ende" })
                 Assert.Contains(cell, table);
         }
+    
+        /// <summary>
+        /// Job 4: the menu's converter dialogs (LandXML to DA040/DA021 and back, through 017) and
+        /// "Draw LandXML", on a LandXML file of the axis.
+        /// </summary>
+        [Fact]
+        public void ConverterDialogsAndDrawLandXML()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "axistests-convert");
+            if (Directory.Exists(dir))
+                Directory.Delete(dir, true);
+            Directory.CreateDirectory(dir);
+            string landxml = Path.Combine(dir, "s.xml"), exported = Path.Combine(dir, "s-1");
+            var d = new Drawing("convert").Run("ATMAKE");
+            d.Run("ATAUTO", d.Entities().First().Handle.ToString(),
+                "ATAXIS", "exportLandXmlBtn", landxml,
+                "ATAXIS",
+                "LandXML zu DA40/DA21", "Wähle LandXML", landxml, "Convert", "OK", "Schliessen",
+                "DA40/DA21 zu LandXML", "Wähle D40", Path.Combine(exported, "Achse 1.040"), "Wähle D21", Path.Combine(exported, "Achse 1.021"), "Convert", "OK", "Schliessen",
+                "buttonDrawLandXML", landxml);
+
+            Assert.Equal(6, File.ReadAllLines(Path.Combine(exported, "Achse 1.040")).Length);
+            Assert.True(File.Exists(Path.Combine(exported, "Achse 1.021")));
+            Assert.Contains("<Alignment", File.ReadAllText(Path.Combine(exported, "Achse 1-1", "Achse 1.040.xml")));
+            var drawn = d.Entities().OfType<Autodesk.AutoCAD.DatabaseServices.Polyline>().Single(p => p.Layer == "123_LandXML_Import_Achse_1");
+            Assert.Equal(d.AxisPolylines()[0].Length, drawn.Length, 6);
+        }
+
+        /// <summary> Job 5: 123Auto makes an axis of a polyline's lines and arcs; other objects are refused. </summary>
+        [Fact]
+        public void AutoMakesAnAxisOfAPolyline()
+        {
+            var d = new Drawing("auto").Run("ATMAKE");
+            var made = d.Entities().Select(e => e.Handle.ToString()).ToList();
+            d.Run("ATAUTO", made[1]);
+            var node = d.Entities().OfType<Autodesk.AutoCAD.DatabaseServices.Line>().First().Handle.ToString();
+            d.Run("ATAUTO", node, "*cancel*");
+            Assert.Contains("Keine Polylinie.", d.Output);
+            var axis = d.Axis();
+            Assert.Equal("Line,Circle,Line,Circle", Drawing.Types(axis));
+            Assert.Equal(55, ((CircleEntity)axis.Entities[3]).circle.Radius, 9);
+            Assert.Equal(d.Entities().OfType<Autodesk.AutoCAD.DatabaseServices.Polyline>().First(p => p.Handle.ToString() == made[1]).Length, axis.Length, 9);
+        }
     }
 }

@@ -43,7 +43,8 @@ namespace AcadHost
             answered.RemoveWhere(f => f.IsDisposed);
             foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToList())
             {
-                if (!form.Modal || !form.Visible || answered.Contains(form))
+                // a disabled form is busy (e.g. awaiting its work): it is answered once it is enabled again
+                if (!form.Modal || !form.Visible || !form.Enabled || answered.Contains(form))
                     continue;
                 answered.Add(form);
                 // a form that hides itself (e.g. to let the user pick in the drawing) and shows
