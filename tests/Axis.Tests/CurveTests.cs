@@ -43,6 +43,23 @@ namespace Axis.Tests
         }
 
         [Fact]
+        public void CancelledDialogsLeaveTheAxisAndTheirPreviewsGo()
+        {
+            var d = Corner("cancel");
+            d.Run("ATAXIS", "arcBtn", d.Pick(50, 0), d.Pick(100, 50), "Cancel",
+                "ATAXIS", "verbundKurveBtn", d.Pick(50, 0), d.Pick(100, 50), "cancelBtn",
+                "ATAXIS", "arcBtn", d.Pick(50, 0), d.Pick(100, 50), "OK",
+                "ATAXIS", "clothBtn", d.Pick(10, 0), d.Pick(85.3553, 14.6447), "Point", "50,55", "Cancel");
+            foreach (var answered in new[] { "\"ArcDialog\": Cancel", "\"Verbundkurve\": cancelBtn", "\"ClothoideDialog\": Cancel" })
+                Assert.Contains("Dialog " + answered, d.Output);
+            var axis = d.Axis();
+            Assert.Equal("Line,Circle,Line", Drawing.Types(axis));
+            Assert.True(Arc(axis).circle.CenterPoint2D.GetDistanceTo(new Point2d(50, 50)) < 1e-6);
+            Assert.Single(d.Entities().OfType<Polyline>());
+            Assert.Empty(d.Entities().OfType<Circle>());
+        }
+
+        [Fact]
         public void ClothoidFromTheLineAndFromTheArc()
         {
             var d = Corner("clothoid");
