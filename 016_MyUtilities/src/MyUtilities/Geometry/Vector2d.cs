@@ -81,7 +81,7 @@ namespace MyUtilities.Geometry
         /// This is a signed angle in degrees from this vector to endVector, in the range (-180,
         /// 180]. Example: XAxis to YAxis gives 90.
         /// </summary>
-        public double GetAngleDeg(Vector2d endVector) { return Vector.AngleBetween(source, endVector.source); }
+        public double GetAngleDeg(Vector2d endVector) { return Calculations.RadiansToDegrees(Math.Atan2(Vector.CrossProduct(source, endVector.source), source * endVector.source)); }
         public double GetAngleRad(Vector2d endVector) { return GetAngleDeg(endVector).DegreesToRadians(); }
         public Point2d GetAsPoint() { return new Point2d(X, Y); }
 
