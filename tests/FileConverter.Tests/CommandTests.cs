@@ -69,6 +69,42 @@ namespace FileConverter.Tests
             Assert.Contains("Conversion result: success", r.Output);
         }
 
+        [Fact]
+        public void ConvertedDA40SignsALeftTurnNegativeAndReadsBackTurningLeft()
+        {
+            var dir = Samples.NewDir();
+            var xml = Samples.Write(dir, "road.xml", Samples.LandXml);
+            HostRun.Script("1234Convert_LandXML_DA40", xml, "No", "No");
+            var da40 = Path.Combine(dir, "road-1", "Axis 1.040");
+            var lines = File.ReadAllLines(da40);
+
+            // counter-clockwise (left): radius and A negative, as DA40ArcRead/DA40ClothoideRead read them
+            Assert.Equal("-100.000", lines[1].Substring(35, 9).Trim());
+            Assert.Equal("-200.0000", lines[2].Substring(23, 12).Trim());
+            var r = HostRun.Script("1234LoadDA40", da40);
+
+            var axis = HostRun.Entities(r.Document).OfType<Polyline>().Single(p => p.Layer.StartsWith("123_LandXML_Import_"));
+            Assert.Equal(200.0, axis.Length, 1);
+            var end = axis.GetPoint2dAt(axis.NumberOfVertices - 1);
+            Assert.Equal(198.241, end.X, 1);
+            Assert.Equal(14.419, end.Y, 1);
+            // the arc's centre on the left of its start, as in the LandXML ("Y X")
+            Assert.Contains("<Center>200.52", File.ReadAllText(da40 + " (generated).xml"));
+        }
+
+        [Fact]
+        public void LoadDA40EndsEachAxisAtItsOwnLastLine()
+        {
+            // axis 2: a 50 m line heading north from (500,500)
+            var two = Samples.Da40 + Samples.Da40Line(2, 0, 0, 0, 0, 0, 500, 500) + "\r\n" + Samples.Da40Line(2, 50, 50, 0, 0, 0, 500, 550) + "\r\n";
+            var da40 = Samples.Write(Samples.NewDir(), "two.040", two);
+
+            var r = HostRun.Script("1234LoadDA40", da40);
+
+            var axes = HostRun.Entities(r.Document).OfType<Polyline>().Where(p => p.Layer.StartsWith("123_LandXML_Import_")).OrderBy(p => p.Layer).ToList();
+            Assert.Equal(new[] { 100.0, 50.0 }, axes.Select(p => System.Math.Round(p.Length, 3)));
+        }
+
         [Theory]
         [InlineData("1234GenerateClothoide", null, 0, 0)]
         [InlineData("1234GenerateClothoideBasic", "2", -1, 1)]

@@ -70,6 +70,8 @@ namespace FileConverter.Services.DA40
             {
                 DA40FileLineData current = lines[i];
                 DA40FileLineData next = lines[i + 1];
+                // The last line of an axis only ends its last section.
+                if (next.Axis != current.Axis) continue;
 
                 // Reader order matters: the clothoid test does not check the radius, so it must
                 // come after the arc test, which needs ClothoideA to be zero.
@@ -79,8 +81,6 @@ namespace FileConverter.Services.DA40
                     throw new DA40FormatException($"Reader for line {i} not found!");
                 }
 
-                // The next line is not checked for the same axis, so the last section of one axis
-                // ends at the first line of the next axis.
                 var section = loader.ReadSection(current, next);
                 sectionsRaw.Add((current.Axis, section));
             }

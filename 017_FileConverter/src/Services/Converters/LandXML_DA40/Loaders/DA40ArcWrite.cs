@@ -15,10 +15,10 @@ namespace FileConverter.Services.Converters.LandXML_DA40.Loaders
         protected override void FillInternal(DA40Section section)
         {
             DA40Curve curve = (DA40Curve)section;
-            // Turning direction is encoded in the radius sign: counter-clockwise gives a positive
-            // radius, clockwise a negative one. For example, a clockwise radius of 250 is written
-            // as -250.
-            double sign = curve.Rotation == Rotation.CounterClockwise ? 1 : -1;
+            // Turning direction is encoded in the radius sign, as DA40ArcRead reads it: clockwise
+            // gives a positive radius, counter-clockwise a negative one. For example, a
+            // counter-clockwise radius of 250 is written as -250.
+            double sign = curve.Rotation == Rotation.Clockwise ? 1 : -1;
             this.Buffer.Radius = sign * curve.Radius;
         }
 
@@ -29,7 +29,7 @@ namespace FileConverter.Services.Converters.LandXML_DA40.Loaders
         protected override void FillEndInternal(DA40Section section)
         {
             DA40Curve curve = (DA40Curve)section;
-            double sign = curve.Rotation == Rotation.CounterClockwise ? 1 : -1;
+            double sign = curve.Rotation == Rotation.Clockwise ? 1 : -1;
             this.Buffer.Radius = sign * curve.Radius;
         }
     }

@@ -13,14 +13,15 @@ namespace FileConverter.Services.Converters.LandXML_DA40.Loaders
 
         /// <summary>
         /// The start record carries the parameter A and the signed start radius. The same sign rule
-        /// as for arcs applies: counter-clockwise is positive.
+        /// as for arcs applies: clockwise is positive; A carries the same sign (DA40ClothoideRead
+        /// takes the direction from it).
         /// </summary>
         protected override void FillInternal(DA40Section section)
         {
             DA40Clothoide clothoide = (DA40Clothoide)section;
-            double sign = clothoide.Rotation == Rotation.CounterClockwise ? 1 : -1;
+            double sign = clothoide.Rotation == Rotation.Clockwise ? 1 : -1;
 
-            this.Buffer.ClothoideA = clothoide.A;
+            this.Buffer.ClothoideA = sign * clothoide.A;
             this.Buffer.Radius = sign * clothoide.StartRadius;
         }
 
@@ -31,7 +32,7 @@ namespace FileConverter.Services.Converters.LandXML_DA40.Loaders
         protected override void FillEndInternal(DA40Section section)
         {
             DA40Clothoide clothoide = (DA40Clothoide)section;
-            double sign = clothoide.Rotation == Rotation.CounterClockwise ? 1 : -1;
+            double sign = clothoide.Rotation == Rotation.Clockwise ? 1 : -1;
 
             Buffer.Radius = sign * clothoide.EndRadius;
         }

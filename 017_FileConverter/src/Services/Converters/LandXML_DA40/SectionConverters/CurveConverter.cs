@@ -18,7 +18,7 @@ namespace FileConverter.Services.Converters.LandXML_DA40.SectionConverters
             c.Rotation = l.Rotation;
 
             // center of circle
-            double rotation = c.Rotation == Models.LandXML.Rotation.CounterClockwise ? -90 : 90;
+            double rotation = c.Rotation == Models.LandXML.Rotation.CounterClockwise ? 90 : -90;
             Vector3d direction = CADGraphicsConverter.ToCADVector(CADGraphicsConverter.FromCADVector(c.StartDirection).Rotate(MyUtilities.Geometry.Vector3d.ZAxis, rotation));
             direction = direction.GetNormal();
 
