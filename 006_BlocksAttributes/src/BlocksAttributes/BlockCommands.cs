@@ -417,15 +417,12 @@ namespace BlocksAttributes
                     if (block != null && C123Block.DoesBlockExist(data, block))
                     {
                         C123Block.Delete(data, block.ObjectId);
-                        // Commit sits inside the loop. With several ids, the first matching block
-                        // commits the transaction, and later iterations run on a transaction that
-                        // has already been committed.
-                        tr.Commit();
                         ed.WriteMessage(DoneMessage);
                     }
                     else
                         ed.WriteMessage(CanceledMessage);
                 }
+                tr.Commit();
             }
         }
 
