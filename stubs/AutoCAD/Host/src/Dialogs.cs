@@ -1,8 +1,12 @@
 // Part of the host program of the stand-in for the CAD host: modal WinForms dialogs open for real
 // and the script's next line answers them, as a user would:
-//   a file dialog: the file name (typed into its file name box, then Open/Save); empty line or
+//   a file dialog: the file name (a relative one from the working folder; typed in full into its
+//   file name box, then Open/Save); empty line or
 //   "*cancel*": Cancel. Any other modal form (e.g. a message box): the text of the button to press;
-//   an empty line presses its accept button; "*cancel*" its cancel button (or closes it).
+//   an empty line presses its accept button; "*cancel*" its cancel button (or closes it). Lines
+//   before that one may name a tab page or radio button to select it, or set a field with
+//   "field=value" (field: its control name, its label's text or, for a check box, its own text;
+//   check box: Yes/No; combo box: an item's text); the form takes the next line too.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -68,16 +72,24 @@ namespace AcadHost
 
         static void Answer(Form form, string answer)
         {
-            bool cancel = answer == null || answer.Equals("*cancel*", StringComparison.OrdinalIgnoreCase) || answer == "^C";
             // a file dialog has an editable file name box of plain ComboBox type
             var fileName = All(form).OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+            while (fileName == null && answer != null && Select(form, answer))
+            {
+                HostSession.Output.Write("Dialog \"" + form.Text + "\": ");
+                answer = HostSession.ReadAnswer();
+            }
+            bool cancel = answer == null || answer.Equals("*cancel*", StringComparison.OrdinalIgnoreCase) || answer == "^C";
             if (fileName != null && form.AcceptButton != null)
             {
                 if (cancel || answer.Length == 0)
                     Press(form, form.CancelButton, DialogResult.Cancel);
                 else
                 {
-                    fileName.Text = answer;
+                    // Mono's dialog starts in the desktop folder when the LastFolder in
+                    // ~/.mono/mwf_config is gone, and refuses every name while that folder is missing
+                    System.IO.Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
+                    fileName.Text = System.IO.Path.GetFullPath(answer);
                     form.AcceptButton.PerformClick();
                 }
                 return;
@@ -96,6 +108,49 @@ namespace AcadHost
                     HostSession.Output.WriteLine("No button \"" + answer + "\" in the dialog.");
                     answered.Remove(form);
                 }
+            }
+        }
+
+        static bool Is(string text, string name) => text.Replace("&", "").Trim().TrimEnd(':').Trim().Equals(name, StringComparison.OrdinalIgnoreCase);
+
+        /// <summary>Selects the tab page or radio button the line names, or sets the field of a
+        /// "field=value" line, as a user would on the visible part of the form; false when the line
+        /// does none of these (e.g. it names a button).</summary>
+        static bool Select(Form form, string line)
+        {
+            var visible = All(form).Where(c => c.Visible).ToList();
+            if (visible.OfType<Button>().Any(b => Is(b.Text, line)))
+                return false;
+            var page = All(form).OfType<TabPage>().FirstOrDefault(p => p.Parent.Visible && (Is(p.Text, line) || p.Name == line));
+            if (page != null)
+                ((TabControl)page.Parent).SelectedTab = page;
+            var radio = visible.OfType<RadioButton>().FirstOrDefault(r => Is(r.Text, line) || r.Name == line);
+            if (radio != null)
+                radio.Checked = true;
+            int eq = line.IndexOf('=');
+            if (page != null || radio != null || eq <= 0)
+                return page != null || radio != null;
+            string field = line.Substring(0, eq).Trim(), value = line.Substring(eq + 1).Trim();
+            var label = visible.FirstOrDefault(c => (c is Label || c is GroupBox) && Is(c.Text, field));
+            // a label names the control after it in tab order (a group box: its first control)
+            var control = visible.FirstOrDefault(c => c.Name == field || c is CheckBox && Is(c.Text, field))
+                ?? (label != null ? form.GetNextControl(label, true) : null);
+            switch (control)
+            {
+                case CheckBox check:
+                    check.Checked = value.Equals("Yes", StringComparison.OrdinalIgnoreCase);
+                    return true;
+                case ComboBox combo when combo.FindStringExact(value) >= 0 || combo.DropDownStyle == ComboBoxStyle.DropDown:
+                    if (combo.FindStringExact(value) >= 0)
+                        combo.SelectedIndex = combo.FindStringExact(value);
+                    else
+                        combo.Text = value;
+                    return true;
+                case TextBoxBase text:
+                    text.Text = value;
+                    return true;
+                default:
+                    return false;
             }
         }
 
