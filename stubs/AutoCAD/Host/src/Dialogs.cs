@@ -82,12 +82,17 @@ namespace AcadHost
             bool cancel = answer == null || answer.Equals("*cancel*", StringComparison.OrdinalIgnoreCase) || answer == "^C";
             if (fileName != null && form.AcceptButton != null)
             {
+                // Mono's dialog lists its folder on a thread that ends the program when the dialog
+                // closes before the list is shown: wait for it (an empty list: half a second)
+                var view = All(form).OfType<ListView>().FirstOrDefault();
+                for (var until = DateTime.Now.AddSeconds(0.5); view != null && view.Items.Count == 0 && DateTime.Now < until; System.Threading.Thread.Sleep(10))
+                    System.Windows.Forms.Application.DoEvents();
                 if (cancel || answer.Length == 0)
                     Press(form, form.CancelButton, DialogResult.Cancel);
                 else
                 {
-                    // Mono's dialog starts in the desktop folder when the LastFolder in
-                    // ~/.mono/mwf_config is gone, and refuses every name while that folder is missing
+                    // it starts in the desktop folder when the LastFolder in ~/.mono/mwf_config is
+                    // gone, and refuses every name while that folder is missing
                     System.IO.Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
                     fileName.Text = System.IO.Path.GetFullPath(answer);
                     form.AcceptButton.PerformClick();
@@ -105,8 +110,9 @@ namespace AcadHost
                     button.PerformClick();
                 else
                 {
-                    HostSession.Output.WriteLine("No button \"" + answer + "\" in the dialog.");
-                    answered.Remove(form);
+                    // asked again at once (waiting for the next idle time may wait for ever)
+                    HostSession.Output.Write("No button \"" + answer + "\" in the dialog.\nDialog \"" + form.Text + "\": ");
+                    Answer(form, HostSession.ReadAnswer());
                 }
             }
         }
