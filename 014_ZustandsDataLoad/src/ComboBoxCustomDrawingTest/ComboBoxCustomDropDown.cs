@@ -8,6 +8,8 @@ namespace ComboBoxCustomDrawingTest
     /// <summary>
     /// Paints its own closed face; the shown text comes from TextForCurrentItemRequired.
     /// </summary>
+    public delegate string StringResult(int index);
+
     public class ComboBoxCustomDropDown : ComboBox
     {
         #region -- event --

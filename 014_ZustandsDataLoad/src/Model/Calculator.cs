@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using ZustandsDataLoad.Model.Zustandsklassifizierungs.Datas.ProcessingDamages;
-using ZustandsDataLoad.Model.Zustandsklassifizierungs.Datas.Ruleset;
 using ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes;
 using ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.Beurteilung;
 using ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.Bewertungs;

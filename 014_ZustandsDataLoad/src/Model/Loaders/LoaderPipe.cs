@@ -8,7 +8,6 @@ using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.Inspiz
 using Isybau2015.ReferenceTables.U;
 using System.Collections.Generic;
 using System.Diagnostics;
-using ZustandsDataLoad.Model.Zustandsklassifizierungs.Controllers;
 using ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.Bewertungs;
 using ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Loaders.Loading;
 

@@ -1,13 +1,7 @@
 namespace ZustandsDataLoad.View.ObjectDamagesDataControl
 {
-    using DataCollection;
-    using ExtensionMetods;
     using Model;
-    using Model.CheckConditionByDIBt.Datas.Results.Sub;
-    using Model.GeneralCheckResults;
-    using Model.Zustandsklassifizierungs.Datas.Assesments;
     using Model.Zustandsklassifizierungs.Datas.ProcessingDamages;
-    using Model.Zustandsklassifizierungs.Datas.ProcessingSections;
     using MyLog;
     using MyUtilities;
     using System;

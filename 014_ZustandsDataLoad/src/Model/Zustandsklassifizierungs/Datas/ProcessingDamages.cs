@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 
-using Isybau2015.Schema._521.Isybau;
 
 namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Datas
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ZustandsDataLoad.Model;
-using Isybau2015.IO;
 using Isybau2015.Isybau2015.ReferenceTableEnums;
 using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs;
 using ZustandsDataLoad.View.ExportCSV.Model.Export;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Globalization;
 
 using Isybau2015;
-using Isybau2015.Schema._521.Isybau;
 
 namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Datas.ProcessingDamages
 {

@@ -1,8 +1,4 @@
-using ZustandsDataLoad.Model.Zustandsklassifizierungs.Datas.ProcessingDamages.DamageTypes;
-using ZustandsDataLoad.Model.Zustandsklassifizierungs.Datas.SewageObjects;
-using ZustandsDataLoad.Model.Zustandsklassifizierungs.Datas.SewageObjects.SewageObjectTypes;
 using ZustandsDataLoad.Model.Zustandsklassifizierungs.Datas.ProcessingDamages;
-using ZustandsDataLoad.Model.Zustandsklassifizierungs.Datas.SewageObjects.SewageObjectParts;
 
 namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.Beurteilung
 {

@@ -1,10 +1,6 @@
 using ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.Bewertungs.BewertungDatas;
 using ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.Klassifizierungs;
-using ZustandsDataLoad.Model.Zustandsklassifizierungs.Datas.ProcessingDamages.DamageTypes;
-using ZustandsDataLoad.Model.Zustandsklassifizierungs.Datas.SewageObjects;
-using ZustandsDataLoad.Model.Zustandsklassifizierungs.Datas.SewageObjects.SewageObjectTypes;
 using ZustandsDataLoad.Model.Zustandsklassifizierungs.Datas.ProcessingDamages;
-using ZustandsDataLoad.Model.Zustandsklassifizierungs.Datas.SewageObjects.SewageObjectParts;
 
 namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.Bewertungs
 {

@@ -1,5 +1,4 @@
 using System.Drawing;
-using Isybau2015.Schema._521.Isybau;
 
 using ZustandsDataLoad.Model.Zustandsklassifizierungs.Datas;
 

@@ -1,5 +1,3 @@
-using MyImageBox;
-using ZustandsDataLoad.Model.GFIS;
 
 namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.Klassifizierungs.ClassTables
 {

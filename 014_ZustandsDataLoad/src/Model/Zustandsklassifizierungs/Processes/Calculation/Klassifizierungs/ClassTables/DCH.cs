@@ -1,5 +1,3 @@
-using ZustandsDataLoad.Model.Zustandsklassifizierungs.Datas.ProcessingDamages.DamageTypes;
-using ZustandsDataLoad.Model.Zustandsklassifizierungs.Datas.SewageObjects.SewageObjectParts;
 using System.Drawing;
 
 namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.Klassifizierungs.ClassTables

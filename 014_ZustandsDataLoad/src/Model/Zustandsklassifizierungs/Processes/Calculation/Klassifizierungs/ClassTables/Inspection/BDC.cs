@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using Isybau2015.Schema._521.Isybau;
 
 using ZustandsDataLoad.Model.Zustandsklassifizierungs.Datas;
 
