@@ -1,0 +1,154 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Isybau2015;
+using Isybau2015.Identifikations.Datenkollektives;
+using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
+using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens;
+using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts;
+using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs;
+using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens;
+using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions;
+using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Rohrleitungs;
+using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Rohrleitungs.Inspektionsdaten;
+using Xunit;
+using ZustandsDataLoad;
+using SKnoten = Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knoten;
+using IKnoten = Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Knoten;
+using KZustand = Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Knotens.Inspektionsdaten.KZustand;
+
+namespace Inventory.Tests
+{
+    /// <summary> Job 5: the damage calculator (014) on the status data of one pipe and one shaft. </summary>
+    public class ClassificationTests
+    {
+        /// <summary>
+        /// Pipe H1 (sewage, material of the inspection), inspected downstream 0 – 24.5 m with a crack
+        /// BAB B A 4 mm at 3.5 m; shaft S1 with a DAB at 1.2 m.
+        /// </summary>
+        internal static Identifikation Network(string material = "STZ")
+        {
+            var id = new Identifikation();
+            var stamm = id.AddMainData("STA01");
+            var h1 = new AbwassertechnischeAnlagen(stamm) { Objektbezeichnung = "H1", Objektart = 1 };
+            h1.Auswahlelement = new Kante(h1) { KantenTyp = 0 };
+            stamm.AbwassertechnischeAnlagen.Add(h1);
+            var s1 = new AbwassertechnischeAnlagen(stamm) { Objektbezeichnung = "S1", Objektart = 2 };
+            s1.Auswahlelement = new SKnoten(s1) { KnotenTyp = 0 };
+            s1.Umweltparameter = new Umweltparameter(s1) { Wasserschutzzone = 3 };
+            stamm.AbwassertechnischeAnlagen.Add(s1);
+
+            var zus = id.AddStatusData("ZUS01");
+            var pipe = new InspizierteAbwassertechnischeAnlagen(zus) { Objektbezeichnung = "H1", Anlagentyp = 1 };
+            var opt = new OptischeInspektion(pipe) { Inspektionsdatum = new DateTime(2016, 5, 4) };
+            var rohr = new Rohrleitung(opt) { Inspektionsrichtung = "O", Inspektionslaenge = 24.5 };
+            rohr.RGrunddaten = new RGrunddaten(rohr) { Material = material, Kanalart = "KS" };
+            rohr.RZustands.Add(new RZustand(rohr) { Station = 0, InspektionsKode = "BCD" });
+            rohr.RZustands.Add(new RZustand(rohr) { Station = 3.5, InspektionsKode = "BAB", Charakterisierung1 = "B", Charakterisierung2 = "A", Auswahlelement1Numerisch = 4.0 });
+            rohr.RZustands.Add(new RZustand(rohr) { Station = 24.5, InspektionsKode = "BCE" });
+            opt.Auswahlelement = rohr;
+            pipe.OptischeInspektion = opt;
+            zus.InspizierteAbwassertechnischeAnlagens.Add(pipe);
+
+            var shaft = new InspizierteAbwassertechnischeAnlagen(zus) { Objektbezeichnung = "S1", Anlagentyp = 3 };
+            var sopt = new OptischeInspektion(shaft) { Inspektionsdatum = new DateTime(2016, 5, 4) };
+            var knoten = new IKnoten(sopt);
+            knoten.KZustands.Add(new KZustand(knoten) { VertikaleLage = 1.2, InspektionsKode = "DAB", Charakterisierung1 = "A", Schachtbereich = "F" });
+            sopt.Auswahlelement = knoten;
+            shaft.OptischeInspektion = sopt;
+            zus.InspizierteAbwassertechnischeAnlagens.Add(shaft);
+            return id;
+        }
+
+        [Fact]
+        public void Job5_ClassifiesShowsAndExportsObjects()
+        {
+            Identifikation id = Network();
+            var zus = id.Datenkollektive.Zustandsdatenkollektiv[0];
+            string csv = Path.Combine(Ui.Dir, "objects.csv");
+            File.Delete(csv);
+            string[] objects = null, damages = null;
+
+            Ui.Answer<MainForm>(form =>
+            {
+                objects = form.DGVObjects.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + " " + r.Cells[3].Value).ToArray();
+                form.DGVObjects.CurrentCell = form.DGVObjects[0, 0];
+                damages = form.DGVDamages.Rows.Cast<DataGridViewRow>()
+                    .Select(r => string.Join(" ", Enumerable.Range(0, 11).Select(c => r.Cells[c].Value))).ToArray();
+                Ui.Answer("ExportView", export =>
+                {
+                    Ui.AnswerFile(csv);
+                    Ui.Click(export, "Objektschadensklasse");
+                    Ui.Click(export, "Close");
+                });
+                form.ButtonExport.PerformClick();
+                form.Close();
+            });
+            Ui.Modal(() => DamageCalculatorFacade.RunCalculationsModal(id, new DamageCalculatorFacadeData { StatusObjects = zus.InspizierteAbwassertechnischeAnlagens }));
+
+            Assert.Equal(new[] { "H1 3" }, objects);
+            // Control codes are listed but not classified; the crack: D 3, S 3 (4 mm), B not rated;
+            // SZe 200 + 30 (sewage) = 230.
+            Assert.Equal(new[] { "0 BCD   0      ", "3.5 BAB B A 4 MILIMETER 3 3  230 3", "24.5 BCE   0      " }, damages);
+
+            var bab = ((Rohrleitung)zus.InspizierteAbwassertechnischeAnlagens[0].OptischeInspektion.Auswahlelement).RZustands[1];
+            Assert.Equal(3, bab.Klassifizierung.Dichtheit.SKDeAuto);
+            Assert.Equal(230, bab.Klassifizierung.MaxSZeAuto);
+            Assert.Null(bab.Klassifizierung.Betriebssicherheit);
+            var bewertung = ((Rohrleitung)zus.InspizierteAbwassertechnischeAnlagens[0].OptischeInspektion.Auswahlelement).Bewertung;
+            Assert.Equal(3, bewertung.KlasseAutomatisch);
+            Assert.Equal("BAB", bewertung.MassgebenderSchaden);
+            // The shaft in protection zone II: DAB A gets its classes and the zone's points.
+            var shaftBewertung = ((IKnoten)zus.InspizierteAbwassertechnischeAnlagens[1].OptischeInspektion.Auswahlelement).Bewertung;
+            Assert.True(shaftBewertung.ZahlEndgueltig > 250);
+
+            string[] lines = File.ReadAllLines(csv);
+            Assert.Equal(2, lines.Length);
+            Assert.StartsWith("H1;04.05.2016;3;", lines[0]);
+            Assert.StartsWith("S1;04.05.2016;", lines[1]);
+        }
+    
+        /// <summary>
+        /// BAA (deformation) needs the pipe's bending class: a material without one is asked for
+        /// (MaterialKodeRequired) and written back; a soft pipe deformed 8 % is S 3, B 1. An answer
+        /// without a bending class stops the classification.
+        /// </summary>
+        [Fact]
+        public void Job5_DeformationAsksForTheMaterial()
+        {
+            Identifikation id = Network(material: "XX");
+            var zus = id.Datenkollektive.Zustandsdatenkollektiv[0];
+            var rohr = (Rohrleitung)zus.InspizierteAbwassertechnischeAnlagens[0].OptischeInspektion.Auswahlelement;
+            var baa = rohr.RZustands[1];
+            baa.InspektionsKode = "BAA";
+            baa.Charakterisierung1 = "A";
+            baa.Charakterisierung2 = null;
+            baa.Auswahlelement1Numerisch = 8.0;
+
+            string answer = "PVC";
+            ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.StringRequiredDelegate ask = e => e.Result = answer;
+            ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.ClassificationManager.MaterialKodeRequired += ask;
+            try
+            {
+                var manager = new ZustandsDataLoad.Model.ZustandsDataManager(new ZustandsDataLoad.Model.IsybauStatusWrapper(id, zus.InspizierteAbwassertechnischeAnlagens));
+                manager.ProcessData();
+                ZustandsDataLoad.Model.Calculator.CalculateData(manager.Pipes);
+                var damage = manager.Pipes[0].ProcessingDamages.Single().DamageObject;
+                Assert.Equal("PVC", rohr.RGrunddaten.Material);
+                Assert.Equal(3, damage.Klassifizierung.Standsicherheit);
+                Assert.Equal(1, damage.Klassifizierung.Betriebssicherheit);
+                Assert.False(damage.Dichtheit);
+
+                rohr.RGrunddaten.Material = "XX";
+                answer = "YY";
+                manager.ProcessData();
+                Assert.Throws<IsybauException>(() => ZustandsDataLoad.Model.Calculator.CalculateData(manager.Pipes));
+            }
+            finally
+            {
+                ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.ClassificationManager.MaterialKodeRequired -= ask;
+            }
+        }
+    }
+}
