@@ -3,7 +3,6 @@ using Isybau2015.Orders;
 using GlobalConfig;
 using MyLog;
 using MyUtilities;
-using Rohr;
 using ZustandsDataLoad;
 using System;
 using System.Collections.Generic;

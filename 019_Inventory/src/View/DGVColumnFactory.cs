@@ -1,4 +1,3 @@
-using Inventory.DataGrid;
 using Isybau2015;
 using Isybau2015.ReferenceTables;
 using System.Data;

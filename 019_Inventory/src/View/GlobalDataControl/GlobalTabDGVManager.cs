@@ -2,8 +2,6 @@ using Inventory.Model.ColumnsGroups;
 using Inventory.View.DataGridViewColumnReorderingControl;
 using Isybau2015;
 using Isybau2015.ReferenceTables.G;
-using MyUtilities.Classes.Extensions;
-using MyUtilities.WinForms.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -1,7 +1,4 @@
-using CustomUtilities;
-using CustomUtilities.Extensions.IO;
 using Inventory.Filters;
-using Inventory.Interfaces;
 using Inventory.Model;
 using Inventory.Model.ColumnsGroups;
 using Inventory.View.DataGridViewColumnReorderingControl;
@@ -21,7 +18,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using static Inventory.View.GeneralFunctions.IsybauEvents;
 
 namespace Inventory.View.StatusDataControl
 {

@@ -5,7 +5,6 @@ using System.Security.Cryptography;
 
 using System.Windows.Forms;
 
-using Inventory.Tools;
 using Inventory.View.DGVMultiColumnSorts;
 using Inventory.View.DataGridViewColumnReorderingControl;
 using Inventory.Model.ColumnsGroups;

@@ -6,7 +6,6 @@ using Isybau2015;
 using Isybau2015.Identifikations;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
 using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions;
-using Isybau2015.Models;
 using Isybau2015.Ownerships;
 using MyLog;
 using System;
@@ -17,8 +16,6 @@ using System.Windows;
 using System.Windows.Forms;
 using FirstPreview.View.StatusDataControl;
 using ZustandsDataLoad;
-using ZustandsDataLoad.Forms;
-using ZustandsDataLoad.Forms.StartDamageCalculator;
 
 namespace Inventory.View.StatusDataControl
 {

@@ -1,10 +1,7 @@
 using Isybau2015;
 using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs;
 using System.Linq;
-using Isybau2015.Allgemeines;
 using System;
-using Isybau2015.Identifikations.Datenkollektivs;
-using MyUtilitys.IO;
 
 namespace Inventory.View.StatusDataControl {
     /// <summary>
