@@ -268,7 +268,9 @@ namespace Inventory.View.ComboBoxCustom {
 				rect.Y + 1,
 				SystemInformation.VerticalScrollBarWidth,
 				rect.Height - 2);
-			ComboBoxRenderer.DrawDropDownButton(e.Graphics, arrowRect, state);
+			// Without visual styles (Mono) the renderer throws: the classic combo button is drawn.
+			if (ComboBoxRenderer.IsSupported) ComboBoxRenderer.DrawDropDownButton(e.Graphics, arrowRect, state);
+			else ControlPaint.DrawComboButton(e.Graphics, arrowRect, ButtonState.Normal);
 
 			if(!string.IsNullOrEmpty(value)) {
 				// show value
@@ -310,7 +312,9 @@ namespace Inventory.View.ComboBoxCustom {
 				1,
 				SystemInformation.VerticalScrollBarWidth,
 				rect.Height - 2);
-			ComboBoxRenderer.DrawDropDownButton(e.Graphics, arrowRect, state);
+			// Without visual styles (Mono) the renderer throws: the classic combo button is drawn.
+			if (ComboBoxRenderer.IsSupported) ComboBoxRenderer.DrawDropDownButton(e.Graphics, arrowRect, state);
+			else ControlPaint.DrawComboButton(e.Graphics, arrowRect, ButtonState.Normal);
 
 			if(!string.IsNullOrEmpty(Value)) {
 				// show value
