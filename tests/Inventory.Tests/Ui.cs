@@ -41,14 +41,30 @@ namespace Inventory.Tests
             Answer(typeof(T).Name, f => fill((T)f));
         }
 
-        /// <summary> Answers the next open or save file dialog with the path. </summary>
+        /// <summary>
+        /// Answers the next open or save file dialog with the path (again on the next tick while
+        /// the dialog is still open, as a click right after it appeared may be lost).
+        /// </summary>
         internal static void AnswerFile(string path)
         {
-            Answer("DialogForm", form =>
+            bool clicked = false;
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
             {
+                Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.GetType().Name == "DialogForm");
+                if (form == null)
+                {
+                    if (clicked)
+                    {
+                        timer.Stop();
+                    }
+                    return;
+                }
+                clicked = true;
                 All<ComboBox>(form).First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
                 All<Button>(form).First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
-            });
+            };
+            timer.Start();
         }
 
         /// <summary> Answers the next message box with the button of that text. </summary>

@@ -151,8 +151,8 @@ namespace Inventory
             var id = manager.IsybauManager.Identifikation;
             var allMain = id.Datenkollektive.Stammdatenkollektiv.SelectMany(s => s.AbwassertechnischeAnlagen).ToList();
             var allStatus = id.Datenkollektive.Zustandsdatenkollektiv.SelectMany(s => s.InspizierteAbwassertechnischeAnlagens).ToList();
-            var selectedMain = (mediator.SelectedMainObjects ?? Enumerable.Empty<AbwassertechnischeAnlagen>()).ToList();
-            var selectedStatus = (mediator.SelectedStatusObjects ?? Enumerable.Empty<InspizierteAbwassertechnischeAnlagen>()).ToList();
+            var selectedMain = mainTab.GetSelectedObjects().ToList();
+            var selectedStatus = (statusController.GetSelectedStatuses() ?? Enumerable.Empty<InspizierteAbwassertechnischeAnlagen>()).ToList();
 
             var data = new SelectionData(Count(selectedMain, selectedStatus), Count(allMain, allStatus));
             var names = selectedMain.Select(a => a.Objektbezeichnung).Concat(selectedStatus.Select(s => s.Objektbezeichnung)).Distinct().ToList();
@@ -192,7 +192,7 @@ namespace Inventory
         /// <summary> Hands the selected master-data objects to the CAD side to assign their geometry. </summary>
         void AssignSelectedGeometry()
         {
-            var selected = (mediator.SelectedMainObjects ?? Enumerable.Empty<AbwassertechnischeAnlagen>()).ToList();
+            var selected = mainTab.GetSelectedObjects().ToList();
             var data = new SelectionData(Count(selected, new InspizierteAbwassertechnischeAnlagen[0]), Count(selected, new InspizierteAbwassertechnischeAnlagen[0]));
             if (!ObjectSelectionController.StartGeometryAssignmentForm(data, selected.Select(a => a.Objektbezeichnung).ToList()))
                 return;
