@@ -218,9 +218,10 @@ namespace Inventory
                 c.Focus();
         }
 
+        /// <summary> The grid managers fill their grids in virtual mode (CellValueNeeded). </summary>
         static DataGridView NewGrid()
         {
-            return new DataGridView { Dock = DockStyle.Fill, AllowUserToAddRows = false, AllowUserToDeleteRows = false };
+            return new DataGridView { Dock = DockStyle.Fill, AllowUserToAddRows = false, AllowUserToDeleteRows = false, VirtualMode = true };
         }
 
         static Button Button(string text, Action click, Func<bool> enabled = null)

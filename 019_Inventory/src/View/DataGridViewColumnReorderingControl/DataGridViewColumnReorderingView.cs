@@ -72,7 +72,9 @@ namespace Inventory.View.DataGridViewColumnReorderingControl
             buttons.Controls.Add(Button("Runter", () => ButtonMoveDown_Click?.Invoke()));
             buttons.Controls.Add(Button("Alle ein/aus", () => ButtonToggle_Click?.Invoke()));
             buttons.Controls.Add(Button("Reihenfolge zurücksetzen", () => ButtonResetOrder_Click?.Invoke()));
-            buttons.Controls.Add(Button("OK", () => ButtonOk_Click?.Invoke()));
+            var ok = Button("OK", () => ButtonOk_Click?.Invoke());
+            ok.DialogResult = DialogResult.OK;
+            buttons.Controls.Add(ok);
 
             Controls.Add(DataGridViewMain);
             Controls.Add(groups);

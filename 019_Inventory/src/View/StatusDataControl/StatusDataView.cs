@@ -101,7 +101,8 @@ namespace Inventory.View.StatusDataControl
 
         static DataGridView NewGrid()
         {
-            return new DataGridView { AllowUserToAddRows = false, AllowUserToDeleteRows = false, RowHeadersVisible = false };
+            // The grid managers fill the grids in virtual mode (CellValueNeeded).
+            return new DataGridView { AllowUserToAddRows = false, AllowUserToDeleteRows = false, RowHeadersVisible = false, VirtualMode = true };
         }
 
         static ComboBox NewCombo()

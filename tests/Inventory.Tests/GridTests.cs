@@ -1,0 +1,98 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using GlobalConfig;
+using Xunit;
+
+namespace Inventory.Tests
+{
+    /// <summary> Job 3: the master-data grid (code lists, sorting, filter, column groups) and the global data grid. </summary>
+    public class GridTests
+    {
+        static string[] Names(DataGridView grid) => Enumerable.Range(0, grid.RowCount).Select(i => (string)grid[0, i].Value).ToArray();
+
+        static void ClickHeader(DataGridView grid, int column)
+        {
+            typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(grid, new object[] { new DataGridViewCellMouseEventArgs(column, -1, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)) });
+        }
+
+        [Fact]
+        public void Job3_MasterDataGridShowsSortsAndFilters()
+        {
+            string[] pipes = null, sorted = null, nodes = null, inTown = null;
+            string objektart = null, kantenTyp = null;
+            InventoryWindow.Run(form =>
+            {
+                InventoryWindow.LoadFile(form, InventoryWindow.File("network.xml"));
+                form.Tabs.SelectedTab = form.TabMain;
+                var grid = form.DGVMain;
+                pipes = Names(grid);
+                // Code-list columns show the code; their list gives its text.
+                objektart = (string)grid["StamAbwasserObjektart", 0].Value;
+                kantenTyp = ((View.DataGridViewColumns.DataGridViewComboBoxCustomColumn)grid.Columns["ObjektKanteTyp"]).GetDataSource(1)
+                    .Rows.Cast<System.Data.DataRow>().Single(r => (string)r[0] == (string)grid["ObjektKanteTyp", 1].Value)[1] as string;
+                ClickHeader(grid, 0);
+                ClickHeader(grid, 0);
+                sorted = Names(grid);
+
+                form.GlobalFilter.ComboBoxType.SelectedIndex = 5; // Knoten
+                nodes = Names(grid);
+                form.GlobalFilter.ListTowns.SetItemChecked(form.GlobalFilter.ListTowns.Items.IndexOf("Mitte"), true);
+                Application.DoEvents();
+                inTown = Names(grid);
+            });
+
+            Assert.Equal(new[] { "H1", "L1" }, pipes);
+            Assert.Equal("1", objektart);
+            Assert.Equal("Leitung", kantenTyp);
+            // The second click on the header sorts descending.
+            Assert.Equal(new[] { "L1", "H1" }, sorted);
+            Assert.Equal(new[] { "S1", "S2" }, nodes);
+            Assert.Equal(new[] { "S1" }, inTown);
+        }
+
+        /// <summary> A column hidden in the column dialog stays hidden in the next session (column groups file). </summary>
+        [Fact]
+        public void Job3_ColumnChoiceIsKeptAcrossSessions()
+        {
+            File.Delete(Path.Combine(DirectoryManager.Instance.DocumentsSewageDir, "Inventary", "column groups.xml"));
+            bool visibleBefore = false, visibleAfter = true;
+            InventoryWindow.Run(form =>
+            {
+                visibleBefore = form.DGVMain.Columns["StamAbwasserKommentar"].Visible;
+                Ui.Answer("DataGridViewColumnReorderingView", dialog =>
+                {
+                    // The user unticks the column's checkbox (a click on the cell's content).
+                    var grid = Ui.All<DataGridView>(dialog).Single();
+                    var row = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[1].Value == "StamAbwasserKommentar");
+                    row.Cells[2].Value = false;
+                    typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(grid, new object[] { new DataGridViewCellEventArgs(2, row.Index) });
+                    Ui.Click(dialog, "OK");
+                });
+                form.Tabs.SelectedTab = form.TabMain;
+                Ui.Click(form.TabMain, "Spalten...");
+            });
+            InventoryWindow.Run(form => visibleAfter = form.DGVMain.Columns["StamAbwasserKommentar"].Visible);
+
+            Assert.True(visibleBefore);
+            Assert.False(visibleAfter);
+        }
+
+        [Fact]
+        public void Job3_GlobalGridShowsPropertyAndLocation()
+        {
+            string[] row = null;
+            InventoryWindow.Run(form =>
+            {
+                InventoryWindow.LoadFile(form, InventoryWindow.File("network.xml"));
+                form.Tabs.SelectedTab = form.TabGlobal;
+                row = Enumerable.Range(0, 6).Select(c => form.DGVGlobal[c, 0].Value as string).ToArray();
+            });
+
+            Assert.Equal(new[] { "[Liegenchaft bezeichnung]", "4711", "", "Hauptstrasse", "", "Mitte" }, row);
+        }
+    }
+}
