@@ -160,7 +160,7 @@ namespace Isybau2015.IsybauStructure {
             foreach (var status in statuses) {
                 var insp = new InspizierteAbwassertechnischeAnlagen(zus) {
                     Objektbezeichnung = status.Shaft.Objektbezeichnung,
-                    Anlagentyp = (int)Anlagenklasse.KNOTEN,
+                    Anlagentyp = 3,
                 };
                 if (status.Shaft.Lage != null)
                     insp.Lage = new InspektionLage(insp) { Strassenname = status.Shaft.Lage.Strassenname, Ortsteilname = status.Shaft.Lage.Ortsteilname };

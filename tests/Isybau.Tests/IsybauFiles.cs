@@ -105,7 +105,7 @@ namespace Isybau.Tests
       </InspizierteAbwassertechnischeAnlagen>
       <InspizierteAbwassertechnischeAnlagen>
         <Objektbezeichnung>S1</Objektbezeichnung>
-        <Anlagentyp>2</Anlagentyp>
+        <Anlagentyp>3</Anlagentyp>
         <OptischeInspektion>
           <Knoten>
             <KZustand><InspektionsKode>DAB</InspektionsKode><Schachtbereich>F</Schachtbereich></KZustand>

@@ -22,10 +22,10 @@ namespace Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs {
         public OptischeInspektion OptischeInspektion { get => Get<OptischeInspektion>(); set => Set(value); }
         /// <summary> Inspection direction of a pipe inspection, else null. </summary>
         public string GetInspektionDirection() => (OptischeInspektion?.Auswahlelement as Rohrleitung)?.Inspektionsrichtung;
-        /// <summary> True when the inspected object is an edge (Anlagentyp 1). </summary>
-        public bool IsObjectPipe() => Anlagentyp == (int)Stammdatenkollektivs.Anlagenklasse.KANTE;
-        /// <summary> True when the inspected object is a node (Anlagentyp 2). </summary>
-        public bool IsObjectShaft() => Anlagentyp == (int)Stammdatenkollektivs.Anlagenklasse.KNOTEN;
+        /// <summary> True when the inspected object is a pipe: Haltung (Anlagentyp 1) or Leitung (2), as 014 and 019 read it. </summary>
+        public bool IsObjectPipe() => Anlagentyp == 1 || Anlagentyp == 2;
+        /// <summary> True when the inspected object is a shaft (Anlagentyp 3) or a structure (4). </summary>
+        public bool IsObjectShaft() => Anlagentyp == 3 || Anlagentyp == 4;
     }
 }
 

@@ -1,0 +1,96 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs;
+using Xunit;
+
+namespace Inventory.Tests
+{
+    /// <summary> Job 4: the status-data tab (inspections, states, photos, classes) and the shaft inspection status. </summary>
+    public class StatusTests
+    {
+        static string[] Column(DataGridView grid, string column) => Enumerable.Range(0, grid.RowCount).Select(i => grid[column, i].Value as string).ToArray();
+
+        static void Click(DataGridView grid, string column, int row)
+        {
+            typeof(DataGridView).GetMethod("OnCellClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(grid, new object[] { new DataGridViewCellEventArgs(grid.Columns[column].Index, row) });
+        }
+
+        [Fact]
+        public void Job4_StatusTabShowsStatesPhotoAndClasses()
+        {
+            string photo = Path.Combine(Ui.Dir, "bab.jpg");
+            using (var image = new Bitmap(40, 30))
+                image.Save(photo, ImageFormat.Jpeg);
+            string[] pipes = null, codes = null, classesBefore = null, classesAfter = null, shafts = null, shaftCodes = null;
+            Image shown = null;
+
+            InventoryWindow.Run(form =>
+            {
+                View.MediaDisplayControl.MediaManager.Instance.MediaFolder = Ui.Dir;
+                InventoryWindow.LoadFile(form, InventoryWindow.File("network.xml"));
+                form.Tabs.SelectedTab = form.TabStatus;
+                var view = form.StatusDataView;
+                pipes = Column(view.DGVLeft, "ZusInspObjektbezeichnung");
+                codes = Column(view.DGVRightPipe, "InspRZusInspektionsKode");
+                classesBefore = Column(view.DGVRightPipe, "RZusKlasDichSKDeAuto");
+
+                Click(view.DGVRightPipe, "InspRZusFotodatei", 1);
+                Application.DoEvents();
+                var media = Application.OpenForms.OfType<View.StatusDataControl.MediaDisplay.MediaDisplayView>().Single();
+                shown = media.PictureBoxForImage.Image;
+
+                // The damage calculator on the selected object (H1): its classes come back into the grid.
+                Ui.Answer("ObjectsSelection", f => Ui.Click(f, "OK"));
+                Ui.Answer<ZustandsDataLoad.MainForm>(f => f.Close());
+                view.ButtonDamageCalculation.PerformClick();
+                classesAfter = Column(view.DGVRightPipe, "RZusKlasDichSKDeAuto");
+
+                form.GlobalFilter.ComboBoxType.SelectedIndex = 5; // Knoten
+                shafts = Column(view.DGVLeft, "ZusInspObjektbezeichnung");
+                view.DGVLeft.CurrentCell = view.DGVLeft["ZusInspObjektbezeichnung", 0]; // the user picks S1
+                shaftCodes = Column(view.DGVRightShaft, "InspKZusInspektionsKode");
+            });
+
+            Assert.Equal(new[] { "H1" }, pipes);
+            Assert.Equal(new[] { "BCD", "BAB", "BCE" }, codes);
+            Assert.Equal(new[] { "", "", "" }, classesBefore.Select(c => c ?? ""));
+            Assert.Equal(new Size(40, 30), shown.Size);
+            Assert.Equal(new[] { "", "3", "" }, classesAfter.Select(c => c ?? ""));
+            Assert.Equal(new[] { "S1" }, shafts);
+            Assert.Equal(new[] { "DAB" }, shaftCodes);
+        }
+
+        /// <summary> A status entered for a selected shaft becomes a shaft inspection of the status data. </summary>
+        [Fact]
+        public void Job4_ShaftInspectionStatusForTheSelectedShaft()
+        {
+            InspizierteAbwassertechnischeAnlagen created = null;
+            InventoryWindow.Run(form =>
+            {
+                InventoryWindow.LoadFile(form, InventoryWindow.File("network.xml"));
+                form.GlobalFilter.ComboBoxType.SelectedIndex = 5; // Knoten
+                form.Tabs.SelectedTab = form.TabMain;
+                form.DGVMain.CurrentCell = form.DGVMain[0, 1]; // S2
+                Ui.Answer("ShaftStatusView", dialog =>
+                {
+                    var view = (View.ShaftInspectionStatus.IShaftStatusView)dialog;
+                    view.Date.Value = new DateTime(2020, 3, 4, 10, 30, 0);
+                    view.Comment = "Deckel lose";
+                    Ui.Click(dialog, "Weiter");
+                });
+                Ui.Click(form, "Schachtinspektion");
+                created = Manager.Instance.IsybauManager.Identifikation.Datenkollektive.Zustandsdatenkollektiv[0]
+                    .InspizierteAbwassertechnischeAnlagens.Single(i => i.Objektbezeichnung == "S2");
+            });
+
+            Assert.Equal("Deckel lose", created.OptischeInspektion.Bemerkung);
+            Assert.Equal(new DateTime(2020, 3, 4), created.OptischeInspektion.Inspektionsdatum);
+        }
+    }
+}
