@@ -49,5 +49,27 @@ namespace Inventory.Tests
             // On close the project was saved as the autosave.
             Assert.Equal(5, IsybauLoader.LoadFromXMLFile(InventoryWindow.Autosave).Datenkollektive.Stammdatenkollektiv.Sum(s => s.AbwassertechnischeAnlagen.Count));
         }
+    
+        /// <summary> The next start offers the autosave of the last session and loads it on Yes. </summary>
+        [Fact]
+        public void Job2_NextStartLoadsTheAutosave()
+        {
+            InventoryWindow.Run(form => InventoryWindow.LoadFile(form, InventoryWindow.File("network.xml")));
+            string[] names = null;
+
+            Ui.AnswerMessageBox("Yes");
+            InventoryWindow.Run(form =>
+            {
+                for (int i = 0; i < 50 && Manager.Instance.IsybauManager.Identifikation == null; i++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
+                names = Manager.Instance.IsybauManager.Identifikation.Datenkollektive.Stammdatenkollektiv
+                    .SelectMany(s => s.AbwassertechnischeAnlagen).Select(a => a.Objektbezeichnung).ToArray();
+            }, keepAutosave: true);
+
+            Assert.Equal(new[] { "H1", "L1", "S1", "S2" }, names);
+        }
     }
 }
