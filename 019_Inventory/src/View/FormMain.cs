@@ -70,6 +70,8 @@ namespace Inventory
             actions.Controls.Add(Button("Export...", () => FileExportController.Export(manager.IsybauManager.Identifikation), () => manager.IsybauManager.Identifikation != null));
             actions.Controls.Add(Button("Zeichnen", DrawSelected, () => manager.IsybauManager.Identifikation != null));
             actions.Controls.Add(Button("Geometrie zuweisen", AssignSelectedGeometry, () => AssignGeometry != null && manager.IsybauManager.Identifikation != null));
+            actions.Controls.Add(Button("Dokumente...", () => View.DocumentsForms.DocumentsController.ShowDialog(mainTab.GetSelectedObjects().First()),
+                () => mainTab.GetSelectedObjects().Any()));
             actions.Controls.Add(Button("Schachtinspektion", () =>
                 ShaftInspectionStatusController.CreateStatusForObjects(mainTab.GetSelectedObjects().Where(o => o.Objektart == (int)Anlagenklasse.KNOTEN).ToList(), manager.IsybauManager),
                 () => manager.IsybauManager.Identifikation != null));

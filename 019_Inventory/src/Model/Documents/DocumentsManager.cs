@@ -120,7 +120,9 @@ namespace Inventory.Model.Documents
             Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Dokument docToRemove = null;
             foreach (var doc in ab.Dokuments)
             {
-                if (doc.Dateiname == relativePath)
+                // Separators compared alike: the caller rebuilds the path with Path.GetDirectoryName, which
+                // gives '/' under Mono while the stored names keep '\'.
+                if (doc.Dateiname.Replace('\\', Path.DirectorySeparatorChar) == relativePath.Replace('\\', Path.DirectorySeparatorChar))
                 {
                     docToRemove = doc;
                     break;

@@ -1,5 +1,4 @@
 using Inventory.Model.Documents;
-using Inventory.Model.Documents.AddDocuments;
 using Inventory.View.DocumentsForms.AddDocuments;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
 using System;
