@@ -67,6 +67,7 @@ namespace Inventory
             statusText = new MainFormStatusText(StatusStrip);
 
             var actions = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
+            actions.Controls.Add(Button("ISYBAU-96 laden...", LoadIsybau96));
             actions.Controls.Add(Button("Export...", () => FileExportController.Export(manager.IsybauManager.Identifikation), () => manager.IsybauManager.Identifikation != null));
             actions.Controls.Add(Button("Zeichnen", DrawSelected, () => manager.IsybauManager.Identifikation != null));
             actions.Controls.Add(Button("Geometrie zuweisen", AssignSelectedGeometry, () => AssignGeometry != null && manager.IsybauManager.Identifikation != null));
@@ -111,6 +112,24 @@ namespace Inventory
 
             Tabs.SelectedIndexChanged += (_, __) => SelectTab();
             Shown += (_, __) => fileController.CheckAutosave();
+        }
+
+        /// <summary> Reads an ISYBAU-96 file and takes its pipes and shafts as master data. </summary>
+        void LoadIsybau96()
+        {
+            using (var dialog = new OpenFileDialog { Filter = "ISYBAU-96 *.*|*.*", CheckFileExists = true })
+            {
+                if (dialog.ShowDialog() != DialogResult.OK)
+                    return;
+                var items = Model.Isybau96.Isybau96Reader.GetItems(System.IO.File.ReadAllLines(dialog.FileName));
+                if (items == null)
+                {
+                    MessageBox.Show("Error while reading the ISYBAU-96 file " + dialog.FileName);
+                    return;
+                }
+                manager.IsybauManager.LoadStammData(Model.Isybau96.Isybau96To2013.Convert(items));
+            }
+            RefreshData();
         }
 
         /// <summary> After files were loaded: the filter's town and street lists, then every grid. </summary>

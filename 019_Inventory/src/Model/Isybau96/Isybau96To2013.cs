@@ -1,6 +1,7 @@
 using Inventory.CAD.Geometry;
 using Inventory.Model.Isybau96.IsybauItems;
 using Isybau2015;
+using Identifikations = Isybau2015.Identifikations;
 using System;
 using System.Collections.Generic;
 using System.Data;
