@@ -66,8 +66,9 @@ namespace Inventory.Tests
         {
             Identifikation id = Network();
             var zus = id.Datenkollektive.Zustandsdatenkollektiv[0];
-            string csv = Path.Combine(Ui.Dir, "objects.csv");
+            string csv = Path.Combine(Ui.Dir, "objects.csv"), damagesCsv = Path.Combine(Ui.Dir, "damages.csv");
             File.Delete(csv);
+            File.Delete(damagesCsv);
             string[] objects = null, damages = null;
 
             Ui.Answer<MainForm>(form =>
@@ -78,6 +79,13 @@ namespace Inventory.Tests
                     .Select(r => string.Join(" ", Enumerable.Range(0, 11).Select(c => r.Cells[c].Value))).ToArray();
                 Ui.Answer("ExportView", export =>
                 {
+                    Ui.AnswerFile(damagesCsv);
+                    Ui.Click(export, "Einzelschadensklasse");
+                    for (int i = 0; i < 5; i++) // the first file answer ends before the next dialog
+                    {
+                        Application.DoEvents();
+                        System.Threading.Thread.Sleep(50);
+                    }
                     Ui.AnswerFile(csv);
                     Ui.Click(export, "Objektschadensklasse");
                     Ui.Click(export, "Close");
@@ -107,6 +115,9 @@ namespace Inventory.Tests
             Assert.Equal(2, lines.Length);
             Assert.StartsWith("H1;04.05.2016;3;", lines[0]);
             Assert.StartsWith("S1;04.05.2016;", lines[1]);
+            // One line per damage (station, D, S, B, SKe); control codes count 0.
+            Assert.Equal(new[] { "H1;04.05.2016;0;0;0;0;0", "H1;04.05.2016;3.5;3;3;0;3", "H1;04.05.2016;24.5;0;0;0;0" },
+                File.ReadAllLines(damagesCsv).Take(3));
         }
     
         /// <summary>
