@@ -8,8 +8,8 @@ namespace DTM
     public class DtmDialog : Form
     {
         public DrawType drawType;
-        public List<List<Teigha.Geometry.Point2d>> InnerPolylinesList;
-        public List<List<Teigha.Geometry.Point2d>> OuterPolylinesList;
+        public List<List<Autodesk.AutoCAD.Geometry.Point2d>> InnerPolylinesList;
+        public List<List<Autodesk.AutoCAD.Geometry.Point2d>> OuterPolylinesList;
 
         public int Operation = 0;
         public string FilePath = "";
@@ -38,8 +38,8 @@ namespace DTM
         public DtmDialog()
         {
             InitializeComponent();
-            InnerPolylinesList = new List<List<Teigha.Geometry.Point2d>>();
-            OuterPolylinesList = new List<List<Teigha.Geometry.Point2d>>();
+            InnerPolylinesList = new List<List<Autodesk.AutoCAD.Geometry.Point2d>>();
+            OuterPolylinesList = new List<List<Autodesk.AutoCAD.Geometry.Point2d>>();
         }
 
         public void SetDrawType(DrawType dType)
@@ -127,8 +127,8 @@ namespace DTM
         private void innerBoundaryBtn_Click(object sender, EventArgs e)
         {
             var selection = ObjectSelector.SelectMultipleEntities();
-            InnerPolylinesList = new List<List<Teigha.Geometry.Point2d>>();
-            foreach (Bricscad.EditorInput.SelectedObject obj in selection)
+            InnerPolylinesList = new List<List<Autodesk.AutoCAD.Geometry.Point2d>>();
+            foreach (Autodesk.AutoCAD.EditorInput.SelectedObject obj in selection)
             {
                 if (PolylineReader.IsAnyPolyline(obj.ObjectId))
                 {
@@ -142,8 +142,8 @@ namespace DTM
         private void outerBoundaryBtn_Click(object sender, EventArgs e)
         {
             var selection = ObjectSelector.SelectMultipleEntities();
-            OuterPolylinesList = new List<List<Teigha.Geometry.Point2d>>();
-            foreach (Bricscad.EditorInput.SelectedObject obj in selection)
+            OuterPolylinesList = new List<List<Autodesk.AutoCAD.Geometry.Point2d>>();
+            foreach (Autodesk.AutoCAD.EditorInput.SelectedObject obj in selection)
             {
                 if (PolylineReader.IsAnyPolyline(obj.ObjectId))
                 {

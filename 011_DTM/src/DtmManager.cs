@@ -1,13 +1,12 @@
-using Bricscad.ApplicationServices;
-using Bricscad.EditorInput;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.EditorInput;
 using DTM.Save;
-using DTM.Utility;
-using Teigha.DatabaseServices;
-using Teigha.Geometry;
+using Utility;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using DTM.DTM.Extensions;
 using System.Linq;
 
 namespace DTM
@@ -498,7 +497,7 @@ namespace DTM
                 var message = "DTM Import names changed: \n" +
                     string.Join("\n", oldToNewName.Select(x => x.Key + " => " + x.Value));
 
-                Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(message);
+                Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(message);
             }
         }
 

@@ -2,15 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Bricscad.EditorInput;
-using Teigha.Colors;
-using Teigha.DatabaseServices;
-using Teigha.Geometry;
-using Teigha.Runtime;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
 using Utility;
 using System.Diagnostics;
-using Point3d = Teigha.Geometry.Point3d;
-using Bricscad.Windows;
+using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
+using Autodesk.AutoCAD.Windows;
 using System.Threading.Tasks;
 
 namespace DTM
@@ -325,7 +325,7 @@ namespace DTM
             var result = ObjectSelector.SelectMultipleEntities();
             InnerPolylinesList = new List<List<Point2d>>();
             
-            foreach (var selObj in result)
+            foreach (SelectedObject selObj in result)
             {
                 if (PolylineReader.IsAnyPolyline(selObj.ObjectId))
                 {
@@ -344,7 +344,7 @@ namespace DTM
             var result = ObjectSelector.SelectMultipleEntities();
             OuterPolylinesList = new List<List<Point2d>>();
             
-            foreach (var selObj in result)
+            foreach (SelectedObject selObj in result)
             {
                 if (PolylineReader.IsAnyPolyline(selObj.ObjectId))
                 {

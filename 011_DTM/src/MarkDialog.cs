@@ -84,7 +84,7 @@ namespace DTM
         /// </summary>
         private bool CheckIsolineFields()
         {
-            if (!DoubleHelper.TryParseInvariant(isolineTextSizeTB.Text, out var size))
+            if (!DoubleHelper.TryParseDoubleInvariant(isolineTextSizeTB.Text, out var size))
             {
                 MessageBox.Show("Wert ist keine Zahl - Isoline Text size!");
                 return false;
@@ -111,28 +111,28 @@ namespace DTM
         }
         private bool CheckDtmMarkingFields()
         {
-            if (!DoubleHelper.TryParseInvariant(pointNumTextSizeTB.Text, out var size))
+            if (!DoubleHelper.TryParseDoubleInvariant(pointNumTextSizeTB.Text, out var size))
             {
                 MessageBox.Show("Wert ist keine Zahl - Point Text size!");
                 return false;
             }
             DtmObject.PointNumberingTextSize = size;
 
-            if (!DoubleHelper.TryParseInvariant(faceNumTextSizeTB.Text, out var faceSize))
+            if (!DoubleHelper.TryParseDoubleInvariant(faceNumTextSizeTB.Text, out var faceSize))
             {
                 MessageBox.Show("Wert ist keine Zahl - Face Text size!");
                 return false;
             }
             DtmObject.FaceNumberingTextSize = faceSize;
 
-            if (!DoubleHelper.TryParseInvariant(faceNumberingOffsetXTB.Text, out var offset))
+            if (!DoubleHelper.TryParseDoubleInvariant(faceNumberingOffsetXTB.Text, out var offset))
             {
                 MessageBox.Show("Wert ist keine Zahl -!");
                 return false;
             }
             DtmObject.FaceNumberingOffsetX = offset;
 
-            if (!DoubleHelper.TryParseInvariant(faceNumberingOffsetYTB.Text, out var offsety))
+            if (!DoubleHelper.TryParseDoubleInvariant(faceNumberingOffsetYTB.Text, out var offsety))
             {
                 MessageBox.Show("Wert ist keine Zahl -!");
                 return false;
@@ -147,7 +147,7 @@ namespace DTM
         /// </summary>
         private bool CheckTriangleMarkingFields()
         {
-            if (!DoubleHelper.TryParseInvariant(triangleTextSizeTB.Text, out var size))
+            if (!DoubleHelper.TryParseDoubleInvariant(triangleTextSizeTB.Text, out var size))
             {
                 MessageBox.Show("Wert ist keine Zahl - Point Text size!");
                 return false;
@@ -174,14 +174,14 @@ namespace DTM
             DtmObject.TriangleMarkingPrefix = trianglePrefixTB.Text;            
             DtmObject.TriangleMarkingSufix = triangleSufixTB.Text;
 
-            if (!DoubleHelper.TryParseInvariant(triangleOffsetXTB.Text, out var offset))
+            if (!DoubleHelper.TryParseDoubleInvariant(triangleOffsetXTB.Text, out var offset))
             {
                 MessageBox.Show("Wert ist keine Zahl -!");
                 return false;
             }
             DtmObject.TriangleOffsetX = offset;
 
-            if (!DoubleHelper.TryParseInvariant(triangleOffsetYTB.Text, out var offsety))
+            if (!DoubleHelper.TryParseDoubleInvariant(triangleOffsetYTB.Text, out var offsety))
             {
                 MessageBox.Show("Wert ist keine Zahl -!");
                 return false;

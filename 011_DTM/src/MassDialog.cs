@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
-using Acad = Bricscad.ApplicationServices.Application;
+using Acad = Autodesk.AutoCAD.ApplicationServices.Application;
 using System.Globalization;
 
 namespace DTM
@@ -39,7 +39,7 @@ namespace DTM
             }
             // The default report sits beside the drawing, so Site.dwg gives "Site Mass
             // Report.txt".
-            this.FilePath = Path.GetDirectoryName(Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Name) + "\\" + Path.GetFileNameWithoutExtension(Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Name) + " Mass Report.txt";
+            this.FilePath = Path.GetDirectoryName(Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Name) + "\\" + Path.GetFileNameWithoutExtension(Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Name) + " Mass Report.txt";
             this.checkBoxCreateTop.Text = "Höchster Z-Wert";
             this.checkBoxCreateBottom.Text = "Niedrigster Z-Wert";
             this.radioButtonTopMaxZ.Text = "Oben: MAX Z";
@@ -220,7 +220,7 @@ namespace DTM
 
     public class PolygonWithIslands
     {
-        public List<Teigha.Geometry.Point3d> Polygon { get; set; }
-        public List<List<Teigha.Geometry.Point3d>> Islands { get; set; }
+        public List<Autodesk.AutoCAD.Geometry.Point3d> Polygon { get; set; }
+        public List<List<Autodesk.AutoCAD.Geometry.Point3d>> Islands { get; set; }
     }
 }

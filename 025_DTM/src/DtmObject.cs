@@ -1,18 +1,17 @@
-using Bricscad.ApplicationServices;
-using Bricscad.EditorInput;
-using DTM.BreakLines;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.EditorInput;
 using DTM.Draw;
 using DTM.Save;
-using Teigha.DatabaseServices;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 using TriangleNet.Geometry;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Teigha.Colors;
-using AxisCad;
-using Handler = Utility.Handler;
+using Autodesk.AutoCAD.Colors;
 using Helper = Utility.Helper;
+using LineInfo = Alvolor.LineInfo;
+using CircleInfo = Alvolor.CircleInfo;
 using System.Threading.Tasks;
 using Utility;
 using System.Collections.Concurrent;
@@ -21,7 +20,7 @@ using TriangleNet;
 using System.Collections;
 using Mesh = TriangleNet.Mesh;
 using Math = System.Math;
-using Point2d = Teigha.Geometry.Point2d;
+using Point2d = Autodesk.AutoCAD.Geometry.Point2d;
 
 namespace DTM
 {
@@ -270,6 +269,74 @@ namespace DTM
                     new Vector3d(TriangleOffsetX, TriangleOffsetY, 0),
                     Vector2d.XAxis,
                     "123_DGM_InfoTXT_DreiecksFlaeche_" + Name,
+                    Color.FromRgb(0xFF, 0x00, 0x00),
+                    TriangleMarkingTextSize
+                );
+            }
+        }
+
+        /// <summary>
+        /// Marks each triangle's slope (its steepest fall, in percent): as a text at the same place
+        /// as the area marking, and/or as a solid filled with the colour of the slope's range.
+        /// </summary>
+        public void TriangleSlopeMarking(bool textMarking, bool colorMarking)
+        {
+            foreach (var t in Triangles)
+            {
+                Vector3d normal = (t.Value.Point1 - t.Value.Point0).CrossProduct(t.Value.Point2 - t.Value.Point0);
+                // A vertical triangle has no plan area and no finite slope.
+                if (normal.Z == 0)
+                    continue;
+                double slope = Math.Sqrt(normal.X * normal.X + normal.Y * normal.Y) / Math.Abs(normal.Z) * 100;
+
+                if (textMarking)
+                {
+                    string slopeString = Math.Round(slope, TriangleMarkingDecimalNumber, MidpointRounding.AwayFromZero).ToStringInvariant("F" + TriangleMarkingDecimalNumber);
+                    Helper.DrawText(
+                        TriangleMarkingPrefix + slopeString + TriangleMarkingSufix,
+                        Helper.GetLineMidPoint3d(Helper.GetLineMidPoint3d(t.Value.Point0, t.Value.Point1), t.Value.Point2) +
+                        new Vector3d(TriangleOffsetX, TriangleOffsetY, 0),
+                        Vector2d.XAxis,
+                        "123_DGM_InfoTXT_DreiecksNeigung_" + Name,
+                        Color.FromRgb(0xFF, 0x00, 0x00),
+                        TriangleMarkingTextSize
+                    );
+                }
+                if (colorMarking)
+                {
+                    var range = global::DTM.DTM.Markings.Coloring.ColorSourceManager.Current.GetRange(slope);
+                    Helper.DrawSolid(t.Value.Point0, t.Value.Point1, t.Value.Point2, t.Value.Point2,
+                        Color.FromColor(range.Color), "123_DGM_InfoTXT_DreiecksNeigungFarbe_" + Name);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Marks each triangle with the height difference at its centre (the mean of its corners)
+        /// from this model down to the second one; triangles whose centre lies outside the second
+        /// model get no mark.
+        /// </summary>
+        public void TriangleMiddleHeightMark(DtmObject secondDtm)
+        {
+            foreach (var t in Triangles)
+            {
+                Point3d middle = new Point3d((t.Value.Point0.X + t.Value.Point1.X + t.Value.Point2.X) / 3,
+                                             (t.Value.Point0.Y + t.Value.Point1.Y + t.Value.Point2.Y) / 3,
+                                             (t.Value.Point0.Z + t.Value.Point1.Z + t.Value.Point2.Z) / 3);
+                TriangleDtm below = secondDtm.Triangles.Values.FirstOrDefault(s => Helper.PointInTriangle(Helper.ToPoint2d_Em(middle),
+                    Helper.ToPoint2d_Em(s.Point0), Helper.ToPoint2d_Em(s.Point1), Helper.ToPoint2d_Em(s.Point2)));
+                if (below == null)
+                    continue;
+                Point3d[] hit = new Line3d(middle, Vector3d.ZAxis).IntersectWith(new Plane(below.Point0, below.Point1, below.Point2));
+                if (hit == null || hit.Length == 0)
+                    continue;
+
+                string heightString = Math.Round(middle.Z - hit[0].Z, TriangleMarkingDecimalNumber, MidpointRounding.AwayFromZero).ToStringInvariant("F" + TriangleMarkingDecimalNumber);
+                Helper.DrawText(
+                    TriangleMarkingPrefix + heightString + TriangleMarkingSufix,
+                    middle + new Vector3d(TriangleOffsetX, TriangleOffsetY, 0),
+                    Vector2d.XAxis,
+                    "123_DGM_InfoTXT_MittlereHoehe_" + Name + "_" + secondDtm.Name,
                     Color.FromRgb(0xFF, 0x00, 0x00),
                     TriangleMarkingTextSize
                 );
@@ -977,7 +1044,8 @@ namespace DTM
             _mesh.Behavior.Convex = true;
             _mesh.Triangulate(_input); //Make Delaunay triangulation
 
-            EdgesArray = _mesh.Edges.ToArray();
+            EdgesArray = _mesh.Edges.Select(e => new EdgeDtm(Helper.ToPoint3d_Em(_mesh.VerticesDictionary[e.P0]),
+                                                             Helper.ToPoint3d_Em(_mesh.VerticesDictionary[e.P1]), e.P0, e.P1)).ToArray();
 
             //cast triangulation data to local representation---------------
             Vertices = _mesh.VerticesDictionary.ToDictionary(entry => entry.Key,
@@ -1554,7 +1622,7 @@ namespace DTM
 
         private void DrawPolyFaceMesh()
         {
-            Bricscad.ApplicationServices.Document doc = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+            Autodesk.AutoCAD.ApplicationServices.Document doc = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             Database db = doc.Database;
 
             // Start a transaction
@@ -1596,7 +1664,7 @@ namespace DTM
 
         private void DrawFaces()
         {
-            Bricscad.ApplicationServices.Document doc = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+            Autodesk.AutoCAD.ApplicationServices.Document doc = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             Database db = doc.Database;
 
             using (Transaction trans = db.TransactionManager.StartTransaction())
@@ -1621,7 +1689,7 @@ namespace DTM
 
         private void DrawSubDMesh()
         {
-            Bricscad.ApplicationServices.Document doc = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+            Autodesk.AutoCAD.ApplicationServices.Document doc = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             Database db = doc.Database;
 
             // Start a transaction

@@ -86,7 +86,7 @@ namespace DTM
         {
             double v;
 
-            if (!DoubleHelper.TryParseInvariant(isolineTextSizeTB.Text, out v))
+            if (!DoubleHelper.TryParseDoubleInvariant(isolineTextSizeTB.Text, out v))
             {
                 MessageBox.Show("Wert ist keine Zahl - Isoline Text size!");
                 return false;
@@ -130,7 +130,7 @@ namespace DTM
             double v;
             string str = pointNumTextSizeTB.Text;
 
-            if (!DoubleHelper.TryParseInvariant(str, out v))
+            if (!DoubleHelper.TryParseDoubleInvariant(str, out v))
             {
                 MessageBox.Show("Wert ist keine Zahl - Point Text size!");
                 return false;
@@ -141,7 +141,7 @@ namespace DTM
             }
 
             str = faceNumTextSizeTB.Text;
-            if (!DoubleHelper.TryParseInvariant(str, out v))
+            if (!DoubleHelper.TryParseDoubleInvariant(str, out v))
             {
                 MessageBox.Show("Wert ist keine Zahl - Face Text size!");
                 return false;
@@ -152,7 +152,7 @@ namespace DTM
             }
 
             str = faceNumberingOffsetXTB.Text;
-            if (!DoubleHelper.TryParseInvariant(str, out v))
+            if (!DoubleHelper.TryParseDoubleInvariant(str, out v))
             {
                 MessageBox.Show("Wert ist keine Zahl -!");
                 return false;
@@ -162,7 +162,7 @@ namespace DTM
                 DtmObject.FaceNumberingOffsetX = v;
             }
             str = faceNumberingOffsetYTB.Text;
-            if (!DoubleHelper.TryParseInvariant(str, out v))
+            if (!DoubleHelper.TryParseDoubleInvariant(str, out v))
             {
                 MessageBox.Show("Wert ist keine Zahl -!");
                 return false;
@@ -183,7 +183,7 @@ namespace DTM
             double v;
             string str = triangleTextSizeTB.Text;
 
-            if (!DoubleHelper.TryParseInvariant(str, out v))
+            if (!DoubleHelper.TryParseDoubleInvariant(str, out v))
             {
                 MessageBox.Show("Wert ist keine Zahl - Point Text size!");
                 return false;
@@ -214,7 +214,7 @@ namespace DTM
             DtmObject.TriangleMarkingSufix = triangleSufixTB.Text;
 
             str = triangleOffsetXTB.Text;
-            if (!DoubleHelper.TryParseInvariant(str, out v))
+            if (!DoubleHelper.TryParseDoubleInvariant(str, out v))
             {
                 MessageBox.Show("Wert ist keine Zahl -!");
                 return false;
@@ -225,7 +225,7 @@ namespace DTM
             }
 
             str = triangleOffsetYTB.Text;
-            if (!DoubleHelper.TryParseInvariant(str, out v))
+            if (!DoubleHelper.TryParseDoubleInvariant(str, out v))
             {
                 MessageBox.Show("Wert ist keine Zahl -!");
                 return false;

@@ -4,10 +4,10 @@ using System.Diagnostics;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using Teigha.DatabaseServices;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 using Utility;
-using Teigha.Colors;
+using Autodesk.AutoCAD.Colors;
 using TriangleNet.Geometry;
 using ClipperLib;
 
@@ -29,6 +29,8 @@ namespace DTM
 		private string _dtmName2;
 		private bool TestOn = false;
 		public static bool ReportFile;
+		/// <summary>The mass dialog's choices for the delta horizons.</summary>
+		public static DTM.CreateDTM.CreateDTMData DTMParams;
 
 		public void CreateSignleDtmReports(DtmObject firstDtm)
 		{

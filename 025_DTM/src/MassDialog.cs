@@ -1,4 +1,4 @@
-using Bricscad.ApplicationServices;
+using Autodesk.AutoCAD.ApplicationServices;
 using DTM.Properties;
 using System;
 using System.Collections.Generic;
@@ -6,7 +6,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using Teigha.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace DTM
 {
@@ -45,7 +45,7 @@ namespace DTM
             }
             // Default report sits next to the drawing, e.g. "Site.dwg" gives "Site Mass
             // Report.txt" in the same folder.
-            FilePath = System.IO.Path.GetDirectoryName(Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Name) + "\\" + System.IO.Path.GetFileNameWithoutExtension(Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Name) + " Mass Report.txt";
+            FilePath = System.IO.Path.GetDirectoryName(Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Name) + "\\" + System.IO.Path.GetFileNameWithoutExtension(Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Name) + " Mass Report.txt";
         }
 
         #endregion Constructors

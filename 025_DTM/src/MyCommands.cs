@@ -1,15 +1,15 @@
 using System.Collections.Generic;
-using Bricscad.ApplicationServices;
-using Bricscad.Runtime;
-using Bricscad.EditorInput;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Runtime;
+using Autodesk.AutoCAD.EditorInput;
 
 using System;
-using Teigha.Geometry;
-using Bricscad.Windows;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Windows;
 
-using Line = Teigha.DatabaseServices.Line;
-using Polyline = Teigha.DatabaseServices.Polyline;
-using Polyline3d = Teigha.DatabaseServices.Polyline3d;
+using Line = Autodesk.AutoCAD.DatabaseServices.Line;
+using Polyline = Autodesk.AutoCAD.DatabaseServices.Polyline;
+using Polyline3d = Autodesk.AutoCAD.DatabaseServices.Polyline3d;
 using Utility;
 using System.Linq;
 using DTM.DTM.Models;
@@ -37,11 +37,11 @@ namespace DTM
         [CommandMethod("DTM")]
         public async void CommandDtm()
         {
-            var ed = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;
-            var db = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
+            var ed = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;
+            var db = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
             Helper.editor = ed;
             Helper.database = db; 
-            Helper.document = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+            Helper.document = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             DtmManager.LoadFromDB();
 
             DtmManager.Instance.Initialize();
@@ -73,59 +73,59 @@ namespace DTM
 
             switch (dialog.Operation)
             {
-                case MainOperation.Triangulation:
+                case DtmOperation.Triangulate:
                     DtmManager.Instance.DelaunayTriangulation();
                     break;
-                case MainOperation.Draw:
+                case DtmOperation.Draw:
                     DtmManager.Instance.Draw();
                     break;
-                case MainOperation.Drape:
+                case DtmOperation.Drape:
                     DtmManager.Instance.Drape();
                     break;
-                case MainOperation.EdgeFlip:
+                case DtmOperation.FlipEdge:
                     DtmManager.Instance.FlipEdge();
                     break;
-                case MainOperation.ExportXml:
-                    DtmManager.Instance.ExportXml(dialog.FilePath);
+                case DtmOperation.ExportXml:
+                    DtmManager.Instance.ExportXml(dialog.FilePath, Helper.document.Name);
                     break;
-                case MainOperation.ImportXml:
+                case DtmOperation.ImportXml:
                     // ImportXml fills this list by ref. Its break lines are drawn afterwards, and
                     // only if the user confirms.
                     var breaklines = new List<List<Point3d>>();
                     DtmManager.Instance.ImportXml(dialog.FilePath, ref breaklines);
                     drawBreakLines(breaklines);
                     break;
-                case MainOperation.LineBetween2Points:
+                case DtmOperation.CreateSlope:
                     DtmManager.Instance.CreateSlope();
                     break;
-                case MainOperation.TriangleSideMarking:
+                case DtmOperation.MarkLine:
                     DtmManager.Instance.MarkLine();
                     break;
-                case MainOperation.IsolineCalculation:
+                case DtmOperation.MarkIsolinePoint:
                     DtmManager.Instance.MarkIsolinePoint();
                     break;
-                case MainOperation.DtmIntersection:
+                case DtmOperation.DtmIntersection:
                     DtmManager.Instance.DtmIntersection(dialog.SecondDtm);
                     break;
-                case MainOperation.MassCalculation:
+                case DtmOperation.CalculateMass:
                     DtmManager.Instance.CalculateMass(dialog.SecondDtm);
                     break;
-                case MainOperation.PointNumbering:
+                case DtmOperation.PointNumbering:
                     DtmManager.Instance.PointNumbering();
                     break;
-                case MainOperation.FaceNumbering:
+                case DtmOperation.FaceNumbering:
                     DtmManager.Instance.FaceNumbering();
                     break;
-                case MainOperation.ImportReb:
+                case DtmOperation.ImportReb:
                     DtmManager.Instance.ImportReb(dialog.FilePath);
                     break;
-                case MainOperation.ExportReb:
+                case DtmOperation.ExportReb:
                     DtmManager.Instance.ExportReb(dialog.FilePath, settings);
                     break;
 
                 // The wait form is shown modeless, so the export runs on this thread while the
                 // form stays visible. It is closed once ExportReadable returns.
-                case MainOperation.ExportReadable:
+                case DtmOperation.ExportReadable:
                     var form = new WaitingForm();
                     form.Shown += (_, __) => form.BeginInvoke((Action)delegate
                     {
@@ -135,13 +135,22 @@ namespace DTM
 
                     form.Close();
                     break;
-                case MainOperation.TriangleLengthMarking:
+                case DtmOperation.TriangleSideLengthMark:
                     DtmManager.Instance.TriangleSidesLengthMarking();
                     break;
-                case MainOperation.TriangleAreaMarking:
+                case DtmOperation.TriangleAreaMark:
                     DtmManager.Instance.TriangleAreaMarking();
                     break;
-                case MainOperation.NoOperation:
+                case DtmOperation.TriangleSlopeMarkText:
+                    DtmManager.Instance.TriangleSlopeMarkingText();
+                    break;
+                case DtmOperation.TriangleSlopeMarkColor:
+                    DtmManager.Instance.TriangleSlopeMarkingColor();
+                    break;
+                case DtmOperation.TriangleMiddleHeightMark:
+                    DtmManager.Instance.TriangleMiddleHeightMark(dialog.SecondDtm);
+                    break;
+                case DtmOperation.None:
                     break;
             }
 
@@ -168,20 +177,20 @@ namespace DTM
             }
 
 
-            var doc = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
-            Teigha.DatabaseServices.Database database = doc.Database;
+            var doc = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+            Autodesk.AutoCAD.DatabaseServices.Database database = doc.Database;
 
 
 
             using (var transaction = database.TransactionManager.StartTransaction())
             {
-                var blockTable = transaction.GetObject(database.BlockTableId, Teigha.DatabaseServices.OpenMode.ForRead) as Teigha.DatabaseServices.BlockTable;
-                var btr = transaction.GetObject(blockTable[Teigha.DatabaseServices.BlockTableRecord.ModelSpace], Teigha.DatabaseServices.OpenMode.ForWrite) as Teigha.DatabaseServices.BlockTableRecord;
+                var blockTable = transaction.GetObject(database.BlockTableId, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead) as Autodesk.AutoCAD.DatabaseServices.BlockTable;
+                var btr = transaction.GetObject(blockTable[Autodesk.AutoCAD.DatabaseServices.BlockTableRecord.ModelSpace], Autodesk.AutoCAD.DatabaseServices.OpenMode.ForWrite) as Autodesk.AutoCAD.DatabaseServices.BlockTableRecord;
 
                 foreach (var breaklist in breaklines)
                 {
 
-                    var polyline = new Teigha.DatabaseServices.Polyline3d();
+                    var polyline = new Autodesk.AutoCAD.DatabaseServices.Polyline3d();
                     // The polyline must be in the database before AppendVertex can add vertices to
                     // it, so it is appended and registered first.
                     btr.AppendEntity(polyline);
@@ -189,7 +198,7 @@ namespace DTM
 
                     foreach (var point in breaklist)
                     {
-                        var vertex = new Teigha.DatabaseServices.PolylineVertex3d();
+                        var vertex = new Autodesk.AutoCAD.DatabaseServices.PolylineVertex3d();
                         vertex.Position = point;
                         polyline.AppendVertex(vertex);
                         vertex.Dispose();
@@ -206,11 +215,11 @@ namespace DTM
         [CommandMethod("DRAPE")]
         public void DrapeCommand()
         {
-            var ed = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;
-            var db = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
+            var ed = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;
+            var db = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
             Helper.editor = ed;
             Helper.database = db;
-            Helper.document = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+            Helper.document = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
 
             QDrapeCmd.QDrape qDrape = new QDrapeCmd.QDrape();
             qDrape.Run();
@@ -229,11 +238,11 @@ namespace DTM
         {
 
 
-            var ed = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;
-            var db = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
+            var ed = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;
+            var db = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
             Helper.editor = ed;
             Helper.database = db;
-            Helper.document = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+            Helper.document = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
 
             var selected = ObjectSelector.SelectMultipleEntities();
 
@@ -302,11 +311,11 @@ namespace DTM
 
         public void TestCommand2()
         {
-            var ed = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;
-            var db = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
+            var ed = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;
+            var db = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
             Helper.editor = ed;
             Helper.database = db;
-            Helper.document = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+            Helper.document = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
 
             var selected = ObjectSelector.SelectMultipleEntities();
             var lineinfoList = new List<LineInfo3D>();
@@ -317,7 +326,7 @@ namespace DTM
                 foreach (var id in objIds)
                 {
 
-                    var face = tr.GetObject(id, Teigha.DatabaseServices.OpenMode.ForRead) as Teigha.DatabaseServices.Face;
+                    var face = tr.GetObject(id, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead) as Autodesk.AutoCAD.DatabaseServices.Face;
                     if (face is not null)
                     {
                         AnzahlFaces++;

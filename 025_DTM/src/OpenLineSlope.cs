@@ -5,9 +5,9 @@ using System.Threading.Tasks;
 
 using Utility;
 
-using Teigha.Colors;
-using Teigha.DatabaseServices;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace DTM
 {

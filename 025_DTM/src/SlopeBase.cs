@@ -2,7 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.Geometry;
 using Utility;
 
 namespace DTM
@@ -134,7 +134,7 @@ namespace DTM
                 if (Helper.PointInTriangle(lineStartPointRotated.ToPoint2d_Em(), pt0.ToPoint2d_Em(), pt1.ToPoint2d_Em(), pt2.ToPoint2d_Em()))
                 {
                     Line3d testLine = new Line3d(lineStartPointRotated, Vector3d.ZAxis);
-                    Teigha.Geometry.Plane testPlane = new Teigha.Geometry.Plane(pt0, pt1, pt2);
+                    Autodesk.AutoCAD.Geometry.Plane testPlane = new Autodesk.AutoCAD.Geometry.Plane(pt0, pt1, pt2);
                     Point3d[] intersections = testLine.IntersectWith(testPlane);
 
                     if (intersections == null || intersections.Length == 0)
@@ -166,7 +166,7 @@ namespace DTM
                 if (Helper.PointInTriangle(lineEndPointRotated.ToPoint2d_Em(), pt0.ToPoint2d_Em(), pt1.ToPoint2d_Em(), pt2.ToPoint2d_Em()))
                 {
                     Line3d testLine = new Line3d(lineEndPointRotated, Vector3d.ZAxis);
-                    Teigha.Geometry.Plane testPlane = new Teigha.Geometry.Plane(pt0, pt1, pt2);
+                    Autodesk.AutoCAD.Geometry.Plane testPlane = new Autodesk.AutoCAD.Geometry.Plane(pt0, pt1, pt2);
                     Point3d[] intersections = testLine.IntersectWith(testPlane);
 
                     if (intersections == null || intersections.Length == 0)

@@ -31,6 +31,14 @@ namespace System
         }
 
         /// <summary>
+        /// Formats with the given .NET format string and '.' as separator, e.g. "0.000" or "F2".
+        /// </summary>
+        public static string ToStringInvariant(this double d, string format)
+        {
+            return d.ToString(format, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
         /// double.TryParse with invariant culture
         /// </summary>
         public static bool TryParseDoubleInvariant(string s, out double d)

@@ -1,5 +1,4 @@
-using Teigha.Geometry;
-using DTM.Commands;
+using Autodesk.AutoCAD.Geometry;
 
 namespace DTM.DTM
 {

@@ -2,8 +2,8 @@ using DTM.DTM;
 using DTM.Save;
 using System.Collections.Generic;
 using System.Linq;
-using Teigha.Geometry;
-using Teigha.Colors;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Colors;
 using Utility;
 
 

@@ -1,9 +1,9 @@
 using DTM.DTM;
 using DTM.Save;
 using System.Collections.Generic;
-using Teigha.Geometry;
-using Teigha.Colors;
-using Teigha.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace DTM.Draw
 {
@@ -18,8 +18,8 @@ namespace DTM.Draw
         public override void Draw(DtmObject dtmObject)
         {
             // Get the current document and database
-            Bricscad.ApplicationServices.Document acDoc =
-                Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+            Autodesk.AutoCAD.ApplicationServices.Document acDoc =
+                Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             Database acCurDb = acDoc.Database;
 
             // Start a transaction

@@ -1,7 +1,7 @@
 using DTM.DTM;
 using DTM.Save;
 using System;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.Geometry;
 
 namespace DTM.Draw
 {

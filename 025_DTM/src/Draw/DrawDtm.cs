@@ -1,7 +1,7 @@
 using DTM.DTM;
 using DTM.Save;
 using System;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.Geometry;
 using Utility;
 
 namespace DTM.Draw
@@ -146,7 +146,7 @@ namespace DTM.Draw
             _draw.SetMemento(memento);
         }
 
-        public void MarkIsoline(Utility.LineInfo lineInfo)
+        public void MarkIsoline(Alvolor.LineInfo lineInfo)
         {
 
             if (_draw is IsolinesDraw)

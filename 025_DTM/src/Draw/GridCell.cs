@@ -1,6 +1,6 @@
 using DTM.DTM;
 using DTM.Save;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.Geometry;
 
 namespace DTM.Draw
 {

@@ -1,8 +1,8 @@
-using Bricscad.ApplicationServices;
-using Teigha.DatabaseServices;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 using System.Collections.Generic;
-using Teigha.Colors;
+using Autodesk.AutoCAD.Colors;
 using System;
 
 namespace DTM.Draw

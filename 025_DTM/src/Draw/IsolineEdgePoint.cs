@@ -1,4 +1,4 @@
-using Teigha.Geometry;
+using Autodesk.AutoCAD.Geometry;
 
 namespace DTM.Draw
 {

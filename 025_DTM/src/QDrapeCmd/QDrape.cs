@@ -1,23 +1,23 @@
-using Bricscad.ApplicationServices;
-using Teigha.DatabaseServices;
-using Bricscad.EditorInput;
-using Bricscad.Runtime;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Runtime;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Teigha.Geometry;
-using Bricscad.Windows;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Windows;
 using Utility;
-using Entity = Teigha.DatabaseServices.Entity;
-using Line = Teigha.DatabaseServices.Line;
-using LineSegment2d = Teigha.Geometry.LineSegment2d;
-using Point2d = Teigha.Geometry.Point2d;
-using Polyline = Teigha.DatabaseServices.Polyline;
-using Polyline3d = Teigha.DatabaseServices.Polyline3d;
-using PolylineVertex2d = Teigha.DatabaseServices.PolylineVertex2d;
-using PolylineVertex3d = Teigha.DatabaseServices.PolylineVertex3d;
-using Vector2d = Teigha.Geometry.Vector2d;
-using Vector3d = Teigha.Geometry.Vector3d;
+using Entity = Autodesk.AutoCAD.DatabaseServices.Entity;
+using Line = Autodesk.AutoCAD.DatabaseServices.Line;
+using LineSegment2d = Autodesk.AutoCAD.Geometry.LineSegment2d;
+using Point2d = Autodesk.AutoCAD.Geometry.Point2d;
+using Polyline = Autodesk.AutoCAD.DatabaseServices.Polyline;
+using Polyline3d = Autodesk.AutoCAD.DatabaseServices.Polyline3d;
+using PolylineVertex3d = Autodesk.AutoCAD.DatabaseServices.PolylineVertex3d;
+using Vector2d = Autodesk.AutoCAD.Geometry.Vector2d;
+using Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
+using Exception = System.Exception;
 
 namespace DTM.QDrapeCmd
 {
@@ -257,7 +257,7 @@ namespace DTM.QDrapeCmd
                 intersectionPoints = intersectionPoints.OrderBy(o => o.X).ToList();
             }
 
-            Helper.DrawPolyline(intersectionPoints, "torvolio_DGM_Projeziert", Teigha.Colors.Color.FromRgb(255, 191, 0));
+            Helper.DrawPolyline(intersectionPoints, "torvolio_DGM_Projeziert", Autodesk.AutoCAD.Colors.Color.FromRgb(255, 191, 0));
         }
 
 

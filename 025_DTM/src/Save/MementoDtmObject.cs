@@ -7,9 +7,8 @@ using System.Text;
 using System.Threading.Tasks;
 using DTM.DTM;
 using TriangleNet;
-using Teigha.DatabaseServices;
-using DTM.Tools;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace DTM.Save
 {
@@ -376,7 +375,7 @@ namespace DTM.Save
 
 
             // Max breakline length
-            MaxBreaklineLength = DoubleHelper.ParseInvariant(splitData[5]);
+            MaxBreaklineLength = DoubleHelper.ParseInvariantDouble(splitData[5]);
 
             // Entities handles
             if (splitData.Length > 6)

@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
-using Teigha.Geometry;
-using DTM.Tools;
+using Autodesk.AutoCAD.Geometry;
 using System.Windows;
 
 namespace DTM.Save
@@ -24,7 +23,7 @@ namespace DTM.Save
         /// <summary>
         /// Writes a LandXML file with one Surface per DTM object. An existing file is overwritten.
         /// </summary>
-        public void ConvertToXml(string filePath, List<DtmObject> dtmList)
+        public void ConvertToXml(string filePath, string documentPath, List<DtmObject> dtmList)
         {
             XmlWriterSettings settings = new XmlWriterSettings();
             settings.NewLineOnAttributes = false;
@@ -38,7 +37,7 @@ namespace DTM.Save
 
             writer.WriteStartElement("LandXML");
 
-            WriteHeaderXml(writer);
+            WriteHeaderXml(writer, documentPath);
 
             writer.WriteStartElement("Surfaces");
 
@@ -56,7 +55,7 @@ namespace DTM.Save
         }
 
 
-        private void WriteHeaderXml(XmlWriter writer)
+        private void WriteHeaderXml(XmlWriter writer, string documentPath)
         {
             writer.WriteStartElement("Units");
 
@@ -69,7 +68,7 @@ namespace DTM.Save
             writer.WriteEndElement();
 
             writer.WriteStartElement("Project");
-            writer.WriteAttributeString("name", @"C:\Users\user\Desktop\points1.dwg");
+            writer.WriteAttributeString("name", documentPath);
             writer.WriteEndElement();
 
             writer.WriteStartElement("Application");
@@ -194,9 +193,9 @@ namespace DTM.Save
                         // Duplicate point ids throw from Add and abort the whole import.
                         int id = int.Parse(nodeP.Attributes["id"].Value) - 1;
                         string[] coordsString = nodeP.InnerText.Split(' ');
-                        double x = DoubleHelper.ParseInvariant(coordsString[0]);
-                        double y = DoubleHelper.ParseInvariant(coordsString[1]);
-                        double z = DoubleHelper.ParseInvariant(coordsString[2]);
+                        double x = DoubleHelper.ParseInvariantDouble(coordsString[0]);
+                        double y = DoubleHelper.ParseInvariantDouble(coordsString[1]);
+                        double z = DoubleHelper.ParseInvariantDouble(coordsString[2]);
 
                         // Swaps back from northing/easting order, so the first number becomes Y.
                         mementoData.Vertices.Add(id, new Point3d(y, x, z));
@@ -228,9 +227,9 @@ namespace DTM.Save
                         // that is not a multiple of three make parsing fail.
                         for (int i = 0; i < coordsString.Length; i = i + 3)
                         {
-                            double y = DoubleHelper.ParseInvariant(coordsString[i]);
-                            double x = DoubleHelper.ParseInvariant(coordsString[i + 1]);
-                            double z = DoubleHelper.ParseInvariant(coordsString[i + 2]);
+                            double y = DoubleHelper.ParseInvariantDouble(coordsString[i]);
+                            double x = DoubleHelper.ParseInvariantDouble(coordsString[i + 1]);
+                            double z = DoubleHelper.ParseInvariantDouble(coordsString[i + 2]);
 
                             Point3d point = new Point3d(x, y, z);
                             blPoints.Add(point);

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Remoting.Messaging;
 using System.Text;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.Geometry;
 
 namespace DTM.Save
 {

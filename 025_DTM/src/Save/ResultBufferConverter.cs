@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
-using Teigha.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace DTM.Save
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.Geometry;
 using DTM.Save;
 
 namespace DTM.Save

@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.Geometry;
 using Utility;
 
 namespace DTM.Save

@@ -1,3 +1,5 @@
+using System;
+
 namespace DTM.DTM.Models
 {
     /// <summary>

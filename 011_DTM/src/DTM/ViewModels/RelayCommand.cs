@@ -1,4 +1,4 @@
-using Bricscad.ApplicationServices;
+using Autodesk.AutoCAD.ApplicationServices;
 using System;
 using System.Windows.Input;
 namespace DTM.DTM.ViewModels

@@ -4,10 +4,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using BriefFiles;
 using DrawingPoint = System.Drawing.Point;
-using AcColor = Bricscad.Colors.Color;
-using DTM.Utilities;
+using AcColor = Autodesk.AutoCAD.Colors.Color;
 
 namespace DTM.DTM.Views
 {

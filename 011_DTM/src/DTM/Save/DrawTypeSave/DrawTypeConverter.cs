@@ -1,4 +1,4 @@
-using Bricscad.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 using DTM.Save;
 using System;
 using System.Collections.Generic;

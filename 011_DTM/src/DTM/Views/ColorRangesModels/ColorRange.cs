@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Windows;
-using Bricscad.ApplicationServices;
+using Autodesk.AutoCAD.ApplicationServices;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Drawing;

@@ -1,6 +1,6 @@
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
-namespace ZwSoft.ZwCAD.Geometry
+namespace DTM
 {
     internal static class BlockReferenceExtensions
     {

@@ -24,6 +24,7 @@ namespace Autodesk.AutoCAD.EditorInput
         public int Count => Ids.Count;
         public SelectedObject this[int index] => new SelectedObject(Ids[index]);
         public ObjectId[] GetObjectIds() => Ids.ToArray();
+        public static SelectionSet FromObjectIds(ObjectId[] ids) => new SelectionSet(ids);
         public IEnumerator GetEnumerator() => Ids.Select(id => new SelectedObject(id)).ToList().GetEnumerator();
     }
 
