@@ -6,32 +6,43 @@ using System.Windows.Forms;
 namespace DTM.Tests
 {
     /// <summary>
-    /// The user's hands on the DTM dialog for what the host's script cannot reach (its picture
-    /// buttons have no text, its name box takes typing): each time a DtmNewDialog opens, the next
-    /// queued action runs on it, before the host answers the dialog with the script's next line.
-    /// The buttons are pressed as a user would (PerformClick), so their handlers prompt for the
-    /// selections, which the script answers.
+    /// The user's hands on the DTM dialogs for what the host's script cannot reach (picture buttons
+    /// without text, a name box to type in, a button text with trailing blanks): each time a
+    /// modal form of the next queued action's type opens, the action runs on it, before the host
+    /// answers the form with the script's next line (unless the action closed it). The buttons
+    /// are pressed as a user would (PerformClick), so their handlers prompt for the selections,
+    /// which the script answers.
     /// </summary>
     sealed class DialogHands : IDisposable
     {
-        readonly Queue<Action<DtmNewDialog>> actions;
+        readonly Queue<(Type type, Action<Form> action)> actions = new Queue<(Type, Action<Form>)>();
         readonly HashSet<Form> done = new HashSet<Form>();
 
         public DialogHands(params Action<DtmNewDialog>[] actions)
         {
-            this.actions = new Queue<Action<DtmNewDialog>>(actions);
+            foreach (var action in actions)
+                Then(action);
             // Attached before the host's own dialog answering (Host.Run attaches it), so it runs first.
             System.Windows.Forms.Application.Idle += OnIdle;
         }
 
+        /// <summary>Queues an action for the next form of type T that opens.</summary>
+        public DialogHands Then<T>(Action<T> action) where T : Form
+        {
+            actions.Enqueue((typeof(T), f => action((T)f)));
+            return this;
+        }
+
         void OnIdle(object sender, EventArgs e)
         {
-            var dialog = System.Windows.Forms.Application.OpenForms.OfType<DtmNewDialog>()
-                .FirstOrDefault(f => f.Modal && f.Visible && !done.Contains(f));
-            if (dialog == null || actions.Count == 0)
+            if (actions.Count == 0)
                 return;
-            done.Add(dialog);
-            actions.Dequeue()(dialog);
+            var form = System.Windows.Forms.Application.OpenForms.Cast<Form>()
+                .FirstOrDefault(f => f.GetType() == actions.Peek().type && f.Modal && f.Visible && !done.Contains(f));
+            if (form == null)
+                return;
+            done.Add(form);
+            actions.Dequeue().action(form);
         }
 
         public static void Click(Form form, string button) => ((Button)form.Controls.Find(button, true).Single()).PerformClick();
