@@ -79,6 +79,11 @@ namespace TriangleNet
             }
 
             ConformingDelaunayTriangulationBuilder builder = new ConformingDelaunayTriangulationBuilder();
+            // Points closer than this (relative to the extent) are one point while the segments are
+            // split; without it, nearly touching segments are split again and again.
+            double extent = Math.Max(VerticesDictionary.Values.Max(v => v.X) - VerticesDictionary.Values.Min(v => v.X),
+                                     VerticesDictionary.Values.Max(v => v.Y) - VerticesDictionary.Values.Min(v => v.Y));
+            builder.Tolerance = extent * 1e-9;
             builder.SetSites(factory.CreateMultiPointFromCoords(
                 VerticesDictionary.Values.Select(v => new Coordinate(v.X, v.Y)).ToArray()));
             if (segments.Count > 0)

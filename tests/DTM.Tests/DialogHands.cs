@@ -47,6 +47,13 @@ namespace DTM.Tests
 
         public static void Click(Form form, string button) => ((Button)form.Controls.Find(button, true).Single()).PerformClick();
 
+        /// <summary>
+        /// Gives a picture button a caption, so that the script's line can press it through the host
+        /// (a button whose handler opens a file dialog must be pressed that way: the host answers the
+        /// open dialog before the dialogs it opens).
+        /// </summary>
+        public static void Caption(Form form, string button, string caption) => form.Controls.Find(button, true).Single().Text = caption;
+
         public static string Text(Form form, string control) => form.Controls.Find(control, true).Single().Text;
 
         public static void Type(Form form, string control, string text) => form.Controls.Find(control, true).Single().Text = text;

@@ -37,7 +37,7 @@ namespace DTM.Tests
                 Assert.Single(drawn.OfType<PolyFaceMesh>(), e => e.Layer == layer);
                 Assert.Single(drawn.OfType<SubDMesh>(), e => e.Layer == layer);
                 Assert.Single(drawn.OfType<Polyline3d>(), e => e.Layer == "123_DGM_Umring_Gelände_Gelaende");
-                Assert.NotEmpty(drawn.OfType<Face>().Where(e => e.Layer == layer + "_Grid"));
+                Assert.Contains(drawn.OfType<Face>(), e => e.Layer == layer + "_Grid");
                 var heights = drawn.OfType<Polyline>().Where(e => e.Layer == "123_DGM_Höhenlinien_Gelaende").Select(p => p.Elevation).Distinct().OrderBy(h => h);
                 var corners = dtm.Triangles.Values.SelectMany(t => new[] { t.Point0.Z, t.Point1.Z, t.Point2.Z }).ToList();
                 double low = corners.Min(), high = corners.Max();

@@ -11,9 +11,10 @@ namespace DTM.Tests
     public class DtmCommandTests
     {
         // Job 1: "DTM" (004's "123Dtm" calls it after its licence check). In the dialog the user
-        // names a horizon and creates it, picks the points, the ridge breakline, the outer boundary
-        // and the island, triangulates and draws (default: polyface mesh); "Beenden" closes it and
-        // the models are written to the drawing. After save and open, DTM shows the horizon again.
+        // renames the horizon, picks the points, the ridge breakline, the outer boundary and the
+        // island, triangulates and draws (default: polyface mesh), creates a second horizon and
+        // deletes it; "Beenden" closes it and the models are written to the drawing. After save and
+        // open, DTM shows the horizon again.
         [Fact]
         public void Dtm_TriangulatesDrawsAndKeepsTheHorizonInTheDrawing()
         {
@@ -21,12 +22,18 @@ namespace DTM.Tests
             string saved = Drawing.TempFile(".dwg");
             DtmObject made = null;
             string reopened = null, reopenedName = null;
+            List<string> created = null;
             using (new DialogHands(
                 d =>
                 {
                     MakeTerrain(d);
                     DialogHands.Click(d, "drawBtn");
                     made = DtmManager.Instance.ActiveDtm;
+                    // A second horizon, created and deleted again.
+                    DialogHands.Type(d, "dtmNameTB", "Zweiter");
+                    DialogHands.Click(d, "createDtmBtn");
+                    created = DtmManager.Instance.GetDtmListInfo().Select(i => i.Name).ToList();
+                    DialogHands.Click(d, "deleteBtn");
                 },
                 d =>
                 {
@@ -49,7 +56,9 @@ namespace DTM.Tests
                 var mesh = Drawing.ModelSpace(result).OfType<PolyFaceMesh>().Single();
                 Assert.Equal("123_DGM_Gelände_Gelaende", mesh.Layer);
                 Assert.Equal("Elemente: " + made.Vertices.Count, reopened);
+                Assert.Equal(new[] { "Gelaende", "Zweiter" }, created);
                 Assert.Equal("Gelaende", reopenedName);
+                Assert.Equal(new[] { "Gelaende" }, DtmManager.Instance.GetDtmListInfo().Select(i => i.Name));
                 using (var tr = result.Document.Database.TransactionManager.StartTransaction())
                 {
                     var nod = (DBDictionary)tr.GetObject(result.Document.Database.NamedObjectsDictionaryId, OpenMode.ForRead);
@@ -59,13 +68,14 @@ namespace DTM.Tests
         }
 
         /// <summary>
-        /// In the dialog: horizon "Gelaende" created, then points, ridge, outer boundary and island
-        /// picked (the script's next four lines answer the selections), then triangulated.
+        /// In the dialog: the new drawing's horizon "dtm1" renamed "Gelaende", then points, ridge,
+        /// outer boundary and island picked (the script's next four lines answer the selections),
+        /// then triangulated.
         /// </summary>
         internal static void MakeTerrain(DtmNewDialog d)
         {
             DialogHands.Type(d, "dtmNameTB", "Gelaende");
-            DialogHands.Click(d, "createDtmBtn");
+            DialogHands.Click(d, "renameBtn");
             DialogHands.Click(d, "selectPointsBtn");
             DialogHands.Click(d, "selectBreaklinesBtn");
             DialogHands.Click(d, "outerBoundaryBtn");

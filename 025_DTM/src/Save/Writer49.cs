@@ -74,14 +74,14 @@ namespace DTM.Save
             if(!connectNeighbours && points.Count % 2 == 1) throw new NotSupportedException("Not connecting neighbours only allows even number of points");
 
             var pIndex = new int[points.Count];
-            // getPointIndex may call writer45.Add for a point it has not seen, and these calls run
-            // concurrently here; the index order is not tied to the order of the points list.
-            Parallel.For(0, points.Count, (i) =>
+            // getPointIndex may call writer45.Add for a point it has not seen; one after the other,
+            // as the 45 writer numbers and writes its points in the order they come.
+            for (int i = 0; i < points.Count; i++)
             {
                 var p = points[i];
                 int hashCode = findIndex(p);
                 pIndex[i] = hashCode;
-            });
+            }
 
             // The horizon field is exactly two characters: " 7" for "7", and "ABC" is cut to "AB".
             horizont = horizont.Trim().PadLeft(2).Substring(0, 2);
