@@ -51,7 +51,7 @@ namespace DTM.Tests
             Assert.True(vertices[1].IsEqualTo(new Point3d(5, 20, 8.5)), vertices[1].ToString());
         }
 
-        static System.Collections.Generic.List<Point3d> Vertices(HostResult result, Polyline3d polyline)
+        internal static System.Collections.Generic.List<Point3d> Vertices(HostResult result, Polyline3d polyline)
         {
             using (var tr = result.Document.Database.TransactionManager.StartTransaction())
             {
