@@ -13,17 +13,22 @@ namespace DTM.Tests
     /// </summary>
     public class TwoHorizonsTests
     {
-        static HostResult Run(params string[] lines)
+        static HostResult Run(params string[] lines) => Run(null, lines);
+
+        /// <summary>Makes both horizons, then runs the lines (the hands' further steps, if any, on the dialogs they open).</summary>
+        static HostResult Run(System.Action<DialogHands> more, params string[] lines)
         {
             string file = Drawing.Terrain(out string points, out string ridge, out string outer, out string island, out _, out string flat);
-            using (new DialogHands(d =>
+            var hands = new DialogHands(d =>
             {
                 DtmCommandTests.MakeTerrain(d);
                 DialogHands.Type(d, "dtmNameTB", "Planum");
                 DialogHands.Click(d, "createDtmBtn");
                 DialogHands.Click(d, "selectPointsBtn");
                 DialogHands.Click(d, "triangulateBtn");
-            }))
+            });
+            more?.Invoke(hands);
+            using (hands)
             {
                 var script = new[] { "DTM", points, ridge, outer, island, flat, "Beenden" }.Concat(lines).Concat(new[] { "" });
                 var r = Host.Run(string.Join("\n", script), file, typeof(MyCommands).Assembly);
@@ -46,12 +51,14 @@ namespace DTM.Tests
             Assert.All(points, p => Assert.Equal(103, HeightOn(terrain, p), 6));
         }
 
-        // "Massen" (compare horizon "Gelaende"), then the info panel's place: cut and fill between
-        // the horizons. Their difference is the volume between the terrain and 103 m.
+        // "Massen" (compare horizon "Gelaende", report file ticked), then the info panel's place:
+        // cut and fill between the horizons. Their difference is the volume between the terrain
+        // and 103 m. The report beside the drawing lists both horizons and the same volumes.
         [Fact]
         public void Mass_CutMinusFillIsTheVolumeBetweenTheHorizons()
         {
-            HostResult result = Run("DTM", "Massen", "OK", "60,0");
+            string report = null;
+            HostResult result = Run(h => h.Then<MassDialog>(m => { Tick(m, "reportCB"); report = m.FilePath; }), "DTM", "Massen", "OK", "60,0");
 
             double between = Terrain().Triangles.Values.Sum(t =>
                 Utility.Helper.TriangleAreaByPoints2D(t.Point0_2d, t.Point1_2d, t.Point2_2d) * ((t.Point0.Z + t.Point1.Z + t.Point2.Z) / 3 - 103));
@@ -59,7 +66,44 @@ namespace DTM.Tests
             double fill = Number(texts, "Auftragsvolumen: "), cut = Number(texts, "Abtragsvolumen: ");
             Assert.True(fill > 0 && cut > 0);
             Assert.Equal(between, cut - fill, 2);
+            string text = File.ReadAllText(report.Replace('\\', '/'));
+            Assert.Contains("Horizont 20", text);
+            Assert.Contains(fill.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture), text);
         }
+
+        // "Massen" with "Single DGM": the readable report of the active horizon alone (areas of
+        // the flat 40 x 40 horizon), panel at the picked point, report file beside the drawing.
+        [Fact]
+        public void SingleHorizonReport_GivesTheAreas()
+        {
+            string report = null;
+            HostResult result = Run(h => h.Then<MassDialog>(m => { Tick(m, "singleDtmCB"); Tick(m, "reportCB"); report = m.FilePath; }), "DTM", "Massen", "OK", "60,0");
+
+            var texts = Drawing.ModelSpace(result).OfType<DBText>().Select(t => t.TextString).ToList();
+            Assert.Equal(1600, Number(texts, "Grundfläche 2D: "), 6);
+            Assert.Equal(1600, Number(texts, "Deckfläche 3D: "), 6);
+            Assert.Contains("Horizont 10", File.ReadAllText(report.Replace('\\', '/')));
+        }
+
+        // Marking "Middle height" against "Gelaende": each triangle of "Planum" gets the height
+        // from the terrain up to 103 m at its centre, where the terrain lies under it.
+        [Fact]
+        public void MiddleHeight_MarksTheHeightToTheSecondHorizon()
+        {
+            HostResult result = Run("DTM", "Beschriftung", "Middle height", "OK");
+
+            var planum = DtmManager.Instance.ActiveDtm;
+            var texts = Drawing.ModelSpace(result).OfType<DBText>().Where(t => t.Layer == "123_DGM_InfoTXT_MittlereHoehe_Planum_Gelaende").ToList();
+            // Centres outside the (clipped) terrain get no mark.
+            int inside = planum.Triangles.Values.Count(t => Terrain().Triangles.Values.Any(g => Utility.Helper.PointInTriangle(
+                new Point2d((t.Point0.X + t.Point1.X + t.Point2.X) / 3, (t.Point0.Y + t.Point1.Y + t.Point2.Y) / 3), g.Point0_2d, g.Point1_2d, g.Point2_2d)));
+            Assert.InRange(inside, 1, planum.Triangles.Count);
+            Assert.Equal(inside, texts.Count);
+            foreach (var text in texts)
+                Assert.Equal((103 - HeightOn(Terrain(), text.Position)).ToString("F3", System.Globalization.CultureInfo.InvariantCulture), text.TextString);
+        }
+
+        static void Tick(System.Windows.Forms.Form form, string box) => ((System.Windows.Forms.CheckBox)form.Controls.Find(box, true).Single()).Checked = true;
 
         static DtmObject Terrain() => DtmManager.Instance.GetDtmListInfo().Count == 2
             ? typeof(DtmManager).GetField("_dtmList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
