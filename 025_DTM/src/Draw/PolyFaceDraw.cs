@@ -9,13 +9,13 @@ namespace DTM.Draw
 {
     /// <summary>
     /// Draw type "Vielflächennetz": the model as one polyface mesh on the layer
-    /// "123_DGM_Gelände_&lt;name&gt;". Its handle is kept (in the memento's mesh handle), so a flip
-    /// erases and redraws the mesh, and faces longer than the draw options' maximum side length
-    /// are left out.
+    /// "123_DGM_Gelände_&lt;name&gt;"; faces longer than the draw options' maximum side length are
+    /// left out. Each drawn triangle's key maps to the mesh's handle (the memento keeps them as it
+    /// keeps the 3D faces' handles), so a flip erases and redraws the mesh.
     /// </summary>
     public class PolyFaceDraw : DrawBase
     {
-        private long _meshHandle = 0;
+        private Dictionary<int, long> _drawnEntitiesHandl = new Dictionary<int, long>();
 
         public override void Draw(DtmObject dtmObject)
         {
@@ -46,15 +46,17 @@ namespace DTM.Draw
                     vertexNumbers[v.Key] = (short)(vertexNumbers.Count + 1);
                 }
 
-                foreach (TriangleDtm triangle in dtmObject.Triangles.Values)
+                _drawnEntitiesHandl = new Dictionary<int, long>();
+                foreach (KeyValuePair<int, TriangleDtm> t in dtmObject.Triangles)
                 {
+                    TriangleDtm triangle = t.Value;
                     if (DrawOptions.MaxSideLength != 0 && new[] { triangle.Point0.DistanceTo(triangle.Point1), triangle.Point1.DistanceTo(triangle.Point2), triangle.Point2.DistanceTo(triangle.Point0) }.Max() > DrawOptions.MaxSideLength)
                         continue;
                     FaceRecord face = new FaceRecord(vertexNumbers[triangle.P0], vertexNumbers[triangle.P1], vertexNumbers[triangle.P2], 0);
                     mesh.AppendFaceRecord(face);
                     trans.AddNewlyCreatedDBObject(face, true);
+                    _drawnEntitiesHandl[t.Key] = mesh.ObjectId.Handle.Value;
                 }
-                _meshHandle = mesh.ObjectId.Handle.Value;
                 trans.Commit();
             }
         }
@@ -79,18 +81,19 @@ namespace DTM.Draw
             eDtm.Point1 = newEdge.Point1;
             eDtm.Point2 = newEdge.Point2;
 
-            Utility.Helper.EraseObject(_meshHandle);
+            foreach (long meshHandle in _drawnEntitiesHandl.Values.Distinct().ToList())
+                Utility.Helper.EraseObject(meshHandle);
             Draw(dtmObject);
         }
 
         public override void GetMemento(MementoDtmObject memento)
         {
-            memento.DMeshHandle = _meshHandle;
+            memento.DrawnEntities = _drawnEntitiesHandl;
         }
 
         public override void SetMemento(MementoDtmObject memento)
         {
-            _meshHandle = memento.DMeshHandle;
+            _drawnEntitiesHandl = memento.DrawnEntities ?? new Dictionary<int, long>();
         }
     }
 }
