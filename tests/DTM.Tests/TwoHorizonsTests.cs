@@ -117,7 +117,7 @@ namespace DTM.Tests
         /// The model's height under the point: the plane of the triangle it lies in (on a side
         /// shared by two, either; the one whose smallest barycentric weight is largest).
         /// </summary>
-        static double HeightOn(DtmObject dtm, Point3d p)
+        internal static double HeightOn(DtmObject dtm, Point3d p)
         {
             double Weight(TriangleDtm t)
             {
