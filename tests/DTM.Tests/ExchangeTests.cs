@@ -28,6 +28,26 @@ namespace DTM.Tests
             Assert.Contains(File.ReadAllLines(xml), l => l.Contains("<Project name=\""));
         }
 
+        // LandXML from elsewhere, with a breakline (breaklines.xml: points and breakline as
+        // northing, easting, height): imported as horizon "Feld", and on "Yes" to "Bruchkanten
+        // Zeichnen?" the breakline is drawn as a 3D polyline.
+        [Fact]
+        public void Xml_ImportDrawsTheBreaklinesOnYes()
+        {
+            string xml = Path.Combine(Path.GetDirectoryName(typeof(ExchangeTests).Assembly.Location), "DTMTests", "breaklines.xml");
+            HostResult result;
+            using (new DialogHands(d => DialogHands.Caption(d, "importXmlBtn", "XML Import")))
+                result = Host.Run(string.Join("\n", "DTM", "XML Import", xml, "Yes", ""), null, typeof(MyCommands).Assembly);
+
+            DtmObject imported = DtmManager.Instance.ActiveDtm;
+            Assert.Equal("Feld", imported.Name);
+            Assert.Equal(2, imported.Triangles.Count);
+            Assert.True(imported.Vertices[1].IsEqualTo(new Autodesk.AutoCAD.Geometry.Point3d(10, 0, 101)));
+            var breakline = Drawing.ModelSpace(result).OfType<Polyline3d>().Single();
+            var points = DrapeTests.Vertices(result, breakline);
+            Assert.True(points[0].IsEqualTo(new Autodesk.AutoCAD.Geometry.Point3d(0, 5, 101)) && points[1].IsEqualTo(new Autodesk.AutoCAD.Geometry.Point3d(10, 5, 102)));
+        }
+
         // REB (22.013): the settings dialog "REB Export" is accepted, the file written (points as
         // DA45, triangles as DA58) and read into a new drawing, which draws it.
         [Fact]
