@@ -40,6 +40,29 @@ namespace DTM.Tests
             Assert.DoesNotContain(dtm.EdgesArray, e => lines.Any(l => ProperlyCross(l.Item1, l.Item2, new Point2d(e.Point1.X, e.Point1.Y), new Point2d(e.Point2.X, e.Point2.Y))));
         }
 
+        // 3D faces picked as the model: their sides are breaklines. The two faces of a flat rhombus
+        // meet on its long diagonal, which a plain Delaunay triangulation would not use; the model
+        // keeps it (split where needed, at its height).
+        [Fact]
+        public void Triangulate_KeepsTheSidesOfPicked3dFaces()
+        {
+            var handles = new System.Collections.Generic.List<string>();
+            Point3d w = new Point3d(0, 0, 5), s = new Point3d(10, -2, 1), e = new Point3d(20, 0, 7), n = new Point3d(10, 2, 1);
+            string file = Drawing.Save(new Entity[] { new Face(w, s, e, true, true, true, true), new Face(w, e, n, true, true, true, true) }, handles);
+            DtmObject dtm = null;
+            using (new DialogHands(d =>
+            {
+                DialogHands.Click(d, "selectFacesBtn");
+                DialogHands.Click(d, "triangulateBtn");
+                dtm = DtmManager.Instance.ActiveDtm;
+            }))
+                Host.Run(string.Join("\n", "DTM", string.Join(" ", handles), "Beenden", ""), file, typeof(MyCommands).Assembly);
+
+            Assert.DoesNotContain(dtm.EdgesArray, x => ProperlyCross(new Point2d(0, 0), new Point2d(20, 0), new Point2d(x.Point1.X, x.Point1.Y), new Point2d(x.Point2.X, x.Point2.Y)));
+            // Points added on the diagonal take its height.
+            Assert.All(dtm.Vertices.Values.Where(v => v.Y == 0), v => Assert.Equal(5 + 0.1 * v.X, v.Z, 6));
+        }
+
         // The draw options' longest side: with 12 m, 3D faces are drawn only for the triangles
         // whose sides are all at most 12 m long.
         [Fact]
