@@ -31,5 +31,27 @@ namespace DTM.Tests
             // On the left of the edge (north of it).
             Assert.All(foot, p => Assert.True(p.Y > 18 + (p.X - 12) / 8));
         }
+    
+        // A closed pad edge (22..27 by 23..28, 1 m above the terrain, counter-clockwise, so left
+        // is inside): the slope runs round all four sides, the closing one included; its foot
+        // lies on the terrain about 1 m inside each side.
+        [Fact]
+        public void ClosedSlope_RunsRoundAllSides()
+        {
+            string file = Drawing.Terrain(out string points, out string ridge, out string outer, out string island, out _, out _, out _, out string pad);
+            HostResult result;
+            using (new DialogHands(DtmCommandTests.MakeTerrain))
+                result = Host.Run(string.Join("\n", "DTM", points, ridge, outer, island, "Böschung", "Polylinie wählen", pad, "OK", ""), file, typeof(MyCommands).Assembly);
+
+            var foot = Drawing.ModelSpace(result).OfType<Polyline3d>().Where(p => p.Layer == "123_DGM_Einschnitt" || p.Layer == "123_DGM_Damm")
+                .SelectMany(p => DrapeTests.Vertices(result, p)).ToList();
+            Assert.All(foot, p => Assert.Equal(TwoHorizonsTests.HeightOn(DtmManager.Instance.ActiveDtm, p), p.Z, 6));
+            Assert.Contains(foot, p => p.X > 22.8 && p.X < 23.1);   // west, the closing side
+            Assert.Contains(foot, p => p.X > 25.8 && p.X < 26.1);   // east
+            Assert.Contains(foot, p => p.Y > 23.8 && p.Y < 24.1);   // south
+            Assert.Contains(foot, p => p.Y > 26.8 && p.Y < 27.1);   // north
+            // Ridge, road edge and pad edge: the temporary open copy of the pad edge is gone again.
+            Assert.Equal(3, Drawing.ModelSpace(result).OfType<Polyline3d>().Count(p => p.Layer == "0"));
+        }
     }
 }
