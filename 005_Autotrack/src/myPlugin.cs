@@ -5,11 +5,11 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using ZwSoft.ZwCAD.Runtime;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
 using Autotrack.Models;
 using Autotrack.Models.Blocks;
 using Autotrack.Models.VehicleModels;
@@ -19,12 +19,11 @@ using Autotrack.Models.Drawing.NonVehicleDrawers;
 using Ninject;
 using MyLog;
 using System.Windows;
-using ZwSoft.ZwCAD.Colors;
-using MyUtilities.Trace;
-using ZwSoft.ZwCAD.DatabaseServices.Filters;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices.Filters;
 using Autotrack.Models.ImportExport;
 using GlobalConfig;
-using Application = ZwSoft.ZwCAD.ApplicationServices.Application;
+using Application = Autodesk.AutoCAD.ApplicationServices.Application;
 
 namespace Autotrack
 {
@@ -262,7 +261,7 @@ namespace Autotrack
             // Index -1 is passed to GetComplexBuilder as it stands.
             var complexBuilder = bMgd.GetComplexBuilder(-1);
             complexBuilder = bMgd.GetComplexBuilder(-1);
-            var start = CADGraphicsConverter.FromCADPoint(default);
+            var start = CADGraphicsConverter.FromCADPoint(default(Point2d));
             var directions = new Vector2d[] { Vector2d.YAxis }.Select(x => CADGraphicsConverter.FromCADVector(x)).ToArray();
             ComplexVehicle vehicle = factory.CreateInstance(complexBuilder, start, directions);
             vehicle.Steer(-30);

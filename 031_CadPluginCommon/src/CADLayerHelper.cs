@@ -383,7 +383,7 @@ namespace CadPlugin.Common
         /// </summary>
         /// <param name="db"></param>
         /// <param name="layers"></param>
-        public static void DeleteLayers(Database db, params string[] layers)
+        public static void DeleteLayers(this Database db, params string[] layers)
         {
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {

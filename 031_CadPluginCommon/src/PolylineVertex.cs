@@ -46,6 +46,14 @@ namespace CadPlugin.Common
                 pl.AddVertexAt(pl.NumberOfVertices, p, 0.0, 0.0, 0.0);
         }
 
+        /// <summary> Replaces all vertices of the polyline by the points, straight segments. </summary>
+        public static void ReplacePoints(this Polyline pl, IEnumerable<Point2d> points)
+        {
+            while (pl.NumberOfVertices > 0)
+                pl.RemoveVertexAt(pl.NumberOfVertices - 1);
+            AddPoints(pl, points);
+        }
+
         /// <summary> Appends the vertices after the polyline's last vertex, with bulges and widths. </summary>
         public static void AddPoints(this Polyline pl, params PolylineVertex<Point2d>[] vertices)
             => AddPoints(pl, (IEnumerable<PolylineVertex<Point2d>>)vertices);

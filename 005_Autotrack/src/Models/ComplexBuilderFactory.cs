@@ -405,7 +405,7 @@ namespace Autotrack.Models
             // Color!
             var set = (GlobalSettings) myPlugin.DI.Get(typeof(GlobalSettings));
 
-            if (set.FillType != VehicleFillType.NoFill)
+            if (set.FillType != VehicleFillType.None)
             {
                 for (int i = 0; i < complexVeh.Count; i++)
                 {

@@ -10,14 +10,15 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.Geometry;
-using DbEntity = ZwSoft.ZwCAD.DatabaseServices.Entity;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
+using DbEntity = Autodesk.AutoCAD.DatabaseServices.Entity;
 using Point2d = MyUtilities.Geometry.Point2d;
-using Point3d = ZwSoft.ZwCAD.Geometry.Point3d;
-using Vector3d = ZwSoft.ZwCAD.Geometry.Vector3d;
+using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
+using Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
+using Matrix3d = Autodesk.AutoCAD.Geometry.Matrix3d;
 
 namespace Autotrack.Models
 {
@@ -62,7 +63,7 @@ namespace Autotrack.Models
                             if (obj is Hatch)
                                 continue;
 
-                            obj.Color = ZwSoft.ZwCAD.Colors.Color.FromColor(Color.DarkGray);
+                            obj.Color = Autodesk.AutoCAD.Colors.Color.FromColor(Color.DarkGray);
                         }
                 }
 
@@ -134,7 +135,7 @@ namespace Autotrack.Models
                 var line = tr.CreateEntity<Line>();
                 line.StartPoint = startPoint;
                 line.EndPoint = endPoint;
-                line.Color = ZwSoft.ZwCAD.Colors.Color.FromColor(Color.Red);
+                line.Color = Autodesk.AutoCAD.Colors.Color.FromColor(Color.Red);
                 oids.Add(line.Id);
                 tr.Commit();
             }
@@ -381,7 +382,7 @@ namespace Autotrack.Models
         /// LastPosition lags one sample behind the cursor, holding the position from before the
         /// last update.
         /// </summary>
-        protected override void DrawEntities(Vector3d moveFromLastPoint, Matrix3d transformFromLastPoint, ZwSoft.ZwCAD.GraphicsInterface.WorldGeometry draw)
+        protected override void DrawEntities(Vector3d moveFromLastPoint, Matrix3d transformFromLastPoint, Autodesk.AutoCAD.GraphicsInterface.WorldGeometry draw)
         {
             LastPosition = previous;
             previous = this.CurrentPosition;

@@ -2,8 +2,6 @@ using Autotrack.Runners;
 using Autotrack.Models.Drawing.VehicleDrawers;
 using Autotrack.Models.Drawing.NonVehicleDrawers;
 using Autotrack.Models.Drawing.VehicleDrawers.Parts;
-using Autotrack.Models.Drawing.VehicleDrawers.TractorTrailers.Drawers;
-using Autotrack.Models.Drawing.VehicleDrawers.TractorTrailers;
 
 namespace Autotrack.Models
 {

@@ -1,9 +1,8 @@
-using Autotrack.Models.VehicleUsageStack;
 using CadPlugin.Common;
 using MyLog;
 using MyUtilities.Geometry;
 using System.Threading.Tasks;
-using ZwSoft.ZwCAD.EditorInput;
+using Autodesk.AutoCAD.EditorInput;
 
 namespace Autotrack.Runners
 {

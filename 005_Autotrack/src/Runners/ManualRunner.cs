@@ -10,7 +10,7 @@ using Autotrack.Models.VehicleModels;
 using Autotrack.Runners.ManualRunners;
 using MyLog;
 using Ninject;
-using ZwSoft.ZwCAD.ApplicationServices;
+using Autodesk.AutoCAD.ApplicationServices;
 
 namespace Autotrack.Runners
 {

@@ -6,12 +6,13 @@ using Autotrack.Models;
 using Autotrack.Models.VehicleModels;
 using CadPlugin.Common;
 using Ninject;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
 using MyLog;
 using PointTracker = CadPlugin.Common.PointMonitor;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
+using CAD = CadPlugin.Common.CAD;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
 using Application = System.Windows.Application;
 
 namespace Autotrack.Runners

@@ -13,9 +13,9 @@ using Autotrack.Models.VehicleModels;
 using Autotrack.Runners.ManualRunners;
 using Autotrack.Runners.MouseFollowRunners;
 using Ninject;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace Autotrack.Runners
 {
@@ -253,12 +253,12 @@ namespace Autotrack.Runners
                         using (var ts = doc.StartTransaction())
                         {
                             var pl2 = ts.CreateEntity<Polyline>();
-                            pl2.Color = ZwSoft.ZwCAD.Colors.Color.FromColor(System.Drawing.Color.Orange);
-                            pl2.LineWeight = ZwSoft.ZwCAD.DatabaseServices.LineWeight.LineWeight035;
+                            pl2.Color = Autodesk.AutoCAD.Colors.Color.FromColor(System.Drawing.Color.Orange);
+                            pl2.LineWeight = Autodesk.AutoCAD.DatabaseServices.LineWeight.LineWeight035;
                             pl2.AddPoints(calculator.GetAllPoints(Side.Left));
                             var pl = ts.CreateEntity<Polyline>();
-                            pl.Color = ZwSoft.ZwCAD.Colors.Color.FromColor(System.Drawing.Color.Orange);
-                            pl.LineWeight = ZwSoft.ZwCAD.DatabaseServices.LineWeight.LineWeight035;
+                            pl.Color = Autodesk.AutoCAD.Colors.Color.FromColor(System.Drawing.Color.Orange);
+                            pl.LineWeight = Autodesk.AutoCAD.DatabaseServices.LineWeight.LineWeight035;
                             pl.AddPoints(calculator.GetAllPoints(Side.Right));
                             last.Left = pl2.Id;
                             last.Right = pl.Id;

@@ -1,6 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
-using ZwSoft.ZwCAD.ApplicationServices;
+using Autodesk.AutoCAD.ApplicationServices;
 using Autotrack.Views;
 using Autotrack.Models;
 using Autotrack.Helpers;

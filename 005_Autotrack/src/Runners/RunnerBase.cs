@@ -1,8 +1,8 @@
 using Autotrack.Models.VehicleModels;
 using System.Threading;
 using System.Threading.Tasks;
-using ZwSoft.ZwCAD;
-using ZwSoft.ZwCAD.ApplicationServices;
+using Autodesk.AutoCAD;
+using Autodesk.AutoCAD.ApplicationServices;
 
 namespace Autotrack.Runners
 {

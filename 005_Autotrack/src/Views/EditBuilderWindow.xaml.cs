@@ -1,9 +1,9 @@
+using Autotrack.Views.EditBuilderModels;
 using System;
 using System.Collections.Generic;
 using System.Windows;
 using Autotrack.Models;
 using Autotrack.Models.VehicleBuilders;
-using Autotrack.Views.EditBuilderModels;
 using Ninject;
 
 namespace Autotrack.Views

@@ -1,5 +1,4 @@
 using System.Windows;
-using Autotrack.Models.VehicleCreation;
 using Autotrack.Models.VehicleModels;
 
 namespace Autotrack.Views

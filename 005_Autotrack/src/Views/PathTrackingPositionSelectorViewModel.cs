@@ -1,5 +1,5 @@
+using Autotrack.Helpers;
 using System.Windows;
-using Autotrack.Models.VehicleCreation;
 using Autotrack.Models.VehicleModels;
 
 namespace Autotrack.Views

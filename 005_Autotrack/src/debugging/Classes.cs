@@ -4,7 +4,7 @@ using System.Windows;
 using Autotrack.Models;
 using Autotrack.Models.PathTracking;
 using Autotrack.Models.OutlineCalculations;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
 
 
 namespace Autotrack.debugging

@@ -1,3 +1,4 @@
+using CAD = CadPlugin.Common.CAD;
 using Autotrack.debugging;
 using CadPlugin;
 using CadPlugin.Common;
@@ -7,12 +8,12 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.Runtime;
-using Application = ZwSoft.ZwCAD.ApplicationServices.Application;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
+using Application = Autodesk.AutoCAD.ApplicationServices.Application;
 
 namespace Autotrack.debugging
 {
@@ -108,7 +109,7 @@ namespace Autotrack.debugging
             p.AddPoints(points);
             
 
-            p.Color = ZwSoft.ZwCAD.Colors.Color.FromColor((Color)(color ?? Color.Black));
+            p.Color = Autodesk.AutoCAD.Colors.Color.FromColor((Color)(color ?? Color.Black));
 
             return p;
         }

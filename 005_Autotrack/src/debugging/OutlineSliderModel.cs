@@ -1,3 +1,4 @@
+using Autotrack.Helpers;
 using System.Windows;
 using System.Collections.Generic;
 using Autotrack.Exceptions;

@@ -4,16 +4,14 @@ using System.Linq;
 using Autotrack.Models.Drawing.NonVehicleDrawers;
 using Autotrack.Models.Drawing.VehicleDrawers;
 using Autotrack.Models.Drawing.VehicleDrawers.Trailers;
-using Autotrack.Models.UpdatableData;
 using Autotrack.Models.VehicleBuilders;
 using Autotrack.Models.VehicleModels;
-using Autotrack.ViewModels.Utils;
 using MyLog;
 using Ninject;
 using System.Diagnostics;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace Autotrack.Models.Drawing
 {

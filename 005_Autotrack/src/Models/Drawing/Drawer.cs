@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Autotrack.Models.VehicleModels;
-using Autotrack.ViewModels.Utils;
 using Ninject;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace Autotrack.Models.Drawing
 {

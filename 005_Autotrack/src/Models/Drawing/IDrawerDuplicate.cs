@@ -1,7 +1,7 @@
 using Autotrack.Models.Standards;
 using Autotrack.Views;
 using System.Collections.Generic;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace Autotrack.Models.Drawing
 {

@@ -8,20 +8,17 @@ using Autotrack.Helpers;
 using Autotrack.Models.VehicleBuilders;
 using Autotrack.Models.VehicleModels;
 using Autotrack.Models.Vehicles;
-using ConversionsHelper;
-using ExMessageBox.Commands;
 using MyLog;
 using MyUtilities.Geometry;
 using Ninject;
 using System.Diagnostics;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
 using System.ComponentModel.Design;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 using System.Linq.Expressions;
-using Autotrack.Models.VehicleSerializer.Dimensions;
-using Autoplot.Models;
-using Autoplot.Models.Plotters.AutotrackPlotter;
-using Vector2d = ZwSoft.ZwCAD.Geometry.Vector2d;
+using Vector2d = Autodesk.AutoCAD.Geometry.Vector2d;
+using Point2d = Autodesk.AutoCAD.Geometry.Point2d;
+using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
 
 namespace Autotrack.Models.OutlineCalculations
 {

@@ -1,9 +1,9 @@
 using Autotrack.Models.VehicleModels;
 using MyUtilities.Geometry;
 using Ninject;
-using ZwSoft.ZwCAD.Geometry;
-using Point2d = ZwSoft.ZwCAD.Geometry.Point2d;
-using Vector2d = ZwSoft.ZwCAD.Geometry.Vector2d;
+using Autodesk.AutoCAD.Geometry;
+using Point2d = Autodesk.AutoCAD.Geometry.Point2d;
+using Vector2d = Autodesk.AutoCAD.Geometry.Vector2d;
 
 namespace Autotrack.Models.PathTracking
 {

@@ -1,5 +1,5 @@
 using System;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
 
 namespace Autotrack.Models.PathTracking
 {

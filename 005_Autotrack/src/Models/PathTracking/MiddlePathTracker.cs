@@ -1,5 +1,5 @@
 using Autotrack.Models.VehicleModels;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
 
 namespace Autotrack.Models.PathTracking
 {

@@ -2,7 +2,7 @@ using Autotrack.Models.VehicleModels;
 using Ninject;
 using System;
 using System.Linq;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
 
 namespace Autotrack.Models.PathTracking
 {

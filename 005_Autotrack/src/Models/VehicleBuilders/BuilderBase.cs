@@ -1,6 +1,5 @@
 using Autotrack.Exceptions;
 using Autotrack.Models.Drawing.VehicleDrawers;
-using Autotrack.Models.PropertyBuilders;
 using Autotrack.Models.Standards;
 using Autotrack.Models.VehicleModels;
 using MyUtilities.Extensions;
@@ -76,7 +75,7 @@ namespace Autotrack.Models.VehicleBuilders
 
         [JsonConverter(typeof(BuilderConverter))]
         [JsonProperty]
-        private List<RearAxleType> rearAxles;
+        private List<RearAxleType> rearAxles = new List<RearAxleType>();
         [JsonProperty]
         private VehicleModels.Geometry _Geometry;
 
@@ -93,10 +92,10 @@ namespace Autotrack.Models.VehicleBuilders
         [JsonIgnore]
         public IReadOnlyList<RearAxleType> RearAxles => rearAxles;
 
-        public Dimensions Dimensions { get; set; }
+        public Dimensions Dimensions { get; set; } = new Dimensions();
 
         [JsonIgnore]
-        protected VehicleModels.Geometry Geometry => _Geometry;
+        protected VehicleModels.Geometry Geometry => _Geometry ??= GetDefaultGeometry();
 
 
         /// <summary>

@@ -3,8 +3,6 @@ using Autotrack.Models.Drawing.VehicleDrawers.Parts;
 using Autotrack.Models.Standards;
 using Autotrack.Models.VehicleModels;
 using Autotrack.Runners;
-using Autotrack.Views.Previews;
-using Autotrack.Views.Previews.PreviewPainters;
 using MyUtilities.Geometry;
 using System.Collections.Generic;
 using System.ComponentModel;

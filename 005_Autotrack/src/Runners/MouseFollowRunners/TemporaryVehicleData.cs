@@ -3,8 +3,8 @@ using Autotrack.Models.OutlineCalculations;
 using Autotrack.Models.PathTracking;
 using Autotrack.Models.VehicleModels;
 using System;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace Autotrack.Runners.MouseFollowRunners
 {

@@ -1,7 +1,7 @@
 using System.Windows.Controls;
 using Autotrack.Models;
 using Autotrack.Models.VehicleBuilders;
-using ZwSoft.ZwCAD.Runtime;
+using Autodesk.AutoCAD.Runtime;
 
 namespace Autotrack.UserControls.VehicleUserControls
 {

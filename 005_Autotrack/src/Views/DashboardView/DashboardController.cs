@@ -5,7 +5,6 @@ using Autotrack.Models.Drawing;
 using Autotrack.Models.Drawing.NonVehicleDrawers;
 using Autotrack.Models.OutlineCalculations;
 using Autotrack.Models.PathTracking;
-using Autotrack.Models.TracePoints;
 using Autotrack.Models.VehicleBuilders;
 using Autotrack.Models.VehicleBuilders.Builders;
 using Autotrack.Models.VehicleBuilders.Builders.TrailerBuilders;
@@ -16,10 +15,8 @@ using Autotrack.Runners;
 using Autotrack.Views.DashboardView.Models;
 using Autotrack.Views.DriveView;
 using Autotrack.Views.DriveView.Models;
-using Autotrack.Views.DrawerView;
 using Autotrack.Views.TracePointModels;
 using MyUtilities.Geometry;
-using MyUtilities.Talvivel;
 using Ninject;
 using System;
 using System.Collections.Generic;
@@ -28,11 +25,11 @@ using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Drawing;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.Geometry;
-using Application = ZwSoft.ZwCAD.ApplicationServices.Application;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
+using Application = Autodesk.AutoCAD.ApplicationServices.Application;
 
 namespace Autotrack.Views.DashboardView
 {
@@ -56,7 +53,7 @@ namespace Autotrack.Views.DashboardView
         DashboardWindow window;
         DashboardModel model;
         DrawManager drawManager;        
-        ZwSoft.ZwCAD.ApplicationServices.Document doc;
+        Autodesk.AutoCAD.ApplicationServices.Document doc;
         ComplexBuilderFactory factory;
         ComplexBuilder builder;
 
@@ -65,7 +62,7 @@ namespace Autotrack.Views.DashboardView
         OutlineCalculator outlineCalculator;
         public OutlineCalculator OutlineCalculator => outlineCalculator;
 
-        public DashboardController(ZwSoft.ZwCAD.ApplicationServices.Document doc)
+        public DashboardController(Autodesk.AutoCAD.ApplicationServices.Document doc)
         {
             this.doc = doc;
             drawManager = myPlugin.DI.Get<DrawManager>();
@@ -119,14 +116,14 @@ namespace Autotrack.Views.DashboardView
                     foreach (var color in colorData)
                     {
                         var pivot = new AxlePositionSource(vehicle, color.position);
-                        var drawer00 = new PivotLineDrawer(vehicle, pivot, ZwSoft.ZwCAD.Colors.Color.FromColor(color.color));
+                        var drawer00 = new PivotLineDrawer(vehicle, pivot, Autodesk.AutoCAD.Colors.Color.FromColor(color.color));
                         line.Add(drawer00);
                     }
                     // The orange line pivots on a point AckermannWheelbase behind the vehicle
                     // origin, in the vehicle's own coordinates.
                     IPositionSource position = new CustomPositionSource(
-                        new ZwSoft.ZwCAD.Geometry.Vector2d(0, -vehicle.Dimensions.AckermannWheelbase)); 
-                    var drawer = new PivotLineDrawer(vehicle, position, ZwSoft.ZwCAD.Colors.Color.FromColor(System.Drawing.Color.Orange));
+                        new Autodesk.AutoCAD.Geometry.Vector2d(0, -vehicle.Dimensions.AckermannWheelbase)); 
+                    var drawer = new PivotLineDrawer(vehicle, position, Autodesk.AutoCAD.Colors.Color.FromColor(System.Drawing.Color.Orange));
                     line.Add(drawer);
                 }
                 drawManager.AddDrawers(Vehicle, line);
@@ -253,7 +250,7 @@ namespace Autotrack.Views.DashboardView
             {
                 case SupportedRunners.Path:
                     {
-                        tracker = new FrontAxlePathTracker(model.Vehicle, model.TrackOffset);
+                        tracker = new FrontAxlePathTracker(model.Vehicle, model.TrackOffset, null);
                         runner = new PathRunner(doc, model.Vehicle, outlineCalculator, tracker);
                         break;
                     }

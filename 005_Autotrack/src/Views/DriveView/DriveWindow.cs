@@ -1,7 +1,6 @@
 using Autotrack.Models;
 using Autotrack.Runners;
 using Autotrack.Views.UserControls;
-using MyUtilities.Talvivel;
 using Ninject;
 using System;
 

@@ -1,7 +1,6 @@
 using Autotrack.Models.Drawing;
 using Autotrack.Models.OutlineCalculations;
 using Autotrack.Models.VehicleBuilders;
-using Autotrack.Views.DrawerView;
 using Autotrack.Views.DriveView;
 using Autotrack.Views.DriveView.Models;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using Autotrack.Helpers;
 using Autotrack.Models;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

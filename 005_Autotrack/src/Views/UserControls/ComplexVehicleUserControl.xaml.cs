@@ -1,9 +1,6 @@
 using Autotrack.Models;
-using Autotrack.Models.DriveSystemModels;
-using Autotrack.Models.SteeringSystemModels;
 using Autotrack.Models.VehicleBuilders;
 using Autotrack.Models.VehicleModels;
-using Autotrack.Views.UserControls.ComplexVehicleModels;
 using Autotrack.Views.ValidationRules;
 using System.Linq;
 using System.Windows;

@@ -1,5 +1,4 @@
 using MyUtilities.Helpers;
-using Autotrack.Views.Windows;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -17,7 +16,6 @@ using MyUtilities.Geometry;
 using Autotrack.Views.UserControls.WheelDrawerModels;
 using Autotrack.Models;
 using Autotrack.Models.VehicleBuilders;
-using MyUtilities.Helpers.Extensions;
 
 
 namespace Autotrack.Views.UserControls

@@ -6,9 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using Autotrack.Models;
 using Autotrack.Models.VehicleModels;
-using MyUtilities.Helpers.Extensions;
 using Ninject;
-using MyUtilities.Logging;
 
 namespace Autotrack.Views.UserControls
 {

@@ -7,10 +7,10 @@ using MyUtilities.Geometry;
 using Newtonsoft.Json;
 using System.Windows;
 using System.Windows.Controls;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.Runtime;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
 
 namespace Autotrack.debugging.Diagnostics
 {

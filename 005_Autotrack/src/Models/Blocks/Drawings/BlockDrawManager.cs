@@ -6,10 +6,10 @@ using Autotrack.Models;
 using Autotrack.Models.VehicleBuilders;
 using Autotrack.Models.VehicleBuilders.Builders.TruckBuilders;
 using Autotrack.Models.VehicleBuilders.Builders.TrailerBuilders;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
 
 namespace Autotrack.Models.Blocks.Drawings
 {

@@ -1,7 +1,7 @@
 using MyUtilities.Geometry;
 using System.Collections.Generic;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace Autotrack.Models.Drawing.NonVehicleDrawers
 {

@@ -1,16 +1,16 @@
 using MyUtilities.Geometry;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using ZwSoft.ZwCAD.ApplicationServices;
+using Autodesk.AutoCAD.ApplicationServices;
 using Autotrack.Models.VehicleBuilders;
 using Autotrack.Models.Drawing.VehicleDrawers;
-using ZwSoft.ZwCAD.Geometry;
-using Color = ZwSoft.ZwCAD.Colors.Color;
-using Point2d = ZwSoft.ZwCAD.Geometry.Point2d;
+using Autodesk.AutoCAD.Geometry;
+using Color = Autodesk.AutoCAD.Colors.Color;
+using Point2d = Autodesk.AutoCAD.Geometry.Point2d;
 
 namespace Autotrack.Models.Drawing.NonVehicleDrawers
 {

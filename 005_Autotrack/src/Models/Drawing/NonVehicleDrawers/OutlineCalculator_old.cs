@@ -1,19 +1,19 @@
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
 using System.Windows.Forms;
 using MyUtilities.Geometry;
-using ZwSoft.ZwCAD.ApplicationServices;
+using Autodesk.AutoCAD.ApplicationServices;
 using Autotrack.Models.Drawing.NonVehicleDrawers;
 using System.Diagnostics;
 using Autotrack.Models.VehicleBuilders;
 using Autotrack.Models.Drawing.VehicleDrawers;
-using Color = ZwSoft.ZwCAD.Colors.Color;
-using Point2d = ZwSoft.ZwCAD.Geometry.Point2d;
-using Vector2d = ZwSoft.ZwCAD.Geometry.Vector2d;
+using Color = Autodesk.AutoCAD.Colors.Color;
+using Point2d = Autodesk.AutoCAD.Geometry.Point2d;
+using Vector2d = Autodesk.AutoCAD.Geometry.Vector2d;
 
 namespace Autotrack.Models.Drawing.NonVehicleDrawers
 {

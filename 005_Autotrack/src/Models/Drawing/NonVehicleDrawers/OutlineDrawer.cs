@@ -1,12 +1,12 @@
 using Autotrack.Models.OutlineCalculations;
 using Autotrack.Models.Drawing.VehicleDrawers;
-using MyUtilities.Zwcad.TransactionWrapperNamespace;
+using CadPlugin.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 using Autotrack.Models.VehicleBuilders;
 using MyUtilities.Extensions;
 using DrEye = System.Drawing.Color;
@@ -41,7 +41,7 @@ namespace Autotrack.Models.Drawing.NonVehicleDrawers
 			pl.AddPoints(points);
 		}
 
-		public override void Delete(ZwSoft.ZwCAD.ApplicationServices.Document doc)
+		public override void Delete(Autodesk.AutoCAD.ApplicationServices.Document doc)
 		{
 			leftSide.Delete(doc);
 			rightSide.Delete(doc);
@@ -178,7 +178,7 @@ namespace Autotrack.Models.Drawing.NonVehicleDrawers
 
 			public Point2d LastFrontPoint { get => this.lastFrontPoint; set => this.lastFrontPoint = value; }
 
-			public void Delete(ZwSoft.ZwCAD.ApplicationServices.Document doc)
+			public void Delete(Autodesk.AutoCAD.ApplicationServices.Document doc)
 			{
 				// LastFrontPoint is not reset here; after the ids are cleared, the zero counts
 				// force a full redraw anyway.

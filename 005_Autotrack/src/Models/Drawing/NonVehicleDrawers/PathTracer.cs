@@ -1,11 +1,11 @@
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.ApplicationServices;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Media;
-using Color = ZwSoft.ZwCAD.Colors.Color;
+using Color = Autodesk.AutoCAD.Colors.Color;
 using Autotrack.Models.Drawing.NonVehicleDrawers;
 using Autotrack.Models.Drawing.VehicleDrawers;
 
@@ -17,7 +17,7 @@ namespace Autotrack.Models.Drawing.NonVehicleDrawers
     /// </summary>
     public class PathTracer : NonVehicleDrawer
     {
-        public PathTracer(Vehicle vehicle, IPositionSource position, ZwSoft.ZwCAD.Colors.Color color = null) : base(vehicle)
+        public PathTracer(Vehicle vehicle, IPositionSource position, Autodesk.AutoCAD.Colors.Color color = null) : base(vehicle)
         {
             // A null colour falls back to OrangeRed.
             this.color = color ?? Color.FromColor(System.Drawing.Color.OrangeRed);

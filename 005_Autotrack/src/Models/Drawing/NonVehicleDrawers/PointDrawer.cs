@@ -1,13 +1,13 @@
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.ApplicationServices;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using Autotrack.Models.Drawing.NonVehicleDrawers;
 using Autotrack.Models.Drawing.VehicleDrawers;
-using Color = ZwSoft.ZwCAD.Colors.Color;
+using Color = Autodesk.AutoCAD.Colors.Color;
 
 namespace Autotrack.Models.Drawing.NonVehicleDrawers
 {

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Autotrack.Models.Drawing.VehicleDrawers;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace Autotrack.Models.Drawing.NonVehicleDrawers
 {

@@ -1,8 +1,9 @@
+using Ninject;
 using Autotrack.Models.Drawing.VehicleDrawers.Parts;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -95,7 +96,7 @@ namespace Autotrack.Models.Drawing.VehicleDrawers
         protected void CreateHatch(TransactionWrapper tw, Polyline chasis)
         {
             var settings = myPlugin.DI.Get<GlobalSettings>();
-            if (settings.FillType != VehicleFillType.NoFill)
+            if (settings.FillType != VehicleFillType.None)
             {
                 var hatch = tw.CreateEntity<Hatch>(settings.Layers.Vehicle);
                 switch (settings.FillType)

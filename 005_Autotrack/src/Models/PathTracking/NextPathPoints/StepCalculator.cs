@@ -2,10 +2,10 @@ using Autotrack.Models.VehicleModels;
 using MyUtilities.Geometry;
 using Ninject;
 using System;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
-using Vector2d = ZwSoft.ZwCAD.Geometry.Vector2d;
-using Point2d = ZwSoft.ZwCAD.Geometry.Point2d;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Vector2d = Autodesk.AutoCAD.Geometry.Vector2d;
+using Point2d = Autodesk.AutoCAD.Geometry.Point2d;
 
 namespace Autotrack.Models.PathTracking.NextPathPoints
 {

@@ -1,6 +1,5 @@
 using System;
 using Autotrack.Models.Drawing.VehicleDrawers;
-using Autotrack.Models.PropertyBuilders;
 using Autotrack.Models.Standards;
 using Autotrack.Models.VehicleBuilders.Builders;
 using Autotrack.Models.VehicleModels;

@@ -1,8 +1,6 @@
-using MyUtilities.Helpers.Extensions;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Autotrack.Views.UserControls.ComplexVehicleModels;
 
 namespace Autotrack.Views.UserControls.VehicleUserControls
 {

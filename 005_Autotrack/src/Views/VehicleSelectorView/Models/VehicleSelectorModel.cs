@@ -1,3 +1,4 @@
+using Autotrack.Helpers;
 using Autotrack.Models;
 using Autotrack.Models.VehicleBuilders;
 using Ninject;

@@ -1,8 +1,8 @@
 using Autotrack.Models.Drawing;
 using MyUtilities.Helpers;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 using System;
 
 namespace Autotrack.Models.Drawing.VehicleDrawers.Parts

@@ -1,16 +1,17 @@
 using Autotrack.Config.Global;
 using Autotrack.Models.Drawing;
-using Autotrack.Models.VehicleSimulation;
 using CadPlugin.Common;
 using Ninject;
 using System.Collections.Generic;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 using MyUtilities.Geometry;
-using Point2d = ZwSoft.ZwCAD.Geometry.Point2d;
-using Vector2d = ZwSoft.ZwCAD.Geometry.Vector2d;
+using Point2d = Autodesk.AutoCAD.Geometry.Point2d;
+using Vector2d = Autodesk.AutoCAD.Geometry.Vector2d;
+using Matrix3d = Autodesk.AutoCAD.Geometry.Matrix3d;
+using Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
 
 namespace Autotrack.Models.Drawing.VehicleDrawers.Parts {
     /// <summary>
@@ -95,8 +96,8 @@ namespace Autotrack.Models.Drawing.VehicleDrawers.Parts {
                 var hatch = tw.CreateEntity<Hatch>(settings.Layers.Vehicle);
 
                 switch (settings.FillType) {
-                    case VehicleFillType.Web:
-                    case VehicleFillType.Full:
+                    case VehicleFillType.CustomHatch:
+                    case VehicleFillType.SolidHatch:
                         hatch.SetHatchPattern(HatchPatternType.UserDefined, "_U");
                         hatch.PatternAngle = (System.Math.PI / 2);
                         hatch.PatternScale = 1;

@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autotrack.Models;
-using loc = ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.Geometry;
+using loc = Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
 using MyUtilities.Geometry;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.ApplicationServices;
 using MyUtilities.Helpers;
-using ZwSoft.ZwCAD.Colors;
-using MyUtilities.Zwcad.TransactionWrapperNamespace;
+using Autodesk.AutoCAD.Colors;
+using CadPlugin.Common;
 using Autotrack.Models.VehicleBuilders;
 
 namespace Autotrack.Models.Drawing.VehicleDrawers.Trailers

@@ -1,7 +1,6 @@
-using Autotrack.Models.VehicleSimulation;
 using System.Collections.Generic;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace Autotrack.Models.Drawing.VehicleDrawers.Trailers {
     public class LongTrailerDrawer : Trailer {

@@ -1,14 +1,13 @@
-using Autotrack.Models.Attachers;
 using MyUtilities.Helpers;
 using MyUtilities.Geometry;
-using MyUtilities.Zwcad.TransactionWrapperNamespace;
+using CadPlugin.Common;
 using System.Collections.Generic;
 
-using loc = ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.Colors;
+using loc = Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Colors;
 using Autotrack.Models.VehicleBuilders;
 
 namespace Autotrack.Models.Drawing.VehicleDrawers.Trailers

@@ -1,9 +1,8 @@
 using Autotrack.Models.VehicleBuilders;
-using Autotrack.Models.VehicleSimulation;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace Autotrack.Models.Drawing.VehicleDrawers.Trailers {
 
@@ -25,7 +24,7 @@ namespace Autotrack.Models.Drawing.VehicleDrawers.Trailers {
             var rightSidePoints = this.Vehicle.Geometry.GetPoints(Side.Right);
             var polyline = tw.CreateEntity<Polyline>(getSettings().Layers.Vehicle);
 
-            var points = new List<ZwSoft.ZwCAD.Geometry.Point2d>();
+            var points = new List<Autodesk.AutoCAD.Geometry.Point2d>();
 
             // Only a negative front length (beyond a 0.01 tolerance) gets a neck; otherwise the
             // polyline is created with no points.
@@ -36,10 +35,10 @@ namespace Autotrack.Models.Drawing.VehicleDrawers.Trailers {
                 var x = 0.03;
 
                 points.Add(rightSidePoints.First().ToCADPoint());
-                points.Add(new ZwSoft.ZwCAD.Geometry.Point2d(x, rightSidePoints.First().Y + length));
-                points.Add(new ZwSoft.ZwCAD.Geometry.Point2d(x, 0));
-                points.Add(new ZwSoft.ZwCAD.Geometry.Point2d(-x, 0));
-                points.Add(new ZwSoft.ZwCAD.Geometry.Point2d(-x, rightSidePoints.First().Y + length));
+                points.Add(new Autodesk.AutoCAD.Geometry.Point2d(x, rightSidePoints.First().Y + length));
+                points.Add(new Autodesk.AutoCAD.Geometry.Point2d(x, 0));
+                points.Add(new Autodesk.AutoCAD.Geometry.Point2d(-x, 0));
+                points.Add(new Autodesk.AutoCAD.Geometry.Point2d(-x, rightSidePoints.First().Y + length));
                 points.Add(leftSidePoints.First().ToCADPoint());
             }
 

@@ -1,5 +1,4 @@
-using Autotrack.Models.VehicleSimulation;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace Autotrack.Models.Drawing.VehicleDrawers.Trucks {
     public class CarDrawer : Truck {

@@ -2,7 +2,6 @@ using System;
 using Autotrack.Helpers;
 using Autotrack.Models.Drawing.VehicleDrawers;
 using Autotrack.Models.Drawing.VehicleDrawers.Trucks;
-using Autotrack.Models.PropertyBuilders;
 using Autotrack.Models.Standards;
 using Autotrack.Models.VehicleBuilders.Builders;
 using Autotrack.Models.VehicleModels;
@@ -40,7 +39,7 @@ namespace Autotrack.Models.VehicleBuilders.Builders.TruckBuilders
             Dimensions.RearAxleWidth = Dimensions.MaxWidth - Dimensions.RearTireWidth;
             Dimensions.AckermannWheelbase = Dimensions.WheelBase;
             Dimensions.RearAttachDistance = 0.73;
-            SetRearAxles(RearAxleType.SingleWheelFixed);
+            SetRearAxles(RearAxleType.SingleWheel);
         }
 
         public void SetDimensionsForStandard2020()
@@ -62,8 +61,8 @@ namespace Autotrack.Models.VehicleBuilders.Builders.TruckBuilders
             Dimensions.AckermannWheelbase = Dimensions.WheelBase;
             Dimensions.RearAttachDistance = 0.73;
             // Called last so UpdateAckermann reads the final wheelbase and tire length. One
-            // SingleWheelFixed axle leaves the Ackermann wheelbase at 3.9.
-            SetRearAxles(RearAxleType.SingleWheelFixed);
+            // SingleWheel axle leaves the Ackermann wheelbase at 3.9.
+            SetRearAxles(RearAxleType.SingleWheel);
         }
         public override VehicleDrawer CreateDrawer(Vehicle v, bool drawRearAttach = false, Vehicle frontVehicle = null)
         {

@@ -3,7 +3,6 @@ using Autotrack.Helpers;
 using Autotrack.Models.Drawing.VehicleDrawers;
 using Autotrack.Models.Drawing.VehicleDrawers.Trailers;
 using Autotrack.Models.Drawing.VehicleDrawers.Trucks;
-using Autotrack.Models.PropertyBuilders;
 using Autotrack.Models.Standards;
 using Autotrack.Models.VehicleBuilders.Builders;
 using Autotrack.Models.VehicleModels;
