@@ -162,6 +162,7 @@ namespace Autotrack
         private CancellationTokenSource tokensource = null!;
         private bool debugStop = false;
 
+        [CommandMethod("VehicleSelectorDiagnose")]
         public void Command_VehicleSelectorDiagnose()
         {
             startTrack(true);
@@ -204,6 +205,7 @@ namespace Autotrack
             controller.Window.Closing += (_, __) => stop123Track();
         }
 
+        [CommandMethod("123DCNeu")]
         public void Command_123DCNeu()
         {
             startTrack();
@@ -233,6 +235,7 @@ namespace Autotrack
             is123TrackStarted = false;
         }
 
+        [CommandMethod("123DCNeuDefault")]
         public void Command_123DCNeuDefault()
         {
             if (!tryStart123Track())
@@ -250,6 +253,7 @@ namespace Autotrack
         /// Requires an earlier start, because it reads from myPlugin.DI. Moves a vehicle steered to
         /// -30 degrees in 1000 steps of 0.1 and waits for continue or stop after each step.
         /// </summary>
+        [CommandMethod("OutlineDebug")]
         public async void Command_OutlineDebug()
         {
             GlobalSettings settings = myPlugin.DI.Get<GlobalSettings>();
@@ -360,11 +364,13 @@ namespace Autotrack
             myPlugin.DI.Get<ThreadManager>().RunOnUiThread(del);
         }
 
+        [CommandMethod("OutlineDebugContinue")]
         public void Command_OutlineDebugContinue()
         {
             tokensource?.Cancel();
         }
 
+        [CommandMethod("OutlineDebugStop")]
         public void Command_OutlineDebugStop()
         {
             debugStop = true;

@@ -17,7 +17,7 @@ using Ninject.Syntax;
 namespace Ninject
 {
     /// <summary>The kernel: holds the bindings and resolves requests.</summary>
-    public interface IKernel : IResolutionRoot, IBindingRoot
+    public interface IKernel : IResolutionRoot, IBindingRoot, IDisposable
     {
         void Load(params NinjectModule[] modules);
     }
@@ -63,6 +63,12 @@ namespace Ninject
         {
             bindings.Remove(typeof(T));
             return Bind<T>();
+        }
+
+        /// <summary>The kernel is done with: its bindings (and the singletons they hold) are dropped.</summary>
+        public void Dispose()
+        {
+            bindings.Clear();
         }
 
         public object Get(Type service, params IParameter[] parameters)

@@ -30,6 +30,8 @@ namespace Autotrack.Models.PathTracking
         protected override double AdjustAngle(Point2d frontPosition, double steerDeg, Vector2d wheelDirection)
         {
             int sign = System.Math.Sign(steerDeg); 
+            // Straight ahead there is no turn centre (the two lines are one): nothing to adjust.
+            if (sign == 0) return steerDeg;
 
             MyUtilities.Geometry.Vector2d dir = firstVehicle.Position.Direction;
             // need to get angle from turn circle of the front wheel to the horizontal direction of the Science Vehicle

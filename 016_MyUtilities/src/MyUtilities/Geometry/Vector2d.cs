@@ -81,7 +81,12 @@ namespace MyUtilities.Geometry
         /// This is a signed angle in degrees from this vector to endVector, in the range (-180,
         /// 180]. Example: XAxis to YAxis gives 90.
         /// </summary>
-        public double GetAngleDeg(Vector2d endVector) { return Vector.AngleBetween(source, endVector.source); }
+        public double GetAngleDeg(Vector2d endVector)
+        {
+            // As WPF's Vector.AngleBetween computes it; Mono's WindowsBase gives the angle without
+            // its sign.
+            return Math.Atan2(X * endVector.Y - Y * endVector.X, X * endVector.X + Y * endVector.Y) * 180 / Math.PI;
+        }
         public double GetAngleRad(Vector2d endVector) { return GetAngleDeg(endVector).DegreesToRadians(); }
         public Point2d GetAsPoint() { return new Point2d(X, Y); }
 

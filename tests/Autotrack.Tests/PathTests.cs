@@ -1,0 +1,108 @@
+using System;
+using System.Linq;
+using AcadHost;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autotrack.Models;
+using Xunit;
+using Xunit.Abstractions;
+using V = MyUtilities.Geometry.Vector2d;
+
+namespace Autotrack.Tests
+{
+    public class PathTests
+    {
+        readonly ITestOutputHelper output;
+        public PathTests(ITestOutputHelper output) { this.output = output; }
+
+        static HostResult Drive(string file, string handle, string vehicle, double offset)
+        {
+            TrackTestCommands.VehicleName = vehicle;
+            TrackTestCommands.Offset = offset;
+            return Host.Run("ATPATH\n" + handle + "\n\n", file,
+                typeof(myPlugin).Assembly, typeof(TrackTestCommands).Assembly);
+        }
+
+        static double Heading(Vehicle v) => Math.Atan2(v.Position.Direction.Y, v.Position.Direction.X) * 180 / Math.PI;
+
+        // Job 3: a semi-trailer truck driven along a picked polyline (straight, right turn of
+        // radius 15, straight): the front axle keeps to the path, the vehicle ends on the last
+        // leg heading east with the trailer straightened, and the drawing holds the vehicle and
+        // its envelope on the 123_Track layers.
+        [Fact]
+        public void Path_SemiTrailerFollowsPolylineAndDrawsVehicleAndEnvelope()
+        {
+            string file = Drawing.RightTurn(out string handle);
+            var result = Drive(file, handle, "Sattelzug (2020)", 0);
+            output.WriteLine(result.Output);
+            var vehicle = TrackTestCommands.Vehicle;
+
+            var path = Drawing.ModelSpace(result).OfType<Polyline>().First(p => p.Handle.ToString() == handle);
+            var states = vehicle.StateManager.ToList();
+            Assert.True(states.Count > 700, "states: " + states.Count);
+            double worst = states.Max(s =>
+            {
+                var p = s[0].Position.FrontPoint;
+                return path.GetClosestPointTo(new Autodesk.AutoCAD.Geometry.Point3d(p.X, p.Y, 0), false).DistanceTo(new Autodesk.AutoCAD.Geometry.Point3d(p.X, p.Y, 0));
+            });
+            Assert.True(worst < 0.3, "front axle off the path by " + worst);
+
+            var front = vehicle.FrontVehicle.Position.FrontPoint;
+            Assert.InRange(front.X, 44, 45.5);
+            Assert.InRange(front.Y, 44.7, 45.3);
+            Assert.InRange(Heading(vehicle[0]), -2, 2);
+            Assert.InRange(Heading(vehicle[1]), -6, 6);
+
+            var entities = Drawing.ModelSpace(result);
+            Assert.True(entities.Count(e => e.Layer == "123_Track_Fahrzeug" && e is Polyline) >= 2);
+            Assert.Contains(entities, e => e.Layer == "123_Track_Fahrzeug" && e is Hatch);
+            var outline = entities.Where(e => e.Layer == "123_Track_Konstruktion").OfType<Polyline>().ToList();
+            Assert.NotEmpty(outline);
+            // The trailer cuts the corner: the envelope comes closer to the turn centre (15,30)
+            // than the tractor's inner wheels (radius 15 - 1.275).
+            double inner = outline.SelectMany(pl => Enumerable.Range(0, pl.NumberOfVertices).Select(pl.GetPoint2dAt))
+                .Min(p => p.GetDistanceTo(new Autodesk.AutoCAD.Geometry.Point2d(15, 30)));
+            Assert.True(inner < 13, "inner envelope radius " + inner);
+        }
+
+        // The offset moves the tracked point to the right of the front axle: with 1.5 the
+        // truck-and-trailer ends 1.5 left of the path's end; both parts of the drawbar trailer
+        // (drawbar with its axle, body) follow in line.
+        [Fact]
+        public void Path_OffsetKeepsTheVehicleBesideThePath()
+        {
+            string file = Drawing.Straight(out string handle);
+            TrackTestCommands.Start = new MyUtilities.Geometry.Point2d(-1.5, 0);
+            try
+            {
+                Drive(file, handle, "Lastzug (2020)", 1.5);
+            }
+            finally
+            {
+                TrackTestCommands.Start = new MyUtilities.Geometry.Point2d(0, 0);
+            }
+            var vehicle = TrackTestCommands.Vehicle;
+            Assert.Equal(3, vehicle.Count);
+            var front = vehicle.FrontVehicle.Position.FrontPoint;
+            Assert.InRange(front.X, -1.6, -1.4);
+            Assert.InRange(front.Y, 39, 40.2);
+            Assert.All(vehicle, v => Assert.InRange(Heading(v), 89.5, 90.5));
+            // Each part hangs on the attach point of the part in front of it.
+            for (int i = 1; i < vehicle.Count; i++)
+                Assert.True(vehicle[i].Position.FrontPoint.GetDistanceTo(vehicle[i - 1].Position.RearAttachPosition) < 1e-9);
+        }
+
+        // The dashboard's history: stepping back restores the vehicle as it was at that step.
+        [Fact]
+        public void History_SteppingBackRestoresThePose()
+        {
+            string file = Drawing.RightTurn(out string handle);
+            Drive(file, handle, "Lkw (2020)", 0);
+            var model = TrackTestCommands.Model;
+            var state = model.Vehicle.StateManager[300];
+            model.StatesRunner.CurrentStateIndex = 300;
+            Assert.Equal(state[0].Position.FrontPoint, model.Vehicle.FrontVehicle.Position.FrontPoint);
+            Assert.Equal(state[0].SteerAngleDeg, model.Vehicle.SteerDeg);
+            Assert.True(model.Vehicle.FrontVehicle.Position.FrontPoint.Y > 25);
+        }
+    }
+}

@@ -1,0 +1,74 @@
+using System.Linq;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Runtime;
+using Autotrack;
+using Autotrack.Models;
+using Autotrack.Models.Drawing;
+using Autotrack.Models.Drawing.NonVehicleDrawers;
+using Autotrack.Models.OutlineCalculations;
+using Autotrack.Models.PathTracking;
+using Autotrack.Models.VehicleModels;
+using Autotrack.Runners;
+using Autotrack.Views.DashboardView.Models;
+using Ninject;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Autotrack.Tests
+{
+    /// <summary>
+    /// The plug-in the host loads from this test assembly beside "Autotrack acad": what 123TRACK's
+    /// windows do after the user's choices (WPF does not run here), on the active drawing.
+    /// </summary>
+    public class TrackTestCommands
+    {
+        static Document Doc => Application.DocumentManager.MdiActiveDocument;
+
+        /// <summary> Vehicle (standard name), start point, direction and offset for ATPATH. </summary>
+        public static string VehicleName = "Sattelzug (2020)";
+        public static MyUtilities.Geometry.Point2d Start = new MyUtilities.Geometry.Point2d(0, 0);
+        public static MyUtilities.Geometry.Vector2d Direction = MyUtilities.Geometry.Vector2d.YAxis;
+        public static double Offset;
+
+        /// <summary> The vehicle and model of the last ATPATH. </summary>
+        public static ComplexVehicle Vehicle;
+        public static DashboardModel Model;
+
+        /// <summary>
+        /// The start of 123DCNeu (tryStart123Track): a new kernel for the drawing with the
+        /// standard vehicles and the last vehicles file.
+        /// </summary>
+        [CommandMethod("ATINIT")]
+        public static void Init() => myPlugin.InitializeFor(Doc);
+
+        /// <summary>
+        /// Start (DashboardController.CreateWindow) with the vehicle placed at Start, then "Pfad"
+        /// (Window_Drive, Path): the user picks the polyline (next script line), an empty line
+        /// ends the runner. Runs with the drive window's fast calculation on.
+        /// </summary>
+        [CommandMethod("ATPATH")]
+        public static void Path()
+        {
+            myPlugin.InitializeFor(Doc);
+            var settings = myPlugin.DI.Get<GlobalSettings>();
+            settings.Layers.InitializeLayers(Doc);
+            var builder = myPlugin.DI.Get<BuilderManager>().CustomBuilders.First(x => x.Name == VehicleName);
+            var factory = myPlugin.DI.Get<ComplexBuilderFactory>();
+            var drawManager = myPlugin.DI.Get<DrawManager>();
+            Vehicle = factory.CreateInstance(builder, Start, Direction);
+            drawManager.Draw(Vehicle, DrawParts.All);
+            var calc = new OutlineCalculator(Vehicle);
+            drawManager.AddDrawers(Vehicle, new[] { new OutlineDrawer(Vehicle.FrontVehicle, calc) });
+            Vehicle.Speed = new Speed(1, SpeedUnit.MS);
+            Model = new DashboardModel(Vehicle) { TrackOffset = Offset };
+
+            Model.StatesRunner.MoveToEnd();
+            var tracker = new FrontAxlePathTracker(Model.Vehicle, Model.TrackOffset, null);
+            var runner = new PathRunner(Doc, Model.Vehicle, calc, tracker);
+            runner.SpeedData.FastCalculation = true;
+            runner.Start().Wait();
+            runner.Stop();
+            Model.StatesRunner.RefreshStates();
+        }
+    }
+}
