@@ -98,13 +98,13 @@ namespace Autotrack.Models.Standards
             var garbage = new GarbageTruckBuilder();
             garbage.SetDimensionsForStandard2001();
             var lorry = new TruckBoxBuilder();
-            lorry.Set(1.5, 5.3, 3.2, 2.5, 40, -3.6, truckTire, truckTireW, RearAxleType.DoubleWheel);
+            lorry.Set(1.5, 5.3, 2.7, 2.5, 40, -3.1, truckTire, truckTireW, RearAxleType.DoubleWheel);
             var bus = new BusBuilder { Name = "Reisebus" };
             bus.Set(2.7, 6.0, 3.3, 2.5, 45, -3.3, truckTire, truckTireW, RearAxleType.DoubleWheel);
             var tractor = new TruckBuilder();
             tractor.Set(1.43, 3.8, 0.95, 2.5, 40, 0.53, truckTire, truckTireW, RearAxleType.DoubleWheel);
             var semi = new SemiTrailerBuilder();
-            semi.Set(1.6, 7.7, 4.0, 2.5, -4.0, RearAxleType.SingleWheel, RearAxleType.SingleWheel, RearAxleType.SingleWheel);
+            semi.Set(1.6, 7.7, 4.1, 2.5, -4.1, RearAxleType.SingleWheel, RearAxleType.SingleWheel, RearAxleType.SingleWheel);
             var trailer = new TrailerBuilder();
             trailer.Set(1.0, 4.5, 2.1, 2.5, -2.1, RearAxleType.SingleWheel);
             var busFront = new BusBuilder { Name = "Gelenkbus" };

@@ -49,7 +49,7 @@ namespace Autotrack.Models.VehicleBuilders.Builders.TrailerBuilders
         public SemiTrailerBuilder()
         {
             Name = "Sattelauflieger";
-            Set(1.6, 7.75, 4.15, 2.55, -4.15, RearAxleType.SingleWheel, RearAxleType.SingleWheel, RearAxleType.SingleWheel);
+            Set(1.6, 7.75, 4.03, 2.55, -4.03, RearAxleType.SingleWheel, RearAxleType.SingleWheel, RearAxleType.SingleWheel);
         }
         public override VehicleDrawer CreateDrawer(Vehicle v, bool drawRearAttach = false, Vehicle frontVehicle = null) => new SemiTrailerDrawer(v, drawRearAttach);
         public override IBuilder DeepClone() => Clone<SemiTrailerBuilder>();
@@ -95,8 +95,8 @@ namespace Autotrack.Models.VehicleBuilders.Builders.TrailerBuilders
         public TrailerBuilder()
         {
             Name = "Anhänger";
-            Dimensions = new TrailerDimensions { ConnectionLength = 3.3 };
-            Set(1.0, 4.6, 2.15, 2.55, -2.15, RearAxleType.SingleWheel);
+            Dimensions = new TrailerDimensions { ConnectionLength = 2.2 };
+            Set(1.0, 4.6, 2.05, 2.55, -2.05, RearAxleType.SingleWheel);
         }
 
         public override int NumberOfBuilders => 2;

@@ -68,7 +68,7 @@ namespace Autotrack.Models.VehicleBuilders.Builders.TruckBuilders
         public TruckBoxBuilder()
         {
             Name = "Lkw";
-            Set(1.5, 5.3, 3.2, 2.55, 40, -3.6, Helpers.TireCalculatorHelper.DefaultTruckTireLength, Helpers.TireCalculatorHelper.DefaultTruckTireWidth, RearAxleType.DoubleWheel);
+            Set(1.5, 5.3, 2.7, 2.55, 40, -3.1, Helpers.TireCalculatorHelper.DefaultTruckTireLength, Helpers.TireCalculatorHelper.DefaultTruckTireWidth, RearAxleType.DoubleWheel);
         }
         public override VehicleDrawer CreateDrawer(Vehicle v, bool drawRearAttach = false, Vehicle frontVehicle = null) => new TruckBoxDrawer(v, drawRearAttach);
         public override IBuilder DeepClone() => Clone<TruckBoxBuilder>();
