@@ -42,6 +42,19 @@ namespace Autotrack.Tests
         public static void Init() => myPlugin.InitializeFor(Doc);
 
         /// <summary>
+        /// The selector's "Vorschau" (VehicleSelectorController.Window_PreviewVehicle) for
+        /// VehicleName: the start point and ENTER (keep) or *cancel* come from the script.
+        /// </summary>
+        [CommandMethod("ATPREVIEW")]
+        public static void Preview()
+        {
+            myPlugin.InitializeFor(Doc);
+            myPlugin.DI.Get<GlobalSettings>().Layers.InitializeLayers(Doc);
+            var builder = myPlugin.DI.Get<BuilderManager>().CustomBuilders.First(x => x.Name == VehicleName);
+            new ComplexVehiclePreview(Doc).Preview(builder);
+        }
+
+        /// <summary>
         /// Start (DashboardController.CreateWindow) with the vehicle placed at Start, then "Pfad"
         /// (Window_Drive, Path): the user picks the polyline (next script line), an empty line
         /// ends the runner. Runs with the drive window's fast calculation on.

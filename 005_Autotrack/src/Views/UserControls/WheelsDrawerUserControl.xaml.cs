@@ -1,3 +1,4 @@
+using Autotrack.Views.UserControls.WheelDrawerModels;
 using MyUtilities.Helpers;
 using System;
 using System.Collections.Generic;
