@@ -14,11 +14,12 @@ namespace Autotrack.Tests
         readonly ITestOutputHelper output;
         public PathTests(ITestOutputHelper output) { this.output = output; }
 
-        static HostResult Drive(string file, string handle, string vehicle, double offset)
+        static HostResult Drive(string file, string handle, string vehicle, double offset, string tracePoint = null)
         {
             TrackTestCommands.VehicleName = vehicle;
             TrackTestCommands.Offset = offset;
-            return Host.Run("ATPATH\n" + handle + "\n\n", file,
+            TrackTestCommands.WithTracePoint = tracePoint != null;
+            return Host.Run("ATPATH\n" + (tracePoint != null ? tracePoint + "\n" : "") + handle + "\n\n", file,
                 typeof(myPlugin).Assembly, typeof(TrackTestCommands).Assembly);
         }
 
@@ -32,7 +33,9 @@ namespace Autotrack.Tests
         public void Path_SemiTrailerFollowsPolylineAndDrawsVehicleAndEnvelope()
         {
             string file = Drawing.RightTurn(out string handle);
-            var result = Drive(file, handle, "Sattelzug (2020)", 0);
+            // A trace point picked at the rear right corner of the semi-trailer (on the preview at
+            // the origin: hitch at (0,-3.27), rear end at y -15.05, half width 1.275).
+            var result = Drive(file, handle, "Sattelzug (2020)", 0, "1.2,-15");
             output.WriteLine(result.Output);
             var vehicle = TrackTestCommands.Vehicle;
 
@@ -62,6 +65,18 @@ namespace Autotrack.Tests
             double inner = outline.SelectMany(pl => Enumerable.Range(0, pl.NumberOfVertices).Select(pl.GetPoint2dAt))
                 .Min(p => p.GetDistanceTo(new Autodesk.AutoCAD.Geometry.Point2d(15, 30)));
             Assert.True(inner < 13, "inner envelope radius " + inner);
+
+            // The trace point's path on the trace layer: from the picked corner (after the first
+            // step of 0.1), cutting the
+            // corner further in than the tractor's inner wheels, reaching the envelope's inside.
+            var trace = entities.Where(e => e.Layer == "123_Track_Leitpunkt").OfType<Polyline>().Single();
+            Assert.Equal(1, TrackTestCommands.Model.TracePoints.Single().VehicleIndex);
+            var first = trace.GetPoint2dAt(0);
+            Assert.Equal(1.2, first.X, 3);
+            Assert.Equal(-14.9, first.Y, 3);
+            double traceInner = Enumerable.Range(0, trace.NumberOfVertices).Select(trace.GetPoint2dAt)
+                .Min(p => p.GetDistanceTo(new Autodesk.AutoCAD.Geometry.Point2d(15, 30)));
+            Assert.InRange(traceInner, inner - 0.05, 13);
         }
 
         // The offset moves the tracked point to the right of the front axle: with 1.5 the

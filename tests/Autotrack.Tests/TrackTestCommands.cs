@@ -29,6 +29,7 @@ namespace Autotrack.Tests
         public static MyUtilities.Geometry.Point2d Start = new MyUtilities.Geometry.Point2d(0, 0);
         public static MyUtilities.Geometry.Vector2d Direction = MyUtilities.Geometry.Vector2d.YAxis;
         public static double Offset;
+        public static bool WithTracePoint;
 
         /// <summary> The vehicle and model of the last ATPATH. </summary>
         public static ComplexVehicle Vehicle;
@@ -74,6 +75,17 @@ namespace Autotrack.Tests
             drawManager.AddDrawers(Vehicle, new[] { new OutlineDrawer(Vehicle.FrontVehicle, calc) });
             Vehicle.Speed = new Speed(1, SpeedUnit.MS);
             Model = new DashboardModel(Vehicle) { TrackOffset = Offset };
+            if (WithTracePoint)
+            {
+                // The trace points window's "Hinzufügen" (DashboardController.selectTracePoints):
+                // the point is picked on a preview of the vehicle (next script line).
+                var newPosition = new ComplexVehiclePreview(Doc).GetTracePoint(builder, null);
+                Model.TracePoints = new[] { newPosition };
+                var position = new CustomPositionSource(CADGraphicsConverter.ToCADVector(newPosition.Position));
+                var tracer = new PathTracer(Model.Vehicle[newPosition.VehicleIndex], position);
+                newPosition.Drawer = tracer;
+                drawManager.AddDrawers(Model.Vehicle, new[] { tracer });
+            }
 
             Model.StatesRunner.MoveToEnd();
             var tracker = new FrontAxlePathTracker(Model.Vehicle, Model.TrackOffset, null);

@@ -16,7 +16,7 @@ namespace Autotrack.Models
         public BuilderBase Builder { get; set; }
         public Vector2d Position { get; set; }
         public int VehicleIndex { get; set; }
-        public System.Windows.Media.Color Color { get; set; } = System.Windows.Media.Colors.Black;
+        public System.Windows.Media.Color Color { get; set; }
         public System.Windows.Media.Brush Brush { get; set; }
         public Drawer Drawer { get; set; }
 

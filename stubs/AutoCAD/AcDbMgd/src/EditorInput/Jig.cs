@@ -45,6 +45,8 @@ namespace Autodesk.AutoCAD.EditorInput
         /// <summary>The point the cursor is at: the script's next point.</summary>
         public PromptPointResult AcquirePoint(JigPromptPointOptions options)
         {
+            if (Repeat && Last != null)
+                return Last;
             var ppo = new PromptPointOptions(options.Message)
             {
                 AllowNone = (options.UserInputControls & UserInputControls.NullResponseAccepted) != 0,
@@ -58,6 +60,9 @@ namespace Autodesk.AutoCAD.EditorInput
 
         /// <summary>The last point acquired (null before the first).</summary>
         internal PromptPointResult Last { get; private set; }
+
+        /// <summary>The cursor stays where it is: the last point is acquired again.</summary>
+        internal bool Repeat { get; set; }
     }
 
     public abstract class Jig
