@@ -56,6 +56,41 @@ namespace Autotrack.Tests
         }
 
         /// <summary>
+        /// "Fahren" (Window_Drive, Manual) with VehicleName at the origin heading north: the drive
+        /// window's speed slider at 5 m/s and its wheel at -20° (left) for ManualMilliseconds,
+        /// then "Stop" and "Markieren".
+        /// </summary>
+        [CommandMethod("ATMANUAL")]
+        public static void Manual()
+        {
+            myPlugin.InitializeFor(Doc);
+            myPlugin.DI.Get<GlobalSettings>().Layers.InitializeLayers(Doc);
+            var builder = myPlugin.DI.Get<BuilderManager>().CustomBuilders.First(x => x.Name == VehicleName);
+            var factory = myPlugin.DI.Get<ComplexBuilderFactory>();
+            var drawManager = myPlugin.DI.Get<DrawManager>();
+            Vehicle = factory.CreateInstance(builder, Start, Direction);
+            drawManager.Draw(Vehicle, DrawParts.All);
+            var calc = new OutlineCalculator(Vehicle);
+            drawManager.AddDrawers(Vehicle, new[] { new OutlineDrawer(Vehicle.FrontVehicle, calc) });
+            Model = new DashboardModel(Vehicle);
+
+            var runner = new ManualRunner(Doc, Vehicle, calc);
+            Vehicle.Speed = new Speed(0, SpeedUnit.MS);
+            var drive = new Autotrack.Views.DriveView.DriveModel(Vehicle, runner);
+            Vehicle.Steer(-20);
+            Pivot = Vehicle.FrontVehicle.Position.PivotPoint.Value;
+            var task = runner.Start();
+            drive.Speed = 5;
+            System.Threading.Thread.Sleep(ManualMilliseconds);
+            runner.Stop();
+            task.Wait();
+            drawManager.Mark(builder, Vehicle, factory);
+        }
+
+        public static int ManualMilliseconds = 1000;
+        public static MyUtilities.Geometry.Point2d Pivot;
+
+        /// <summary>
         /// Start (DashboardController.CreateWindow) with the vehicle placed at Start, then "Pfad"
         /// (Window_Drive, Path): the user picks the polyline (next script line), an empty line
         /// ends the runner. Runs with the drive window's fast calculation on.

@@ -1,0 +1,64 @@
+using System;
+using System.Linq;
+using AcadHost;
+using Autodesk.AutoCAD.DatabaseServices;
+using Xunit;
+
+namespace Autotrack.Tests
+{
+    /// <summary>
+    /// Job 3, manual driving: speed and steering from the drive window, the vehicle moving on its
+    /// Ackermann circle; "Markieren" leaves a copy on the mark layer.
+    /// </summary>
+    public class ManualDriveTests
+    {
+        [Fact]
+        public void Manual_SteeredLeftDrivesOnAckermannCircleAndMarks()
+        {
+            TrackTestCommands.VehicleName = "Pkw (2020)";
+            var result = Host.Run("ATMANUAL\n", null, typeof(myPlugin).Assembly, typeof(TrackTestCommands).Assembly);
+            var vehicle = TrackTestCommands.Vehicle;
+            var states = vehicle.StateManager.ToList();
+            Assert.True(states.Count > 5, result.Output);
+
+            // Wheelbase 2.85 at 20°: the front axle runs on a circle of 2.85 / sin 20° = 8.33
+            // around the turn centre, 2.85 / tan 20° = 7.83 left of the rear axle.
+            var pivot = TrackTestCommands.Pivot;
+            Assert.Equal(-2.85 / Math.Tan(20 * Math.PI / 180), pivot.X, 6);
+            Assert.Equal(-2.85, pivot.Y, 6);
+            Assert.All(states, s => Assert.Equal(2.85 / Math.Sin(20 * Math.PI / 180), s[0].Position.FrontPoint.GetDistanceTo(pivot), 6));
+            var end = vehicle.FrontVehicle.Position;
+            Assert.True(end.FrontPoint.X < -0.1, "moved left: " + end.FrontPoint);
+            // The heading turned left by the arc's angle.
+            double arc = Math.Atan2(end.FrontPoint.Y - pivot.Y, end.FrontPoint.X - pivot.X) - Math.Atan2(0 - pivot.Y, 0 - pivot.X);
+            double turned = Math.Atan2(end.Direction.Y, end.Direction.X) - Math.PI / 2;
+            Assert.Equal(arc, turned, 6);
+            Assert.Equal(-20, vehicle.SteerDeg);
+
+            var marked = Drawing.ModelSpace(result).Where(e => e.Layer == "123_Track_Zeichnen").OfType<Polyline>().ToList();
+            Assert.NotEmpty(marked);
+        }
+
+        // The steering stops at the vehicle's limit (40° for the car); a trailer is not steered.
+        [Fact]
+        public void Steering_IsLimitedAndTrailersAreNotSteered()
+        {
+            TrackTestCommands.VehicleName = "Sattelzug (2020)";
+            TrackTestCommands.ManualMilliseconds = 0;
+            try
+            {
+                Host.Run("ATMANUAL\n", null, typeof(myPlugin).Assembly, typeof(TrackTestCommands).Assembly);
+            }
+            finally
+            {
+                TrackTestCommands.ManualMilliseconds = 1000;
+            }
+            var vehicle = TrackTestCommands.Vehicle;
+            vehicle.Steer(-60);
+            Assert.Equal(-40, vehicle.SteerDeg);
+            vehicle[1].Steer(10);
+            Assert.Equal(0, vehicle[1].SteerAngleDeg);
+            Assert.False(vehicle[1].IsTurning);
+        }
+    }
+}
