@@ -87,6 +87,31 @@ namespace Autotrack.Tests
             drawManager.Mark(builder, Vehicle, factory);
         }
 
+        /// <summary>
+        /// "Maus" (Window_Drive, Mouse) with VehicleName at the origin heading north: the vehicle
+        /// follows to each point picked (script lines); an empty line ends the runner.
+        /// </summary>
+        [CommandMethod("ATMOUSE")]
+        public static void Mouse()
+        {
+            myPlugin.InitializeFor(Doc);
+            myPlugin.DI.Get<GlobalSettings>().Layers.InitializeLayers(Doc);
+            var builder = myPlugin.DI.Get<BuilderManager>().CustomBuilders.First(x => x.Name == VehicleName);
+            var factory = myPlugin.DI.Get<ComplexBuilderFactory>();
+            var drawManager = myPlugin.DI.Get<DrawManager>();
+            Vehicle = factory.CreateInstance(builder, Start, Direction);
+            drawManager.Draw(Vehicle, DrawParts.All);
+            var calc = new OutlineCalculator(Vehicle);
+            drawManager.AddDrawers(Vehicle, new[] { new OutlineDrawer(Vehicle.FrontVehicle, calc) });
+            Vehicle.Speed = new Speed(1, SpeedUnit.MS);
+            var tracker = new MiddlePathTracker(Vehicle, null);
+            var follower = new MouseFollower(Doc, builder, Vehicle, calc, tracker);
+            var runner = new MouseFollowRunner(Doc, follower);
+            runner.SpeedData.FastCalculation = true;
+            runner.Start().Wait();
+            runner.Stop();
+        }
+
         public static int ManualMilliseconds = 1000;
         public static MyUtilities.Geometry.Point2d Pivot;
 
