@@ -112,6 +112,18 @@ namespace Autotrack.Tests
             runner.Stop();
         }
 
+        /// <summary>
+        /// The selector's "Profil" (VehicleSelectorController.VehicleWindow_ProfileVehicle) for
+        /// VehicleName: its block is inserted and dragged to the picked point (script line).
+        /// </summary>
+        [CommandMethod("ATBLOCK")]
+        public static void Block()
+        {
+            myPlugin.InitializeFor(Doc);
+            var builder = myPlugin.DI.Get<BuilderManager>().CustomBuilders.First(x => x.Name == VehicleName);
+            new Autotrack.Models.Blocks.Drawings.BlockDrawManager().DrawBlock(Doc, builder);
+        }
+
         public static int ManualMilliseconds = 1000;
         public static MyUtilities.Geometry.Point2d Pivot;
 
