@@ -17,6 +17,17 @@ namespace Autotrack.Tests
     {
         static readonly string Folder = Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles) + "\\TALNORIO Blöcke\\Vehicles\\";
 
+        // Without a block drawing for the vehicle a message box tells so (answered OK), and
+        // nothing is inserted.
+        [Fact]
+        public void Profile_WithoutBlockDrawingWarnsAndInsertsNothing()
+        {
+            TrackTestCommands.VehicleName = "Pkw (2020)";
+            var result = Host.Run("ATBLOCK\nOK\n", null, typeof(myPlugin).Assembly, typeof(TrackTestCommands).Assembly);
+            Assert.Contains("Dialog \"\": OK", result.Output);
+            Assert.Empty(Drawing.ModelSpace(result));
+        }
+
         [Fact]
         public void Profile_InsertsVehicleBlockWithMeasures()
         {

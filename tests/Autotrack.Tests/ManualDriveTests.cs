@@ -35,6 +35,15 @@ namespace Autotrack.Tests
             Assert.Equal(arc, turned, 6);
             Assert.Equal(-20, vehicle.SteerDeg);
 
+            // The pivot lines run from the wheel centres and the Ackermann point to the turn
+            // centre, which has moved with the car.
+            var pivotNow = vehicle.FrontVehicle.Position.PivotPoint.Value;
+            var lines = Drawing.ModelSpace(result).Where(e => e.Layer == "123_Track_Leitpunkt").OfType<Line>().ToList();
+            Assert.Equal(5, lines.Count);
+            Assert.All(lines, l => Assert.True(l.Visible && l.EndPoint.DistanceTo(new Autodesk.AutoCAD.Geometry.Point3d(pivotNow.X, pivotNow.Y, 0)) < 1e-6));
+            // The rear wheel centres and the Ackermann point lie on one line through the centre.
+            Assert.Equal(3, lines.Select(l => Math.Round(Math.Atan2(l.EndPoint.Y - l.StartPoint.Y, l.EndPoint.X - l.StartPoint.X) % Math.PI, 6)).Distinct().Count());
+
             var marked = Drawing.ModelSpace(result).Where(e => e.Layer == "123_Track_Zeichnen").OfType<Polyline>().ToList();
             Assert.NotEmpty(marked);
         }

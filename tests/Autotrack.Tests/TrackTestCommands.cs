@@ -69,6 +69,17 @@ namespace Autotrack.Tests
             var factory = myPlugin.DI.Get<ComplexBuilderFactory>();
             var drawManager = myPlugin.DI.Get<DrawManager>();
             Vehicle = factory.CreateInstance(builder, Start, Direction);
+            // The pivot lines of CreateWindow: front and rear wheel centres and the Ackermann
+            // point, each to the turn centre.
+            var lines = new System.Collections.Generic.List<Autotrack.Models.Drawing.VehicleDrawers.NonVehicleDrawer>();
+            foreach (var vehicle in Vehicle)
+            {
+                foreach (var position in new[] { AxlePositionSource.AxlePosition.FrontLeftWheelCenter, AxlePositionSource.AxlePosition.FrontRightWheelCenter,
+                    AxlePositionSource.AxlePosition.RearLeftWheelCenter, AxlePositionSource.AxlePosition.RearRightWheelCenter })
+                    lines.Add(new PivotLineDrawer(vehicle, new AxlePositionSource(vehicle, position)));
+                lines.Add(new PivotLineDrawer(vehicle, new CustomPositionSource(new Autodesk.AutoCAD.Geometry.Vector2d(0, -vehicle.Dimensions.AckermannWheelbase))));
+            }
+            drawManager.AddDrawers(Vehicle, lines);
             drawManager.Draw(Vehicle, DrawParts.All);
             var calc = new OutlineCalculator(Vehicle);
             drawManager.AddDrawers(Vehicle, new[] { new OutlineDrawer(Vehicle.FrontVehicle, calc) });

@@ -22,7 +22,10 @@ namespace Autotrack
         public bool TrackVehiclePosition { get; set; } = true;
         public bool TrackVehiclePositionHistory { get; set; } = true;
         public bool IsDriving { get; set; }
-        public bool DrawAckermannLines { get; set; }
+        /// <summary>
+        /// The dashboard draws the lines from the wheels to the turn centre (pivot lines).
+        /// </summary>
+        public bool DrawAckermannLines { get; set; } = true;
 
         public MovePrecision Precision { get; set; } = MovePrecision.StandardPrecision;
 
