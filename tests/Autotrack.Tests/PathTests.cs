@@ -106,6 +106,28 @@ namespace Autotrack.Tests
                 Assert.True(vehicle[i].Position.FrontPoint.GetDistanceTo(vehicle[i - 1].Position.RearAttachPosition) < 1e-9);
         }
 
+        // The selector's settings: the vehicle layer named by the user, and no fill: the vehicle
+        // is drawn there without hatches.
+        [Fact]
+        public void Path_UsesTheVehicleLayerAndFillTypeSet()
+        {
+            string file = Drawing.Straight(out string handle);
+            TrackTestCommands.Configure = s => { s.Layers.Vehicle = "Fahrzeuge"; s.FillType = VehicleFillType.None; };
+            HostResult result;
+            try
+            {
+                result = Drive(file, handle, "Transporter (2020)", 0);
+            }
+            finally
+            {
+                TrackTestCommands.Configure = null;
+            }
+            var entities = Drawing.ModelSpace(result);
+            Assert.DoesNotContain(entities, e => e is Hatch);
+            Assert.True(entities.Count(e => e.Layer == "Fahrzeuge" && e is Polyline) >= 5, result.Output);
+            Assert.DoesNotContain(entities, e => e.Layer == "123_Track_Fahrzeug");
+        }
+
         // The dashboard's history: stepping back restores the vehicle as it was at that step.
         [Fact]
         public void History_SteppingBackRestoresThePose()

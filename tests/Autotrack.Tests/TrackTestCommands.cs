@@ -30,6 +30,8 @@ namespace Autotrack.Tests
         public static MyUtilities.Geometry.Vector2d Direction = MyUtilities.Geometry.Vector2d.YAxis;
         public static double Offset;
         public static bool WithTracePoint;
+        /// <summary> The selector's settings (layer names, fill) as the user set them. </summary>
+        public static System.Action<GlobalSettings> Configure;
 
         /// <summary> The vehicle and model of the last ATPATH. </summary>
         public static ComplexVehicle Vehicle;
@@ -148,6 +150,7 @@ namespace Autotrack.Tests
         {
             myPlugin.InitializeFor(Doc);
             var settings = myPlugin.DI.Get<GlobalSettings>();
+            Configure?.Invoke(settings);
             settings.Layers.InitializeLayers(Doc);
             var builder = myPlugin.DI.Get<BuilderManager>().CustomBuilders.First(x => x.Name == VehicleName);
             var factory = myPlugin.DI.Get<ComplexBuilderFactory>();

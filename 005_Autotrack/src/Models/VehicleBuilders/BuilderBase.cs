@@ -75,7 +75,8 @@ namespace Autotrack.Models.VehicleBuilders
 
         [JsonConverter(typeof(BuilderConverter))]
         [JsonProperty]
-        private List<RearAxleType> rearAxles = new List<RearAxleType>();
+        // One plain rear axle until a builder sets others (VanBuilder keeps it).
+        private List<RearAxleType> rearAxles = new List<RearAxleType> { RearAxleType.SingleWheel };
         [JsonProperty]
         private VehicleModels.Geometry _Geometry;
 
