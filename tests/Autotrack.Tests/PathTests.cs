@@ -106,6 +106,26 @@ namespace Autotrack.Tests
                 Assert.True(vehicle[i].Position.FrontPoint.GetDistanceTo(vehicle[i - 1].Position.RearAttachPosition) < 1e-9);
         }
 
+        // Every standard vehicle of both catalogues is built, drawn and driven: straight ahead
+        // all its parts stay in line behind each other.
+        [Theory]
+        [InlineData("Pkw (2020)")] [InlineData("Transporter (2020)")] [InlineData("Müllfahrzeug (2020)")]
+        [InlineData("Lkw (2020)")] [InlineData("Reisebus (2020)")] [InlineData("Sattelzug (2020)")]
+        [InlineData("Lastzug (2020)")] [InlineData("Gelenkbus (2020)")]
+        [InlineData("Pkw (2001)")] [InlineData("Transporter (2001)")] [InlineData("Müllfahrzeug (2001)")]
+        [InlineData("Lkw (2001)")] [InlineData("Reisebus (2001)")] [InlineData("Sattelzug (2001)")]
+        [InlineData("Lastzug (2001)")] [InlineData("Gelenkbus (2001)")]
+        public void Path_EveryStandardVehicleDrivesStraight(string name)
+        {
+            string file = Drawing.Straight(out string handle);
+            var result = Drive(file, handle, name, 0);
+            var vehicle = TrackTestCommands.Vehicle;
+            Assert.InRange(vehicle.FrontVehicle.Position.FrontPoint.Y, 39, 40.2);
+            Assert.All(vehicle, v => Assert.Equal(0, v.Position.FrontPoint.X, 6));
+            Assert.All(vehicle, v => Assert.InRange(Heading(v), 89.999, 90.001));
+            Assert.Contains(Drawing.ModelSpace(result), e => e.Layer == "123_Track_Konstruktion");
+        }
+
         // The selector's settings: the vehicle layer named by the user, and no fill: the vehicle
         // is drawn there without hatches.
         [Fact]

@@ -152,6 +152,8 @@ namespace Autotrack.Tests
             var settings = myPlugin.DI.Get<GlobalSettings>();
             Configure?.Invoke(settings);
             settings.Layers.InitializeLayers(Doc);
+            if (VehicleName.EndsWith("(2001)"))
+                myPlugin.DI.Get<BuilderManager>().LoadStandard2001(false, true);   // the selector's "Standard 2001"
             var builder = myPlugin.DI.Get<BuilderManager>().CustomBuilders.First(x => x.Name == VehicleName);
             var factory = myPlugin.DI.Get<ComplexBuilderFactory>();
             var drawManager = myPlugin.DI.Get<DrawManager>();
