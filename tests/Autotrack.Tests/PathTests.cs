@@ -79,6 +79,22 @@ namespace Autotrack.Tests
             Assert.InRange(traceInner, inner - 0.05, 13);
         }
 
+        // The drawbar trailer (drawbar with its axle, then the body) and the articulated bus
+        // take the same turn: every part ends heading east, each hanging on the part before.
+        [Theory]
+        [InlineData("Lastzug (2020)")]
+        [InlineData("Gelenkbus (2020)")]
+        public void Path_ArticulatedVehiclesTakeTheTurn(string name)
+        {
+            string file = Drawing.RightTurn(out string handle);
+            Drive(file, handle, name, 0);
+            var vehicle = TrackTestCommands.Vehicle;
+            Assert.InRange(vehicle.FrontVehicle.Position.FrontPoint.X, 44, 45.5);
+            Assert.All(vehicle, v => Assert.InRange(Heading(v), -6, 6));
+            for (int i = 1; i < vehicle.Count; i++)
+                Assert.True(vehicle[i].Position.FrontPoint.GetDistanceTo(vehicle[i - 1].Position.RearAttachPosition) < 1e-9);
+        }
+
         // The offset moves the tracked point to the right of the front axle: with 1.5 the
         // truck-and-trailer ends 1.5 left of the path's end; both parts of the drawbar trailer
         // (drawbar with its axle, body) follow in line.
