@@ -17,8 +17,24 @@ namespace Autotrack.Tests
     /// Job 1, the vehicle selector: what its buttons do (VehicleSelectorController's handlers)
     /// on the manager and the window's model, after 123DCNeu started a kernel for the drawing.
     /// </summary>
-    public class VehicleSelectorTests
+    public class VehicleSelectorTests : IDisposable
     {
+        // The user's own last vehicles file is kept aside while these tests run.
+        static readonly string Kept = myPlugin.LastVehiclesFilePath + ".kept";
+
+        public VehicleSelectorTests()
+        {
+            if (File.Exists(myPlugin.LastVehiclesFilePath))
+                File.Move(myPlugin.LastVehiclesFilePath, Kept);
+        }
+
+        public void Dispose()
+        {
+            File.Delete(myPlugin.LastVehiclesFilePath);
+            if (File.Exists(Kept))
+                File.Move(Kept, myPlugin.LastVehiclesFilePath);
+        }
+
         /// <summary> The plug-in's (internal) BuilderManagerExport, as the selector calls it. </summary>
         static class Export
         {
@@ -32,7 +48,6 @@ namespace Autotrack.Tests
 
         static BuilderManager Start()
         {
-            File.Delete(myPlugin.LastVehiclesFilePath);
             Host.Run("ATINIT\n", null, typeof(myPlugin).Assembly, typeof(TrackTestCommands).Assembly);
             return myPlugin.DI.Get<BuilderManager>();
         }
@@ -155,7 +170,6 @@ namespace Autotrack.Tests
             Host.Run("ATINIT\n", null, typeof(myPlugin).Assembly, typeof(TrackTestCommands).Assembly);
             var loaded = myPlugin.DI.Get<BuilderManager>().CustomBuilders.Single(b => b.Name == "Mein Gelenkbus");
             Assert.Equal(bus.GetTotalLength(), loaded.GetTotalLength(), 6);
-            File.Delete(myPlugin.LastVehiclesFilePath);
         }
     }
 }
