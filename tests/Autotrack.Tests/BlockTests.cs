@@ -34,6 +34,8 @@ namespace Autotrack.Tests
             string file = Folder + "Lkw (2020).dwg";
             bool made = !Directory.Exists(Folder);
             Directory.CreateDirectory(Folder);
+            if (File.Exists(file))
+                File.Move(file, file + ".kept");
             try
             {
                 using (var db = new Database(true, true))
@@ -75,6 +77,8 @@ namespace Autotrack.Tests
             finally
             {
                 File.Delete(file);
+                if (File.Exists(file + ".kept"))
+                    File.Move(file + ".kept", file);
                 if (made)
                     Directory.Delete(Folder.TrimEnd('\\').Replace("\\Vehicles", ""), true);
             }
