@@ -5,11 +5,11 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using ZwSoft.ZwCAD.Runtime;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
 using Autotrack.Models;
 using Autotrack.Models.Blocks;
 using Autotrack.Models.VehicleModels;
@@ -19,12 +19,11 @@ using Autotrack.Models.Drawing.NonVehicleDrawers;
 using Ninject;
 using MyLog;
 using System.Windows;
-using ZwSoft.ZwCAD.Colors;
-using MyUtilities.Trace;
-using ZwSoft.ZwCAD.DatabaseServices.Filters;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices.Filters;
 using Autotrack.Models.ImportExport;
 using GlobalConfig;
-using Application = ZwSoft.ZwCAD.ApplicationServices.Application;
+using Application = Autodesk.AutoCAD.ApplicationServices.Application;
 
 namespace Autotrack
 {
@@ -163,6 +162,7 @@ namespace Autotrack
         private CancellationTokenSource tokensource = null!;
         private bool debugStop = false;
 
+        [CommandMethod("VehicleSelectorDiagnose")]
         public void Command_VehicleSelectorDiagnose()
         {
             startTrack(true);
@@ -205,6 +205,7 @@ namespace Autotrack
             controller.Window.Closing += (_, __) => stop123Track();
         }
 
+        [CommandMethod("123DCNeu")]
         public void Command_123DCNeu()
         {
             startTrack();
@@ -234,6 +235,7 @@ namespace Autotrack
             is123TrackStarted = false;
         }
 
+        [CommandMethod("123DCNeuDefault")]
         public void Command_123DCNeuDefault()
         {
             if (!tryStart123Track())
@@ -251,6 +253,7 @@ namespace Autotrack
         /// Requires an earlier start, because it reads from myPlugin.DI. Moves a vehicle steered to
         /// -30 degrees in 1000 steps of 0.1 and waits for continue or stop after each step.
         /// </summary>
+        [CommandMethod("OutlineDebug")]
         public async void Command_OutlineDebug()
         {
             GlobalSettings settings = myPlugin.DI.Get<GlobalSettings>();
@@ -262,7 +265,7 @@ namespace Autotrack
             // Index -1 is passed to GetComplexBuilder as it stands.
             var complexBuilder = bMgd.GetComplexBuilder(-1);
             complexBuilder = bMgd.GetComplexBuilder(-1);
-            var start = CADGraphicsConverter.FromCADPoint(default);
+            var start = CADGraphicsConverter.FromCADPoint(default(Point2d));
             var directions = new Vector2d[] { Vector2d.YAxis }.Select(x => CADGraphicsConverter.FromCADVector(x)).ToArray();
             ComplexVehicle vehicle = factory.CreateInstance(complexBuilder, start, directions);
             vehicle.Steer(-30);
@@ -361,11 +364,13 @@ namespace Autotrack
             myPlugin.DI.Get<ThreadManager>().RunOnUiThread(del);
         }
 
+        [CommandMethod("OutlineDebugContinue")]
         public void Command_OutlineDebugContinue()
         {
             tokensource?.Cancel();
         }
 
+        [CommandMethod("OutlineDebugStop")]
         public void Command_OutlineDebugStop()
         {
             debugStop = true;
