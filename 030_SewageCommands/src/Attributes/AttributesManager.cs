@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Teigha.DatabaseServices;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace SewageCommands.Attributes
 {
