@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -68,7 +69,23 @@ namespace CadPlugin.Common
 
         /// <summary> As CreateEntity(layerName), appended to the given block table record. </summary>
         public T CreateEntity<T>(BlockTableRecord btr, string layerName = null) where T : Entity, new()
-            => Tr.CreateEntity<T>(btr, layerName);
+        {
+            var entity = Tr.CreateEntity<T>(btr, layerName);
+            foreach (var o in observers.ToArray())
+                o.OnEntityCreated(this, entity);
+            return entity;
+        }
+
+        private readonly List<TransactionWrapperObserverBase> observers = new List<TransactionWrapperObserverBase>();
+
+        /// <summary> The observer is told of each entity CreateEntity makes until it is removed. </summary>
+        public void AddObserver(TransactionWrapperObserverBase observer) => observers.Add(observer);
+
+        public void RemoveObserver(TransactionWrapperObserverBase observer)
+        {
+            if (observers.Remove(observer))
+                observer.OnDetached(this);
+        }
 
         /// <summary> Appends an entity not yet in the database to model space. </summary>
         public ObjectId AppendNewToModelSpace(Entity entity)
@@ -126,6 +143,16 @@ namespace CadPlugin.Common
             docLock?.Dispose();
             docLock = null;
         }
+    }
+
+    /// <summary> Watches a TransactionWrapper (AddObserver): entities it creates, and being removed. </summary>
+    public abstract class TransactionWrapperObserverBase
+    {
+        internal void OnEntityCreated(TransactionWrapper tw, Entity e) => EntityCreated(tw, e);
+        internal void OnDetached(TransactionWrapper tw) => Detached(tw);
+
+        protected virtual void EntityCreated(TransactionWrapper tw, Entity e) { }
+        protected virtual void Detached(TransactionWrapper tw) { }
     }
 
     public static class TransactionWrapperExtensions

@@ -8,10 +8,11 @@ using SewageCommands.CreatePipe.Selections;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static MyUtilities.Extensions.MathExtensions;
+using SewageUtilities.Pipes.PipeCreate;
 using Point2d = Autodesk.AutoCAD.Geometry.Point2d;
 using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
 using Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
+using Matrix3d = Autodesk.AutoCAD.Geometry.Matrix3d;
 
 namespace SewageCommands.CreatePipe
 {
@@ -35,7 +36,7 @@ namespace SewageCommands.CreatePipe
 
             // A pipe with no plan length would divide by zero in the slope ratio. The floor of
             // 0.001 keeps the ratio finite.
-            if (smp2dLength.AreEqual(0))
+            if (smp2dLength.AreEqual(0, 1e-9))
             {
                 smp2dLength = 0.001;
             }
@@ -48,7 +49,7 @@ namespace SewageCommands.CreatePipe
 
             var pipeCenter = new MyUtilities.Geometry.Point3d(startPoint.X, startPoint.Y, startPoint.Z).Add(pipeDiectionVector3d.Multiply(.5));
             // Converts the diameter from millimetres to drawing units, so 300 mm becomes 0.3.
-            double pipeDiameterScaled = opts.SelectedDiameterMM / 1000;
+            double pipeDiameterScaled = opts.SelectedDiameterMM / 1000d;
 
             IPipeLabelData pipeLabelData = null;
 
@@ -70,7 +71,7 @@ namespace SewageCommands.CreatePipe
                 tr.AddNewlyCreatedDBObject(txt, true);
 
                 txt.TextString = s;
-                txt.Layer = LayerManager.pipeTextLayerName;
+                txt.Layer = KDrawLayerManager.pipeTextLayerName;
                 textEntities.Add(txt);
 
                 return txt;
@@ -141,7 +142,7 @@ namespace SewageCommands.CreatePipe
             modelSpace.AppendEntity(pline);
             tr.AddNewlyCreatedDBObject(pline, true);
 
-            pline.Layer = LayerManager.pipeTextLayerName;
+            pline.Layer = KDrawLayerManager.pipeTextLayerName;
 
             int[] verticeIndex = new[] { 0, 1, 2 };
 

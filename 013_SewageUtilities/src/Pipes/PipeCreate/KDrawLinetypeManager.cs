@@ -1,6 +1,6 @@
-using Teigha.Colors;
-using Teigha.DatabaseServices;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace SewageUtilities.Pipes.PipeCreate
 {

@@ -1,7 +1,7 @@
-using SharedUtilities.CAD;
+using CadPlugin.Common;
 using System.Collections.Generic;
 using System.Linq;
-using Teigha.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace SewageUtilities.Pipes.PipeCreate
 {

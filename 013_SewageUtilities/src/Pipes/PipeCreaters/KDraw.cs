@@ -1,8 +1,7 @@
 using SewageUtilities.PipeLabels;
-using SharedUtilities.CAD;
 using System;
-using Teigha.DatabaseServices;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 using System.Linq;
 using CadPlugin.Common;
 using SewageUtilities.Helpers;

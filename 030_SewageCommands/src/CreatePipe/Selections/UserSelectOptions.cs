@@ -1,4 +1,4 @@
-using Bricscad.EditorInput;
+using Autodesk.AutoCAD.EditorInput;
 using MyLog;
 using SewageCommands.CreatePipe.Selections;
 

@@ -1,8 +1,7 @@
-using Bricscad.ApplicationServices;
+using Autodesk.AutoCAD.ApplicationServices;
 using MyLog;
-using MyMessageBoxes;
 using System.Collections.Generic;
-using Teigha.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace SewageCommands.CreatePipe.Selections
 {

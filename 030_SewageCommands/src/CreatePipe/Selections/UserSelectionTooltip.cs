@@ -1,5 +1,5 @@
 using System;
-using Bricscad.EditorInput;
+using Autodesk.AutoCAD.EditorInput;
 using System.Windows.Forms;
 
 namespace SewageCommands.CreatePipe.Selections
@@ -13,7 +13,7 @@ namespace SewageCommands.CreatePipe.Selections
         #region Fields
 
         private System.Windows.Forms.ToolStripControlHost host;
-        private Bricscad.EditorInput.Editor? ed;
+        private Autodesk.AutoCAD.EditorInput.Editor? ed;
         private System.Windows.Forms.ToolStripDropDown dropDown = new System.Windows.Forms.ToolStripDropDown()
         {
             AutoSize = false,
@@ -86,7 +86,7 @@ namespace SewageCommands.CreatePipe.Selections
             this.IsDisplayed = true;                       
         }
 
-        private void Ed_PointMonitor(object sender, Bricscad.EditorInput.PointMonitorEventArgs e)
+        private void Ed_PointMonitor(object sender, Autodesk.AutoCAD.EditorInput.PointMonitorEventArgs e)
         {            
             // The computed point is truncated to int and used directly as a screen position.
             this.dropDown.Show(new System.Drawing.Point((int)e.Context.ComputedPoint.X, (int)e.Context.ComputedPoint.Y));

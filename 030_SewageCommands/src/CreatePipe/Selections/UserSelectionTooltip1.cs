@@ -1,5 +1,5 @@
 using System;
-using Bricscad.EditorInput;
+using Autodesk.AutoCAD.EditorInput;
 
 namespace SewageCommands.CreatePipe.Selections
 {
