@@ -12,6 +12,8 @@ using System.Globalization;
 using System.Diagnostics;
 using BlocksAttributes;
 using MyLog;
+// BlocksAttributes has a TransactionData of its own; this file's is the CAD helper layer's.
+using TransactionData = CadPlugin.Common.TransactionData;
 
 namespace CadPlugin.Commands
 {

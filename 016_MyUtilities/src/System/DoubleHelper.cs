@@ -13,21 +13,22 @@ namespace System
 
         /// <summary>
         /// The comparison is strict: a difference exactly equal to precision counts as unequal, and
-        /// so does any NaN.
+        /// so does any NaN. Callers that give no precision (004's) compare within 0.0001.
         /// </summary>
-        public static bool AreEqual(this double d1, double d2, double precision)
+        public static bool AreEqual(this double d1, double d2, double precision = 0.0001)
         {
             return Math.Abs(d1 - d2) < precision;
         }
 
         /// <summary>
         /// Rounds to a fixed number of decimals with '.' as separator, e.g. 3.14159 with 2 gives
-        /// "3.14". Negative decimals throw.
+        /// "3.14". Negative decimals throw. With thousandSeparator (004's callers) 1234.5 gives
+        /// "1,234.50".
         /// </summary>
-        public static string ToStringInvariant(this double d, int decimals = 2)
+        public static string ToStringInvariant(this double d, int decimals = 2, bool thousandSeparator = false)
         {
             string pattern = new string('0', decimals);
-            return d.ToString("0." + pattern, CultureInfo.InvariantCulture);
+            return d.ToString((thousandSeparator ? "0," : "") + "0." + pattern, CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -64,6 +65,28 @@ namespace System
                         NumberStyles.AllowDecimalPoint |
                         NumberStyles.AllowThousands;
             return double.Parse(s, style, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// 004's: double.TryParse with invariant culture and the styles of ParseInvariantDouble.
+        /// </summary>
+        public static bool TryParseInvariant(string s, out double d)
+        {
+            var style = NumberStyles.AllowLeadingWhite |
+                        NumberStyles.AllowTrailingWhite |
+                        NumberStyles.AllowLeadingSign |
+                        NumberStyles.AllowDecimalPoint |
+                        NumberStyles.AllowThousands;
+            return double.TryParse(s, style, CultureInfo.InvariantCulture, out d);
+        }
+
+        /// <summary>
+        /// 004's: whether TryParseInvariant would succeed.
+        /// </summary>
+        public static bool IsValidString(string s)
+        {
+            double r;
+            return TryParseInvariant(s, out r);
         }
 
         /// <summary>
