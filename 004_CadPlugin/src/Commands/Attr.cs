@@ -13,7 +13,7 @@ namespace CadPlugin.Commands
         /// </summary>
         public static void Start(Document doc)
         {
-            var data = new Manager(doc);
+            var data = new BlockAttributeEdit.Data.Manager(doc);   // 023 has a namespace Manager
             var mainForm = new MainFormView(data);
             mainForm.ShowDialog();        
         }
