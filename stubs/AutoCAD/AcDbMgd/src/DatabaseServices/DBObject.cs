@@ -376,8 +376,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ResultBuffer Data
         {
             get => data == null ? null : new ResultBuffer(data);
-            set { Touch(); data = value?.AsArray(); }
+            set { Touch(); data = value?.AsArray().Select(Stored).ToArray(); }
         }
+
+        /// <summary>The database keeps a boolean (group codes 290-299) as a 16-bit 0 or 1, and hands it back so.</summary>
+        static TypedValue Stored(TypedValue v) =>
+            v.TypeCode >= 290 && v.TypeCode <= 299 && v.Value is bool b ? new TypedValue(v.TypeCode, (short)(b ? 1 : 0)) : v;
 
         public void SetData(ResultBuffer value) => Data = value;
         public void SetData(params TypedValue[] values) => Data = new ResultBuffer(values);
