@@ -1,3 +1,4 @@
+using myHelpers;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using System;

@@ -1,3 +1,5 @@
+using myHelpers;
+using System;
 using CadPlugin.HatchToolbars.Data;
 using CadPlugin.HatchToolbars.Persistence;
 using System.Text;

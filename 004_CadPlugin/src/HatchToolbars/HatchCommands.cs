@@ -1,23 +1,19 @@
+using myHelpers;
 using Autodesk.AutoCAD.ApplicationServices;
 using System;
 using System.Collections.Generic;
 using CadPlugin.Common;
 using CadPlugin.HatchToolbars.Data;
-using CadPlugin.HatchToolbars.Export;
 using System.Linq;
 using Autodesk.AutoCAD.EditorInput;
 using CadPlugin.HatchToolbars.ToolbarSettings;
 using Autodesk.AutoCAD.DatabaseServices;
-using Configuration;
 using Autodesk.AutoCAD.Geometry;
 using CadPlugin.HatchToolbars.PrefixView;
 using Autodesk.AutoCAD.Colors;
-using CadPlugin.HatchToolbars.Export.Exporters;
 using Autodesk.AutoCAD.Runtime;
-using CadPlugin.HatchToolbars.ListDetails;
 using Attribute = CadPlugin.HatchToolbars.Data.Attribute;
 using Table = CadPlugin.HatchToolbars.Data.Table;
-using Log;
 
 namespace CadPlugin.HatchToolbars
 {
@@ -798,7 +794,7 @@ namespace CadPlugin.HatchToolbars
                                     ed.Regen();
                                 }
                             }
-                            else if (result.Status == Autodesk.AutoCAD.EditorInput.PromptStatus.Error)
+                            else if (result.Status == Autodesk.AutoCAD.EditorInput.PromptStatus.Error || result.Status == Autodesk.AutoCAD.EditorInput.PromptStatus.None)
                             {
                                 break;
                             }

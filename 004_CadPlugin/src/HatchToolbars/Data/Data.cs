@@ -1,11 +1,11 @@
+using CadPlugin.Common;
+using myHelpers;
 using Autodesk.AutoCAD.DatabaseServices;
 using CadPlugin.HatchToolbars.Data.TableDatas;
-using CadPlugin.HatchToolbars.UI.Toolbar.MinMaxCalculationTable;
 using MyLog;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static CadPlugin.Log;
 
 namespace CadPlugin.HatchToolbars.Data
 {

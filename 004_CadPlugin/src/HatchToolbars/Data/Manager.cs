@@ -1,3 +1,4 @@
+using myHelpers;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,5 @@
+using CadPlugin.Common;
+using myHelpers;
 namespace CadPlugin.HatchToolbars.Data
 {
 	using System;
@@ -227,7 +229,7 @@ namespace CadPlugin.HatchToolbars.Data
 			{
 				at.RemoveTable(this);
 			}
-			ToolbarNodManager.RemoveRows(this.Transaction, this.nodEntry, this.Attributes.Select(x => x.MainEntity.ObjectId.Handle.ConvertToString()).ToArray());
+			ToolbarNodManager.RemoveRows(this.Transaction, this.nodEntry, this.Attributes.Select(x => x.MainEntity.ObjectId.Handle.Value.ToString()).ToArray());
 			this.Attributes.Clear();
 			this.Attributes = null;
 
@@ -996,7 +998,7 @@ namespace CadPlugin.HatchToolbars.Data
 						double breite = 0;
 						List<Point3d> pts = new List<Point3d>();
 						for (var j = 0; j < at.Area.Boundary.NumberOfVertices; j++) pts.Add(at.Area.Boundary.GetPoint3dAt(j));
-						success = HoheBreiteCalculator.Calculate(out hoehe, out breite, pts.Select(x => new MyUtilities.Geometry.Point3d(x.X, x.Y, x.Z)).ToArray());
+						success = HoheBreiteCalculator.Calculate(ref hoehe, ref breite, pts.Select(x => new MyUtilities.Geometry.Point3d(x.X, x.Y, x.Z)).ToArray());
 						if (type == ColumnType.Hoehe)
 							value = hoehe;
 						else

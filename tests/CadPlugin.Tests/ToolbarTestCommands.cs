@@ -1,0 +1,57 @@
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Runtime;
+using CadPlugin.HatchToolbars.Data.TableDatas;
+using CadPlugin.HatchToolbars.ToolbarSettings;
+
+namespace CadPlugin.Tests
+{
+    /// <summary>
+    /// What 004's toolbar commands call after the licence check (their command class, myCommands.cs,
+    /// is not in the build yet): 123FlaecheToolbar shows the area toolbar; 123HatchExtensionExport
+    /// (unguarded) writes the hatches' extension dictionaries. A toolbar button is pressed by its text.
+    /// </summary>
+    public class ToolbarTestCommands
+    {
+        static Document Doc => Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
+
+        /// <summary>123FlaecheToolbar after the check.</summary>
+        [CommandMethod("CPHTSHOW")]
+        public static void HatchToolbarShow()
+        {
+            Commands.HatchToolbar.ToolbarShow();
+        }
+
+        /// <summary>123HatchExtensionExport.</summary>
+        [CommandMethod("CPHTEXPORT")]
+        public static void HatchExtensionExport()
+        {
+            Commands.HatchToolbar.ExportExtensionDic(Doc);
+        }
+
+        /// <summary>Presses the button of an open toolbar whose text is the next answer.</summary>
+        [CommandMethod("CPCLICK")]
+        public static void Click()
+        {
+            string text = Doc.Editor.GetString(new Autodesk.AutoCAD.EditorInput.PromptStringOptions("Button:") { AllowSpaces = true }).StringResult;
+            var button = System.Windows.Forms.Application.OpenForms.Cast<Form>()
+                .SelectMany(f => f.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()))
+                .OfType<Button>().First(b => b.Text == text);
+            button.PerformClick();
+        }
+
+        /// <summary>
+        /// The table columns the table settings dialog chooses: area and length (its check boxes
+        /// cannot be answered from a script), with the sum row.
+        /// </summary>
+        [CommandMethod("CPHTCOLUMNS")]
+        public static void HatchColumns()
+        {
+            var settings = new TableSettings { ShowSumRow = true };
+            settings.Columns.Add(new TableColumn("Column0", ColumnType.Area, "Fläche"));
+            settings.Columns.Add(new TableColumn("Column1", ColumnType.Length, "Länge"));
+            TableSettingsManager.SetNewSettings(settings);
+        }
+    }
+}
