@@ -10,7 +10,7 @@ public static class DoubleHelper
 	/// </summary>
 	private static string[] decimals = new string[30];
 
-	static public string ToStringInvariant( double d, int decimalPlaces, bool thousandSeparator = false )
+	static public string ToStringInvariant( this double d, int decimalPlaces, bool thousandSeparator = false )
 	{
 		if ( decimalPlaces < 0 )
 			decimalPlaces = 0;

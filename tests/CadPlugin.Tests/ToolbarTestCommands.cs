@@ -9,7 +9,7 @@ namespace CadPlugin.Tests
 {
     /// <summary>
     /// What 004's toolbar commands call after the licence check (their command class, myCommands.cs,
-    /// is not in the build yet): 123FlaecheToolbar shows the area toolbar; 123HatchExtensionExport
+    /// is not in the build yet): 123FlaecheToolbar and 123LaengeToolbar show the area and length toolbars; 123HatchExtensionExport
     /// (unguarded) writes the hatches' extension dictionaries. A toolbar button is pressed by its text.
     /// </summary>
     public class ToolbarTestCommands
@@ -21,6 +21,13 @@ namespace CadPlugin.Tests
         public static void HatchToolbarShow()
         {
             Commands.HatchToolbar.ToolbarShow();
+        }
+
+        /// <summary>123LaengeToolbar after the check.</summary>
+        [CommandMethod("CPLTSHOW")]
+        public static void LinetypeToolbarShow()
+        {
+            Commands.LinetypeToolbar.ToolbarShow();
         }
 
         /// <summary>123HatchExtensionExport.</summary>
@@ -52,6 +59,15 @@ namespace CadPlugin.Tests
             settings.Columns.Add(new TableColumn("Column0", ColumnType.Area, "Fläche"));
             settings.Columns.Add(new TableColumn("Column1", ColumnType.Length, "Länge"));
             TableSettingsManager.SetNewSettings(settings);
+        }
+
+        /// <summary>The same for the length toolbar's tables: length only, with the sum row.</summary>
+        [CommandMethod("CPLTCOLUMNS")]
+        public static void LinetypeColumns()
+        {
+            var settings = new LinetypeToolbars.Data.TableDatas.TableSettings { ShowSumRow = true };
+            settings.Columns.Add(new LinetypeToolbars.Data.TableDatas.TableColumn("Column0", LinetypeToolbars.Data.TableDatas.ColumnType.Length, "Länge"));
+            LinetypeToolbars.ToolbarSettings.TableSettingsManager.SetNewSettings(settings);
         }
     }
 }

@@ -1,3 +1,5 @@
+using CadPlugin.Common;
+using myHelpers;
 using System.Xml;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;

@@ -19,6 +19,9 @@ namespace myHelpers
 
         public static ObjectId GetObjectId(this TypedValue value, Database db)
         {
+            // An id kept as such (e.g. LispDataType.ObjectId).
+            if (value.Value is ObjectId)
+                return (ObjectId)value.Value;
             Handle? h = (value.Value as string).ConvertToHandle();
             if (!h.HasValue)
                 return ObjectId.Null;

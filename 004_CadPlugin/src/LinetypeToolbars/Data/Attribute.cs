@@ -1,3 +1,5 @@
+using CadPlugin.Common;
+using myHelpers;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using MyUtilities.Geometry;

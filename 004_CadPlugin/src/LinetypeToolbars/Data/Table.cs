@@ -1,3 +1,5 @@
+using CadPlugin.Common;
+using myHelpers;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using CadPlugin.LinetypeToolbars.Data.TableDatas;
@@ -8,6 +10,9 @@ using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
+using Point2d = Autodesk.AutoCAD.Geometry.Point2d;
+using Vector2d = Autodesk.AutoCAD.Geometry.Vector2d;
+using Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
 
 namespace CadPlugin.LinetypeToolbars.Data
 {
@@ -629,7 +634,7 @@ namespace CadPlugin.LinetypeToolbars.Data
         //create the text
         if (doCreate || !recalculateIds)
         {
-          MText text = (MText)tr.CreateEntity(data.ModelSpace);
+          MText text = tr.CreateEntity<MText>(data.ModelSpace);
           text.SaveExtensionDataString(data.Transaction, ExtensionDictionaryEntries.ObjectPersonalId, text.ObjectId.Handle.ConvertToString());
           text.TextHeight = Table.TextSize;
           text.SaveExtensionDataString(tr, ExtensionDictionaryEntries.TableId, tableName);
@@ -663,7 +668,7 @@ namespace CadPlugin.LinetypeToolbars.Data
       }
       if (!recalculateIds)
       {
-        Line line = (Line)tr.CreateEntity(data.ModelSpace);
+        Line line = tr.CreateEntity<Line>(data.ModelSpace);
         line.SaveExtensionDataString(data.Transaction, ExtensionDictionaryEntries.ObjectPersonalId, line.ObjectId.Handle.ConvertToString());
         line.SaveExtensionDataString(tr, ExtensionDictionaryEntries.TableId, tableName);
         rbResult[0] = line.ObjectId.ToTypedValue();
@@ -724,7 +729,7 @@ namespace CadPlugin.LinetypeToolbars.Data
             //create the text
             if (doCreate || !recalculateIds)
             {
-              MText text = (MText)tr.CreateEntity(data.ModelSpace);
+              MText text = tr.CreateEntity<MText>(data.ModelSpace);
               text.SaveExtensionDataString(data.Transaction, ExtensionDictionaryEntries.ObjectPersonalId, text.ObjectId.Handle.ConvertToString());
               text.TextHeight = Table.TextSize;
               text.SaveExtensionDataString(tr, ExtensionDictionaryEntries.TableId, tableName);
@@ -749,7 +754,7 @@ namespace CadPlugin.LinetypeToolbars.Data
           }
           if (!recalculateIds)
           {
-            Line line = (Line)tr.CreateEntity(data.ModelSpace);
+            Line line = tr.CreateEntity<Line>(data.ModelSpace);
             line.SaveExtensionDataString(data.Transaction, ExtensionDictionaryEntries.ObjectPersonalId, line.ObjectId.Handle.ConvertToString());
             line.SaveExtensionDataString(tr, ExtensionDictionaryEntries.TableId, tableName);
             lineIds.UpgradeOpen();
@@ -802,7 +807,7 @@ namespace CadPlugin.LinetypeToolbars.Data
         //create the header text
         if (doCreate || !recalculateIds)
         {
-          MText text = (MText)tr.CreateEntity(data.ModelSpace);
+          MText text = tr.CreateEntity<MText>(data.ModelSpace);
           text.SaveExtensionDataString(data.Transaction, ExtensionDictionaryEntries.ObjectPersonalId, text.ObjectId.Handle.ConvertToString());
           text.TextHeight = Table.TextSize;
           text.SaveExtensionDataString(tr, ExtensionDictionaryEntries.TableId, tableName);
@@ -829,7 +834,7 @@ namespace CadPlugin.LinetypeToolbars.Data
           //create the separator line
           if (doCreate || !recalculateIds)
           {
-            Line line = (Line)tr.CreateEntity(data.ModelSpace);
+            Line line = tr.CreateEntity<Line>(data.ModelSpace);
             line.SaveExtensionDataString(data.Transaction, ExtensionDictionaryEntries.ObjectPersonalId, line.ObjectId.Handle.ConvertToString());
             line.SaveExtensionDataString(tr, ExtensionDictionaryEntries.TableId, tableName);
             rbResult[3] = line.ObjectId.ToTypedValue();
@@ -853,7 +858,7 @@ namespace CadPlugin.LinetypeToolbars.Data
       }
       if (!recalculateIds)
       {
-        Line line = (Line)tr.CreateEntity(data.ModelSpace);
+        Line line = tr.CreateEntity<Line>(data.ModelSpace);
         line.SaveExtensionDataString(data.Transaction, ExtensionDictionaryEntries.ObjectPersonalId, line.ObjectId.Handle.ConvertToString());
         line.SaveExtensionDataString(tr, ExtensionDictionaryEntries.TableId, tableName);
         lineId.UpgradeOpen();
@@ -884,7 +889,7 @@ namespace CadPlugin.LinetypeToolbars.Data
       //create the header text
       if (!doCreate)
       {
-        MText text = (MText) tr.CreateEntity(data.ModelSpace);
+        MText text = tr.CreateEntity<MText>(data.ModelSpace);
         text.SaveExtensionDataString(data.Transaction, ExtensionDictionaryEntries.ObjectPersonalId, text.ObjectId.Handle.ConvertToString());
         text.TextHeight = Table.TextSize;
         // Default header text for a newly created header; the stored slot 1 keeps the same text.
@@ -923,7 +928,7 @@ namespace CadPlugin.LinetypeToolbars.Data
 
       if (!doCreate)
       {
-        boundary = (Polyline) tr.CreateEntity(data.ModelSpace);
+        boundary = tr.CreateEntity<Polyline>(data.ModelSpace);
         boundary.SaveExtensionDataString(data.Transaction, ExtensionDictionaryEntries.ObjectPersonalId, boundary.ObjectId.Handle.ConvertToString());
         boundary.Closed = true;
         boundary.SaveExtensionDataString(tr, ExtensionDictionaryEntries.TableId, tableName);
