@@ -22,7 +22,7 @@ namespace CadPlugin.Tests
         /// is an empty assembly of that name (the start only loads it). HKCU\Software\talnorio
         /// names the folder as LocationDir.
         /// </summary>
-        static string PluginFolder(string name, params string[] without)
+        internal static string PluginFolder(string name, params string[] without)
         {
             string dir = Path.Combine(Path.GetTempPath(), "cadplugin-tests-" + name + "-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
@@ -45,7 +45,7 @@ namespace CadPlugin.Tests
             return dir;
         }
 
-        static string Start(string dir, string script)
+        internal static string Start(string dir, string script)
         {
             var start = new ProcessStartInfo("mono", "\"" + Path.Combine(dir, "acad.exe") + "\" \"" + Path.Combine(dir, "CadPlugin.dll")
                 + "\" \"" + Path.Combine(dir, "CadPlugin.Tests.dll") + "\"")

@@ -1,6 +1,8 @@
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
 using CadPlugin.HatchToolbars.Data.TableDatas;
 using CadPlugin.HatchToolbars.ToolbarSettings;
@@ -46,6 +48,33 @@ namespace CadPlugin.Tests
                 .SelectMany(f => f.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()))
                 .OfType<Button>().First(b => b.Text == text);
             button.PerformClick();
+        }
+
+        /// <summary>Moves a vertex of a polyline: its handle, the vertex's index, the new point.</summary>
+        [CommandMethod("CPSTRETCH")]
+        public static void Stretch()
+        {
+            var ed = Doc.Editor;
+            var id = ed.GetEntity("Polyline:").ObjectId;
+            int index = ed.GetInteger("Vertex:").Value;
+            var p = ed.GetPoint("Point:").Value;
+            using (var tr = Doc.Database.TransactionManager.StartTransaction())
+            {
+                ((Polyline)tr.GetObject(id, OpenMode.ForWrite)).SetPointAt(index, new Point2d(p.X, p.Y));
+                tr.Commit();
+            }
+        }
+
+        /// <summary>Erases an entity (by its handle).</summary>
+        [CommandMethod("CPERASE")]
+        public static void Erase()
+        {
+            var id = Doc.Editor.GetEntity("Entity:").ObjectId;
+            using (var tr = Doc.Database.TransactionManager.StartTransaction())
+            {
+                tr.GetObject(id, OpenMode.ForWrite).Erase();
+                tr.Commit();
+            }
         }
 
         /// <summary>

@@ -152,8 +152,10 @@ namespace myHelpers
             {
                 if (!dic.Contains(key))
                     continue;
+                // Erasing the record takes it out of its dictionary.
                 tr.GetObject(dic.GetAt(key), OpenMode.ForWrite, true).Erase();
-                dic.Remove(key);
+                if (dic.Contains(key))
+                    dic.Remove(key);
             }
         }
     }
