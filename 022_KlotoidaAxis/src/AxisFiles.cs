@@ -65,9 +65,8 @@ namespace Klotoida
         // ---- axis → DA40 ----
 
         /// <summary>
-        /// The axis as a DA40 axis. Its rotations are the ones 017's DA40 reader gives (a left turn
-        /// is Clockwise there, as its frame has north and east swapped), so that 017's LandXML
-        /// conversion puts the centres where they are.
+        /// The axis as a DA40 axis. Its rotations are the axis's own (a left turn is
+        /// CounterClockwise), as 017's LandXML conversion puts the centre on the turning side.
         /// </summary>
         static DA40Axis ToDA40(AxisModel axis)
         {
@@ -79,16 +78,16 @@ namespace Klotoida
                 switch (e)
                 {
                     case CircleEntity c:
-                        section = new DA40Curve { Radius = c.circle.Radius, Rotation = c.isClockWise ? Rotation.CounterClockwise : Rotation.Clockwise };
+                        section = new DA40Curve { Radius = c.circle.Radius, Rotation = c.isClockWise ? Rotation.Clockwise : Rotation.CounterClockwise };
                         break;
                     case ClothoideEntity k:
                         var clothoid = new DA40Clothoide { A = k.clothoide.A, StartRadius = k.inverseDirection ? k.clothoide.R : 0, EndRadius = k.inverseDirection ? 0 : k.clothoide.R };
-                        clothoid.Rotation = TurnsLeft(e) ? Rotation.Clockwise : Rotation.CounterClockwise;
+                        clothoid.Rotation = TurnsLeft(e) ? Rotation.CounterClockwise : Rotation.Clockwise;
                         section = clothoid;
                         break;
                     case EggClothoideEntity g:
                         var egg = new DA40Clothoide { A = g.eggClothoide.A, StartRadius = g.inverseDirection ? g.eggClothoide.R2 : g.eggClothoide.R1, EndRadius = g.inverseDirection ? g.eggClothoide.R1 : g.eggClothoide.R2 };
-                        egg.Rotation = TurnsLeft(e) ? Rotation.Clockwise : Rotation.CounterClockwise;
+                        egg.Rotation = TurnsLeft(e) ? Rotation.CounterClockwise : Rotation.Clockwise;
                         section = egg;
                         break;
                     default:
