@@ -66,8 +66,7 @@ namespace Klotoida
 
         /// <summary>
         /// The axis as a DA40 axis. Its rotations are the ones 017's DA40 reader gives (a left turn
-        /// is Clockwise there, as its frame has north and east swapped), so that 017's LandXML
-        /// conversion puts the centres where they are.
+        /// is CounterClockwise), so that 017's LandXML conversion puts the centres where they are.
         /// </summary>
         static DA40Axis ToDA40(AxisModel axis)
         {
@@ -79,16 +78,16 @@ namespace Klotoida
                 switch (e)
                 {
                     case CircleEntity c:
-                        section = new DA40Curve { Radius = c.circle.Radius, Rotation = c.isClockWise ? Rotation.CounterClockwise : Rotation.Clockwise };
+                        section = new DA40Curve { Radius = c.circle.Radius, Rotation = c.isClockWise ? Rotation.Clockwise : Rotation.CounterClockwise };
                         break;
                     case ClothoideEntity k:
                         var clothoid = new DA40Clothoide { A = k.clothoide.A, StartRadius = k.inverseDirection ? k.clothoide.R : 0, EndRadius = k.inverseDirection ? 0 : k.clothoide.R };
-                        clothoid.Rotation = TurnsLeft(e) ? Rotation.Clockwise : Rotation.CounterClockwise;
+                        clothoid.Rotation = TurnsLeft(e) ? Rotation.CounterClockwise : Rotation.Clockwise;
                         section = clothoid;
                         break;
                     case EggClothoideEntity g:
                         var egg = new DA40Clothoide { A = g.eggClothoide.A, StartRadius = g.inverseDirection ? g.eggClothoide.R2 : g.eggClothoide.R1, EndRadius = g.inverseDirection ? g.eggClothoide.R1 : g.eggClothoide.R2 };
-                        egg.Rotation = TurnsLeft(e) ? Rotation.Clockwise : Rotation.CounterClockwise;
+                        egg.Rotation = TurnsLeft(e) ? Rotation.CounterClockwise : Rotation.Clockwise;
                         section = egg;
                         break;
                     default:
@@ -141,7 +140,7 @@ namespace Klotoida
             Vector2d startDirection = previous != null ? AxisModel.TangentOf(previous, true) : new Vector2d(section.StartDirection.X, section.StartDirection.Y).GetNormal();
             Vector2d endDirection = new Vector2d(section.EndDirection.X, section.EndDirection.Y).GetNormal();
             // the side of the centres: left of the direction of travel for a left turn, which the
-            // end point shows (017's reader and writer give the DA40 radius' sign opposite senses)
+            // end point shows
             bool turnsLeft = Cross(startDirection, end - start) > 0;
             Func<bool, Vector2d, Vector2d> toCentre = (left, direction) => left ? direction.GetPerpendicularVector() : direction.GetPerpendicularVector().Negate();
             switch (section)

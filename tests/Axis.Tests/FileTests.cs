@@ -73,6 +73,7 @@ namespace Axis.Tests
             Assert.Contains("<Alignment", File.ReadAllText(Path.Combine(exported, "Achse 1-1", "Achse 1.040.xml")));
             var drawn = d.Entities().OfType<Autodesk.AutoCAD.DatabaseServices.Polyline>().Single(p => p.Layer == "123_LandXML_Import_Achse_1");
             Assert.Equal(d.AxisPolylines()[0].Length, drawn.Length, 6);
+            Assert.True(d.AxisPolylines()[0].EndPoint.DistanceTo(drawn.EndPoint) < 1e-3);
         }
 
         /// <summary> Job 5: 123Auto makes an axis of a polyline's lines and arcs; other objects are refused. </summary>
