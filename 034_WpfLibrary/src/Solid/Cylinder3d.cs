@@ -120,7 +120,7 @@ namespace WpfLibrary.Solid
             cylinder.Content = new GeometryModel3D(triangleMesh, builder.Material);
             // The mesh is built in model space around the origin, and this transform moves it to
             // BottomCenter and turns it to Direction.
-            MatrixTransform3D mt = new MatrixTransform3D(space.ModelMatrix.Source);
+            MatrixTransform3D mt = new MatrixTransform3D(((IMatrix3d)space.ModelMatrix).Source);
             cylinder.Transform = mt;
             RotateTransform3D rt = new RotateTransform3D(
                 new AxisAngleRotation3D(new Vector3D(0,1,0), 90));
