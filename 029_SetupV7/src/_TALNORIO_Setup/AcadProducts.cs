@@ -611,7 +611,7 @@ namespace _TALNORIO_Setup
                 {
                     string sValue = (string) pObj;
 
-                    if(sValue != null && sValue.Length >= 7 && sValue.Substring(0,7)=="TALNORIO ")
+                    if(sValue != null && sValue.Length >= 9 && sValue.Substring(0,9)=="TALNORIO ")
                     break;
                 }
             }
