@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
@@ -69,6 +70,24 @@ namespace CadPlugin.Common
             AddPoints(pl, vertices);
         }
 
+        public static void ReplacePoints(this Polyline pl, params Point2d[] points)
+            => ReplacePoints(pl, points.Select(p => new PolylineVertex<Point2d>(p)).ToArray());
+
+        /// <summary>
+        /// Appends vertices to a 2d polyline (bulges, widths); one in the database gets them
+        /// through the top transaction.
+        /// </summary>
+        public static void AddVertices(this Polyline2d pl, IEnumerable<PolylineVertex<Point2d>> vertices)
+        {
+            foreach (var v in vertices)
+            {
+                var vertex = new Vertex2d(new Point3d(v.Point.X, v.Point.Y, pl.Elevation), v.Bulge, v.StartWidth, v.EndWidth, 0);
+                pl.AppendVertex(vertex);
+                if (!pl.ObjectId.IsNull)
+                    pl.Database.TransactionManager.TopTransaction.AddNewlyCreatedDBObject(vertex, true);
+            }
+        }
+
         /// <summary>
         /// Appends 3d vertices; a polyline in the database gets them through the top transaction.
         /// </summary>
@@ -96,6 +115,27 @@ namespace CadPlugin.Common
             for (int i = 0; i < pl.NumberOfVertices; i++)
                 points.Add(pl.GetPoint2dAt(i));
             return points;
+        }
+
+        /// <summary> The 3d polyline's vertex points in order. </summary>
+        public static List<Point3d> GetPoints(this Polyline3d pl, Transaction tr)
+            => CADPolylineHelper.GetPoints(pl, tr).ToList();
+
+        /// <summary> The polyline's vertices in order; without widths (0) unless withWidths. </summary>
+        public static List<PolylineVertex<Point2d>> GetVertices(this Polyline pl, bool withWidths)
+            => GetVertices(pl).Select(v => withWidths ? v : new PolylineVertex<Point2d>(v.Point, v.Bulge)).ToList();
+
+        /// <summary> The 2d polyline's vertices in order (bulges; widths if withWidths). </summary>
+        public static List<PolylineVertex<Point2d>> GetVertices(this Polyline2d pl, Transaction tr, bool withWidths)
+        {
+            var vertices = new List<PolylineVertex<Point2d>>();
+            foreach (ObjectId id in pl)
+            {
+                var v = (Vertex2d)tr.GetObject(id, OpenMode.ForRead);
+                var point = new Point2d(v.Position.X, v.Position.Y);
+                vertices.Add(withWidths ? new PolylineVertex<Point2d>(point, v.Bulge, v.StartWidth, v.EndWidth) : new PolylineVertex<Point2d>(point, v.Bulge));
+            }
+            return vertices;
         }
 
         /// <summary> The polyline's vertices in order, with bulges and widths. </summary>

@@ -2,9 +2,9 @@ using System;
 using SlopeMarker.ViewModels;
 using SlopeMarker.ViewModels.SlopeViews;
 using SlopeMarker.Views;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Runtime;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Runtime;
 using SlopeMarker.Markings.Models;
 
 namespace SlopeMarker

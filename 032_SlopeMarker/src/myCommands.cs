@@ -13,12 +13,15 @@ using SlopeMarker.ViewModels.Overrule;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Runtime;
 
 
+
+[assembly: CommandClass(typeof(SlopeMarker.MyCommands))]
 
 namespace SlopeMarker
 {
@@ -28,6 +31,7 @@ namespace SlopeMarker
         static int polylineIndex;
         Document doc => Application.DocumentManager.MdiActiveDocument;
 
+        [CommandMethod("Command_AdjustTest")]
         public void Command_AdjustTest()
         {
             Document doc = Application.DocumentManager.MdiActiveDocument;
@@ -38,6 +42,7 @@ namespace SlopeMarker
             SlopeMarker.Markings.Services.AdjustClosedPolylinesService.Adjust(doc, top,bot);
         }
 
+        [CommandMethod("Command_JigTest")]
         public void Command_JigTest()
         {
 
@@ -63,6 +68,7 @@ namespace SlopeMarker
             }
         }
 
+        [CommandMethod("Command_Break")]
         public void Command_Break()
         {
             var doc = Application.DocumentManager.MdiActiveDocument;
@@ -118,11 +124,13 @@ namespace SlopeMarker
             }
         }
 
+        [CommandMethod("Command_GUI")]
         public void Command_GUI()
         {
             SlopeMarkerFacade.StartGui(doc);
         }
 
+        [CommandMethod("Command_GUIFor")]
         public void Command_GUIFor()
         {
             ObjectId id1, id2;
@@ -141,6 +149,7 @@ namespace SlopeMarker
             SlopeMarkerFacade.StartGUIFor2d(doc, id1, id2, PathSectionSide.Left);
         }
 
+        [CommandMethod("SlopeMarkerMain")]
         public void SlopeMarkerMain()
         {
             // The post-calculation chain is shared, so it is cleared before a message step is
@@ -151,6 +160,7 @@ namespace SlopeMarker
         }
 
 
+        [CommandMethod("Command_SlopeMarker")]
         public void Command_SlopeMarker()
         {
 
@@ -191,6 +201,7 @@ namespace SlopeMarker
 
         }
 
+        [CommandMethod("Command_SlopeMarkerNew")]
         public void Command_SlopeMarkerNew()
         {
             var doc = Application.DocumentManager.MdiActiveDocument;
@@ -265,6 +276,7 @@ namespace SlopeMarker
             }
         }
 
+        [CommandMethod("Command_SlopeMarkerDefault")]
         public void Command_SlopeMarkerDefault()
         {
             var doc = Application.DocumentManager.MdiActiveDocument;
@@ -378,6 +390,7 @@ namespace SlopeMarker
             return true;
         }
 
+        [CommandMethod("PrintPoly")]
         public void PrintPoly()
         {
             var ed = doc.Editor;
@@ -440,6 +453,7 @@ namespace SlopeMarker
             ed.WriteMessage("Done.\n");
         }
 
+        [CommandMethod("Intersection3d")]
         public void Intersection3d()
         {
             var ed = doc.Editor;
@@ -469,6 +483,7 @@ namespace SlopeMarker
             }
         }
 
+        [CommandMethod("Intersection3dLines")]
         public void Intersection3dLines()
         {
             var ed = doc.Editor;

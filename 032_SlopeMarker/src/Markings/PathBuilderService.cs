@@ -7,7 +7,7 @@ using SlopeMarker.Marking.Models.Builders;
 using SlopeMarker.Marking.Models.PlSections.Core;
 using SlopeMarker.Markings.Models;
 
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
 
 namespace SlopeMarker.Markings
 {

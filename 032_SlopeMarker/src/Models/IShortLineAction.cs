@@ -1,5 +1,5 @@
 using SlopeMarker.Marking.Services;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace SlopeMarker.Models
 {

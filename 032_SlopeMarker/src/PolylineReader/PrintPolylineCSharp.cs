@@ -1,9 +1,8 @@
 using CadPlugin.Common;
-using SlopeMarker.Utilities;
 using System;
 using System.Linq.Expressions;
 using System.Text;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace SlopeMarker.PolylineReader
 {

@@ -1,9 +1,8 @@
 using CadPlugin.Common;
 using Newtonsoft.Json;
 using SlopeMarker.Samples.Create.Model;
-using SlopeMarker.Utilities;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace SlopeMarker.PolylineReader
 {

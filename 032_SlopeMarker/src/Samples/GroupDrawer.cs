@@ -3,11 +3,9 @@ using MyUtilities.Geometry;
 using SlopeMarker.Models;
 using SlopeMarker.Samples;
 using SlopeMarker.Samples.Create.Model;
-using SlopeMarker.Utilities;
-using SlopeMarker.Wrappers;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace SlopeMarker.Samples
 {
@@ -73,7 +71,7 @@ namespace SlopeMarker.Samples
         /// When invert is set, the vertex order is reversed so the curve runs in the opposite
         /// direction.
         /// </summary>
-        static ZwSoft.ZwCAD.Geometry.Point3d[] Convert(bool invert, MyUtilities.Geometry.Point3d[] pts)
+        static Autodesk.AutoCAD.Geometry.Point3d[] Convert(bool invert, MyUtilities.Geometry.Point3d[] pts)
         {
             if (invert)
             {
@@ -85,7 +83,7 @@ namespace SlopeMarker.Samples
                 .ToArray();
         }
 
-        static PolylineVertex<ZwSoft.ZwCAD.Geometry.Point2d>[] Convert(bool invert, PolylineVertex<MyUtilities.Geometry.Point2d>[] pts)
+        static PolylineVertex<Autodesk.AutoCAD.Geometry.Point2d>[] Convert(bool invert, PolylineVertex<MyUtilities.Geometry.Point2d>[] pts)
         {
             if (invert)
             {
@@ -93,7 +91,7 @@ namespace SlopeMarker.Samples
             }
 
             return pts
-                .Select(x => new PolylineVertex<ZwSoft.ZwCAD.Geometry.Point2d>(
+                .Select(x => new PolylineVertex<Autodesk.AutoCAD.Geometry.Point2d>(
                     x.Point.ToCADPoint(),
                     x.Bulge,
                     x.StartWidth,

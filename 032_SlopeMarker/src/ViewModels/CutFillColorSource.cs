@@ -1,5 +1,5 @@
 using SlopeMarker.Markings.Models;
-using ZwSoft.ZwCAD.Colors;
+using Autodesk.AutoCAD.Colors;
 
 namespace SlopeMarker.ViewModels
 {

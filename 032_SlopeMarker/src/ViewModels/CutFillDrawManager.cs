@@ -4,9 +4,9 @@ using System.ComponentModel;
 using System.Linq;
 using SlopeMarker.Markings.Models;
 using SlopeMarker.Markings.Services;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace SlopeMarker.ViewModels
 {

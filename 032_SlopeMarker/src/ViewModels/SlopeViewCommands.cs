@@ -1,17 +1,16 @@
 using System;
 using System.Linq;
 using System.Windows;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.EditorInput;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.EditorInput;
 using SlopeMarker.Markings.Services;
 using SlopeMarker.ViewModels.SlopeViews;
 using SlopeMarker.ViewModels.SlopeView;
 using SlopeMarker.Services;
 using CadPlugin.Common;
 using SlopeMarker.Markings.Models;
-using MyUtilities.Utilities;
 using SlopeMarker.Views;
 
 namespace SlopeMarker.ViewModels
@@ -303,7 +302,7 @@ namespace SlopeMarker.ViewModels
             var view = new AdjustPolylinesView(viewModel);
 
             // Modal, so the ids are read only after the dialog has closed.
-            ZwSoft.ZwCAD.ApplicationServices.Application.ShowModalWindow(view);
+            Autodesk.AutoCAD.ApplicationServices.Application.ShowModalWindow(view);
             leftId = source.LeftId;
             rightId = source.RightId;
         }

@@ -1,7 +1,7 @@
 using System.Linq;
 using System.Collections.Generic;
 using System.Windows.Input;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 using SlopeMarker.Markings.Models;
 using SlopeMarker.ViewModels.Core;
 

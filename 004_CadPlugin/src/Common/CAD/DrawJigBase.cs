@@ -9,7 +9,7 @@ using Autodesk.AutoCAD.Geometry;
 
 namespace CadPlugin.Common.CAD
 {
-    internal abstract class DrawJigBase:DrawJig
+    public abstract class DrawJigBase:DrawJig
     {
         /// <summary>
         /// Read on every access from the active document, so it follows UCS changes made during the

@@ -1,6 +1,6 @@
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
-using Polyline = ZwSoft.ZwCAD.DatabaseServices.Polyline;
+using Polyline = Autodesk.AutoCAD.DatabaseServices.Polyline;
 
 namespace SlopeMarker.Marking.Models;
 

@@ -1,9 +1,9 @@
 using SlopeMarker.Marking.Models.PlSections.Core;
 using SlopeMarker.Marking.Services;
 
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
-using Polyline = ZwSoft.ZwCAD.DatabaseServices.Polyline;
+using Polyline = Autodesk.AutoCAD.DatabaseServices.Polyline;
 
 namespace SlopeMarker.Marking.Models;
 

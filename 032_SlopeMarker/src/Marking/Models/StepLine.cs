@@ -1,4 +1,4 @@
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace SlopeMarker.Marking.Models;
 

@@ -6,8 +6,8 @@ using SlopeMarker.Marking.Models.PlSections.Core;
 using SlopeMarker.Marking.Models;
 using SlopeMarker.Marking.Services;
 
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 using SharedUtilities;
 
 namespace SlopeMarker.Marking.PointProcessors

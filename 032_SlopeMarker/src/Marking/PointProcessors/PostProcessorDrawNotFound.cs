@@ -5,7 +5,7 @@ using SlopeMarker.Markings.Models;
 using SlopeMarker.Markings.Models.Calculations;
 using SlopeMarker.Markings.Services;
 
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace SlopeMarker.Marking.PointProcessors
 {

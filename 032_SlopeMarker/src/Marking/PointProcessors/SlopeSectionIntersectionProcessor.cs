@@ -5,7 +5,7 @@ using SharedUtilities;
 using SlopeMarker.Marking.Models;
 using SlopeMarker.Marking.Services;
 
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace SlopeMarker.Marking.PointProcessors
 {

@@ -4,8 +4,11 @@ using SlopeMarker.Marking.Models.Core;
 using SlopeMarker.Marking.Models.PlSections.Core;
 using System;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
+using Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
+using Vector2d = MyUtilities.Geometry.Vector2d;
 
 namespace SlopeMarker.Marking.Services
 {
@@ -85,7 +88,7 @@ namespace SlopeMarker.Marking.Services
             {
                 var intersectionPointCAD = collectionOffset[i];
                 var dirVector = sourcePoint.GetVectorTo(intersectionPointCAD);
-                var dist = CADGraphicsConverter.FromCADPoint(intersectionPointCAD).GetDistanceTo(sourcePoint);
+                var dist = intersectionPointCAD.DistanceTo(sourcePoint);
                 // Points are sorted by distance, so once one passes the limit, all later ones do
                 // too. They are all recorded as ignored and no point is found.
                 if (dist > otherDistance)
@@ -93,7 +96,7 @@ namespace SlopeMarker.Marking.Services
                     for (int j = i; j < collectionOffset.Count; j++)
                     {
                         var ip = collectionOffset[j];
-                        var distance = CADGraphicsConverter.FromCADPoint(ip).GetDistanceTo(sourcePoint);
+                        var distance = ip.DistanceTo(sourcePoint);
                         res.IgnoredIntersectionPoints.Add(new CalculationPoint(ip, distance).AddMessage($"Limit distance of {otherDistance:0.000} passed by distance {distance:0.00}"));
                     }
                     return res;

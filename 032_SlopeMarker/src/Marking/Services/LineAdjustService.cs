@@ -4,8 +4,8 @@ using SlopeMarker.Marking.Models;
 using SlopeMarker.Marking.Models.PlSections.Core;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace SlopeMarker.Marking.Services
 {

@@ -1,14 +1,14 @@
 using CadPlugin.Common;
 using SlopeMarker.Marking.Models;
 using System.Collections.Generic;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace SlopeMarker.Marking.Services {
 	public class LineDrawer {
 		TransactionWrapper _tw;
-		ZwSoft.ZwCAD.Colors.Color _colorLine = null;
-		ZwSoft.ZwCAD.Colors.Color _colorShortLine = null;
+		Autodesk.AutoCAD.Colors.Color _colorLine = null;
+		Autodesk.AutoCAD.Colors.Color _colorShortLine = null;
 
 		readonly List<LineWrapper> lines = new List<LineWrapper>();
 		double _shortLineScale = 0.5;
@@ -19,8 +19,8 @@ namespace SlopeMarker.Marking.Services {
 			_tw = tw;
 			_lineManager = lineManager;
 			_shortLineScale = shortLineScale;
-			_colorLine = ZwSoft.ZwCAD.Colors.Color.FromColor(colorLine ?? System.Drawing.Color.Black);
-			_colorShortLine = ZwSoft.ZwCAD.Colors.Color.FromColor(colorShortLine ?? System.Drawing.Color.LightGray);
+			_colorLine = Autodesk.AutoCAD.Colors.Color.FromColor(colorLine ?? System.Drawing.Color.Black);
+			_colorShortLine = Autodesk.AutoCAD.Colors.Color.FromColor(colorShortLine ?? System.Drawing.Color.LightGray);
 
 			CADLayerHelper.AddLayerIfDoesntExist(tw.Db, LayerShort);
 		}

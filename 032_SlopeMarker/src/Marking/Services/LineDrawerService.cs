@@ -1,8 +1,8 @@
 using CadPlugin.Common;
 using SlopeMarker.Marking.Models;
 using System.Collections.Generic;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace SlopeMarker.Marking.Services
 {

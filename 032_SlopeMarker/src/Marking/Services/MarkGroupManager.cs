@@ -1,7 +1,7 @@
 using SlopeMarker.Models;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace SlopeMarker.Marking.Services {
 	class MarkGroupManager {

@@ -4,8 +4,8 @@ using SlopeMarker.Marking.Models.Builders;
 using SlopeMarker.Marking.Models.Core;
 using SlopeMarker.Marking.Models.PlSections.Core;
 using SlopeMarker.Marking.PointProcessors;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace SlopeMarker.Marking.Services
 {

@@ -2,8 +2,8 @@ using SlopeMarker.Marking.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace SlopeMarker.Marking.Services {
 	/// <summary>
@@ -124,7 +124,7 @@ namespace SlopeMarker.Marking.Services {
 					continue;
 				}
 
-				var ipDistance = CADGraphicsConverter.FromCADPoint(ip).GetDistanceTo(point);
+				var ipDistance = ip.GetDistanceTo(point);
 
 				// Candidates are sorted by distance, so once one passes the limit every later one
 				// does too; the search ends with no match.
@@ -228,7 +228,7 @@ namespace SlopeMarker.Marking.Services {
 				p1Pt = pl1.GetPointAtDist(distance);
 				p2Pt = pl2.GetPointAtDist(distance);
 
-				if (p1Pt.GetDistanceTo(CADGraphicsConverter.FromCADPoint(p2Pt)) < 0.01) {
+				if (p1Pt.GetDistanceTo(p2Pt) < 0.01) {
 					distance += 0.1;
 					continue;
 				}
@@ -390,7 +390,7 @@ namespace SlopeMarker.Marking.Services {
 			var line = tw.CreateEntity<Line>();
 
 			if (color is not null) {
-				line.Color = ZwSoft.ZwCAD.Colors.Color.FromColor(color.Value);
+				line.Color = Autodesk.AutoCAD.Colors.Color.FromColor(color.Value);
 			}
 
 			line.StartPoint = p1.Add(CADGraphicsConverter.ToCADVector(v2) * leftWidth);

@@ -1,4 +1,4 @@
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
 using System;
 using System.Collections.Generic;
 

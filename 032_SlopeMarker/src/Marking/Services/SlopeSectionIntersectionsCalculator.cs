@@ -2,8 +2,8 @@ using SlopeMarker.Marking.Models;
 using SlopeMarker.Marking.PointProcessors;
 using System;
 using System.Collections.Generic;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 using SlopeMarker.Marking.Models.Core;
 using SlopeMarker.Marking.Models.PlSections.Core;
 

@@ -5,8 +5,10 @@ using SlopeMarker.Markings.Models.Calculations;
 using SlopeMarker.Markings.Models.Core;
 using System;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
+using Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
 
 namespace SlopeMarker.Markings.Calculations
 {
@@ -100,7 +102,7 @@ namespace SlopeMarker.Markings.Calculations
             {
                 var intersectionPoint = pointsOther[i];
 
-                var distanceSource = intersectionPoint.FromCADPoint().GetDistanceTo(sourcePoint);
+                var distanceSource = intersectionPoint.DistanceTo(sourcePoint);
 
                 // Because the list is sorted, this hit and all later ones are beyond the limit.
                 // They are all logged as ignored and no point is returned.
@@ -109,7 +111,7 @@ namespace SlopeMarker.Markings.Calculations
                     for (int j = i; j < pointsOther.Count; j++)
                     {
                         var passedPoint = pointsOther[j];
-                        var passedDist = passedPoint.FromCADPoint().GetDistanceTo(sourcePoint);
+                        var passedDist = passedPoint.DistanceTo(sourcePoint);
                         result.IgnoredIntersectionPoints
                             .Add(new CalculationPoint(passedPoint, passedDist)
                             .AddMessage($"Limit distance of {maxPointSourceDistance:0.000} passed by distance {passedDist:0.00}"));

@@ -1,9 +1,8 @@
-using SlopeMarker.Markings.Models.Diagnostics;
 using System;
 using System.Linq;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace SlopeMarker.Markings.Services
 {
@@ -22,7 +21,7 @@ namespace SlopeMarker.Markings.Services
         /// appended to model space and their ids returned, and the source entities are never
         /// modified.
         /// </summary>
-        public static (ObjectId Left, ObjectId Right) Adjust(ZwSoft.ZwCAD.ApplicationServices.Document doc, ObjectId leftId, ObjectId rightId)
+        public static (ObjectId Left, ObjectId Right) Adjust(Autodesk.AutoCAD.ApplicationServices.Document doc, ObjectId leftId, ObjectId rightId)
         {
             using var tw = doc.StartTransaction(true);
             var left = tw.GetObjectWrite<Curve>(leftId);

@@ -4,7 +4,7 @@ using SlopeMarker.Markings.Models;
 using SlopeMarker.Markings.Models.Calculations;
 using SlopeMarker.Markings.Models.Core;
 using System.Collections.Generic;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace SlopeMarker.Markings.Services
 {

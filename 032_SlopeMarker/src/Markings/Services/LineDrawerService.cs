@@ -3,9 +3,9 @@ using SlopeMarker.Markings.Models;
 using SlopeMarker.Markings.Models.Calculations;
 using System;
 using System.Collections.Generic;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace SlopeMarker.Markings.Services
 {

@@ -10,13 +10,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.DatabaseServices.Filters;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.Runtime;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices.Filters;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
 
 namespace SlopeMarker.Markings.Services
 {
@@ -111,7 +111,7 @@ namespace SlopeMarker.Markings.Services
 
             // Blocks until the dialog closes; the source then holds the ids the user ended up
             // with.
-            ZwSoft.ZwCAD.ApplicationServices.Application.ShowModalWindow(view);
+            Autodesk.AutoCAD.ApplicationServices.Application.ShowModalWindow(view);
 
             leftId = source.LeftId;
             rightId = source.RightId;

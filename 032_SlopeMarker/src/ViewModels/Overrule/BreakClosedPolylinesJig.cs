@@ -1,8 +1,8 @@
 using System;
 using CadPlugin.Common.CAD;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.GraphicsInterface;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.GraphicsInterface;
 
 namespace SlopeMarker.ViewModels.Overrule
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace SlopeMarker.ViewModels.SlopeView
 {

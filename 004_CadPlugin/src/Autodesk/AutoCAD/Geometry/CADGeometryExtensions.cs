@@ -29,6 +29,12 @@ namespace Autodesk.AutoCAD.Geometry
 			return new Point2d( p.X, p.Y );
 		}
 
+		/// <summary> The point moved to height z. </summary>
+		static public Point3d GetOnZ( this Point3d p, double z = 0 )
+		{
+			return new Point3d( p.X, p.Y, z );
+		}
+
 		static public Vector2d To2d( this Vector3d v )
 		{
 			return new Vector2d( v.X, v.Y );

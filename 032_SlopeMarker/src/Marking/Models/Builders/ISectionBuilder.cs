@@ -1,6 +1,6 @@
 using SlopeMarker.Marking.Models.PlSections.Core;
 using System.Collections.Generic;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace SlopeMarker.Marking.Models.Builders
 {

@@ -6,8 +6,8 @@ using System.Linq;
 using SlopeMarker.Marking.Models.PlSections.Core;
 using static System.Net.Mime.MediaTypeNames;
 
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace SlopeMarker.Marking.Models.Builders
 {

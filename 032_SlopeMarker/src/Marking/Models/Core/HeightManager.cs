@@ -1,6 +1,6 @@
 using SlopeMarker.Marking.Models.PlSections.Core;
 
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace SlopeMarker.Marking.Models.Core;
 internal class HeightManager2d : IHeightManager

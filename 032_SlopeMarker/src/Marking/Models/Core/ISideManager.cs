@@ -1,6 +1,6 @@
 using SlopeMarker.Marking.Models.PlSections.Core;
 using System.Collections.Generic;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
 
 namespace SlopeMarker.Marking.Models.Core
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace SlopeMarker.Markings.Models.Calculations
 {

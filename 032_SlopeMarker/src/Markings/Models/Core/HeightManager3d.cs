@@ -1,6 +1,6 @@
 using SlopeMarker.Markings.Extensions;
 using System.Collections.Generic;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace SlopeMarker.Markings.Models.Core
 {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
 
 namespace SlopeMarker.Markings.Models.Core
 {

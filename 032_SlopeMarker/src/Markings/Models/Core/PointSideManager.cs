@@ -1,7 +1,7 @@
 using SlopeMarker.Markings.Extensions;
 using System.Collections.Generic;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace SlopeMarker.Markings.Models.Core
 {

@@ -1,8 +1,8 @@
 using SlopeMarker.Markings.Models.Core;
 using SlopeMarker.Markings.Models.PlSections.Core;
 using System;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace SlopeMarker.Markings.Models.PlSections
 {

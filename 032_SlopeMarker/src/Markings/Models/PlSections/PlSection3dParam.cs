@@ -2,9 +2,9 @@ using SlopeMarker.Markings.Models.Core;
 using SlopeMarker.Markings.Models.PlSections.Core;
 using System;
 using System.Linq;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace SlopeMarker.Markings.Models.PlSections
 {

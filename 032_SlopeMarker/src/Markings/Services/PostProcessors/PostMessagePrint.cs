@@ -2,9 +2,9 @@ using SlopeMarker.Markings.Models;
 using SlopeMarker.Markings.Models.Calculations;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace SlopeMarker.Markings.Services.PostProcessors
 {

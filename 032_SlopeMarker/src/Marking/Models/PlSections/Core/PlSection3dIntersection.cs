@@ -1,7 +1,7 @@
 using SlopeMarker.Marking.Models.PlSections.Core;
 
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace SlopeMarker.Marking.Models.PlSections.Core;
 
