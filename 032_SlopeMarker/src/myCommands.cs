@@ -22,6 +22,7 @@ using Autodesk.AutoCAD.Runtime;
 
 
 [assembly: CommandClass(typeof(SlopeMarker.MyCommands))]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("SlopeMarker.Tests")]
 
 namespace SlopeMarker
 {
