@@ -1,10 +1,5 @@
-// Stand-in for WPF's PresentationFramework (run time under Mono only): the real assembly's version,
-// so that references compiled against the reference assembly bind to this copy; and of the WPF
-// application only the assembly its resources are read from.
+// Stand-in for WPF's application (see AssemblyInfo.cs): only the assembly its resources are read from.
 using System.Reflection;
-
-[assembly: AssemblyVersion("4.0.0.0")]
-[assembly: AssemblyFileVersion("4.0.0.0")]
 
 namespace System.Windows
 {

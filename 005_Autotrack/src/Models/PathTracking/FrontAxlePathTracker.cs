@@ -1,9 +1,9 @@
 using Autotrack.Models.VehicleModels;
 using MyUtilities.Geometry;
 using Ninject;
-using ZwSoft.ZwCAD.Geometry;
-using Point2d = ZwSoft.ZwCAD.Geometry.Point2d;
-using Vector2d = ZwSoft.ZwCAD.Geometry.Vector2d;
+using Autodesk.AutoCAD.Geometry;
+using Point2d = Autodesk.AutoCAD.Geometry.Point2d;
+using Vector2d = Autodesk.AutoCAD.Geometry.Vector2d;
 
 namespace Autotrack.Models.PathTracking
 {
@@ -30,6 +30,8 @@ namespace Autotrack.Models.PathTracking
         protected override double AdjustAngle(Point2d frontPosition, double steerDeg, Vector2d wheelDirection)
         {
             int sign = System.Math.Sign(steerDeg); 
+            // Straight ahead there is no turn centre (the two lines are one): nothing to adjust.
+            if (sign == 0) return steerDeg;
 
             MyUtilities.Geometry.Vector2d dir = firstVehicle.Position.Direction;
             // need to get angle from turn circle of the front wheel to the horizontal direction of the Science Vehicle

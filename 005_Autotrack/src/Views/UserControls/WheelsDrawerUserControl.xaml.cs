@@ -1,5 +1,5 @@
+using Autotrack.Views.UserControls.WheelDrawerModels;
 using MyUtilities.Helpers;
-using Autotrack.Views.Windows;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -17,7 +17,6 @@ using MyUtilities.Geometry;
 using Autotrack.Views.UserControls.WheelDrawerModels;
 using Autotrack.Models;
 using Autotrack.Models.VehicleBuilders;
-using MyUtilities.Helpers.Extensions;
 
 
 namespace Autotrack.Views.UserControls
