@@ -53,7 +53,7 @@ namespace SlopeMarker.Marking.Models.Builders
                 var section1 = (T)Activator.CreateInstance(typeof(T), tw, pl1.Id, start1, end1, slopeSections.Count);
                 var section2 = (T)Activator.CreateInstance(typeof(T), tw, pl2.Id, start2, end2, slopeSections.Count);
 
-                var slopeSection = new SlopeSection();
+                var slopeSection = new SlopeSection { Higher = section1, Lower = section2 };
                 slopeSections.Add(slopeSection);
                 // Each section starts where the previous one ended.
                 start1 = end1;
