@@ -27,7 +27,6 @@ using CadPlugin.Inventories.Drawers.PipeDrawers;
 using CadPlugin.Inventories.Drawers.ShaftDrawers;
 using CadPlugin.Inventories.Pipes;
 using CadPlugin.Inventories.Shafts;
-using CadPlugin.Inventories.View;
 using _TALNORIOAttributes;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries;

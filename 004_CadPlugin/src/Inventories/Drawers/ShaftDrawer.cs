@@ -10,7 +10,7 @@ using CadPlugin.Inventories.Shafts;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens;
 using Isybau2015.ReferenceTables.G;
 using MyUtilities.Geometry;
-using InventoryManager;
+using static CadPlugin.Inventories.InventoryManager;
 using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
 
 namespace CadPlugin.Inventories.Drawers

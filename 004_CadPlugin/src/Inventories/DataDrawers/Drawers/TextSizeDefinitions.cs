@@ -1,4 +1,3 @@
-using CadPlugin.Inventories.View.SelectDrawingOptionsTypes;
 
 namespace CadPlugin.Inventories.DataDrawers.Drawers;
 

@@ -1,7 +1,6 @@
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
 using CadPlugin.Common;
-using CadPlugin.Inventories.Brick;
 using CadPlugin.Inventories.Colors;
 using CadPlugin.Inventories.Damages;
 using CadPlugin.Inventories.DataDrawers.Drawers;
@@ -9,7 +8,6 @@ using CadPlugin.Inventories.DataDrawers.Drawers.Linetypes;
 using CadPlugin.Inventories.Drawers.Colors;
 using CadPlugin.Inventories.Pipes;
 using CadPlugin.Sewage.Pipe3dProfiles;
-using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Kan;
 using MyUtilities.Geometry;
 using System.Collections.Generic;
 using System.Linq;

@@ -8,7 +8,7 @@ using CadPlugin.Inventories.DataDrawers.Drawers.PipeDrawers.Sanierung;
 using CadPlugin.Inventories.DataDrawers.Drawers.Sanierungs;
 using CadPlugin.Inventories.Drawers.Colors;
 using CadPlugin.Inventories.Pipes;
-using InventoryManager;
+using static CadPlugin.Inventories.InventoryManager;
 using Inventory.CAD;
 
 namespace CadPlugin.Inventories.Drawers.PipeDrawers

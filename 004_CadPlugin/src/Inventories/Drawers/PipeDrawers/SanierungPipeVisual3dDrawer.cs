@@ -7,7 +7,7 @@ using CadPlugin.Inventories.DataDrawers.Drawers.PipeDrawers.Sanierung;
 using CadPlugin.Inventories.DataDrawers.Drawers.Sanierungs;
 using CadPlugin.Inventories.Drawers.Colors;
 using CadPlugin.Inventories.Pipes;
-using InventoryManager;
+using static CadPlugin.Inventories.InventoryManager;
 using Inventory.CAD;
 
 namespace CadPlugin.Inventories.Drawers.PipeDrawers
@@ -42,7 +42,7 @@ namespace CadPlugin.Inventories.Drawers.PipeDrawers
         /// <param name="textDef">Definition, welche Schriftgröße für was verwendet werden soll</param>
         /// <param name="damageFilter">Filter, welche Schäden gezeichnet werden sollen</param>
         /// <param name="createdEntities">Entitäten, welche verwaltet werden müssen</param>
-        public SanierungPipeVisual3dDrawer(TransactionData data, SewageObjectColorManager pipeColor, PipeLinetype pipeLinetype, DataDrawers.Drawers.DamageTextDrawer dmgText, DataDrawers.Drawers.TextSizeDefinitions textDef, DataDrawers.Drawers.DamageDrawerFilter damageFilter, CreatedCADEntities createdEntities, bool drawConcept, bool drawProcedures) : base(data, pipeColor, pipeLinetype, dmgText, textDef, damageFilter, createdEntities)
+        public SanierungPipeVisual3dDrawer(TransactionData data, SewageObjectColorManager pipeColor, PipeLinetype pipeLinetype, DamageTextDrawer dmgText, DataDrawers.Drawers.TextSizeDefinitions textDef, DataDrawers.Drawers.DamageDrawerFilter damageFilter, CreatedCADEntities createdEntities, bool drawConcept, bool drawProcedures) : base(data, pipeColor, pipeLinetype, dmgText, textDef, damageFilter, createdEntities)
         {
             this.drawConcept = drawConcept;
             this.drawProcedures = drawProcedures;

@@ -12,10 +12,9 @@ using CadPlugin.Inventories.DataDrawers.Drawers.PipeDrawers.Sanierung;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens;
 using CadPlugin.Inventories.DataDrawers.Drawers.Layers;
 using CadPlugin.Inventories.DataDrawers.Damages;
-using DamageRepair;
 using Inventory.CAD;
 using CadPlugin.Common;
-using InventoryManager;
+using static CadPlugin.Inventories.InventoryManager;
 
 namespace CadPlugin.Inventories.Drawers.ShaftDrawers
 {

@@ -3,7 +3,6 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using CadPlugin.Common;
 using CadPlugin.Inventories.Colors;
-using CadPlugin.Inventories.ConexonData;
 using CadPlugin.Inventories.Damages;
 using CadPlugin.Inventories.DataDrawers.Drawers;
 using CadPlugin.Inventories.Drawers.Colors;

@@ -3,7 +3,6 @@ using Autodesk.AutoCAD.ApplicationServices;
 using CadPlugin.PositionMaker.Models.CadInterface.SelectionGroups;
 using CadPlugin.PositionMaker.Views.MainView;
 using Autodesk.AutoCAD.DatabaseServices;
-using MyUtilities.MyMath;
 using CadPlugin.PositionMaker.Models.CadInterface.AttributesReader;
 using Inventory.Positions;
 using Autodesk.AutoCAD.Geometry;

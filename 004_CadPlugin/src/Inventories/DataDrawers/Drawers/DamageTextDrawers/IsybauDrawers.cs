@@ -1,29 +1,19 @@
 using CadPlugin.Common;
-using CadPlugin.Inventories.Camera;
-using CadPlugin.Inventories.Canals;
 using CadPlugin.Inventories.Damages;
 using CadPlugin.Inventories.Drawers;
 using CadPlugin.Inventories.Drawers.Colors;
 using CadPlugin.Inventories.Drawers.DamageDescriptionAlignments;
-using CadPlugin.Inventories.Drawers.ProfilesDrawers;
-using CadPlugin.Inventories.Dyns;
-using CadPlugin.Inventories.Inspections;
-using CadPlugin.Inventories.MUDs;
-using CadPlugin.Inventories.Profiles;
-using CadPlugin.Utils.Logs;
-using CadPlugin.Utils.XData;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using MyLog;
 using System.Collections.Generic;
-using CadPlugin.Utils.Loggers;
 
 namespace CadPlugin.Inventories.DataDrawers.Drawers.DamageTextDrawers {
     class PipeTextDrawer : DamageTextDrawer {
         public PipeTextDrawer(TransactionData tr, StationDamagesDrawer damageDrawer) : base(tr, damageDrawer) { }
 
-        public override IEnumerable<Entity> DrawText(DamageColor colorMgr, double textSize, bool draw3d, DamageStation st, IEnumerable<Damages.SingleDamage> filteredStationDamages, PositionVector position) {
+        public override IEnumerable<Entity> DrawText(DamageColor colorMgr, double textSize, bool draw3d, DamageStation st, IEnumerable<SingleDamage> filteredStationDamages, PositionVector position) {
             List<Entity> entities = new List<Entity>();
 
             // Static and shared by all drawers. Set before aligning and drawing so both use this
@@ -58,7 +48,7 @@ namespace CadPlugin.Inventories.DataDrawers.Drawers.DamageTextDrawers {
         /// Iterator method: nothing here runs, not even the TextHeight assignment, until the caller
         /// enumerates the result.
         /// </summary>
-        public override IEnumerable<Entity> DrawText(DamageColor colorMgr, double textSize, bool draw3d, DamageStation st, IEnumerable<Damages.SingleDamage> filteredStationDamages, PositionVector position) {
+        public override IEnumerable<Entity> DrawText(DamageColor colorMgr, double textSize, bool draw3d, DamageStation st, IEnumerable<SingleDamage> filteredStationDamages, PositionVector position) {
             StationDamagesDrawer.TextHeight = textSize;
 
             // Radius is already half the size, so it is not halved like a pipe's diameter.

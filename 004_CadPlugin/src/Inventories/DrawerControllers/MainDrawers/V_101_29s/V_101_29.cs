@@ -3,12 +3,9 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Colors;
 using CadPlugin.Common;
 using CadPlugin.Inventories.Drawers;
-using Einzelhaus.SewageObjectInformations;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries.Geometriedatens;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
-using CadPlugin.SewageHelpers;
 using MyUtilities.Extensions;
-using CadPlugin.Extensions;
 
 namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_29s
 {

@@ -3,11 +3,8 @@ using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwassert
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
 using CadPlugin.Common;
 using CadPlugin.Inventories.Drawers;
-using CadPlugin.SewageHelpers;
 using MyUtilities.Extensions;
-using CadPlugin.Extensions;
 using Autodesk.AutoCAD.Geometry;
-using Einzelhaus.SewageObjectInformations;
 
 namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_32s
 {

@@ -5,10 +5,7 @@ using CadPlugin.Common;
 using CadPlugin.Inventories.Drawers;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries.Geometriedatens;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
-using CadPlugin.SewageHelpers;
 using MyUtilities.Extensions;
-using CadPlugin.Extensions;
-using Einzelhaus.SewageObjectInformations;
 
 namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_35s
 {

@@ -1,18 +1,14 @@
 using Autodesk.AutoCAD.DatabaseServices;
-using CadImageDrawers.Commands;
 using CadPlugin.Common;
 using CadPlugin.Inventories.Damages;
 using CadPlugin.Inventories.DataDrawers.CadImages;
-using CadPlugin.Inventories.DataDrawers.DamageTextAlignments.StationDamageDrawerManagerTypes;
 using CadPlugin.Inventories.Drawers.DamageDescriptionAlignments;
-using CadPlugin.Inventories.Inventaries.QCB_Files.QCBResultTypeses;
 using MyUtilities.Geometry;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AutoCAD.Geometry;
-using CadGrafik;
 using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Knotens.Inspektionsdaten;
 using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Rohrleitungs.Inspektionsdaten;
 using Point3d = Autodesk.AutoCAD.Geometry.Point3d;

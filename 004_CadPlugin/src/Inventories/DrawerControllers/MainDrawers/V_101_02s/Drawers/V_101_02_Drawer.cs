@@ -3,7 +3,6 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Colors;
 using CadPlugin.Common;
 using CadPlugin.Inventories.Drawers;
-using Einzelhaus.SewageObjectInformations;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries.Geometriedatens;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens.Schachts;
@@ -12,7 +11,6 @@ using Isybau2015.ReferenceTables.G;
 using System.Collections.Generic;
 using CadPlugin.Inventories.Shafts;
 using MyUtilities.Extensions;
-using CadPlugin.Extensions;
 using CadPlugin.SewageHelpers;
 
 namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_02s.Drawers

@@ -3,14 +3,12 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Colors;
 using CadPlugin.Common;
 using CadPlugin.Inventories.Drawers;
-using Einzelhaus.SewageObjectInformations;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries.Geometriedatens;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens.Schachts;
 using System.Collections.Generic;
 using CadPlugin.Inventories.Shafts;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
-using CadPlugin.SewageHelpers;
 using MyUtilities.Extensions;
 
 namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_31s.Drawers

@@ -3,13 +3,10 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Colors;
 using CadPlugin.Common;
 using CadPlugin.Inventories.Drawers;
-using Einzelhaus.SewageObjectInformations;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries.Geometriedatens;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
 using System.Collections.Generic;
-using CadPlugin.SewageHelpers;
 using MyUtilities.Extensions;
-using CadPlugin.Extensions;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens.Schachts;
 

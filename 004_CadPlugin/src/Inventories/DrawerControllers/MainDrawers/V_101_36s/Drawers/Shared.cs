@@ -2,10 +2,10 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using CadPlugin.Common;
 using CadPlugin.Inventories.Drawers;
-using CadPlugin.SewageHelpers;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries.Geometriedatens;
 using MyUtilities.Geometry;
+using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
 using System.Collections.Generic;
 
 namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_36s.Drawers

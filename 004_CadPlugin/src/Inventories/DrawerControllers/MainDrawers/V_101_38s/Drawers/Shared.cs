@@ -3,12 +3,10 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using CadPlugin.Common;
 using CadPlugin.Inventories.Drawers;
-using Einzelhaus.SewageObjectInformations;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries.Geometriedatens;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens.Schachts;
 using System.Collections.Generic;
-using CadPlugin.SewageHelpers;
 using MyUtilities.Extensions;
 
 namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_38s.Drawers

@@ -2,12 +2,7 @@ using System.Collections.Generic;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using CadPlugin.Common;
-using CadPlugin.Inventories.DrawerControllers.PointDrawers.Shaft;
 using CadPlugin.Inventories.Drawers;
-using Ninject;
-using DevType = Inventories.ReferenceTables.G.G237;
-using CadPlugin.Inventories.DrawerControllers.Helpers;
-using CadPlugin.SewageHelpers;
 using Isybau2015.ReferenceTables.G;
 
 namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_40s.Drawers

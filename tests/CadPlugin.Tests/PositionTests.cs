@@ -1,0 +1,41 @@
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using AcadHost;
+using Xunit;
+
+namespace CadPlugin.Tests
+{
+    /// <summary>
+    /// 123Positions (job 4): the positions of a D8X file (Positionen.d81, written in the published
+    /// fixed-column layout) get their quantities from the drawing in the PositionMaker window and
+    /// are saved as XML.
+    /// </summary>
+    public class PositionTests
+    {
+        static readonly string D8x = Path.Combine(Path.GetDirectoryName(typeof(PositionTests).Assembly.Location), "PositionTests", "Positionen.d81");
+
+        static double Quantity(XDocument xml, string id) =>
+            double.Parse(xml.Descendants("PositionData").Single(p => (string)p.Attribute("id") == id).Element("Quantity").Value,
+                System.Globalization.CultureInfo.InvariantCulture);
+
+        [Fact]
+        public void QuantitiesAreReadFromBlocksAndMeasuredFromSelections()
+        {
+            string xml = Path.Combine(Path.GetTempPath(), "i17positions.xml");
+            File.Delete(xml);
+            Host.Run("CPPOSDRAW\nCPPOSITIONS\nD8X laden\n" + D8x + "\nAus Zeichnung\n"
+                + "positionBox=01.01.0010\nMessen\nall\n"          // unit m: length
+                + "positionBox=01.01.0020\nAnzahl\nall\n"
+                + "positionBox=01.01.0030\nFläche\nall\n"
+                + "Speichern\n" + xml + "\nSchließen\n", null, typeof(PositionTestCommands).Assembly);
+
+            var doc = XDocument.Load(xml);
+            Assert.Equal("Ortsnetz Nord", doc.Descendants("ProjectName").Single().Value);
+            Assert.Equal(50, Quantity(doc, "01.01.0010"));
+            Assert.Equal(3, Quantity(doc, "01.01.0020"));
+            Assert.Equal(50, Quantity(doc, "01.01.0030"));
+            Assert.Equal(4.5, Quantity(doc, "01.01.0040"));  // the two POSITION blocks, 3 + 1.5
+        }
+    }
+}
