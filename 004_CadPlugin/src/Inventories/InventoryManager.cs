@@ -27,6 +27,7 @@ using CadPlugin.Inventories.Drawers.PipeDrawers;
 using CadPlugin.Inventories.Drawers.ShaftDrawers;
 using CadPlugin.Inventories.Pipes;
 using CadPlugin.Inventories.Shafts;
+using SelectDrawingOptionsTypes = CadPlugin.Inventories.View.SelectDrawingOptionsTypes;
 using _TALNORIOAttributes;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries;
