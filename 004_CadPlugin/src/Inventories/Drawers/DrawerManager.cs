@@ -1,4 +1,5 @@
 using CadPlugin.Inventories.Drawers.Colors;
+using CadPlugin.Inventories.ObjectData;
 using Format066Holder;
 using MyUtilities;
 using g = MyUtilities.Geometry;

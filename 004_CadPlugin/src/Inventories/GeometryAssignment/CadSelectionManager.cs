@@ -6,6 +6,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Runtime;
 using CadPlugin.Common;
+using CadPlugin.Inventories.GeometryAssignment.CadInterface;
 using CadPlugin.Inventories.GeometryAssignment.Data;
 using Inventory.CAD.GeometryAssignment.Data;
 using MyUtilities.Geometry;

@@ -1,3 +1,4 @@
+using CadPlugin.Inventories.View.SelectDrawingOptionsTypes;
 
 namespace CadPlugin.Inventories.DataDrawers.Drawers;
 

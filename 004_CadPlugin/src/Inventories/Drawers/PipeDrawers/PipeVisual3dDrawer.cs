@@ -8,6 +8,7 @@ using CadPlugin.Inventories.DataDrawers.Drawers.Linetypes;
 using CadPlugin.Inventories.Drawers.Colors;
 using CadPlugin.Inventories.Pipes;
 using CadPlugin.Sewage.Pipe3dProfiles;
+using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Kan;
 using MyUtilities.Geometry;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+using _123ASCII.HaRe;
 using Autodesk.AutoCAD.DatabaseServices;
 using CadPlugin.Common;
 using Isybau2015;

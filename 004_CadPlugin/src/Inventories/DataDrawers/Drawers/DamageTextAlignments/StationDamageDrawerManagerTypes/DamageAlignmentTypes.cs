@@ -1,7 +1,9 @@
 using Autodesk.AutoCAD.DatabaseServices;
+using CadImageDrawers.Commands;
 using CadPlugin.Common;
 using CadPlugin.Inventories.Damages;
 using CadPlugin.Inventories.DataDrawers.CadImages;
+using CadPlugin.Inventories.DataDrawers.DamageTextAlignments.StationDamageDrawerManagerTypes;
 using CadPlugin.Inventories.Drawers.DamageDescriptionAlignments;
 using MyUtilities.Geometry;
 using System;
@@ -9,6 +11,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AutoCAD.Geometry;
+using CadGrafik;
 using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Knotens.Inspektionsdaten;
 using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Rohrleitungs.Inspektionsdaten;
 using Point3d = Autodesk.AutoCAD.Geometry.Point3d;

@@ -11,6 +11,7 @@ using Isybau2015.ReferenceTables.G;
 using System.Collections.Generic;
 using CadPlugin.Inventories.Shafts;
 using MyUtilities.Extensions;
+using CadPlugin.Extensions;
 using CadPlugin.SewageHelpers;
 
 namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_02s.Drawers

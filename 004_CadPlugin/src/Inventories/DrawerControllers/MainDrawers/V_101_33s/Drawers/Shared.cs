@@ -9,6 +9,7 @@ using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwassert
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
 using System.Collections.Generic;
 using MyUtilities.Extensions;
+using CadPlugin.Extensions;
 
 namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_33s.Drawers
 {

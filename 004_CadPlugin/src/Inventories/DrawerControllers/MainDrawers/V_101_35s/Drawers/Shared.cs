@@ -7,6 +7,7 @@ using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwassert
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
 using System.Collections.Generic;
 using MyUtilities.Extensions;
+using CadPlugin.Extensions;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens.Schachts;
 

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using CadPlugin.Common;
+using CadPlugin.Inventories.DrawerControllers.PointDrawers.Shaft;
 using CadPlugin.Inventories.Drawers;
+using CadPlugin.Inventories.DrawerControllers.Helpers;
 using Isybau2015.ReferenceTables.G;
 
 namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_40s.Drawers
