@@ -19,6 +19,10 @@ namespace CadPlugin.Tests
             double.Parse(xml.Descendants("PositionData").Single(p => (string)p.Attribute("id") == id).Element("Quantity").Value,
                 System.Globalization.CultureInfo.InvariantCulture);
 
+        static double Price(XDocument xml, string id) =>
+            double.Parse(xml.Descendants("PositionData").Single(p => (string)p.Attribute("id") == id).Element("UnitPrice").Value,
+                System.Globalization.CultureInfo.InvariantCulture);
+
         [Fact]
         public void QuantitiesAreReadFromBlocksAndMeasuredFromSelections()
         {
@@ -36,6 +40,23 @@ namespace CadPlugin.Tests
             Assert.Equal(3, Quantity(doc, "01.01.0020"));
             Assert.Equal(50, Quantity(doc, "01.01.0030"));
             Assert.Equal(4.5, Quantity(doc, "01.01.0040"));  // the two POSITION blocks, 3 + 1.5
+        }
+
+        /// <summary>
+        /// Preise.csv: a price with a decimal comma for 01.01.0010; a group id (other depth) and an
+        /// unknown position are passed over.
+        /// </summary>
+        [Fact]
+        public void PricesAreImportedForKnownPositionsOfFullDepth()
+        {
+            string xml = Path.Combine(Path.GetTempPath(), "i17prices.xml");
+            File.Delete(xml);
+            Host.Run("CPPOSITIONS\nD8X laden\n" + D8x + "\nPreise laden\n" + Path.Combine(Path.GetDirectoryName(D8x), "Preise.csv")
+                + "\nOK\nSpeichern\n" + xml + "\nSchließen\n", null, typeof(PositionTestCommands).Assembly);
+
+            var doc = XDocument.Load(xml);
+            Assert.Equal(12.5, Price(doc, "01.01.0010"));
+            Assert.Equal(1200, Price(doc, "01.01.0020"));                // from the D8X file, unchanged
         }
     }
 }
