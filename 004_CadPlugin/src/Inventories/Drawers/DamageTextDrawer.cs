@@ -6,7 +6,6 @@ using CadPlugin.Inventories.Linetypes;
 using CadPlugin.Inventories.ObjectData;
 using CadPlugin.Inventories.Visibility;
 using Format066Holder;
-using Isybau2015Holder;
 using MyLog;
 using MyUtilities.StringManipulating;
 using System.Collections.Generic;

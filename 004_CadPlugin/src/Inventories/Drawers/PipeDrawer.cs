@@ -33,7 +33,7 @@ using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.Inspiz
 using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions;
 using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Rohrleitungs.Inspektionsdaten;
 using InventoryFromXML;
-using InventoryManager;
+using static CadPlugin.Inventories.InventoryManager;
 
 using Klotoida;
 

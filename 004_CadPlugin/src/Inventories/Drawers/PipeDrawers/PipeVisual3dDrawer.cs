@@ -1,7 +1,6 @@
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
 using CadPlugin.Common;
-using CadPlugin.Inventories.Brick;
 using CadPlugin.Inventories.Colors;
 using CadPlugin.Inventories.Damages;
 using CadPlugin.Inventories.DataDrawers.Drawers;

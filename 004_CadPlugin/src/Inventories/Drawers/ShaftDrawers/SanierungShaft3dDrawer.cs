@@ -15,7 +15,7 @@ using CadPlugin.Inventories.DataDrawers.Damages;
 using DamageRepair;
 using Inventory.CAD;
 using CadPlugin.Common;
-using InventoryManager;
+using static CadPlugin.Inventories.InventoryManager;
 
 namespace CadPlugin.Inventories.Drawers.ShaftDrawers
 {

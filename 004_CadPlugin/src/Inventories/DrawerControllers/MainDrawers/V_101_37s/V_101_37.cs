@@ -3,10 +3,8 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Colors;
 using CadPlugin.Common;
 using CadPlugin.Inventories.Drawers;
-using Einzelhaus.SewageObjectInformations;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries.Geometriedatens;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
-using CadPlugin.SewageHelpers;
 using MyUtilities.Extensions;
 using CadPlugin.Extensions;
 

@@ -5,7 +5,6 @@ using CadPlugin.Inventories.Damages;
 using CadPlugin.Inventories.DataDrawers.CadImages;
 using CadPlugin.Inventories.DataDrawers.DamageTextAlignments.StationDamageDrawerManagerTypes;
 using CadPlugin.Inventories.Drawers.DamageDescriptionAlignments;
-using CadPlugin.Inventories.Inventaries.QCB_Files.QCBResultTypeses;
 using MyUtilities.Geometry;
 using System;
 using System.Collections;
