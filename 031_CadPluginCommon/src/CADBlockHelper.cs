@@ -276,6 +276,40 @@ public static class CADBlockHelper
         }
     }
 
+    /// <summary> Creates a reference of the block at the point, on the group's layer, with the
+    /// block's attributes filled from the group's settings and the table row (the ASCII import). </summary>
+    public static BlockReference CreateBlockReferenceASCII(Point3d pt3, BlockTableRecord modelSpace, BlockTableRecord block, List<ObjectId> attributesId, global::_123ASCII.Group group, Transaction tr, List<string> row)
+    {
+        var blockRef = new BlockReference(pt3, block.Id);
+        modelSpace.AppendEntityCurrentLayer(blockRef);
+        blockRef.Layer = group.Layer;
+        tr.AddNewlyCreatedDBObject(blockRef, true);
+
+        foreach (ObjectId attID in attributesId)
+        {
+            AttributeDefinition att = tr.GetObject(attID, OpenMode.ForWrite) as AttributeDefinition;
+            // Every tag in the block must have a matching attribute in the group; the result
+            // is used without a null check.
+            global::_123ASCII.MyAttribute ma = group.GetAttribute(att.Tag);
+            // The value is prefix, then either the fixed value or the column from the row,
+            // then suffix. A column past the end of the row gives an empty middle part, so no
+            // index error is raised.
+            string value = ma.Prefix + ((ma.FixedValue) ? ma.Value : (row.Count > ma.Column ? row[ma.Column] : "")) + ma.Sufix;
+
+            AttributeReference ar = new AttributeReference();
+            // The definition's own TextString is overwritten here, so the block definition
+            // keeps the last value written.
+            att.TextString = value;
+            Matrix3d matrix = blockRef.BlockTransform;
+            // The block transform moves the attribute from definition coordinates to where the
+            // reference is placed.
+            ar.SetAttributeFromBlock(att, matrix);
+            blockRef.AttributeCollection.AppendAttribute(ar);
+            tr.AddNewlyCreatedDBObject(ar, true);
+        }
+        return blockRef;
+    }
+
     /// <summary> Load block from blocks folder. </summary>
     /// <param name="doc">       The doc. </param>
     /// <param name="blockName"> Name of the block. </param>

@@ -16,6 +16,7 @@ using _123ASCII;
 using Autodesk.AutoCAD.DatabaseServices.Filters;
 using System.Windows.Forms;
 using System.Globalization;
+using Exception = System.Exception;
 
 using MyBlocks;
 using CadPlugin.Common;

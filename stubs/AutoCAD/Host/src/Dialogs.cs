@@ -1,7 +1,9 @@
 // Part of the host program of the stand-in for the CAD host: modal WinForms dialogs open for real
 // and the script's next line answers them, as a user would:
 //   a file dialog: the file name (typed into its file name box, then Open/Save); empty line or
-//   "*cancel*": Cancel. Any other modal form (e.g. a message box): the text of the button to press;
+//   "*cancel*": Cancel. Any other modal form (e.g. a message box): the text of the button to press
+//   (or its name, for a button that shows only an image); a form still open after the press takes the
+//   next line too;
 //   an empty line presses its accept button; "*cancel*" its cancel button (or closes it).
 using System;
 using System.Collections.Generic;
@@ -41,7 +43,8 @@ namespace AcadHost
             answered.RemoveWhere(f => f.IsDisposed);
             foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToList())
             {
-                if (!form.Modal || !form.Visible || answered.Contains(form))
+                // a disabled form is busy (e.g. awaiting its work): it is answered once it is enabled again
+                if (!form.Modal || !form.Visible || !form.Enabled || answered.Contains(form))
                     continue;
                 answered.Add(form);
                 // a form that hides itself (e.g. to let the user pick in the drawing) and shows
@@ -88,9 +91,15 @@ namespace AcadHost
                 Press(form, form.AcceptButton, DialogResult.OK);
             else
             {
-                var button = All(form).OfType<Button>().FirstOrDefault(b => b.Visible && b.Text.Replace("&", "").Equals(answer, StringComparison.OrdinalIgnoreCase));
+                var button = All(form).OfType<Button>().FirstOrDefault(b => b.Visible && b.Text.Replace("&", "").Equals(answer, StringComparison.OrdinalIgnoreCase))
+                    ?? All(form).OfType<Button>().FirstOrDefault(b => b.Visible && b.Name == answer);
                 if (button != null)
+                {
                     button.PerformClick();
+                    // a button that leaves the form open (e.g. one that picks a point): the next line answers it again
+                    if (!form.IsDisposed && form.Visible && form.DialogResult == DialogResult.None)
+                        answered.Remove(form);
+                }
                 else
                 {
                     HostSession.Output.WriteLine("No button \"" + answer + "\" in the dialog.");
