@@ -82,7 +82,7 @@ namespace _123ASCII
             if (files.Count < 1)
                 comboBoxFormatFiles.Enabled = false;
             foreach (string file in files)
-                comboBoxFormatFiles.Items.Add(file.Substring(file.LastIndexOf('\\') + 1));
+                comboBoxFormatFiles.Items.Add(file.Substring(file.LastIndexOf(Path.DirectorySeparatorChar) + 1));
         }
 
         /// <summary>
@@ -186,7 +186,10 @@ namespace _123ASCII
                     SetIndexGuide();
 
                     // The waiting form belongs to the other thread, so it is closed through
-                    // Invoke. This happens only after the text and the index guide are filled.
+                    // Invoke. This happens only after the text and the index guide are filled,
+                    // and once the form is up (a small file is read before that, and the form
+                    // shown after the close would stay open).
+                    while (!wt.Visible) Thread.Sleep(10);
                     wt.Invoke(new EventHandler((o,e1) => wt.Close()));
 
                 }
@@ -366,11 +369,14 @@ namespace _123ASCII
             // time to create it.
             Thread.Sleep(200); //wait for a while, or the form is not closed
             DisplayFormattedColumns(tb);
-            if (w.Created)
-                w.Invoke(new EventHandler((o, e) => { if(w.Created) w.Close(); }));
 
+            // The preview is shown before the waiting window closes: once it is closed, the user
+            // can press OK, and a dialog closed before this Invoke has no handle left.
             string rtf = tb.Rtf;
             richTextBoxColumnsSeparated.Invoke(new EventHandler((o,e) => ((RichTextBox)o).Rtf = rtf ), richTextBoxColumnsSeparated, null);
+
+            if (w.Created)
+                w.Invoke(new EventHandler((o, e) => { if(w.Created) w.Close(); }));
         }
 
         /// <summary>

@@ -172,8 +172,15 @@ namespace _123ASCII.MaskControl
             lineConnectionDialog?.RefreshGroups();
         }
 
-        private Group SelectedGroup =>
-            dataGridViewGroups.CurrentRow != null && dataGridViewGroups.CurrentRow.Index < shownGroups.Count ? shownGroups[dataGridViewGroups.CurrentRow.Index] : null;
+        /// <summary>The group of the grid's current row (none current: the first).</summary>
+        private Group SelectedGroup
+        {
+            get
+            {
+                int row = dataGridViewGroups.CurrentRow?.Index ?? 0;
+                return row < shownGroups.Count ? shownGroups[row] : null;
+            }
+        }
 
         private void ShowAttributes()
         {
@@ -218,6 +225,8 @@ namespace _123ASCII.MaskControl
             else
                 lineConnectionDialog.RefreshLayers();
             lineConnectionDialog.ShowDialog(this);
+            // its buttons end it by hiding it, after which Mono leaves this form disabled
+            Enabled = true;
         }
 
         private void buttonOk_Click(object sender, EventArgs e)

@@ -3,8 +3,7 @@ using System.Windows.Forms;
 
 namespace _123ASCII
 {
-    /// <summary>"Bitte warten": shown while a file is read or split; closed by the code that waits.
-    /// It takes no input (disabled).</summary>
+    /// <summary>"Bitte warten": shown while a file is read or split; closed by the code that waits.</summary>
     public class Waiting : Form
     {
         public Waiting()
@@ -16,7 +15,6 @@ namespace _123ASCII
             StartPosition = FormStartPosition.CenterScreen;
             ClientSize = new Size(220, 60);
             Controls.Add(new Label { Text = "Bitte warten...", Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter });
-            Enabled = false;
         }
     }
 }

@@ -4,7 +4,8 @@
 //   "*cancel*": Cancel. Any other modal form (e.g. a message box): the text of the button to press
 //   (or its name, for a button that shows only an image); a form still open after the press takes the
 //   next line too;
-//   an empty line presses its accept button; "*cancel*" its cancel button (or closes it).
+//   an empty line presses its accept button; "*cancel*" its cancel button (or closes it). A form
+//   without buttons (a "please wait" window) is not answered, nor one not shown yet.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -46,6 +47,10 @@ namespace AcadHost
                 // a disabled form is busy (e.g. awaiting its work): it is answered once it is enabled again
                 if (!form.Modal || !form.Visible || !form.Enabled || answered.Contains(form))
                     continue;
+                // a form without buttons (a "please wait" window) takes no answer: its code closes it;
+                // nor does a form before it is shown (its Load may still be running a dialog of its own)
+                if (!All(form).OfType<ButtonBase>().Any() || !HasBeenShown(form))
+                    continue;
                 answered.Add(form);
                 // a form that hides itself (e.g. to let the user pick in the drawing) and shows
                 // again is answered again, with the next line
@@ -55,6 +60,10 @@ namespace AcadHost
                 Answer(form, HostSession.ReadAnswer());
             }
         }
+
+        /// <summary>Mono's Form keeps whether its Shown event was raised in a field of its own.</summary>
+        static bool HasBeenShown(Form form) =>
+            (bool?)typeof(Form).GetField("shown_raised", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(form) ?? true;
 
         static void Forget(object sender, EventArgs e)
         {
