@@ -44,5 +44,42 @@ namespace Ascii.Tests
             Assert.Equal(new[] { "8", "P2", "1010.00", "2000.00", "101.00" }, table[1]);
             Assert.Equal(Path.GetFullPath(Input("fixed.txt")), FileHandler.Instance.GetLastUsedInputFile());
         }
+    
+
+        [Fact]
+        public void BlanksAndCommentCharacters_OkOnlyAfterZuweisen()
+        {
+            HostResult run;
+            using (new FormDriver().On<FileLoadAndFormatting>(f =>
+            {
+                FormDriver.Find<TextBox>(f, "textBoxComment").Text = "# *";
+                FormDriver.Find<RadioButton>(f, "radioButtonBlank").Checked = true;
+            }))
+                // OK before the columns are split: "Bitte zunächst Spalten Zuweisen!", the form stays
+                run = Host.Run("ATLOAD\n" + Input("points.txt") + "\nOK\nOK\nZuweisen\nOK\n", null, Plugin);
+
+            Assert.Equal(2, run.Output.Split('\n').Count(l => l.StartsWith("Dialog \"123ASCII Datei Einlesen - Schritt 1\": OK")));
+            var loaded = AsciiTestCommands.Loaded;
+            // the header, the empty row and the row starting with * are comments
+            Assert.Equal(new[] { true, false, false, true, true, false, false }, loaded.GetCommentMask());
+            Assert.Equal(new[] { "B1", "1010.00", "2010.00", "-", "BAUM" }, loaded.GetTable()[5]);
+            Assert.Equal(6, loaded.GetTable()[2].Count);
+        }
+
+        [Fact]
+        public void CharacterDividerAndDecimalPoints()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "asciitests-points.csv");
+            File.WriteAllText(file, "P1;;123456;-5;7.5\n");
+            var controller = new _123ASCIIController();
+            controller.LoadNewSourceFile(file);
+            controller.FormatSourceFile(new PatternColumnFormat(ColumnDivider.CustomCharacter, ";", "", false));
+            // the empty cell between two dividers is dropped
+            Assert.Equal(new[] { "P1", "123456", "-5", "7.5" }, controller.GetTable()[0]);
+
+            // a point goes before the last places digits (padded with 0); a cell with one already keeps it
+            controller.InsertDecimalPoints(new[] { 0, 3, 2, 2 });
+            Assert.Equal(new[] { "P1", "123.456", "-0.05", "7.5" }, controller.GetTable()[0]);
+        }
     }
 }
