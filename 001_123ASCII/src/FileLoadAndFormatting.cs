@@ -174,6 +174,9 @@ namespace _123ASCII
                         wt.ShowDialog();
 
                     });
+                    // set once the form is up and in its message loop (Shown), where Close is heard
+                    ManualResetEvent shown = new ManualResetEvent(false);
+                    wt.Shown += (o, e1) => shown.Set();
                     t.SetApartmentState(ApartmentState.STA);
                     t.Start();
 
@@ -189,7 +192,7 @@ namespace _123ASCII
                     // Invoke. This happens only after the text and the index guide are filled,
                     // and once the form is up (a small file is read before that, and the form
                     // shown after the close would stay open).
-                    while (!wt.Visible) Thread.Sleep(10);
+                    shown.WaitOne();
                     wt.Invoke(new EventHandler((o,e1) => wt.Close()));
 
                 }
@@ -364,16 +367,15 @@ namespace _123ASCII
         public void FormattingFinished()
         {
             // Display Result on richTextBox
-            RichTextBox tb = new RichTextBox();
             // The close below is skipped while w has no handle yet, so this pause gives ShowDialog
             // time to create it.
             Thread.Sleep(200); //wait for a while, or the form is not closed
-            DisplayFormattedColumns(tb);
 
             // The preview is shown before the waiting window closes: once it is closed, the user
-            // can press OK, and a dialog closed before this Invoke has no handle left.
-            string rtf = tb.Rtf;
-            richTextBoxColumnsSeparated.Invoke(new EventHandler((o,e) => ((RichTextBox)o).Rtf = rtf ), richTextBoxColumnsSeparated, null);
+            // can press OK, and a dialog closed before this Invoke has no handle left. It is
+            // written on the dialog's thread (text boxes filled on a second thread crash Mono's
+            // drawing library now and then).
+            richTextBoxColumnsSeparated.Invoke(new EventHandler((o,e) => DisplayFormattedColumns((RichTextBox)o)), richTextBoxColumnsSeparated, null);
 
             if (w.Created)
                 w.Invoke(new EventHandler((o, e) => { if(w.Created) w.Close(); }));

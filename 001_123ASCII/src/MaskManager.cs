@@ -196,11 +196,20 @@ namespace _123ASCII.MaskControl
             var group = SelectedGroup;
             if (group == null)
                 return;
+            // starts in the folder of the coordinate file
             var open = new OpenFileDialog { Filter = "Zeichnung (*.dwg)|*.dwg|Alle Dateien (*.*)|*.*", CheckFileExists = true };
+            string input = FileHandler.Instance.GetLastUsedInputFile();
+            if (!string.IsNullOrEmpty(input))
+                open.InitialDirectory = Path.GetDirectoryName(input);
             if (open.ShowDialog() != DialogResult.OK)
                 return;
-            string path = Path.GetDirectoryName(open.FileName) + Path.DirectorySeparatorChar;
-            string name = Path.GetFileName(open.FileName);
+            LoadBlock(group, open.FileName);
+        }
+
+        internal void LoadBlock(Group group, string file)
+        {
+            string path = Path.GetDirectoryName(file) + Path.DirectorySeparatorChar;
+            string name = Path.GetFileName(file);
             var blockLayers = new List<string>();
             var tags = new List<string>();
             blockManager.OpenBlock(path, name, ref blockLayers, ref tags);

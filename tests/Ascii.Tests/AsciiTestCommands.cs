@@ -59,7 +59,7 @@ namespace Ascii.Tests
         {
             if (steps.Count == 0)
                 return;
-            var form = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && steps.Peek().when(f));
+            var form = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => !f.InvokeRequired && f.Visible && steps.Peek().when(f));
             if (form != null)
                 steps.Dequeue().act(form);
         }

@@ -48,8 +48,9 @@ namespace AcadHost
                 if (!form.Modal || !form.Visible || !form.Enabled || answered.Contains(form))
                     continue;
                 // a form without buttons (a "please wait" window) takes no answer: its code closes it;
-                // nor does a form before it is shown (its Load may still be running a dialog of its own)
-                if (!All(form).OfType<ButtonBase>().Any() || !HasBeenShown(form))
+                // nor does a form before it is shown (its Load may still be running a dialog of its own),
+                // nor a form of another thread (it is answered when its own thread is idle)
+                if (!All(form).OfType<ButtonBase>().Any() || !HasBeenShown(form) || form.InvokeRequired)
                     continue;
                 answered.Add(form);
                 // a form that hides itself (e.g. to let the user pick in the drawing) and shows
@@ -85,6 +86,13 @@ namespace AcadHost
             var fileName = All(form).OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
             if (fileName != null && form.AcceptButton != null)
             {
+                // Mono's file dialog lists its folder on a thread of its own, which fails when the
+                // dialog is gone before the list is in: it is given the time to list first
+                for (int i = 0; i < 10; i++)
+                {
+                    System.Threading.Thread.Sleep(30);
+                    System.Windows.Forms.Application.DoEvents();
+                }
                 if (cancel || answer.Length == 0)
                     Press(form, form.CancelButton, DialogResult.Cancel);
                 else
