@@ -88,11 +88,7 @@ namespace AcadHost
             {
                 // Mono's file dialog lists its folder on a thread of its own, which fails when the
                 // dialog is gone before the list is in: it is given the time to list first
-                for (int i = 0; i < 10; i++)
-                {
-                    System.Threading.Thread.Sleep(30);
-                    System.Windows.Forms.Application.DoEvents();
-                }
+                System.Threading.Thread.Sleep(300);
                 if (cancel || answer.Length == 0)
                     Press(form, form.CancelButton, DialogResult.Cancel);
                 else
