@@ -82,7 +82,7 @@ namespace _123ASCII
             if (files.Count < 1)
                 comboBoxFormatFiles.Enabled = false;
             foreach (string file in files)
-                comboBoxFormatFiles.Items.Add(file.Substring(file.LastIndexOf('\\') + 1));
+                comboBoxFormatFiles.Items.Add(file.Substring(file.LastIndexOf(Path.DirectorySeparatorChar) + 1));
         }
 
         /// <summary>
@@ -174,6 +174,9 @@ namespace _123ASCII
                         wt.ShowDialog();
 
                     });
+                    // set once the form is up and in its message loop (Shown), where Close is heard
+                    ManualResetEvent shown = new ManualResetEvent(false);
+                    wt.Shown += (o, e1) => shown.Set();
                     t.SetApartmentState(ApartmentState.STA);
                     t.Start();
 
@@ -186,7 +189,10 @@ namespace _123ASCII
                     SetIndexGuide();
 
                     // The waiting form belongs to the other thread, so it is closed through
-                    // Invoke. This happens only after the text and the index guide are filled.
+                    // Invoke. This happens only after the text and the index guide are filled,
+                    // and once the form is up (a small file is read before that, and the form
+                    // shown after the close would stay open).
+                    shown.WaitOne();
                     wt.Invoke(new EventHandler((o,e1) => wt.Close()));
 
                 }
@@ -361,16 +367,18 @@ namespace _123ASCII
         public void FormattingFinished()
         {
             // Display Result on richTextBox
-            RichTextBox tb = new RichTextBox();
             // The close below is skipped while w has no handle yet, so this pause gives ShowDialog
             // time to create it.
             Thread.Sleep(200); //wait for a while, or the form is not closed
-            DisplayFormattedColumns(tb);
+
+            // The preview is shown before the waiting window closes: once it is closed, the user
+            // can press OK, and a dialog closed before this Invoke has no handle left. It is
+            // written on the dialog's thread (text boxes filled on a second thread crash Mono's
+            // drawing library now and then).
+            richTextBoxColumnsSeparated.Invoke(new EventHandler((o,e) => DisplayFormattedColumns((RichTextBox)o)), richTextBoxColumnsSeparated, null);
+
             if (w.Created)
                 w.Invoke(new EventHandler((o, e) => { if(w.Created) w.Close(); }));
-
-            string rtf = tb.Rtf;
-            richTextBoxColumnsSeparated.Invoke(new EventHandler((o,e) => ((RichTextBox)o).Rtf = rtf ), richTextBoxColumnsSeparated, null);
         }
 
         /// <summary>

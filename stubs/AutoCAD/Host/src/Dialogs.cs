@@ -8,7 +8,8 @@
 //   an empty line presses its accept button; "*cancel*" its cancel button (or closes it). Lines
 //   before that one may name a tab page or radio button to select it, or set a field with
 //   "field=value" (field: its control name, its label's text or, for a check box, its own text;
-//   check box: Yes/No; combo box: an item's text); the form takes the next line too.
+//   check box: Yes/No; combo box: an item's text); the form takes the next line too. A form
+//   without buttons (a "please wait" window) is not answered, nor one not shown yet.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -50,6 +51,11 @@ namespace AcadHost
                 // a disabled form is busy (e.g. awaiting its work): it is answered once it is enabled again
                 if (!form.Modal || !form.Visible || !form.Enabled || answered.Contains(form))
                     continue;
+                // a form without buttons (a "please wait" window) takes no answer: its code closes it;
+                // nor does a form before it is shown (its Load may still be running a dialog of its own),
+                // nor a form of another thread (it is answered when its own thread is idle)
+                if (!All(form).OfType<ButtonBase>().Any() || !HasBeenShown(form) || form.InvokeRequired)
+                    continue;
                 answered.Add(form);
                 // a form that hides itself (e.g. to let the user pick in the drawing) and shows
                 // again is answered again, with the next line
@@ -59,6 +65,10 @@ namespace AcadHost
                 Answer(form, HostSession.ReadAnswer());
             }
         }
+
+        /// <summary>Mono's Form keeps whether its Shown event was raised in a field of its own.</summary>
+        static bool HasBeenShown(Form form) =>
+            (bool?)typeof(Form).GetField("shown_raised", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(form) ?? true;
 
         static void Forget(object sender, EventArgs e)
         {
