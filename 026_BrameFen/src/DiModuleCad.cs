@@ -3,10 +3,10 @@ using BrameFen.CADModels;
 using BrameFen.CADModels.MainPathCreator;
 using BrameFen.CADModels.MainPathCreator.PathWithArcs;
 using BrameFen.CADModels.SewageColors;
-using BrameFen.Networks;
-using ZwSoft.ZwCAD.ApplicationServices;
+using CadPlugin.RenlaTro.Networks;
+using Autodesk.AutoCAD.ApplicationServices;
 
-using Application = ZwSoft.ZwCAD.ApplicationServices.Core.Application;
+using Application = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 
 namespace BrameFen
 {

@@ -1,5 +1,5 @@
 using BrameFen.CADModels;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen
 {

@@ -1,16 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
-using Application = ZwSoft.ZwCAD.ApplicationServices.Core.Application;
+using Application = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 using Exception = MyExceptions.Exception;
 
 using BrameFen.CADModels.LSection;
-using ZwSoft.ZwCAD.Runtime;
-using ZwSoft.ZwCAD.EditorInput;
+using Autodesk.AutoCAD.Runtime;
+using Autodesk.AutoCAD.EditorInput;
 
 namespace BrameFen
 {

@@ -2,18 +2,18 @@ using _TALNORIOAttributes;
 using CadPlugin.Common;
 using KSopt.Exceptions;
 using BrameFen.CADModels.NamedObjectsDictionary;
-using BrameFen.Networks;
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.Networks;
+using CadPlugin.RenlaTro.SewageElements;
 using SharedUtilities.GlobalDependencyInjection;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen.CADModels
 {
@@ -128,7 +128,7 @@ namespace BrameFen.CADModels
                         new Point2d(minX, maxY)
                     });
                     polyline.Closed = true;
-                    polyline.Color = ZwSoft.ZwCAD.Colors.Color.FromColor(System.Drawing.Color.LightGray);
+                    polyline.Color = Autodesk.AutoCAD.Colors.Color.FromColor(System.Drawing.Color.LightGray);
                     // Placing the outline at the highest Z keeps the texts from ending up inside
                     // it.
                     polyline.Elevation = topZ;

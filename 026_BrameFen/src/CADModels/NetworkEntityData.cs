@@ -1,5 +1,5 @@
 using CadPlugin.Common;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace BrameFen.CADModels
 {

@@ -1,12 +1,12 @@
 using CadPlugin.Common;
-using BrameFen.SewageElements;
-using BrameFen.Networks;
+using CadPlugin.RenlaTro.SewageElements;
+using CadPlugin.RenlaTro.Networks;
 using SewageUtilities.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 using MyExceptions;
 using System.Runtime.InteropServices;
 

@@ -6,10 +6,10 @@ using MyUtilities.Geometry;
 using BrameFen.CADModels;
 using BrameFen.CADModels.MainPathCreator;
 using BrameFen.Managers;
-using BrameFen.Networks;
-using BrameFen.Networks.NetworkItems;
-using BrameFen.SewageElements;
-using BrameFen.Views.ConnectionPositionsViews;
+using CadPlugin.RenlaTro.Networks;
+using CadPlugin.RenlaTro.Networks.NetworkItems;
+using CadPlugin.RenlaTro.SewageElements;
+using CadPlugin.RenlaTro.Views.ConnectionPositionsViews;
 using Ninject;
 using SewageUtilities.Helpers;
 using SharedUtilities;
@@ -25,9 +25,9 @@ namespace BrameFen.Controllers
     public class NetworkController
     {
         IDwgDataManager dwgData;
-        public BrameFen.Calculations.PathCalculation PathCalculator { get; }
+        public CadPlugin.RenlaTro.Calculations.PathCalculation PathCalculator { get; }
 
-        public NetworkController(IDwgDataManager mgr, BrameFen.Calculations.PathCalculation calculation)
+        public NetworkController(IDwgDataManager mgr, CadPlugin.RenlaTro.Calculations.PathCalculation calculation)
         {
             this.dwgData = mgr;
             this.PathCalculator = calculation;

@@ -1,9 +1,9 @@
 using GlobalDependencyInjection;
 using KSopt.Exceptions;
-using BrameFen.Isybau.SelectionViews;
-using BrameFen.Networks;
-using BrameFen.SewageElements;
-using BrameFen.Views.ConnectionPositionsViews;
+using CadPlugin.RenlaTro.Isybau.SelectionViews;
+using CadPlugin.RenlaTro.Networks;
+using CadPlugin.RenlaTro.SewageElements;
+using CadPlugin.RenlaTro.Views.ConnectionPositionsViews;
 using Ninject;
 
 namespace KSopt
@@ -16,7 +16,7 @@ namespace KSopt
             Bind<IPipeCalculatorHelper>().To<StraightPipeCalculationHelper>().InSingletonScope();
             // Self-bound singletons: every request shares one instance.
             Bind<PipeCalculations>().To<PipeCalculations>().InSingletonScope();
-            Bind<BrameFen.Isybau.IIsybauElementSelection>().To<SelectionController>().InSingletonScope();
+            Bind<CadPlugin.RenlaTro.Isybau.IIsybauElementSelection>().To<SelectionController>().InSingletonScope();
             Bind<ConnectionPositionController>().To<ConnectionPositionController>().InSingletonScope();
         }
     }

@@ -99,7 +99,7 @@ namespace CadPlugin.RenlaTro.Isybau
                         Shaft shaft2 = network.GetConnectionStartShaft(connection);
                         // Fake start shafts are placeholders with no real object, so nothing is
                         // written for them.
-                        if (!(shaft2 is FakeShaft)) addShaftAction(shaft2);
+                        if (!(shaft2 is ConnectionStartShaft)) addShaftAction(shaft2);
                     }
                 }
                 else if (shaft != null)
@@ -109,7 +109,7 @@ namespace CadPlugin.RenlaTro.Isybau
                     {
                         addPipeAction(pipe2, true);
                         Shaft shaft3 = network.GetConnectionStartShaft(pipe2);
-                        if (!(shaft3 is FakeShaft)) addShaftAction(shaft3);
+                        if (!(shaft3 is ConnectionStartShaft)) addShaftAction(shaft3);
                     }
                 }
             }
@@ -136,7 +136,7 @@ namespace CadPlugin.RenlaTro.Isybau
                 var s = network.GetStartShaft(p);
                 // A fake start shaft is treated like no shaft, so KnotenZulauf stays unset rather
                 // than naming a placeholder.
-                if (s is FakeShaft) s = null;
+                if (s is ConnectionStartShaft) s = null;
                 if (s != null) k.KnotenZulauf = s.Name;
             }
 

@@ -96,8 +96,8 @@ namespace CadPlugin.RenlaTro.Networks
         {
             if (assignId)
             {
-                AssignId(s.Shaft, s.Shaft is FakeShaft);
-                string prefix = s.Shaft is FakeShaft ? "[F] " : "";
+                AssignId(s.Shaft, s.Shaft is ConnectionStartShaft);
+                string prefix = s.Shaft is ConnectionStartShaft ? "[F] " : "";
                 // With the offset of 67108864, fake id 67108866 is shown as "[F] 2" and ordinary
                 // id 5 is shown as 5.
                 s.Shaft.Name = $"{KsoptDefaults.Current.ShaftNamePrefix} {prefix}{s.Shaft.Id % fakeShaftOffset}";

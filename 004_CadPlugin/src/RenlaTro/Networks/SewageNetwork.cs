@@ -52,8 +52,8 @@ namespace CadPlugin.RenlaTro.Networks
                 if (pipe == null)
                     throw new MyExceptions.ArgumentException("Pipe id not found (nor main nor connection)");
                 var downstreamShaft = GetConnectionStartShaft(pipe);
-                // A FakeShaft has no real position, so only the pipe's own length counts.
-                if (downstreamShaft is FakeShaft)
+                // A ConnectionStartShaft has no real position, so only the pipe's own length counts.
+                if (downstreamShaft is ConnectionStartShaft)
                     return pipe.Length2d;
 
                 // For a side pipe only the start shaft offset is added; nothing is added at its
@@ -580,11 +580,11 @@ namespace CadPlugin.RenlaTro.Networks
                 cp.Connection = position;
                 cp.DownstreamPipe = downPipe;
 
-                // A generated FakeShaft always needs an id, so assignId is forced on when no start
+                // A generated ConnectionStartShaft always needs an id, so assignId is forced on when no start
                 // shaft is given.
                 assignId = connectionPipeStart != null ? assignId : true;
 
-                var css = connectionPipeStart ?? new FakeShaft();
+                var css = connectionPipeStart ?? new ConnectionStartShaft();
                 // start shaft
                 var css_item = new ShaftItem(css);
                 index.Add(css_item, assignId);
@@ -607,7 +607,7 @@ namespace CadPlugin.RenlaTro.Networks
         )
         {
             // Unknown shafts give false and leave the network unchanged; the rules for assignId
-            // and FakeShaft match AddConnectionPipe.
+            // and ConnectionStartShaft match AddConnectionPipe.
             var upShaft = index.GetElement<ShaftItem>(mainShaft.Id);
             if (upShaft != null)
             {
@@ -622,7 +622,7 @@ namespace CadPlugin.RenlaTro.Networks
                 assignId = inputPipeStart != null ? assignId : true;
 
                 // start shaft
-                var cst = inputPipeStart ?? new FakeShaft();
+                var cst = inputPipeStart ?? new ConnectionStartShaft();
                 var cst_item = new ShaftItem(cst);
 
                 index.Add(cst_item, assignId);

@@ -1,5 +1,4 @@
 using System;
-using StIng.DynamicCurves;
 using CadPlugin.RenlaTro.SewageElements;
 using CadPlugin.SewageHelpers;
 using MyUtilities.Geometry;

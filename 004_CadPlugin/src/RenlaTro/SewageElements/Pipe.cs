@@ -5,7 +5,6 @@ using CadPlugin.SewageHelpers;
 using Isybau2015.Isybau2015.ReferenceTableEnums;
 using KSopt.Exceptions;
 using MyUtilities.Geometry;
-using MyUtilities.MathCore;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,4 @@
-using CadPlugin.RenlaTro.FeatureFlags;
 using Isybau2015.Isybau2015.ReferenceTableEnums;
-using MyUtilities.Extensions;
 using System;
 
 namespace CadPlugin.RenlaTro.SewageElements

@@ -1,7 +1,7 @@
 using C123InteropWrapper;
 using CadPlugin.Common;
 using System.Windows;
-using ZwSoft.ZwCAD.ApplicationServices;
+using Autodesk.AutoCAD.ApplicationServices;
 
 namespace BrameFen.CADModels.LSection
 {

@@ -10,17 +10,17 @@ using CadPlugin.Common;
 using MyUtilities.Geometry;
 
 using BrameFen.CADModels.LSection.LSDrawers;
-using BrameFen.Networks;
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.Networks;
+using CadPlugin.RenlaTro.SewageElements;
 
 using Interop.C123YardXRXLib;
 
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
 
 using SewageUtils = SewageUtilities.GraphicalUtilities;
-using Point3d = ZwSoft.ZwCAD.Geometry.Point3d;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.ApplicationServices;
+using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.ApplicationServices;
 
 namespace BrameFen.CADModels.LSection
 {
@@ -691,9 +691,9 @@ namespace BrameFen.CADModels.LSection
 			}
 		}
 
-		public static ZwSoft.ZwCAD.Geometry.Point3d[] GetAxisZOnGradient(Document doc, int activeLSect, params ZwSoft.ZwCAD.Geometry.Point3d[] pt)
+		public static Autodesk.AutoCAD.Geometry.Point3d[] GetAxisZOnGradient(Document doc, int activeLSect, params Autodesk.AutoCAD.Geometry.Point3d[] pt)
 		{
-			var ret = new List<ZwSoft.ZwCAD.Geometry.Point3d>();
+			var ret = new List<Autodesk.AutoCAD.Geometry.Point3d>();
 			using (var ls = LSCOMWrapper.CreateWrapper())
 			{
 				using (doc.LockDocument())

@@ -1,7 +1,7 @@
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.DatabaseServices.Filters;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices.Filters;
+using Autodesk.AutoCAD.Geometry;
 using System;
 
 namespace BrameFen.CADModels.LSection
@@ -74,7 +74,7 @@ namespace BrameFen.CADModels.LSection
 			{
 				var bound = tw.CreateEntity<Polyline>();
 				boxId = bound.Id;
-				bound.Color = ZwSoft.ZwCAD.Colors.Color.FromColor(System.Drawing.Color.White);
+				bound.Color = Autodesk.AutoCAD.Colors.Color.FromColor(System.Drawing.Color.White);
 				bound.Closed = true;
 				// The vertex order is fixed: index 2 and index 3 are the bottom corners that
 				// UpdateRowHeight moves.

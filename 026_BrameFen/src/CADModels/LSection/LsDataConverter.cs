@@ -7,7 +7,7 @@ namespace BrameFen.CADModels.LSection
 		/// <summary>
 		/// The format is "id;terrain", and TryParse reads it back.
 		/// </summary>
-		public static string ConvertToString(BrameFen.Networks.SewageNetwork network, string terrain)
+		public static string ConvertToString(CadPlugin.RenlaTro.Networks.SewageNetwork network, string terrain)
 		{
 			return $"{network.Id};{terrain}";
 		}

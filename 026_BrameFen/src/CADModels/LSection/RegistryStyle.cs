@@ -5,16 +5,16 @@ using Interop.C123YardXRXLib;
 
 using Microsoft.Win32;
 
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.SewageElements;
 
 using SewageUtilities;
 
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
 
 using SewageUtils = SewageUtilities.GraphicalUtilities;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Colors;
 
 namespace BrameFen.CADModels.LSection
 {

@@ -1,9 +1,10 @@
+using CadPlugin.Common;
 using jalvero.core.Extensions.CAD.ZwSoft;
 using System;
 using System.Collections.Generic;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen.CADModels.LSection
 {
@@ -192,8 +193,8 @@ namespace BrameFen.CADModels.LSection
             DecimalCount = (int)(GetRegistryDouble("Int_Prop_Station_Row_Precision") ?? 2);
         }
 
-        public virtual string GetTextShaft(SewageElements.Shaft se) => "";
-        public virtual string GetTextPipe(SewageElements.Shaft start, SewageElements.Pipe p, SewageElements.Shaft end) => "";
+        public virtual string GetTextShaft(CadPlugin.RenlaTro.SewageElements.Shaft se) => "";
+        public virtual string GetTextPipe(CadPlugin.RenlaTro.SewageElements.Shaft start, CadPlugin.RenlaTro.SewageElements.Pipe p, CadPlugin.RenlaTro.SewageElements.Shaft end) => "";
 
         /// <summary>
         /// Returns null when the key or value is missing, the text is not an invariant-culture
@@ -321,7 +322,7 @@ namespace BrameFen.CADModels.LSection
             Header = "Schachtname";
         }
 
-        public override string GetTextShaft(SewageElements.Shaft se)
+        public override string GetTextShaft(CadPlugin.RenlaTro.SewageElements.Shaft se)
         {
             return se.Name;
         }
@@ -338,7 +339,7 @@ namespace BrameFen.CADModels.LSection
         }
 
 
-        public override string GetTextShaft(SewageElements.Shaft se)
+        public override string GetTextShaft(CadPlugin.RenlaTro.SewageElements.Shaft se)
         {
             var h = se.TotalDepth;
             var text = h.ToStringInvariant(DecimalCount);
@@ -355,7 +356,7 @@ namespace BrameFen.CADModels.LSection
         }
 
 
-        public override string GetTextShaft(SewageElements.Shaft se)
+        public override string GetTextShaft(CadPlugin.RenlaTro.SewageElements.Shaft se)
         {
             var h = se.CenterSMP.Z;
             var text = h.ToStringInvariant(DecimalCount);
@@ -371,7 +372,7 @@ namespace BrameFen.CADModels.LSection
             Header = "Länge 2D (m)";
         }
 
-        public override string GetTextPipe(SewageElements.Shaft start, SewageElements.Pipe p, SewageElements.Shaft end)
+        public override string GetTextPipe(CadPlugin.RenlaTro.SewageElements.Shaft start, CadPlugin.RenlaTro.SewageElements.Pipe p, CadPlugin.RenlaTro.SewageElements.Shaft end)
         {
             // Only the plan distance between the two shaft invert centres counts; the Z difference
             // is dropped.
@@ -390,7 +391,7 @@ namespace BrameFen.CADModels.LSection
             Header = "Nennweite/Material";
         }
 
-        public override string GetTextPipe(SewageElements.Shaft start, SewageElements.Pipe p, SewageElements.Shaft end)
+        public override string GetTextPipe(CadPlugin.RenlaTro.SewageElements.Shaft start, CadPlugin.RenlaTro.SewageElements.Pipe p, CadPlugin.RenlaTro.SewageElements.Shaft end)
         {
             // Diameter is stored in metres and shown in millimetres, truncated: 0.3 gives 300. A
             // value slightly under, such as 0.2999, gives 299.
@@ -410,7 +411,7 @@ namespace BrameFen.CADModels.LSection
             Header = "Gefälle (‰)";
         }
 
-        public override string GetTextPipe(SewageElements.Shaft start, SewageElements.Pipe p, SewageElements.Shaft end)
+        public override string GetTextPipe(CadPlugin.RenlaTro.SewageElements.Shaft start, CadPlugin.RenlaTro.SewageElements.Pipe p, CadPlugin.RenlaTro.SewageElements.Shaft end)
         {
             // Ratio converted to per mille: 0.005 is shown as 5.00 with the default precision.
             var h = p.GetCurrentSlopeRatio() * 1000;
@@ -431,11 +432,11 @@ namespace BrameFen.CADModels.LSection
         /// The invert row has no GetTextShaft override. It returns the "" default, so callers use
         /// these separate outlet and inlet texts.
         /// </summary>
-        public string GetTextPipeOut(SewageElements.Shaft se)
+        public string GetTextPipeOut(CadPlugin.RenlaTro.SewageElements.Shaft se)
         {
             return se.PipeOutHeight.ToStringInvariant(DecimalCount);
         }
-        public string GetTextPipeIn(SewageElements.Shaft se)
+        public string GetTextPipeIn(CadPlugin.RenlaTro.SewageElements.Shaft se)
         {
             return se.PipeInHeight.ToStringInvariant(DecimalCount);
         }

@@ -1,12 +1,12 @@
 using CadPlugin.Common;
 using MyUtilities.Geometry;
-using BrameFen.Networks.NetworkItems;
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.Networks.NetworkItems;
+using CadPlugin.RenlaTro.SewageElements;
 using SharedUtilities.Extensions;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace BrameFen.CADModels.Labels
 {

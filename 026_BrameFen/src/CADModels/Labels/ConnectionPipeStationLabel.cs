@@ -1,12 +1,12 @@
 using CadPlugin.Common;
 using MyUtilities.Geometry;
-using BrameFen.Networks.NetworkItems;
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.Networks.NetworkItems;
+using CadPlugin.RenlaTro.SewageElements;
 using SewageUtilities.PipeLabels;
 using System.Collections.Generic;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 using SharedUtilities.Extensions;
 
 namespace BrameFen.CADModels.Labels

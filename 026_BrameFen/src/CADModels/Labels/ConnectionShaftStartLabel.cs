@@ -6,9 +6,9 @@ using CadPlugin.Common;
 using _TALNORIOAttributes.JsonRunAttributes;
 using _TALNORIOAttributes;
 using MyUtilities.Extensions;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Colors;
 using System;
 
 namespace BrameFen.CADModels.Labels
@@ -57,7 +57,7 @@ namespace BrameFen.CADModels.Labels
             this.Id = shaftId;
             this.BlockId = blockId;
         }
-        private string GetBlockName(SewageElements.ConnectionStartShaft shaft)
+        private string GetBlockName(CadPlugin.RenlaTro.SewageElements.ConnectionStartShaft shaft)
         {
             var r = "";
             if (blockNames.ContainsKey(shaft.ShaftKind.Code))
@@ -73,7 +73,7 @@ namespace BrameFen.CADModels.Labels
             return r;
         }
 
-        public void CreateOrUpdate(TransactionWrapper tw, string layerName, SewageElements.ConnectionStartShaft shaft, Networks.ISewageNetwork network,
+        public void CreateOrUpdate(TransactionWrapper tw, string layerName, CadPlugin.RenlaTro.SewageElements.ConnectionStartShaft shaft, Networks.ISewageNetwork network,
             AttributeSettings.ConnectionShaftAttributeModifier attributesModifier,
             Color nameColor = null,
             bool is2d = false)

@@ -1,16 +1,17 @@
+using CadPlugin.Common;
 using MyUtilities.Geometry;
 using BrameFen.CADModels.AxisSettings;
 using BrameFen.Helpers;
-using BrameFen.Networks;
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.Networks;
+using CadPlugin.RenlaTro.SewageElements;
 using SharedUtilities.CAD.View.CAD.BlockLayerProperties;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
-using Point3d = ZwSoft.ZwCAD.Geometry.Point3d;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
 
 namespace BrameFen.CADModels.Labels
 {

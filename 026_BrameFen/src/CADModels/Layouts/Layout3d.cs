@@ -5,14 +5,13 @@ using BrameFen.CADModels.NamedObjectsDictionary;
 using BrameFen.CADModels.NamedObjectsDictionary.NodLayouts;
 using BrameFen.CADModels.Layouts.Entities;
 using BrameFen.CADModels.Layouts.Layout3ds;
-using BrameFen.SewageElements;
-using BrameFen.WindowModels;
+using CadPlugin.RenlaTro.SewageElements;
 using SharedUtilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace BrameFen.CADModels.Layouts
 {

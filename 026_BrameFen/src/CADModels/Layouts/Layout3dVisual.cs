@@ -6,13 +6,13 @@ using BrameFen.CADModels.Layouts.Layouts3dVisuals;
 using BrameFen.CADModels.NamedObjectsDictionary;
 using BrameFen.CADModels.NamedObjectsDictionary.LayoutSettingsDics;
 using BrameFen.CADModels.NamedObjectsDictionary.NodLayouts;
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.SewageElements;
 using SharedUtilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen.CADModels.Layouts
 {

@@ -1,17 +1,13 @@
 using MyLog;
 using BrameFen.CADModels.Layouts.Entities;
-using BrameFen.CADModels.Layouts.Layouts2dF;
-using BrameFen.CADModels.Layouts.Layouts2dU;
-using BrameFen.CADModels.Layouts.Layouts3dSimple;
 using BrameFen.CADModels.Layouts.Layouts3dVisuals;
-using BrameFen.CADModels.Layouts.Layouts123;
 using BrameFen.CADModels.NamedObjectsDictionary;
-using BrameFen.Networks;
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.Networks;
+using CadPlugin.RenlaTro.SewageElements;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
 using MyExceptions = MyLog.Exceptions;
 
 namespace BrameFen.CADModels.Layouts

@@ -1,6 +1,6 @@
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.SewageElements;
 using SewageUtilities.Helpers;
-using ZwSoft.ZwCAD.Colors;
+using Autodesk.AutoCAD.Colors;
 
 namespace BrameFen.CADModels.Layouts
 {
@@ -38,7 +38,7 @@ namespace BrameFen.CADModels.Layouts
             if (Settings.ColorSource == SewageColorSource.Custom || shaft == null)
                 return Settings.Colors.ShaftColor;
 
-            var c = ZwSoft.ZwCAD.Colors.Color.FromColor(System.Drawing.Color.Black);
+            var c = Autodesk.AutoCAD.Colors.Color.FromColor(System.Drawing.Color.Black);
             return c;
         }
     }

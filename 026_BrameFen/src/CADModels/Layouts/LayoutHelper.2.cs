@@ -1,8 +1,8 @@
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.SewageElements;
 using CadPlugin.Common;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.ApplicationServices;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.ApplicationServices;
 
 namespace BrameFen.CADModels.Layouts
 {

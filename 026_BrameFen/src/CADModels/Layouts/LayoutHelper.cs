@@ -1,17 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Colors;
 using CadPlugin.Common;
-using ZwSoft.ZwCAD.Runtime;
+using Autodesk.AutoCAD.Runtime;
 
 
 using BrameFen.CADModels.Layouts.Entities;
 using BrameFen.CADModels.Layouts.Layout2ds;
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.SewageElements;
 using MyLog;
 
 namespace BrameFen.CADModels.Layouts

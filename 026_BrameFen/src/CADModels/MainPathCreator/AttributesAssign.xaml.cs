@@ -1,4 +1,4 @@
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.SewageElements;
 using System.Windows;
 using System.Windows.Controls;
 

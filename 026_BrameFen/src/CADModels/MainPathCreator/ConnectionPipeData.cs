@@ -1,5 +1,5 @@
-using BrameFen.Networks.NetworkItems;
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.Networks.NetworkItems;
+using CadPlugin.RenlaTro.SewageElements;
 
 namespace BrameFen.CADModels.MainPathCreator
 {

@@ -1,15 +1,14 @@
 using CadPlugin.Common;
 using MyUtilities.Geometry.XYZSpace;
-using BrameFen.Networks;
-using BrameFen.Networks.NetworkItems;
-using BrameFen.SewageElements;
-using Plugin.Core.Common;
+using CadPlugin.RenlaTro.Networks;
+using CadPlugin.RenlaTro.Networks.NetworkItems;
+using CadPlugin.RenlaTro.SewageElements;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen.CADModels.MainPathCreator
 {
@@ -27,8 +26,8 @@ namespace BrameFen.CADModels.MainPathCreator
 		{
 			get;
 		}
-		ZwSoft.ZwCAD.ApplicationServices.Document doc;
-		public MainPathMultiplePoints( ZwSoft.ZwCAD.ApplicationServices.Document doc )
+		Autodesk.AutoCAD.ApplicationServices.Document doc;
+		public MainPathMultiplePoints( Autodesk.AutoCAD.ApplicationServices.Document doc )
 		{
 			this.doc = doc;
 		}
@@ -127,14 +126,14 @@ namespace BrameFen.CADModels.MainPathCreator
 
 			PromptEntityResult result = doc.Editor.GetEntitySafe( options );
 
-			if( result.Status == ZwSoft.ZwCAD.EditorInput.PromptStatus.OK )
+			if( result.Status == Autodesk.AutoCAD.EditorInput.PromptStatus.OK )
 			{
 				Database db = doc.Database;
 
 				using( Transaction tr = db.TransactionManager.StartTransaction() )
 				{
-					BlockTable table = tr.GetObject( db.BlockTableId, ZwSoft.ZwCAD.DatabaseServices.OpenMode.ForRead ) as BlockTable;
-					BlockTableRecord space = tr.GetObject( table[ BlockTableRecord.ModelSpace ], ZwSoft.ZwCAD.DatabaseServices.OpenMode.ForWrite ) as BlockTableRecord;
+					BlockTable table = tr.GetObject( db.BlockTableId, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead ) as BlockTable;
+					BlockTableRecord space = tr.GetObject( table[ BlockTableRecord.ModelSpace ], Autodesk.AutoCAD.DatabaseServices.OpenMode.ForWrite ) as BlockTableRecord;
 
 					Polyline3d line = tr.GetObjectRead<Polyline3d>( result.ObjectId );
 

@@ -1,13 +1,14 @@
+using CadPlugin.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using MyLog;
 using KSopt.Exceptions;
-using BrameFen.Networks;
+using CadPlugin.RenlaTro.Networks;
 using BrameFen.CADModels.NamedObjectsDictionary.SewageNetworkNods;
-using BrameFen.SewageElements;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
+using CadPlugin.RenlaTro.SewageElements;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary
 {

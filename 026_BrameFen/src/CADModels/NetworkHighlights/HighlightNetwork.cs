@@ -2,21 +2,21 @@ using SharedUtilities.GlobalDependencyInjection;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
 using DrawUtilities.Common.Serialization.Entities;
 using DrawUtilities;
 using System.Windows;
 using MyUtilities.Geometry;
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.SewageElements;
 using System.Drawing;
-using ZwSoft.ZwCAD.Colors;
-using BrameFen.Networks.Layouts;
+using Autodesk.AutoCAD.Colors;
+using CadPlugin.RenlaTro.Networks.Layouts;
 
-using CadColor = ZwSoft.ZwCAD.Colors.Color;
-using CadPoint3d = ZwSoft.ZwCAD.Geometry.Point3d;
-using CadPoint3D = ZwSoft.ZwCAD.Geometry.Point3d;
+using CadColor = Autodesk.AutoCAD.Colors.Color;
+using CadPoint3d = Autodesk.AutoCAD.Geometry.Point3d;
+using CadPoint3D = Autodesk.AutoCAD.Geometry.Point3d;
 
 using CadPlugin.Common;
 

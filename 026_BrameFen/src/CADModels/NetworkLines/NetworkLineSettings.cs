@@ -1,7 +1,5 @@
-using MyApplication;
-using BrameFen.Connections;
-using BrameFen.Networks;
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.Networks;
+using CadPlugin.RenlaTro.SewageElements;
 using SewageUtilities.ExtensionMethods;
 using System.ComponentModel;
 

@@ -1,12 +1,13 @@
-using BrameFen.Networks;
+using CadPlugin.Common;
+using CadPlugin.RenlaTro.Networks;
 using SewageUtilities.ProgramSettings;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Threading;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen.CADModels.NetworkLines
 {
@@ -55,8 +56,8 @@ namespace BrameFen.CADModels.NetworkLines
             foreach (var currentShaft in shaftList)
             {                
                 //SMP                
-                var prevPipe = network.GetPrevious(currentShaft) as BrameFen.SewageElements.Pipe;
-                var nextPipe = network.GetNext(currentShaft) as BrameFen.SewageElements.Pipe;
+                var prevPipe = network.GetPrevious(currentShaft) as CadPlugin.RenlaTro.SewageElements.Pipe;
+                var nextPipe = network.GetNext(currentShaft) as CadPlugin.RenlaTro.SewageElements.Pipe;
                 
                 if (settings.IsDrawnSMP)
                 {

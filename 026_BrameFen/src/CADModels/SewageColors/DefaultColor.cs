@@ -1,4 +1,4 @@
-using ZwSoft.ZwCAD.Colors;
+using Autodesk.AutoCAD.Colors;
 
 namespace BrameFen.CADModels.SewageColors
 {

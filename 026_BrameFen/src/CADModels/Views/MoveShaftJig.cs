@@ -1,11 +1,11 @@
 using CadPlugin.Common.CAD;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.GraphicsInterface;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.GraphicsInterface;
 using System.Drawing;
-using ZwSoft.ZwCAD.Runtime;
+using Autodesk.AutoCAD.Runtime;
 
 namespace BrameFen.CADModels.Views
 {
@@ -35,7 +35,7 @@ namespace BrameFen.CADModels.Views
             using (TransactionWrapper tw = doc.StartTransaction())
             {
                 Circle circle = tw.CreateEntity<Circle>();
-                circle.Color = ZwSoft.ZwCAD.Colors.Color.FromColor(System.Drawing.Color.Red);
+                circle.Color = Autodesk.AutoCAD.Colors.Color.FromColor(System.Drawing.Color.Red);
                 circle.Center = startPosition;
                 // Drawn 10% larger than the shaft so it stays visible around the shaft outline.
                 circle.Diameter = shaftDiameter * 1.1;

@@ -1,12 +1,12 @@
 using CadPlugin.Common.CAD;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.GraphicsInterface;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.GraphicsInterface;
 using MyUtilities.Extensions;
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.SewageElements;
 using CADGraphics;
 using MyUtilities.Geometry;
-using Point3d = ZwSoft.ZwCAD.Geometry.Point3d;
-using Vector3d = ZwSoft.ZwCAD.Geometry.Vector3d;
+using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
+using Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
 
 namespace BrameFen.CADModels.Views
 {

@@ -1,9 +1,9 @@
 using CADGraphics;
 using CadPlugin.Common.CAD;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.GraphicsInterface;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.GraphicsInterface;
 using MyUtilities.Extensions;
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.SewageElements;
 
 
 namespace BrameFen.CADModels.Views

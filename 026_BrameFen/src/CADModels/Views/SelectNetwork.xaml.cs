@@ -7,7 +7,7 @@ using BrameFen.CADModels.NetworkHighlights;
 using BrameFen.CADModels.Views;
 using System.Windows.Controls;
 using System.Windows;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace BrameFen.CADModels.Views
 {

@@ -4,11 +4,11 @@ using BrameFen.CADModels.AxisSettings;
 using SharedUtilities;
 using System.Linq;
 using System.Text;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.DatabaseServices;
 using System.Drawing;
-using Color = ZwSoft.ZwCAD.Colors.Color;
+using Color = Autodesk.AutoCAD.Colors.Color;
 using System.Windows.Input;
 
 namespace BrameFen.Views.AxisSelectionModels
@@ -62,7 +62,7 @@ namespace BrameFen.Views.AxisSelectionModels
                     Polyline3d p = tr.CreateEntity<Polyline3d>();
 
                     p.AddPoints(points.ToArray());
-                    p.LineWeight = ZwSoft.ZwCAD.DatabaseServices.LineWeight.LineWeight020;
+                    p.LineWeight = Autodesk.AutoCAD.DatabaseServices.LineWeight.LineWeight020;
                     p.Color = Color.FromColor(System.Drawing.Color.Red);
                     
                     axisPlId = p.Id;

@@ -1,5 +1,4 @@
 using MyUtilities.Geometry;
-using MyUtilities.Primitives;
 
 namespace CadPlugin.RenlaTro.Views.ConnectionPositionsViews {
   /// <summary>

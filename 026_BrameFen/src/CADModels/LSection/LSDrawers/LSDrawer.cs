@@ -5,17 +5,17 @@ using BrameFen.CADModels.CADHelpers;
 using BrameFen.CADModels.LSection.Interfaces;
 using BrameFen.CADModels.LSection.Visuals;
 using BrameFen.CADModels.NamedObjectsDictionary.LSRows;
-using BrameFen.Calculations.Connections;
-using BrameFen.Networks;
-using BrameFen.Networks.NetworkItems;
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.Calculations.Connections;
+using CadPlugin.RenlaTro.Networks;
+using CadPlugin.RenlaTro.Networks.NetworkItems;
+using CadPlugin.RenlaTro.SewageElements;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.Runtime;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
 
 namespace BrameFen.CADModels.LSection.LSDrawers
 {
@@ -57,7 +57,7 @@ namespace BrameFen.CADModels.LSection.LSDrawers
         /// Removes the stored row entities of the network, then erases every given LS. Afterwards
         /// the last LS in allLS stays active.
         /// </summary>
-        public void DeleteLS(ZwSoft.ZwCAD.ApplicationServices.Document doc, C123InteropWrapper.COM123CADWrapper ls, SewageNetwork network, params LSManager.SingleLS[] allLS)
+        public void DeleteLS(Autodesk.AutoCAD.ApplicationServices.Document doc, C123InteropWrapper.COM123CADWrapper ls, SewageNetwork network, params LSManager.SingleLS[] allLS)
         {
             LSRowEntitiesNod.DeleteAllEntities(doc, network);
             foreach (LSManager.SingleLS entity in allLS)
@@ -72,7 +72,7 @@ namespace BrameFen.CADModels.LSection.LSDrawers
         /// first, so the redraw does not duplicate them. The LS that was active before the call is
         /// restored at the end.
         /// </summary>
-        public void RefreshLS(ZwSoft.ZwCAD.ApplicationServices.Document doc, C123InteropWrapper.COM123CADWrapper ls, SewageNetwork network, IEnumerable<LSManager.SingleLS> networkAllLS)
+        public void RefreshLS(Autodesk.AutoCAD.ApplicationServices.Document doc, C123InteropWrapper.COM123CADWrapper ls, SewageNetwork network, IEnumerable<LSManager.SingleLS> networkAllLS)
         {
             // Runs before the empty check, so an empty list still clears the old row entities.
             LSRowEntitiesNod.DeleteAllEntities(doc, network);

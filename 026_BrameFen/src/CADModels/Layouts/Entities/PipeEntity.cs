@@ -1,4 +1,4 @@
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace BrameFen.CADModels.Layouts.Entities
 {
@@ -24,13 +24,13 @@ namespace BrameFen.CADModels.Layouts.Entities
             this.Helper = helper;
         }
 
-        public abstract void Refresh(SewageElements.Pipe p);
+        public abstract void Refresh(CadPlugin.RenlaTro.SewageElements.Pipe p);
         /// <summary>
         /// oldMode lets a subclass tell which entities the previous mode drew before it switches to
         /// DrawMode.
         /// </summary>
-        public abstract void UpdatePipeDrawMode(PipeDrawMode oldMode, SewageElements.Pipe p);
-        public abstract void RefreshColors(SewageElements.Pipe p);
+        public abstract void UpdatePipeDrawMode(PipeDrawMode oldMode, CadPlugin.RenlaTro.SewageElements.Pipe p);
+        public abstract void RefreshColors(CadPlugin.RenlaTro.SewageElements.Pipe p);
         public abstract void DeleteFromDrawing();
         public abstract ElementEntities GetEntities(int id);
     }

@@ -1,4 +1,4 @@
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace BrameFen.CADModels.Layouts.Entities
 {
@@ -16,8 +16,8 @@ namespace BrameFen.CADModels.Layouts.Entities
             this.Helper = helper;
         }
 
-        public abstract void Refresh(SewageElements.Shaft s);
-        public abstract void RefreshColors(SewageElements.Shaft s);
+        public abstract void Refresh(CadPlugin.RenlaTro.SewageElements.Shaft s);
+        public abstract void RefreshColors(CadPlugin.RenlaTro.SewageElements.Shaft s);
         public abstract void DeleteFromDrawing();
         /// <summary>
         /// Lists the CAD object ids that make up this shaft in the drawing.

@@ -4,11 +4,11 @@ using CadPlugin.Entities;
 using SewageCommands.CommonInterpolation;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.ApplicationServices;
+using Autodesk.AutoCAD.ApplicationServices;
 using MyUtilities.Extensions;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen.CADModels.Layouts.Layout2ds
 {
@@ -64,12 +64,12 @@ namespace BrameFen.CADModels.Layouts.Layout2ds
 		/// Rebuilds all three polylines from the pipe segments. The pipe must have at least one
 		/// segment, or lastSegment stays null and the closing vertex throws.
 		/// </summary>
-		void refresh(Polyline plLeft, Polyline plRight, Polyline plMiddle, SewageElements.Pipe p)
+		void refresh(Polyline plLeft, Polyline plRight, Polyline plMiddle, CadPlugin.RenlaTro.SewageElements.Pipe p)
 		{
 			List<PolylineVertex<Point2d>> middleVertexes = new List<PolylineVertex<Point2d>>();
-			SewageElements.PipeSegment lastSegment = null;
+			CadPlugin.RenlaTro.SewageElements.PipeSegment lastSegment = null;
 
-			foreach (SewageElements.PipeSegment segment in p.Segments)
+			foreach (CadPlugin.RenlaTro.SewageElements.PipeSegment segment in p.Segments)
 			{
 				// Each segment adds its start with its own bulge, so n segments give n+1 vertices.
 				middleVertexes.Add(new PolylineVertex<Point2d>(CADGraphicsConverter.ToCADPoint(segment.Start).GetAs2d(), segment.Bulge));
@@ -146,7 +146,7 @@ namespace BrameFen.CADModels.Layouts.Layout2ds
 			plRight.ReplacePoints(middleVertexes.ToArray());
 		}
 
-		public void Update(SewageElements.Pipe pipe)
+		public void Update(CadPlugin.RenlaTro.SewageElements.Pipe pipe)
 		{
 			// The single-line modes and None belong to the single-line view, so any double drawing
 			// is removed.
@@ -199,7 +199,7 @@ namespace BrameFen.CADModels.Layouts.Layout2ds
 			}
 		}
 
-		public void RefreshColor(SewageElements.Pipe pipe)
+		public void RefreshColor(CadPlugin.RenlaTro.SewageElements.Pipe pipe)
 		{
             if (IsDrawn == false)
             {
@@ -219,7 +219,7 @@ namespace BrameFen.CADModels.Layouts.Layout2ds
 			}
 		}
 
-		public void Update(PipeDrawMode drawMode, SewageElements.Pipe p)
+		public void Update(PipeDrawMode drawMode, CadPlugin.RenlaTro.SewageElements.Pipe p)
 		{
 			DrawMode = drawMode;
 			Update(p);

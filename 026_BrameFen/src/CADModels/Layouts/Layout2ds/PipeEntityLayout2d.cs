@@ -1,10 +1,10 @@
 using CadPlugin;
 using CadPlugin.Common;
 using CadPlugin.Entities;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Extensions;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Extensions;
+using Autodesk.AutoCAD.Geometry;
 using BrameFen.CADModels.Layouts.Entities;
 
 namespace BrameFen.CADModels.Layouts.Layout2ds
@@ -35,7 +35,7 @@ namespace BrameFen.CADModels.Layouts.Layout2ds
             DoublePipe = doublePipe;
         }
 
-        public override void Refresh(SewageElements.Pipe p)
+        public override void Refresh(CadPlugin.RenlaTro.SewageElements.Pipe p)
         {
 
             if (SinglePipe == null)
@@ -54,7 +54,7 @@ namespace BrameFen.CADModels.Layouts.Layout2ds
             DoublePipe.Update(DrawMode, p);
         }
 
-        public override void RefreshColors(SewageElements.Pipe pipe)
+        public override void RefreshColors(CadPlugin.RenlaTro.SewageElements.Pipe pipe)
         {
             SinglePipe?.RefreshColor(pipe);
             DoublePipe?.RefreshColor(pipe);
@@ -63,7 +63,7 @@ namespace BrameFen.CADModels.Layouts.Layout2ds
         /// <summary>
         /// The old mode is not needed, since each drawing decides from the new DrawMode alone.
         /// </summary>
-        public override void UpdatePipeDrawMode(PipeDrawMode oldMode, SewageElements.Pipe p)
+        public override void UpdatePipeDrawMode(PipeDrawMode oldMode, CadPlugin.RenlaTro.SewageElements.Pipe p)
         {
             Refresh(p);
         }

@@ -2,10 +2,10 @@ using CADGraphicsConverter = SewageCommands.Commands.Layouts.CADGraphicsConverte
 using System.Collections.Generic;
 using CadPlugin.Common;
 using BrameFen.CADModels.Layouts.Entities;
-using BrameFen.SewageElements;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.Geometry;
+using CadPlugin.RenlaTro.SewageElements;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Geometry;
 
 
 

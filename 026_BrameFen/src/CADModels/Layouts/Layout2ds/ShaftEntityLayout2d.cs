@@ -1,9 +1,9 @@
 using CADGraphicsConverter = SewageCommands.Commands.Layouts.CADGraphicsConverter;
 using System;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 using BrameFen.CADModels.Layouts.Entities;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.ApplicationServices;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.ApplicationServices;
 
 namespace BrameFen.CADModels.Layouts.Layout2ds
 {
@@ -49,7 +49,7 @@ namespace BrameFen.CADModels.Layouts.Layout2ds
             this.CircleDMP = ObjectId.Null;
         }
 
-        private void refresh(Circle cSmp, Circle cDmp, SewageElements.Shaft sh)
+        private void refresh(Circle cSmp, Circle cDmp, CadPlugin.RenlaTro.SewageElements.Shaft sh)
         {
             if (sh == null) return;
 
@@ -70,12 +70,12 @@ namespace BrameFen.CADModels.Layouts.Layout2ds
             cDmp.Diameter = sh.DiameterCover;
         }
 
-        public override void Refresh(SewageElements.Shaft sh)
+        public override void Refresh(CadPlugin.RenlaTro.SewageElements.Shaft sh)
         {
             return;
         }
 
-        public override void RefreshColors(SewageElements.Shaft s)
+        public override void RefreshColors(CadPlugin.RenlaTro.SewageElements.Shaft s)
         {
             if (!IsDrawn) return;
             using (var tw = Helper.Doc.StartTransaction())

@@ -1,14 +1,14 @@
 namespace BrameFen.CADModels.Layouts.Layout3ds
 {
     using CadPlugin.Common;
-    using BrameFen.SewageElements;
+    using CadPlugin.RenlaTro.SewageElements;
     using System.Collections.Generic;
     using System.Linq;
-    using ZwSoft.ZwCAD.ApplicationServices;
-    using ZwSoft.ZwCAD.DatabaseServices;
-    using ZwSoft.ZwCAD.Geometry;
+    using Autodesk.AutoCAD.ApplicationServices;
+    using Autodesk.AutoCAD.DatabaseServices;
+    using Autodesk.AutoCAD.Geometry;
     using BrameFen.CADModels.Layouts.Entities;
-    using Point2d = ZwSoft.ZwCAD.Geometry.Point2d;
+    using Point2d = Autodesk.AutoCAD.Geometry.Point2d;
 
     /// <summary>
     /// Draws a pipe as three 3D polylines: a centre line and left and right borders offset by the

@@ -1,11 +1,11 @@
 using CadPlugin;
 using MyUtilities.Extensions;
 using System;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.Colors;
-using BrameFen.SewageElements;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Colors;
+using CadPlugin.RenlaTro.SewageElements;
 using BrameFen.CADModels.Layouts.Entities;
 
 namespace BrameFen.CADModels.Layouts.Layout3ds

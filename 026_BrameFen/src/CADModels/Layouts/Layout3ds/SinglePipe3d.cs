@@ -5,9 +5,9 @@ using MyUtilities.Extensions;
 using SewageCommands.CommonInterpolation;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen.CADModels.Layouts.Layout3ds
 {
@@ -46,12 +46,12 @@ namespace BrameFen.CADModels.Layouts.Layout3ds
 			Polyline3d = ObjectId.Null;
 		}
 
-		void refresh(Polyline3d pl, SewageElements.Pipe p, Transaction tr)
+		void refresh(Polyline3d pl, CadPlugin.RenlaTro.SewageElements.Pipe p, Transaction tr)
 		{
 			var l = new List<Point3d>();
-			SewageElements.PipeSegment lastSegment = null;
+			CadPlugin.RenlaTro.SewageElements.PipeSegment lastSegment = null;
 
-            foreach (SewageElements.PipeSegment s in p.Segments)
+            foreach (CadPlugin.RenlaTro.SewageElements.PipeSegment s in p.Segments)
             {
                 // An arc is sampled into 3D points, with Z interpolated between the segment ends.
                 // The last two samples are dropped, leaving the following point to close the arc.
@@ -87,7 +87,7 @@ namespace BrameFen.CADModels.Layouts.Layout3ds
 			pl.ReplacePoints(tr, l.ToArray());
 		}
 
-		public void Update(SewageElements.Pipe pipe)
+		public void Update(CadPlugin.RenlaTro.SewageElements.Pipe pipe)
 		{
 			switch (DrawMode)
 			{
@@ -126,7 +126,7 @@ namespace BrameFen.CADModels.Layouts.Layout3ds
 			}
 		}
 
-		public void RefreshColor(SewageElements.Pipe pipe)
+		public void RefreshColor(CadPlugin.RenlaTro.SewageElements.Pipe pipe)
 		{
             if (IsDrawn == false)
             {
@@ -142,7 +142,7 @@ namespace BrameFen.CADModels.Layouts.Layout3ds
 			}
 		}
 
-		public void Update(PipeDrawMode drawMode, SewageElements.Pipe p)
+		public void Update(PipeDrawMode drawMode, CadPlugin.RenlaTro.SewageElements.Pipe p)
 		{
 			DrawMode = drawMode;
 			Update(p);

@@ -1,13 +1,13 @@
 namespace BrameFen.CADModels.Layouts.LayoutDINs
 {
     using CadPlugin.Common;
-    using BrameFen.SewageElements;
+    using CadPlugin.RenlaTro.SewageElements;
     using MyUtilities.Geometry;
     using BrameFen.Extensions;
     using System.Collections.Generic;
     using System.Linq;
-    using ZwSoft.ZwCAD.ApplicationServices;
-    using ZwSoft.ZwCAD.DatabaseServices;
+    using Autodesk.AutoCAD.ApplicationServices;
+    using Autodesk.AutoCAD.DatabaseServices;
     using SewageUtilities.Pipes.PipeCreate;
     using SewageUtilities.Pipes.PipeCreaters;
     using SewageUtilities.Pipes;

@@ -1,13 +1,13 @@
 namespace BrameFen.CADModels.Layouts.LayoutDINs
 {
     using CadPlugin.Common;
-    using BrameFen.SewageElements;
+    using CadPlugin.RenlaTro.SewageElements;
     using MyUtilities.Geometry;
-    using ZwSoft.ZwCAD.DatabaseServices;
-    using curPoint = ZwSoft.ZwCAD.DatabaseServices.CADPointExtensions;
+    using Autodesk.AutoCAD.DatabaseServices;
+    using curPoint = Autodesk.AutoCAD.DatabaseServices.CADPointExtensions;
     using BrameFen.CADModels.DeLima;
     using BrameFen.Extensions;
-    using ZwSoft.ZwCAD.Colors;
+    using Autodesk.AutoCAD.Colors;
     using SewageUtilities.Shafts.ShaftCreaters;
     using BrameFen.CADModels.Layouts.Entities;
 

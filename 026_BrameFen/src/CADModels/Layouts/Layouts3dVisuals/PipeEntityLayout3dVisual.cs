@@ -3,9 +3,9 @@ using SewageUtilities.Geometry;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen.CADModels.Layouts.Layouts3dVisuals
 {
@@ -49,7 +49,7 @@ namespace BrameFen.CADModels.Layouts.Layouts3dVisuals
         /// rebuild rolls back the erase. The entity data is written only after commit, once the new
         /// ObjectId exists in the database.
         /// </summary>
-        public override void Refresh(SewageElements.Pipe pipe)
+        public override void Refresh(CadPlugin.RenlaTro.SewageElements.Pipe pipe)
         {
             using (var tr = Helper.Doc.StartTransaction())
             {
@@ -78,10 +78,10 @@ namespace BrameFen.CADModels.Layouts.Layouts3dVisuals
         /// the pipe's axis instead of its invert. An empty Segments collection fails on
         /// lastSegment.
         /// </summary>
-        private static void Draw3dPipeUsingInterpolation(SewageElements.Pipe pipe, TransactionWrapper tr, Solid3d solid)
+        private static void Draw3dPipeUsingInterpolation(CadPlugin.RenlaTro.SewageElements.Pipe pipe, TransactionWrapper tr, Solid3d solid)
         {
             var verts = new List<Point3d>();
-            SewageElements.PipeSegment lastSegment = null;
+            CadPlugin.RenlaTro.SewageElements.PipeSegment lastSegment = null;
             foreach (var item in pipe.Segments)
             {
 
@@ -113,10 +113,10 @@ namespace BrameFen.CADModels.Layouts.Layouts3dVisuals
         /// The same path building as the interpolation variant, but with a coarser step of 0.5,
         /// because a spline smooths between the points.
         /// </summary>
-        private static void Draw3dPipeUsingSPline(SewageElements.Pipe pipe, TransactionWrapper tr, Solid3d solid)
+        private static void Draw3dPipeUsingSPline(CadPlugin.RenlaTro.SewageElements.Pipe pipe, TransactionWrapper tr, Solid3d solid)
         {
             var verts = new List<Point3d>();
-            SewageElements.PipeSegment lastSegment = null;
+            CadPlugin.RenlaTro.SewageElements.PipeSegment lastSegment = null;
             foreach (var item in pipe.Segments)
             {
 
@@ -147,11 +147,11 @@ namespace BrameFen.CADModels.Layouts.Layouts3dVisuals
         /// Each segment contributes its start point and bulge, and the closing vertex gets bulge 0.
         /// Pipe.Segments must be non-empty.
         /// </summary>
-        private Solid3d Draw3dPipeUsingHelix(SewageElements.Pipe pipe, TransactionWrapper tr)
+        private Solid3d Draw3dPipeUsingHelix(CadPlugin.RenlaTro.SewageElements.Pipe pipe, TransactionWrapper tr)
         {
             IEnumerable<Solid3d> segments;
 
-            SewageElements.PipeSegment lastSegment = null;
+            CadPlugin.RenlaTro.SewageElements.PipeSegment lastSegment = null;
 
             List<SewageUtilities.Geometry.Pipe3dVisualDrawer.PipeVertex> helixPoints = new List<Pipe3dVisualDrawer.PipeVertex>();
             foreach (var item in pipe.Segments)
@@ -207,7 +207,7 @@ namespace BrameFen.CADModels.Layouts.Layouts3dVisuals
         }
 
 
-        public override void RefreshColors(SewageElements.Pipe pipe)
+        public override void RefreshColors(CadPlugin.RenlaTro.SewageElements.Pipe pipe)
         {
             if (!IsDrawn)
                 return;
@@ -224,7 +224,7 @@ namespace BrameFen.CADModels.Layouts.Layouts3dVisuals
         /// <summary>
         /// The new mode is not used. The solid is rebuilt from the pipe's current parameters.
         /// </summary>
-        public override void UpdatePipeDrawMode(PipeDrawMode newMode, SewageElements.Pipe p)
+        public override void UpdatePipeDrawMode(PipeDrawMode newMode, CadPlugin.RenlaTro.SewageElements.Pipe p)
         {
             Refresh(p);
         }

@@ -1,19 +1,19 @@
 namespace BrameFen.CADModels.Layouts.Layouts3dVisuals
 {
     using CadPlugin.Common;
-    using BrameFen.SewageElements;
+    using CadPlugin.RenlaTro.SewageElements;
     using MyUtilities.Geometry;
     using System.Diagnostics;
-    using ZwSoft.ZwCAD.DatabaseServices;
-    using ZwSoft.ZwCAD.Geometry;
-    using curPoint = ZwSoft.ZwCAD.DatabaseServices.CADPointExtensions;
+    using Autodesk.AutoCAD.DatabaseServices;
+    using Autodesk.AutoCAD.Geometry;
+    using curPoint = Autodesk.AutoCAD.DatabaseServices.CADPointExtensions;
     using MyLog;
     using System;
     using System.Collections.Generic;
     using BrameFen.CADModels.Layouts.Entities;
-    using ZwSoft.ZwCAD.ApplicationServices;
-    using Point3d = ZwSoft.ZwCAD.Geometry.Point3d;
-    using Vector3d = ZwSoft.ZwCAD.Geometry.Vector3d;
+    using Autodesk.AutoCAD.ApplicationServices;
+    using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
+    using Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
 
     /// <summary>
     /// Draws a shaft as one 3D solid: a cylinder from the top point down to where the cone starts,

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.Runtime;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
 
 namespace BrameFen.CADModels.MainPathCreator.PathFromBlocks
 {
@@ -16,7 +16,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathFromBlocks
 		private Document doc;
 		private AttributesAssignModel attributesAssign;
 
-        public IEnumerable<BrameFen.SewageElements.SewageElement> MainElements { get; private set; }
+        public IEnumerable<CadPlugin.RenlaTro.SewageElements.SewageElement> MainElements { get; private set; }
         public IEnumerable<string> MainElementNames { get; private set; }
 
         /// <summary>
@@ -151,12 +151,12 @@ namespace BrameFen.CADModels.MainPathCreator.PathFromBlocks
 
             SewageElementPropertiesAssigner assigner = new SewageElementPropertiesAssigner(attributesAssign);
 
-            var sewageElementsCollection = new List<BrameFen.SewageElements.SewageElement>();
+            var sewageElementsCollection = new List<CadPlugin.RenlaTro.SewageElements.SewageElement>();
 
             for (int i = 0; i < blocksCollection.Count; i++)
             {
                 var block = blocksCollection[i];
-                var shaft = new BrameFen.SewageElements.Shaft();
+                var shaft = new CadPlugin.RenlaTro.SewageElements.Shaft();
 
                 assigner.AssignShaft(block, shaft);
 
@@ -164,10 +164,10 @@ namespace BrameFen.CADModels.MainPathCreator.PathFromBlocks
                 // in the order shaft, pipe, shaft.
                 if (i > 0)
 				{
-					var pipe = new BrameFen.SewageElements.Pipe();
+					var pipe = new CadPlugin.RenlaTro.SewageElements.Pipe();
 					// The last element in the list is always the previous shaft, because each pipe
 					// is added before its end shaft.
-					assigner.AssignPipe((BrameFen.SewageElements.Shaft)sewageElementsCollection.Last(), shaft, pipe);
+					assigner.AssignPipe((CadPlugin.RenlaTro.SewageElements.Shaft)sewageElementsCollection.Last(), shaft, pipe);
 					sewageElementsCollection.Add(pipe);
 				}
 

@@ -1,8 +1,8 @@
 using MyUtilities.Extensions;
 using MyUtilities.Geometry;
-using BrameFen.SewageElements;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.DatabaseServices.Filters;
+using CadPlugin.RenlaTro.SewageElements;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices.Filters;
 
 namespace BrameFen.CADModels.MainPathCreator.PathFromBlocks
 {

@@ -3,29 +3,29 @@ using KSopt.Exceptions;
 using MyExceptions;
 using MyUtilities.Extensions;
 using MyUtilities.Geometry;
-using BrameFen.Calculations.Connections;
+using CadPlugin.RenlaTro.Calculations.Connections;
 using BrameFen.CADModels.MainPathCreator.PathWithArcs.LoadedPoints;
 using BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes;
 using BrameFen.CADModels.MainPathCreator.PathWithArcs.PointSelections;
-using BrameFen.Networks;
-using BrameFen.Networks.NetworkItems;
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.Networks;
+using CadPlugin.RenlaTro.Networks.NetworkItems;
+using CadPlugin.RenlaTro.SewageElements;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.Geometry;
-using Point3d = ZwSoft.ZwCAD.Geometry.Point3d;
-using Vector3d = ZwSoft.ZwCAD.Geometry.Vector3d;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
+using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
+using Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
 
 
 namespace BrameFen.CADModels.MainPathCreator.PathWithArcs
 {
     internal class MainPathWithArcs : ICreateMainPath
     {
-        ZwSoft.ZwCAD.ApplicationServices.Document doc { get; }
+        Autodesk.AutoCAD.ApplicationServices.Document doc { get; }
         private ObjectId MainPathPolyline3d { get; set; }
         public IEnumerable<SewageElement> MainElements { get; private set; }
 
@@ -51,7 +51,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs
 
 
 
-        public MainPathWithArcs(ZwSoft.ZwCAD.ApplicationServices.Document doc)
+        public MainPathWithArcs(Autodesk.AutoCAD.ApplicationServices.Document doc)
         {
             this.doc = doc;
         }

@@ -5,8 +5,8 @@ using BrameFen.CADModels.MainPathCreator.PathWithArcs.PointSelections;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen.CADModels.MainPathCreator.PathWithArcs
 {

@@ -1,7 +1,7 @@
 using BrameFen.CADModels.AxisSettings;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Runtime;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Runtime;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods
 {

@@ -1,10 +1,11 @@
+using CadPlugin.Common;
 using BrameFen.CADModels.SewageColors;
 using BrameFen.CADModels.Layouts;
 using System;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Runtime;
-using ZwSoft.ZwCAD.Colors;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Runtime;
+using Autodesk.AutoCAD.Colors;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods
 {

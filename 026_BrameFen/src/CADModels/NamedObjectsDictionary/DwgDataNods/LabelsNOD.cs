@@ -11,7 +11,7 @@ public class LabelsNOD : SectionNOD
 {
     public override string SectionName => "Labels";
 
-    public LabelsNOD(ZwSoft.ZwCAD.ApplicationServices.Document doc) : base(doc)
+    public LabelsNOD(Autodesk.AutoCAD.ApplicationServices.Document doc) : base(doc)
     {
     }
 

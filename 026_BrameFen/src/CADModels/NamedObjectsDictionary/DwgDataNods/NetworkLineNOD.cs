@@ -1,5 +1,5 @@
 using BrameFen.CADModels.NetworkLines;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods;
 
@@ -10,7 +10,7 @@ class NetworkLineNOD : SectionNOD
 {
     public override string SectionName => "NetworkLine";
 
-    public NetworkLineNOD(ZwSoft.ZwCAD.ApplicationServices.Document doc) : base(doc)
+    public NetworkLineNOD(Autodesk.AutoCAD.ApplicationServices.Document doc) : base(doc)
     {
     }
 

@@ -1,7 +1,7 @@
 using System;
 
 using BrameFen.CADModels.AttributeSettings;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods;
 
@@ -13,7 +13,7 @@ class ShaftAttributesNod : SectionNOD
 {
     public override string SectionName => "MainShaftAttributes";
 
-    public ShaftAttributesNod(ZwSoft.ZwCAD.ApplicationServices.Document doc) : base(doc)
+    public ShaftAttributesNod(Autodesk.AutoCAD.ApplicationServices.Document doc) : base(doc)
     {
     }
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
-using BrameFen.Networks;
+using Autodesk.AutoCAD.DatabaseServices;
+using CadPlugin.RenlaTro.Networks;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.LSRows
 {
@@ -14,7 +14,7 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.LSRows
         /// Replaces the record for this section row with the given entity ids, stored under root,
         /// "LSRows", network id, "LSData", keyed "LS-" plus the row id, for example "LS-3".
         /// </summary>
-        public static void SaveEntities(ZwSoft.ZwCAD.ApplicationServices.Document doc, SewageNetwork network, int lsId, 
+        public static void SaveEntities(Autodesk.AutoCAD.ApplicationServices.Document doc, SewageNetwork network, int lsId, 
             IEnumerable<ObjectId> entities)
         {
             var root = "C123KSOPT";
@@ -46,7 +46,7 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.LSRows
         /// Erases every entity listed under this network's section rows and then removes the row
         /// records; a missing dictionary is a no-op.
         /// </summary>
-        public static void DeleteAllEntities(ZwSoft.ZwCAD.ApplicationServices.Document doc, SewageNetwork network)
+        public static void DeleteAllEntities(Autodesk.AutoCAD.ApplicationServices.Document doc, SewageNetwork network)
         {
             var root = "C123KSOPT";
             var entry = LsEntry;

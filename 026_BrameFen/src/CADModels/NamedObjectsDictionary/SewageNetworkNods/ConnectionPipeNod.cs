@@ -2,10 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using MyLog;
 using KSopt.Exceptions;
-using BrameFen.Networks;
-using BrameFen.Networks.NetworkItems;
-using BrameFen.SewageElements;
-using ZwSoft.ZwCAD.DatabaseServices;
+using CadPlugin.RenlaTro.Networks;
+using CadPlugin.RenlaTro.Networks.NetworkItems;
+using CadPlugin.RenlaTro.SewageElements;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.SewageNetworkNods
 {

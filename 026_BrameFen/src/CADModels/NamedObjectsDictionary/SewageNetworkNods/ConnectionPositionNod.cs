@@ -1,5 +1,5 @@
-using BrameFen.Networks.NetworkItems;
-using ZwSoft.ZwCAD.DatabaseServices;
+using CadPlugin.RenlaTro.Networks.NetworkItems;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.SewageNetworkNods
 {

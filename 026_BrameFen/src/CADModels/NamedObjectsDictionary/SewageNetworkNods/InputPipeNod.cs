@@ -1,12 +1,12 @@
 using KSopt.Exceptions;
 using MyLog;
-using BrameFen.Networks;
-using BrameFen.Networks.NetworkItems;
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.Networks;
+using CadPlugin.RenlaTro.Networks.NetworkItems;
+using CadPlugin.RenlaTro.SewageElements;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.SewageNetworkNods
 {

@@ -1,11 +1,11 @@
 using CadPlugin.Sewage.Pipe3dProfiles;
 using Isybau2015.Isybau2015.ReferenceTableEnums;
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.SewageElements;
 using SewageUtilities.Pipes;
 using System.Collections.Generic;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.SewageNetworkNods
 {

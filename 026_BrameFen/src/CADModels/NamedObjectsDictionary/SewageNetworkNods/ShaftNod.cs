@@ -1,10 +1,10 @@
 using Isybau2015.Isybau2015.ReferenceTableEnums;
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.SewageElements;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.SewageNetworkNods
 {

@@ -1,6 +1,6 @@
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.SewageElements;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.SewageNetworkNods
 {

@@ -1,20 +1,14 @@
 using MyLog;
 using MyUtilities.Geometry;
 using BrameFen.CADModels.LSection;
-using BrameFen.CADModels.Shaft;
-using BrameFen.CADModels.ShaftCapping;
-using BrameFen.CADModels.ShaftInflowing;
-using BrameFen.CADModels.ShaftOutflowing;
 using BrameFen.CADModels.Views;
 using BrameFen.CADModels.Views.MainWindow.KSoptModels;
-using BrameFen.Rules.Q.Shafts;
-using BrameFen.Rules.QH.Collector;
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.SewageElements;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen.Views.KSoptModels.KsCommands
 {
@@ -178,9 +172,9 @@ namespace BrameFen.Views.KSoptModels.KsCommands
             Pipe p = (Pipe)helper.Model.MainElements.SelectedElement.Element;
             PipeStationJig js = new PipeStationJig(p,
                 CADGraphicsConverter.ToCADPoint(p.Start));
-            ZwSoft.ZwCAD.EditorInput.PromptResult pr = helper.Manager.CurrentDocument.Editor.Drag(js);
+            Autodesk.AutoCAD.EditorInput.PromptResult pr = helper.Manager.CurrentDocument.Editor.Drag(js);
 
-            if (pr.Status == ZwSoft.ZwCAD.EditorInput.PromptStatus.OK)
+            if (pr.Status == Autodesk.AutoCAD.EditorInput.PromptStatus.OK)
             {
                 int i = 0;
 
@@ -236,9 +230,9 @@ namespace BrameFen.Views.KSoptModels.KsCommands
             Pipe p = (Pipe)helper.Model.MainElements.SelectedElement.Element;
             PipeStationJig js = new PipeStationJig(p, CADGraphicsConverter.ToCADPoint(p.Start));
 
-            ZwSoft.ZwCAD.EditorInput.PromptResult pr = helper.Manager.CurrentDocument.Editor.Drag(js);
+            Autodesk.AutoCAD.EditorInput.PromptResult pr = helper.Manager.CurrentDocument.Editor.Drag(js);
 
-            if (pr.Status == ZwSoft.ZwCAD.EditorInput.PromptStatus.OK)
+            if (pr.Status == Autodesk.AutoCAD.EditorInput.PromptStatus.OK)
             {
                 p.InsertLHPPoint(js.PipeDistance2d);
 
@@ -257,11 +251,11 @@ namespace BrameFen.Views.KSoptModels.KsCommands
             Pipe p = (Pipe)helper.Model.MainElements.SelectedElement.Element;
             PipeLHPSelectionJig js = new PipeLHPSelectionJig(p, CADGraphicsConverter.ToCADPoint(p.Start));
 
-            ZwSoft.ZwCAD.EditorInput.PromptResult pr = helper.Manager.CurrentDocument.Editor.Drag(js);
+            Autodesk.AutoCAD.EditorInput.PromptResult pr = helper.Manager.CurrentDocument.Editor.Drag(js);
 
-            if (pr.Status == ZwSoft.ZwCAD.EditorInput.PromptStatus.OK)
+            if (pr.Status == Autodesk.AutoCAD.EditorInput.PromptStatus.OK)
             {
-                ZwSoft.ZwCAD.Geometry.Point3d lhp_point = js.SelectedLHPPoint;
+                Autodesk.AutoCAD.Geometry.Point3d lhp_point = js.SelectedLHPPoint;
 
                 Pipe pp = (Pipe)helper.Model.MainElements.SelectedElement.Element;
 
@@ -281,7 +275,7 @@ namespace BrameFen.Views.KSoptModels.KsCommands
                     CADGraphicsConverter.ToCADPoint(lhp_end), 
                     CADGraphicsConverter.ToCADPoint(lhp_select)))
                 {
-                    if (helper.Manager.CurrentDocument.Editor.Drag(mj).Status == ZwSoft.ZwCAD.EditorInput.PromptStatus.OK)
+                    if (helper.Manager.CurrentDocument.Editor.Drag(mj).Status == Autodesk.AutoCAD.EditorInput.PromptStatus.OK)
                     {
                         MyUtilities.Geometry.Point3d to = CADGraphicsConverter.FromCADPoint(mj.CurrentPosition);
                         helper.Controller.MovePipeLHP(helper.Network, pp, CADGraphicsConverter.FromCADPoint(lhp_point),
@@ -303,11 +297,11 @@ namespace BrameFen.Views.KSoptModels.KsCommands
             Pipe p = (Pipe)helper.Model.MainElements.SelectedElement.Element;
             PipeLHPSelectionJig js = new PipeLHPSelectionJig(p, CADGraphicsConverter.ToCADPoint(p.Start));
 
-            ZwSoft.ZwCAD.EditorInput.PromptResult pr = helper.Manager.CurrentDocument.Editor.Drag(js);
+            Autodesk.AutoCAD.EditorInput.PromptResult pr = helper.Manager.CurrentDocument.Editor.Drag(js);
 
-            if (pr.Status == ZwSoft.ZwCAD.EditorInput.PromptStatus.OK)
+            if (pr.Status == Autodesk.AutoCAD.EditorInput.PromptStatus.OK)
             {
-                ZwSoft.ZwCAD.Geometry.Point3d lhp_point = js.SelectedLHPPoint;
+                Autodesk.AutoCAD.Geometry.Point3d lhp_point = js.SelectedLHPPoint;
 
                 Pipe pp = (Pipe)helper.Model.MainElements.SelectedElement.Element;
 

@@ -1,17 +1,12 @@
 using MyLog;
 using BrameFen.CADModels.LSection;
-using BrameFen.CADModels.Shaft;
-using BrameFen.CADModels.ShaftCapping;
-using BrameFen.CADModels.ShaftInflowing;
-using BrameFen.CADModels.ShaftOutflowing;
 using BrameFen.CADModels.Views;
 using BrameFen.CADModels.Views.MainWindow.KSoptModels;
-using BrameFen.Rules.Q.Shafts;
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.SewageElements;
 using System;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen.Views.KSoptModels.KsCommands
 {
@@ -121,7 +116,7 @@ namespace BrameFen.Views.KSoptModels.KsCommands
                 CADGraphicsConverter.ToCADPoint(mcs.CenterSMP),
                 CADGraphicsConverter.ToCADPoint(op.End)))
             {
-                if (helper.Manager.CurrentDocument.Editor.Drag(js).Status == ZwSoft.ZwCAD.EditorInput.PromptStatus.OK)
+                if (helper.Manager.CurrentDocument.Editor.Drag(js).Status == Autodesk.AutoCAD.EditorInput.PromptStatus.OK)
                 {
                     // The move is passed as the offset from the old centre to the dropped point,
                     // not as a new position.
@@ -166,7 +161,7 @@ namespace BrameFen.Views.KSoptModels.KsCommands
                 prev_i,
                 prev_o))
             {
-                if (helper.Manager.CurrentDocument.Editor.Drag(js).Status == ZwSoft.ZwCAD.EditorInput.PromptStatus.OK)
+                if (helper.Manager.CurrentDocument.Editor.Drag(js).Status == Autodesk.AutoCAD.EditorInput.PromptStatus.OK)
                 {
                     var new_pos = CADGraphicsConverter.FromCADPoint(js.CurrentPosition);
                     new_pos = new_pos.GetOnZ(ms.CenterSMP.Z);

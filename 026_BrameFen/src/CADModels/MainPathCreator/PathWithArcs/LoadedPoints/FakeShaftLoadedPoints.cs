@@ -1,4 +1,4 @@
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.LoadedPoints
 {

@@ -5,8 +5,8 @@ using System.Text;
 
 using BrameFen.CADModels.MainPathCreator.PathWithArcs.LoadedPoints;
 using BrameFen.CADModels.MainPathCreator.PathWithArcs.PointSelections;
-using ZwSoft.ZwCAD.Geometry;
-using T = ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
+using T = Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
 {

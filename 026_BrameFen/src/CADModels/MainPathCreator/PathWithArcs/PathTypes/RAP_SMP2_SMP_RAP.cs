@@ -1,20 +1,12 @@
-using RenlaTro.Path;
-using RenlaTro.Path.CADModel;
-using RenlaTro.Path.PathTypes;
 using BrameFen.CADModels.MainPathCreator.PathWithArcs.PointSelections;
-using RenlaTro.Path.PointSelections;
-using RenlaTroClassLibrary.MathExtensions;
 
-using RenlaTroClassLibrary.PipaUtility;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Geometry;
 using Exception = System.Exception;
 using InvalidOperationException = System.InvalidOperationException;
 using NotSupportedException = MyExceptions.NotSupportedException;
-using RenlaTro.ConsoleLogging;
-using RenlaTro.Path.LoadedPoints;
 using BrameFen.CADModels.MainPathCreator.PathWithArcs.LoadedPoints;
 using BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes;
 using BrameFen.CADModels.MainPathCreator.PathWithArcs;

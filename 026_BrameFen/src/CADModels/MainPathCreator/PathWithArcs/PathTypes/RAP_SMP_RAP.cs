@@ -1,4 +1,3 @@
-using CADWrappers;
 using KSopt.Exceptions;
 using MyExceptions;
 using BrameFen.CADModels.MainPathCreator.PathWithArcs.LoadedPoints;
@@ -6,8 +5,8 @@ using BrameFen.CADModels.MainPathCreator.PathWithArcs.PointSelections;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 using static BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes.PathTypeBase;
 
 namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes

@@ -1,14 +1,12 @@
 using KSopt.Exceptions;
 using BrameFen.CADModels.MainPathCreator.PathWithArcs.PointSelections;
 using MyExceptions;
-using Newtonsoft.Json;
-using BrameFen.CADModels.ElevationProfiles;
 using BrameFen.CADModels.MainPathCreator.PathWithArcs.LoadedPoints;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
 {

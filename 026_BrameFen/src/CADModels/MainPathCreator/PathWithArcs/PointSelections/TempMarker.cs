@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.Colors;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Colors;
 using CadPlugin.Common;
 using CadPlugin.Common.CAD;
 using MyUtilities.Geometry.ExtensionMethods;

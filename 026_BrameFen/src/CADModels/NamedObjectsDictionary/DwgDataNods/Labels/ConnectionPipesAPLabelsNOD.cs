@@ -3,7 +3,7 @@ using System.Linq;
 
 using BrameFen.CADModels.Labels;
 
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods.Labels;
 
@@ -16,7 +16,7 @@ public class ConnectionPipesAPLabelsNOD : SectionNOD
 
     private const string PipeSegmentsEntry = "Segments";
 
-    public ConnectionPipesAPLabelsNOD(ZwSoft.ZwCAD.ApplicationServices.Document doc) : base(doc)
+    public ConnectionPipesAPLabelsNOD(Autodesk.AutoCAD.ApplicationServices.Document doc) : base(doc)
     {
     }
 

@@ -3,7 +3,7 @@ using SewageUtilities.PipeLabels;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods.Labels
 {
@@ -17,7 +17,7 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods.Labels
 		public override string SectionName => "ConnectionPipeLabels";
 
 
-		public ConnectionPipesLabelsNOD(ZwSoft.ZwCAD.ApplicationServices.Document doc) : base(doc)
+		public ConnectionPipesLabelsNOD(Autodesk.AutoCAD.ApplicationServices.Document doc) : base(doc)
 		{
 		}
 

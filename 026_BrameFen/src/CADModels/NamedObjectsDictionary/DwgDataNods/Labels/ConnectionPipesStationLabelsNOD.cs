@@ -3,7 +3,7 @@ using System.Linq;
 
 using BrameFen.CADModels.Labels;
 
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods.Labels;
 
@@ -17,7 +17,7 @@ public class ConnectionPipesStationLabelsNOD : SectionNOD
 
     private const string PipeSegmentsEntry = "Segments";
 
-    public ConnectionPipesStationLabelsNOD(ZwSoft.ZwCAD.ApplicationServices.Document doc) : base(doc)
+    public ConnectionPipesStationLabelsNOD(Autodesk.AutoCAD.ApplicationServices.Document doc) : base(doc)
     {
     }
 

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 
 using BrameFen.CADModels.Labels;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Runtime;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Runtime;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods.Labels;
 
@@ -14,7 +14,7 @@ public class ConnectionStartShaftLabelsNOD : SectionNOD
 {
     public override string SectionName => "ConnectionStartShaftLabelsEntry";
 
-    public ConnectionStartShaftLabelsNOD(ZwSoft.ZwCAD.ApplicationServices.Document doc) : base(doc)
+    public ConnectionStartShaftLabelsNOD(Autodesk.AutoCAD.ApplicationServices.Document doc) : base(doc)
     {
     }
 

@@ -1,10 +1,11 @@
+using CadPlugin.Common;
 using MyLog;
 using BrameFen.CADModels.Labels;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods.Labels
 {
@@ -17,7 +18,7 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods.Labels
 
 		public override string SectionName => "KHNeuBlocks";
 
-		public KHNeuBlocksLabelsNOD(ZwSoft.ZwCAD.ApplicationServices.Document doc) : base(doc)
+		public KHNeuBlocksLabelsNOD(Autodesk.AutoCAD.ApplicationServices.Document doc) : base(doc)
 		{
 		}
 

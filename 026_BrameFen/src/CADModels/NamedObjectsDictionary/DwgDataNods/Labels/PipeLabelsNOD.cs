@@ -2,7 +2,7 @@ using BrameFen.CADModels.Labels;
 using SewageUtilities.PipeLabels;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods.Labels
 {
@@ -16,7 +16,7 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods.Labels
 		public override string SectionName => "PipeLabels";
 
 
-		public PipeLabelsNOD(ZwSoft.ZwCAD.ApplicationServices.Document doc) : base(doc)
+		public PipeLabelsNOD(Autodesk.AutoCAD.ApplicationServices.Document doc) : base(doc)
 		{
 		}
 

@@ -2,7 +2,7 @@ using BrameFen.CADModels.Labels;
 using SewageUtilities.PipeLabels;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods.Labels
 {
@@ -13,7 +13,7 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods.Labels
     {
 		public override string SectionName => "ShaftLabels";
 
-		public ShaftLabelsNOD(ZwSoft.ZwCAD.ApplicationServices.Document doc) : base(doc)
+		public ShaftLabelsNOD(Autodesk.AutoCAD.ApplicationServices.Document doc) : base(doc)
 		{
 		}
 

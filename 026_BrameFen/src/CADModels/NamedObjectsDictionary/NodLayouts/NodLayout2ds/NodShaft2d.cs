@@ -1,11 +1,12 @@
+using CadPlugin.Common;
 using System;
 using System.Collections.Generic;
 using BrameFen.CADModels.Layouts.Layout2ds;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.DatabaseServices.Filters;
-using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.Internal;
-using ZwSoft.ZwCAD.Runtime;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices.Filters;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Internal;
+using Autodesk.AutoCAD.Runtime;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.NodLayouts.NodLayout2ds
 {
@@ -15,10 +16,10 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.NodLayouts.NodLayout2ds
     /// </summary>
     class NodShaft2d
     {
-        ZwSoft.ZwCAD.ApplicationServices.Document doc;
+        Autodesk.AutoCAD.ApplicationServices.Document doc;
         ObjectId shaftsDictionaryId;
 
-        public NodShaft2d(ZwSoft.ZwCAD.ApplicationServices.Document doc, ObjectId shaftsNodId)
+        public NodShaft2d(Autodesk.AutoCAD.ApplicationServices.Document doc, ObjectId shaftsNodId)
         {
             this.doc = doc;
             this.shaftsDictionaryId = shaftsNodId;

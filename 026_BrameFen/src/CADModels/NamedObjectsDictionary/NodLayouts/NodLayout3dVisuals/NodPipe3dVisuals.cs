@@ -1,9 +1,10 @@
+using CadPlugin.Common;
 using System;
 using System.Collections.Generic;
 using BrameFen.CADModels.Layouts.Entities;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.NodLayouts.NodLayout3dVisuals
 {
@@ -13,9 +14,9 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.NodLayouts.NodLayout3dVisual
     /// </summary>
     class NodPipe3dVisuals
     {
-        private ZwSoft.ZwCAD.ApplicationServices.Document doc;
+        private Autodesk.AutoCAD.ApplicationServices.Document doc;
         private ObjectId pipesDictionaryId;
-        public NodPipe3dVisuals(ZwSoft.ZwCAD.ApplicationServices.Document doc, ObjectId pipesNodId)
+        public NodPipe3dVisuals(Autodesk.AutoCAD.ApplicationServices.Document doc, ObjectId pipesNodId)
         {
             this.doc = doc;
             this.pipesDictionaryId = pipesNodId;

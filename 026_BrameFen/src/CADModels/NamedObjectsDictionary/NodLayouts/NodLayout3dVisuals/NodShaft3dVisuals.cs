@@ -1,9 +1,10 @@
+using CadPlugin.Common;
 using System;
 using System.Collections.Generic;
 using BrameFen.CADModels.Layouts.Entities;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.NodLayouts.NodLayout3dVisuals
 {
@@ -13,9 +14,9 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.NodLayouts.NodLayout3dVisual
     /// </summary>
     class NodShaft3dVisuals
     {
-        private ZwSoft.ZwCAD.ApplicationServices.Document doc;
+        private Autodesk.AutoCAD.ApplicationServices.Document doc;
         private ObjectId shaftsDictionaryId;
-        public NodShaft3dVisuals(ZwSoft.ZwCAD.ApplicationServices.Document doc, ObjectId shaftsNodId)
+        public NodShaft3dVisuals(Autodesk.AutoCAD.ApplicationServices.Document doc, ObjectId shaftsNodId)
         {
             this.doc = doc;
             this.shaftsDictionaryId = shaftsNodId;

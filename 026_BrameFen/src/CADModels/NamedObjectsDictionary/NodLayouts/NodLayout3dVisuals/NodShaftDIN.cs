@@ -1,11 +1,12 @@
+using CadPlugin.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using BrameFen.CADModels.Layouts.Entities;
 using BrameFen.CADModels.Layouts.LayoutDINs;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.NodLayouts.NodLayout3dVisuals
 {
@@ -15,9 +16,9 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.NodLayouts.NodLayout3dVisual
     /// </summary>
     class NodShaftDIN
     {
-        private ZwSoft.ZwCAD.ApplicationServices.Document doc;
+        private Autodesk.AutoCAD.ApplicationServices.Document doc;
         private ObjectId shaftsDictionaryId;
-        public NodShaftDIN(ZwSoft.ZwCAD.ApplicationServices.Document doc, ObjectId shaftsNodId)
+        public NodShaftDIN(Autodesk.AutoCAD.ApplicationServices.Document doc, ObjectId shaftsNodId)
         {
             this.doc = doc;
             this.shaftsDictionaryId = shaftsNodId;

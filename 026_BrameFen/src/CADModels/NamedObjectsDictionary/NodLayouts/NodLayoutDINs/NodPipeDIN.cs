@@ -1,11 +1,12 @@
+using CadPlugin.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using BrameFen.CADModels.Layouts.Entities;
 using BrameFen.CADModels.Layouts.LayoutDINs;
-using ZwSoft.ZwCAD.Colors;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.NodLayouts.NodLayoutDINs
 {
@@ -15,9 +16,9 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.NodLayouts.NodLayoutDINs
     /// </summary>
     class NodPipeDIN
     {
-        private ZwSoft.ZwCAD.ApplicationServices.Document doc;
+        private Autodesk.AutoCAD.ApplicationServices.Document doc;
         private ObjectId pipesDictionaryId;
-        public NodPipeDIN(ZwSoft.ZwCAD.ApplicationServices.Document doc, ObjectId pipesNodId)
+        public NodPipeDIN(Autodesk.AutoCAD.ApplicationServices.Document doc, ObjectId pipesNodId)
         {
             this.doc = doc;
             this.pipesDictionaryId = pipesNodId;

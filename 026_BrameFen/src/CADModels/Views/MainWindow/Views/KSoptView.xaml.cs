@@ -8,7 +8,7 @@ using System.Windows.Controls.Ribbon;
 using System.Windows.Input;
 using BrameFen.CADModels.Views.MainWindow.KSoptModels;
 using BrameFen.Controllers;
-using BrameFen.Networks;
+using CadPlugin.RenlaTro.Networks;
 using BrameFen.Views;
 using BrameFen.Views.KSoptModels;
 using BrameFen.Views.UserControls;

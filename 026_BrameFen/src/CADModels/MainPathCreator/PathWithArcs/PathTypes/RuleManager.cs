@@ -1,8 +1,8 @@
-using CadPlugin.RenlaTro.CADModels.MainPathCreator.PathWithArcs.PointSelections;
+using BrameFen.CADModels.MainPathCreator.PathWithArcs.PointSelections;
 using System.Collections.Generic;
 
 
-namespace CadPlugin.RenlaTro.CADModels.MainPathCreator.PathWithArcs.PathTypes
+namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
 {
     /// <summary>
     /// Maps each kind of picked point to at most one rule; kinds with no rule are refused in every

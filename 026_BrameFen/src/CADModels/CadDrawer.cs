@@ -1,13 +1,12 @@
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
-using CadPlugin.RenlaTro.CADModels.NamedObjectsDictionary;
-using CadPlugin.RenlaTro.CADModels.Validation;
+using BrameFen.CADModels.NamedObjectsDictionary;
 using CadPlugin.RenlaTro.Networks;
 using CadPlugin.RenlaTro.SewageElements;
 using System.Collections.Generic;
 using static Autodesk.AutoCAD.ApplicationServices.CADDocumentExtensions;
 
-namespace CadPlugin.RenlaTro.CADModels
+namespace BrameFen.CADModels
 {
     class CadDrawer
     {

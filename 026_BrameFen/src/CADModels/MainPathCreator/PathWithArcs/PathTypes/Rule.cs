@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using CadPlugin.RenlaTro.CADModels.MainPathCreator.PathWithArcs.PointSelections;
+using BrameFen.CADModels.MainPathCreator.PathWithArcs.PointSelections;
 
-namespace CadPlugin.RenlaTro.CADModels.MainPathCreator.PathWithArcs.PathTypes
+namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
 {
 	public class SingleRule
 	{

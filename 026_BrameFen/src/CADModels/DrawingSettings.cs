@@ -1,7 +1,7 @@
-using CadPlugin.RenlaTro.CADModels.Layouts;
-using CadPlugin.RenlaTro.CADModels.SewageColors;
+using BrameFen.CADModels.Layouts;
+using BrameFen.CADModels.SewageColors;
 
-namespace CadPlugin.RenlaTro.CADModels
+namespace BrameFen.CADModels
 {
 	/// <summary>
 	/// Describes the settings a drawing was drawn in
