@@ -1,4 +1,4 @@
-using GlobalDependencyInjection;
+using CadPlugin.Common;
 using BrameFen.CADModels;
 using BrameFen.CADModels.MainPathCreator;
 using BrameFen.CADModels.MainPathCreator.PathWithArcs;

@@ -65,8 +65,8 @@ namespace BrameFen
         {
             // Order matters: DiModuleCad rebinds IPipeCalculatorHelper, so it must load after
             // DIModule.
-            SharedUtilities.GlobalDependencyInjection.GlobalDI.LoadModule<KSopt.DIModule>();
-            SharedUtilities.GlobalDependencyInjection.GlobalDI.LoadModuleCad<DiModuleCad>();
+            CadPlugin.DI.LoadModule<KSopt.DIModule>();
+            CadPlugin.DI.LoadModuleCad<DiModuleCad>();
 
             string[] commandsArray = new string[]
             {

@@ -1,5 +1,6 @@
 using BrameFen.CADModels.Layouts;
 using BrameFen.CADModels.SewageColors;
+using CadPlugin;
 
 namespace BrameFen.CADModels
 {
@@ -26,6 +27,20 @@ namespace BrameFen.CADModels
 		/// </summary>
 		public IColors Colors { get; set; } = DI.Get<IColors>();
 
+		// What the editor adds (labels, blocks, network lines; DrawingSettingsNOD keeps them).
+		public bool DrawPipeLabel { get; set; }
+		public bool DrawShaftLabel { get; set; }
+		public bool DrawConnectionPipeLabel { get; set; }
+		public bool DrawConnectionAPLabel { get; set; }
+		public bool DrawConnectionStationLabel { get; set; }
+		public SewageUtilities.PipeLabels.LabelTextScale LabelScale { get; set; } = SewageUtilities.PipeLabels.LabelTextScale.S500;
+		public SewageUtilities.PipeLabels.LabelTextScale LabelConnectionScale { get; set; } = SewageUtilities.PipeLabels.LabelTextScale.S500;
+		public bool DrawKSNeuBlocks { get; set; }
+		public bool DrawConnStartShaftBlocks { get; set; }
+		public bool AlignShaftDMPWithRoadAxis { get; set; }
+		public SewageColorSource ColorSource { get; set; } = SewageColorSource.Custom;
+		public BrameFen.CADModels.NetworkLines.NetworkLineSettings NetworkLine { get; } = new BrameFen.CADModels.NetworkLines.NetworkLineSettings();
+
 		#endregion
 
 		#region ILayoutSettings
@@ -41,6 +56,18 @@ namespace BrameFen.CADModels
 			LayoutDraw = newSettings.LayoutDraw;
 			// Colors is assigned by reference, so both settings use the same IColors instance.
 			Colors = newSettings.Colors;
+			DrawPipeLabel = newSettings.DrawPipeLabel;
+			DrawShaftLabel = newSettings.DrawShaftLabel;
+			DrawConnectionPipeLabel = newSettings.DrawConnectionPipeLabel;
+			DrawConnectionAPLabel = newSettings.DrawConnectionAPLabel;
+			DrawConnectionStationLabel = newSettings.DrawConnectionStationLabel;
+			LabelScale = newSettings.LabelScale;
+			LabelConnectionScale = newSettings.LabelConnectionScale;
+			DrawKSNeuBlocks = newSettings.DrawKSNeuBlocks;
+			DrawConnStartShaftBlocks = newSettings.DrawConnStartShaftBlocks;
+			AlignShaftDMPWithRoadAxis = newSettings.AlignShaftDMPWithRoadAxis;
+			ColorSource = newSettings.ColorSource;
+			NetworkLine.AssignFrom(newSettings.NetworkLine);
 		}
 
 		/// <summary>
@@ -50,13 +77,15 @@ namespace BrameFen.CADModels
 		public DrawingSettings Clone ()
 		{
 			// This is a shallow copy: the clone and the source share one Colors object.
-			return new DrawingSettings ()
+			var clone = new DrawingSettings ()
 			{
 				DrawSingleLine = DrawSingleLine,
 				PipeDraw = PipeDraw,
 				Colors = Colors,
 				LayoutDraw = LayoutDraw
 			};
+			clone.AssignFrom(this);
+			return clone;
 		}
 		#endregion
 	}

@@ -4,7 +4,7 @@ using KSopt.Exceptions;
 using BrameFen.CADModels.NamedObjectsDictionary;
 using CadPlugin.RenlaTro.Networks;
 using CadPlugin.RenlaTro.SewageElements;
-using SharedUtilities.GlobalDependencyInjection;
+using CadPlugin;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -201,7 +201,7 @@ namespace BrameFen.CADModels
         {
             CurrentDocument = doc;
             networkNodManager = new SewageNetworkNod(doc);
-            xdata = GlobalDI.Get<EntityDataManager>();
+            xdata = DI.Get<EntityDataManager>();
             _allNetworks = networkNodManager.GetAllNetworks().ToList();
         }
 

@@ -13,7 +13,7 @@ using CadPlugin.RenlaTro.Views.ConnectionPositionsViews;
 using Ninject;
 using SewageUtilities.Helpers;
 using SharedUtilities;
-using SharedUtilities.GlobalDependencyInjection;
+using CadPlugin;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -137,7 +137,7 @@ namespace BrameFen.Controllers
                     sn.AddConnectionPipe(data.ConnectionPipe, connMainPipe, data.Position, data.StartShaft);
                     data.ConnectionPipe.Name = $"{KsoptDefaults.Current.PipeConnectionPrefix} {connectionsCount}";
                  
-                    GlobalDI.Get<ConnectionPositionController>().UpdateAngleConnectionPipe(sn, data.ConnectionPipe.Id);
+                    DI.Get<ConnectionPositionController>().UpdateAngleConnectionPipe(sn, data.ConnectionPipe.Id);
                 }
                 else if (connMainShaft != null) {
                     connectionsCount = sn.GetInputPipes(connMainShaft).Count();
@@ -146,7 +146,7 @@ namespace BrameFen.Controllers
                         connectionsCount += sn.GetConnectionPipes(output).Count();
                     sn.AddInputPipe(data.ConnectionPipe, connMainShaft, data.Position, data.StartShaft);
                     data.ConnectionPipe.Name = $"{KsoptDefaults.Current.PipeConnectionPrefix} {connectionsCount}";
-                    GlobalDI.Get<ConnectionPositionController>().UpdateAngleInputPipe(sn, data.ConnectionPipe.Id);
+                    DI.Get<ConnectionPositionController>().UpdateAngleInputPipe(sn, data.ConnectionPipe.Id);
                 }
                 else {
                     // A main element must be either a Pipe or a Shaft.
@@ -336,7 +336,7 @@ namespace BrameFen.Controllers
             pipe1.ClearPipeSegments();
 
             // spliting pipes
-            if (!GlobalDI.Get<IPipeCalculatorHelper>().SplitAtDistance2d(splitLength2d, pipe, pipe1))
+            if (!DI.Get<IPipeCalculatorHelper>().SplitAtDistance2d(splitLength2d, pipe, pipe1))
                 throw new SewageNetworkElementException("Unable to split the pipe. Check splitDistance,");
             
             // The far end is read after splitting, so it is the split point that the new shaft is

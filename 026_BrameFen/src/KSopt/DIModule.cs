@@ -1,4 +1,4 @@
-using GlobalDependencyInjection;
+using CadPlugin.Common;
 using KSopt.Exceptions;
 using CadPlugin.RenlaTro.Isybau.SelectionViews;
 using CadPlugin.RenlaTro.Networks;

@@ -1,5 +1,5 @@
 using CadPlugin.Common;
-using SharedUtilities.GlobalDependencyInjection;
+using CadPlugin;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-using SharedUtilities.GlobalDependencyInjection;
+using CadPlugin;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -98,7 +98,7 @@ namespace BrameFen.CADModels.NetworkHighlights {
             } catch { }
 
             NetworkEntityData nData = new NetworkEntityData(networkId, -1);
-            EntityDataManager edMgr = GlobalDI.Get<EntityDataManager>();
+            EntityDataManager edMgr = DI.Get<EntityDataManager>();
 
             // A path needs at least two shaft centres. Its id goes into shafts so EraseCurrent
             // removes it.

@@ -1,3 +1,4 @@
+using BrameFen.CADModels.MainPathCreator.PathWithArcs.LoadedPoints;
 using System.Collections.Generic;
 using MyExceptions;
 

@@ -1,3 +1,4 @@
+using BrameFen.CADModels.MainPathCreator.PathWithArcs.LoadedPoints;
 using BrameFen.CADModels.MainPathCreator.PathWithArcs.PointSelections;
 using System;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using BrameFen.CADModels.MainPathCreator.PathWithArcs.LoadedPoints;
 using MyExceptions;
 using MyUtilities.Geometry;
 using System;

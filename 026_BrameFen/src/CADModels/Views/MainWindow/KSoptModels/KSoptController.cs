@@ -1,5 +1,5 @@
 using CadPlugin.Common.CAD;
-using CadPlugin.Common.GlobalDI;
+using CadPlugin;
 using CadPlugin.Common.Window;
 using C123InteropWrapper;
 using Microsoft.Win32;
@@ -18,7 +18,7 @@ using BrameFen.CADModels.Layouts;
 using BrameFen.CADModels.Views.MainWindow.Views;
 using BrameFen.Properties;
 using MyLog;
-using SharedUtilities.GlobalDependencyInjection;
+using CadPlugin;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -238,7 +238,7 @@ namespace BrameFen.CADModels.Views.MainWindow.KSoptModels
                         elements[i].Name = str[i];
                     }
                 }
-                var cols = GlobalDI.Get<IColors>();
+                var cols = DI.Get<IColors>();
                 settings = new DrawingSettings()
                 {
                     LayoutDraw = LayoutModeConverter.FromString(KSOpt2.Default.DrawType),
