@@ -1,10 +1,11 @@
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using BrameFen.CADModels.NamedObjectsDictionary;
+using BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods;
 using CadPlugin.RenlaTro.Networks;
 using CadPlugin.RenlaTro.SewageElements;
 using System.Collections.Generic;
-using static Autodesk.AutoCAD.ApplicationServices.CADDocumentExtensions;
+using CadPlugin.Common;
 
 namespace BrameFen.CADModels
 {
@@ -22,25 +23,25 @@ namespace BrameFen.CADModels
 
         public Layouts.LayoutModes CurrentMode { get; private set; }
 
-        private DrawingSettingsNod settingsNod { get; set; }
+        private DrawingSettingsNOD settingsNod { get; set; }
 
         public DrawingSettings Settings => currentSettings.Clone();
 
         private ISewageNetwork network { get; }
 
-        private XDataManager xdata { get; }
+        private EntityDataManager xdata { get; }
 
         public CadDrawer(
             Document document,
             ISewageNetwork network,
             SewageNetworkNod networkNod,
-            XDataManager xdata,
             DrawingSettings initialSettings = null)
         {
             Document = document;
             this.networkNod = networkNod;
             this.network = network;
-            this.xdata = xdata;
+            // The editor keeps entity data through its one EntityDataManager (was XDataManager).
+            this.xdata = CadPlugin.DI.Get<EntityDataManager>();
 
             // The layout sub-dictionary under the network's dictionary is opened or created first,
             // because the settings are stored under its id.
@@ -52,7 +53,7 @@ namespace BrameFen.CADModels
                 transaction.Commit();
             }
 
-            settingsNod = new DrawingSettingsNod(document, LayoutId);
+            settingsNod = new DrawingSettingsNOD(document);
 
             // Given settings are cloned so later changes by the caller do not reach the drawer;
             // without any, saved settings are loaded and defaults used as the last resort.
@@ -110,7 +111,7 @@ namespace BrameFen.CADModels
             if (redraw)
                 DeleteAllVisibleEntities();
 
-            var helper = new Layouts.LayoutHelper(Document, network.Id, xdata, currentSettings, LayoutId);
+            var helper = new Layouts.LayoutHelper(Document, network.Id, "Sewage network -" + network.Id, xdata, currentSettings, LayoutId);
             switch (currentSettings.LayoutDraw)
             {
                 case Layouts.LayoutModes.Layout2d:
@@ -121,6 +122,9 @@ namespace BrameFen.CADModels
                     break;
                 case Layouts.LayoutModes.Layout3dVisual:
                     layout = new Layouts.Layout3dVisual(helper);
+                    break;
+                case Layouts.LayoutModes.DIN:
+                    layout = new Layouts.LayoutDIN(helper);
                     break;
                 // An unknown mode leaves layout unchanged, which is null after a redraw and makes
                 // the DrawElements call below throw.
@@ -147,7 +151,7 @@ namespace BrameFen.CADModels
                 CreateLayout();
             }
             layout.UpdateDrawingSettings(old, network.GetAllElements());
-            layout.RefreshColors();
+            layout.RefreshColors(network);
 
             settingsNod.Save(newSettings);
         }

@@ -43,7 +43,7 @@ namespace BrameFen.CADModels.LSection
 
         C123InteropWrapper.COM123CADWrapper wrapper;
 
-        public void Initialize(Document doc, Networks.SewageNetwork network, C123InteropWrapper.COM123CADWrapper ls, CreatedObjectsIdsList created)
+        public void Initialize(Document doc, CadPlugin.RenlaTro.Networks.SewageNetwork network, C123InteropWrapper.COM123CADWrapper ls, CreatedObjectsIdsList created)
         {
             SewageHeaderOffset = 5;
             SewageHeaderTextSize = SingleSewageRow.HeaderStyle.TextHeight;

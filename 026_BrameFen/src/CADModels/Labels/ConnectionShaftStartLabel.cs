@@ -1,4 +1,3 @@
-using CADGraphicsConverter = SewageCommands.Commands.Layouts.CADGraphicsConverter;
 using CadPlugin.Common.Layers;
 using System.Collections.Generic;
 using MyUtilities.Geometry;
@@ -73,7 +72,7 @@ namespace BrameFen.CADModels.Labels
             return r;
         }
 
-        public void CreateOrUpdate(TransactionWrapper tw, string layerName, CadPlugin.RenlaTro.SewageElements.ConnectionStartShaft shaft, Networks.ISewageNetwork network,
+        public void CreateOrUpdate(TransactionWrapper tw, string layerName, CadPlugin.RenlaTro.SewageElements.ConnectionStartShaft shaft, CadPlugin.RenlaTro.Networks.ISewageNetwork network,
             AttributeSettings.ConnectionShaftAttributeModifier attributesModifier,
             Color nameColor = null,
             bool is2d = false)

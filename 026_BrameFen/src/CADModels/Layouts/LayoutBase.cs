@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
-using MyExceptions = MyLog.Exceptions;
 
 namespace BrameFen.CADModels.Layouts
 {

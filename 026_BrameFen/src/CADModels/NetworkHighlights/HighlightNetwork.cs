@@ -6,7 +6,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.ApplicationServices;
 using DrawUtilities.Common.Serialization.Entities;
-using DrawUtilities;
+using CadPlugin.Common;
 using System.Windows;
 using MyUtilities.Geometry;
 using CadPlugin.RenlaTro.SewageElements;

@@ -1,4 +1,3 @@
-using CADGraphicsConverter = SewageCommands.Commands.Layouts.CADGraphicsConverter;
 using System.Collections.Generic;
 using CadPlugin.Common;
 using BrameFen.CADModels.Layouts.Entities;

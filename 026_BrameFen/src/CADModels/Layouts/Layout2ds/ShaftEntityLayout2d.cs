@@ -1,4 +1,3 @@
-using CADGraphicsConverter = SewageCommands.Commands.Layouts.CADGraphicsConverter;
 using System;
 using Autodesk.AutoCAD.DatabaseServices;
 using BrameFen.CADModels.Layouts.Entities;

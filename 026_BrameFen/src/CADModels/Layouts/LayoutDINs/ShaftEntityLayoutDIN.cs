@@ -5,7 +5,6 @@ namespace BrameFen.CADModels.Layouts.LayoutDINs
     using MyUtilities.Geometry;
     using Autodesk.AutoCAD.DatabaseServices;
     using curPoint = Autodesk.AutoCAD.DatabaseServices.CADPointExtensions;
-    using BrameFen.CADModels.DeLima;
     using BrameFen.Extensions;
     using Autodesk.AutoCAD.Colors;
     using SewageUtilities.Shafts.ShaftCreaters;

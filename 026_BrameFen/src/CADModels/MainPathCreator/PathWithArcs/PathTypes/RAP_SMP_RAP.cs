@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
-using static BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes.PathTypeBase;
+using static BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypeBase;
 
 namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
 {
