@@ -13,7 +13,7 @@ namespace CadPlugin.RenlaTro.Calculations
     /// <summary>
     /// Handles Path recalculation 
     /// </summary>
-    class PathCalculation
+    public class PathCalculation
     {
 
         public virtual CalculationReport Recalculation(SewageNetwork network, SewageElement startElement = null)

@@ -4,7 +4,6 @@ namespace BrameFen.CADModels.Layouts.LayoutDINs
     using CadPlugin.RenlaTro.SewageElements;
     using MyUtilities.Geometry;
     using Autodesk.AutoCAD.DatabaseServices;
-    using curPoint = Autodesk.AutoCAD.DatabaseServices.CADPointExtensions;
     using BrameFen.Extensions;
     using Autodesk.AutoCAD.Colors;
     using SewageUtilities.Shafts.ShaftCreaters;

@@ -6,7 +6,6 @@ namespace BrameFen.CADModels.Layouts.Layouts3dVisuals
     using System.Diagnostics;
     using Autodesk.AutoCAD.DatabaseServices;
     using Autodesk.AutoCAD.Geometry;
-    using curPoint = Autodesk.AutoCAD.DatabaseServices.CADPointExtensions;
     using MyLog;
     using System;
     using System.Collections.Generic;
