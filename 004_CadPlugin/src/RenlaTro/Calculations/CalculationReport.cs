@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace CadPlugin.RenlaTro.Calculations
 {
-    internal class CalculationElementReport
+    public class CalculationElementReport
     {
         public int ElementId { get; set; }
 
@@ -29,7 +29,7 @@ namespace CadPlugin.RenlaTro.Calculations
     /// Collects per-element reports; errors anywhere make ErrorsFound true, and an empty list
     /// yields false.
     /// </summary>
-    internal class CalculationReport
+    public class CalculationReport
     {
         public List<CalculationElementReport> Reports { get; } = new List<CalculationElementReport>();
 

@@ -4,7 +4,7 @@ namespace CadPlugin.RenlaTro.Calculations
     /// One changed property of an element; IsError marks the change as failing rather than just
     /// informative.
     /// </summary>
-    internal class ReportItem
+    public class ReportItem
     {
         public object NewValue { get; set; }
         public object OldValue { get; set; }

@@ -1,3 +1,4 @@
+using BrameFen.CADModels.MainPathCreator.PathWithArcs;
 using CadPlugin.Common;
 using MyUtilities.Geometry.XYZSpace;
 using CadPlugin.RenlaTro.Networks;
