@@ -1,3 +1,5 @@
+using DTM.DTM.Views.ColorRangesModels;
+
 namespace BrameFen.Views
 {
     /// <summary>

@@ -1,3 +1,4 @@
+using DTM.DTM.Views.ColorRangesModels;
 using System.Collections.Generic;
 using System.Linq;
 

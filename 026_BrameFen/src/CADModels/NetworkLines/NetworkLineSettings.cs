@@ -1,3 +1,4 @@
+using DTM.DTM.Views.ColorRangesModels;
 using CadPlugin.RenlaTro.Networks;
 using CadPlugin.RenlaTro.SewageElements;
 using SewageUtilities.ExtensionMethods;

@@ -1,3 +1,4 @@
+using DTM.DTM.Views.ColorRangesModels;
 using CadPlugin.Common;
 using MyUtilities.Geometry;
 using BrameFen.CADModels.AxisSettings;
