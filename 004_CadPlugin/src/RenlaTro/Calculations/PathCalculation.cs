@@ -110,7 +110,7 @@ namespace CadPlugin.RenlaTro.Calculations
                         var deltaZMainPipeCenter = mainPipePoint.Z + pipeElement.Radius;
                         var deltaZConnectionPipe = (-pipe.Segments.Last().Start.Z) + deltaZMainPipeCenter;
                         var connectionPipeOffset = new Vector3d(0, 0, deltaZConnectionPipe);
-                        var connectionPipeCenterPoint = KSopt.Calculations.Connections.PipeConnectionCalculation
+                        var connectionPipeCenterPoint = CadPlugin.RenlaTro.Calculations.Connections.PipeConnectionCalculation
                             .CalculateConnectionPoint(connectionPosition, pipeElement);
                         var deltaMainPipeAndConnectionPipe = connectionPipeCenterPoint.Z - pipe.End.Z;
                         var connectionPipeMainOffset = new Vector3d(0, 0, deltaMainPipeAndConnectionPipe - pipeElement.Radius);

@@ -280,7 +280,7 @@ namespace CadPlugin.RenlaTro.Isybau
         {
             var kante = (Kante) ab.Auswahlelement;
 
-            var pipe = new Pipe(null)
+            var pipe = new Pipe((string)null)
                 {Name = ab.Objektbezeichnung, Status = (Isybau2015.Isybau2015.ReferenceTableEnums.G105_Status) ab.Status};
             pipe.Material = kante.Material;
 

@@ -1,3 +1,4 @@
+using BrameFen;
 using CadPlugin.RenlaTro.Networks.NetworkItems;
 using CadPlugin.RenlaTro.SewageElements;
 using MyLog;

@@ -1,3 +1,4 @@
+using BrameFen;
 using CadPlugin.RenlaTro.Networks;
 using CadPlugin.Profiles;
 using CadPlugin.Sewage.Pipe3dProfiles;
@@ -53,6 +54,11 @@ namespace CadPlugin.RenlaTro.SewageElements
 
         public double MinSlope { get; set; }
 
+        /// <summary>
+        /// Drainage type (Schmutz-, Regen-, Mischwasser...); the layouts colour a pipe by it.
+        /// </summary>
+        public SewageUtilities.PipeWaterType Entwaesserungsart { get; set; }
+
         public IEnumerable<PipeSegment> Segments => _Segments;
 
         public PipeParameters Parameters { get; } = new PipeParameters(1)
@@ -73,6 +79,7 @@ namespace CadPlugin.RenlaTro.SewageElements
         {
             Diameter = p.Diameter;
             MinSlope = p.MinSlope;
+            Entwaesserungsart = p.Entwaesserungsart;
             foreach (var s in p.Segments)
                 AddPipeSegment(new PipeSegment(s));
         }
@@ -385,6 +392,125 @@ namespace CadPlugin.RenlaTro.SewageElements
             Length2d = _Segments.Sum(x => x.Length2d);
             Length3d = _Segments.Sum(x => x.Length3d);
         }
+
+        #region LHP points
+        // The LHP points of a pipe are the joints between its segments (the bends the user picked
+        // or inserted; the editor adds, moves and deletes them).
+
+        public bool HasLHPPoints() => _Segments.Count > 1;
+
+        public IEnumerable<Point3d> GetLHPPoints() => _Segments.Skip(1).Select(x => x.Start).ToList();
+
+        /// <summary>
+        /// A pipe whose start and end lie on one vertical (no 2d length).
+        /// </summary>
+        public bool IsVertical() => DoubleHelper.AreEqual(Length2d, 0, 0.0001);
+
+        /// <summary>
+        /// Splits the segment at the 2d station into two, joined at a new LHP point (an arc stays
+        /// an arc through the same points). Outside the pipe nothing changes.
+        /// </summary>
+        public void InsertLHPPoint(double distance2d)
+        {
+            var seg = GetSegmentAtDistance2d(distance2d);
+            if (seg == null)
+                return;
+            int index = _Segments.IndexOf(seg);
+            double segStart = _Segments.Take(index).Sum(x => x.Length2d);
+            double d = distance2d - segStart;
+            var pt = seg.GetPointAtDistance2d(d);
+            var firstMiddle = seg.GetPointAtDistance2d(d / 2);
+            var secondMiddle = seg.GetPointAtDistance2d(d + (seg.Length2d - d) / 2);
+            var second = new PipeSegment(seg) { Start = pt };
+            seg.End = pt;
+            if (seg.IsArc)
+            {
+                seg.SetArcPoint(firstMiddle);
+                second.SetArcPoint(secondMiddle);
+            }
+            _Segments.Insert(index + 1, second);
+            SegmentsChanged();
+        }
+
+        /// <summary>
+        /// Moves the LHP point closest to oldLhp to newLhp (both segments at it follow).
+        /// </summary>
+        public void MoveLHPPoint(Point3d oldLhp, Point3d newLhp)
+        {
+            int i = GetLHPIndex(oldLhp);
+            if (i < 0)
+                return;
+            var before = _Segments[i];
+            var after = _Segments[i + 1];
+            var m1 = before.GetMiddlePoint();
+            var m2 = after.GetMiddlePoint();
+            before.End = newLhp;
+            after.Start = newLhp;
+            if (before.IsArc)
+                before.SetArcPoint(m1);
+            if (after.IsArc)
+                after.SetArcPoint(m2);
+            SegmentsChanged();
+        }
+
+        /// <summary>
+        /// Deletes the LHP point closest to lhp: its two segments become one.
+        /// </summary>
+        public void DeleteLHPPoint(Point3d lhp)
+        {
+            int i = GetLHPIndex(lhp);
+            if (i < 0)
+                return;
+            RemovePipeSegment(_Segments[i]);
+        }
+
+        /// <summary>
+        /// The LHP point closest to pt; distance is its 2d distance from pt. Without LHP points,
+        /// the default point and distance 0.
+        /// </summary>
+        public Point3d GetClosestLHPPointTo(Point3d pt, out double distance)
+        {
+            distance = 0;
+            int i = GetLHPIndex(pt);
+            if (i < 0)
+                return default(Point3d);
+            var lhp = _Segments[i].End;
+            distance = lhp.GetAs2d().GetDistanceTo(pt.GetAs2d());
+            return lhp;
+        }
+
+        /// <summary>
+        /// The points before and after the LHP point closest to lhp (the other ends of its two
+        /// segments).
+        /// </summary>
+        public void GetLHPRelatedPoints(Point3d lhp, ref Point3d previous, ref Point3d next)
+        {
+            int i = GetLHPIndex(lhp);
+            if (i < 0)
+                return;
+            previous = _Segments[i].Start;
+            next = _Segments[i + 1].End;
+        }
+
+        /// <summary>
+        /// Index of the segment that ends at the LHP point closest to pt; -1 without LHP points.
+        /// </summary>
+        private int GetLHPIndex(Point3d pt)
+        {
+            int index = -1;
+            double min = double.MaxValue;
+            for (int i = 0; i < _Segments.Count - 1; i++)
+            {
+                double d = _Segments[i].End.GetDistanceTo(pt);
+                if (d < min)
+                {
+                    min = d;
+                    index = i;
+                }
+            }
+            return index;
+        }
+        #endregion LHP points
 
         /// <summary>
         /// Changes start point of whole pipe.

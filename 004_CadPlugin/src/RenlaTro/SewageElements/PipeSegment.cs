@@ -102,7 +102,7 @@ namespace CadPlugin.RenlaTro.SewageElements
             bool isOutside = Length2d < distance2d;
             if (isOutside)
                 throw new PathException("Distance is too big")
-                    .AddData("Hint", "2d and 3d length of the pipe are different.");
+                    .AddData(new StringPair("Hint", "2d and 3d length of the pipe are different."));
             Point3d retVal;
             if (IsArc)
             {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using BrameFen;
 using Isybau2015.Isybau2015.ReferenceTableEnums;
 using MyUtilities.Geometry;
 
@@ -11,12 +12,12 @@ namespace CadPlugin.RenlaTro.SewageElements
     /// </summary>
     public class Shaft : SewageElement
     {
-        public virtual double Diameter { get; set; } = BrameFen.KsoptDefaults.Current.ShaftDiameter;
-        public virtual double DiameterCover { get; set; } = BrameFen.KsoptDefaults.Current.ShaftCoverDiameter;
+        public virtual double Diameter { get; set; } = KsoptDefaults.Current.ShaftDiameter;
+        public virtual double DiameterCover { get; set; } = KsoptDefaults.Current.ShaftCoverDiameter;
         public Point3d CenterSMP { get; set; }
         public Point3d CenterDMP { get; set; }
-        public double TotalDepth { get; set; } = BrameFen.KsoptDefaults.Current.ShaftTotalDepth;
-        public double ConeDepth { get; set; } = BrameFen.KsoptDefaults.Current.ShaftConeDepth;
+        public double TotalDepth { get; set; } = KsoptDefaults.Current.ShaftTotalDepth;
+        public double ConeDepth { get; set; } = KsoptDefaults.Current.ShaftConeDepth;
         public double PipeInHeight { get; set; }
         public double PipeOutHeight { get; set; }
         public double MinDelta { get; set; }

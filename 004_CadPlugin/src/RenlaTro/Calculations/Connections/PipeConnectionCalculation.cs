@@ -44,7 +44,8 @@ namespace CadPlugin.RenlaTro.Calculations.Connections
 
             ModelSpace2d mainModelSpace2d = new ModelSpace2d(
                 Vector2d.XAxis,
-                Vector2d.YAxis);
+                Vector2d.YAxis,
+                new Point2d(0, 0));
             angle = Vector2d.XAxis.GetAngleDeg(new Vector2d(connectionModelPoint.X, connectionModelPoint.Z));
             return angle;
         }

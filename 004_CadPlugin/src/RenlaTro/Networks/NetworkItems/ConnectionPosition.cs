@@ -13,7 +13,7 @@ namespace CadPlugin.RenlaTro.Networks.NetworkItems
         /// <summary>
         /// Derived on each read from AngleDeg, e.g. 180 degrees gives about 3.1416.
         /// </summary>
-        public double AngleRad => Calculations.DegreesToRadians(AngleDeg);
+        public double AngleRad => MyUtilities.Helpers.Calculations.DegreesToRadians(AngleDeg);
 
         public ConnectionPosition(double distance, double angleDeg)
         {

@@ -51,7 +51,7 @@ namespace CadPlugin.RenlaTro.Views.ConnectionPositionsViews.Model {
         public Point2d GetFromAngle(double angleDeg) {
             // With radius 1, angle 90 gives (0, 1): the point on the main circle straight above
             // the centre.
-            double angleRad = Calculations.DegreesToRadians(angleDeg);
+            double angleRad = MyUtilities.Helpers.Calculations.DegreesToRadians(angleDeg);
             double x = Math.Cos(angleRad) * Radius;
             double y = Math.Sin(angleRad) * Radius;
             return new Point2d(x, y);
@@ -193,7 +193,7 @@ namespace CadPlugin.RenlaTro.Views.ConnectionPositionsViews.Model {
             double conDiam = ConnectionDiameter;
             // Acos needs conDiam to be no larger than conDn, or the result is NaN.
             double angleRad = Math.Acos(conDiam / conDn); // Cos (deg) = Durch / Hyp
-            double angleDeg = Calculations.RadiansToDegrees(angleRad);
+            double angleDeg = MyUtilities.Helpers.Calculations.RadiansToDegrees(angleRad);
 
 
             Vector2d newPtraDir = ConnectionStart.GetVectorTo(topPoint).GetUnitVector();
