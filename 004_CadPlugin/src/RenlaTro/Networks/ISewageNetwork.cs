@@ -20,6 +20,8 @@ namespace CadPlugin.RenlaTro.Networks
         IEnumerable<Pipe> GetMainPathPipes();
         IEnumerable<Shaft> GetAllShafts();
         IEnumerable<Pipe> GetAllPipes();
+        SewageElement GetPrevious(SewageElement el);
+        SewageElement GetNext(SewageElement el);
     }
 
     /// <summary>

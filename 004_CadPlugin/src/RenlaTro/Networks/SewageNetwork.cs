@@ -765,6 +765,120 @@ namespace CadPlugin.RenlaTro.Networks
             }
         }
 
+        #region What the editor asks of the network
+        public bool NameExists(string name) => GetAllElements().Any(x => x.Name == name);
+
+        /// <summary>
+        /// The element upstream of el: a shaft's input pipe, a pipe's start shaft (also of a
+        /// connection pipe); null at the start or for an element not in the network.
+        /// </summary>
+        public SewageElement GetPrevious(SewageElement el)
+        {
+            if (el == null)
+                return null;
+            var item = index.GetItem(el.Id);
+            if (item is ShaftItem si)
+                return si.InputPipe?.Pipe;
+            if (item is PipeItem pi)
+                return pi.StartShaft?.Shaft;
+            if (item is ConnectionPipeItem ci)
+                return ci.StartShaft?.Shaft;
+            return null;
+        }
+
+        /// <summary>
+        /// The element downstream of el: a shaft's output pipe, a pipe's end shaft, the main pipe
+        /// or shaft a connection pipe flows into; null at the end.
+        /// </summary>
+        public SewageElement GetNext(SewageElement el)
+        {
+            if (el == null)
+                return null;
+            var item = index.GetItem(el.Id);
+            if (item is ShaftItem si)
+                return si.OutputPipe?.Pipe;
+            if (item is PipeItem pi)
+                return pi.EndShaft?.Shaft;
+            if (item is ConnectionPipeToPipe cpp)
+                return cpp.DownstreamPipe?.Pipe;
+            if (item is ConnectionPipeToShaft cps)
+                return cps.DownstreamShaft?.Shaft;
+            return null;
+        }
+
+        /// <summary>
+        /// The branches on a main path element: per connection pipe of a pipe (input pipe of a
+        /// shaft), the pipe and its start shaft.
+        /// </summary>
+        public IEnumerable<IEnumerable<SewageElement>> GetNonMainElements(int id)
+        {
+            var item = index.GetItem(id);
+            IEnumerable<ConnectionPipeItem> connections = Enumerable.Empty<ConnectionPipeItem>();
+            if (item is PipeItem pi)
+                connections = pi.ConnectionPipes;
+            else if (item is ShaftItem si)
+                connections = si.InputConnectionPipes;
+            return connections
+                .Select(c => new SewageElement[] { c.Pipe, c.StartShaft?.Shaft }.Where(x => x != null).ToList())
+                .ToList();
+        }
+
+        /// <summary>
+        /// Removes a connection (or input) pipe with its start shaft.
+        /// </summary>
+        public void DeleteConnectionPipe(Pipe connectionPipe)
+        {
+            var item = index.GetElement<ConnectionPipeItem>(connectionPipe.Id);
+            if (item == null)
+                return;
+            DetachConnection(item);
+            if (item.StartShaft != null)
+                index.RemoveElement(item.StartShaft.Shaft.Id);
+            index.RemoveElement(item.Id);
+        }
+
+        /// <summary>
+        /// Moves a connection pipe (with its start shaft and position) onto another main path pipe
+        /// or shaft, e.g. after a split or a deleted shaft.
+        /// </summary>
+        public void SwitchConnectionPipeMainElement(int connectionPipeId, int newMainElementId)
+        {
+            var item = index.GetElement<ConnectionPipeItem>(connectionPipeId);
+            if (item == null)
+                return;
+            var newMain = index.GetItem(newMainElementId);
+            ConnectionPipeItem moved;
+            if (newMain is PipeItem pi)
+            {
+                var cp = new ConnectionPipeToPipe(item.Pipe) { DownstreamPipe = pi };
+                pi.ConnectionPipes.Add(cp);
+                moved = cp;
+            }
+            else if (newMain is ShaftItem si)
+            {
+                var cp = new ConnectionPipeToShaft(item.Pipe) { DownstreamShaft = si };
+                si.InputConnectionPipes.Add(cp);
+                moved = cp;
+            }
+            else
+                throw new SewageNetworkException($"Element {newMainElementId} is not on the main path!");
+
+            DetachConnection(item);
+            moved.StartShaft = item.StartShaft;
+            moved.Connection = item.Connection;
+            index.RemoveElement(item.Id);
+            index.Add(moved, false);
+        }
+
+        private static void DetachConnection(ConnectionPipeItem item)
+        {
+            if (item is ConnectionPipeToPipe cpp)
+                cpp.DownstreamPipe?.ConnectionPipes.Remove(cpp);
+            else if (item is ConnectionPipeToShaft cps)
+                cps.DownstreamShaft?.InputConnectionPipes.Remove(cps);
+        }
+        #endregion
+
         /// <summary>
         /// Check equality of two networks: both networks must have the same name and same start shaft.
         /// Also, pipes, shafts and connection pipes and shafts must be same.<para/>
