@@ -1,13 +1,13 @@
 using Autocad;
-using CadPlugin.RenlaTro.CADModels.Views.MainWindow.ViewModels;
+using BrameFen.CADModels.Views.MainWindow.KSoptModels;
 using CadPlugin.RenlaTro.Isybau;
 using CadPlugin.RenlaTro.Networks;
-using CadPlugin.RenlaTro.CADModels;
+using BrameFen.CADModels;
 using Autodesk.AutoCAD.EditorInput;
-using CadPlugin.RenlaTro.Controllers;
+using BrameFen.Controllers;
 using CadPlugin.RenlaTro.Calculations;
-using CadPlugin.RenlaTro.CADModels.MainPathCreator;
-using CadPlugin.RenlaTro.CADModels.Layouts;
+using BrameFen.CADModels.MainPathCreator;
+using BrameFen.CADModels.Layouts;
 using Autodesk.AutoCAD.ApplicationServices;
 using System;
 using System.Windows.Forms;
@@ -16,7 +16,7 @@ using MyLog;
 using Ninject;
 using Isybau2015;
 using System.Collections.Generic;
-using CadPlugin.RenlaTro.CADModels.LSection;
+using BrameFen.CADModels.LSection;
 using C123InteropWrapper;
 using Autodesk.AutoCAD.DatabaseServices;
 
