@@ -157,5 +157,18 @@ namespace BrameFen.CADModels.Layouts
                 p.UpdatePipeDrawMode(newMode, pipe);
             }
         }
+
+        // As in 004 RenlaTro's copy of this layout.
+        protected override void CreateSinglePipeLine()
+        {
+            throw new System.NotImplementedException();
+        }
+
+        protected override void DeleteSinglePipeLine()
+        {
+            if (SinglePipe == null)
+                return;
+            throw new System.NotImplementedException();
+        }
     }
 }

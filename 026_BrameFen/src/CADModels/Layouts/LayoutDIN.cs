@@ -150,5 +150,14 @@ namespace BrameFen.CADModels.Layouts
         protected override void UpdatePipeDrawMode(PipeDrawMode newMode, IEnumerable<Pipe> pipes)
         {
         }
+
+        // As Layout2d's (RenlaTro): the DIN plan is drawn in 2d.
+        protected override void CreateSinglePipeLine()
+        {
+        }
+
+        protected override void DeleteSinglePipeLine()
+        {
+        }
     }
 }

@@ -177,5 +177,14 @@ namespace BrameFen.CADModels.Layouts
                 e.UpdatePipeDrawMode(oldMode, pipe);
             }
         }
+
+        // As in 004 RenlaTro's copy of this layout.
+        protected override void CreateSinglePipeLine()
+        {
+        }
+
+        protected override void DeleteSinglePipeLine()
+        {
+        }
     }
 }

@@ -7,6 +7,7 @@ using CADGraphics;
 using MyUtilities.Geometry;
 using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
 using Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
+using Matrix3d = Autodesk.AutoCAD.Geometry.Matrix3d;
 
 namespace BrameFen.CADModels.Views
 {

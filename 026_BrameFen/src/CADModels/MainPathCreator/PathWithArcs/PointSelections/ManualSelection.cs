@@ -8,6 +8,7 @@ using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
+using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
 using CadPlugin.Common;
 using CadPlugin.Common.CAD;
 using System.Windows.Forms;
