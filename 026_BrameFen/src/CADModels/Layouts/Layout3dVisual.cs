@@ -6,13 +6,13 @@ using BrameFen.CADModels.Layouts.Layouts3dVisuals;
 using BrameFen.CADModels.NamedObjectsDictionary;
 using BrameFen.CADModels.NamedObjectsDictionary.LayoutSettingsDics;
 using BrameFen.CADModels.NamedObjectsDictionary.NodLayouts;
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.SewageElements;
 using SharedUtilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen.CADModels.Layouts
 {
@@ -156,6 +156,19 @@ namespace BrameFen.CADModels.Layouts
                 PipeEntity p = GetPipeEntity(pipe.Id);
                 p.UpdatePipeDrawMode(newMode, pipe);
             }
+        }
+
+        // As in 004 RenlaTro's copy of this layout.
+        protected override void CreateSinglePipeLine()
+        {
+            throw new System.NotImplementedException();
+        }
+
+        protected override void DeleteSinglePipeLine()
+        {
+            if (SinglePipe == null)
+                return;
+            throw new System.NotImplementedException();
         }
     }
 }

@@ -1,7 +1,6 @@
-using MyApplication;
-using BrameFen.Connections;
-using BrameFen.Networks;
-using BrameFen.SewageElements;
+using DTM.DTM.Views.ColorRangesModels;
+using CadPlugin.RenlaTro.Networks;
+using CadPlugin.RenlaTro.SewageElements;
 using SewageUtilities.ExtensionMethods;
 using System.ComponentModel;
 

@@ -1,13 +1,11 @@
 namespace BrameFen.CADModels.Layouts.LayoutDINs
 {
     using CadPlugin.Common;
-    using BrameFen.SewageElements;
+    using CadPlugin.RenlaTro.SewageElements;
     using MyUtilities.Geometry;
-    using ZwSoft.ZwCAD.DatabaseServices;
-    using curPoint = ZwSoft.ZwCAD.DatabaseServices.CADPointExtensions;
-    using BrameFen.CADModels.DeLima;
+    using Autodesk.AutoCAD.DatabaseServices;
     using BrameFen.Extensions;
-    using ZwSoft.ZwCAD.Colors;
+    using Autodesk.AutoCAD.Colors;
     using SewageUtilities.Shafts.ShaftCreaters;
     using BrameFen.CADModels.Layouts.Entities;
 

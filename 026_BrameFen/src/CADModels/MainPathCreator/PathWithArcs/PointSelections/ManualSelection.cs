@@ -1,12 +1,14 @@
+using BrameFen.CADModels.MainPathCreator.PathWithArcs.LoadedPoints;
 using MyExceptions;
 using MyUtilities.Geometry;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
+using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
 using CadPlugin.Common;
 using CadPlugin.Common.CAD;
 using System.Windows.Forms;

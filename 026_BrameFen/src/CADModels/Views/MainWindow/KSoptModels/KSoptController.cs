@@ -1,5 +1,5 @@
 using CadPlugin.Common.CAD;
-using CadPlugin.Common.GlobalDI;
+using CadPlugin;
 using CadPlugin.Common.Window;
 using C123InteropWrapper;
 using Microsoft.Win32;
@@ -10,26 +10,26 @@ using BrameFen.CADModels.MainPathCreator.PathWithArcs;
 using BrameFen.CADModels.NamedObjectsDictionary;
 using BrameFen.CADModels.NetworkHighlights;
 using BrameFen.CADModels.SewageColors;
-using BrameFen.Calculations;
+using CadPlugin.RenlaTro.Calculations;
 using BrameFen.Controllers;
-using BrameFen.Networks;
-using BrameFen.SewageElements;
+using CadPlugin.RenlaTro.Networks;
+using CadPlugin.RenlaTro.SewageElements;
 using BrameFen.CADModels.Layouts;
 using BrameFen.CADModels.Views.MainWindow.Views;
 using BrameFen.Properties;
 using MyLog;
-using SharedUtilities.GlobalDependencyInjection;
+using CadPlugin;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
-using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.Runtime;
-using app = ZwSoft.ZwCAD.ApplicationServices.Core.Application;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Runtime;
+using app = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 using System.Windows;
 using System.Threading;
-using ZwSoft.ZwCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 using System.Windows.Media.Animation;
 
 namespace BrameFen.CADModels.Views.MainWindow.KSoptModels
@@ -238,7 +238,7 @@ namespace BrameFen.CADModels.Views.MainWindow.KSoptModels
                         elements[i].Name = str[i];
                     }
                 }
-                var cols = GlobalDI.Get<IColors>();
+                var cols = DI.Get<IColors>();
                 settings = new DrawingSettings()
                 {
                     LayoutDraw = LayoutModeConverter.FromString(KSOpt2.Default.DrawType),
