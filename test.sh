@@ -6,4 +6,6 @@ cd "$(dirname "$0")"
 dotnet build Main.slnx -nologo -v q
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 export MONO_IOMAP=all
+# Mono's X input method is not safe for dialogs on two threads (001's waiting window): off
+export MONO_WINFORMS_XIM_STYLE=disabled
 xvfb-run -a mono "$runner" bin/*.Tests.dll -parallel none -noshadow -noappdomain

@@ -30,6 +30,10 @@ namespace AcadHost
             try
             {
                 System.Windows.Forms.Application.Idle += OnIdle;
+                // an error in a dialog's event (e.g. Mono failing to paint a file dialog's list) is
+                // reported and the dialog goes on, as the CAD application does; Mono's own error
+                // dialog would wait for a user
+                System.Windows.Forms.Application.ThreadException += OnThreadException;
                 attached = true;
             }
             catch (TypeInitializationException) { }
@@ -38,10 +42,16 @@ namespace AcadHost
         internal static void Detach()
         {
             if (attached)
+            {
                 System.Windows.Forms.Application.Idle -= OnIdle;
+                System.Windows.Forms.Application.ThreadException -= OnThreadException;
+            }
             attached = false;
             answered.Clear();
         }
+
+        static void OnThreadException(object sender, System.Threading.ThreadExceptionEventArgs e) =>
+            HostSession.Output.WriteLine("Error in a dialog: " + e.Exception.Message);
 
         static void OnIdle(object sender, EventArgs e)
         {
