@@ -187,7 +187,9 @@ namespace CadPlugin
                 case "123LSOPT":
                 case "_123LSOPT":
 
+#if KSOPT
                     CadPlugin.Commands.KsoptCommands.RefreshAllLS();
+#endif
                     break;
 
                 default:
@@ -467,7 +469,9 @@ namespace CadPlugin
         [CommandMethod("123CheckEntityCreator")]
         public static void CheckObjectSource()
         {
+#if INVENTORIES
             Commands.CheckEntityCreator.Start();
+#endif
         }
 
         // Log
@@ -507,7 +511,9 @@ namespace CadPlugin
                 return;
             }
 
+#if PROFILER
             CadPlugin.Commands._Profiler.Invoke(MyCommands.CurrentDocument);
+#endif
         }
 
         #endregion
@@ -807,7 +813,9 @@ namespace CadPlugin
             {
                 return;
             }
+#if KSOPT
             KsoptCommands.StartKSoptNew(Application.DocumentManager.MdiActiveDocument);
+#endif
         }
 
         [CommandMethod(_123PipeNetworkCreateRefresh)]
@@ -817,7 +825,9 @@ namespace CadPlugin
             {
                 return;
             }
+#if KSOPT
             KsoptCommands.RefreshAllLS();
+#endif
         }
 
         [CommandMethod(_123PipeNetworkIsybauLoad)]
@@ -827,7 +837,9 @@ namespace CadPlugin
             {
                 return;
             }
+#if KSOPT
             KsoptCommands.CommandKSOPT_LoadIsybau();
+#endif
         }
 
         [CommandMethod(_123PipeNetworkEdit)]
@@ -837,7 +849,9 @@ namespace CadPlugin
             {
                 return;
             }
+#if KSOPT
             KsoptCommands.StartKSoptEdit(Application.DocumentManager.MdiActiveDocument);
+#endif
         }
 
         [CommandMethod(_123RenameShaft)]
@@ -935,7 +949,9 @@ namespace CadPlugin
             {
                 return;
             }
+#if INVENTORIES
             Commands.InventoryCommands.StartCommand(Application.DocumentManager.MdiActiveDocument);
+#endif
         }
 
         [CommandMethod("123ESRIGridImport")]
@@ -955,7 +971,9 @@ namespace CadPlugin
                 return;
             }
 
+#if INVENTORIES
             CadToInventory.Invoke(Application.DocumentManager.MdiActiveDocument);
+#endif
         }
 
         [CommandMethod(_123Positions)]
@@ -977,7 +995,9 @@ namespace CadPlugin
 
         public static void test()
         {
+#if INVENTORIES
             Tests.TestManager.RunTests();
+#endif
         }
 
         public static void TestKeyword()
@@ -992,7 +1012,9 @@ namespace CadPlugin
             {
                 return;
             }
+#if SEWAGE_PLANNING
             Commands.PipeBySegment.CreateShaftPipe(Application.DocumentManager.MdiActiveDocument);
+#endif
         }
 
         [CommandMethod(_123FlaecheToolbar, CommandFlags.Redraw)]

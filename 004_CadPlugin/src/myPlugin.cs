@@ -21,10 +21,8 @@ using System.Globalization;
 using MyLog;
 using System.Windows;
 using CadPlugin.Commands;
-#if TOOLBARS
 using CadPlugin.HatchToolbars;
 using CadPlugin.LinetypeToolbars;
-#endif
 
 namespace CadPlugin
 {
@@ -87,11 +85,7 @@ namespace CadPlugin
                 Assembly.LoadFrom(fullName);
                 // The command callback is built only when the optional library exists, so the
                 // extra command is registered only if its library is present.
-#if MYCOMMANDS
                 Action f = ((Action)(() => { MyCommands.Command_123Inventory(); }));
-#else
-                Action f = null;   // MyCommands is not in the build yet (myCommands.cs, README)
-#endif
                 LoadCompiledClass(inventoryClass, "CadPlugin_Compiled.Sewage", "init", f, ref inventoryAssembly);
             }
 
@@ -100,11 +94,7 @@ namespace CadPlugin
             {
 
                 Assembly.LoadFrom(fullName);
-#if MYCOMMANDS
                 Action f = ((Action)(() => { MyCommands.Command_123DynamicalCurves(); }));
-#else
-                Action f = null;
-#endif
                 LoadCompiledClass(dynamicCurvesClass, "CadPlugin_Compiled.DynamicCurves", "init", f, ref dynamicCurvesAssembly);
 
             }
@@ -335,10 +325,8 @@ namespace CadPlugin
             ap.Initialize();
 
 
-#if TOOLBARS
             HatchToolbar.ApplicationInitialized();
             LinetypeToolbar.ApplicationInitialized();
-#endif
 #if INVENTORIES
             Tests.TestManager.RunTests();
 #endif
@@ -390,27 +378,21 @@ namespace CadPlugin
 
         private void Database_ObjectErased(object sender, ObjectErasedEventArgs e)
         {
-#if TOOLBARS
             HatchPlugin.ObjectErased(e.DBObject);
             LinetypePlugin.ObjectErased(e.DBObject);
-#endif
         }
 
         private void MdiActiveDocument_CommandEnded(object sender, Autodesk.AutoCAD.ApplicationServices.CommandEventArgs e)
         {
-#if TOOLBARS
             HatchPlugin.ApplyUpdates();
             LinetypePlugin.ApplyUpdates();
-#endif
         }
 
 
         private void Database_ObjectModified(object sender, ObjectEventArgs e)
         {
-#if TOOLBARS
             HatchPlugin.ObjectUpdated(e.DBObject);
             LinetypePlugin.ObjectUpdated(e.DBObject);
-#endif
         }
 
         /// <summary>
@@ -425,9 +407,7 @@ namespace CadPlugin
 
             // Both CommandEnded handlers are attached; toolbar updates are collected from modify
             // and erase events and applied once the command ends.
-#if MYCOMMANDS
             doc.CommandEnded += MyCommands.MdiActiveDocument_CommandEnded;
-#endif
 
             doc.CommandEnded += MdiActiveDocument_CommandEnded;
         }

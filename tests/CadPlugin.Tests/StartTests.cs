@@ -3,6 +3,8 @@ using System.CodeDom.Compiler;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using Autodesk.AutoCAD.Runtime;
 using Microsoft.CSharp;
 using Xunit;
 
@@ -56,7 +58,8 @@ namespace CadPlugin.Tests
             {
                 host.StandardInput.Write(script);
                 host.StandardInput.Close();
-                string output = host.StandardOutput.ReadToEnd() + host.StandardError.ReadToEnd();
+                var errors = host.StandardError.ReadToEndAsync();   // read beside the output: a full pipe would stop the host
+                string output = host.StandardOutput.ReadToEnd() + errors.Result;
                 Assert.True(host.WaitForExit(60000), output);
                 return output;
             }
@@ -74,11 +77,12 @@ namespace CadPlugin.Tests
             Directory.CreateDirectory(Path.Combine(dir, "Support"));
             File.WriteAllText(Path.Combine(dir, "Support", "talnorio 3.8-black.cuix"), "");
 
-            string output = Start(dir, "Islands\n*cancel*\n123Inventary\nCPDI\nCPRESOURCES\nquit\n");
+            string output = Start(dir, "Islands\n*cancel*\n123Inventary\n*cancel*\nCPDI\nCPRESOURCES\nquit\n");
 
             Assert.DoesNotContain("\nException: ", output);                    // start, Initialize, Terminate
             Assert.Contains("Dialog \"Plangleiche Knoten\"", output);          // Islands acad loaded, its command registered
-            Assert.DoesNotContain("Unknown command \"123INVENTARY\"", output);  // the class compiled at run time
+            // the class compiled at run time calls MyCommands' 123Inventary, refused by the check
+            Assert.Contains("Command: 123Inventary\nDialog \"TALNORIO Aktivierung\": *cancel*\n TALNORIO ist nicht aktiv.", output);
             Assert.Contains("DI document is the active one: True", output);
             Assert.Contains("Resource assembly: CadPlugin", output);
             string log = Log(dir);
@@ -90,6 +94,29 @@ namespace CadPlugin.Tests
             File.Delete(Path.Combine(dir, "Support", "talnorio 3.8-black.cuix"));
             Start(dir, "quit\n");
             Assert.DoesNotContain("Unable to load cui file", Log(dir));
+            Directory.Delete(dir, true);
+        }
+
+        /// <summary>
+        /// Job 2: every command whose name the check maps to a module opens the licence manager and
+        /// prints its refusal; BlockRefresh's name is mapped to none and it is refused silently; an
+        /// unguarded command runs (123VersionInfo lists the loaded assemblies' versions).
+        /// </summary>
+        [Fact]
+        public void EveryGuardedCommandIsRefusedThroughTheLicenceManager()
+        {
+            var module = typeof(MyCommands).GetMethod("GetCommandModule", BindingFlags.NonPublic | BindingFlags.Static);
+            var guarded = typeof(MyCommands).GetMethods()
+                .SelectMany(m => m.GetCustomAttributes(typeof(CommandMethodAttribute), false).Cast<CommandMethodAttribute>())
+                .Select(a => a.GlobalName).Where(n => (int)module.Invoke(null, new object[] { n }) != -1).ToArray();
+            string dir = PluginFolder("refusals");
+
+            string output = Start(dir, string.Concat(guarded.Select(n => n + "\n*cancel*\n")) + "CPMAKE\nCPBLOCKREFRESH\n123VersionInfo\nquit\n");
+
+            Assert.True(guarded.Length > 40);
+            foreach (var name in guarded)
+                Assert.Contains("Command: " + name + "\nDialog \"TALNORIO Aktivierung\": *cancel*\n TALNORIO ist nicht aktiv.\nCommand: ", output);
+            Assert.Contains("Command: CPBLOCKREFRESH\nCommand: 123VersionInfo\nCadPlugin, Version=3.8.0.0", output);
             Directory.Delete(dir, true);
         }
 

@@ -10,8 +10,8 @@ using CadPlugin.HatchToolbars.ToolbarSettings;
 namespace CadPlugin.Tests
 {
     /// <summary>
-    /// What 004's toolbar commands call after the licence check (their command class, myCommands.cs,
-    /// is not in the build yet): 123FlaecheToolbar and 123LaengeToolbar show the area and length toolbars; 123HatchExtensionExport
+    /// What 004's toolbar commands call after the licence check (run in this process without the
+    /// plug-in's start): 123FlaecheToolbar and 123LaengeToolbar show the area and length toolbars; 123HatchExtensionExport
     /// (unguarded) writes the hatches' extension dictionaries. A toolbar button is pressed by its text.
     /// </summary>
     public class ToolbarTestCommands

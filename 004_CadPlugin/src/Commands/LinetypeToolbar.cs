@@ -30,9 +30,7 @@ namespace CadPlugin.Commands
             // Restores the toolbar at startup only if the saved setting says it was open.
             if (CadPlugin.Properties.LinetypeToolbar.Default.ToolbarOpened)
             {
-#if MYCOMMANDS
                 MyCommands.LinetypeToolbarShow();
-#endif
             }
         }
 

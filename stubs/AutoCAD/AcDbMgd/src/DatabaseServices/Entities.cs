@@ -275,6 +275,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Vector3d Normal { get => normal; set { Touch(); normal = value; } }
         public ObjectId TextStyleId { get => textStyleId; set { Touch(); textStyleId = value; } }
         public Vector3d Direction => new Vector3d(Math.Cos(rotation), Math.Sin(rotation), 0);
+        /// <summary>The stand-in's MText keeps no named collections.</summary>
+        public bool SupportsCollection(string collectionName) => false;
 
         /// <summary>The contents without format codes; paragraph breaks become line breaks.</summary>
         public string Text
