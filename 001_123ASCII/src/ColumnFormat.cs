@@ -6,21 +6,22 @@ namespace _123ASCII
     /// <summary>
     /// One way of splitting the source file: the divider and its text (the column widths "digits and
     /// spaces" for CustomFormat, the character for CustomCharacter) and the comment characters,
-    /// separated by spaces. Empty cells between two dividers are dropped unless keepEmptyCells.
+    /// separated by spaces. An empty cell (between two dividers, or a blank fixed-width column) keeps its
+    /// place, so the columns after it stay aligned, unless removeEmptyCells; blanks never give empty cells.
     /// </summary>
     public class PatternColumnFormat
     {
         public readonly ColumnDivider Divider;
         public readonly string DividerText;
         public readonly string Comment;
-        public readonly bool KeepEmptyCells;
+        public readonly bool RemoveEmptyCells;
 
-        public PatternColumnFormat(ColumnDivider divider, string dividerText, string comment, bool keepEmptyCells)
+        public PatternColumnFormat(ColumnDivider divider, string dividerText, string comment, bool removeEmptyCells)
         {
             Divider = divider;
             DividerText = dividerText;
             Comment = comment;
-            KeepEmptyCells = keepEmptyCells;
+            RemoveEmptyCells = removeEmptyCells;
         }
     }
 

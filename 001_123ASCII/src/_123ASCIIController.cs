@@ -98,7 +98,7 @@ namespace _123ASCII
                     cells.AddRange(row.Split(new[] { ' ', '\t' }));
                     break;
             }
-            if (!format.KeepEmptyCells || format.Divider == ColumnDivider.BlankSpace)
+            if (format.RemoveEmptyCells || format.Divider == ColumnDivider.BlankSpace)
                 cells.RemoveAll(c => c.Length == 0);
             return cells;
         }

@@ -67,19 +67,18 @@ namespace Ascii.Tests
         }
 
         [Fact]
-        public void CharacterDividerAndDecimalPoints()
+        public void CharacterDividerKeepsEmptyCellsAndDecimalPoints()
         {
             string file = Path.Combine(Path.GetTempPath(), "asciitests-points.csv");
             File.WriteAllText(file, "P1;;123456;-5;7.5\n");
-            var controller = new _123ASCIIController();
-            controller.LoadNewSourceFile(file);
-            controller.FormatSourceFile(new PatternColumnFormat(ColumnDivider.CustomCharacter, ";", "", false));
-            // the empty cell between two dividers is dropped
-            Assert.Equal(new[] { "P1", "123456", "-5", "7.5" }, controller.GetTable()[0]);
+            Host.Run("ATLOAD\n" + file + "\nBenutzerdefiniert (, ; -)\ntextBoxCustom=;\nZuweisen\nOK\n", null, Plugin);
+            var controller = AsciiTestCommands.Loaded;
+            // the empty cell between two dividers keeps its place: the columns after it stay aligned
+            Assert.Equal(new[] { "P1", "", "123456", "-5", "7.5" }, controller.GetTable()[0]);
 
             // a point goes before the last places digits (padded with 0); a cell with one already keeps it
-            controller.InsertDecimalPoints(new[] { 0, 3, 2, 2 });
-            Assert.Equal(new[] { "P1", "123.456", "-0.05", "7.5" }, controller.GetTable()[0]);
+            controller.InsertDecimalPoints(new[] { 0, 0, 3, 2, 2 });
+            Assert.Equal(new[] { "P1", "", "123.456", "-0.05", "7.5" }, controller.GetTable()[0]);
         }
     }
 }
