@@ -50,11 +50,13 @@ namespace Ascii.Tests
         public void BlanksAndCommentCharacters_OkOnlyAfterZuweisen()
         {
             HostResult run;
+            string preview = null;
+            Func<FileLoadAndFormatting, RichTextBox> previewBox = f => FormDriver.Find<RichTextBox>(f, "richTextBoxColumnsSeparated");
             using (new FormDriver().On<FileLoadAndFormatting>(f =>
             {
                 FormDriver.Find<TextBox>(f, "textBoxComment").Text = "# *";
                 FormDriver.Find<RadioButton>(f, "radioButtonBlank").Checked = true;
-            }))
+            }).On<FileLoadAndFormatting>(f => preview = previewBox(f).Text, f => previewBox(f).Text.Length > 0))
                 // OK before the columns are split: "Bitte zunächst Spalten Zuweisen!", the form stays
                 run = Host.Run("ATLOAD\n" + Input("points.txt") + "\nOK\nOK\nZuweisen\nOK\n", null, Plugin);
 
@@ -64,6 +66,8 @@ namespace Ascii.Tests
             Assert.Equal(new[] { true, false, false, true, true, false, false }, loaded.GetCommentMask());
             Assert.Equal(new[] { "B1", "1010.00", "2010.00", "-", "BAUM" }, loaded.GetTable()[5]);
             Assert.Equal(6, loaded.GetTable()[2].Count);
+            // the preview: comment rows whole, the cells of the others divided
+            Assert.StartsWith("# Name X Y Z Art Verbindung\nP1   |   1000.00   |   2000.00   |   100.50   |   SCH   |   \n", preview);
         }
 
         [Fact]
