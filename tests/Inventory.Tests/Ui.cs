@@ -43,24 +43,27 @@ namespace Inventory.Tests
 
         /// <summary>
         /// Answers the next open or save file dialog with the path (again on the next tick while
-        /// the dialog is still open, as a click right after it appeared may be lost).
+        /// the dialog is still open, as a click right after it appeared may be lost); then runs once
+        /// the dialog has closed (e.g. to answer the next one).
         /// </summary>
-        internal static void AnswerFile(string path)
+        internal static void AnswerFile(string path, Action then = null)
         {
-            bool clicked = false;
+            Form clicked = null;
             Timer timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
                 Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.GetType().Name == "DialogForm");
-                if (form == null)
+                if (clicked != null && form != clicked)
                 {
-                    if (clicked)
-                    {
-                        timer.Stop();
-                    }
+                    timer.Stop();
+                    then?.Invoke();
                     return;
                 }
-                clicked = true;
+                if (form == null)
+                {
+                    return;
+                }
+                clicked = form;
                 All<ComboBox>(form).First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
                 All<Button>(form).First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
             };

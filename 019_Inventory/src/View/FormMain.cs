@@ -68,9 +68,11 @@ namespace Inventory
 
             var actions = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
             actions.Controls.Add(Button("ISYBAU-96 laden...", LoadIsybau96));
+            actions.Controls.Add(Button("DWA-M 150 laden...", LoadDwa));
             actions.Controls.Add(Button("Export...", () => FileExportController.Export(manager.IsybauManager.Identifikation), () => manager.IsybauManager.Identifikation != null));
             actions.Controls.Add(Button("Zeichnen", DrawSelected, () => manager.IsybauManager.Identifikation != null));
             actions.Controls.Add(Button("Geometrie zuweisen", AssignSelectedGeometry, () => AssignGeometry != null && manager.IsybauManager.Identifikation != null));
+            actions.Controls.Add(Button("Auftrag...", EditOrder, () => mainTab.GetSelectedObjects().Any()));
             actions.Controls.Add(Button("Dokumente...", () => View.DocumentsForms.DocumentsController.ShowDialog(mainTab.GetSelectedObjects().First()),
                 () => mainTab.GetSelectedObjects().Any()));
             actions.Controls.Add(Button("Schachtinspektion", () =>
@@ -130,6 +132,52 @@ namespace Inventory
                 manager.IsybauManager.LoadStammData(Model.Isybau96.Isybau96To2013.Convert(items));
             }
             RefreshData();
+        }
+
+        /// <summary>
+        /// Converts a DWA-M 150 file into an ISYBAU file (chosen by the user; the converter reports
+        /// how it went) and loads that into the project.
+        /// </summary>
+        void LoadDwa()
+        {
+            string dwaFile, isybauFile;
+            using (var dialog = new OpenFileDialog { Filter = "DWA-M 150 XML *.xml|*.xml|*.*|*.*", CheckFileExists = true })
+            {
+                if (dialog.ShowDialog() != DialogResult.OK)
+                    return;
+                dwaFile = dialog.FileName;
+            }
+            using (var dialog = new SaveFileDialog { Filter = "Isybau XML (*.xml)|*.xml", OverwritePrompt = true })
+            {
+                if (dialog.ShowDialog() != DialogResult.OK)
+                    return;
+                isybauFile = dialog.FileName;
+            }
+            // The user agreed to overwrite it; a file there afterwards is the converted one.
+            System.IO.File.Delete(isybauFile);
+            Model.DWA.ConvertManager.ConvertDwaToIsybau(dwaFile, isybauFile);
+            if (!System.IO.File.Exists(isybauFile))
+                return;
+            manager.IsybauManager.LoadFile(isybauFile, Isybau2015.IsybauLoader.LoadFromXMLFile(isybauFile),
+                new Isybau2015.IsybauStructure.IsybauFileDataGroups { LoadStammData = true, LoadZusData = true });
+            RefreshData();
+        }
+
+        /// <summary> An order (Auftrag) with its measures for the selected master-data objects. </summary>
+        void EditOrder()
+        {
+            var selected = mainTab.GetSelectedObjects().ToList();
+            var objects = selected.Select(a =>
+            {
+                var o = new SingleObject();
+                o.UpdateAbwasser(a, true);
+                return o;
+            }).ToList();
+            if (View.Orders.OrderEditController.EditOrder(selected[0].Parent, objects))
+            {
+                manager.IsybauManager.OrderDataChanged = true;
+                LoadMainData();
+            }
         }
 
         /// <summary> After files were loaded: the filter's town and street lists, then every grid. </summary>

@@ -1,9 +1,6 @@
-using Inventory.Controllers;
-using Inventory.Helpers;
 using Isybau2015;
 using Isybau2015.Identifikations;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
-using MyUtilities.Datalink;
 using System;
 
 namespace Inventory.View.Orders.Models

@@ -1,9 +1,6 @@
-using Inventory.Controllers;
-using Inventory.Helpers;
 using Isybau2015;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Sanierungs.Massnahmens;
-using MyUtilities.Datalink;
 
 namespace Inventory.View.Orders.Models
 {

@@ -1,5 +1,4 @@
 using Inventory.CAD;
-using Inventory.Helpers;
 using Inventory.View.Orders.Models;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
 using System;
