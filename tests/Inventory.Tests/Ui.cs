@@ -49,6 +49,7 @@ namespace Inventory.Tests
         internal static void AnswerFile(string path, Action then = null)
         {
             Form clicked = null;
+            DateTime? seen = null;
             Timer timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
@@ -60,6 +61,13 @@ namespace Inventory.Tests
                     return;
                 }
                 if (form == null)
+                {
+                    return;
+                }
+                // Mono's dialog lists its folder on a thread that ends the program when the dialog
+                // closes before the list is shown: wait for it (an empty list: half a second)
+                seen = seen ?? DateTime.Now;
+                if (All<ListView>(form).All(v => v.Items.Count == 0) && DateTime.Now < seen.Value.AddSeconds(0.5))
                 {
                     return;
                 }
