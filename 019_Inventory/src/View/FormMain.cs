@@ -153,10 +153,10 @@ namespace Inventory
                     return;
                 isybauFile = dialog.FileName;
             }
-            // The user agreed to overwrite it; a file there afterwards is the converted one.
-            System.IO.File.Delete(isybauFile);
+            // The converter reports a failure itself; then the file is not (re)written.
+            var written = System.IO.File.Exists(isybauFile) ? System.IO.File.GetLastWriteTimeUtc(isybauFile) : (DateTime?)null;
             Model.DWA.ConvertManager.ConvertDwaToIsybau(dwaFile, isybauFile);
-            if (!System.IO.File.Exists(isybauFile))
+            if (!System.IO.File.Exists(isybauFile) || System.IO.File.GetLastWriteTimeUtc(isybauFile) == written)
                 return;
             manager.IsybauManager.LoadFile(isybauFile, Isybau2015.IsybauLoader.LoadFromXMLFile(isybauFile),
                 new Isybau2015.IsybauStructure.IsybauFileDataGroups { LoadStammData = true, LoadZusData = true });
