@@ -7,6 +7,7 @@ namespace CadPlugin.Commands
     using CadPlugin.Profilers;
     using Format066Holder;
     using Profiler;
+    using Settings = Profiler.Settings;
     using System;
     using System.Collections.Generic;
     using System.Globalization;
@@ -173,10 +174,10 @@ namespace CadPlugin.Commands
 
             string x = document.Name;
             // Passes only the file name, with the directory part removed, to the editor.
-            x = x.Substring(x.LastIndexOf(@"\") + 1);
+            x = x.Substring(x.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1);
 
             AxesHolder agg = CadProfilerDataAdapter.CADInterfaceToProfilerInterface(ag);
-            ProgramType programType = ProgramType.Full;
+            ProgramType programType = ProgramType.AUTOCAD;
 
             // A false result means the editor returned nothing to apply, so the drawing is left
             // untouched.

@@ -4,6 +4,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Format066Holder;
 using MyUtilities.Geometry;
+using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
 using Profiler.Settings;
 using Point2d = MyUtilities.Geometry.Point2d;
 

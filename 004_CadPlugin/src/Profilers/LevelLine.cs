@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Autodesk.AutoCAD.Geometry;
 using MyUtilities.Geometry;
+using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
 
 namespace CadPlugin.Profilers
 {

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using Autodesk.AutoCAD.Geometry;
 using MyUtilities.Geometry;
+using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
+using Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
 using Point2d = MyUtilities.Geometry.Point2d;
 
 namespace CadPlugin.Profilers

@@ -2,7 +2,6 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using C123InteropWrapper;
 using MyLog;
-using MyUtilities.Geometry.Extensions;
 using MyUtilities.Helpers;
 using System;
 using System.Collections.Generic;
