@@ -821,7 +821,7 @@ namespace Interop.C123YardXRXLib
 
 		public void RemoveTerrain(string name) { S.Terrains.RemoveAll(t => t.Name == name); }
 
-		/// <summary>The polyline (by its handle, hexadecimal) becomes a terrain: x is the station, z the height.</summary>
+		/// <summary>The polyline (by its handle, hexadecimal) becomes a terrain: x is the station, z the height; the number, when given, is its border line number.</summary>
 		public string AddNewTerrainFromPolyline(string handle, string description, object number)
 		{
 			List<double[]> pl;
@@ -829,6 +829,7 @@ namespace Interop.C123YardXRXLib
 			string name = NewTerrain();
 			TerrainData t = S.Terrains.Last();
 			t.Description = description;
+			t.BorderlineNumber = Convert.ToString(number);
 			t.Vertices = pl.Select(v => new C123COMTerrainVertex { dX = v[0], dY = v[1], dZ = v.Length > 2 ? v[2] : 0, dStation = v[0], bReal = 1, bValid = 1 }).ToList();
 			return name;
 		}
