@@ -13,7 +13,7 @@ using Matrix3d = Autodesk.AutoCAD.Geometry.Matrix3d;
 
 namespace CadPlugin.Common
 {
-    public class CADSolid3dHelper
+    public static class CADSolid3dHelper
     {
         public static Solid3d CreateCylinderAlignedTo(TransactionWrapper data, MyUtilities.Geometry.Point3d start, MyUtilities.Geometry.Point3d end, double diameter)
         {
@@ -387,7 +387,7 @@ namespace CadPlugin.Common
         /// Starts from a new empty solid and unites every input into it. The input solids are
         /// always erased, whether or not the union succeeds, so eraseSolids has no effect.
         /// </summary>
-        public static Solid3d UnionSolids(TransactionWrapper tw, bool eraseSolids = false, params Solid3d[] solids)
+        public static Solid3d UnionSolids(this TransactionWrapper tw, bool eraseSolids = false, params Solid3d[] solids)
         {
 
             var firstSolid = tw.CreateEntity<Solid3d>();

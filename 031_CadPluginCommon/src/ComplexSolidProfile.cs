@@ -60,4 +60,26 @@ namespace CadPlugin.Common
 
         public void Dispose() => profile.Dispose();
     }
+
+    /// <summary>
+    /// The parts of one cross-section (a double pipe has two), each a profile manager; disposing
+    /// the collection disposes them.
+    /// </summary>
+    public class ComplexSolidEntitiesCollection : IEnumerable<ComplexSolidProfileManager>, IDisposable
+    {
+        private readonly List<ComplexSolidProfileManager> managers = new List<ComplexSolidProfileManager>();
+
+        public void Add(ComplexSolidProfileManager manager) => managers.Add(manager);
+
+        public IEnumerator<ComplexSolidProfileManager> GetEnumerator() => managers.GetEnumerator();
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+
+        public void Dispose()
+        {
+            foreach (var m in managers)
+                m.Dispose();
+            managers.Clear();
+        }
+    }
 }

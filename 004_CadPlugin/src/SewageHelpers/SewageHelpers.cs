@@ -1,5 +1,8 @@
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries.Geometriedatens;
 using MyUtilities.Geometry;
+using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
+using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts;
+using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens;
 
 namespace CadPlugin.SewageHelpers
 {
@@ -14,8 +17,16 @@ namespace CadPlugin.SewageHelpers
             p.Punkthoehe = pt.Z;
         }
     }
+    public class ShaftHelper
+    {
+        /// <summary> An ISYBAU object is a shaft when it is a node holding a Schacht. </summary>
+        public static bool IsObjectShaft(AbwassertechnischeAnlagen ab) => (ab?.Auswahlelement as Knoten)?.Auswahlelement is Schacht;
+    }
     public class PipeHelper
     {
+        /// <summary> An ISYBAU object is a pipe when it is an edge (Haltung, Leitung, ...). </summary>
+        public static bool IsObjectPipe(AbwassertechnischeAnlagen ab) => ab?.Auswahlelement is Kante;
+
         /// <summary>
         /// slopeRatio is a ratio, not a percent: start Z 100, 50 units apart, ratio 0.02 gives 99.
         /// </summary>

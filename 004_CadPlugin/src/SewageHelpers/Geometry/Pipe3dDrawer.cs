@@ -4,7 +4,6 @@ using CadPlugin.Common;
 using MyUtilities.Helpers;
 using System;
 using CadPlugin;
-using MyUtilities.Geometry.Extensions;
 
 namespace CadPlugin.SewageHelpers.Geometry
 {
@@ -276,7 +275,7 @@ namespace CadPlugin.SewageHelpers.Geometry
 
                 // The sign of the turn picks the helix winding so the curve bends the same way as
                 // the pipe.
-                var dir = variationAngle < 0 ? HelixDirection.Left : HelixDirection.Right;
+                var dir = variationAngle < 0 ? HelixDirection.Counterclockwise : HelixDirection.Clockwise;
 
                 helix = CADHelixHelper.DrawHelixInTurns(tw, helixStart, helixEnd, helixMidPoint, helixMid, helixEndH, dir);
                 reducedStart = dist;

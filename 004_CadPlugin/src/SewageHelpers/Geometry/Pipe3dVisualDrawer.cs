@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CadPlugin;
-using MyUtilities.Geometry.Extensions;
 
 namespace CadPlugin.SewageHelpers.Geometry
 {

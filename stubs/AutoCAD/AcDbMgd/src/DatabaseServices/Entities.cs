@@ -731,7 +731,44 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal double height = 1;
 
         public double Height { get => height; set { Touch(); height = value; } }
+
+        internal Point3d axisPoint, startPoint = new Point3d(1, 0, 0);
+        internal double baseRadius = 1, topRadius = 1, turns = 3;
+        internal bool twist = true;
+
+        public ConstrainType Constrain { get; set; } = ConstrainType.Height;
+        public double BaseRadius { get => baseRadius; set { Touch(); baseRadius = value; } }
+        public double TopRadius { get => topRadius; set { Touch(); topRadius = value; } }
+        public double Turns { get => turns; set { Touch(); turns = value; } }
+        /// <summary>True: counterclockwise seen from the axis' tip.</summary>
+        public bool Twist { get => twist; set { Touch(); twist = value; } }
+        public Point3d GetAxisPoint() => axisPoint;
+        public void SetAxisPoint(Point3d axisPoint, bool moveStartPoint)
+        {
+            Touch();
+            if (moveStartPoint) startPoint += axisPoint - this.axisPoint;
+            this.axisPoint = axisPoint;
+        }
+        public new Point3d StartPoint { get => fitPoints.Count > 0 ? fitPoints[0] : startPoint; set { Touch(); startPoint = value; } }
+
+        /// <summary>Lays the helix out along the world Z axis through the axis point: from the start
+        /// point's angle, Turns turns (24 fit points a turn), radius from BaseRadius to TopRadius,
+        /// rising Height.</summary>
+        public void CreateHelix()
+        {
+            Touch();
+            fitPoints.Clear();
+            double a0 = Math.Atan2(startPoint.Y - axisPoint.Y, startPoint.X - axisPoint.X), sense = twist ? 1 : -1;
+            int n = Math.Max(2, (int)Math.Ceiling(Math.Abs(turns) * 24));
+            for (int i = 0; i <= n; i++)
+            {
+                double t = (double)i / n, a = a0 + sense * 2 * Math.PI * turns * t, r = baseRadius + (topRadius - baseRadius) * t;
+                fitPoints.Add(new Point3d(axisPoint.X + r * Math.Cos(a), axisPoint.Y + r * Math.Sin(a), startPoint.Z + height * t));
+            }
+        }
     }
+
+    public enum ConstrainType { TurnHeight = 0, Turns = 1, Height = 2 }
 
     /// <summary>A mesh of faces over vertices (faces as vertex count followed by that many indices).</summary>
     public class SubDMesh : Entity

@@ -1,0 +1,26 @@
+namespace CadPlugin.Sewage.Pipe3dProfiles
+{
+  /// <summary>
+  /// Sizes of a pipe's cross-section: the profile creators read the diameter, the sewage network
+  /// stores them all with the pipe.
+  /// </summary>
+  public class PipeParameters
+  {
+    public double Diameter { get; set; }
+    public double Height { get; set; }
+    public double WallThickness { get; set; }
+    public double DoublePipeDistance { get; set; }
+    public PipeProfile Profile { get; set; } = PipeProfile.Circle;
+
+    public PipeParameters(double diameter)
+    {
+      Diameter = diameter;
+      Height = diameter;
+    }
+
+    public static PipeParameters CreateCircle(double diameter)
+    {
+      return new PipeParameters(diameter) { Profile = PipeProfile.Circle };
+    }
+  }
+}
