@@ -3,7 +3,6 @@ using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.EditorInput;
-using MyData.Models.Sewage;
 using Autodesk.AutoCAD.ApplicationServices.Core;
 using CadPlugin.Common;
 using CadPlugin.Sewage.Create;

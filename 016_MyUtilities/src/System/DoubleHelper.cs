@@ -78,7 +78,7 @@ namespace System
         /// <summary>
         /// 004's: double.TryParse with invariant culture and the styles of ParseInvariantDouble.
         /// </summary>
-        public static bool TryParseInvariant(string s, out double d)
+        public static bool TryParseInvariant(this string s, out double d)
         {
             var style = NumberStyles.AllowLeadingWhite |
                         NumberStyles.AllowTrailingWhite |

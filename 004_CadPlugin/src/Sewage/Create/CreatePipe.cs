@@ -10,7 +10,6 @@ using CadPlugin.Sewage.Plannings;
 using CadPlugin.Sewage.Create;
 using CadPlugin.Sewage.Planning.Calculations.OffsetCalculations;
 using CadPlugin.Sewage.Planning.PipeShaftDataManagers;
-using CadPlugin.Sewage.Planning.Calculations.DashedObjects;
 using MyUtilities.Geometry;
 using CadPlugin.Common;
 using CadPlugin.Sewage.Create.AdditionalSettings;

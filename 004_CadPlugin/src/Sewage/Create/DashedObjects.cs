@@ -24,7 +24,7 @@ namespace CadPlugin.Sewage.Create
             createdObjects = new List<ObjectId>();
         }
 
-        public void Create(PipeShaftDataManager manager, Point3d? oldPoint)
+        public void Create(PipeShaftDataManager manager, Point3d? oldPoint = null)
         {
             // ObjectsCreated is reset on every call, so Delete only acts when the latest Create
             // drew something; a null oldPoint means nothing is drawn.

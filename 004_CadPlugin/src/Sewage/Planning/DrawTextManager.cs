@@ -291,7 +291,7 @@ namespace CadPlugin.Sewage.Planning
 			{
 				CADArrowHelper.ArrowParameters arrPar = new CADArrowHelper.ArrowParameters(fullHeight*3, fullHeight*0.9, 0.5, 0.5, 0.2, 1);
 				var pos = CADArrowHelper.ArrowPositionText.LeftMiddle;
-				arrPar.Direction = upside ? CADArrowHelper.ArrowDirection.Left : CADArrowHelper.ArrowDirection.Right;
+				arrPar.Direction = upside ? CADArrowHelper.ArrowDirection.Against : CADArrowHelper.ArrowDirection.Along;
 				var lin = new Polyline();
 				lin.Color = Color.FromColor(AdditionalSettings.Instance.ArrowColor);
 				lin.Layer = CreatePipe.PipeLabelLayer;
@@ -319,7 +319,7 @@ namespace CadPlugin.Sewage.Planning
 				lin.Layer = CreatePipe.PipeLabelLayer;
 				double w1 = pipe.Diameter;
 				CADArrowHelper.ArrowParameters arrPar = new CADArrowHelper.ArrowParameters(w1*3, w1*0.8, 0.5, 0.5, 0.2, 1);
-				arrPar.Direction = upside ? CADArrowHelper.ArrowDirection.Left : CADArrowHelper.ArrowDirection.Right;
+				arrPar.Direction = upside ? CADArrowHelper.ArrowDirection.Against : CADArrowHelper.ArrowDirection.Along;
 				var pos = CADArrowHelper.ArrowPositionPoint.Middle;
 				var val = (startP.GetAs2d().Add((directionV.GetAs2d().GetUnitVector().Multiply(directionV.Length / 2))));
 				CADArrowHelper.CreateArrow(lin, val, sign.GetAs2d(), arrPar, pos);
