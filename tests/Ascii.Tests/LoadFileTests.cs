@@ -50,11 +50,13 @@ namespace Ascii.Tests
         public void BlanksAndCommentCharacters_OkOnlyAfterZuweisen()
         {
             HostResult run;
+            string preview = null;
+            Func<FileLoadAndFormatting, RichTextBox> previewBox = f => FormDriver.Find<RichTextBox>(f, "richTextBoxColumnsSeparated");
             using (new FormDriver().On<FileLoadAndFormatting>(f =>
             {
                 FormDriver.Find<TextBox>(f, "textBoxComment").Text = "# *";
                 FormDriver.Find<RadioButton>(f, "radioButtonBlank").Checked = true;
-            }))
+            }).On<FileLoadAndFormatting>(f => preview = previewBox(f).Text, f => previewBox(f).Text.Length > 0))
                 // OK before the columns are split: "Bitte zunächst Spalten Zuweisen!", the form stays
                 run = Host.Run("ATLOAD\n" + Input("points.txt") + "\nOK\nOK\nZuweisen\nOK\n", null, Plugin);
 
@@ -64,22 +66,23 @@ namespace Ascii.Tests
             Assert.Equal(new[] { true, false, false, true, true, false, false }, loaded.GetCommentMask());
             Assert.Equal(new[] { "B1", "1010.00", "2010.00", "-", "BAUM" }, loaded.GetTable()[5]);
             Assert.Equal(6, loaded.GetTable()[2].Count);
+            // the preview: comment rows whole, the cells of the others divided
+            Assert.StartsWith("# Name X Y Z Art Verbindung\nP1   |   1000.00   |   2000.00   |   100.50   |   SCH   |   \n", preview);
         }
 
         [Fact]
-        public void CharacterDividerAndDecimalPoints()
+        public void CharacterDividerKeepsEmptyCellsAndDecimalPoints()
         {
             string file = Path.Combine(Path.GetTempPath(), "asciitests-points.csv");
             File.WriteAllText(file, "P1;;123456;-5;7.5\n");
-            var controller = new _123ASCIIController();
-            controller.LoadNewSourceFile(file);
-            controller.FormatSourceFile(new PatternColumnFormat(ColumnDivider.CustomCharacter, ";", "", false));
-            // the empty cell between two dividers is dropped
-            Assert.Equal(new[] { "P1", "123456", "-5", "7.5" }, controller.GetTable()[0]);
+            Host.Run("ATLOAD\n" + file + "\nBenutzerdefiniert (, ; -)\ntextBoxCustom=;\nZuweisen\nOK\n", null, Plugin);
+            var controller = AsciiTestCommands.Loaded;
+            // the empty cell between two dividers keeps its place: the columns after it stay aligned
+            Assert.Equal(new[] { "P1", "", "123456", "-5", "7.5" }, controller.GetTable()[0]);
 
             // a point goes before the last places digits (padded with 0); a cell with one already keeps it
-            controller.InsertDecimalPoints(new[] { 0, 3, 2, 2 });
-            Assert.Equal(new[] { "P1", "123.456", "-0.05", "7.5" }, controller.GetTable()[0]);
+            controller.InsertDecimalPoints(new[] { 0, 0, 3, 2, 2 });
+            Assert.Equal(new[] { "P1", "", "123.456", "-0.05", "7.5" }, controller.GetTable()[0]);
         }
     }
 }
