@@ -511,9 +511,7 @@ namespace CadPlugin
                 return;
             }
 
-#if PROFILER
             CadPlugin.Commands._Profiler.Invoke(MyCommands.CurrentDocument);
-#endif
         }
 
         #endregion
@@ -1012,9 +1010,7 @@ namespace CadPlugin
             {
                 return;
             }
-#if SEWAGE_PLANNING
             Commands.PipeBySegment.CreateShaftPipe(Application.DocumentManager.MdiActiveDocument);
-#endif
         }
 
         [CommandMethod(_123FlaecheToolbar, CommandFlags.Redraw)]
