@@ -21,7 +21,13 @@ namespace CadPlugin.Common
 
         public TransactionData(TransactionWrapper tw) : this(tw.Doc, tw.Tr)
         {
+            wrapper = tw;
         }
+
+        private readonly TransactionWrapper wrapper;
+
+        /// <summary> The wrapper this was made from (null when made from a plain transaction). </summary>
+        public TransactionWrapper GetAsWrapper() => wrapper;
 
         public Document Doc { get; }
         public Database Db { get; }

@@ -1,9 +1,8 @@
+using CadPlugin.Common;
 using Autodesk.AutoCAD.ApplicationServices;
 using CadPlugin.Inventories;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
-using CadPlugin.Inventories.CadToInventories.Models.CadElements;
-using CadPlugin.Loading;
 
 namespace CadPlugin.Commands
 {

@@ -17,11 +17,27 @@ namespace CadPlugin
 
         public static void LoadCad()
         {
-            var modules = typeof(DI).Assembly.GetTypes()
+            var modules = LoadableTypes()
                 .Where(t => typeof(NinjectModule).IsAssignableFrom(t) && !t.IsAbstract)
                 .OrderBy(t => typeof(Common.BaseDIModule).IsAssignableFrom(t) ? 0 : 1)
                 .Select(t => (NinjectModule)Activator.CreateInstance(t, true));
             Kernel.Load(modules.ToArray());
+        }
+
+        /// <summary>
+        /// The assembly's types that load: without the optional inventory library (Inventary.dll)
+        /// the inventory drawers, whose fields name its types, do not, and hold no modules.
+        /// </summary>
+        static System.Collections.Generic.IEnumerable<Type> LoadableTypes()
+        {
+            try
+            {
+                return typeof(DI).Assembly.GetTypes();
+            }
+            catch (System.Reflection.ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(t => t != null);
+            }
         }
 
         public static void LoadModule<T>() where T : NinjectModule, new() => Kernel.Load(new T());

@@ -9,11 +9,13 @@ using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using BlocksAttributes;
+using TransactionData = CadPlugin.Common.TransactionData;
 using CadPlugin.Common;
 using CadPlugin.Inventories.DataDrawers;
 using CadPlugin.Inventories.DataDrawers.Drawers;
 using CadPlugin.Inventories.DataDrawers.Drawers.DamageDrawerFilters;
 using CadPlugin.Inventories.DataDrawers.Drawers.DamageTextAlignments;
+using StationDamageDrawerManagerTypes = CadPlugin.Inventories.DataDrawers.Drawers.DamageTextAlignments.StationDamageDrawerManagerTypes;
 using CadPlugin.Inventories.DataDrawers.Drawers.DamageTextDrawers;
 using CadPlugin.Inventories.DataDrawers.Drawers.Layers;
 using CadPlugin.Inventories.DataDrawers.Drawers.Linetypes;
@@ -301,7 +303,7 @@ namespace CadPlugin.Inventories
                     damagesDrawer = new StationDamageDrawerManagerTypes.DamageTextDrawer();
                     break;
                 default:
-                    CADImageManager imageManager = new CADImageManager(td);
+                    CADImageManager imageManager = new CADImageManager(td.Tr, td.Db);
                     CadImageDrawerWrapper imageDrawer = new CadImageDrawerWrapper(imageManager);
 
                     StationDamageDrawerManagerTypes.ImageAlignment imageAlignment = StationDamageDrawerManagerTypes.ImageAlignment.Horizontal;

@@ -9,9 +9,13 @@ namespace CadPlugin.Inventories.Damages
     {
         public double Distance { get; }
 
-        public DamageStation(double distance)
+        /// <summary> The pipe or shaft the damages belong to. </summary>
+        public SewageObject ParentObject { get; }
+
+        public DamageStation(double distance, SewageObject parent)
         {
             Distance = distance;
+            ParentObject = parent;
         }
     }
 }

@@ -3,11 +3,8 @@ using CadPlugin.Common;
 using CadPlugin.Inventories.Damages;
 using CadPlugin.Inventories.Drawers.Colors;
 using CadPlugin.Inventories.Linetypes;
-using CadPlugin.Inventories.ObjectData;
-using CadPlugin.Inventories.Visibility;
 using Format066Holder;
 using MyLog;
-using MyUtilities.StringManipulating;
 using System.Collections.Generic;
 using g = MyUtilities.Geometry;
 

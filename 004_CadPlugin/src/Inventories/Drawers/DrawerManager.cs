@@ -1,5 +1,4 @@
 using CadPlugin.Inventories.Drawers.Colors;
-using CadPlugin.Inventories.ObjectData;
 using Format066Holder;
 using MyUtilities;
 using g = MyUtilities.Geometry;

@@ -4,7 +4,6 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.Colors;
 
-using MyUtilities.GIS;
 using MyUtilities.Geometry;
 
 using System;
@@ -16,7 +15,6 @@ using CadPlugin.Common;
 using CadPlugin.Inventories.Damages;
 using CadPlugin.Inventories.DataDrawers.Damages;
 using CadPlugin.Inventories.DataDrawers.Drawers;
-using CadPlugin.Inventories.DataDrawers.Drawers.Laengs;
 using CadPlugin.Inventories.DataDrawers.Drawers.PipeDrawers.Sanierung;
 using CadPlugin.Inventories.Drawers.Colors;
 using CadPlugin.Inventories.Drawers.PipeDrawers;
@@ -32,12 +30,9 @@ using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwassert
 using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens;
 using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions;
 using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Rohrleitungs.Inspektionsdaten;
-using InventoryFromXML;
 using static CadPlugin.Inventories.InventoryManager;
 
-using Klotoida;
 
-using MyUtilities.DTM;
 using MyUtilities.Extensions;
 
 namespace CadPlugin.Inventories.Drawers

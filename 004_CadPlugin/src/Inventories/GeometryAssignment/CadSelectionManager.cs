@@ -6,7 +6,6 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Runtime;
 using CadPlugin.Common;
-using CadPlugin.Inventories.GeometryAssignment.CadInterface;
 using CadPlugin.Inventories.GeometryAssignment.Data;
 using Inventory.CAD.GeometryAssignment.Data;
 using MyUtilities.Geometry;

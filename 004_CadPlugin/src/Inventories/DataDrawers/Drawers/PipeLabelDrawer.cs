@@ -11,6 +11,7 @@ using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwassert
 using MyUtilities.Geometry;
 using Point2d = Autodesk.AutoCAD.Geometry.Point2d;
 using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
+using Matrix3d = Autodesk.AutoCAD.Geometry.Matrix3d;
 using Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
 
 namespace CadPlugin.Inventories.DataDrawers.Drawers;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Autodesk.AutoCAD.Geometry;
-using CadPlugin.BlockAttributeEditor;
 using CadPlugin.Inventories.Damages;
 
 namespace CadPlugin.Inventories.Drawers.DamageDescriptionAlignments

@@ -1,7 +1,7 @@
+using System;
 using System.Collections.Generic;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
-using CadPlugin.BlockAttributeEditor;
 using CadPlugin.Common;
 using CadPlugin.Inventories.Drawers.Colors;
 using CadPlugin.Inventories.Damages;

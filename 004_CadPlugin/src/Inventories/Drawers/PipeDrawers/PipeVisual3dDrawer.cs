@@ -1,3 +1,4 @@
+using Layers = CadPlugin.Inventories.DataDrawers.Drawers.Layers;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
 using CadPlugin.Common;
@@ -8,7 +9,6 @@ using CadPlugin.Inventories.DataDrawers.Drawers.Linetypes;
 using CadPlugin.Inventories.Drawers.Colors;
 using CadPlugin.Inventories.Pipes;
 using CadPlugin.Sewage.Pipe3dProfiles;
-using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Kan;
 using MyUtilities.Geometry;
 using System.Collections.Generic;
 using System.Linq;

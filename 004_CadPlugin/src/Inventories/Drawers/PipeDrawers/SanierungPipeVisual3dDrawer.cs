@@ -106,10 +106,10 @@ namespace CadPlugin.Inventories.Drawers.PipeDrawers
             base.DrawPipe(pipe);
 
             // Konzept-Symbol
-            var col = DataDrawers.Drawers.Sanierungs.DrawSymbol.DrawPipeSymbol(Tr, pipe, alignAtEnd: true, mirror: true);
+            var col = DataDrawers.Drawers.Sanierungs.DrawSymbol.DrawPipeSymbol(Tr, pipe, useRadiusOffset: true, is3d: true);
 
-            // The symbol is aligned at the pipe end and mirrored; its entities go to the concept
-            // edge layer, apart from the procedure layer.
+            // The symbol sits off the pipe's middle by its radius, at the pipe's height; its
+            // entities go to the concept edge layer, apart from the procedure layer.
             foreach (var c in col)
             {
                 // The concept layer is kept apart from the procedure edge layer so each can be

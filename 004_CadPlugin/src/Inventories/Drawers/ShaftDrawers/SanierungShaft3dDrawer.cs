@@ -12,7 +12,6 @@ using CadPlugin.Inventories.DataDrawers.Drawers.PipeDrawers.Sanierung;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens;
 using CadPlugin.Inventories.DataDrawers.Drawers.Layers;
 using CadPlugin.Inventories.DataDrawers.Damages;
-using DamageRepair;
 using Inventory.CAD;
 using CadPlugin.Common;
 using static CadPlugin.Inventories.InventoryManager;

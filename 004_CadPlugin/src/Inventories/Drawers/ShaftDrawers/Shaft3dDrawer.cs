@@ -1,3 +1,4 @@
+using Layers = CadPlugin.Inventories.DataDrawers.Drawers.Layers;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
@@ -12,6 +13,7 @@ using MyUtilities.Geometry;
 using System.Drawing;
 using System.Linq;
 using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
+using Matrix3d = Autodesk.AutoCAD.Geometry.Matrix3d;
 using Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
 
 namespace CadPlugin.Inventories.Drawers.ShaftDrawers

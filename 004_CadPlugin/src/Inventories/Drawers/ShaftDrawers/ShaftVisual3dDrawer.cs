@@ -1,3 +1,4 @@
+using Layers = CadPlugin.Inventories.DataDrawers.Drawers.Layers;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;

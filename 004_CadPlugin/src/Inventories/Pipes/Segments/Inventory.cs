@@ -1,3 +1,4 @@
+using CadPlugin.Common;
 using Autodesk.AutoCAD.DatabaseServices;
 using MyUtilities.Geometry;
 using System;

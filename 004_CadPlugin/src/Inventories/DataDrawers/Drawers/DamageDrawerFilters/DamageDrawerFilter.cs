@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CadPlugin.DataCollectors;
 using CadPlugin.Inventories.Damages;
 
 namespace CadPlugin.Inventories.DataDrawers.Drawers.DamageDrawerFilters

@@ -3,15 +3,11 @@ using CadPlugin.Inventories.Damages;
 using CadPlugin.Inventories.Drawers;
 using CadPlugin.Inventories.Drawers.Colors;
 using CadPlugin.Inventories.Drawers.DamageDescriptionAlignments;
-using CadPlugin.Inventories.Profiles;
-using CadPlugin.Utils.Logs;
-using CadPlugin.Utils.XData;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using MyLog;
 using System.Collections.Generic;
-using CadPlugin.Utils.Loggers;
 
 namespace CadPlugin.Inventories.DataDrawers.Drawers.DamageTextDrawers {
     class PipeTextDrawer : DamageTextDrawer {

@@ -1,4 +1,3 @@
-using _123ASCII.HaRe;
 using Autodesk.AutoCAD.DatabaseServices;
 using CadPlugin.Common;
 using Isybau2015;

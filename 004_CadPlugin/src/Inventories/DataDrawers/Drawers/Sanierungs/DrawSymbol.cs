@@ -1,3 +1,4 @@
+using CadPlugin.Common;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using CadPlugin.Inventories.Pipes;
@@ -9,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
+using Matrix3d = Autodesk.AutoCAD.Geometry.Matrix3d;
 using Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
 
 namespace CadPlugin.Inventories.DataDrawers.Drawers.Sanierungs

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using Point3d = MyUtilities.Geometry.Point3d;
+using Matrix3d = Autodesk.AutoCAD.Geometry.Matrix3d;
 using Vector3d = MyUtilities.Geometry.Vector3d;
 using Vector2d = MyUtilities.Geometry.Vector2d;
 

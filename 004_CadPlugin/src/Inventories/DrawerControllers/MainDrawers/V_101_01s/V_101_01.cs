@@ -1,11 +1,9 @@
 using CadPlugin.Common;
 using CadPlugin.Inventories.Drawers;
-using CadPlugin.Inventories.Profiles;
 using CadPlugin.Inventories.Shafts;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries.Geometriedatens;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens;
-using MyUtilities.MathExtensions;
 
 #pragma warning disable CS0108 // Member hides inherited member; missing new keyword
 

@@ -6,10 +6,8 @@ using CadPlugin.Inventories.Drawers;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries.Geometriedatens;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
 using Isybau2015.ReferenceTables.G;
-using CadPlugin.Arguments.MainArguments;
 using CadPlugin.Inventories.Shafts;
 using MyUtilities.Extensions;
-using CadPlugin.Extensions;
 
 namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_02s
 {

@@ -1,11 +1,8 @@
 using CadPlugin.Common;
 using CadPlugin.Inventories.DataDrawers.Drawers.Layers;
 using CadPlugin.Inventories.Drawers;
-using CadPlugin.Inventories.Drawers.Layers;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries.Geometriedatens;
-using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Leitungen;
-using Isybau2015.ReferenceTables.L;
 using Isybau2015.ReferenceTables.G;
 using CadPlugin.Inventories.DataDrawers.Drawers;
 using MyUtilities.Geometry;

@@ -4,7 +4,6 @@ using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
 using CadPlugin.Common;
 using CadPlugin.Inventories.Drawers;
 using MyUtilities.Extensions;
-using CadPlugin.Extensions;
 using Autodesk.AutoCAD.Geometry;
 
 namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_32s

@@ -6,7 +6,6 @@ using CadPlugin.Inventories.Drawers;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries.Geometriedatens;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
 using MyUtilities.Extensions;
-using CadPlugin.Extensions;
 
 namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_34s
 {

@@ -1,9 +1,7 @@
 using Autodesk.AutoCAD.DatabaseServices;
-using CadImageDrawers.Commands;
 using CadPlugin.Common;
 using CadPlugin.Inventories.Damages;
 using CadPlugin.Inventories.DataDrawers.CadImages;
-using CadPlugin.Inventories.DataDrawers.DamageTextAlignments.StationDamageDrawerManagerTypes;
 using CadPlugin.Inventories.Drawers.DamageDescriptionAlignments;
 using MyUtilities.Geometry;
 using System;
@@ -11,10 +9,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AutoCAD.Geometry;
-using CadGrafik;
 using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Knotens.Inspektionsdaten;
 using Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Rohrleitungs.Inspektionsdaten;
 using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
+using Matrix3d = Autodesk.AutoCAD.Geometry.Matrix3d;
 using Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
 
 namespace CadPlugin.Inventories.DataDrawers.Drawers.DamageTextAlignments.StationDamageDrawerManagerTypes

@@ -1,3 +1,5 @@
+using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
+using System;
 using CadPlugin.Common;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens.Schachts;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -29,7 +31,7 @@ namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_01s.Drawers
             // This is the scale used when there is no shaft, no cover, or no cover length set.
             double ANormal = 0.625;
             {
-                var schacht = CadPlugin.SewageHelpers.ShaftSewageObjectHelper.GetSchacht(objAbw);
+                var schacht = ShaftSewageObjectHelper.GetSchacht(objAbw);
                 if (schacht != null)
                 {
                     var abdeckung = schacht.Abdeckung;

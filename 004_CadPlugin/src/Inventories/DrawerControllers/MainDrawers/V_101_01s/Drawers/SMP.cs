@@ -1,3 +1,5 @@
+using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
+using System;
 using CadPlugin.Common;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens.Schachts;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -47,13 +49,13 @@ namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_01s.Drawers
             double depth = 0;
             // TIEFE is added only when GetSchachtDepth reports success through its return value.
             // Otherwise depth stays 0 and is not written.
-            if (SewageHelpers.ShaftSewageObjectHelper.GetSchachtDepth(objAbw, ref depth))
+            if (ShaftSewageObjectHelper.GetSchachtDepth(objAbw, ref depth))
                 attributes.Add(ATTRIBUT_TAGS.TIEFE, depth.ToStringInvariant());
 
-            var shaft = SewageHelpers.ShaftSewageObjectHelper.GetSchacht(objAbw);
+            var shaft = ShaftSewageObjectHelper.GetSchacht(objAbw);
             // An empty SMPData stands in when there is no shaft, so Material and Laenge below can
             // be read without a null check.
-            var SMPData = shaft == null ? new SewageHelpers.ShaftSewageObjectHelper.SMPData() : SewageHelpers.ShaftSewageObjectHelper.Get_SMP_Data(shaft);
+            var SMPData = shaft == null ? new ShaftSewageObjectHelper.SMPData() : ShaftSewageObjectHelper.Get_SMP_Data(shaft);
 
             if (shaft != null && shaft.SchachtFunktionIsSet)
             {

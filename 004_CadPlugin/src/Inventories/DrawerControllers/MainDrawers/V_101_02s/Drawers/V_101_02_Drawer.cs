@@ -1,3 +1,4 @@
+using System;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Colors;
@@ -11,7 +12,6 @@ using Isybau2015.ReferenceTables.G;
 using System.Collections.Generic;
 using CadPlugin.Inventories.Shafts;
 using MyUtilities.Extensions;
-using CadPlugin.Extensions;
 using CadPlugin.SewageHelpers;
 
 namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_02s.Drawers

@@ -1,3 +1,5 @@
+using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
+using System;
 using CadPlugin.Common;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens.Schachts;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -38,7 +40,7 @@ namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_16s.Drawers
             // This is the scale used when the cover length is not known.
             double ANormal = 0.625;
             {
-                var schacht = CadPlugin.SewageHelpers.ShaftSewageObjectHelper.GetSchacht(objAbw);
+                var schacht = ShaftSewageObjectHelper.GetSchacht(objAbw);
                 if (schacht != null)
                 {
                     var abdeckung = schacht.Abdeckung;

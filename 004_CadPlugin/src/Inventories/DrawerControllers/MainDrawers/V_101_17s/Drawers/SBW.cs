@@ -1,3 +1,5 @@
+using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
+using System;
 using CadPlugin.Common;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens.Schachts;
 using Autodesk.AutoCAD.DatabaseServices;

@@ -1,3 +1,4 @@
+using System;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Colors;
@@ -9,7 +10,6 @@ using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwassert
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
 using System.Collections.Generic;
 using MyUtilities.Extensions;
-using CadPlugin.Extensions;
 
 namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_33s.Drawers
 {

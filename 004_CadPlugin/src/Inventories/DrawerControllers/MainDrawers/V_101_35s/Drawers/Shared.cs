@@ -1,3 +1,4 @@
+using System;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Colors;
@@ -7,7 +8,6 @@ using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.Abwassert
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
 using System.Collections.Generic;
 using MyUtilities.Extensions;
-using CadPlugin.Extensions;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Knotens.Schachts;
 

@@ -1,8 +1,8 @@
+using System;
 using System.Collections.Generic;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using CadPlugin.Common;
-using CadPlugin.Inventories.DrawerControllers.PointDrawers.Shaft;
 using CadPlugin.Inventories.Drawers;
 using CadPlugin.Inventories.DrawerControllers.Helpers;
 using Isybau2015.ReferenceTables.G;
