@@ -616,7 +616,10 @@ namespace Autodesk.AutoCAD.DatabaseServices
         {
             if (!System.IO.File.Exists(sourceFileName)) throw new Runtime.Exception(Runtime.ErrorStatus.FileNotFound, sourceFileName);
             Touch();
-            using (var img = System.Drawing.Image.FromFile(sourceFileName))
+            // Read through a stream: Mono's GDI+ opens a file name itself, without MONO_IOMAP's
+            // backslash and case mapping.
+            using (var stream = System.IO.File.OpenRead(sourceFileName))
+            using (var img = System.Drawing.Image.FromStream(stream))
             {
                 pixelsX = img.Width; pixelsY = img.Height;
                 dpiX = img.HorizontalResolution > 0 ? img.HorizontalResolution : 96;

@@ -34,8 +34,9 @@ namespace CadPlugin.Inventories.DataDrawers.Drawers.DamageDrawerFilters
     {
         public override FilteredDrawingData GetFilteredData()
         {
-            // Max throws if Data is empty or if any station has no damages.
-            DamageClass highest = Data.Max(x => x.Value.Max(y => y.DamageClass));
+            // An object without damages has no stations to keep; Max throws if a station has no
+            // damages.
+            DamageClass highest = Data.Count == 0 ? DamageClass.ClassNotSet : Data.Max(x => x.Value.Max(y => y.DamageClass));
             var stationData = Data.Where(q => q.Value.FirstOrDefault(r => r.DamageClass == highest) != null).Select(x =>
             {
                 var ret = new FilteredStation { Station = x.Key };
