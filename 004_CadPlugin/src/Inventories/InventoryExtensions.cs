@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
+using CadPlugin.Common;
 using MyUtilities.Geometry;
 
 namespace CadPlugin.Inventories
@@ -13,6 +16,14 @@ namespace CadPlugin.Inventories
             => new Rectangle<double>(ext.MinPoint.X, ext.MaxPoint.Y, ext.MaxPoint.Y - ext.MinPoint.Y, ext.MaxPoint.X - ext.MinPoint.X);
 
         public static Point3d GetOnHeight0(this Point3d pt) => new Point3d(pt.X, pt.Y, 0);
+
+        /// <summary> The vertex points of a line or polyline (CAD points); null for other entities. </summary>
+        public static List<Autodesk.AutoCAD.Geometry.Point3d> GetPoints(this Entity entity, Transaction tr)
+            => CADPolylineHelper.GetPoints(entity, tr)?.ToList();
+
+        /// <summary> Turns a line or polyline round, its last vertex becoming its first. </summary>
+        public static void ReversePoints(this Entity entity, Transaction tr)
+            => ((Curve)entity).ReverseCurve();
 
         /// <summary> Puts every vertex of the 3D polyline at height z. </summary>
         public static void SetZ(this Polyline3d pl, Transaction tr, double z)
