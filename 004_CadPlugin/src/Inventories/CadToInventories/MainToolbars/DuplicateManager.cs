@@ -159,6 +159,7 @@ namespace CadPlugin.Inventories.CadToInventories.MainToolbars
 
 
             }
+            IsValid = true;
             foreach (var item in dic)
             {
                 
@@ -166,6 +167,7 @@ namespace CadPlugin.Inventories.CadToInventories.MainToolbars
                 // color and a reason tooltip.
                 if (item.Key == "" || item.Value.Count > 1)
                 {
+                    IsValid = false;
                     foreach (var cell in item.Value)
                     {
                         cell.Style.BackColor = cellErrorBackColor;
