@@ -10,6 +10,7 @@ namespace CadPlugin.Tests
     using CadPlugin.Common;
     using MyUtilities.Geometry;
     using Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
+    using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
 
     class DrawImageTest
     {
@@ -28,7 +29,7 @@ namespace CadPlugin.Tests
             {
                 TransactionData data = new TransactionData(document, tr);
 
-                CADImageManager manager = new CADImageManager(data);
+                CADImageManager manager = new CADImageManager(data.Tr, data.Db);
 
                 var filePath =
                     @"C:\Program Files\TALNORIO ingenieursoftware\TALNORIO 3.7\Support\Images\damage_crack.png";

@@ -4,6 +4,7 @@ namespace CadPlugin.Tests
     using Autodesk.AutoCAD.DatabaseServices;
     using Autodesk.AutoCAD.Geometry;
     using Autodesk.AutoCAD.Runtime;
+    using CadPlugin.Common;
     using CadPlugin.Inventories;
     using CadPlugin.Inventories.Pipes.Segments;
 

@@ -7,28 +7,23 @@ using CadPlugin.Common;
 using CadPlugin.Inventories.DataDrawers;
 using CadPlugin.Inventories.DataDrawers.Drawers.PipeDrawers.PipeProfileDrawers;
 using CadPlugin.Inventories.Pipes;
-using CadPlugin.IO;
-using CadPlugin.Profiler.CrossSections;
-using CadPlugin.Secretary;
 using CadPlugin.Sewage;
 using CadPlugin.Inventories;
-using CadPlugin.Sewage.CodeCad;
-using CadPlugin.Sewage.GraphicElementRasters;
 using CadPlugin.Sewage.Pipe3dProfiles;
 using CadPlugin.Sewage.Pipe3dProfiles.PipeProfileCreators;
-using Inventary.Entity.Schacht;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts;
 using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Kantes;
 using MyUtilities.Geometry;
-using MyUtilities.Geometry.Coordinates;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Isybau2015.Base;
-using GraphicLibrary;
 using Application = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
+using Point2d = Autodesk.AutoCAD.Geometry.Point2d;
+using Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
+using Matrix3d = Autodesk.AutoCAD.Geometry.Matrix3d;
+using PipeProfileCreators = CadPlugin.Sewage.Pipe3dProfiles.PipeProfileCreators;
 
 namespace CadPlugin.Tests.Common
 {

@@ -11,6 +11,7 @@ namespace CadPlugin.Tests.Inventories
     using Autodesk.AutoCAD.Geometry;
     using MyUtilities.Geometry;
     using Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
+    using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
     using Application = Autodesk.AutoCAD.ApplicationServices.Core.Application;
     using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs;
     using Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts;

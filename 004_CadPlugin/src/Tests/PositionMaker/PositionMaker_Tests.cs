@@ -1,7 +1,6 @@
 namespace CadPlugin.Tests.PositionMaker
 {
     using Inventory.CAD.GeometryAssignment.Data;
-    using Inventory.CAD.GeometryAssignment.GeometryCache;
 
     class PositionMaker_Tests
     {
