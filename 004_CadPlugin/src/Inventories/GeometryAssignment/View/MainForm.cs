@@ -83,13 +83,12 @@ namespace CadPlugin.Inventories.GeometryAssignment.View
             if (adapters.Count > 0) objects.SelectedIndex = 0;
         }
 
-        /// <summary> The drawing gets the focus while the user picks; the form comes back after. </summary>
+        /// <summary> The form steps aside while the user picks in the drawing and comes back after. </summary>
         private void Pick(Action pick)
         {
             selectionManager.CancelSelection();
-            Hide();
-            try { pick(); }
-            finally { Show(); }
+            using (cadManager.document.Editor.StartUserInteraction(this))
+                pick();
             ShowSelected();
         }
 
