@@ -469,9 +469,7 @@ namespace CadPlugin
         [CommandMethod("123CheckEntityCreator")]
         public static void CheckObjectSource()
         {
-#if INVENTORIES
             Commands.CheckEntityCreator.Start();
-#endif
         }
 
         // Log
@@ -947,9 +945,7 @@ namespace CadPlugin
             {
                 return;
             }
-#if INVENTORIES
             Commands.InventoryCommands.StartCommand(Application.DocumentManager.MdiActiveDocument);
-#endif
         }
 
         [CommandMethod("123ESRIGridImport")]
@@ -969,9 +965,7 @@ namespace CadPlugin
                 return;
             }
 
-#if INVENTORIES
             CadToInventory.Invoke(Application.DocumentManager.MdiActiveDocument);
-#endif
         }
 
         [CommandMethod(_123Positions)]
@@ -993,9 +987,7 @@ namespace CadPlugin
 
         public static void test()
         {
-#if INVENTORIES
             Tests.TestManager.RunTests();
-#endif
         }
 
         public static void TestKeyword()

@@ -327,9 +327,7 @@ namespace CadPlugin
 
             HatchToolbar.ApplicationInitialized();
             LinetypeToolbar.ApplicationInitialized();
-#if INVENTORIES
             Tests.TestManager.RunTests();
-#endif
 
             LoadCui();
 
