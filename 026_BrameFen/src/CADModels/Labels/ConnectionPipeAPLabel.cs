@@ -2,7 +2,7 @@ using CadPlugin.Common;
 using MyUtilities.Geometry;
 using CadPlugin.RenlaTro.Networks.NetworkItems;
 using CadPlugin.RenlaTro.SewageElements;
-using SharedUtilities.Extensions;
+//TMPX using SharedUtilities.Extensions;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AutoCAD.Colors;

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
-using SharedUtilities.Extensions;
+//TMPX using SharedUtilities.Extensions;
 
 namespace BrameFen.CADModels.Labels
 {

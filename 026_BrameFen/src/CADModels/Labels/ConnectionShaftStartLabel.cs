@@ -1,8 +1,8 @@
-using CadPlugin.Common.Layers;
+//TMPX using CadPlugin.Common.Layers;
 using System.Collections.Generic;
 using MyUtilities.Geometry;
 using CadPlugin.Common;
-using _TALNORIOAttributes.JsonRunAttributes;
+//TMPX using _TALNORIOAttributes.JsonRunAttributes;
 using _TALNORIOAttributes;
 using MyUtilities.Extensions;
 using Autodesk.AutoCAD.DatabaseServices;

@@ -1,10 +1,10 @@
 using CadPlugin.Common;
 using MyUtilities.Geometry;
 using BrameFen.CADModels.AxisSettings;
-using BrameFen.Helpers;
+//TMPX using BrameFen.Helpers;
 using CadPlugin.RenlaTro.Networks;
 using CadPlugin.RenlaTro.SewageElements;
-using SharedUtilities.CAD.View.CAD.BlockLayerProperties;
+//TMPX using SharedUtilities.CAD.View.CAD.BlockLayerProperties;
 using System;
 using System.Collections.Generic;
 using System.Linq;
