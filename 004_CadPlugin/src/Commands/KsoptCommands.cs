@@ -1,4 +1,3 @@
-using Autocad;
 using BrameFen.CADModels.Views.MainWindow.KSoptModels;
 using CadPlugin.RenlaTro.Isybau;
 using CadPlugin.RenlaTro.Networks;

@@ -1,11 +1,9 @@
 using KSopt;
 using KSopt.Exceptions;
-using KSopt.Helpers;
 using MyLog;
 using MyUtilities.Geometry;
 using BrameFen.CADModels;
 using BrameFen.CADModels.MainPathCreator;
-using BrameFen.Managers;
 using CadPlugin.RenlaTro.Networks;
 using CadPlugin.RenlaTro.Networks.NetworkItems;
 using CadPlugin.RenlaTro.SewageElements;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using C123InteropWrapper;
-using C123InteropWrapper.COM;
 
 using CadPlugin.Common;
 
@@ -17,7 +16,6 @@ using Interop.C123YardXRXLib;
 
 using Autodesk.AutoCAD.Geometry;
 
-using SewageUtils = SewageUtilities.GraphicalUtilities;
 using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.ApplicationServices;

@@ -11,7 +11,6 @@ using SewageUtilities;
 
 using Autodesk.AutoCAD.Geometry;
 
-using SewageUtils = SewageUtilities.GraphicalUtilities;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Colors;

@@ -1,5 +1,4 @@
 using CadPlugin.Common;
-using jalvero.core.Extensions.CAD.ZwSoft;
 using System;
 using System.Collections.Generic;
 using Autodesk.AutoCAD.ApplicationServices;

@@ -4,7 +4,6 @@ using MyUtilities.Helpers;
 using BrameFen.CADModels.Layouts.Entities;
 using BrameFen.CADModels.Layouts.LayoutDINs;
 using BrameFen.CADModels.NamedObjectsDictionary;
-using BrameFen.CADModels.NamedObjectsDictionary.LayoutSettingsDics;
 using BrameFen.CADModels.NamedObjectsDictionary.NodLayouts;
 using CadPlugin.RenlaTro.SewageElements;
 using SharedUtilities;

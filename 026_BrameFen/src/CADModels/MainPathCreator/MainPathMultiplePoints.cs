@@ -1,6 +1,5 @@
 using BrameFen.CADModels.MainPathCreator.PathWithArcs;
 using CadPlugin.Common;
-using MyUtilities.Geometry.XYZSpace;
 using CadPlugin.RenlaTro.Networks;
 using CadPlugin.RenlaTro.Networks.NetworkItems;
 using CadPlugin.RenlaTro.SewageElements;

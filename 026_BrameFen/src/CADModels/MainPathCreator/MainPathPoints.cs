@@ -1,5 +1,4 @@
 using CadPlugin.Common;
-using MyUtilities.Geometry.XYZSpace;
 using CadPlugin.RenlaTro.Networks;
 using CadPlugin.RenlaTro.Networks.NetworkItems;
 using CadPlugin.RenlaTro.SewageElements;

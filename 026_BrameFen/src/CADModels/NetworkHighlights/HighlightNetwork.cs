@@ -5,14 +5,12 @@ using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.ApplicationServices;
-using DrawUtilities.Common.Serialization.Entities;
 using CadPlugin.Common;
 using System.Windows;
 using MyUtilities.Geometry;
 using CadPlugin.RenlaTro.SewageElements;
 using System.Drawing;
 using Autodesk.AutoCAD.Colors;
-using CadPlugin.RenlaTro.Networks.Layouts;
 
 using CadColor = Autodesk.AutoCAD.Colors.Color;
 using CadPoint3d = Autodesk.AutoCAD.Geometry.Point3d;

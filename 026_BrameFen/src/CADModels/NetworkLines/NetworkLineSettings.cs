@@ -1,7 +1,6 @@
 using DTM.DTM.Views.ColorRangesModels;
 using CadPlugin.RenlaTro.Networks;
 using CadPlugin.RenlaTro.SewageElements;
-using SewageUtilities.ExtensionMethods;
 using System.ComponentModel;
 
 namespace BrameFen.CADModels.NetworkLines

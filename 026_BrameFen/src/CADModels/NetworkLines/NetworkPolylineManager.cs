@@ -1,6 +1,5 @@
 using CadPlugin.Common;
 using CadPlugin.RenlaTro.Networks;
-using SewageUtilities.ProgramSettings;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Threading;

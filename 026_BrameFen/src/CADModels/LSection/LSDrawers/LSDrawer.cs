@@ -1,9 +1,5 @@
 using C123InteropWrapper;
 using Interop.C123YardXRXLib;
-using BrameFen.CADModels.Axis;
-using BrameFen.CADModels.CADHelpers;
-using BrameFen.CADModels.LSection.Interfaces;
-using BrameFen.CADModels.LSection.Visuals;
 using BrameFen.CADModels.NamedObjectsDictionary.LSRows;
 using CadPlugin.RenlaTro.Calculations.Connections;
 using CadPlugin.RenlaTro.Networks;

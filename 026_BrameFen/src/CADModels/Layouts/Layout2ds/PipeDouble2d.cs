@@ -1,7 +1,5 @@
 using CadPlugin;
 using CadPlugin.Common;
-using CadPlugin.Entities;
-using SewageCommands.CommonInterpolation;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AutoCAD.ApplicationServices;

@@ -1,9 +1,7 @@
 using CadPlugin;
 using CadPlugin.Common;
-using CadPlugin.Entities;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
-using Autodesk.AutoCAD.Extensions;
 using Autodesk.AutoCAD.Geometry;
 using BrameFen.CADModels.Layouts.Entities;
 

@@ -1,8 +1,6 @@
 using CadPlugin;
 using CadPlugin.Common;
-using CadPlugin.Entities;
 using MyUtilities.Extensions;
-using SewageCommands.CommonInterpolation;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AutoCAD.ApplicationServices;

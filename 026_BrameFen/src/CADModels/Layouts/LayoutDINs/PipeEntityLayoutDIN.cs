@@ -3,7 +3,6 @@ namespace BrameFen.CADModels.Layouts.LayoutDINs
     using CadPlugin.Common;
     using CadPlugin.RenlaTro.SewageElements;
     using MyUtilities.Geometry;
-    using BrameFen.Extensions;
     using System.Collections.Generic;
     using System.Linq;
     using Autodesk.AutoCAD.ApplicationServices;

@@ -4,9 +4,7 @@ namespace BrameFen.CADModels.Layouts.LayoutDINs
     using CadPlugin.RenlaTro.SewageElements;
     using MyUtilities.Geometry;
     using Autodesk.AutoCAD.DatabaseServices;
-    using BrameFen.Extensions;
     using Autodesk.AutoCAD.Colors;
-    using SewageUtilities.Shafts.ShaftCreaters;
     using BrameFen.CADModels.Layouts.Entities;
 
     /// <summary>

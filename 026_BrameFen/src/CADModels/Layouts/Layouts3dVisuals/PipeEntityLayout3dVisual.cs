@@ -1,5 +1,4 @@
 using CadPlugin.Common;
-using SewageUtilities.Geometry;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -6,7 +6,6 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Colors;
 using CadPlugin.Common;
 using CadPlugin.Common.CAD;
-using MyUtilities.Geometry.ExtensionMethods;
 
 namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PointSelections
 {

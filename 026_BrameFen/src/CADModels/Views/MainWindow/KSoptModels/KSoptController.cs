@@ -1,6 +1,5 @@
 using CadPlugin.Common.CAD;
 using CadPlugin;
-using CadPlugin.Common.Window;
 using C123InteropWrapper;
 using Microsoft.Win32;
 using BrameFen.CADModels.LSection;

@@ -13,8 +13,6 @@ using BrameFen.Views;
 using BrameFen.Views.KSoptModels;
 using BrameFen.Views.UserControls;
 using SewageUtilities.PipeLabels;
-using WpfLibrary.Controls.My;
-using WpfLibrary.Helpres;
 
 namespace BrameFen.CADModels.Views.MainWindow.Views
 {
@@ -362,7 +360,7 @@ namespace BrameFen.CADModels.Views.MainWindow.Views
         {
             // Inside a ComboBoxItem the template renders a drop-down entry. Otherwise it renders
             // the closed box's selected item.
-            ComboBoxItem parent = container.GetVisualParent<ComboBoxItem>();
+            ComboBoxItem parent = CadPlugin.Common.WPF.VisualTreeHelpers.GetVisualParent<ComboBoxItem>(container);
 
             if (parent != null)
                 return DropDownTemplate;
