@@ -313,7 +313,7 @@ public static class CADBlockHelper
     /// <summary> Load block from blocks folder. </summary>
     /// <param name="doc">       The doc. </param>
     /// <param name="blockName"> Name of the block. </param>
-    public static void LoadBlockFromBlocksFolder ( Document doc, string blockName )
+    public static void LoadBlockFromBlocksFolder ( this Document doc, string blockName )
     {
         // Get ExternalApplication blocks from C:\\Program Files\\Common Files\\TALNORIO Blöcke folder
         string ACADBlockFolderPath = "C:\\Program Files\\Common Files\\TALNORIO Blöcke\\";
@@ -448,7 +448,7 @@ public static class CADBlockHelper
     /// Uniformly scales the reference block using given parameter. Asume to scale ACA block
     /// definition not the one-off attributes
     /// </summary>
-    public static void ScaleBlockReferenceTo (Transaction tr, BlockReference br, double scale, bool scaleAttributes = false ) 
+    public static void ScaleBlockReferenceTo (this Transaction tr, BlockReference br, double scale, bool scaleAttributes = false ) 
     {
         // The target scale is made relative to the current X factor. For example, a current 2 and
         // a target 5 give scaleBy 2.5. A current X of 0 gives an infinite factor.
@@ -875,7 +875,7 @@ public static class CADBlockHelper
     /// <param name="br">           The BR to act on. </param>
     /// <param name="attNameValue"> Name of the attribute value. </param>
     /// <param name="attNameColor"> Colors by attribute tag. </param>
-    public static void UpdateBlockReference ( TransactionWrapper tw, BlockReference br,
+    public static void UpdateBlockReference ( this TransactionWrapper tw, BlockReference br,
                                              Dictionary < string, string > ? attNameValue = null,
                                              Dictionary < string, Color > ? attNameColor = null)
     {

@@ -11,6 +11,8 @@ namespace CadPlugin.Sewage.Pipe3dProfiles
     public double WallThickness { get; set; }
     public double DoublePipeDistance { get; set; }
     public PipeProfile Profile { get; set; } = PipeProfile.Circle;
+    /// <summary> The ISYBAU edge type (stored with the pipe by the sewage network editor). </summary>
+    public Isybau2015.Isybau2015.ReferenceTableEnums.G200_Kantentyp PipeType { get; set; }
 
     public PipeParameters(double diameter)
     {

@@ -1,14 +1,10 @@
-//TMPX using CADGraphics;
 using CadPlugin.Common;
-//TMPX using CADRead;
-//TMPX using CADRead.AttributeSettings;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using MyLog;
 using MyUtilities.Extensions;
-//TMPX using MyUtilities.Geometry.Polylines;
-//TMPX using BrameFen.Extensions;
+using BrameFen.Extensions;
 using CadPlugin.RenlaTro.Networks;
 using CadPlugin.RenlaTro.SewageElements;
 using SewageUtilities.PipeLabels;

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
-//TMPX using SharedUtilities.Extensions;
+using System;
 
 namespace BrameFen.CADModels.Labels
 {

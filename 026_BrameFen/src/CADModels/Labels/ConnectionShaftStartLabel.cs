@@ -1,8 +1,7 @@
-//TMPX using CadPlugin.Common.Layers;
+using Autodesk.AutoCAD.Geometry;
 using System.Collections.Generic;
 using MyUtilities.Geometry;
 using CadPlugin.Common;
-//TMPX using _TALNORIOAttributes.JsonRunAttributes;
 using _TALNORIOAttributes;
 using MyUtilities.Extensions;
 using Autodesk.AutoCAD.DatabaseServices;

@@ -1,10 +1,8 @@
 using CadPlugin.Common;
 using MyUtilities.Geometry;
 using BrameFen.CADModels.AxisSettings;
-//TMPX using BrameFen.Helpers;
 using CadPlugin.RenlaTro.Networks;
 using CadPlugin.RenlaTro.SewageElements;
-//TMPX using SharedUtilities.CAD.View.CAD.BlockLayerProperties;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,8 +1,6 @@
-//TMPX using CADGraphics;
+using CADGraphics;
 using CadPlugin.Common;
-//TMPX using CADRead;
 using BrameFen.CADModels.AttributeSettings;
-//TMPX using CADRead.Isybau2015;
 using Isybau2015;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -11,7 +9,7 @@ using Autodesk.AutoCAD.GraphicsInterface;
 using Autodesk.AutoCAD.PlottingServices;
 using MyUtilities.Extensions;
 using MyUtilities.Geometry;
-//TMPX using BrameFen.Extensions;
+using BrameFen.Extensions;
 using CadPlugin.RenlaTro.Isybau;
 using CadPlugin.RenlaTro.Networks;
 using CadPlugin.RenlaTro.SewageElements;

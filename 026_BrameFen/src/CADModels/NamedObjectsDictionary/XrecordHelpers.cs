@@ -37,7 +37,7 @@ namespace BrameFen.CADModels.NamedObjectsDictionary
     /// The named objects dictionary's data: one Xrecord per key under a dictionary, written and
     /// read whole, and the typed values they hold.
     /// </summary>
-    public static class XrecordHelpers
+    internal static class XrecordHelpers
     {
         public static TypedValue ToTypedValue(this ObjectId id) => new TypedValue((int)DxfCode.SoftPointerId, id);
 

@@ -2,6 +2,7 @@ using BrameFen.CADModels.AxisSettings;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Runtime;
+using CadPlugin.Common;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods
 {

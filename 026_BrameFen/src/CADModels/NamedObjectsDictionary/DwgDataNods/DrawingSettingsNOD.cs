@@ -82,7 +82,7 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods
                     // rather than replaced.
                     LoadNetworkLine(tw, dic, result.NetworkLine);
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                     Console.WriteLine("Settings not found in dwg. Using default values");
                     result = null;

@@ -1,5 +1,6 @@
 using BrameFen.CADModels.NetworkLines;
 using Autodesk.AutoCAD.DatabaseServices;
+using CadPlugin.Common;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods;
 

@@ -2,6 +2,7 @@ using System;
 
 using BrameFen.CADModels.AttributeSettings;
 using Autodesk.AutoCAD.DatabaseServices;
+using CadPlugin.Common;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods;
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
 using CadPlugin.RenlaTro.Networks;
+using CadPlugin.Common;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.LSRows
 {

@@ -8,6 +8,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 using BrameFen.CADModels.Layouts.Entities;
 using BrameFen.CADModels.Layouts.Layout2ds;
 using BrameFen.CADModels.NamedObjectsDictionary.NodLayouts.NodLayout2ds;
+using CadPlugin.Common;
 
 /// <summary>
 /// Вариант 2D представления сетей

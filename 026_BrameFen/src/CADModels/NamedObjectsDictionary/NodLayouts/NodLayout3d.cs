@@ -8,6 +8,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 using BrameFen.CADModels.Layouts.Entities;
 using BrameFen.CADModels.Layouts.Layout3ds;
 using BrameFen.CADModels.NamedObjectsDictionary.NodLayouts.NodLayout3ds;
+using CadPlugin.Common;
 
 /// <summary>
 /// Вариант 3d представления сетей

@@ -8,6 +8,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 using BrameFen.CADModels.Layouts.Entities;
 using BrameFen.CADModels.Layouts.Layouts3dVisuals;
 using BrameFen.CADModels.NamedObjectsDictionary.NodLayouts.NodLayout3dVisuals;
+using CadPlugin.Common;
 
 /// <summary>
 /// Вариант 3d представления сетей

@@ -9,6 +9,7 @@ using BrameFen.CADModels.Layouts.Entities;
 using BrameFen.CADModels.NamedObjectsDictionary.NodLayouts.NodLayoutDINs;
 using BrameFen.CADModels.Layouts.LayoutDINs;
 using BrameFen.CADModels.NamedObjectsDictionary.NodLayouts.NodLayout3dVisuals;
+using CadPlugin.Common;
 
 /// <summary>
 /// 3D представление сетей DIN

@@ -1,5 +1,6 @@
 using CadPlugin.RenlaTro.Networks.NetworkItems;
 using Autodesk.AutoCAD.DatabaseServices;
+using CadPlugin.Common;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.SewageNetworkNods
 {

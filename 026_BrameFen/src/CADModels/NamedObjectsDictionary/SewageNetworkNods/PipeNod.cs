@@ -1,11 +1,12 @@
 using CadPlugin.Sewage.Pipe3dProfiles;
 using Isybau2015.Isybau2015.ReferenceTableEnums;
 using CadPlugin.RenlaTro.SewageElements;
-using SewageUtilities.Pipes;
+using SewageUtilities;
 using System.Collections.Generic;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
+using CadPlugin.Common;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.SewageNetworkNods
 {

@@ -1,6 +1,7 @@
 using CadPlugin.RenlaTro.SewageElements;
 using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
+using CadPlugin.Common;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.SewageNetworkNods
 {

@@ -1,9 +1,11 @@
 using BrameFen.CADModels.Labels;
 using SewageUtilities.PipeLabels;
+using LabelObjects = SewageUtilities.PipeLabels.PipeLabelDrawer.LabelObjects;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
+using CadPlugin.Common;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods.Labels
 {

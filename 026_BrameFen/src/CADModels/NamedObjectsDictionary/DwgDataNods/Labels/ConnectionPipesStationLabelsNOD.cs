@@ -4,6 +4,7 @@ using System.Linq;
 using BrameFen.CADModels.Labels;
 
 using Autodesk.AutoCAD.DatabaseServices;
+using CadPlugin.Common;
 
 namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods.Labels;
 
