@@ -9,6 +9,7 @@ using Application = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 using Exception = MyExceptions.Exception;
 
 using BrameFen.CADModels.LSection;
+using CadPlugin.Common;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.EditorInput;
 
@@ -53,7 +54,7 @@ namespace BrameFen
                 for (int j = 0; j < 1; j++)
                 {
                     // Queries the count for a network built with only Id = 1.
-                    int k = LSManager.GetLSCount(currentDoc, new Networks.SewageNetwork() { Id = 1 });
+                    int k = LSManager.GetLSCount(currentDoc, new CadPlugin.RenlaTro.Networks.SewageNetwork() { Id = 1 });
                 }
             }
         }

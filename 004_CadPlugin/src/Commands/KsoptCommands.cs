@@ -193,7 +193,7 @@ namespace CadPlugin.Commands
                 var currentIndex = wrapper.Sect.index;
                 var data = wrapper.Sect.GetNetworkDataForLS(currentIndex);
 
-                if (LsDataConverter.TryGetNetworkId(data, out netId, out userdata) == false)
+                if (LsDataConverter.TryGetNetworkId(data, ref netId, ref userdata) == false)
                 {
                     if (string.IsNullOrEmpty(data))
                         MyTraceSource.Warning($"For current LS {currentIndex} sewage data not found.");
@@ -239,7 +239,7 @@ namespace CadPlugin.Commands
                 dwgMgr.LoadNetwork(netData.Id);
                 var network = dwgMgr.GetNetwork(netData.Id);
 
-                LSDrawer.RefreshLS(doc, network);
+                LSManager.RefreshLS(doc, network);
             }
 
             wrapper.Sect.EndUpdate();

@@ -8,12 +8,15 @@ namespace CadPlugin.Common
     /// Follows the cursor in an editor while it runs: the last point the cursor was at, and an
     /// optional call for each move. Finish (or Dispose) stops following.
     /// </summary>
-    public class PointMonitor : IDisposable
+    public class PointMonitor : IDisposable, ICursorScreenMovement
     {
         readonly Editor ed;
         readonly Action<Point3d> moved;
 
         public Point3d CurrentPoint { get; private set; }
+
+        /// <summary> Each new cursor point (a tooltip follows it). </summary>
+        public event Action<Point3d> CursorMoved;
 
         PointMonitor(Editor ed, Action<Point3d> moved)
         {
@@ -32,6 +35,7 @@ namespace CadPlugin.Common
         {
             CurrentPoint = e.Context.ComputedPoint;
             moved?.Invoke(CurrentPoint);
+            CursorMoved?.Invoke(CurrentPoint);
         }
 
         public void Finish()

@@ -117,6 +117,13 @@ namespace myHelpers
             return values.Length > 0 ? values[0].Value as string : null;
         }
 
+        /// <summary>The first value under the key; null when there is none.</summary>
+        public static TypedValue? LoadExtensionDataSingle(this DBObject obj, Transaction tr, string key)
+        {
+            var values = Values(Record(obj, tr, key, false));
+            return values.Length > 0 ? values[0] : (TypedValue?)null;
+        }
+
         /// <summary>The object whose handle is the value at the index under the key; null when there is none.</summary>
         public static ObjectId? LoadFromExtensionDataObjectId(this DBObject obj, Transaction tr, Database db, string key, int index = 0)
         {

@@ -166,7 +166,7 @@ namespace BrameFen.CADModels
                         // unhighlight.
                         foreach (var entityId in Current.Entities.Union(Current.Texts))
                         {
-                            Entity entity = tw.GetObjectWrite<Entity>(entityId, forWrite: true);
+                            Entity entity = tw.GetObjectWrite<Entity>(entityId);
                             if (!entity.IsErased)
                                 entity.Unhighlight();
                         }

@@ -1,3 +1,5 @@
+using BrameFen.CADModels.CADHelpers;
+using myHelpers;
 using CadPlugin.Common;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;

@@ -2,6 +2,7 @@ using CadPlugin.Common;
 using CadPlugin.RenlaTro.SewageElements;
 using CadPlugin.RenlaTro.Networks;
 using SewageUtilities.Helpers;
+using CadPlugin.SewageHelpers;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -76,7 +76,7 @@ namespace BrameFen.Controllers
             createConnections(pathManager, sn);
             // A failed recalculation is only logged, so the network is still saved and returned.
             try {
-                PathCalculator.Recalculate(sn);
+                PathCalculator.Recalculation(sn);
                 // creating logging string
                 MyTraceSource.Information(
                     $"Created network: \"{sn.Name}\" with id {sn.Id} and {mainPath.Count()} elements");
@@ -97,7 +97,7 @@ namespace BrameFen.Controllers
         public void CreateConnections(ICreateMainPath pathManager, SewageNetwork sn) {
             createConnections(pathManager, sn);
             try {
-                PathCalculator.Recalculate(sn);
+                PathCalculator.Recalculation(sn);
             } catch (Exception e) {
                 var sb = new StringBuilder();
                 sb.AppendLine($"Problems with recalculation of new SewageNetwork({sn.Id})");
@@ -213,7 +213,7 @@ namespace BrameFen.Controllers
             var defaultPipe = new Pipe();
 
             Point3d newStartMdmPoint = default(Point3d), newEndMdmPoint = default(Point3d);
-            SewageUtilities.Helpers.PipeHelper.AdjustPipePointsToShafts(
+            CadPlugin.SewageHelpers.PipeHelper.AdjustPipePointsToShafts(
                 startShaft.CenterSMP.GetAs2d(), startShaft.Diameter, startShaft.PipeOutHeight, 
                 endShaft.PipeInHeight, ref newStartMdmPoint, ref newEndMdmPoint, 
                 endShaft.CenterSMP.GetAs2d(), endShaft.Diameter);

@@ -284,7 +284,11 @@ namespace Interop.C123YardXRXLib
 		void SetNetworkDataForLS(int lsIndex, string data);
 	}
 
-	public interface Co123Sect : I123Sect, Interop.C123YardTALRIRALib.Co123Sect { }
+	public interface Co123Sect : I123Sect, Interop.C123YardTALRIRALib.Co123Sect
+	{
+		// Both bases have it; one member for callers of the coclass interface.
+		new double RefHeight { get; set; }
+	}
 
 	public interface I123SectTerrain
 	{

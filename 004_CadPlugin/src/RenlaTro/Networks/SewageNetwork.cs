@@ -343,7 +343,7 @@ namespace CadPlugin.RenlaTro.Networks
         /// <summary>
         /// Tries to set new starting shaft to network if is not already set
         /// </summary>
-        public bool TrySetStartShaft(Shaft s, bool assignId)
+        public bool TrySetStartShaft(Shaft s, bool assignId = true)
         {
             bool success = true;
             if (StartShaft != null)
@@ -549,7 +549,7 @@ namespace CadPlugin.RenlaTro.Networks
         /// <returns></returns>
         public virtual bool AddConnectionPipe(Pipe connectionPipe,
             Pipe mainPipe,
-            ConnectionPosition position,
+            ConnectionPosition position = default,
             Shaft connectionPipeStart = null,
             bool assignId = true)
         {
@@ -601,7 +601,7 @@ namespace CadPlugin.RenlaTro.Networks
         /// </summary>
         public virtual bool AddInputPipe(Pipe inputPipe,
             Shaft mainShaft,
-            ConnectionPosition position,
+            ConnectionPosition position = default,
             Shaft inputPipeStart = null,
             bool assignId = true
         )
@@ -767,6 +767,29 @@ namespace CadPlugin.RenlaTro.Networks
 
         #region What the editor asks of the network
         public bool NameExists(string name) => GetAllElements().Any(x => x.Name == name);
+
+        /// <summary>
+        /// The main path's points in flow order for a path layout: each shaft's SMP and, when the
+        /// layout has RAP points, each pipe's start and end between them.
+        /// </summary>
+        public IEnumerable<MyUtilities.Geometry.Point3d> GetShaftPoints(BrameFen.CADModels.MainPathCreator.PathWithArcs.NetworkShaftPoints points)
+        {
+            bool raps = points == BrameFen.CADModels.MainPathCreator.PathWithArcs.NetworkShaftPoints.RAP
+                || points == BrameFen.CADModels.MainPathCreator.PathWithArcs.NetworkShaftPoints.DoubleSMP_RAP
+                || points == BrameFen.CADModels.MainPathCreator.PathWithArcs.NetworkShaftPoints.DoubleRAP_SMP;
+            var result = new List<MyUtilities.Geometry.Point3d>();
+            foreach (var el in GetMainPathElements())
+            {
+                if (el is Shaft s)
+                    result.Add(s.CenterSMP);
+                else if (raps && el is Pipe p)
+                {
+                    result.Add(p.Start);
+                    result.Add(p.End);
+                }
+            }
+            return result;
+        }
 
         /// <summary>
         /// The element upstream of el: a shaft's input pipe, a pipe's start shaft (also of a

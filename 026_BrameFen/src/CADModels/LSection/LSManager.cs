@@ -181,7 +181,7 @@ namespace BrameFen.CADModels.LSection
 		public static IEnumerable<SingleLS> GetAllNetworkLS(Document doc, COM123CADWrapper ls, SewageNetwork network)
 		{
 			var lsList = new List<SingleLS>();
-			var ids = ls.Sect.GetAllNetworkLS(network.Id);
+			IEnumerable<int> ids = ls.Sect.GetAllNetworkLS(network.Id);
 			// A null id list from COM is treated as empty so the loop and callers never see null.
 			if (ids == null)
 				ids = Enumerable.Empty<int>();

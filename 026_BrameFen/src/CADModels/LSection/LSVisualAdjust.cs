@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using CadPlugin.Common;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.DatabaseServices.Filters;
@@ -116,6 +118,25 @@ namespace BrameFen.CADModels.LSection
 					boxId = ObjectId.Null;
 				}
 			}
+		}
+
+		/// <summary>
+		/// Fits a new entity of the section to its visible frame: kept when no adjusting is needed
+		/// or it lies inside; erased (nothing returned) when it lies wholly outside the frame or its
+		/// station outside the section. An entity across the frame's edge is kept as it is.
+		/// </summary>
+		public IEnumerable<Entity> Adjust(TransactionWrapper tw, Entity e, double? station)
+		{
+			if (!NeedsAdjusting || IsAllInside(e))
+				return new[] { e };
+			if (IsAllOutside(e) || (station.HasValue && (station.Value < startStation || station.Value > endStation)))
+			{
+				if (!e.IsWriteEnabled)
+					e.UpgradeOpen();
+				e.Erase();
+				return new Entity[0];
+			}
+			return new[] { e };
 		}
 
 		/// <summary>

@@ -29,5 +29,28 @@ namespace BrameFen.CADModels.LSection
 				return false;
 			return true;
 		}
+		/// <summary>
+		/// Reverses ConvertToString (004 RenlaTro's form, joined here). The id may be written even
+		/// when the method returns false because the terrain part is empty.
+		/// </summary>
+		public static bool TryGetNetworkId(string s, ref int id, ref string terrainName)
+		{
+			var parts = s.Split(';');
+			if (parts.Length < 2)
+			{
+				return false;
+			}
+			if (!int.TryParse(parts[0], out var networkId))
+			{
+				return false;
+			}
+			id = networkId;
+			terrainName = parts[1];
+			if (String.IsNullOrEmpty(terrainName))
+			{
+				return false;
+			}
+			return true;
+		}
     }
 }

@@ -1,3 +1,4 @@
+using BrameFen.CADModels.CADHelpers;
 using CadPlugin.Common;
 using System;
 using System.Collections.Generic;
@@ -134,7 +135,7 @@ namespace BrameFen.CADModels.LSection
                     var text = tw.CreateEntity<MText>(CADLayer.Lschnitt_KSOpt_LS_Objekte);
                     text.Contents = row.Header;
                     text.TextHeight = row.Style.TextHeight;
-                    var textCenter = new CADMTextHelper.MTextParameters { TextAlignment = CADMTextHelper.TextAlignment.MidLeft };
+                    var textCenter = new CADMTextHelper.MTextParameters { TextAlignment = CADMTextHelper.TextAlignment.LeftMiddle };
                     // Captions are left-aligned past the title strip plus one title text height,
                     // and centred vertically in their row.
                     var currentRowTextBottomLeft = new Point2d(
@@ -208,7 +209,7 @@ namespace BrameFen.CADModels.LSection
                     var textFromReg = registryKey?.GetValue(key)?.ToString();
                     if (textFromReg != null)
                     {
-                        if (textFromReg.TryParseDoubleInvariant(out double result))
+                        if (DoubleHelper.TryParseDoubleInvariant(textFromReg, out double result))
                             return result;
                     }
                 }

@@ -8,7 +8,7 @@ namespace BrameFen.CADModels.LSection
         ShaftName,
         Depth,
         SMP,
-        PipeLength,
+        PipeLength2d,
         PipeData,
         PipeSlope,
         RAP

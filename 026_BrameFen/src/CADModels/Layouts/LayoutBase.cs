@@ -1,3 +1,4 @@
+using CadPlugin.Common;
 using MyLog;
 using BrameFen.CADModels.Layouts.Entities;
 using BrameFen.CADModels.Layouts.Layouts3dVisuals;

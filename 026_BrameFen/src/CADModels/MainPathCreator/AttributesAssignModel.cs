@@ -94,7 +94,7 @@ namespace BrameFen.CADModels.MainPathCreator
 		public IEnumerable<string> Attributes
 		{
 			get => _attributes;
-			private set => OnPropertyChanged(ref _attributes, value);
+			private set => OnPropertyChanged(() => _attributes = value);
 		}
 
 		/// <summary>

@@ -110,8 +110,9 @@ namespace BrameFen.CADModels.MainPathCreator
 		/// </summary>
 		protected virtual NetworkShaftPoints GetUsedPoints()
 		{
-			new ShaftPoints().ShowDialog();
-			return ShaftPoints.Points; 
+			var form = new PathWithArcs.ShaftPointWPF();
+			form.ShowDialog();
+			return form.Points; 
 		}
 
 		/// <summary>

@@ -15,6 +15,7 @@ using Autodesk.AutoCAD.Colors;
 using CadColor = Autodesk.AutoCAD.Colors.Color;
 using CadPoint3d = Autodesk.AutoCAD.Geometry.Point3d;
 using CadPoint3D = Autodesk.AutoCAD.Geometry.Point3d;
+using Point2d = Autodesk.AutoCAD.Geometry.Point2d;
 
 using CadPlugin.Common;
 
@@ -31,7 +32,7 @@ namespace BrameFen.CADModels.NetworkHighlights {
         private ObjectId rectId = ObjectId.Null;
         private CadColor rectColor = CadColor.FromColor(System.Drawing.Color.Black);
         private CadColor pathColor = CadColor.FromColor(System.Drawing.Color.Red);
-        private DrawingViewState initialView;
+        private ViewTableRecord initialView;
 
         public HighlightNetwork(DwgDataManager dMgr) {
             this.mgr = dMgr;

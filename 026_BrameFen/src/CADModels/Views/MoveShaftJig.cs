@@ -1,3 +1,4 @@
+using CadPlugin.Common;
 using CadPlugin.Common.CAD;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Colors;

@@ -1,3 +1,4 @@
+using System;
 using CadPlugin.Common.CAD;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.GraphicsInterface;

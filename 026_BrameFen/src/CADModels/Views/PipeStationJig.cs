@@ -1,3 +1,4 @@
+using System;
 using CADGraphics;
 using CadPlugin.Common.CAD;
 using Autodesk.AutoCAD.Geometry;
@@ -24,7 +25,7 @@ namespace BrameFen.CADModels.Views
         protected override void DrawEntities(Vector3d moveFromLastPoint, Matrix3d transformFromLastPoint, WorldGeometry draw)
         {
             double distance = 0;
-            Point3d closestPoint = CADGraphicsConverter.ToCADPoint(pipe.GetClosestPointTo(CADGraphicsConverter.FromCADPoint(CurrentPosition), out distance));
+            Point3d closestPoint = CADGraphicsConverter.ToCADPoint(pipe.GetClosestPointTo(CADGraphicsConverter.FromCADPoint(CurrentPosition), ref distance));
             PipeDistance2d = distance;
             // Overwrites the value from the previous line with the 2D station of the snapped point
             // along the pipe, which the caller reads.

@@ -1,4 +1,6 @@
+using BrameFen.CADModels.CADHelpers;
 using DTM.DTM.Views.ColorRangesModels;
+using DTM.DTM.ViewModels;
 using CadPlugin.Common;
 using MyUtilities.Geometry;
 using BrameFen.CADModels.AxisSettings;
@@ -33,8 +35,8 @@ namespace BrameFen.Views.AxisSelectionModels
             this.doc = doc;
             this.data = data;
 
-            SelectAxis = new RelayCommand(o => Command_SelectAxis(), null);
-            HighlightAxis = new RelayCommand(o => Command_HighlightAxis(), null);
+            SelectAxis = new RelayCommand<object>(o => Command_SelectAxis(), null);
+            HighlightAxis = new RelayCommand<object>(o => Command_HighlightAxis(), null);
         }
 
         /// <summary>
@@ -116,7 +118,7 @@ namespace BrameFen.Views.AxisSelectionModels
                 data.AxisPlId = per.ObjectId;
 
                 //interface update
-                OnPropertyChanged("IsAxisSelected");
+                OnPropertyChanged(null, "IsAxisSelected");
             }
         }
 

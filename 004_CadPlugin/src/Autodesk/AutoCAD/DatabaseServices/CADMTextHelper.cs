@@ -31,7 +31,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
 			TopMiddle,
 			RightMiddle,
 			BottomMiddle,
-			LeftMiddle
+			LeftMiddle,
+
+			MidCenter
 		}
 
 		public enum HorizontRotation
@@ -90,6 +92,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
 					case TextAlignment.TopMiddle:
 					case TextAlignment.BottomMiddle:
+					case TextAlignment.MidCenter:
 						result = desiredDelta + width / 2;
 						break;
 				}
@@ -124,6 +127,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
 				case TextAlignment.TopMiddle:
 				case TextAlignment.BottomMiddle:
+				case TextAlignment.MidCenter:
 					deltaX = totalWidth / 2;
 					break;
 			}
@@ -262,6 +266,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
 					break;
 				case TextAlignment.LeftMiddle:
 					v = new Vector2d( 0, -haldHeight );
+					break;
+				case TextAlignment.MidCenter:
+					v = new Vector2d( haldWidth, -haldHeight );
 					break;
 			}
 

@@ -1,4 +1,7 @@
+using CadPlugin.Common;
 using C123InteropWrapper;
+using BrameFen.CADModels.Axis;
+using BrameFen.CADModels.CADHelpers;
 using Interop.C123YardXRXLib;
 using BrameFen.CADModels.NamedObjectsDictionary.LSRows;
 using CadPlugin.RenlaTro.Calculations.Connections;

@@ -187,9 +187,9 @@ namespace BrameFen.CADModels.Layouts.Layout2ds
 				}
 				else
 				{
-					plLeft = (Polyline)tr.GetObject(PolylineLeft, OpenMode.ForWrite);
-					plRight = (Polyline)tr.GetObject(PolylineRight, OpenMode.ForWrite);
-					plMiddle = (Polyline)tr.GetObject(PolylineMiddle, OpenMode.ForWrite);
+					plLeft = (Polyline)tr.Tr.GetObject(PolylineLeft, OpenMode.ForWrite);
+					plRight = (Polyline)tr.Tr.GetObject(PolylineRight, OpenMode.ForWrite);
+					plMiddle = (Polyline)tr.Tr.GetObject(PolylineMiddle, OpenMode.ForWrite);
 				}
 
 				refresh(plLeft, plRight, plMiddle, pipe);
@@ -206,9 +206,9 @@ namespace BrameFen.CADModels.Layouts.Layout2ds
 
 			using (var tr = helper.Doc.StartTransaction())
 			{
-				var plLeft = (Polyline)tr.GetObject(PolylineLeft, OpenMode.ForWrite);
-				var plRight = (Polyline)tr.GetObject(PolylineRight, OpenMode.ForWrite);
-				var plMiddle = (Polyline)tr.GetObject(PolylineMiddle, OpenMode.ForWrite);
+				var plLeft = (Polyline)tr.Tr.GetObject(PolylineLeft, OpenMode.ForWrite);
+				var plRight = (Polyline)tr.Tr.GetObject(PolylineRight, OpenMode.ForWrite);
+				var plMiddle = (Polyline)tr.Tr.GetObject(PolylineMiddle, OpenMode.ForWrite);
 				Color col = helper.GetColor(pipe);
 				plLeft.Color = col;
 				plRight.Color = col;

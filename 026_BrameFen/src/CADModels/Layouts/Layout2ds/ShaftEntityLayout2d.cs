@@ -1,8 +1,10 @@
+using CadPlugin.Common;
 using System;
 using Autodesk.AutoCAD.DatabaseServices;
 using BrameFen.CADModels.Layouts.Entities;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Geometry;
 
 namespace BrameFen.CADModels.Layouts.Layout2ds
 {

@@ -1,5 +1,6 @@
 namespace BrameFen.CADModels.Layouts.Layout3ds
 {
+    using System;
     using CadPlugin.Common;
     using CadPlugin.RenlaTro.SewageElements;
     using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using CadPlugin.Common;
 using CadPlugin;
 using MyUtilities.Extensions;
 using System;
@@ -114,9 +115,9 @@ namespace BrameFen.CADModels.Layouts.Layout3ds
                 }
                 else
                 {
-                    csmp1 = tr.GetObject(CircleSMP, OpenMode.ForWrite) as Circle;
-                    csmp2 = tr.GetObject(CircleDMP, OpenMode.ForWrite) as Circle;
-                    cone = tr.GetObject(CircleConeBottom, OpenMode.ForWrite) as Circle;
+                    csmp1 = tr.Tr.GetObject(CircleSMP, OpenMode.ForWrite) as Circle;
+                    csmp2 = tr.Tr.GetObject(CircleDMP, OpenMode.ForWrite) as Circle;
+                    cone = tr.Tr.GetObject(CircleConeBottom, OpenMode.ForWrite) as Circle;
                 }
 
                 refresh(csmp1, csmp2, cone, s);
@@ -136,9 +137,9 @@ namespace BrameFen.CADModels.Layouts.Layout3ds
             {
                 // These are opened as Entity, since only the colour changes.
                 Entity csmp1, csmp2, cone;
-                csmp1 = tr.GetObject(CircleSMP, OpenMode.ForWrite) as Entity;
-                csmp2 = tr.GetObject(CircleDMP, OpenMode.ForWrite) as Entity;
-                cone = tr.GetObject(CircleConeBottom, OpenMode.ForWrite) as Entity;
+                csmp1 = tr.Tr.GetObject(CircleSMP, OpenMode.ForWrite) as Entity;
+                csmp2 = tr.Tr.GetObject(CircleDMP, OpenMode.ForWrite) as Entity;
+                cone = tr.Tr.GetObject(CircleConeBottom, OpenMode.ForWrite) as Entity;
 
                 csmp1.Color = Helper.GetColor(s);
                 csmp2.Color = Helper.GetColor(s);

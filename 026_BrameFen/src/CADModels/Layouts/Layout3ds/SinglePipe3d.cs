@@ -82,7 +82,7 @@ namespace BrameFen.CADModels.Layouts.Layout3ds
 				pl.LineWeight = LineWeight.LineWeight050;
 			}
 			
-			pl.ReplacePoints(tr, l.ToArray());
+			CADPolylineHelper.ReplacePoints(pl, tr, l.ToArray());
 		}
 
 		public void Update(CadPlugin.RenlaTro.SewageElements.Pipe pipe)
@@ -112,7 +112,7 @@ namespace BrameFen.CADModels.Layouts.Layout3ds
 				}
 				else
 				{
-					pl = (Polyline3d)tr.GetObject(Polyline3d, OpenMode.ForWrite);
+					pl = (Polyline3d)tr.Tr.GetObject(Polyline3d, OpenMode.ForWrite);
 				}
 
 				refresh(pl, pipe, tr);
@@ -134,7 +134,7 @@ namespace BrameFen.CADModels.Layouts.Layout3ds
 			using (var tr = helper.Doc.StartTransaction())
 			{
 				Polyline3d pl = null;
-				pl = (Polyline3d)tr.GetObject(Polyline3d, OpenMode.ForWrite);
+				pl = (Polyline3d)tr.Tr.GetObject(Polyline3d, OpenMode.ForWrite);
 				pl.Color = helper.GetColor(pipe);
 				tr.Commit();
 			}

@@ -10,6 +10,7 @@ namespace BrameFen.CADModels.Layouts.LayoutDINs
     using SewageUtilities.Pipes.PipeCreate;
     using SewageUtilities.Pipes.PipeCreaters;
     using SewageUtilities.Pipes;
+    using SewageUtilities;
     using BrameFen.CADModels.Layouts.Entities;
 
     /// <summary>
@@ -52,7 +53,7 @@ namespace BrameFen.CADModels.Layouts.LayoutDINs
                     PipeDiameter = pipe.Diameter,
                     PipeMaterial = pipe.Material,
                     PipePressure = 0,
-                    PipeSystem = PipePressureSystem.Gravity_Freiegefallspiegel_Standard,
+                    PipeSystem = PipePressureSystem.Freispiegelleitung,
                     DrawLabels = false,
                     DrawPipe = true,
                     PipeType = pipe.Entwaesserungsart,
@@ -60,7 +61,7 @@ namespace BrameFen.CADModels.Layouts.LayoutDINs
                 var args = new KDrawDataSinglePipe();
                 args.StartPipe = CADGraphicsConverter.ToCADPoint(pipe.Start);
                 args.EndPipe = CADGraphicsConverter.ToCADPoint(pipe.End);
-                args.LHPPoints = pipe.GetLHPPoints().Select(x => CADGraphicsConverter.ToCADPoint(x));
+                args.LHPPoints = pipe.GetLHPPoints().Select(x => CADGraphicsConverter.ToCADPoint(x)).ToList();
                 var result = creater.DrawPipe(tr, options, args);
                 // The transaction is never committed here, so keeping the created objects relies
                 // on StartTransaction(true).

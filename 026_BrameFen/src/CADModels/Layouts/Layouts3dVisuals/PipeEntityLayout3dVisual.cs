@@ -1,4 +1,5 @@
 using CadPlugin.Common;
+using CadPlugin.SewageHelpers.Geometry;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -152,7 +153,7 @@ namespace BrameFen.CADModels.Layouts.Layouts3dVisuals
 
             CadPlugin.RenlaTro.SewageElements.PipeSegment lastSegment = null;
 
-            List<SewageUtilities.Geometry.Pipe3dVisualDrawer.PipeVertex> helixPoints = new List<Pipe3dVisualDrawer.PipeVertex>();
+            List<CadPlugin.SewageHelpers.Geometry.Pipe3dVisualDrawer.PipeVertex> helixPoints = new List<Pipe3dVisualDrawer.PipeVertex>();
             foreach (var item in pipe.Segments)
             {
 
@@ -177,7 +178,7 @@ namespace BrameFen.CADModels.Layouts.Layouts3dVisuals
                 if (success == false)
                     throw new NullReferenceException("Complex entity creation failed!");
 
-                segments = SewageUtilities.Geometry.Pipe3dVisualDrawer.DrawPipeSegments(tr, pipe.Diameter, es, helixPoints.ToArray());
+                segments = CadPlugin.SewageHelpers.Geometry.Pipe3dVisualDrawer.DrawPipeSegments(tr, pipe.Diameter, es, helixPoints.ToArray());
             }
 
             // A zero displacement, so the transform currently leaves the solids where they are.

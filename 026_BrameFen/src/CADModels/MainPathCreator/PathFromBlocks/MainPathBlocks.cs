@@ -1,3 +1,4 @@
+using CadPlugin.Common;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AutoCAD.ApplicationServices;

@@ -1,3 +1,5 @@
+using System;
+using static Autodesk.AutoCAD.Geometry.CADGeometryExtensions;
 using MyUtilities.Extensions;
 using MyUtilities.Geometry;
 using CadPlugin.RenlaTro.SewageElements;

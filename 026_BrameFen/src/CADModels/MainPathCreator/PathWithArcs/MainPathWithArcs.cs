@@ -1,6 +1,8 @@
+using BrameFen.CADModels.CADHelpers;
 using CadPlugin.Common;
 using KSopt.Exceptions;
 using MyExceptions;
+using NotSupportedException = MyExceptions.NotSupportedException;
 using MyUtilities.Extensions;
 using MyUtilities.Geometry;
 using CadPlugin.RenlaTro.Calculations.Connections;
@@ -66,7 +68,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs
             wpfForm.ShowDialog();
             if (!wpfForm.CloseOk) throw new UserCanceledException("Cancel used points selection.");
 
-            NetworkShaftPoints points = Networks.ShaftPoints.Points;
+            NetworkShaftPoints points;
             points = wpfForm.Points;
             return points;
         }
@@ -116,7 +118,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs
                     var res = doc.Editor.GetEntitySafe(options);
                     if (res.Status != PromptStatus.OK) throw new UserCanceledException("");
 
-                    if (Services.EntityDataManager.DoesBelongToNetwork(doc, res.ObjectId))
+                    if (EntityDataManager.DoesBelongToNetwork(doc, res.ObjectId))
                     {
                         doc.Editor.WriteMessage("Polyline already belongs to network! Select another one.");
                         continue;
@@ -145,12 +147,12 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs
                             if (pts.First().Z < pts.Last().Z)
                             {
                                 poly.UpgradeOpen();
-                                poly.ReplacePoints(tw, pts.Reverse().ToArray());
+                                CADPolylineHelper.ReplacePoints(poly, tw, Enumerable.Reverse(pts).ToArray());
 
                                 if (terrainPoly3d != null && !terrainPoly3d.Value.IsNull)
                                 {
                                     var terrain = tw.GetObjectWrite<Polyline3d>(terrainPoly3d.Value);
-                                    terrain.ReplacePoints(tw, terrain.GetPoints(tw).Reverse().ToArray());
+                                    CADPolylineHelper.ReplacePoints(terrain, tw, Enumerable.Reverse(terrain.GetPoints(tw)).ToArray());
                                 }
                             }
                         }
@@ -281,7 +283,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs
                                 {
                                     pl.UpgradeOpen();
                                     var pts = pl.GetPoints(tw);
-                                    pl.ReplacePoints(tw, pts.Reverse().ToArray());
+                                    CADPolylineHelper.ReplacePoints(pl, tw, Enumerable.Reverse(pts).ToArray());
 
                                     connectionParameter = mainPl.GetParameterAtPoint(pl.EndPoint);
                                 }
@@ -293,7 +295,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs
                                 {
                                     pl.UpgradeOpen();
                                     var pts = pl.GetPoints(tw);
-                                    pl.ReplacePoints(tw, pts.Reverse().ToArray());
+                                    CADPolylineHelper.ReplacePoints(pl, tw, Enumerable.Reverse(pts).ToArray());
 
                                     connectionParameter = shaftIndex;
                                 }
@@ -355,7 +357,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs
                                     points.Add(shaft.CenterSMP.ToCADPoint());
 
                                     connPl3d.UpgradeOpen();
-                                    connPl3d.ReplacePoints(tw, points.ToArray());
+                                    CADPolylineHelper.ReplacePoints(connPl3d, tw, points.ToArray());
 
                                     // The direction is taken from a point 0.01 of a parameter
                                     // before the end to the end itself, which gives the heading of

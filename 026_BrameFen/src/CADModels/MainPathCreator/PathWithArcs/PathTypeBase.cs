@@ -1,4 +1,5 @@
 using MyExceptions;
+using NotSupportedException = MyExceptions.NotSupportedException;
 using BrameFen.CADModels.MainPathCreator.PathWithArcs.LoadedPoints;
 using BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes;
 using BrameFen.CADModels.MainPathCreator.PathWithArcs.PointSelections;

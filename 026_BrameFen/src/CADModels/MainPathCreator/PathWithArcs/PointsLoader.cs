@@ -1,3 +1,4 @@
+using CadPlugin.Common;
 using BrameFen.CADModels.MainPathCreator.PathWithArcs.LoadedPoints;
 using System;
 using System.Collections.Generic;

@@ -295,7 +295,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
                         setMask(obj.Index + 2, null);
                         setMask(obj.Index + 3, null);
                     }
-                    else throw new RenlaTro.Exceptions.PathException("RAP must be next from SMP or previous from SMP2");
+                    else throw new KSopt.Exceptions.PathException("RAP must be next from SMP or previous from SMP2");
                 }
             }
             #endregion
@@ -431,7 +431,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
         /// </summary>
         private Tuple<Point3d, Point3d> createInOutRAP(Point3d? lastSmp, Point3d currentSmp, Point3d? nextSmp)
         {
-            Double shaftRadius = RenlatroDefaults.Current.ShaftDiameter / 2;
+            Double shaftRadius = KsoptDefaults.Current.ShaftDiameter / 2;
             Point3d pointA, pointB, pointOut, pointIn;
 
             pointA = lastSmp ?? currentSmp.Add(new Vector3d(-1.0, 0.0, 0.0));
@@ -484,7 +484,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
         public override IEnumerable<ILoadedPoints> ProcessPoints()
         {
             if (!maskInitialized)
-                throw new RenlaTro.Exceptions.PathException("Point mask hasn't been set!");
+                throw new KSopt.Exceptions.PathException("Point mask hasn't been set!");
 
             List<Point3d> points = this.mainPoints;
 

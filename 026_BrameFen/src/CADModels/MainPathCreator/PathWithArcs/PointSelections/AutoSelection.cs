@@ -1,3 +1,4 @@
+using CadPlugin.Common;
 using BrameFen.CADModels.MainPathCreator.PathWithArcs.LoadedPoints;
 using BrameFen.CADModels.MainPathCreator.PathWithArcs.PointSelections;
 using System;

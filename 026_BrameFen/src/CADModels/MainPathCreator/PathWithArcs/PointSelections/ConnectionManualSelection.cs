@@ -1,3 +1,4 @@
+using BrameFen.CADModels.CADHelpers;
 using BrameFen.CADModels.MainPathCreator.PathWithArcs.LoadedPoints;
 using MyExceptions;
 using MyUtilities.Geometry;
@@ -13,6 +14,7 @@ using CadPlugin.Common;
 using CadPlugin.Common.CAD;
 using System.Windows.Forms;
 using BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes;
+using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
 
 namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PointSelections
 {
@@ -77,7 +79,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PointSelections
                 // Osnap is turned off so a picked point lands on the clicked spot rather than a
                 // snapped one, and the saved value is restored in finally.
                 SystemVariables.SaveCurrentOsnap();
-                SystemVariables.SetOsnap(Osnap.OFF);
+                SystemVariables.SetOsnap(Osnap.SuppressCurrentSettings);
                 prevPdmode = SystemVariables.GetSystemVariable("PDMODE");
                 // PDMODE is changed for the duration of picking and put back to its previous value
                 // in finally.

@@ -1,5 +1,7 @@
+using BrameFen.CADModels.CADHelpers;
 using BrameFen.CADModels.MainPathCreator.PathWithArcs.LoadedPoints;
 using MyExceptions;
+using Exception = System.Exception;
 using MyUtilities.Geometry;
 using System;
 using System.Collections.Generic;
@@ -132,7 +134,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PointSelections
             bool skipEscape = false;
 
             SystemVariables.SaveCurrentOsnap();
-            SystemVariables.SetOsnap(Osnap.OFF);
+            SystemVariables.SetOsnap(Osnap.SuppressCurrentSettings);
             // Saved before the try so the finally block always has the value to restore.
             object prevPdmode = SystemVariables.GetSystemVariable("PDMODE");
             SystemVariables.SetSystemVariable("PDMODE", 2);

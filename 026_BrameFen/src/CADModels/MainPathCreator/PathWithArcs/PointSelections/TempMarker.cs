@@ -1,3 +1,4 @@
+using BrameFen.CADModels.CADHelpers;
 using System;
 using System.Collections.Generic;
 using Autodesk.AutoCAD.ApplicationServices;
@@ -81,7 +82,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PointSelections
                 double textSize = rect.Height * 0.025;
                 text.TextHeight = textSize;
 
-                blockRecordId = tw.CreateNewBlockWithAttributes(blockName, new Entity[] { circle, l1, l2 }, new[] { text });
+                blockRecordId = CADBlockHelper.CreateNewBlockWithAttributes(tw, blockName, new Entity[] { circle, l1, l2 }, new[] { text });
 
                 text.Dispose();
                 tw.Commit();
@@ -100,8 +101,8 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PointSelections
                     Remove(index);
 
                 tw.ModelSpace.UpgradeOpen();
-                var blockRef = tw.CreateBlockReference(
-                    tw.BlockTable,
+                var blockRef = CADBlockHelper.CreateBlockReference(
+                    tw, tw.BlockTable,
                     tw.MS,
                     blockName,
                     position,
@@ -141,7 +142,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PointSelections
 
             using (TransactionWrapper tw = doc.StartTransaction())
             {
-                tw.DeleteBlock(blockName);
+                CADBlockHelper.DeleteBlock(tw, blockName);
                 tw.Commit();
             }
         }

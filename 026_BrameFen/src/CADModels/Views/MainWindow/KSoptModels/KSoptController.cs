@@ -26,6 +26,8 @@ using System.Linq;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Runtime;
 using app = Autodesk.AutoCAD.ApplicationServices.Core.Application;
+using Exception = System.Exception;
+using Visibility = System.Windows.Visibility;
 using System.Windows;
 using System.Threading;
 using Autodesk.AutoCAD.DatabaseServices;

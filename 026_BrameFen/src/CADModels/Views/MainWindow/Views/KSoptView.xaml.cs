@@ -344,7 +344,7 @@ namespace BrameFen.CADModels.Views.MainWindow.Views
 
             BrameFen.CADModels.Views.MainWindow.KSoptModels.SewageElementWrappers.PipeConnectionWrapper pipe = pipeSelection as BrameFen.CADModels.Views.MainWindow.KSoptModels.SewageElementWrappers.PipeConnectionWrapper;
             
-            if (pipe.Parent.EndElement is SewageElements.Shaft)
+            if (pipe.Parent.EndElement is CadPlugin.RenlaTro.SewageElements.Shaft)
                 return EditTemplate;
             else
                 return ReadOnlyTemplate;

@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using System.Windows.Data;
-using SewageUtilities.Pipes;
+using SewageUtilities;
 
 namespace BrameFen.CADModels.Views.MainWindow.Views.ValueConverters
 {
@@ -21,18 +21,18 @@ namespace BrameFen.CADModels.Views.MainWindow.Views.ValueConverters
         {
             string value2 = value as string;
             // Only KR, KS and KM are mapped. Any other string, or a non-string, falls back to
-            // Partial.
-            var type = PipeWaterType.Partial;
+            // Regenwasser.
+            var type = PipeWaterType.REGENWASSER;
             switch (value2)
             {
                 case "KR":
-                    type = PipeWaterType.Partial;
+                    type = PipeWaterType.REGENWASSER;
                     break;
                 case "KS":
-                    type = PipeWaterType.Full;
+                    type = PipeWaterType.SCHMUTZWASSER;
                     break;
                 case "KM":
-                    type = PipeWaterType.Pressure;
+                    type = PipeWaterType.MISCHWASSER;
                     break;
             }
 
