@@ -84,6 +84,7 @@ namespace BrameFen.CADModels
                 CreateLayout();
 
             layout.DrawElements(elements);
+            RefreshLabels();
         }
 
         public void DrawWithDelete(IEnumerable<SewageElement> elements)
@@ -92,6 +93,7 @@ namespace BrameFen.CADModels
                 CreateLayout();
 
             layout.DrawElementsWithDelete(elements);
+            RefreshLabels();
         }
 
         public void DeleteAllVisibleEntities()
@@ -154,6 +156,17 @@ namespace BrameFen.CADModels
             layout.RefreshColors(network);
 
             settingsNod.Save(newSettings);
+            RefreshLabels();
+        }
+
+        /// <summary>
+        /// Labels follow the network and the drawing settings; LabelManager keeps their ids in the
+        /// network's dictionary.
+        /// </summary>
+        private void RefreshLabels()
+        {
+            if (network is SewageNetwork sewageNetwork)
+                new Labels.LabelManager().Refresh(Document, networkNod.GetDictionaryForNetwork(network.Id), sewageNetwork, currentSettings);
         }
 
         public ElementEntities GetEntities(int elementId)
