@@ -1,6 +1,5 @@
 using BrameFen;
 using CadPlugin.RenlaTro.Networks;
-using CadPlugin.Profiles;
 using CadPlugin.Sewage.Pipe3dProfiles;
 using CadPlugin.SewageHelpers;
 using Isybau2015.Isybau2015.ReferenceTableEnums;

@@ -18,5 +18,8 @@ namespace CadPlugin.Sewage.Pipe3dProfiles
     Trapez,
     TrapezDouble,
     RectangleArc,
+    // 026's 3D visual layout draws the U-function profile with the U profile's shape.
+    U,
+    PipeDrawingUFunction,
   }
 }

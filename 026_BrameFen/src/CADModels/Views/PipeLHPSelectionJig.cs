@@ -4,7 +4,6 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.GraphicsInterface;
 using MyUtilities.Extensions;
 using CadPlugin.RenlaTro.SewageElements;
-using CADGraphics;
 using MyUtilities.Geometry;
 using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
 using Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;

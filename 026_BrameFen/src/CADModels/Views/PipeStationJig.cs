@@ -1,5 +1,4 @@
 using System;
-using CADGraphics;
 using CadPlugin.Common.CAD;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.GraphicsInterface;
