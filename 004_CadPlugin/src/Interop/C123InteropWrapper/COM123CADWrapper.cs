@@ -8,7 +8,7 @@ namespace C123InteropWrapper
     /// axes). Creating it creates the COM objects; a COMException (module not registered) goes to
     /// the caller (LSCOMWrapper.CreateWrapper shows it).
     /// </summary>
-    public class COM123CADWrapper
+    public class COM123CADWrapper : System.IDisposable
     {
         public Co123Sect Sect { get; }
         public Co123SectTerrain SectTerrain { get; }
@@ -23,6 +23,16 @@ namespace C123InteropWrapper
             SectTableRow = new Co123SectTableRowClass();
             Dwg = new CoDwgClass();
             RoadAxis = new Co123RoadAxisClass();
+        }
+
+        /// <summary>
+        /// Releases the COM objects; every caller holds the wrapper in a using block.
+        /// </summary>
+        public void Dispose()
+        {
+            foreach (var o in new object[] { Sect, SectTerrain, SectTableRow, Dwg, RoadAxis })
+                if (o != null && System.Runtime.InteropServices.Marshal.IsComObject(o))
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(o);
         }
     }
 }
