@@ -17,7 +17,12 @@ namespace CadPlugin
 
         public static void LoadCad()
         {
-            var modules = typeof(DI).Assembly.GetTypes()
+            // Under Mono the assembly's WPF windows cannot be loaded (no WPF): GetTypes then gives
+            // the types it could load, the modules among them.
+            Type[] types;
+            try { types = typeof(DI).Assembly.GetTypes(); }
+            catch (System.Reflection.ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+            var modules = types
                 .Where(t => typeof(NinjectModule).IsAssignableFrom(t) && !t.IsAbstract)
                 .OrderBy(t => typeof(Common.BaseDIModule).IsAssignableFrom(t) ? 0 : 1)
                 .Select(t => (NinjectModule)Activator.CreateInstance(t, true));

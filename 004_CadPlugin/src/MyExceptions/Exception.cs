@@ -18,11 +18,6 @@ namespace MyExceptions
 		public UserCanceledException( string msg ) : base( msg, null ) { }
 	}
 
-	class DuplicateObjectException : Exception
-	{
-		public DuplicateObjectException( string msg ) : base( msg, null ) { }
-	}
-
 }
 
 namespace MyExceptions.Exceptions
