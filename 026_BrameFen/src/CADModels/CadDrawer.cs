@@ -53,7 +53,8 @@ namespace BrameFen.CADModels
                 transaction.Commit();
             }
 
-            settingsNod = new DrawingSettingsNOD(document);
+            // The settings are kept in the network's drawing data (its DwgData section tree).
+            settingsNod = new DwgDataNODManager(document, networkNod.GetDictionaryForNetwork(network.Id)).GetSection<DrawingSettingsNOD>();
 
             // Given settings are cloned so later changes by the caller do not reach the drawer;
             // without any, saved settings are loaded and defaults used as the last resort.

@@ -71,7 +71,6 @@ namespace BrameFen.Controllers
                     pipe.Name = $"Pipe {pipeNo}";
                     shaft.Name = $"Shaft {++pipeNo}";
                 }
-                i++;
             }
             createConnections(pathManager, sn);
             // A failed recalculation is only logged, so the network is still saved and returned.

@@ -253,7 +253,7 @@ namespace BrameFen.CADModels.NamedObjectsDictionary {
                 if (dict == null)
                     return;
 
-                var reader = dict.OpenXrecordReader(tr.Tr, NetworkIdManagerNod.LastId);
+                var reader = dict.Contains(NetworkIdManagerNod.LastId) ? dict.OpenXrecordReader(tr.Tr, NetworkIdManagerNod.LastId) : null;
                 // A missing record gives 0, so a drawing without one starts numbering at 0.
                 var val = reader?.GetInt() ?? 0;
 
