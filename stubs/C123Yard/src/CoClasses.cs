@@ -835,7 +835,7 @@ namespace Interop.C123YardXRXLib
 
 		public void Update() { S.Updates++; }
 		public void BeginUpdate() { }
-		public void EndUpdate() { S.Updates++; }
+		public void EndUpdate() { if (S != null) S.Updates++; }
 		public void ZoomExtents() { S.Zooms++; }
 
 		public void Erase()

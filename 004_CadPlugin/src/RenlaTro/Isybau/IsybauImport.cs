@@ -245,7 +245,7 @@ namespace CadPlugin.RenlaTro.Isybau
                 {
                     var p = point.GetPoint3d();
                     if (point.PunktattributAbwasser == Isybau2015.Isybau2015.ReferenceTableEnums
-                        .V106_PunktattributAbwasser.V106_PunktattributAbwasser_GOK_SMP
+                        .V106_PunktattributAbwasser.SCHACHTART_LAGEPUNKT
                         .ToString())
                     {
                         shaft.CenterSMP = p;
@@ -255,7 +255,7 @@ namespace CadPlugin.RenlaTro.Isybau
                     }
 
                     if (point.PunktattributAbwasser == Isybau2015.Isybau2015.ReferenceTableEnums
-                        .V106_PunktattributAbwasser.V106_PunktattributAbwasser_S_DMP
+                        .V106_PunktattributAbwasser.SCHACHT_DECKELMITTE
                         .ToString())
                     {
                         shaft.CenterDMP = p;
@@ -282,7 +282,7 @@ namespace CadPlugin.RenlaTro.Isybau
 
             var pipe = new Pipe((string)null)
                 {Name = ab.Objektbezeichnung, Status = (Isybau2015.Isybau2015.ReferenceTableEnums.G105_Status) ab.Status};
-            pipe.Material = kante.Material;
+            pipe.Material = kante.Material ?? pipe.Material;
 
             if (kante.Profil != null)
             {
