@@ -68,14 +68,16 @@ namespace SewageUtilities.PipeLabels
 
         /// <summary>
         /// Draws or moves a segment's label at its LabelPosition in the text size of its Scale: the
-        /// text "DN 300 B L=12.35m I=5.0‰" above the pipe, and below it an arrow pointing
+        /// text "DN 300 B L=12.35m I=5.0‰" (slope in per mille) above the pipe, and below it an arrow pointing
         /// downhill. Entities already in ids are reused, so their ids stay.
         /// </summary>
         public static void UpdateLabels(TransactionWrapper tw, PipeData data, LabelObjects ids)
         {
             var ic = CultureInfo.InvariantCulture;
             double dz = data.EndPoint.Z - data.StartPoint.Z;
-            double slope = data.Length2d > 0 ? -dz / data.Length2d * 1000 : 0;
+            // The slope is the segment's own (Length2d may include the shafts' halves).
+            double run = data.StartPoint.GetAs2d().GetDistanceTo(data.EndPoint.GetAs2d());
+            double slope = run > 0 ? -dz / run * 1000 : 0;
             string text = string.Format(ic, "DN {0:0} {1} L={2:0.00}m I={3:0.0}‰", data.Diameter * 1000, data.Material, data.Length2d, slope);
 
             Vector3d along = data.LabelPosition.Direction;
