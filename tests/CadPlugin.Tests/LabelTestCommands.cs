@@ -1,4 +1,5 @@
 using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Runtime;
 using BrameFen.CADModels;
 using BrameFen.CADModels.Labels;
@@ -18,9 +19,9 @@ namespace CadPlugin.Tests
         static Document Doc => Application.DocumentManager.MdiActiveDocument;
 
         /// <summary>
-        /// Network 1 of the drawing (made and stored when missing): S1 (SMP 0,0,100) - P1 DN 300 B
-        /// (0.5,0 → 19.5,0, 100 → 99.8) - S2 (SMP 20,0,99.79). Then asks 1 (pipe labels on) or
-        /// 0 (off) and refreshes the network's labels as CadDrawer does.
+        /// Network 1 of the drawing (made and stored when missing): a shaft (SMP 0,0,100) - DN 300 B
+        /// (0.5,0 → 19.5,0, 100 → 99.8) - a shaft (SMP 20,0,99.79, rectangular). Then asks which labels
+        /// to draw (P pipes, S shafts, - none) and refreshes the network's labels as CadDrawer does.
         /// </summary>
         [CommandMethod("CPKSLABELS")]
         public static void Labels()
@@ -37,14 +38,43 @@ namespace CadPlugin.Tests
             if (network == null)
             {
                 network = new SewageNetwork { Id = 1, Name = "N1" };
-                network.TrySetStartShaft(new Shaft { Name = "S1", CenterSMP = new Point3d(0, 0, 100), CenterDMP = new Point3d(0, 0, 103) });
-                var pipe = new Pipe("P1") { Material = "B", Diameter = 0.3 };
+                network.TrySetStartShaft(new Shaft { CenterSMP = new Point3d(0, 0, 100), CenterDMP = new Point3d(0, 0, 103) });
+                var pipe = new Pipe() { Material = "B", Diameter = 0.3 };
                 pipe.AddPipeSegment(new PipeSegment { Start = new Point3d(0.5, 0, 100), End = new Point3d(19.5, 0, 99.8) });
-                network.InsertAfterEndShaft(pipe, new Shaft { Name = "S2", CenterSMP = new Point3d(20, 0, 99.79), CenterDMP = new Point3d(20, 0, 102.8) });
+                network.InsertAfterEndShaft(pipe, new Shaft { CenterSMP = new Point3d(20, 0, 99.79), CenterDMP = new Point3d(20, 0, 102.8),
+                    Shape = Isybau2015.Isybau2015.ReferenceTableEnums.G305_Aufbauform.Eckig });
                 nod.SaveNetwork(network);
             }
-            bool on = Doc.Editor.GetString("Pipe labels (1 on, 0 off)").StringResult == "1";
-            new LabelManager().Refresh(Doc, nod.GetDictionaryForNetwork(network.Id), network, new DrawingSettings { DrawPipeLabel = on });
+            string kinds = Doc.Editor.GetString("Labels (P pipes, S shafts, - none)").StringResult;
+            var settings = new DrawingSettings { DrawPipeLabel = kinds.Contains("P"), DrawShaftLabel = kinds.Contains("S") };
+            new LabelManager().Refresh(Doc, nod.GetDictionaryForNetwork(network.Id), network, settings);
+        }
+
+        /// <summary>
+        /// The shaft label blocks AW_Schacht and AW_Schacht_Eckig defined in the drawing (as the
+        /// blocks folder would give them), attributes BEZEICHNUNG, SOHLHOEHE, ENTWAESSERUNGS-ART.
+        /// </summary>
+        [CommandMethod("CPKSBLOCKS")]
+        public static void Blocks()
+        {
+            var db = Doc.Database;
+            using (var tr = db.TransactionManager.StartTransaction())
+            {
+                var bt = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForWrite);
+                foreach (var name in new[] { "AW_Schacht", "AW_Schacht_Eckig" })
+                {
+                    var btr = new BlockTableRecord { Name = name };
+                    bt.Add(btr);
+                    tr.AddNewlyCreatedDBObject(btr, true);
+                    foreach (var tag in new[] { "BEZEICHNUNG", "SOHLHOEHE", "ENTWAESSERUNGS-ART" })
+                    {
+                        var def = new AttributeDefinition(Autodesk.AutoCAD.Geometry.Point3d.Origin, "", tag, tag, ObjectId.Null) { Height = 0.5 };
+                        btr.AppendEntity(def);
+                        tr.AddNewlyCreatedDBObject(def, true);
+                    }
+                }
+                tr.Commit();
+            }
         }
     }
 }
