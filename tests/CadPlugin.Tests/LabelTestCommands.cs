@@ -20,8 +20,11 @@ namespace CadPlugin.Tests
 
         /// <summary>
         /// Network 1 of the drawing (made and stored when missing): a shaft (SMP 0,0,100) - DN 300 B
-        /// (0.5,0 → 19.5,0, 100 → 99.8) - a shaft (SMP 20,0,99.79, rectangular). Then asks which labels
-        /// to draw (P pipes, S shafts, - none) and refreshes the network's labels as CadDrawer does.
+        /// (0.5,0 → 19.5,0, 100 → 99.8) - a shaft (SMP 20,0,99.79, rectangular), and a DN 150 PVC
+        /// connection pipe (10,8,101 → 10,0.15,100.5, from a house connection shaft) onto the pipe at
+        /// 9.5 m, 90°. Then asks which labels to draw (P pipes, S shafts, C connection pipes, T their
+        /// stations, A their AP blocks, B their start shafts' blocks, - none) and refreshes the
+        /// network's labels as CadDrawer does.
         /// </summary>
         [CommandMethod("CPKSLABELS")]
         public static void Labels()
@@ -43,16 +46,30 @@ namespace CadPlugin.Tests
                 pipe.AddPipeSegment(new PipeSegment { Start = new Point3d(0.5, 0, 100), End = new Point3d(19.5, 0, 99.8) });
                 network.InsertAfterEndShaft(pipe, new Shaft { CenterSMP = new Point3d(20, 0, 99.79), CenterDMP = new Point3d(20, 0, 102.8),
                     Shape = Isybau2015.Isybau2015.ReferenceTableEnums.G305_Aufbauform.Eckig });
+                var connection = new Pipe() { Material = "PVC", Diameter = 0.15 };
+                connection.AddPipeSegment(new PipeSegment { Start = new Point3d(10, 8, 101), End = new Point3d(10, 0.15, 100.5) });
+                network.AddConnectionPipe(connection, pipe, new CadPlugin.RenlaTro.Networks.NetworkItems.ConnectionPosition(9.5, 90),
+                    new ConnectionStartShaft { CenterSMP = new Point3d(10, 8, 101), CenterDMP = new Point3d(10, 8, 102) });
                 nod.SaveNetwork(network);
             }
-            string kinds = Doc.Editor.GetString("Labels (P pipes, S shafts, - none)").StringResult;
-            var settings = new DrawingSettings { DrawPipeLabel = kinds.Contains("P"), DrawShaftLabel = kinds.Contains("S") };
+            string kinds = Doc.Editor.GetString("Labels (P, S, C, T, A, B or -)").StringResult;
+            var settings = new DrawingSettings
+            {
+                DrawPipeLabel = kinds.Contains("P"),
+                DrawShaftLabel = kinds.Contains("S"),
+                DrawConnectionPipeLabel = kinds.Contains("C"),
+                DrawConnectionStationLabel = kinds.Contains("T"),
+                DrawConnectionAPLabel = kinds.Contains("A"),
+                DrawConnStartShaftBlocks = kinds.Contains("B"),
+            };
             new LabelManager().Refresh(Doc, nod.GetDictionaryForNetwork(network.Id), network, settings);
         }
 
         /// <summary>
-        /// The shaft label blocks AW_Schacht and AW_Schacht_Eckig defined in the drawing (as the
-        /// blocks folder would give them), attributes BEZEICHNUNG, SOHLHOEHE, ENTWAESSERUNGS-ART.
+        /// The label blocks defined in the drawing (as the blocks folder would give them): the shaft
+        /// blocks AW_Schacht and AW_Schacht_Eckig (attributes BEZEICHNUNG, SOHLHOEHE,
+        /// ENTWAESSERUNGS-ART), Anschlusspunkt_AP and the house connection's Schacht_HA (BEZEICHNUNG,
+        /// HOEHE, SMP).
         /// </summary>
         [CommandMethod("CPKSBLOCKS")]
         public static void Blocks()
@@ -61,12 +78,12 @@ namespace CadPlugin.Tests
             using (var tr = db.TransactionManager.StartTransaction())
             {
                 var bt = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForWrite);
-                foreach (var name in new[] { "AW_Schacht", "AW_Schacht_Eckig" })
+                foreach (var name in new[] { "AW_Schacht", "AW_Schacht_Eckig", "Anschlusspunkt_AP", "Schacht_HA" })
                 {
                     var btr = new BlockTableRecord { Name = name };
                     bt.Add(btr);
                     tr.AddNewlyCreatedDBObject(btr, true);
-                    foreach (var tag in new[] { "BEZEICHNUNG", "SOHLHOEHE", "ENTWAESSERUNGS-ART" })
+                    foreach (var tag in name.StartsWith("AW") ? new[] { "BEZEICHNUNG", "SOHLHOEHE", "ENTWAESSERUNGS-ART" } : new[] { "BEZEICHNUNG", "HOEHE", "SMP" })
                     {
                         var def = new AttributeDefinition(Autodesk.AutoCAD.Geometry.Point3d.Origin, "", tag, tag, ObjectId.Null) { Height = 0.5 };
                         btr.AppendEntity(def);

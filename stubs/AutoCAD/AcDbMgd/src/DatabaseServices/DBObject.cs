@@ -404,7 +404,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     }
 
     /// <summary>Named entries (keys compared ignoring case, enumerated in key order) owning their objects.</summary>
-    public class DBDictionary : DBObject, IEnumerable<DBDictionaryEntry>
+    public class DBDictionary : DBObject, IEnumerable<DBDictionaryEntry>, IDictionary
     {
         internal List<DictEntry> entries = new List<DictEntry>();
 
@@ -481,5 +481,21 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public IEnumerator<DBDictionaryEntry> GetEnumerator() => Live.Select(e => new DBDictionaryEntry(e.Key, e.Id)).ToList().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        // The host's dictionary is also an IDictionary of keys and object ids; read through it here,
+        // changed through SetAt and Remove.
+        ICollection IDictionary.Keys => Live.Select(e => e.Key).ToList();
+        ICollection IDictionary.Values => Live.Select(e => e.Id).ToList();
+        object IDictionary.this[object key] { get => GetAt((string)key); set => throw new NotSupportedException("DBDictionary.SetAt"); }
+        bool IDictionary.Contains(object key) => key is string k && Contains(k);
+        IDictionaryEnumerator IDictionary.GetEnumerator() => Live.ToDictionary(e => (object)e.Key, e => (object)e.Id).GetEnumerator();
+        bool IDictionary.IsFixedSize => false;
+        bool IDictionary.IsReadOnly => false;
+        void IDictionary.Add(object key, object value) => throw new NotSupportedException("DBDictionary.SetAt");
+        void IDictionary.Clear() => throw new NotSupportedException("DBDictionary.Remove");
+        void IDictionary.Remove(object key) => Remove((string)key);
+        void ICollection.CopyTo(Array array, int index) => ((ICollection)Live.Select(e => new DBDictionaryEntry(e.Key, e.Id)).ToArray()).CopyTo(array, index);
+        bool ICollection.IsSynchronized => false;
+        object ICollection.SyncRoot => this;
     }
 }
