@@ -23,8 +23,8 @@ namespace CadPlugin.Tests
         /// (0.5,0 → 19.5,0, 100 → 99.8) - a shaft (SMP 20,0,99.79, rectangular), and a DN 150 PVC
         /// connection pipe (10,8,101 → 10,0.15,100.5, from a house connection shaft) onto the pipe at
         /// 9.5 m, 90°. Then asks which labels to draw (P pipes, S shafts, C connection pipes, T their
-        /// stations, A their AP blocks, B their start shafts' blocks, - none) and refreshes the
-        /// network's labels as CadDrawer does.
+        /// stations, A their AP blocks, B their start shafts' blocks, K the KH-Neu blocks, - none) and
+        /// refreshes the network's labels as CadDrawer does.
         /// </summary>
         [CommandMethod("CPKSLABELS")]
         public static void Labels()
@@ -61,6 +61,7 @@ namespace CadPlugin.Tests
                 DrawConnectionStationLabel = kinds.Contains("T"),
                 DrawConnectionAPLabel = kinds.Contains("A"),
                 DrawConnStartShaftBlocks = kinds.Contains("B"),
+                DrawKSNeuBlocks = kinds.Contains("K"),
             };
             new LabelManager().Refresh(Doc, nod.GetDictionaryForNetwork(network.Id), network, settings);
         }
@@ -68,8 +69,9 @@ namespace CadPlugin.Tests
         /// <summary>
         /// The label blocks defined in the drawing (as the blocks folder would give them): the shaft
         /// blocks AW_Schacht and AW_Schacht_Eckig (attributes BEZEICHNUNG, SOHLHOEHE,
-        /// ENTWAESSERUNGS-ART), Anschlusspunkt_AP and the house connection's Schacht_HA (BEZEICHNUNG,
-        /// HOEHE, SMP).
+        /// ENTWAESSERUNGS-ART), Anschlusspunkt_AP, the house connection's Schacht_HA and the KH-Neu
+        /// blocks Schacht_SMP/_DMP/_Abdeckung/_RAP_E/_RAP_A (BEZEICHNUNG, HOEHE, SMP, DURCHMESSER,
+        /// G-HOEHE-MM).
         /// </summary>
         [CommandMethod("CPKSBLOCKS")]
         public static void Blocks()
@@ -78,12 +80,13 @@ namespace CadPlugin.Tests
             using (var tr = db.TransactionManager.StartTransaction())
             {
                 var bt = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForWrite);
-                foreach (var name in new[] { "AW_Schacht", "AW_Schacht_Eckig", "Anschlusspunkt_AP", "Schacht_HA" })
+                foreach (var name in new[] { "AW_Schacht", "AW_Schacht_Eckig", "Anschlusspunkt_AP", "Schacht_HA",
+                    "Schacht_SMP", "Schacht_DMP", "Schacht_Abdeckung", "Schacht_RAP_E", "Schacht_RAP_A" })
                 {
                     var btr = new BlockTableRecord { Name = name };
                     bt.Add(btr);
                     tr.AddNewlyCreatedDBObject(btr, true);
-                    foreach (var tag in name.StartsWith("AW") ? new[] { "BEZEICHNUNG", "SOHLHOEHE", "ENTWAESSERUNGS-ART" } : new[] { "BEZEICHNUNG", "HOEHE", "SMP" })
+                    foreach (var tag in name.StartsWith("AW") ? new[] { "BEZEICHNUNG", "SOHLHOEHE", "ENTWAESSERUNGS-ART" } : new[] { "BEZEICHNUNG", "HOEHE", "SMP", "DURCHMESSER", "G-HOEHE-MM" })
                     {
                         var def = new AttributeDefinition(Autodesk.AutoCAD.Geometry.Point3d.Origin, "", tag, tag, ObjectId.Null) { Height = 0.5 };
                         btr.AppendEntity(def);
