@@ -155,6 +155,12 @@ namespace CadPlugin.Commands
             var ksoptController = new KSoptController();
             ksoptController.CreateNew(doc);
         }
+        // 008's copy of this class adds the new network from existing blocks (joined here).
+        public static void StartKSoptNewFromBlocks(Document doc)
+        {
+            var ksoptController = new KSoptController();
+            ksoptController.CreateNewFromBlocks(doc);
+        }
         public static void StartKSoptEdit(Document doc)
         {
             var ksoptController = new KSoptController();
