@@ -17,13 +17,13 @@ namespace CadPlugin
 
         public static void LoadCad()
         {
-            // Under Mono the assembly's WPF windows cannot be loaded (no WPF): GetTypes then gives
-            // the types it could load, the modules among them.
+            // Under Mono the assembly's WPF windows (and classes holding them) cannot be loaded (no
+            // WPF): they are no modules; GetTypes then gives the types it could load.
             Type[] types;
             try { types = typeof(DI).Assembly.GetTypes(); }
             catch (System.Reflection.ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
             var modules = types
-                .Where(t => typeof(NinjectModule).IsAssignableFrom(t) && !t.IsAbstract)
+                .Where(t => { try { return typeof(NinjectModule).IsAssignableFrom(t) && !t.IsAbstract; } catch (TypeLoadException) { return false; } })
                 .OrderBy(t => typeof(Common.BaseDIModule).IsAssignableFrom(t) ? 0 : 1)
                 .Select(t => (NinjectModule)Activator.CreateInstance(t, true));
             Kernel.Load(modules.ToArray());
