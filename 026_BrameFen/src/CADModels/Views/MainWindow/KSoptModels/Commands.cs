@@ -1,5 +1,4 @@
 using System;
-using BrameFen.CADModels.Layouts;
 using BrameFen.CADModels.NamedObjectsDictionary;
 using BrameFen.CADModels.NetworkHighlights;
 using BrameFen.Controllers;
@@ -10,13 +9,12 @@ namespace BrameFen.CADModels.Views.MainWindow.KSoptModels
 {
     /// <summary>
     /// The editor window's commands (written from KSoptController and the command classes): the
-    /// pipe and shaft actions, the layout choice, switching to another network, and the window
-    /// requests the controller answers (hide while picking in the drawing, show, close).
+    /// pipe and shaft actions, switching to another network, and the window requests the
+    /// controller answers (hide while picking in the drawing, show, close).
     /// </summary>
     public class Commands
     {
         readonly CommandHelper helper;
-        readonly DrawingSettings settings;
 
         public event Action HideWindowRequest;
         public event Action ShowWindowRequest;
@@ -33,7 +31,6 @@ namespace BrameFen.CADModels.Views.MainWindow.KSoptModels
                         DwgDataManager mgr,
                         HighlightNetwork highlightNetwork)
         {
-            this.settings = settings;
             helper = new CommandHelper(this, model, controller, network, mgr, highlightNetwork);
             PipeCommands = new Pipe_Command(helper);
             ShaftCommands = new Shaft_Command(helper);
@@ -45,26 +42,5 @@ namespace BrameFen.CADModels.Views.MainWindow.KSoptModels
         public void ShowWindow() => ShowWindowRequest?.Invoke();
         public void Close() => CloseWindow?.Invoke();
         public void ShowAnotherNetwork(NetworkData network) => ShowAnotherNetworkRequest?.Invoke(network);
-
-        /// <summary>
-        /// Draws the network in another layout (2d, 3d, 3d visual, DIN) and stores the choice.
-        /// </summary>
-        public void ChangeLayout(LayoutModes mode)
-        {
-            using (helper.Manager.CurrentDocument.LockDocument())
-            {
-                settings.LayoutDraw = mode;
-                helper.Manager.UpdateSettings(helper.Network, settings);
-            }
-        }
-
-        public void ChangePipeDraw(PipeDrawMode mode)
-        {
-            using (helper.Manager.CurrentDocument.LockDocument())
-            {
-                settings.PipeDraw = mode;
-                helper.Manager.UpdateSettings(helper.Network, settings);
-            }
-        }
     }
 }

@@ -283,10 +283,5 @@ namespace BrameFen.CADModels.Views.MainWindow.KSoptModels
 
         static void applySmpToRapIn(Shaft s) => s.PipeInHeight = s.CenterSMP.Z;
         static void applySmpToRapOut(Shaft s) => s.PipeOutHeight = s.CenterSMP.Z;
-
-        /// <summary>
-        /// Every element of the network redrawn (after a layout or colour change).
-        /// </summary>
-        public void RequestRedrawAll() => RedrawAll?.Invoke();
     }
 }
