@@ -187,9 +187,7 @@ namespace CadPlugin
                 case "123LSOPT":
                 case "_123LSOPT":
 
-#if KSOPT
                     CadPlugin.Commands.KsoptCommands.RefreshAllLS();
-#endif
                     break;
 
                 default:
@@ -809,9 +807,7 @@ namespace CadPlugin
             {
                 return;
             }
-#if KSOPT
             KsoptCommands.StartKSoptNew(Application.DocumentManager.MdiActiveDocument);
-#endif
         }
 
         [CommandMethod(_123PipeNetworkCreateRefresh)]
@@ -821,9 +817,7 @@ namespace CadPlugin
             {
                 return;
             }
-#if KSOPT
             KsoptCommands.RefreshAllLS();
-#endif
         }
 
         [CommandMethod(_123PipeNetworkIsybauLoad)]
@@ -833,9 +827,7 @@ namespace CadPlugin
             {
                 return;
             }
-#if KSOPT
             KsoptCommands.CommandKSOPT_LoadIsybau();
-#endif
         }
 
         [CommandMethod(_123PipeNetworkEdit)]
@@ -845,9 +837,7 @@ namespace CadPlugin
             {
                 return;
             }
-#if KSOPT
             KsoptCommands.StartKSoptEdit(Application.DocumentManager.MdiActiveDocument);
-#endif
         }
 
         [CommandMethod(_123RenameShaft)]

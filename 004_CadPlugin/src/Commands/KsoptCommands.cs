@@ -1,4 +1,3 @@
-using Autocad;
 using BrameFen.CADModels.Views.MainWindow.KSoptModels;
 using CadPlugin.RenlaTro.Isybau;
 using CadPlugin.RenlaTro.Networks;
@@ -156,6 +155,12 @@ namespace CadPlugin.Commands
             var ksoptController = new KSoptController();
             ksoptController.CreateNew(doc);
         }
+        // 008's copy of this class adds the new network from existing blocks (joined here).
+        public static void StartKSoptNewFromBlocks(Document doc)
+        {
+            var ksoptController = new KSoptController();
+            ksoptController.CreateNewFromBlocks(doc);
+        }
         public static void StartKSoptEdit(Document doc)
         {
             var ksoptController = new KSoptController();
@@ -194,7 +199,7 @@ namespace CadPlugin.Commands
                 var currentIndex = wrapper.Sect.index;
                 var data = wrapper.Sect.GetNetworkDataForLS(currentIndex);
 
-                if (LsDataConverter.TryGetNetworkId(data, out netId, out userdata) == false)
+                if (LsDataConverter.TryGetNetworkId(data, ref netId, ref userdata) == false)
                 {
                     if (string.IsNullOrEmpty(data))
                         MyTraceSource.Warning($"For current LS {currentIndex} sewage data not found.");
@@ -240,7 +245,7 @@ namespace CadPlugin.Commands
                 dwgMgr.LoadNetwork(netData.Id);
                 var network = dwgMgr.GetNetwork(netData.Id);
 
-                LSDrawer.RefreshLS(doc, network);
+                LSManager.RefreshLS(doc, network);
             }
 
             wrapper.Sect.EndUpdate();

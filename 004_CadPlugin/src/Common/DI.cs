@@ -18,7 +18,7 @@ namespace CadPlugin
         public static void LoadCad()
         {
             var modules = LoadableTypes()
-                .Where(t => typeof(NinjectModule).IsAssignableFrom(t) && !t.IsAbstract)
+                .Where(t => { try { return typeof(NinjectModule).IsAssignableFrom(t) && !t.IsAbstract; } catch (TypeLoadException) { return false; } })
                 .OrderBy(t => typeof(Common.BaseDIModule).IsAssignableFrom(t) ? 0 : 1)
                 .Select(t => (NinjectModule)Activator.CreateInstance(t, true));
             Kernel.Load(modules.ToArray());
@@ -26,7 +26,8 @@ namespace CadPlugin
 
         /// <summary>
         /// The assembly's types that load: without the optional inventory library (Inventary.dll)
-        /// the inventory drawers, whose fields name its types, do not, and hold no modules.
+        /// the inventory drawers, whose fields name its types, do not, nor under Mono (no WPF) the
+        /// editor's WPF windows and the classes holding them; they hold no modules.
         /// </summary>
         static System.Collections.Generic.IEnumerable<Type> LoadableTypes()
         {

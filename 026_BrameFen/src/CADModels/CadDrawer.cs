@@ -53,7 +53,8 @@ namespace BrameFen.CADModels
                 transaction.Commit();
             }
 
-            settingsNod = new DrawingSettingsNOD(document);
+            // The settings are kept in the network's drawing data (its DwgData section tree).
+            settingsNod = new DwgDataNODManager(document, networkNod.GetDictionaryForNetwork(network.Id)).GetSection<DrawingSettingsNOD>();
 
             // Given settings are cloned so later changes by the caller do not reach the drawer;
             // without any, saved settings are loaded and defaults used as the last resort.
@@ -84,6 +85,7 @@ namespace BrameFen.CADModels
                 CreateLayout();
 
             layout.DrawElements(elements);
+            RefreshLabels();
         }
 
         public void DrawWithDelete(IEnumerable<SewageElement> elements)
@@ -92,6 +94,7 @@ namespace BrameFen.CADModels
                 CreateLayout();
 
             layout.DrawElementsWithDelete(elements);
+            RefreshLabels();
         }
 
         public void DeleteAllVisibleEntities()
@@ -154,6 +157,17 @@ namespace BrameFen.CADModels
             layout.RefreshColors(network);
 
             settingsNod.Save(newSettings);
+            RefreshLabels();
+        }
+
+        /// <summary>
+        /// Labels follow the network and the drawing settings; LabelManager keeps their ids in the
+        /// network's dictionary.
+        /// </summary>
+        private void RefreshLabels()
+        {
+            if (network is SewageNetwork sewageNetwork)
+                new Labels.LabelManager().Refresh(Document, networkNod.GetDictionaryForNetwork(network.Id), sewageNetwork, currentSettings);
         }
 
         public ElementEntities GetEntities(int elementId)

@@ -1,11 +1,9 @@
 using KSopt;
 using KSopt.Exceptions;
-using KSopt.Helpers;
 using MyLog;
 using MyUtilities.Geometry;
 using BrameFen.CADModels;
 using BrameFen.CADModels.MainPathCreator;
-using BrameFen.Managers;
 using CadPlugin.RenlaTro.Networks;
 using CadPlugin.RenlaTro.Networks.NetworkItems;
 using CadPlugin.RenlaTro.SewageElements;
@@ -73,12 +71,11 @@ namespace BrameFen.Controllers
                     pipe.Name = $"Pipe {pipeNo}";
                     shaft.Name = $"Shaft {++pipeNo}";
                 }
-                i++;
             }
             createConnections(pathManager, sn);
             // A failed recalculation is only logged, so the network is still saved and returned.
             try {
-                PathCalculator.Recalculate(sn);
+                PathCalculator.Recalculation(sn);
                 // creating logging string
                 MyTraceSource.Information(
                     $"Created network: \"{sn.Name}\" with id {sn.Id} and {mainPath.Count()} elements");
@@ -99,7 +96,7 @@ namespace BrameFen.Controllers
         public void CreateConnections(ICreateMainPath pathManager, SewageNetwork sn) {
             createConnections(pathManager, sn);
             try {
-                PathCalculator.Recalculate(sn);
+                PathCalculator.Recalculation(sn);
             } catch (Exception e) {
                 var sb = new StringBuilder();
                 sb.AppendLine($"Problems with recalculation of new SewageNetwork({sn.Id})");
@@ -215,7 +212,7 @@ namespace BrameFen.Controllers
             var defaultPipe = new Pipe();
 
             Point3d newStartMdmPoint = default(Point3d), newEndMdmPoint = default(Point3d);
-            SewageUtilities.Helpers.PipeHelper.AdjustPipePointsToShafts(
+            CadPlugin.SewageHelpers.PipeHelper.AdjustPipePointsToShafts(
                 startShaft.CenterSMP.GetAs2d(), startShaft.Diameter, startShaft.PipeOutHeight, 
                 endShaft.PipeInHeight, ref newStartMdmPoint, ref newEndMdmPoint, 
                 endShaft.CenterSMP.GetAs2d(), endShaft.Diameter);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using C123InteropWrapper;
-using C123InteropWrapper.COM;
 
 using CadPlugin.Common;
 
@@ -17,7 +16,6 @@ using Interop.C123YardXRXLib;
 
 using Autodesk.AutoCAD.Geometry;
 
-using SewageUtils = SewageUtilities.GraphicalUtilities;
 using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.ApplicationServices;
@@ -183,7 +181,7 @@ namespace BrameFen.CADModels.LSection
 		public static IEnumerable<SingleLS> GetAllNetworkLS(Document doc, COM123CADWrapper ls, SewageNetwork network)
 		{
 			var lsList = new List<SingleLS>();
-			var ids = ls.Sect.GetAllNetworkLS(network.Id);
+			IEnumerable<int> ids = ls.Sect.GetAllNetworkLS(network.Id);
 			// A null id list from COM is treated as empty so the loop and callers never see null.
 			if (ids == null)
 				ids = Enumerable.Empty<int>();

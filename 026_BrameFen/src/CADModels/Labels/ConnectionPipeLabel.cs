@@ -1,13 +1,9 @@
-using CADGraphics;
 using CadPlugin.Common;
-using CADRead;
-using CADRead.AttributeSettings;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using MyLog;
 using MyUtilities.Extensions;
-using MyUtilities.Geometry.Polylines;
 using BrameFen.Extensions;
 using CadPlugin.RenlaTro.Networks;
 using CadPlugin.RenlaTro.SewageElements;

@@ -1,8 +1,7 @@
-using CadPlugin.Common.Layers;
+using Autodesk.AutoCAD.Geometry;
 using System.Collections.Generic;
 using MyUtilities.Geometry;
 using CadPlugin.Common;
-using _TALNORIOAttributes.JsonRunAttributes;
 using _TALNORIOAttributes;
 using MyUtilities.Extensions;
 using Autodesk.AutoCAD.DatabaseServices;

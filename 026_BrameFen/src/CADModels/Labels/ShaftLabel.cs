@@ -1,8 +1,6 @@
 using CADGraphics;
 using CadPlugin.Common;
-using CADRead;
 using BrameFen.CADModels.AttributeSettings;
-using CADRead.Isybau2015;
 using Isybau2015;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;

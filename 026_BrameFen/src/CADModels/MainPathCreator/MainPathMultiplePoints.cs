@@ -1,6 +1,5 @@
 using BrameFen.CADModels.MainPathCreator.PathWithArcs;
 using CadPlugin.Common;
-using MyUtilities.Geometry.XYZSpace;
 using CadPlugin.RenlaTro.Networks;
 using CadPlugin.RenlaTro.Networks.NetworkItems;
 using CadPlugin.RenlaTro.SewageElements;
@@ -111,8 +110,9 @@ namespace BrameFen.CADModels.MainPathCreator
 		/// </summary>
 		protected virtual NetworkShaftPoints GetUsedPoints()
 		{
-			new ShaftPoints().ShowDialog();
-			return ShaftPoints.Points; 
+			var form = new PathWithArcs.ShaftPointWPF();
+			form.ShowDialog();
+			return form.Points; 
 		}
 
 		/// <summary>

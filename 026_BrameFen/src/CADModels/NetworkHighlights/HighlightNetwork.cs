@@ -5,18 +5,17 @@ using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.ApplicationServices;
-using DrawUtilities.Common.Serialization.Entities;
 using CadPlugin.Common;
 using System.Windows;
 using MyUtilities.Geometry;
 using CadPlugin.RenlaTro.SewageElements;
 using System.Drawing;
 using Autodesk.AutoCAD.Colors;
-using CadPlugin.RenlaTro.Networks.Layouts;
 
 using CadColor = Autodesk.AutoCAD.Colors.Color;
 using CadPoint3d = Autodesk.AutoCAD.Geometry.Point3d;
 using CadPoint3D = Autodesk.AutoCAD.Geometry.Point3d;
+using Point2d = Autodesk.AutoCAD.Geometry.Point2d;
 
 using CadPlugin.Common;
 
@@ -33,7 +32,7 @@ namespace BrameFen.CADModels.NetworkHighlights {
         private ObjectId rectId = ObjectId.Null;
         private CadColor rectColor = CadColor.FromColor(System.Drawing.Color.Black);
         private CadColor pathColor = CadColor.FromColor(System.Drawing.Color.Red);
-        private DrawingViewState initialView;
+        private ViewTableRecord initialView;
 
         public HighlightNetwork(DwgDataManager dMgr) {
             this.mgr = dMgr;

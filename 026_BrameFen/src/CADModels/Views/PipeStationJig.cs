@@ -1,4 +1,4 @@
-using CADGraphics;
+using System;
 using CadPlugin.Common.CAD;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.GraphicsInterface;
@@ -24,7 +24,7 @@ namespace BrameFen.CADModels.Views
         protected override void DrawEntities(Vector3d moveFromLastPoint, Matrix3d transformFromLastPoint, WorldGeometry draw)
         {
             double distance = 0;
-            Point3d closestPoint = CADGraphicsConverter.ToCADPoint(pipe.GetClosestPointTo(CADGraphicsConverter.FromCADPoint(CurrentPosition), out distance));
+            Point3d closestPoint = CADGraphicsConverter.ToCADPoint(pipe.GetClosestPointTo(CADGraphicsConverter.FromCADPoint(CurrentPosition), ref distance));
             PipeDistance2d = distance;
             // Overwrites the value from the previous line with the 2D station of the snapped point
             // along the pipe, which the caller reads.

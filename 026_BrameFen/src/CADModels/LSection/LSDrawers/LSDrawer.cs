@@ -1,9 +1,8 @@
+using CadPlugin.Common;
 using C123InteropWrapper;
-using Interop.C123YardXRXLib;
 using BrameFen.CADModels.Axis;
 using BrameFen.CADModels.CADHelpers;
-using BrameFen.CADModels.LSection.Interfaces;
-using BrameFen.CADModels.LSection.Visuals;
+using Interop.C123YardXRXLib;
 using BrameFen.CADModels.NamedObjectsDictionary.LSRows;
 using CadPlugin.RenlaTro.Calculations.Connections;
 using CadPlugin.RenlaTro.Networks;

@@ -1,8 +1,6 @@
 using CadPlugin;
 using CadPlugin.Common;
-using CadPlugin.Entities;
 using MyUtilities.Extensions;
-using SewageCommands.CommonInterpolation;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AutoCAD.ApplicationServices;
@@ -84,7 +82,7 @@ namespace BrameFen.CADModels.Layouts.Layout3ds
 				pl.LineWeight = LineWeight.LineWeight050;
 			}
 			
-			pl.ReplacePoints(tr, l.ToArray());
+			CADPolylineHelper.ReplacePoints(pl, tr, l.ToArray());
 		}
 
 		public void Update(CadPlugin.RenlaTro.SewageElements.Pipe pipe)
@@ -114,7 +112,7 @@ namespace BrameFen.CADModels.Layouts.Layout3ds
 				}
 				else
 				{
-					pl = (Polyline3d)tr.GetObject(Polyline3d, OpenMode.ForWrite);
+					pl = (Polyline3d)tr.Tr.GetObject(Polyline3d, OpenMode.ForWrite);
 				}
 
 				refresh(pl, pipe, tr);
@@ -136,7 +134,7 @@ namespace BrameFen.CADModels.Layouts.Layout3ds
 			using (var tr = helper.Doc.StartTransaction())
 			{
 				Polyline3d pl = null;
-				pl = (Polyline3d)tr.GetObject(Polyline3d, OpenMode.ForWrite);
+				pl = (Polyline3d)tr.Tr.GetObject(Polyline3d, OpenMode.ForWrite);
 				pl.Color = helper.GetColor(pipe);
 				tr.Commit();
 			}

@@ -1,6 +1,5 @@
 using CadPlugin.Common.CAD;
 using CadPlugin;
-using CadPlugin.Common.Window;
 using C123InteropWrapper;
 using Microsoft.Win32;
 using BrameFen.CADModels.LSection;
@@ -27,6 +26,8 @@ using System.Linq;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Runtime;
 using app = Autodesk.AutoCAD.ApplicationServices.Core.Application;
+using Exception = System.Exception;
+using Visibility = System.Windows.Visibility;
 using System.Windows;
 using System.Threading;
 using Autodesk.AutoCAD.DatabaseServices;
