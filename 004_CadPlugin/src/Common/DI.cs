@@ -17,7 +17,7 @@ namespace CadPlugin
 
         public static void LoadCad()
         {
-            var modules = LoadableTypes()
+            var modules = LoadableTypes(typeof(DI).Assembly)
                 .Where(t => { try { return typeof(NinjectModule).IsAssignableFrom(t) && !t.IsAbstract; } catch (TypeLoadException) { return false; } })
                 .OrderBy(t => typeof(Common.BaseDIModule).IsAssignableFrom(t) ? 0 : 1)
                 .Select(t => (NinjectModule)Activator.CreateInstance(t, true));
@@ -25,15 +25,15 @@ namespace CadPlugin
         }
 
         /// <summary>
-        /// The assembly's types that load: without the optional inventory library (Inventary.dll)
+        /// An assembly's types that load: without the optional inventory library (Inventary.dll)
         /// the inventory drawers, whose fields name its types, do not, nor under Mono (no WPF) the
-        /// editor's WPF windows and the classes holding them; they hold no modules.
+        /// editor's WPF windows and the classes holding them (no modules, no drawers among them).
         /// </summary>
-        static System.Collections.Generic.IEnumerable<Type> LoadableTypes()
+        internal static System.Collections.Generic.IEnumerable<Type> LoadableTypes(System.Reflection.Assembly assembly)
         {
             try
             {
-                return typeof(DI).Assembly.GetTypes();
+                return assembly.GetTypes();
             }
             catch (System.Reflection.ReflectionTypeLoadException e)
             {

@@ -154,7 +154,7 @@ namespace CadPlugin.Inventories.DrawerControllers
       drawerNs = drawerNs.Substring(0, drawerNs.LastIndexOf('.'));
       // Contains is a substring test, not a prefix test. The exact namespace check happens below,
       // per object type.
-      var namespaceDrawers = assembly.GetTypes().Where(x => x.IsClass && x.Namespace != null && x.Namespace.Contains(drawerNs)).ToList();
+      var namespaceDrawers = DI.LoadableTypes(assembly).Where(x => x.IsClass && x.Namespace != null && x.Namespace.Contains(drawerNs)).ToList();
       var drawer = typeof(ICustomDrawer);
       foreach (var typebase in types)
       {

@@ -66,7 +66,7 @@ namespace CadPlugin.Inventories.DrawerControllers
             var drawerR = typeof(ICustomDrawer);
 
             // Filter the types based on the criteria and prepare to instantiate them
-            var drawerTypes = asm.GetTypes()
+            var drawerTypes = DI.LoadableTypes(asm)
                 .Where(x => x.IsClass && allowedDrawerClasses.Contains(x.Name) && x.Namespace == drawerNs)
                 .ToList();
 

@@ -29,7 +29,7 @@ namespace CadPlugin.Inventories.DrawerControllers
             string drawerNamespace = type.Namespace.Remove(type.Namespace.LastIndexOf('.'));
 
             int namespaceLength = drawerNamespace.Length;
-            List<Type> factoryTypes = Assembly.GetExecutingAssembly().GetTypes()
+            List<Type> factoryTypes = DI.LoadableTypes(Assembly.GetExecutingAssembly())
                                .Where(a =>
                                {
                                    // Any class below that root whose name contains "V_101"
