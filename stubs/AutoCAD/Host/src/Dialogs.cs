@@ -71,6 +71,8 @@ namespace AcadHost
                 // again is answered again, with the next line
                 form.VisibleChanged -= Forget;
                 form.VisibleChanged += Forget;
+                form.FormClosed -= LeaveOwner;
+                form.FormClosed += LeaveOwner;
                 HostSession.Output.Write("Dialog \"" + form.Text + "\": ");
                 Answer(form, HostSession.ReadAnswer());
             }
@@ -89,6 +91,12 @@ namespace AcadHost
                 answered.Remove(form);
             }
         }
+
+        /// <summary>
+        /// An answered dialog leaves the form that owns it when it closes: Mono's finalizer of an
+        /// owned dialog lays out its owner, which may be disposed by then, and fails there.
+        /// </summary>
+        static void LeaveOwner(object sender, FormClosedEventArgs e) => ((Form)sender).Owner = null;
 
         static IEnumerable<Control> All(Control parent) =>
             parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
