@@ -1,0 +1,56 @@
+using System;
+using System.Linq;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Runtime;
+using BrameFen.CADModels;
+using BrameFen.CADModels.NamedObjectsDictionary;
+using BrameFen.CADModels.NetworkHighlights;
+using BrameFen.CADModels.Views.MainWindow.KSoptModels;
+using BrameFen.Controllers;
+using BrameFen.Views.KSoptModels.KsCommands;
+using CadPlugin.RenlaTro.Calculations;
+
+namespace BrameFen.Tests
+{
+    /// <summary>
+    /// 123KSOPT's editor window on the first stored network (as CPKSEDIT builds it): the window's
+    /// connection, up/downstream and edit-data commands on a pipe row and a shaft row.
+    /// </summary>
+    public class KsoptEditTestCommands
+    {
+        static Document Doc => Application.DocumentManager.MdiActiveDocument;
+
+        /// <summary>
+        /// For the main path's pipe row 1 and shaft row 2: writes which of the window's actions it
+        /// enables ("Pipe: …", "Shaft: …"), then runs the connection, up/downstream and edit
+        /// actions as the window's buttons would, and stores the network.
+        /// </summary>
+        [CommandMethod("CPKSEDITOTHER")]
+        public static void EditOther()
+        {
+            var mgr = new DwgDataManager(Doc);
+            var id = mgr.NetworksInfo.First().Id;
+            mgr.LoadNetwork(id);
+            var network = mgr.GetNetwork(id);
+            var settings = mgr.GetSettings(id);
+            var calc = new PathCalculation();
+            var model = new KSoptModel(calc);
+            var commands = new Commands(model, new NetworkController(mgr, calc), settings, network, mgr, new HighlightNetwork(mgr));
+            model.Initialize(commands, settings, network);
+            model.CurrentSelection = CurrentPathSelection.Main;
+
+            model.MainElements.SelectedElement = model.MainElements.Elements[1];
+            model.SelectedElement = MainSelection.Pipe;
+            Doc.Editor.WriteMessage("Pipe: " + string.Join(" ", Enum.GetValues(typeof(PipeCommand)).Cast<PipeCommand>().Where(c => commands.PipeCommands.CanExecute(c))) + "\n");
+            foreach (var c in new[] { PipeCommand.AddConnection, PipeCommand.DeleteConnection, PipeCommand.DeleteDownstream, PipeCommand.DeleteUpstream, PipeCommand.Edit })
+                commands.PipeCommands.Execute(c);
+
+            model.MainElements.SelectedElement = model.MainElements.Elements[2];
+            model.SelectedElement = MainSelection.Shaft;
+            Doc.Editor.WriteMessage("Shaft: " + string.Join(" ", Enum.GetValues(typeof(ShaftCommand)).Cast<ShaftCommand>().Where(c => commands.ShaftCommands.CanExecute(c))) + "\n");
+            foreach (var c in new[] { ShaftCommand.AddConnection, ShaftCommand.DeleteConnection, ShaftCommand.Edit })
+                commands.ShaftCommands.Execute(c);
+            mgr.SaveNetwork(network);
+        }
+    }
+}
