@@ -52,5 +52,27 @@ namespace BrameFen.Tests
                 commands.ShaftCommands.Execute(c);
             mgr.SaveNetwork(network);
         }
+
+        /// <summary>
+        /// The network model's delete up- or downstream (SewageNetwork.DeleteUpstream1/DeleteDownstream1,
+        /// which the editor window's commands do not reach) on the first stored network from the
+        /// main path's row given next, then redrawn and stored as the editor does.
+        /// </summary>
+        [CommandMethod("CPKSCUT")]
+        public static void Cut()
+        {
+            var mgr = new DwgDataManager(Doc);
+            var id = mgr.NetworksInfo.First().Id;
+            mgr.LoadNetwork(id);
+            var network = mgr.GetNetwork(id);
+            var up = Doc.Editor.GetKeywords(new Autodesk.AutoCAD.EditorInput.PromptKeywordOptions("Delete [Up/Down]") { Keywords = { "Up", "Down" } }).StringResult == "Up";
+            var el = network.GetMainPathElements().ElementAt((int)Doc.Editor.GetInteger("Row").Value);
+            if (up)
+                network.DeleteUpstream1(el);
+            else
+                network.DeleteDownstream1(el);
+            mgr.RedrawAll(network);
+            mgr.SaveNetwork(network);
+        }
     }
 }
