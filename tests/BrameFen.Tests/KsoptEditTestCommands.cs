@@ -74,5 +74,31 @@ namespace BrameFen.Tests
             mgr.RedrawAll(network);
             mgr.SaveNetwork(network);
         }
+
+        /// <summary>
+        /// The network controller's add or delete of a connection pipe (which the editor window's
+        /// commands do not reach) on the first stored network: "Add" joins a pipe from (15,10) to
+        /// the middle of pipe 1, "Delete" deletes the first connection pipe; redrawn and stored.
+        /// </summary>
+        [CommandMethod("CPKSCONN")]
+        public static void Connection()
+        {
+            var mgr = new DwgDataManager(Doc);
+            var id = mgr.NetworksInfo.First().Id;
+            mgr.LoadNetwork(id);
+            var network = mgr.GetNetwork(id);
+            var controller = new NetworkController(mgr, new PathCalculation());
+            if (Doc.Editor.GetKeywords(new Autodesk.AutoCAD.EditorInput.PromptKeywordOptions("Connection [Add/Delete]") { Keywords = { "Add", "Delete" } }).StringResult == "Delete")
+            {
+                controller.DeleteConnection(network.GetAllConnectionPipes().First(), network);
+                return;
+            }
+            var conn = new CadPlugin.RenlaTro.SewageElements.Pipe("Conn 1");
+            conn.AddPipeSegment(new CadPlugin.RenlaTro.SewageElements.PipeSegment
+            { Start = new MyUtilities.Geometry.Point3d(15, 10, 100), End = new MyUtilities.Geometry.Point3d(15, 0, 99.5) });
+            controller.AddConnectionPipe(conn, network.GetMainPathPipes().First().Id, network);
+            mgr.RedrawAll(network);
+            mgr.SaveNetwork(network);
+        }
     }
 }
