@@ -821,16 +821,16 @@ namespace Interop.C123YardXRXLib
 
 		public void RemoveTerrain(string name) { S.Terrains.RemoveAll(t => t.Name == name); }
 
-		/// <summary>The polyline (by its handle, hexadecimal) becomes a terrain: x is the station, z the height; the number, when given, is its border line number.</summary>
+		/// <summary>The polyline (by its handle, hexadecimal) becomes a terrain: x is the station (of a polyline from the drawing: its length in plan), z the height; the number, when given, is its border line number.</summary>
 		public string AddNewTerrainFromPolyline(string handle, string description, object number)
 		{
-			List<double[]> pl;
-			if (!D.Polylines.TryGetValue(Convert.ToInt64(handle, 16), out pl)) return null;
+			List<double[]> pl = D.Polyline(handle);
+			if (pl == null) return null;
 			string name = NewTerrain();
 			TerrainData t = S.Terrains.Last();
 			t.Description = description;
 			t.BorderlineNumber = Convert.ToString(number);
-			t.Vertices = pl.Select(v => new C123COMTerrainVertex { dX = v[0], dY = v[1], dZ = v.Length > 2 ? v[2] : 0, dStation = v[0], bReal = 1, bValid = 1 }).ToList();
+			t.Vertices = pl.Select(v => new C123COMTerrainVertex { dX = v[0], dY = v[1], dZ = v.Length > 2 ? v[2] : 0, dStation = v.Length > 3 ? v[3] : v[0], bReal = 1, bValid = 1 }).ToList();
 			return name;
 		}
 
@@ -850,11 +850,11 @@ namespace Interop.C123YardXRXLib
 
 		public int CreateLS(string polylineHandle)
 		{
-			List<double[]> pl;
-			if (!D.Polylines.TryGetValue(Convert.ToInt64(polylineHandle, 16), out pl) || pl.Count < 2) return -1;
+			List<double[]> pl = D.Polyline(polylineHandle);
+			if (pl == null || pl.Count < 2) return -1;
 			SectData s = D.AddSect(true, "LS " + polylineHandle, -1, 0);
-			s.StartStation = pl[0][0];
-			s.EndStation = pl[pl.Count - 1][0];
+			s.StartStation = pl[0][pl[0].Length > 3 ? 3 : 0];
+			s.EndStation = pl[pl.Count - 1][pl[0].Length > 3 ? 3 : 0];
 			D.ActiveSect = s;
 			return s.Index;
 		}

@@ -44,6 +44,36 @@ namespace C123Yard
 			return Picks.Count > 0 ? Picks.Dequeue() : null;
 		}
 
+		/// <summary>
+		/// The polyline by its handle (hexadecimal): from memory, else the curve of that handle in the
+		/// host's active drawing, its vertices as x, y, z and their station (the length along it in
+		/// plan); null when neither has it.
+		/// </summary>
+		public List<double[]> Polyline(string handle)
+		{
+			List<double[]> pl;
+			long h = Convert.ToInt64(handle, 16);
+			if (Polylines.TryGetValue(h, out pl)) return pl;
+			var doc = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+			if (doc == null) return null;
+			using (var tr = doc.Database.TransactionManager.StartTransaction())
+			{
+				Autodesk.AutoCAD.DatabaseServices.Curve c;
+				try { c = tr.GetObject(doc.Database.GetObjectId(new Autodesk.AutoCAD.DatabaseServices.Handle(h)), Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead) as Autodesk.AutoCAD.DatabaseServices.Curve; }
+				catch (Autodesk.AutoCAD.Runtime.Exception) { return null; }
+				if (c == null) return null;
+				pl = new List<double[]>();
+				double station = 0;
+				for (int i = 0; i <= (int)c.EndParam; i++)
+				{
+					var p = c.GetPointAtParameter(i);
+					if (pl.Count > 0) station += Math.Sqrt((p.X - pl[pl.Count - 1][0]) * (p.X - pl[pl.Count - 1][0]) + (p.Y - pl[pl.Count - 1][1]) * (p.Y - pl[pl.Count - 1][1]));
+					pl.Add(new[] { p.X, p.Y, p.Z, station });
+				}
+				return pl;
+			}
+		}
+
 		public AxisData AddAxis(string description, double startStation, params double[] xyPairs)
 		{
 			var a = new AxisData { Index = (short)Axes.Count, SortIndex = Axes.Count, Description = description, StartStation = startStation };
