@@ -36,5 +36,54 @@ namespace BrameFen.Tests
             mgr.LoadNetwork(id);
             Doc.Editor.WriteMessage("LS " + LSManager.AddNewLS(Doc, mgr.GetNetwork(id)) + "\n");
         }
+
+        static CadPlugin.RenlaTro.Networks.SewageNetwork FirstNetwork()
+        {
+            var mgr = new DwgDataManager(Doc);
+            var id = mgr.NetworksInfo.First().Id;
+            mgr.LoadNetwork(id);
+            return mgr.GetNetwork(id);
+        }
+
+        /// <summary>
+        /// The first stored network assigned to an empty longitudinal section of a new module state,
+        /// and to a section index the drawing does not hold.
+        /// </summary>
+        [CommandMethod("CPLSASSIGN")]
+        public static void Assign()
+        {
+            C123Yard.Yard.Drawing = new C123Yard.YardDrawing();
+            var sect = C123Yard.Yard.Drawing.AddSect(true, "LS", -1, 0);
+            var network = FirstNetwork();
+            LSManager.AddToExistingLS(Doc, network, sect.Index);
+            LSManager.AddToExistingLS(Doc, network, sect.Index + 1);
+        }
+
+        /// <summary>
+        /// In the section CPLSNEW made: the second main-path shaft moved 0.5 up, a terrain point added
+        /// between the first two shafts at (15, 0, 101) and removed again; writes the terrain after each.
+        /// </summary>
+        [CommandMethod("CPLSMOVE")]
+        public static void MoveAndTerrainPoints()
+        {
+            var network = FirstNetwork();
+            var shafts = network.GetMainPathShafts().ToList();
+            var s = shafts[1];
+            s.MoveShaft(s.CenterSMP.Add(new MyUtilities.Geometry.Vector3d(0, 0, 0.5)));
+            LSManager.MoveShaft(Doc, network, s);
+            WriteTerrain();
+            var pt = new Autodesk.AutoCAD.Geometry.Point3d(15, 0, 101);
+            LSManager.AddTerrainPoint(Doc, network, shafts[0], shafts[1], pt);
+            WriteTerrain();
+            LSManager.RemoveTerrainPoint(Doc, network, pt);
+            WriteTerrain();
+        }
+
+        static void WriteTerrain()
+        {
+            var t = C123Yard.Yard.Drawing.Sects.Single().Terrains.Single();
+            Doc.Editor.WriteMessage("TERRAIN " + string.Join(" ", t.Vertices.Select(v =>
+                System.FormattableString.Invariant($"{v.dStation:0.###}/{v.dZ:0.###}"))) + "\n");
+        }
     }
 }
