@@ -79,6 +79,18 @@ namespace BrameFen.Tests
             WriteTerrain();
         }
 
+        /// <summary>
+        /// Stands for the C123 module's own command 123LSOPT (its section options dialog, in the
+        /// native module, not to be had): the active section's height factor set to 10, as the
+        /// dialog would. CadPlugin's CommandEnded handler refreshes the sections when it ends.
+        /// </summary>
+        [CommandMethod("123LSOPT")]
+        public static void SectionOptions()
+        {
+            using (var wrapper = new C123InteropWrapper.COM123CADWrapper())
+                wrapper.Sect.HeightFactor = 10;
+        }
+
         static void WriteTerrain()
         {
             var t = C123Yard.Yard.Drawing.Sects.Single().Terrains.Single();

@@ -25,6 +25,8 @@ namespace BrameFen.CADModels
 
         private DrawingSettingsNOD settingsNod { get; set; }
 
+        private DwgDataNODManager dwgData { get; }
+
         public DrawingSettings Settings => currentSettings.Clone();
 
         private ISewageNetwork network { get; }
@@ -54,7 +56,8 @@ namespace BrameFen.CADModels
             }
 
             // The settings are kept in the network's drawing data (its DwgData section tree).
-            settingsNod = new DwgDataNODManager(document, networkNod.GetDictionaryForNetwork(network.Id)).GetSection<DrawingSettingsNOD>();
+            dwgData = new DwgDataNODManager(document, networkNod.GetDictionaryForNetwork(network.Id));
+            settingsNod = dwgData.GetSection<DrawingSettingsNOD>();
 
             // Given settings are cloned so later changes by the caller do not reach the drawer;
             // without any, saved settings are loaded and defaults used as the last resort.
@@ -101,6 +104,14 @@ namespace BrameFen.CADModels
         {
             layout?.DeleteLayout();
             layout = null;
+            // The labels go with them (LabelManager.DeleteAll), read through the network's
+            // dictionary found at the start: DwgDataManager.DeleteNetwork has already taken it
+            // out of the drawing's dictionary.
+            var labels = new Labels.LabelManager();
+            dwgData.GetSection<LabelsNOD>().Load(labels);
+            using (var tw = Document.StartTransaction())
+                labels.DeleteAll(tw);
+            dwgData.GetSection<LabelsNOD>().Save(labels);
         }
 
         public void DeleteVisibleEntities(IEnumerable<SewageElement> elements)

@@ -303,6 +303,9 @@ namespace BrameFen.CADModels.LSection
 			string guidTerrName = ls.Sect.AddNewTerrainFromPolyline(lineGuidHandle, terrainName, null);
 			ls.SectTerrain.SetTerrain(guidTerrName);
 			string rowName = ls.Sect.CreateSewageRow(network.Id, guidTerrName);	
+			// The section keeps its network ("id;terrain") for 004's RefreshAllLS (123KSRegen and the
+			// refresh after 123LSOPT), which reads it back with GetNetworkDataForLS.
+			ls.Sect.SetNetworkDataForLS(lsIndex, LsDataConverter.ConvertToString(network, guidTerrName));
 			ls.SectTableRow.SetTableRow(rowName);
 			// A freshly created row may be hidden; it is switched to drawn so RefreshShaftLine and
 			// MoveShaft, which skip undrawn rows, will update it.

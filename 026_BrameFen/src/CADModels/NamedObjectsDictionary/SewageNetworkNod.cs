@@ -312,7 +312,7 @@ namespace BrameFen.CADModels.NamedObjectsDictionary
                 if (networksDic.Contains(id.ToString()))
                     networksDic.Remove(id.ToString());
 
-                tr.Commit();
+                tw.Commit();
             }
             // Listeners get the id only; the name is null.
             var data = new NetworkData(id, null);
