@@ -54,6 +54,73 @@ namespace BrameFen.Tests
         }
 
         /// <summary>
+        /// A data edit in the editor window's grids on the first stored network (model built as
+        /// CPKSEDIT does), then what the window's code-behind calls after it: the keyword picks
+        /// the edit on the main path's row given next. "Name": the row's Name cell, then
+        /// RefreshCurrent (textBoxLostFocus); "Height": the shaft's outflow height (RAP out) set
+        /// to the number given next, then RefreshCurrent; "HeightAlways": the same with the
+        /// window's "RAP ab immer" switch on (flipped back after); "RapIn"/"RapOut": the RAP
+        /// buttons (ApplySmpToRapIn/Out); "Connection": the pipe row (row 1) of the row's first
+        /// connection path renamed, then RefreshConnections (connectionNameLostFocus). The model's
+        /// redraw requests are written ("Redraw …"), the connection paths after a rename
+        /// ("Paths: …"); the network is stored.
+        /// </summary>
+        [CommandMethod("CPKSEDITDATA")]
+        public static void EditData()
+        {
+            var mgr = new DwgDataManager(Doc);
+            var id = mgr.NetworksInfo.First().Id;
+            mgr.LoadNetwork(id);
+            var network = mgr.GetNetwork(id);
+            var settings = mgr.GetSettings(id);
+            var calc = new PathCalculation();
+            var model = new KSoptModel(calc);
+            var commands = new Commands(model, new NetworkController(mgr, calc), settings, network, mgr, new HighlightNetwork(mgr));
+            model.Initialize(commands, settings, network);
+            model.RedrawElement += el => Doc.Editor.WriteMessage("Redraw " + el?.Name + "\n");
+            model.RedrawAll += () => Doc.Editor.WriteMessage("Redraw all\n");
+
+            var action = Doc.Editor.GetKeywords(new Autodesk.AutoCAD.EditorInput.PromptKeywordOptions("Edit [Name/Height/HeightAlways/RapIn/RapOut/Connection]")
+            { Keywords = { "Name", "Height", "HeightAlways", "RapIn", "RapOut", "Connection" } }).StringResult;
+            var row = (int)Doc.Editor.GetInteger("Row").Value;
+            model.CurrentSelection = CurrentPathSelection.Main;
+            model.MainElements.SelectedElement = model.MainElements.Elements[row];
+            model.SelectedElement = row % 2 == 0 ? MainSelection.Shaft : MainSelection.Pipe;
+            switch (action)
+            {
+                case "Name":
+                    model.MainElements.SelectedElement.Name = Doc.Editor.GetString("Name").StringResult;
+                    model.RefreshCurrent();
+                    break;
+                case "Height":
+                case "HeightAlways":
+                    var always = action == "HeightAlways";
+                    ViewSettings.Instance.RapOutApply ^= always;
+                    ((CadPlugin.RenlaTro.SewageElements.Shaft)model.MainElements.SelectedElement.Element).PipeOutHeight = Doc.Editor.GetDouble("Height").Value;
+                    model.RefreshCurrent();
+                    ViewSettings.Instance.RapOutApply ^= always;
+                    break;
+                case "RapIn":
+                    model.ApplySmpToRapIn();
+                    break;
+                case "RapOut":
+                    model.ApplySmpToRapOut();
+                    break;
+                case "Connection":
+                    model.SetConnectionPathsForCurrentElement();
+                    model.CurrentSelection = CurrentPathSelection.Connection;
+                    var c = model.ConnectionElements.SelectedConnectionPath.Elements.ElementAt(1);
+                    model.ConnectionElements.SelectedConnectionElement = c;
+                    c.Name = Doc.Editor.GetString("Name").StringResult;
+                    model.RefreshConnections();
+                    Doc.Editor.WriteMessage("Paths: " + string.Join(", ", model.ConnectionElements.ConnectionPaths.Select(p => p.Name))
+                        + "; selected " + model.ConnectionElements.SelectedConnectionPath?.Name + "\n");
+                    break;
+            }
+            mgr.SaveNetwork(network);
+        }
+
+        /// <summary>
         /// The network model's delete up- or downstream (SewageNetwork.DeleteUpstream1/DeleteDownstream1,
         /// which the editor window's commands do not reach) on the first stored network from the
         /// main path's row given next, then redrawn and stored as the editor does.
