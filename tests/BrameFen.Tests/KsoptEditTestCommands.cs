@@ -57,8 +57,8 @@ namespace BrameFen.Tests
         /// A data edit in the editor window's grids on the first stored network (model built as
         /// CPKSEDIT does), then what the window's code-behind calls after it: the keyword picks
         /// the edit on the main path's row given next. "Name": the row's Name cell, then
-        /// RefreshCurrent (textBoxLostFocus); "Height": the shaft's outflow height (RAP out) set
-        /// to the number given next, then RefreshCurrent; "HeightAlways": the same with the
+        /// RefreshCurrent (textBoxLostFocus); "In"/"Out": the shaft's inflow/outflow height (RAP
+        /// in/out) set to the number given next, then RefreshCurrent; "OutAlways": "Out" with the
         /// window's "RAP ab immer" switch on (flipped back after); "RapIn"/"RapOut": the RAP
         /// buttons (ApplySmpToRapIn/Out); "Connection": the pipe row (row 1) of the row's first
         /// connection path renamed, then RefreshConnections (connectionNameLostFocus). The model's
@@ -80,8 +80,8 @@ namespace BrameFen.Tests
             model.RedrawElement += el => Doc.Editor.WriteMessage("Redraw " + el?.Name + "\n");
             model.RedrawAll += () => Doc.Editor.WriteMessage("Redraw all\n");
 
-            var action = Doc.Editor.GetKeywords(new Autodesk.AutoCAD.EditorInput.PromptKeywordOptions("Edit [Name/Height/HeightAlways/RapIn/RapOut/Connection]")
-            { Keywords = { "Name", "Height", "HeightAlways", "RapIn", "RapOut", "Connection" } }).StringResult;
+            var action = Doc.Editor.GetKeywords(new Autodesk.AutoCAD.EditorInput.PromptKeywordOptions("Edit [Name/In/Out/OutAlways/RapIn/RapOut/Connection]")
+            { Keywords = { "Name", "In", "Out", "OutAlways", "RapIn", "RapOut", "Connection" } }).StringResult;
             var row = (int)Doc.Editor.GetInteger("Row").Value;
             model.CurrentSelection = CurrentPathSelection.Main;
             model.MainElements.SelectedElement = model.MainElements.Elements[row];
@@ -92,9 +92,13 @@ namespace BrameFen.Tests
                     model.MainElements.SelectedElement.Name = Doc.Editor.GetString("Name").StringResult;
                     model.RefreshCurrent();
                     break;
-                case "Height":
-                case "HeightAlways":
-                    var always = action == "HeightAlways";
+                case "In":
+                    ((CadPlugin.RenlaTro.SewageElements.Shaft)model.MainElements.SelectedElement.Element).PipeInHeight = Doc.Editor.GetDouble("Height").Value;
+                    model.RefreshCurrent();
+                    break;
+                case "Out":
+                case "OutAlways":
+                    var always = action == "OutAlways";
                     ViewSettings.Instance.RapOutApply ^= always;
                     ((CadPlugin.RenlaTro.SewageElements.Shaft)model.MainElements.SelectedElement.Element).PipeOutHeight = Doc.Editor.GetDouble("Height").Value;
                     model.RefreshCurrent();
