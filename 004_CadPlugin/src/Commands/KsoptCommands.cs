@@ -2,6 +2,7 @@ using BrameFen.CADModels.Views.MainWindow.KSoptModels;
 using CadPlugin.RenlaTro.Isybau;
 using CadPlugin.RenlaTro.Networks;
 using BrameFen.CADModels;
+using BrameFen.CADModels.NamedObjectsDictionary;
 using Autodesk.AutoCAD.EditorInput;
 using BrameFen.Controllers;
 using CadPlugin.RenlaTro.Calculations;
@@ -43,8 +44,11 @@ namespace CadPlugin.Commands
 
                 var dataMgr = new DwgDataManager(doc);
                 // The id has to be assigned before naming, because the default name is built from
-                // it.
+                // it. It continues the drawing's last network id, which is stored again at once
+                // (EditSelected below reads it back), so a second import does not reuse it.
+                new NetworkIdManagerNod(doc).LoadLastNetworkId();
                 dataMgr.AssignNetworkId(newNetwork);
+                new NetworkIdManagerNod(doc).SaveLastNetworkId();
 
                 //Name network
                 newNetwork.Name = "Network " + newNetwork.Id;

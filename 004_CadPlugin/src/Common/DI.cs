@@ -27,7 +27,8 @@ namespace CadPlugin
         /// <summary>
         /// An assembly's types that load: without the optional inventory library (Inventary.dll)
         /// the inventory drawers, whose fields name its types, do not, nor under Mono (no WPF) the
-        /// editor's WPF windows and the classes holding them (no modules, no drawers among them).
+        /// WPF windows whose controls have no stand-in and the classes holding them (no modules,
+        /// no drawers among them).
         /// </summary>
         internal static System.Collections.Generic.IEnumerable<Type> LoadableTypes(System.Reflection.Assembly assembly)
         {
