@@ -6,7 +6,7 @@ using MyUtilities.Geometry;
 namespace CadPlugin.RenlaTro.SewageElements
 {
     /// <summary>
-    /// A shaft of the network: its centre at the top (CenterSMP) and at the bottom (CenterDMP),
+    /// A shaft of the network: its centre at the bottom (CenterSMP) and at the cover (CenterDMP),
     /// diameters, depths and the heights where pipes come in and go out (written from its callers:
     /// ShaftNod, MainPathWithArcs, IsybauImport/Export, the layouts).
     /// </summary>

@@ -67,8 +67,8 @@ namespace BrameFen.CADModels.MainPathCreator.PathFromBlocks
 
             // A pipe height outside the span between the two centre heights falls back to
             // CenterSMP.Z.
-            if (el.PipeInHeight < el.CenterDMP.Z || el.CenterSMP.Z < el.PipeInHeight) el.PipeInHeight = el.CenterSMP.Z;
-            if (el.PipeOutHeight < el.CenterDMP.Z || el.CenterSMP.Z < el.PipeOutHeight) el.PipeOutHeight = el.CenterSMP.Z;
+            if (el.PipeInHeight < el.CenterSMP.Z || el.CenterDMP.Z < el.PipeInHeight) el.PipeInHeight = el.CenterSMP.Z;
+            if (el.PipeOutHeight < el.CenterSMP.Z || el.CenterDMP.Z < el.PipeOutHeight) el.PipeOutHeight = el.CenterSMP.Z;
 
             // Depth is worked out again from the final heights, so it overrides the attribute
             // value.
