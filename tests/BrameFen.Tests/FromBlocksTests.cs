@@ -125,8 +125,8 @@ namespace BrameFen.Tests
 
             Assert.Contains("Not a Block!\nSelect Block: 19\nTemplate: 19", run.Output);
             Assert.Contains("Template: none", run.Output);
-            // AssignAttributeDefinitions holds the WPF window AttributesAssign, which Mono cannot load
-            Assert.Contains("System.Windows.Window", run.Output);
+            // AssignAttributeDefinitions then shows the WPF window AttributesAssign, which does not run under Mono
+            Assert.Contains("TypeLoadException", run.Output);
             Assert.DoesNotContain("Mapping:", run.Output);
         }
     }
