@@ -28,15 +28,7 @@ namespace BrameFen.Tests
         [CommandMethod("CPKSEDITOTHER")]
         public static void EditOther()
         {
-            var mgr = new DwgDataManager(Doc);
-            var id = mgr.NetworksInfo.First().Id;
-            mgr.LoadNetwork(id);
-            var network = mgr.GetNetwork(id);
-            var settings = mgr.GetSettings(id);
-            var calc = new PathCalculation();
-            var model = new KSoptModel(calc);
-            var commands = new Commands(model, new NetworkController(mgr, calc), settings, network, mgr, new HighlightNetwork(mgr));
-            model.Initialize(commands, settings, network);
+            var (mgr, network, model, commands) = KsoptTestCommands.OpenEditor();
             model.CurrentSelection = CurrentPathSelection.Main;
 
             model.MainElements.SelectedElement = model.MainElements.Elements[1];
@@ -68,15 +60,7 @@ namespace BrameFen.Tests
         [CommandMethod("CPKSEDITDATA")]
         public static void EditData()
         {
-            var mgr = new DwgDataManager(Doc);
-            var id = mgr.NetworksInfo.First().Id;
-            mgr.LoadNetwork(id);
-            var network = mgr.GetNetwork(id);
-            var settings = mgr.GetSettings(id);
-            var calc = new PathCalculation();
-            var model = new KSoptModel(calc);
-            var commands = new Commands(model, new NetworkController(mgr, calc), settings, network, mgr, new HighlightNetwork(mgr));
-            model.Initialize(commands, settings, network);
+            var (mgr, network, model, commands) = KsoptTestCommands.OpenEditor();
             model.RedrawElement += el => Doc.Editor.WriteMessage("Redraw " + el?.Name + "\n");
             model.RedrawAll += () => Doc.Editor.WriteMessage("Redraw all\n");
 
