@@ -46,6 +46,34 @@ namespace BrameFen.Tests
         }
 
         /// <summary>
+        /// The editor window's LHP buttons on the main path's pipe row given first: the keywords
+        /// that follow (AddLHP, MoveLHP, DeleteLHP, until an empty line) each run as its button
+        /// would, only when enabled, after writing which LHP actions the row enables ("LHP: …");
+        /// their jigs' points are the script's next lines. The network is stored.
+        /// </summary>
+        [CommandMethod("CPKSEDITLHP")]
+        public static void EditLhp()
+        {
+            var (mgr, network, model, commands) = KsoptTestCommands.OpenEditor();
+            model.CurrentSelection = CurrentPathSelection.Main;
+            model.MainElements.SelectedElement = model.MainElements.Elements[(int)Doc.Editor.GetInteger("Row").Value];
+            model.SelectedElement = MainSelection.Pipe;
+            var lhp = new[] { PipeCommand.AddLHP, PipeCommand.MoveLHP, PipeCommand.DeleteLHP };
+            while (true)
+            {
+                Doc.Editor.WriteMessage("LHP: " + string.Join(" ", lhp.Where(c => commands.PipeCommands.CanExecute(c))) + "\n");
+                var pr = Doc.Editor.GetKeywords(new Autodesk.AutoCAD.EditorInput.PromptKeywordOptions("Action [AddLHP/MoveLHP/DeleteLHP]")
+                { Keywords = { "AddLHP", "MoveLHP", "DeleteLHP" }, AllowNone = true });
+                if (pr.Status != Autodesk.AutoCAD.EditorInput.PromptStatus.OK)
+                    break;
+                var action = (PipeCommand)Enum.Parse(typeof(PipeCommand), pr.StringResult);
+                if (commands.PipeCommands.CanExecute(action))
+                    commands.PipeCommands.Execute(action);
+            }
+            mgr.SaveNetwork(network);
+        }
+
+        /// <summary>
         /// A data edit in the editor window's grids on the first stored network (model built as
         /// CPKSEDIT does), then what the window's code-behind calls after it: the keyword picks
         /// the edit on the main path's row given next. "Name": the row's Name cell, then

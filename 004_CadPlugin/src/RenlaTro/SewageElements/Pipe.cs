@@ -500,7 +500,7 @@ namespace CadPlugin.RenlaTro.SewageElements
             double min = double.MaxValue;
             for (int i = 0; i < _Segments.Count - 1; i++)
             {
-                double d = _Segments[i].End.GetDistanceTo(pt);
+                double d = _Segments[i].End.GetAs2d().GetDistanceTo(pt.GetAs2d());
                 if (d < min)
                 {
                     min = d;
