@@ -167,7 +167,7 @@ namespace BrameFen.Views.KSoptModels.KsCommands
                     new_pos = new_pos.GetOnZ(ms.CenterSMP.Z);
 
                     helper.Controller.MoveMainShaft(helper.Network, ms, ms.CenterSMP.GetVectorTo(
-                        CADGraphicsConverter.FromCADPoint(js.CurrentPosition)));
+                        new_pos));
 
                     helper.Model.RecalculatePath(ms);
                     
