@@ -132,7 +132,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
 
             KMPStateRules.AddRule(SupportedPoint.KMP, SupportedPoint.KMP, true);
             rulesForOther.AddRule(SupportedPoint.SMP, rapStateRules);
-            rulesForOther.AddRule(SupportedPoint.RAP, SMPStateRules);
+            rulesForOther.AddRule(SupportedPoint.RAP, rapStateRules);
             rulesForOther.AddRule(SupportedPoint.LHP, KMPStateRules);
             // LHP and KMP share one rule set, so either may follow the other or a RAP along the
             // pipe.
@@ -211,13 +211,12 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
                 return;
             switch (obj.NewValue.Value)
             {
-                // A new RAP is taken as a manhole's neighbour, so both adjacent points become RAP.
-                // This leaves RAP, RAP, RAP centred on the index.
-                case SupportedPoint.RAP:
+                // A new manhole takes RAPs on both sides: RAP, SMP, RAP centred on the index.
+                case SupportedPoint.SMP:
                     setMask(obj.Index - 1, SupportedPoint.RAP);
                     setMask(obj.Index + 1, SupportedPoint.RAP);
                     break;
-                case SupportedPoint.SMP:
+                case SupportedPoint.RAP:
                 case SupportedPoint.KMP:
                 case SupportedPoint.LHP:
                 default:
@@ -371,8 +370,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
                 if (!mask[i].HasValue)
                     mask[i] = SupportedPoint.KMP;
             // Each pass emits one shaft centred at refPoints[i], with InRAP at i-1 and OutRAP at
-            // i+1. It then jumps to the next RAP that follows at least one pipe point, which
-            // becomes the InRAP of the next shaft.
+            // i+1. It then jumps to the next shaft's SMP.
             for (int i = 1; i + 1 < refPoints.Count;)
             {
                 ShaftLoadedPoints loaded = new ShaftLoadedPoints();
@@ -385,12 +383,11 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
                 int startIndex = i + 1;
                 if (startIndex < refPoints.Count - 1)
                 {
-                    // Stops at the first RAP after the shaft's output point. There is no bound on
-                    // startIndex here, which relies on the appended RAP at the end of the mask.
-                    while (mask[startIndex].Value != SupportedPoint.RAP)
+                    // Stops at the next shaft's SMP; the validated end SMP guarantees one.
+                    while (mask[startIndex].Value != SupportedPoint.SMP)
                         ++startIndex;
-                    // Pipe points run from the output RAP up to, but not including, the next input
-                    // RAP. For example, with i=1 and the next RAP at 5, the range is indices 2..4.
+                    // Pipe points run from the output RAP up to the next input RAP. For example,
+                    // with i=1 and the next SMP at 5, the range is indices 2..4.
                     var pipePoints = refPoints.GetRange(i + 1, startIndex - (i + 1))
                         .Select(x => new PipePoint { Point = x }).ToList(); ;
                     for (int j = 0; j < pipePoints.Count; j++)

@@ -1,0 +1,76 @@
+using System.Linq;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
+using BrameFen.CADModels;
+using BrameFen.CADModels.Layouts;
+
+namespace BrameFen.Tests
+{
+    /// <summary>
+    /// The test plug-in's part for 123KS's other path types, the connections and LHP points picked
+    /// while creating, and the DIN layout (issue 18, job 1).
+    /// </summary>
+    public class PathTypeTestCommands
+    {
+        static Document Doc => Application.DocumentManager.MdiActiveDocument;
+
+        /// <summary>A 3D polyline through the next answer's points ("x,y,z;x,y,z;…").</summary>
+        [CommandMethod("CPKSLINE")]
+        public static void Line()
+        {
+            var points = Doc.Editor.GetString("Points").StringResult.Split(';')
+                .Select(p => p.Split(',').Select(double.Parse).ToArray()).Select(c => new Point3d(c[0], c[1], c[2]));
+            using (var tr = Doc.Database.TransactionManager.StartTransaction())
+            {
+                var bt = (BlockTable)tr.GetObject(Doc.Database.BlockTableId, OpenMode.ForRead);
+                var ms = (BlockTableRecord)tr.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
+                var pl = new Polyline3d();
+                ms.AppendEntity(pl);
+                tr.AddNewlyCreatedDBObject(pl, true);
+                foreach (var p in points)
+                {
+                    var v = new PolylineVertex3d(p);
+                    pl.AppendVertex(v);
+                    tr.AddNewlyCreatedDBObject(v, true);
+                }
+                tr.Commit();
+            }
+        }
+
+        /// <summary>123KS as CPKSNEW, the path-type window answered by the next line (a NetworkShaftPoints name).</summary>
+        [CommandMethod("CPKSNEWTYPE")]
+        public static void NewOfType()
+        {
+            ScriptedPath.Ask = true;
+            try { KsoptTestCommands.New(); }
+            finally { ScriptedPath.Ask = false; }
+        }
+
+        /// <summary>
+        /// The first stored network shown in the DIN layout as the editor applies a layout change
+        /// (DwgDataManager.UpdateSettings with its settings' LayoutDraw set).
+        /// </summary>
+        [CommandMethod("CPKSDIN")]
+        public static void Din()
+        {
+            var mgr = new DwgDataManager(Doc);
+            var id = mgr.NetworksInfo.First().Id;
+            mgr.LoadNetwork(id);
+            var settings = mgr.GetSettings(id);
+            settings.LayoutDraw = LayoutModes.DIN;
+            mgr.UpdateSettings(mgr.GetNetwork(id), settings);
+        }
+
+        /// <summary>The first stored network redrawn in its stored settings (DwgDataManager.SetNetworkVisible).</summary>
+        [CommandMethod("CPKSSHOW")]
+        public static void Show()
+        {
+            var mgr = new DwgDataManager(Doc);
+            var id = mgr.NetworksInfo.First().Id;
+            mgr.LoadNetwork(id);
+            mgr.SetNetworkVisible(mgr.GetNetwork(id));
+        }
+    }
+}
