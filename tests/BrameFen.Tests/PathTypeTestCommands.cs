@@ -5,6 +5,8 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
 using BrameFen.CADModels;
 using BrameFen.CADModels.Layouts;
+using CadPlugin;
+using CadPlugin.RenlaTro.Views.ConnectionPositionsViews;
 
 namespace BrameFen.Tests
 {
@@ -39,13 +41,22 @@ namespace BrameFen.Tests
             }
         }
 
-        /// <summary>123KS as CPKSNEW, the path-type window answered by the next line (a NetworkShaftPoints name).</summary>
+        /// <summary>
+        /// 123KS as CPKSNEW, the path-type window answered by the next line (a NetworkShaftPoints
+        /// name); a connection's angle window (ConnectionPositionView, WPF) closed without OK, as
+        /// the program's ConnectionPositionControllerNull answers it.
+        /// </summary>
         [CommandMethod("CPKSNEWTYPE")]
         public static void NewOfType()
         {
             ScriptedPath.Ask = true;
+            DI.Kernel.Rebind<ConnectionPositionController>().To<ConnectionPositionControllerNull>();
             try { KsoptTestCommands.New(); }
-            finally { ScriptedPath.Ask = false; }
+            finally
+            {
+                ScriptedPath.Ask = false;
+                DI.Kernel.Rebind<ConnectionPositionController>().ToSelf().InSingletonScope();
+            }
         }
 
         /// <summary>

@@ -91,7 +91,7 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.SewageNetworkNods
                         inputPipe,
                         mainShaft,
                         connectionPosition.Value,
-                        startShaft);
+                        startShaft, false);
                     found = true;
                     break;
                 }
