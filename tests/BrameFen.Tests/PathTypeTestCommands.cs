@@ -24,21 +24,7 @@ namespace BrameFen.Tests
         {
             var points = Doc.Editor.GetString("Points").StringResult.Split(';')
                 .Select(p => p.Split(',').Select(double.Parse).ToArray()).Select(c => new Point3d(c[0], c[1], c[2]));
-            using (var tr = Doc.Database.TransactionManager.StartTransaction())
-            {
-                var bt = (BlockTable)tr.GetObject(Doc.Database.BlockTableId, OpenMode.ForRead);
-                var ms = (BlockTableRecord)tr.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
-                var pl = new Polyline3d();
-                ms.AppendEntity(pl);
-                tr.AddNewlyCreatedDBObject(pl, true);
-                foreach (var p in points)
-                {
-                    var v = new PolylineVertex3d(p);
-                    pl.AppendVertex(v);
-                    tr.AddNewlyCreatedDBObject(v, true);
-                }
-                tr.Commit();
-            }
+            KsoptTestCommands.AddPolyline(points);
         }
 
         /// <summary>
