@@ -118,6 +118,16 @@ namespace AcadHost
                 var view = All(form).OfType<ListView>().FirstOrDefault();
                 for (var until = DateTime.Now.AddSeconds(0.5); view != null && view.Items.Count == 0 && DateTime.Now < until; System.Threading.Thread.Sleep(10))
                     System.Windows.Forms.Application.DoEvents();
+                // it then makes thumbnails of the folder's images on a thread that holds a lock while
+                // it waits for this one, and closing the dialog takes that lock: the thread is told to
+                // stop, and a call it is already making is let in first
+                var thumbnails = view?.GetType().GetField("thumbCreator", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(view);
+                if (thumbnails != null)
+                {
+                    thumbnails.GetType().GetField("stopped", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(thumbnails, true);
+                    for (var until = DateTime.Now.AddSeconds(0.1); DateTime.Now < until; System.Threading.Thread.Sleep(10))
+                        System.Windows.Forms.Application.DoEvents();
+                }
                 if (cancel || answer.Length == 0)
                     Press(form, form.CancelButton, DialogResult.Cancel);
                 else
