@@ -31,10 +31,7 @@ namespace BrameFen.Tests
         [CommandMethod("CPKSCRAISE")]
         public static void Raise()
         {
-            var mgr = new DwgDataManager(Doc);
-            var id = mgr.NetworksInfo.First().Id;
-            mgr.LoadNetwork(id);
-            var network = mgr.GetNetwork(id);
+            var (mgr, network) = KsoptTestCommands.FirstNetwork();
             var shaft = network.GetMainPathShafts().ElementAt(1);
             shaft.MoveShaft(shaft.CenterSMP.Add(new MyUtilities.Geometry.Vector3d(0, 0, 0.5)));
             mgr.SaveNetwork(network);

@@ -18,12 +18,10 @@ namespace BrameFen.Tests
         [CommandMethod("CPKSLABELS")]
         public static void Labels()
         {
-            var mgr = new DwgDataManager(Doc);
-            var id = mgr.NetworksInfo.First().Id;
-            mgr.LoadNetwork(id);
-            var settings = mgr.GetSettings(id);
+            var (mgr, network) = KsoptTestCommands.FirstNetwork();
+            var settings = mgr.GetSettings(network.Id);
             settings.DrawPipeLabel = true;
-            mgr.UpdateSettings(mgr.GetNetwork(id), settings);
+            mgr.UpdateSettings(network, settings);
         }
 
         /// <summary>
@@ -33,11 +31,9 @@ namespace BrameFen.Tests
         [CommandMethod("CPKSDELETE")]
         public static void Delete()
         {
-            var mgr = new DwgDataManager(Doc);
-            var id = mgr.NetworksInfo.First().Id;
-            mgr.LoadNetwork(id);
-            LSManager.RemoveNetwork(Doc, mgr.GetNetwork(id));
-            mgr.DeleteNetwork(id);
+            var (mgr, network) = KsoptTestCommands.FirstNetwork();
+            LSManager.RemoveNetwork(Doc, network);
+            mgr.DeleteNetwork(network.Id);
             Doc.Editor.WriteMessage("Networks left: " + new DwgDataManager(Doc).NetworksInfo.Count() + "\n");
         }
     }

@@ -144,10 +144,7 @@ namespace BrameFen.Tests
         [CommandMethod("CPKSCUT")]
         public static void Cut()
         {
-            var mgr = new DwgDataManager(Doc);
-            var id = mgr.NetworksInfo.First().Id;
-            mgr.LoadNetwork(id);
-            var network = mgr.GetNetwork(id);
+            var (mgr, network) = KsoptTestCommands.FirstNetwork();
             var up = Doc.Editor.GetKeywords(new Autodesk.AutoCAD.EditorInput.PromptKeywordOptions("Delete [Up/Down]") { Keywords = { "Up", "Down" } }).StringResult == "Up";
             var el = network.GetMainPathElements().ElementAt((int)Doc.Editor.GetInteger("Row").Value);
             if (up)
@@ -166,10 +163,7 @@ namespace BrameFen.Tests
         [CommandMethod("CPKSCONN")]
         public static void Connection()
         {
-            var mgr = new DwgDataManager(Doc);
-            var id = mgr.NetworksInfo.First().Id;
-            mgr.LoadNetwork(id);
-            var network = mgr.GetNetwork(id);
+            var (mgr, network) = KsoptTestCommands.FirstNetwork();
             var controller = new NetworkController(mgr, new PathCalculation());
             if (Doc.Editor.GetKeywords(new Autodesk.AutoCAD.EditorInput.PromptKeywordOptions("Connection [Add/Delete]") { Keywords = { "Add", "Delete" } }).StringResult == "Delete")
             {

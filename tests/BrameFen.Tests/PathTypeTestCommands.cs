@@ -52,22 +52,18 @@ namespace BrameFen.Tests
         [CommandMethod("CPKSDIN")]
         public static void Din()
         {
-            var mgr = new DwgDataManager(Doc);
-            var id = mgr.NetworksInfo.First().Id;
-            mgr.LoadNetwork(id);
-            var settings = mgr.GetSettings(id);
+            var (mgr, network) = KsoptTestCommands.FirstNetwork();
+            var settings = mgr.GetSettings(network.Id);
             settings.LayoutDraw = LayoutModes.DIN;
-            mgr.UpdateSettings(mgr.GetNetwork(id), settings);
+            mgr.UpdateSettings(network, settings);
         }
 
         /// <summary>The first stored network redrawn in its stored settings (DwgDataManager.SetNetworkVisible).</summary>
         [CommandMethod("CPKSSHOW")]
         public static void Show()
         {
-            var mgr = new DwgDataManager(Doc);
-            var id = mgr.NetworksInfo.First().Id;
-            mgr.LoadNetwork(id);
-            mgr.SetNetworkVisible(mgr.GetNetwork(id));
+            var (mgr, network) = KsoptTestCommands.FirstNetwork();
+            mgr.SetNetworkVisible(network);
         }
     }
 }

@@ -31,18 +31,8 @@ namespace BrameFen.Tests
                 tr.Commit();
             }
             C123Yard.Yard.Drawing = new C123Yard.YardDrawing();
-            var mgr = new DwgDataManager(Doc);
-            var id = mgr.NetworksInfo.First().Id;
-            mgr.LoadNetwork(id);
-            Doc.Editor.WriteMessage("LS " + LSManager.AddNewLS(Doc, mgr.GetNetwork(id)) + "\n");
-        }
-
-        static CadPlugin.RenlaTro.Networks.SewageNetwork FirstNetwork()
-        {
-            var mgr = new DwgDataManager(Doc);
-            var id = mgr.NetworksInfo.First().Id;
-            mgr.LoadNetwork(id);
-            return mgr.GetNetwork(id);
+            var (_, network) = KsoptTestCommands.FirstNetwork();
+            Doc.Editor.WriteMessage("LS " + LSManager.AddNewLS(Doc, network) + "\n");
         }
 
         /// <summary>
@@ -54,7 +44,7 @@ namespace BrameFen.Tests
         {
             C123Yard.Yard.Drawing = new C123Yard.YardDrawing();
             var sect = C123Yard.Yard.Drawing.AddSect(true, "LS", -1, 0);
-            var network = FirstNetwork();
+            var (_, network) = KsoptTestCommands.FirstNetwork();
             LSManager.AddToExistingLS(Doc, network, sect.Index);
             LSManager.AddToExistingLS(Doc, network, sect.Index + 1);
         }
@@ -66,7 +56,7 @@ namespace BrameFen.Tests
         [CommandMethod("CPLSMOVE")]
         public static void MoveAndTerrainPoints()
         {
-            var network = FirstNetwork();
+            var (_, network) = KsoptTestCommands.FirstNetwork();
             var shafts = network.GetMainPathShafts().ToList();
             var s = shafts[1];
             s.MoveShaft(s.CenterSMP.Add(new MyUtilities.Geometry.Vector3d(0, 0, 0.5)));

@@ -108,10 +108,11 @@ namespace BrameFen.CADModels
             // dictionary found at the start: DwgDataManager.DeleteNetwork has already taken it
             // out of the drawing's dictionary.
             var labels = new Labels.LabelManager();
-            dwgData.GetSection<LabelsNOD>().Load(labels);
+            var labelsNod = dwgData.GetSection<LabelsNOD>();
+            labelsNod.Load(labels);
             using (var tw = Document.StartTransaction())
                 labels.DeleteAll(tw);
-            dwgData.GetSection<LabelsNOD>().Save(labels);
+            labelsNod.Save(labels);
         }
 
         public void DeleteVisibleEntities(IEnumerable<SewageElement> elements)
