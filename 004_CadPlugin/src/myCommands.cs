@@ -165,8 +165,8 @@ namespace CadPlugin
         {
             // GlobalCommandName is upper case, and an underscore-prefixed form is listed next to
             // each plain one so both spellings match. After either spelling of 123LSOPT the
-            // longitudinal sections are refreshed. The other listed commands only break, the same
-            // as default.
+            // longitudinal sections are refreshed; after the other listed commands the cross-section
+            // labels (text, size and position at their level lines).
             switch(e.GlobalCommandName)
             {
                 case "_123AXOPT":
@@ -182,6 +182,7 @@ namespace CadPlugin
 
                 case "_123CLEARPROFILERDATA":
                 case "123CLEARPROFILERDATA":
+                    CadPlugin.Commands.Labels.Refresh(CurrentDocument);
                     break;
 
                 case "123LSOPT":

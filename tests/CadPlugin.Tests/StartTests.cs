@@ -47,10 +47,10 @@ namespace CadPlugin.Tests
             return dir;
         }
 
-        internal static string Start(string dir, string script)
+        internal static string Start(string dir, string script, params string[] plugins)
         {
             var start = new ProcessStartInfo("mono", "\"" + Path.Combine(dir, "acad.exe") + "\" \"" + Path.Combine(dir, "CadPlugin.dll")
-                + "\" \"" + Path.Combine(dir, "CadPlugin.Tests.dll") + "\"")
+                + "\" \"" + Path.Combine(dir, "CadPlugin.Tests.dll") + "\"" + string.Concat(plugins.Select(p => " \"" + p + "\"")))
             { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = dir };
             start.EnvironmentVariables["HOME"] = Path.Combine(dir, "home");
             start.EnvironmentVariables["MONO_IOMAP"] = "all";

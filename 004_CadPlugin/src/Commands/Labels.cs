@@ -321,8 +321,8 @@ namespace CadPlugin.Commands
                                     continue;
                                 }
 
-                                // New labels get empty contents here. Refresh fills in text, size
-                                // and position.
+                                // New labels get empty contents here. Refresh, run when the command
+                                // ends, fills in text, size and position.
                                 if (t1 == null)
                                 {
                                     t1 = new MText();
