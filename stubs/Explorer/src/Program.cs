@@ -11,6 +11,8 @@ namespace Explorer
         private static int Main(string[] args)
         {
             var path = string.Join(" ", args);
+            if (path.StartsWith("/select,"))   // opens the folder with the file selected (004's CSV export)
+                path = path.Substring("/select,".Length).Trim();
             var exists = File.Exists(path) || Directory.Exists(path);
             Console.WriteLine("explorer: open " + path + (exists ? "" : " (not found)"));
             return exists ? 0 : 1;

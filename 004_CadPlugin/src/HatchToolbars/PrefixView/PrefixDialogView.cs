@@ -10,7 +10,7 @@ namespace CadPlugin.HatchToolbars.PrefixView
     /// </summary>
     class PrefixDialogView : Form
     {
-        readonly ComboBox prefix = new ComboBox { Dock = DockStyle.Top };
+        readonly ComboBox prefix = new ComboBox { Name = "prefix", Dock = DockStyle.Top };
 
         PrefixDialogView(string current)
         {

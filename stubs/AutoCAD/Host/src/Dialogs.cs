@@ -103,8 +103,10 @@ namespace AcadHost
 
         static void Answer(Form form, string answer)
         {
-            // a file dialog has an editable file name box of plain ComboBox type
-            var fileName = All(form).OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+            // a file dialog (a form of Mono's CommonDialog; a form of the program's own with an
+            // editable combo box is none) has an editable file name box of plain ComboBox type
+            var fileName = form.GetType().DeclaringType != typeof(CommonDialog) ? null
+                : All(form).OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
             while (fileName == null && answer != null && Select(form, answer))
             {
                 HostSession.Output.Write("Dialog \"" + form.Text + "\": ");
