@@ -1,7 +1,8 @@
 // Answers modal dialogs as a user would, for the examples (from standard input) and the tests
 // (from a queue): a file dialog takes a file name (empty line or "*cancel*": Cancel); another
 // form the text of the button to press (empty line: its accept button, "*cancel*": its cancel
-// button); a queued action gets the form itself.
+// button; a form still open after a press takes the next answer too); a queued action gets
+// the form itself.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -95,6 +96,9 @@ namespace C123Yard.Examples
 					Press(form, form.CancelButton, DialogResult.Cancel);
 				}
 			}
+			// a press that leaves the form open (e.g. "Prüfen"): the next answer goes to it too
+			if (!cancel && !form.IsDisposed && form.Visible && form.DialogResult == DialogResult.None)
+				answered.Remove(form);
 		}
 
 		static void Press(Form form, IButtonControl button, DialogResult result)

@@ -489,6 +489,8 @@ namespace WELBEBEX
             this.imgLstParalells.ImageSize = new System.Drawing.Size(21, 22);
             this.imgLstParalells.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imgLstParalells.ImageStream")));
             this.imgLstParalells.TransparentColor = System.Drawing.Color.Transparent;
+            // blank placeholders for the images 0 and 1 (Mono cannot read an image list from a resource)
+            this.imgLstParalells.Images.AddStrip(new System.Drawing.Bitmap(42, 22));
             // 
             // btnPickSurface1
             // 
@@ -571,6 +573,7 @@ namespace WELBEBEX
             this.imgLstRowCols.ImageSize = new System.Drawing.Size(81, 73);
             this.imgLstRowCols.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imgLstRowCols.ImageStream")));
             this.imgLstRowCols.TransparentColor = System.Drawing.Color.Transparent;
+            this.imgLstRowCols.Images.AddStrip(new System.Drawing.Bitmap(162, 73));
             // 
             // btnMultiAdd
             // 

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Windows.Forms;
 using WELBEBEX;
 using Xunit;
 
@@ -24,11 +23,9 @@ namespace C123Dialogs.Tests
             var reb = new C123Defaults { Key = @"Software\talnorio\REB" };
             reb.SetInteger("Int_DA11_Start_With_Page_Number", 41);
 
-            Ui.Show(new CDlg123TXT2DA11(),
-                Ui.Do(f => { Ui.Click(f, "btnSave"); Ui.Click(f, "btnClose"); }),
-                output,
-                "OK");
-            Ui.ThrowErrors();
+            // answered as the example program answers from standard input: the form, still open
+            // after "DA11 Speichern", takes the next answer too
+            Ui.Show(C123Yard.Examples.WelbebexModule.Dialog("txt2da11", null), "DA11 Speichern", output, "OK", "Schliessen");
 
             string[] lines = File.ReadAllLines(output);
             Assert.Equal(2, lines.Length);

@@ -34,19 +34,6 @@ namespace C123Dialogs.Tests
             DialogAnswers.Attach();
         }
 
-        /// <summary>No more answers: modal windows of other tests in this process are left alone.</summary>
-        internal static void Done()
-        {
-            DialogAnswers.Detach();
-        }
-
-        /// <summary>Runs a handler of a form that is not shown (e.g. btnOk_Click), as its control would.</summary>
-        internal static void Call(object form, string handler)
-        {
-            form.GetType().GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .Invoke(form, new object[] { null, EventArgs.Empty });
-        }
-
         internal static DialogResult Show(Form form, params object[] answers)
         {
             Answers(answers);
@@ -61,6 +48,10 @@ namespace C123Dialogs.Tests
                     f.Close();
             };
             watchdog.Start();
+            // an error in a form's event (e.g. painting it) is reported and the form goes on, as the CAD
+            // application does (after Mono's own report the form hangs)
+            System.Threading.ThreadExceptionEventHandler error = (s, e) => Console.WriteLine("Error in a dialog: " + e.Exception.Message);
+            Application.ThreadException += error;
             DialogResult result;
             try
             {
@@ -68,6 +59,7 @@ namespace C123Dialogs.Tests
             }
             finally
             {
+                Application.ThreadException -= error;
                 watchdog.Stop();
                 watchdog.Dispose();
                 // an undisposed form's double buffer is finalized later, which Mono's X11 driver does not survive

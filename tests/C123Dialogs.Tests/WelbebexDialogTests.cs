@@ -51,22 +51,29 @@ namespace C123Dialogs.Tests
             Assert.Equal(1, d.AreaProofs[0].AreaValueDecimals);
         }
 
-        /// <summary>
-        /// The insert dialog's image lists have no placeholder under Mono (it cannot read or write
-        /// them), and its buttons cannot be painted with an empty list: its handlers run on the form
-        /// without showing it; the station-range and grid dialogs open for real.
-        /// </summary>
+        /// <summary>The insert dialog as the module opens it: its image buttons paint (blank placeholders) and the grid button switches.</summary>
         [Fact]
         public void CrossSectionsToInsertWithRangeAndGrid()
         {
             YardDrawing d = WelbebexModule.CreateDrawing();
             d.Picks.Enqueue(new[] { 50.0, 3 });
+            new C123Defaults { Key = CDlg123QS_.C123_QSECT_REG_KEY }.SetBoolean(CDlg123QS_.C123_RN_QSECT_MI_FILL_ROWS_FIRST, false);
             var mgr = new ComManager();
-            var f = new CDlg123QS_(mgr);
-            Select(Ui.Get<ComboBox>(f, "cmbSurface0"), "DGM 2");
-            Ui.Get<TextBox>(f, "txtLeftWidth").Text = "12.5";
-            Ui.Get<TextBox>(f, "txtRightWidth").Text = "10";
-            Ui.Answers(Ui.Do(m =>
+            var images = new System.Collections.Generic.List<int>();
+            Ui.Show(WelbebexModule.Dialog("qs", mgr), Ui.Do(f =>
+            {
+                Select(Ui.Get<ComboBox>(f, "cmbSurface0"), "DGM 2");
+                Ui.Get<TextBox>(f, "txtLeftWidth").Text = "12.5";
+                Ui.Get<TextBox>(f, "txtRightWidth").Text = "10";
+                Ui.Click(f, "btnMultiAdd");
+                // the pick is on the axis made active last (here by the range dialog: the chosen axis)
+                Ui.Click(f, "btnAdd");
+                images.Add(Ui.Get<Button>(f, "btnRowCols").ImageIndex);
+                Ui.Click(f, "btnRowCols");
+                images.Add(Ui.Get<Button>(f, "btnRowCols").ImageIndex);
+                Assert.NotNull(Ui.Get<Button>(f, "btnRowCols").Image);
+                Ui.Click(f, "btnOk");
+            }), Ui.Do(m =>
             {
                 Ui.Text(m, "txtStartStation", "100");
                 Ui.Text(m, "txtEndStation", "150");
@@ -75,11 +82,7 @@ namespace C123Dialogs.Tests
                 Ui.Text(m, "txtPrefix", "QP ");
                 Ui.Text(m, "txtSuffix", "");
                 Ui.Click(m, "btnOk");
-            }));
-            Ui.Call(f, "btnMultiAdd_Click");
-            // the pick is on the axis made active last (here by the range dialog: the chosen axis)
-            Ui.Call(f, "btnAdd_Click");
-            Ui.Answers(Ui.Do(g =>
+            }), Ui.Do(g =>
             {
                 Ui.Get<CheckBox>(g, "chkFillRowsFirst").Checked = true;
                 Ui.Text(g, "txtMaxRowsCols", "4");
@@ -87,12 +90,9 @@ namespace C123Dialogs.Tests
                 Ui.Text(g, "txtColDistance", "80");
                 Ui.Click(g, "btnOk");
             }));
-            Ui.Call(f, "btnRowCols_Click");
-            Ui.Call(f, "btnOk_Click");
-            f.Dispose();
-            Ui.Done();
             Ui.ThrowErrors();
 
+            Assert.Equal(new[] { 0, 1 }, images);
             var q = mgr.IQSectMultiInsert;
             var sects = Enumerable.Range(0, q.GetQSectInsertCount()).Select(i => { double st; string descr; q.GetQSect(i, out st, out descr); return st + " " + descr; });
             Assert.Equal(new[] { "50 ", "100 QP 1", "125 QP 2", "150 QP 3" }, sects.OrderBy(s => double.Parse(s.Split(' ')[0])));
