@@ -315,8 +315,8 @@ public static class CADBlockHelper
     /// <param name="blockName"> Name of the block. </param>
     public static void LoadBlockFromBlocksFolder ( this Document doc, string blockName )
     {
-        // Get ExternalApplication blocks from C:\\Program Files\\Common Files\\TALNORIO Blöcke folder
-        string ACADBlockFolderPath = "C:\\Program Files\\Common Files\\TALNORIO Blöcke\\";
+        // Get ExternalApplication blocks from the TALNORIO Blöcke folder in Common Files (C:\\Program Files\\Common Files)
+        string ACADBlockFolderPath = Environment.GetFolderPath ( Environment.SpecialFolder.CommonProgramFiles ) + "\\TALNORIO Blöcke\\";
         LoadBlockFromOutside ( doc.Database, ACADBlockFolderPath, blockName );
     }
 

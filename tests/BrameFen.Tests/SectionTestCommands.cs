@@ -16,20 +16,12 @@ namespace BrameFen.Tests
         static Document Doc => Application.DocumentManager.MdiActiveDocument;
 
         /// <summary>
-        /// A new longitudinal section for the first stored network, in a new module state, drawn; the
-        /// connection block it draws defined in the drawing (else it comes from the blocks folder).
+        /// A new longitudinal section for the first stored network, in a new module state, drawn (its
+        /// connection block from the installed blocks folder).
         /// </summary>
         [CommandMethod("CPLSNEW")]
         public static void New()
         {
-            using (var tr = Doc.Database.TransactionManager.StartTransaction())
-            {
-                var bt = (BlockTable)tr.GetObject(Doc.Database.BlockTableId, OpenMode.ForWrite);
-                var block = new BlockTableRecord { Name = "Anschlusspunkt_LS" };
-                bt.Add(block);
-                tr.AddNewlyCreatedDBObject(block, true);
-                tr.Commit();
-            }
             C123Yard.Yard.Drawing = new C123Yard.YardDrawing();
             var (_, network) = KsoptTestCommands.FirstNetwork();
             Doc.Editor.WriteMessage("LS " + LSManager.AddNewLS(Doc, network) + "\n");

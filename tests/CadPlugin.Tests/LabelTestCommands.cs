@@ -1,5 +1,4 @@
 using Autodesk.AutoCAD.ApplicationServices;
-using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Runtime;
 using BrameFen.CADModels;
 using BrameFen.CADModels.Labels;
@@ -64,37 +63,6 @@ namespace CadPlugin.Tests
                 DrawKSNeuBlocks = kinds.Contains("K"),
             };
             new LabelManager().Refresh(Doc, nod.GetDictionaryForNetwork(network.Id), network, settings);
-        }
-
-        /// <summary>
-        /// The label blocks defined in the drawing (as the blocks folder would give them): the shaft
-        /// blocks AW_Schacht and AW_Schacht_Eckig (attributes BEZEICHNUNG, SOHLHOEHE,
-        /// ENTWAESSERUNGS-ART), Anschlusspunkt_AP, the house connection's Schacht_HA and the KH-Neu
-        /// blocks Schacht_SMP/_DMP/_Abdeckung/_RAP_E/_RAP_A (BEZEICHNUNG, HOEHE, SMP, DURCHMESSER,
-        /// G-HOEHE-MM).
-        /// </summary>
-        [CommandMethod("CPKSBLOCKS")]
-        public static void Blocks()
-        {
-            var db = Doc.Database;
-            using (var tr = db.TransactionManager.StartTransaction())
-            {
-                var bt = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForWrite);
-                foreach (var name in new[] { "AW_Schacht", "AW_Schacht_Eckig", "Anschlusspunkt_AP", "Schacht_HA",
-                    "Schacht_SMP", "Schacht_DMP", "Schacht_Abdeckung", "Schacht_RAP_E", "Schacht_RAP_A" })
-                {
-                    var btr = new BlockTableRecord { Name = name };
-                    bt.Add(btr);
-                    tr.AddNewlyCreatedDBObject(btr, true);
-                    foreach (var tag in name.StartsWith("AW") ? new[] { "BEZEICHNUNG", "SOHLHOEHE", "ENTWAESSERUNGS-ART" } : new[] { "BEZEICHNUNG", "HOEHE", "SMP", "DURCHMESSER", "G-HOEHE-MM" })
-                    {
-                        var def = new AttributeDefinition(Autodesk.AutoCAD.Geometry.Point3d.Origin, "", tag, tag, ObjectId.Null) { Height = 0.5 };
-                        btr.AppendEntity(def);
-                        tr.AddNewlyCreatedDBObject(def, true);
-                    }
-                }
-                tr.Commit();
-            }
         }
     }
 }

@@ -190,8 +190,8 @@ namespace CadPlugin.Inventories.DrawerControllers
         CADBlockHelper.LoadBlockFromOutside(db, block.Path, block.Name);
       };
 
-      // Every block comes from this one fixed folder, in 2D and in 3D.
-      string blockPath = @"C:\Program Files\Common Files\TALNORIO Blöcke\";
+      // Every block comes from this one folder (in Common Files), in 2D and in 3D.
+      string blockPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles) + @"\TALNORIO Blöcke\";
       string blockName = PolygonBlockName;
       CADBlockHelper.LoadBlockFromOutside(db, blockPath, blockName);
 

@@ -87,7 +87,7 @@ namespace CadPlugin.Inventories.Drawers
             {
                 IsInitialized = true;
                 LinetypeManager.LoadLinetypes(data.Tr, data.Db);
-                var originalPath = @"C:\Program Files\Common Files\TALNORIO Blöcke\";
+                var originalPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles) + @"\TALNORIO Blöcke\";
                 // The blocks must exist in the drawing before CreateBlockReference can insert them
                 // by name, so these loads have to run before any pipe is drawn.
                 CADBlockHelper.LoadBlockFromOutside(data.Db, originalPath, BlockNameBCA);
