@@ -24,6 +24,7 @@ namespace Axis.Tests
             d.Run("ATAUTO", d.Entities().First().Handle.ToString());
             double s = 1 / System.Math.Sqrt(2);
             d.Run("ATAXIS", "wendeClothBtn", d.Pick(50 * s, 50 - 50 * s), d.Pick(100 - 50 * s, 100 + 50 * s),
+                "ATFIELD", "axisStartingPointTB", "1000,5", "changeAxisStartBtn",
                 "ATAXIS", "export40Btn", da040,
                 "ATAXIS", "exportLandXmlBtn", landxml,
                 "ATAXIS", "printBtn", pdf,
@@ -37,6 +38,7 @@ namespace Axis.Tests
             {
                 Assert.Equal(Drawing.Types(axes[0]), Drawing.Types(imported));
                 Assert.Equal(axes[0].Length, imported.Length, 2);
+                Assert.Equal(1000.5, imported.StartStation, 6);
                 Drawing.AssertSmooth(imported, 1e-3);
             }
             Assert.Contains("<Alignment name=\"Achse 1\"", File.ReadAllText(landxml));
@@ -44,7 +46,7 @@ namespace Axis.Tests
             Assert.Contains("Dieses Format ist nicht verfügbar.", d.Output);
 
             string table = Encoding.GetEncoding(28591).GetString(new iTextSharp.text.pdf.PdfReader(pdf).GetPageContent(1));
-            foreach (var cell in new[] { "Achse: Achse 1", "Klothoide", "A = 46.614", "R = 50.000", "407.244", "Ende" })
+            foreach (var cell in new[] { "Achse: Achse 1", "Klothoide", "A = 46.614", "R = 50.000", "1407.744", "Ende" })
                 Assert.Contains(cell, table);
         }
     

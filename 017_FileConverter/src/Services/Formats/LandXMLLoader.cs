@@ -53,6 +53,8 @@ namespace FileConverter.Services.Formats
                 axis.AxisNumber = i + 1;
                 axis.AxisName = el.Attribute("name").Value;
                 axis.Length = xml.GetAttributeAsDouble(el, "length");
+                // staStart is optional in LandXML; without it the axis starts at 0.
+                if (el.Attribute("staStart") != null) axis.StationStart = xml.GetAttributeAsDouble(el, "staStart");
 
                 LoadSections(xml, el, axis);
                 LoadProfiles(xml, el, axis);
