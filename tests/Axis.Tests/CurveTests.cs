@@ -76,6 +76,9 @@ namespace Axis.Tests
             Assert.Contains("A = " + cloth.A.ToString("0.000"), d.Texts("123_AX_Radien_Text_2"));
             // the construction circles of the dialog are gone
             Assert.Empty(d.Entities().OfType<Circle>());
+            // the line after the shifted arc turned about its end to start where the arc now ends
+            Drawing.AssertSmooth(axis);
+            Assert.Equal(axis.Length, d.AxisPolylines()[0].Length, 1e-3);
 
             // from the arc onto the second line, turned to run through (105,50): smooth all along
             d.Run("ATAXIS", "clothBtn", d.Pick(93.30127, 30), d.Pick(100, 90), "Point", "105,50", "OK");
