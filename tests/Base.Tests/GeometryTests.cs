@@ -35,6 +35,8 @@ namespace Base.Tests
             Assert.Equal(Math.PI / 2, Vector2d.XAxis.GetAngleRad(Vector2d.YAxis), 9);
             Assert.Equal(-90, Vector2d.XAxis.GetAngleDeg(new Vector2d(0, -1)), 9);   // signed, also under Mono
             Assert.Equal(180, Vector2d.XAxis.GetAngleDeg(new Vector2d(-1, 0)), 9);
+            Assert.Equal(180, new Vector2d(-1, 0).GetAngleDeg(Vector2d.XAxis), 9);   // not -180 (cross product -0)
+            Assert.Equal(180, Vector2d.YAxis.GetAngleDeg(new Vector2d(0, -1)), 9);
             var m = Matrix2d.Multiply(Matrix2d.CreateScale(new Vector2d(2, 3)), Matrix2d.CreateTranslation(new Vector2d(1, 1)));
             Assert.Equal(new Point2d(3, 4), m.Transform(new Point2d(1, 1)));
             Assert.Equal(new Point2d(1, 1), m.CreateInverted().Transform(new Point2d(3, 4)));

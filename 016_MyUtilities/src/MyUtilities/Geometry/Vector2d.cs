@@ -79,9 +79,10 @@ namespace MyUtilities.Geometry
 
         /// <summary>
         /// This is a signed angle in degrees from this vector to endVector, in the range (-180,
-        /// 180]. Example: XAxis to YAxis gives 90.
+        /// 180]. Example: XAxis to YAxis gives 90. Opposite vectors give 180 (Atan2 gives -180 for
+        /// them when the cross product is -0).
         /// </summary>
-        public double GetAngleDeg(Vector2d endVector) { return Calculations.RadiansToDegrees(Math.Atan2(Vector.CrossProduct(source, endVector.source), source * endVector.source)); }
+        public double GetAngleDeg(Vector2d endVector) { double angle = Calculations.RadiansToDegrees(Math.Atan2(Vector.CrossProduct(source, endVector.source), source * endVector.source)); return angle <= -180 ? 180 : angle; }
         public double GetAngleRad(Vector2d endVector) { return GetAngleDeg(endVector).DegreesToRadians(); }
         public Point2d GetAsPoint() { return new Point2d(X, Y); }
 
