@@ -180,21 +180,26 @@ namespace _123ASCII
                     t.SetApartmentState(ApartmentState.STA);
                     t.Start();
 
-                    fileText = _myASCIIController.LoadNewSourceFile(@file);
-                    
-                    //Zeige einge. Text an
-                    textBoxSourceFile.Text = fileText;
-                    textBoxSourceFile.Select(0, 0);
+                    try
+                    {
+                        fileText = _myASCIIController.LoadNewSourceFile(@file);
 
-                    SetIndexGuide();
+                        //Zeige einge. Text an
+                        textBoxSourceFile.Text = fileText;
+                        textBoxSourceFile.Select(0, 0);
 
-                    // The waiting form belongs to the other thread, so it is closed through
-                    // Invoke. This happens only after the text and the index guide are filled,
-                    // and once the form is up (a small file is read before that, and the form
-                    // shown after the close would stay open).
-                    shown.WaitOne();
-                    wt.Invoke(new EventHandler((o,e1) => wt.Close()));
-
+                        SetIndexGuide();
+                    }
+                    finally
+                    {
+                        // The waiting form belongs to the other thread, so it is closed through
+                        // Invoke. This happens only after the text and the index guide are filled,
+                        // and once the form is up (a small file is read before that, and the form
+                        // shown after the close would stay open); also when that failed, before
+                        // the error message (left open, it kept this dialog from closing).
+                        shown.WaitOne();
+                        wt.Invoke(new EventHandler((o,e1) => wt.Close()));
+                    }
                 }
 
                 // A null path (picker cancelled) or an empty file closes the dialog as cancelled.
