@@ -364,13 +364,11 @@ namespace BrameFen.Controllers
             // its splitting at some point!
             else
             {
-                // The copied shaft keeps the start shaft's depth: the height difference between
-                // its two centre points is reapplied at the split point's elevation.
+                // The copied shaft is moved to the split point's elevation: it keeps the start
+                // shaft's depth, and its pipe heights follow its new bottom.
                 splitShaft1 = new Shaft(startShaft);
                 splitShaft1.Name += " - 1";
-                var h = splitShaft1.CenterDMP.Z - splitShaft1.CenterSMP.Z;
-                splitShaft1.CenterSMP = endPoint.GetWithHeight(pipe.End.Z);
-                splitShaft1.CenterDMP = splitShaft1.CenterSMP.Add(new Vector3d(0, 0, h));               
+                splitShaft1.MoveShaft(endPoint.GetWithHeight(pipe.End.Z));
             }
 
             // Both pipe parts are snapped to the shaft centre before insertion so the shaft joins
