@@ -68,11 +68,12 @@ namespace BrameFen.CADModels.NamedObjectsDictionary
             return (T)Convert.ChangeType(value.Value, t, CultureInfo.InvariantCulture);
         }
 
-        /// <summary> The group code that matches a value's type (an enum is kept as its number). </summary>
+        /// <summary> The group code that matches a value's type (an enum is kept as its number, a text left out as an empty one). </summary>
         internal static TypedValue ToTypedValue(object value)
         {
             switch (value)
             {
+                case null: return new TypedValue((int)DxfCode.Text, "");
                 case TypedValue tv: return tv;
                 case bool b: return new TypedValue((int)DxfCode.Bool, b);
                 case Enum e: return new TypedValue((int)DxfCode.Int32, Convert.ToInt32(e, CultureInfo.InvariantCulture));
