@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using AcadHost;
@@ -20,11 +18,6 @@ namespace BrameFen.Tests
         static readonly System.Reflection.Assembly Plugin = typeof(ControllerTestCommands).Assembly;
         const string Section = "CPKSDRAW\nCPKSLSDATA\n0;TERR_0\n";
         const string NewNetwork = "CPKSNEW\n11\n\n\n\n2d\n";
-
-        static ControllerTests()
-        {
-            Environment.SetEnvironmentVariable("ACAD", Path.Combine(Path.GetDirectoryName(Plugin.Location), "BrameFenTests"));
-        }
 
         static int Updates() => C123Yard.Yard.Drawing.Sects.Single().Updates;
 

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using AcadHost;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -21,11 +19,6 @@ namespace BrameFen.Tests
     public class FromBlocksTests
     {
         static readonly System.Reflection.Assembly Plugin = typeof(FromBlocksTestCommands).Assembly;
-
-        static FromBlocksTests()
-        {
-            Environment.SetEnvironmentVariable("ACAD", Path.Combine(Path.GetDirectoryName(Plugin.Location), "BrameFenTests"));
-        }
 
         /// <summary> The mapping as its window leaves it: a combination and a tag for each field. </summary>
         static AttributesAssignModel Mapping(AttributeCombination combo, string dmp = "", string smp = "", string depth = "",

@@ -292,6 +292,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public static Database WorkingDatabase { get; set; }
 
         /// <summary>Folders searched after the drawing's own folder: the current folder, the program's folder,
+        /// the host's library's (its support files, e.g. acad.lin, also when a test runs the host in-process),
         /// and those listed in the environment variable ACAD (separated by ';').</summary>
         public virtual string FindFile(string fileName, Database database, FindFileHint hint)
         {
@@ -301,6 +302,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             if (!string.IsNullOrEmpty(dbFile)) dirs.Add(Path.GetDirectoryName(Path.GetFullPath(dbFile)));
             dirs.Add(Directory.GetCurrentDirectory());
             dirs.Add(AppDomain.CurrentDomain.BaseDirectory);
+            dirs.Add(Path.GetDirectoryName(typeof(Database).Assembly.Location));
             string env = Environment.GetEnvironmentVariable("ACAD");
             if (!string.IsNullOrEmpty(env)) dirs.AddRange(env.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries));
             if (Path.IsPathRooted(fileName) && File.Exists(fileName)) return fileName;
