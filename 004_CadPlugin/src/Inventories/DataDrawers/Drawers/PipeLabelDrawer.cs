@@ -163,19 +163,19 @@ internal class PipeLabelDrawer
 
         rotationAngle = MyUtilities.Helpers.Calculations.GetAngleUserTextAdjustedRad(pipeVector.GetAs2d());
 
-        // If the text angle faces left, the arrow vertices are added in reverse so that the arrow
+        // If the text angle faces left, the arrow's points are taken in reverse so that the arrow
         // keeps pointing along the pipe direction after the flip.
         var isTextUpSideDown = Math.Cos(rotationAngle) < 0;
 
         var arrow = data.Tr.CreateEntity<Polyline>(data.Btr);
-        var indexOrder = new[] { 0, 1, 2 };
-        if (isTextUpSideDown) indexOrder = new[] { 2, 1, 0 };
+        var xOrder = new[] { 0, arrowWidth / 2, arrowWidth };
+        if (isTextUpSideDown) xOrder = new[] { arrowWidth, arrowWidth / 2, 0 };
         
-        arrow.AddVertexAt(indexOrder[0], new Point2d(singleTextArrow.Position.X, singleTextArrow.Position.Y), 0, 0, 0);
+        arrow.AddVertexAt(0, new Point2d(singleTextArrow.Position.X + xOrder[0], singleTextArrow.Position.Y), 0, 0, 0);
         // The middle vertex starts with width arrowHeight and narrows to 0, which draws the
         // triangle head.
-        arrow.AddVertexAt(indexOrder[1], new Point2d(singleTextArrow.Position.X + arrowWidth / 2, singleTextArrow.Position.Y), 0, arrowHeight, 0);
-        arrow.AddVertexAt(indexOrder[2], new Point2d(singleTextArrow.Position.X + arrowWidth, singleTextArrow.Position.Y), 0, 0, 0);
+        arrow.AddVertexAt(1, new Point2d(singleTextArrow.Position.X + xOrder[1], singleTextArrow.Position.Y), 0, arrowHeight, 0);
+        arrow.AddVertexAt(2, new Point2d(singleTextArrow.Position.X + xOrder[2], singleTextArrow.Position.Y), 0, 0, 0);
         arrow.Elevation = pipeCenter.Z;
 
         ret.Add(arrow);
