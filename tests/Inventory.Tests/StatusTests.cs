@@ -27,7 +27,7 @@ namespace Inventory.Tests
             string photo = Path.Combine(Ui.Dir, "bab.jpg");
             using (var image = new Bitmap(40, 30))
                 image.Save(photo, ImageFormat.Jpeg);
-            string[] pipes = null, codes = null, classesBefore = null, classesAfter = null, shafts = null, shaftCodes = null;
+            string[] pipes = null, codes = null, classesBefore = null, classesAfter = null, manual = null, shafts = null, shaftCodes = null;
             Image shown = null;
 
             InventoryWindow.Run(form =>
@@ -45,11 +45,14 @@ namespace Inventory.Tests
                 var media = Application.OpenForms.OfType<View.StatusDataControl.MediaDisplay.MediaDisplayView>().Single();
                 shown = media.PictureBoxForImage.Image;
 
-                // The damage calculator on the selected object (H1): its classes come back into the grid.
+                // The damage calculator on the selected object (H1): its classes come back into the
+                // grid, the manual class the user typed stays.
+                view.DGVLeft["RohrBewKlasseManuell", 0].Value = "2";
                 Ui.Answer("ObjectsSelection", f => Ui.Click(f, "OK"));
                 Ui.Answer<ZustandsDataLoad.MainForm>(f => f.Close());
                 view.ButtonDamageCalculation.PerformClick();
                 classesAfter = Column(view.DGVRightPipe, "RZusKlasDichSKDeAuto");
+                manual = Column(view.DGVLeft, "RohrBewKlasseManuell").Concat(Column(view.DGVLeft, "RohrBewKlasseAutomatisch")).ToArray();
 
                 form.GlobalFilter.ComboBoxType.SelectedIndex = 5; // Knoten
                 shafts = Column(view.DGVLeft, "ZusInspObjektbezeichnung");
@@ -62,6 +65,7 @@ namespace Inventory.Tests
             Assert.Equal(new[] { "", "", "" }, classesBefore.Select(c => c ?? ""));
             Assert.Equal(new Size(40, 30), shown.Size);
             Assert.Equal(new[] { "", "3", "" }, classesAfter.Select(c => c ?? ""));
+            Assert.Equal(new[] { "2", "3" }, manual);
             Assert.Equal(new[] { "S1" }, shafts);
             Assert.Equal(new[] { "DAB" }, shaftCodes);
         }

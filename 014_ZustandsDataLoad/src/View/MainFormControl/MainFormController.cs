@@ -108,26 +108,27 @@ namespace ZustandsDataLoad
 
             var worst = o.ProcessingDamages.Select(pd => pd.DamageObject).OrderByDescending(d => d.PointsSZe).FirstOrDefault();
             var element = o.InspizierteAbwasser.OptischeInspektion.Auswahlelement;
+            // The assessment the object has is updated, so that a manual class entered stays.
             if (element is Rohrleitung rohr)
-                rohr.Bewertung = new Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Rohrleitungs.Bewertung(rohr)
-                {
-                    Bewertungsdatum = DateTime.Today,
-                    KlasseAutomatisch = o.Beurteilung.Objektklasse,
-                    ZahlVorlaeufig = o.Beurteilung.VorflaufigeObjektzahl,
-                    Zusatzpunkte = o.Beurteilung.Zusatzpunkte,
-                    ZahlEndgueltig = o.Beurteilung.endgultige,
-                    MassgebenderSchaden = worst?.Kode,
-                };
+            {
+                var bw = rohr.Bewertung ?? (rohr.Bewertung = new Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Rohrleitungs.Bewertung(rohr));
+                bw.Bewertungsdatum = DateTime.Today;
+                bw.KlasseAutomatisch = o.Beurteilung.Objektklasse;
+                bw.ZahlVorlaeufig = o.Beurteilung.VorflaufigeObjektzahl;
+                bw.Zusatzpunkte = o.Beurteilung.Zusatzpunkte;
+                bw.ZahlEndgueltig = o.Beurteilung.endgultige;
+                bw.MassgebenderSchaden = worst?.Kode;
+            }
             else if (element is Knoten knoten)
-                knoten.Bewertung = new Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Knotens.Bewertung(knoten)
-                {
-                    Bewertungsdatum = DateTime.Today,
-                    KlasseAutomatisch = o.Beurteilung.Objektklasse,
-                    ZahlVorlaeufig = o.Beurteilung.VorflaufigeObjektzahl,
-                    Zusatzpunkte = o.Beurteilung.Zusatzpunkte,
-                    ZahlEndgueltig = o.Beurteilung.endgultige,
-                    MassgebenderSchaden = worst?.Kode,
-                };
+            {
+                var bw = knoten.Bewertung ?? (knoten.Bewertung = new Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollektivs.InspizierteAbwassertechnischeAnlagens.OptischeInspektions.Knotens.Bewertung(knoten));
+                bw.Bewertungsdatum = DateTime.Today;
+                bw.KlasseAutomatisch = o.Beurteilung.Objektklasse;
+                bw.ZahlVorlaeufig = o.Beurteilung.VorflaufigeObjektzahl;
+                bw.Zusatzpunkte = o.Beurteilung.Zusatzpunkte;
+                bw.ZahlEndgueltig = o.Beurteilung.endgultige;
+                bw.MassgebenderSchaden = worst?.Kode;
+            }
         }
 
         void ShowExport()
