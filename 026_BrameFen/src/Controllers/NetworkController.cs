@@ -395,7 +395,7 @@ namespace BrameFen.Controllers
                 }
                 else if ( distance > (splitLength2d - splitShaft1.Diameter / 2))
                 {
-                    conn.Distance2d = splitShaft1.PipeInHeight;
+                    conn.Distance2d = splitShaft1.PipeInHeight - splitShaft1.CenterSMP.Z;
                     network.ReplaceConnectionPosition(kv.Item1.Id, conn);
                     network.SwitchConnectionPipeMainElement(kv.Item1.Id, splitShaft1.Id);
                 }
