@@ -88,6 +88,40 @@ namespace Axis.Tests
             Drawing.AssertSmooth(axis);
         }
 
+        /// <summary> (0,0) → (120,0) → (120,90) → (240,90) with an arc R 30 in the first corner. </summary>
+        static Drawing CornerArc(string name)
+        {
+            var d = new Drawing(name).Run("ATAXIS", "newAxisBtn", "0,0", "120,0", "120,90", "240,90", "");
+            return d.Run("ATAXIS", "arcBtn", d.Pick(60, 0), d.Pick(120, 45), "rTB=30", "Change", "OK");
+        }
+
+        [Fact]
+        public void ClothoidAfterTheArcIsMadeAnewForTheMovedArc()
+        {
+            // a clothoid from the arc onto the line through (122,40), then one from the first line onto the arc made R 29
+            var d = CornerArc("remade");
+            d.Run("ATAXIS", "clothBtn", d.Pick(111.2132, 8.7868), d.Pick(120, 60), "Point", "122,40", "OK",
+                "ATAXIS", "clothBtn", d.Pick(30, 0), d.Pick(105, 4.019), "rTB=29", "Change", "OK");
+            var axis = d.Axis();
+            Assert.Equal("Line,Clothoide,Circle,Clothoide,Line,Line", Drawing.Types(axis));
+            Assert.Equal(new[] { "0.000", "76.851", "103.332", "112.263", "161.345", "196.131", "316.131" }, d.Texts("123_AX_Stationierung_Text_2"));
+            Assert.Contains("A = 37.728", d.Texts("123_AX_Radien_Text_2"));
+            // one chain: the clothoid after the arc starts where the arc now ends (its polyline: chords)
+            Assert.Equal(axis.Length, d.AxisPolylines()[0].Length, 1e-2);
+        }
+
+        [Fact]
+        public void NoClothoidOfLengthZeroOntoTheLineTurnedToTheArc()
+        {
+            // R 28 from the first line: the line after the arc turns to touch it, no shift is left for a clothoid from the arc
+            var d = CornerArc("residue");
+            d.Run("ATAXIS", "clothBtn", d.Pick(30, 0), d.Pick(111.2132, 8.7868), "rTB=28", "Change", "OK",
+                "ATAXIS", "clothBtn", d.Pick(113, 20), d.Pick(120, 60), "OK");
+            Assert.Contains("Keine Klothoide: der Bogen muss von der Geraden abgerückt sein.", d.Output);
+            Assert.Equal("Line,Clothoide,Circle,Line,Line", Drawing.Types(d.Axis()));
+            Assert.Equal(new[] { "0.000", "71.792", "108.738", "133.321", "194.280", "314.280" }, d.Texts("123_AX_Stationierung_Text_2"));
+        }
+
         /// <summary> The polylines of BTMAKE made axes (S-curve, egg, corner), in drawing order. </summary>
         static Drawing Made(string name)
         {

@@ -32,12 +32,13 @@ namespace AxisCad
 
         /// <summary>
         /// Solves the length for the shift (by halving, Tau up to 90°) and returns A. A circle that
-        /// touches or cuts the line (shift ≤ 0) gives no clothoid: L = A = 0.
+        /// touches or cuts the line (shift ≤ 0, or a rounding residue up to 1e-9) gives no
+        /// clothoid: L = A = 0.
         /// </summary>
         public double ClothoidParametar()
         {
             L = 0;
-            if (shift > 0)
+            if (shift > 1e-9)
             {
                 double low = 0, high = Math.PI * R;
                 for (int i = 0; i < 100 && high - low > 1e-10; i++)
