@@ -519,7 +519,11 @@ namespace WELBEBEX
                     --iSelIndex;
                 }
             }
+            // The list is multi-select: SelectedIndex alone would add the row to the selection.
+            lstAreas.ClearSelected();
             lstAreas.SelectedIndex = iSelIndex;
+            m_bMultiSelect = false;
+            m_iLastSingleSelectedArea = iSelIndex;
             MakeSelectedAxisActive();
             m_bIsUpdating = false;
         }

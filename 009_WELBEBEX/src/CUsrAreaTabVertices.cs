@@ -353,6 +353,8 @@ namespace WELBEBEX
       {
       // Startpunkt setzen zeigt nur an, wenn der Zug geschlossen ist
       btnPickStartIndex.Enabled = chkPolylineClosed.Checked;
+      // Cleared for a multi-selection by DisplayData: that is no area's state.
+      if(m_pParentForm.MultiSelect) return;
 
       // Neusortierung der Punkte, wenn der Zug geschlossen ist?
       bool Update     = false;
@@ -394,7 +396,7 @@ namespace WELBEBEX
     private void txtStartIndex_TextChanged(object sender, System.EventArgs e)
       {
       //Flag, um Rekursion der Funktion zu unterbinden
-      if(m_pParentForm.IsUpdating) return;
+      if(m_pParentForm.IsUpdating || m_pParentForm.MultiSelect) return;
       // The flag stops DisplayData, this handler and cmbCoordinatesDecimals_SelectedIndexChanged
       // from writing back while the list is rebuilt.
       m_pParentForm.IsUpdating = true;

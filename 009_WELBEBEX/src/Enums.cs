@@ -1,6 +1,6 @@
 namespace WELBEBEX
 {
-	/// <summary>Where axis height labels go; the first seven are the source list's order (0-6).</summary>
+	/// <summary>Where axis height labels go; the first seven are the source list's order (0-6); kLL and kR are its two interval sources.</summary>
 	public enum KotePositions
 	{
 		GeometricPoints,
@@ -10,8 +10,8 @@ namespace WELBEBEX
 		Profiles,
 		LS,
 		Manual,
-		kLL,
-		kR,
+		kLL = PolylineInterval,
+		kR = AxisInterval,
 	}
 
 	/// <summary>How a road width runs from one vertex to the next.</summary>

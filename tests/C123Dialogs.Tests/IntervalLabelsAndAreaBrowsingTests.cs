@@ -1,0 +1,85 @@
+using System.Linq;
+using System.Windows.Forms;
+using C123Yard;
+using C123Yard.Examples;
+using WELBEBEX;
+using Xunit;
+
+namespace C123Dialogs.Tests
+{
+    /// <summary>009: the interval sources of the height labels; browsing and multi-selecting areas in the area options.</summary>
+    public class IntervalLabelsAndAreaBrowsingTests
+    {
+        [Fact]
+        public void HeightLabelsAtTheStationAndLineIntervals()
+        {
+            YardDrawing d = WelbebexModule.CreateDrawing();
+            // the line picked along axis 1 from station 10 to 90
+            Ui.Show(new Dlg123AXKOTE(new ComManager(), new[] { 10.0, 0, 0, 90, 0, 0 }), Ui.Do(f =>
+            {
+                var cmbBlocks = Ui.Get<ComboBox>(f, "cmbBlocks");
+                cmbBlocks.SelectedIndex = cmbBlocks.FindStringExact("KOTE");
+                var functions = Ui.Get<ListBox>(f, "lstAttributeFunctions");
+                for (int i = 0; i < functions.Items.Count; i++)
+                {
+                    functions.SelectedIndex = i;
+                    var cmb = Ui.Get<ComboBox>(f, "cmbAttributes");
+                    cmb.SelectedIndex = functions.Items[i].ToString() == "Station" ? cmb.FindStringExact("STATION") : 0;
+                    Ui.Get<ComboBox>(f, "cmbPrecision").SelectedIndex = 2;
+                }
+                var sources = Ui.Get<CheckedListBox>(f, "clbSource");
+                var intervals = new[] { new[] { "An Stationsintervall", "25" }, new[] { "An Intervall auf der Linie/Polylinie", "20" } };
+                foreach (string[] source in intervals)
+                {
+                    sources.SelectedIndex = sources.FindStringExact(source[0]);
+                    sources.SetItemChecked(sources.SelectedIndex, true);
+                    Assert.True(Ui.Get<TextBox>(f, "txtInterval").Enabled);
+                    Ui.Text(f, "txtInterval", source[1]);
+                }
+                Ui.Get<ComboBox>(f, "cmbOffsetType").SelectedIndex = 0;
+                Ui.Text(f, "txtStartStation", "10");
+                Ui.Text(f, "txtEndStation", "90");
+                Ui.Click(f, "btnOk");
+            }));
+            Ui.ThrowErrors();
+
+            Assert.Equal(new[] { "20.00", "25.00", "40.00", "50.00", "60.00", "75.00", "80.00" },
+                d.BlockRefs.Where(r => r.Block == "KOTE").Select(r => r.Attributes["STATION"]));
+        }
+
+        [Fact]
+        public void ArrowMovesTheSelectionToTheNextArea()
+        {
+            YardDrawing d = WelbebexModule.CreateDrawing();
+            d.AreaProofs[0].AreaValuePrefix = "F=";
+            string shown = null;
+            Ui.Show(WelbebexModule.Dialog("flaecheopt", new ComManager()), Ui.Do(f =>
+            {
+                Ui.Click(f, "btnNextArea");
+                shown = Ui.Get<ListBox>(f, "lstAreas").SelectedIndices.Count + " " + Ui.Get<TextBox>(f, "txtDescription").Text;
+                Ui.Click(f, "btnOk");
+            }));
+            Ui.ThrowErrors();
+
+            Assert.Equal("1 Fläche 2", shown);
+            Assert.Equal("Fläche 1 F= Fläche 2", string.Join(" ", d.AreaProofs.Select(a => a.Description + (a.AreaValuePrefix.Length > 0 ? " " + a.AreaValuePrefix : ""))));
+        }
+
+        [Fact]
+        public void PointsTabOfTwoAreasChangesNeither()
+        {
+            YardDrawing d = WelbebexModule.CreateDrawing();
+            d.AreaProofs[0].StartIndex = 5;
+            Ui.Show(WelbebexModule.Dialog("flaecheopt", new ComManager()), Ui.Do(f =>
+            {
+                Ui.Get<TabControl>(f, "tabMain").SelectedTab = Ui.Get<TabPage>(f, "tabVertices");
+                Ui.Get<ListBox>(f, "lstAreas").SetSelected(1, true);
+                Ui.Click(f, "btnOk");
+            }));
+            Ui.ThrowErrors();
+
+            Assert.True(d.AreaProofs.All(a => a.Closed));
+            Assert.Equal(new[] { 5, 1 }, d.AreaProofs.Select(a => a.StartIndex));
+        }
+    }
+}
