@@ -1,8 +1,9 @@
 // Answers modal dialogs as a user would, for the examples (from standard input) and the tests
-// (from a queue): a file dialog takes a file name (empty line or "*cancel*": Cancel); another
-// form the text of the button to press (empty line: its accept button, "*cancel*": its cancel
-// button; a form still open after a press takes the next answer too); a queued action gets
-// the form itself.
+// (from a queue): a file dialog takes a file name (empty line or "*cancel*": Cancel), each time
+// it is shown; another form the text of the button to press, or its name (for a button that shows
+// only an image; empty line: its accept button, "*cancel*": its cancel button; a form still open
+// after a press takes the next answer too); a queued action gets the form itself. An answered
+// form leaves its owner when it closes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -47,7 +48,9 @@ namespace C123Yard.Examples
 				if (!form.Modal || !form.Visible || answered.Contains(form))
 					continue;
 				answered.Add(form);
-				form.VisibleChanged += (s, a) => { if (!form.Visible) answered.Remove(form); };
+				form.VisibleChanged += (s, a) => { if (!form.Visible) { answered.Remove(form); fileAnswers.Remove(form); } };
+				form.FormClosed -= LeaveOwner;
+				form.FormClosed += LeaveOwner;
 				object answer = Queue.Count > 0 ? Queue.Dequeue() : Input != null ? Input.ReadLine() : null;
 				var text = form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 				string title = form.Text.Length > 0 ? form.Text : text != null ? (string)text.GetValue(form) : "";
@@ -58,6 +61,15 @@ namespace C123Yard.Examples
 				else
 					Answer(form, (string)answer);
 			}
+		}
+
+		/// <summary>
+		/// An answered form (e.g. a message box over the dialog) leaves its owner when it closes:
+		/// Mono's finalizer of an owned form lays out its owner, which may be disposed by then, and fails there.
+		/// </summary>
+		static void LeaveOwner(object sender, FormClosedEventArgs e)
+		{
+			((Form)sender).Owner = null;
 		}
 
 		static IEnumerable<Control> All(Control parent)
@@ -87,7 +99,8 @@ namespace C123Yard.Examples
 				Press(form, form.AcceptButton, DialogResult.OK);
 			else
 			{
-				Button button = All(form).OfType<Button>().FirstOrDefault(b => b.Visible && b.Text.Replace("&", "").Equals(answer, StringComparison.OrdinalIgnoreCase));
+				Button button = All(form).OfType<Button>().FirstOrDefault(b => b.Visible && b.Text.Replace("&", "").Equals(answer, StringComparison.OrdinalIgnoreCase))
+					?? All(form).OfType<Button>().FirstOrDefault(b => b.Visible && b.Name == answer);
 				if (button != null)
 					button.PerformClick();
 				else
