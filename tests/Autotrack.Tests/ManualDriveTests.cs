@@ -49,20 +49,27 @@ namespace Autotrack.Tests
         }
 
         // The steering stops at the vehicle's limit (40° for the car); a trailer is not steered.
+        // "Markieren" copies the tractor's pivot lines, not the trailer's hidden ones (which would
+        // run to the drawing's origin).
         [Fact]
         public void Steering_IsLimitedAndTrailersAreNotSteered()
         {
             TrackTestCommands.VehicleName = "Sattelzug (2020)";
-            TrackTestCommands.ManualMilliseconds = 0;
+            TrackTestCommands.ManualMilliseconds = 300;
+            HostResult result;
             try
             {
-                Host.Run("ATMANUAL\n", null, typeof(myPlugin).Assembly, typeof(TrackTestCommands).Assembly);
+                result = Host.Run("ATMANUAL\n", null, typeof(myPlugin).Assembly, typeof(TrackTestCommands).Assembly);
             }
             finally
             {
                 TrackTestCommands.ManualMilliseconds = 1000;
             }
             var vehicle = TrackTestCommands.Vehicle;
+            var pivot = vehicle.FrontVehicle.Position.PivotPoint.Value;
+            var copies = Drawing.ModelSpace(result).OfType<Line>().Where(l => !l.Layer.StartsWith("123_Track")).ToList();
+            Assert.Equal(5, copies.Count);
+            Assert.All(copies, l => Assert.True(l.EndPoint.DistanceTo(new Autodesk.AutoCAD.Geometry.Point3d(pivot.X, pivot.Y, 0)) < 1e-6));
             vehicle.Steer(-60);
             Assert.Equal(-40, vehicle.SteerDeg);
             vehicle[1].Steer(10);

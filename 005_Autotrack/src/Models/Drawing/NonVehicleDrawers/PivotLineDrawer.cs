@@ -81,11 +81,13 @@ namespace Autotrack.Models.Drawing.NonVehicleDrawers
 
         /// <summary>
         /// Copies the current line into a new entity that is not tracked by this drawer. It
-        /// requires that Draw has already created the line.
+        /// requires that Draw has already created the line. A hidden line (the vehicle is not
+        /// turning) is not copied.
         /// </summary>
         public IEnumerable<Entity> CloneEntities(TransactionWrapper tw)
         {
             var originalLine = tw.GetObjectRead<Line>(this.lineId);
+            if (!originalLine.Visible) return new Line[0];
             var clonedLine = tw.CreateEntity<Line>();
             clonedLine.StartPoint = originalLine.StartPoint;
             clonedLine.EndPoint = originalLine.EndPoint;
