@@ -95,6 +95,21 @@ namespace Autotrack.Tests
                 Assert.True(vehicle[i].Position.FrontPoint.GetDistanceTo(vehicle[i - 1].Position.RearAttachPosition) < 1e-9);
         }
 
+        // A trace point picked on the body of the drawbar trailer (the third part: the drawbar
+        // with its axle is the second) belongs to the trailer and traces the body's point.
+        [Fact]
+        public void Path_TracePointOnDrawbarTrailerBody()
+        {
+            string file = Drawing.Straight(out string handle);
+            var result = Drive(file, handle, "Lastzug (2020)", 0, "1,-14");
+            var point = TrackTestCommands.Model.TracePoints.Single();
+            Assert.Equal(2, point.VehicleIndex);
+            Assert.IsType<Autotrack.Models.VehicleBuilders.Builders.TrailerBuilders.TrailerBuilder>(point.Builder);
+            var trace = Drawing.ModelSpace(result).Where(e => e.Layer == "123_Track_Leitpunkt").OfType<Polyline>().Single();
+            Assert.Equal(1, trace.GetPoint2dAt(0).X, 6);
+            Assert.Equal(-13.9, trace.GetPoint2dAt(0).Y, 6);
+        }
+
         // The offset moves the tracked point to the right of the front axle: with 1.5 the
         // truck-and-trailer ends 1.5 left of the path's end; both parts of the drawbar trailer
         // (drawbar with its axle, body) follow in line.

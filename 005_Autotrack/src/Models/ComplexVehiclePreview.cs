@@ -202,8 +202,11 @@ namespace Autotrack.Models
             if (foundVehicle is null)
                 return null;
 
-            // Index 0 maps to the truck builder; any other index maps to trailer index minus one.
-            BuilderBase foundBuilder = vehicleIndex == 0 ? (BuilderBase)builder.TruckBuilder : builder.TrailerBuilders[vehicleIndex - 1];
+            // Index 0 maps to the truck builder; any other index to the trailer builder that made
+            // that part (a drawbar trailer makes two: its drawbar and its body).
+            BuilderBase foundBuilder = builder.TruckBuilder;
+            for (int i = 0, part = 1; i < builder.TrailerBuilders.Count && part <= vehicleIndex; part += builder.TrailerBuilders[i++].NumberOfBuilders)
+                foundBuilder = builder.TrailerBuilders[i];
             return new SingleTracePoint(doc)
             {
                 Builder = foundBuilder,
