@@ -249,26 +249,26 @@ namespace Format066Holder
             {
                 // The fields are "66", five spaces, then the level number (width 2), the distance
                 // (width 9) and the line index (width 2). Each point follows as X (width 8) and Y
-                // (width 7). Values are multiplied by 1000 and truncated to int, reversing the
+                // (width 7). Values are multiplied by 1000 and rounded to int, reversing the
                 // load scaling.
                 destination.Append("66     " +
                     String.Format("{0,2}", level.LevelNumber) +
-                    String.Format("{0,9}", (int)(distance * 1000)) +
+                    String.Format("{0,9}", (int)Math.Round(distance * 1000)) +
                     String.Format("{0,2}", j + 1) +
-                    String.Format("{0,8}", (int)(level.Points[j * 4].X * 1000)) +
-                    String.Format("{0,7}", (int)(level.Points[j * 4].Y * 1000)));
+                    String.Format("{0,8}", (int)Math.Round(level.Points[j * 4].X * 1000)) +
+                    String.Format("{0,7}", (int)Math.Round(level.Points[j * 4].Y * 1000)));
                 if (j * 4 + 1 < level.NumberOfPoints)
                 {
-                    destination.Append(String.Format("{0,8}", (int)(level.Points[j * 4 + 1].X * 1000)) +
-                                       String.Format("{0,7}", (int)(level.Points[j * 4 + 1].Y * 1000)));
+                    destination.Append(String.Format("{0,8}", (int)Math.Round(level.Points[j * 4 + 1].X * 1000)) +
+                                       String.Format("{0,7}", (int)Math.Round(level.Points[j * 4 + 1].Y * 1000)));
                     if (j * 4 + 2 < level.NumberOfPoints)
                     {
-                        destination.Append(String.Format("{0,8}", (int)(level.Points[j * 4 + 2].X * 1000)) +
-                                           String.Format("{0,7}", (int)(level.Points[j * 4 + 2].Y * 1000)));
+                        destination.Append(String.Format("{0,8}", (int)Math.Round(level.Points[j * 4 + 2].X * 1000)) +
+                                           String.Format("{0,7}", (int)Math.Round(level.Points[j * 4 + 2].Y * 1000)));
                         if (j * 4 + 3 < level.NumberOfPoints)
                         {
-                            destination.Append(String.Format("{0,8}", (int)(level.Points[j * 4 + 3].X * 1000)) +
-                                               String.Format("{0,7}", (int)(level.Points[j * 4 + 3].Y * 1000)));
+                            destination.Append(String.Format("{0,8}", (int)Math.Round(level.Points[j * 4 + 3].X * 1000)) +
+                                               String.Format("{0,7}", (int)Math.Round(level.Points[j * 4 + 3].Y * 1000)));
                         }
                     }
                 }

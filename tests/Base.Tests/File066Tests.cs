@@ -13,8 +13,8 @@ namespace Base.Tests
         {
             "66      1    10500 1       0 100500    1250 101000    2500 101500    3750 102000",
             "66      1    10500 2    5000 102500",
-            "66      2    10500 1   -1000  99000    6000  99250",
-            "66      1        0 1       0  98000    2000  98500",
+            "66      2    10500 1   -1001  99000    6000  99250",
+            "66      1     2010 1       0  98000    2000  98500",
         };
 
         static string TempFile(params string[] lines)
@@ -31,11 +31,11 @@ namespace Base.Tests
 
             var axis = File066.LoadFile(file).GetAllAxes().Single();
             var stations = axis.GetStations();
-            Assert.Equal(new[] { 0, 10.5 }, stations.Select(s => s.Distance));
+            Assert.Equal(new[] { 2.01, 10.5 }, stations.Select(s => s.Distance));
             var level1 = stations[1].GetLevel(1);
             Assert.Equal(5, level1.NumberOfPoints);
             Assert.Equal(new Point2D(5, 102.5), level1.Points[4]);
-            Assert.Equal(new Point2D(-1, 99), stations[1].GetLevel(2).Points[0]);
+            Assert.Equal(new Point2D(-1.001, 99), stations[1].GetLevel(2).Points[0]);
 
             File066.axis = axis;
             File066.SaveFile(file, new List<int> { 1, 2 }, Export066Order.BY_STATIONS);
