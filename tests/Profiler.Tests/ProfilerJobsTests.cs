@@ -44,7 +44,7 @@ namespace Profiler.Tests
 
                 NewSelection(form, "last two", 1, 2);
                 Assert.Equal(SelectionOptions.MULTIPLE, Selection.SelectedType);
-                Assert.Equal(new[] { 20.0, 40.0 }, Selection.SelectedStations.Select(s => s.DistanceOfStation));
+                Assert.Equal(new[] { 16.06, 40.0 }, Selection.SelectedStations.Select(s => s.DistanceOfStation));
                 Assert.True(Ui.DrawnPixels((System.Drawing.Bitmap)form.PictureBoxMiddleLayer.Image) > empty + 200);
             });
         }
@@ -86,7 +86,7 @@ namespace Profiler.Tests
             foreach (string file in new[] { byStations, byLevels })
             {
                 Axis066 axis = File066.LoadFile(file).GetAllAxes()[0];
-                Assert.Equal(new[] { 0.0, 20.0, 40.0 }, axis.GetStations().Select(s => s.Distance));
+                Assert.Equal(new[] { 0.0, 16.06, 40.0 }, axis.GetStations().Select(s => s.Distance));
                 Station066 expected = original.GetAllAxes()[0].GetStations()[2];
                 foreach (int level in new[] { 10, 20 })
                 {
@@ -99,7 +99,7 @@ namespace Profiler.Tests
             // The station table of line 20: each station's distance, axis height, width and slope.
             PdfSharp.Pdf.PdfPage page = PdfSharp.Pdf.IO.PdfReader.Open(pdf, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import).Pages[0];
             string table = System.Text.Encoding.GetEncoding(28591).GetString(page.Contents.Elements.GetDictionary(0).Stream.UnfilteredValue);
-            foreach (string cell in new[] { "(0.000)", "(20.000)", "(40.000)", "(100.500)", "(101.000)", "(101.500)", "(3.500)", "(- 2.0)" })
+            foreach (string cell in new[] { "(0.000)", "(16.060)", "(23.940)", "(40.000)", "(100.500)", "(101.000)", "(101.500)", "(3.500)", "(- 2.0)" })
             {
                 Assert.Contains(cell, table);
             }

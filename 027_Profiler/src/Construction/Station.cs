@@ -469,12 +469,12 @@ namespace Profiler.Construction
         }
 
         /// <summary>
-        /// Station ids are distances in thousandths; for example 12.3456 becomes 12345, truncated
-        /// toward zero, and 12345 maps back to 12.345.
+        /// Station ids are distances in thousandths; for example 12.3456 becomes 12346, rounded
+        /// to the nearest, and 12346 maps back to 12.346.
         /// </summary>
         public static int CreateIdFromDistance(double distance)
         {
-            return (int)(distance * 1000);
+            return (int)Math.Round(distance * 1000);
         }
         public static double CreateDistanceFromId(int id)
         {
