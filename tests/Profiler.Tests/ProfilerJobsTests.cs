@@ -243,6 +243,8 @@ namespace Profiler.Tests
                 Assert.NotNull(station.GetPointForEdit("M1", DisplaySide.MIDDLE));
                 Assert.True(station.DoesLevellineExists(21));
                 Assert.True(Condition.Conditions.Instance.DoesConditionExist("C1", DisplaySide.LEFT));
+                // GroundLevel > P1 is false: the ground below P1 (99.851) lies under P1 (100.238).
+                Assert.False(Condition.Conditions.Instance.ConditionValue("C1", DisplaySide.LEFT, station));
                 Assert.NotNull(station.GetPointForEdit("I1", DisplaySide.LEFT));
 
                 Ui.Tab(form, "tabPageConstruction");

@@ -79,12 +79,15 @@ namespace Profiler.Condition
             string hl = "HumusLine";
             string cr = "CrownOfTheRoad";
             // The swap writes back to the fields, so FirstPoint and SecondPoint stay swapped after
-            // the first evaluation. This keeps a reference line always in the second slot.
+            // the first evaluation, with the operation turned round (GroundLevel > P1 becomes
+            // P1 < GroundLevel). This keeps a reference line always in the second slot.
             if (firstPointName == gl || firstPointName == hl || firstPointName == cr) //if first point is ground line swap values
             {
                 string temp = this.firstPointName;
                 this.firstPointName = this.secondPointName;
                 this.secondPointName = temp;
+                operation = operation == Operations.GREATER ? Operations.LESS : operation == Operations.LESS ? Operations.GREATER :
+                    operation == Operations.GREATER_EQUAL ? Operations.LESS_EQUAL : operation == Operations.LESS_EQUAL ? Operations.GREATER_EQUAL : operation;
             }
             // Only the second name may be a reference line. If both names are reference lines, the
             // first point lookup uses a line name as a point name.
