@@ -245,7 +245,11 @@ namespace Profiler.Tests
                 Assert.True(Condition.Conditions.Instance.DoesConditionExist("C1", DisplaySide.LEFT));
                 // GroundLevel > P1 is false: the ground below P1 (99.851) lies under P1 (100.238).
                 Assert.False(Condition.Conditions.Instance.ConditionValue("C1", DisplaySide.LEFT, station));
-                Assert.NotNull(station.GetPointForEdit("I1", DisplaySide.LEFT));
+                // L1 falls 5° from A (100.5) and meets no ground segment: I1 lies on the ground's
+                // level extension beyond its last point (12, 99.2), at x = 1.3 / tan 5°.
+                Format066Holder.Point2D i1 = station.GetPointForEdit("I1", DisplaySide.LEFT).Position;
+                Assert.Equal(1.3 / System.Math.Tan(System.Math.PI / 36), i1.X, 3);
+                Assert.Equal(99.2, i1.Y, 3);
 
                 Ui.Tab(form, "tabPageConstruction");
                 Ui.AnswerFile(cns);

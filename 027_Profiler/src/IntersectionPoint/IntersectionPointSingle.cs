@@ -456,7 +456,7 @@ namespace Profiler.IntersectionPoint
                 denominator = denominator.IsZero() == false ? denominator : 0.0001;
 
                 k2 = 0; // horizontalna linija uvek
-                h2 = -k2 * xi1 + yi1;
+                h2 = -k2 * xi2 + yi2;
 
                 denominator = k1 - k2;
                 denominator = denominator.IsZero() == false ? denominator : 0.0001;
