@@ -44,7 +44,7 @@ namespace Profiler.Tests
 
                 NewSelection(form, "last two", 1, 2);
                 Assert.Equal(SelectionOptions.MULTIPLE, Selection.SelectedType);
-                Assert.Equal(new[] { 20.0, 40.0 }, Selection.SelectedStations.Select(s => s.DistanceOfStation));
+                Assert.Equal(new[] { 16.06, 40.0 }, Selection.SelectedStations.Select(s => s.DistanceOfStation));
                 Assert.True(Ui.DrawnPixels((System.Drawing.Bitmap)form.PictureBoxMiddleLayer.Image) > empty + 200);
             });
         }
@@ -86,7 +86,7 @@ namespace Profiler.Tests
             foreach (string file in new[] { byStations, byLevels })
             {
                 Axis066 axis = File066.LoadFile(file).GetAllAxes()[0];
-                Assert.Equal(new[] { 0.0, 20.0, 40.0 }, axis.GetStations().Select(s => s.Distance));
+                Assert.Equal(new[] { 0.0, 16.06, 40.0 }, axis.GetStations().Select(s => s.Distance));
                 Station066 expected = original.GetAllAxes()[0].GetStations()[2];
                 foreach (int level in new[] { 10, 20 })
                 {
@@ -99,7 +99,7 @@ namespace Profiler.Tests
             // The station table of line 20: each station's distance, axis height, width and slope.
             PdfSharp.Pdf.PdfPage page = PdfSharp.Pdf.IO.PdfReader.Open(pdf, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import).Pages[0];
             string table = System.Text.Encoding.GetEncoding(28591).GetString(page.Contents.Elements.GetDictionary(0).Stream.UnfilteredValue);
-            foreach (string cell in new[] { "(0.000)", "(20.000)", "(40.000)", "(100.500)", "(101.000)", "(101.500)", "(3.500)", "(- 2.0)" })
+            foreach (string cell in new[] { "(0.000)", "(16.060)", "(23.940)", "(40.000)", "(100.500)", "(101.000)", "(101.500)", "(3.500)", "(- 2.0)" })
             {
                 Assert.Contains(cell, table);
             }
@@ -243,7 +243,13 @@ namespace Profiler.Tests
                 Assert.NotNull(station.GetPointForEdit("M1", DisplaySide.MIDDLE));
                 Assert.True(station.DoesLevellineExists(21));
                 Assert.True(Condition.Conditions.Instance.DoesConditionExist("C1", DisplaySide.LEFT));
-                Assert.NotNull(station.GetPointForEdit("I1", DisplaySide.LEFT));
+                // GroundLevel > P1 is false: the ground below P1 (99.851) lies under P1 (100.238).
+                Assert.False(Condition.Conditions.Instance.ConditionValue("C1", DisplaySide.LEFT, station));
+                // L1 falls 5° from A (100.5) and meets no ground segment: I1 lies on the ground's
+                // level extension beyond its last point (12, 99.2), at x = 1.3 / tan 5°.
+                Format066Holder.Point2D i1 = station.GetPointForEdit("I1", DisplaySide.LEFT).Position;
+                Assert.Equal(1.3 / System.Math.Tan(System.Math.PI / 36), i1.X, 3);
+                Assert.Equal(99.2, i1.Y, 3);
 
                 Ui.Tab(form, "tabPageConstruction");
                 Ui.AnswerFile(cns);
