@@ -147,8 +147,9 @@ namespace CadPlugin.Commands
                             Point3d? nullable = polyline.GetClosestPointTo(point.Value, false);
                             double parameterAtPoint = polyline.GetParameterAtPoint(nullable.Value);
                             // This rounds the parameter, so it picks the nearer end of the
-                            // segment. Example: 2.4 removes vertex 2 and 2.6 removes vertex 3.
-                            polyline.RemoveVertexAt((int)Math.Round(parameterAtPoint));
+                            // segment. Example: 2.4 removes vertex 2 and 2.6 removes vertex 3
+                            // (on a closed polyline's last segment the end is vertex 0).
+                            polyline.RemoveVertexAt((int)Math.Round(parameterAtPoint) % polyline.NumberOfVertices);
                         }
                         else if (polyline2d != null)
                         {
@@ -160,10 +161,9 @@ namespace CadPlugin.Commands
                                 int num3 = 0;
                                 foreach (ObjectId id in polyline2d)
                                 {
-                                    // Unlike the lightweight branch, this truncates, so the start
-                                    // vertex of the picked segment is erased. Example: 2.6 erases
-                                    // vertex 2.
-                                    if (((int)num2) == num3)
+                                    // As in the lightweight branch, the nearer end of the picked
+                                    // segment is erased. Example: 2.6 erases vertex 3.
+                                    if (((int)Math.Round(num2)) % ((int)polyline2d.EndParam + (polyline2d.Closed ? 0 : 1)) == num3)
                                     {
                                         Vertex2d d = transaction.GetObject(id, OpenMode.ForWrite) as Vertex2d;
                                         d.Erase();
@@ -184,7 +184,7 @@ namespace CadPlugin.Commands
                             int num5 = 0;
                             foreach (ObjectId id2 in polyline3d)
                             {
-                                if (((int)num4) == num5)
+                                if (((int)Math.Round(num4)) % ((int)polyline3d.EndParam + (polyline3d.Closed ? 0 : 1)) == num5)
                                 {
                                     PolylineVertex3d d2 = transaction.GetObject(id2, OpenMode.ForWrite) as PolylineVertex3d;
                                     d2.Erase();
