@@ -71,6 +71,40 @@ namespace DTM.Tests
             Assert.Contains(fill.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture), text);
         }
 
+        // "Massen" on a hill: a 10 m grid at 101 m with 104 m at 10,10 against a flat 102 m. The
+        // cut line around the hill closes (its segments meet within the host's tolerance): cut
+        // 8·300/27 m³ on 133.333 m², fill 1600 - 300 + that on 1466.667 m².
+        [Fact]
+        public void Mass_OfAHillCutByTheFlatHorizon()
+        {
+            var entities = new System.Collections.Generic.List<Entity>();
+            for (int x = 0; x <= 40; x += 10)
+                for (int y = 0; y <= 40; y += 10)
+                    entities.Add(new DBPoint(new Point3d(x, y, x == 10 && y == 10 ? 104 : 101)));
+            foreach (var corner in new[] { new Point3d(0, 0, 102), new Point3d(40, 0, 102), new Point3d(40, 40, 102), new Point3d(0, 40, 102) })
+                entities.Add(new DBPoint(corner));
+            var handles = new System.Collections.Generic.List<string>();
+            string file = Drawing.Save(entities, handles);
+            using (new DialogHands(d =>
+            {
+                DialogHands.Type(d, "dtmNameTB", "Gelaende");
+                DialogHands.Click(d, "renameBtn");
+                DialogHands.Click(d, "selectPointsBtn");
+                DialogHands.Click(d, "triangulateBtn");
+                DialogHands.Type(d, "dtmNameTB", "Planum");
+                DialogHands.Click(d, "createDtmBtn");
+                DialogHands.Click(d, "selectPointsBtn");
+                DialogHands.Click(d, "triangulateBtn");
+            }))
+            {
+                var r = Host.Run(string.Join("\n", "DTM", string.Join(" ", handles.Take(25)), string.Join(" ", handles.Skip(25)), "Beenden", "DTM", "Massen", "OK", "60,0", ""),
+                    file, typeof(MyCommands).Assembly);
+                var texts = Drawing.ModelSpace(r).OfType<DBText>().Select(t => t.TextString).ToList();
+                Assert.Equal(800 / 9.0, Number(texts, "Abtragsvolumen: "), 3);
+                Assert.Equal(1300 + 800 / 9.0, Number(texts, "Auftragsvolumen: "), 3);
+            }
+        }
+
         // "Massen" with "Single DGM": the readable report of the active horizon alone (areas of
         // the flat 40 x 40 horizon), panel at the picked point, report file beside the drawing.
         [Fact]

@@ -32,7 +32,7 @@ namespace Autodesk.AutoCAD.Geometry
         public static Point2d operator +(Point2d p, Vector2d v) => p.Add(v);
         public static Point2d operator -(Point2d p, Vector2d v) => p.Subtract(v);
         public static Vector2d operator -(Point2d a, Point2d b) => b.GetVectorTo(a);
-        public static bool operator ==(Point2d a, Point2d b) => a.X == b.X && a.Y == b.Y;
+        public static bool operator ==(Point2d a, Point2d b) => a.IsEqualTo(b);
         public static bool operator !=(Point2d a, Point2d b) => !(a == b);
 
         public bool Equals(Point2d other) => this == other;

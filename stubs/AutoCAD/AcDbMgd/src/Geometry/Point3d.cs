@@ -43,7 +43,7 @@ namespace Autodesk.AutoCAD.Geometry
         public static Point3d operator *(double f, Point3d p) => p.MultiplyBy(f);
         public static Point3d operator *(Point3d p, double f) => p.MultiplyBy(f);
         public static Point3d operator /(Point3d p, double f) => p.DivideBy(f);
-        public static bool operator ==(Point3d a, Point3d b) => a.X == b.X && a.Y == b.Y && a.Z == b.Z;
+        public static bool operator ==(Point3d a, Point3d b) => a.IsEqualTo(b);
         public static bool operator !=(Point3d a, Point3d b) => !(a == b);
 
         public bool Equals(Point3d other) => this == other;
