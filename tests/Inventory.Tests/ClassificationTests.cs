@@ -161,5 +161,28 @@ namespace Inventory.Tests
                 ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.ClassificationManager.MaterialKodeRequired -= ask;
             }
         }
+
+        /// <summary>
+        /// A shaft's class table depends on the shaft area: a wide crack (DAB B A) is leak-tightness
+        /// class 2 in area F and 3 in area I, where its stability is not classified.
+        /// </summary>
+        [Fact]
+        public void Job5_ShaftDamageIsClassifiedForItsArea()
+        {
+            Identifikation id = Network();
+            var zus = id.Datenkollektive.Zustandsdatenkollektiv[0];
+            var knoten = (IKnoten)zus.InspizierteAbwassertechnischeAnlagens[1].OptischeInspektion.Auswahlelement;
+            knoten.KZustands[0].Charakterisierung1 = "B";
+            knoten.KZustands[0].Charakterisierung2 = "A";
+            knoten.KZustands.Add(new KZustand(knoten) { VertikaleLage = 2.5, InspektionsKode = "DAB", Charakterisierung1 = "B", Charakterisierung2 = "A", Schachtbereich = "I" });
+
+            var manager = new ZustandsDataLoad.Model.ZustandsDataManager(new ZustandsDataLoad.Model.IsybauStatusWrapper(id, zus.InspizierteAbwassertechnischeAnlagens));
+            manager.ProcessData();
+            ZustandsDataLoad.Model.Calculator.CalculateData(manager.Schachts);
+
+            var classes = manager.Schachts.Single().ProcessingDamages.Select(d => d.DamageObject.Klassifizierung).ToList();
+            Assert.Equal(new[] { 2, 3 }, classes.Select(k => k.Dichteit));
+            Assert.Equal(new[] { 1, 0 }, classes.Select(k => k.Standsicherheit));
+        }
     }
 }

@@ -17,8 +17,9 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
     /// <summary>
     /// Class table of one damage code. A table registers its classifiers per feature for lists of
     /// characterisations (Ch1, Ch2 and, for shafts, the shaft areas); GetHandler picks the first
-    /// one whose lists hold the given values. A value list shorter than the registration matches
-    /// on the lists it has; without a registration the class is 0 (feature not classified).
+    /// one whose lists hold the given values, for a shaft damage with its area (Area) after them.
+    /// A value list shorter than the registration matches on the lists it has; without a
+    /// registration the class is 0 (feature not classified).
     /// </summary>
     public abstract class BaseClassTable
     {
@@ -28,6 +29,9 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
         public abstract string GetDescription();
         public abstract Image GetImage();
         public abstract int CalculateClass(Damage d, FeatureTested f);
+
+        /// <summary> Shaft area (Schachtbereich) of the damage being classified, set by ClassTableDecorator. </summary>
+        internal string Area { get; set; }
 
         protected void addHandler(string[] ch1, string[] ch2, FeatureTested f, IClassifier c)
         {
@@ -41,6 +45,8 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
 
         protected IClassifier GetHandler(FeatureTested f, params string[] values)
         {
+            if (!string.IsNullOrEmpty(Area))
+                values = values.Concat(new[] { Area }).ToArray();
             foreach (var h in handlers)
             {
                 if (h.feature != f) continue;

@@ -26,6 +26,7 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
 
 		public override int CalculateClass(Damage d, FeatureTested f)
 		{
+			ClassTable.Area = (d as DamageShaft)?.Bereich;
 			int cl = ClassTable.CalculateClass(d, f);
 			if (cl < 1)
 			{
