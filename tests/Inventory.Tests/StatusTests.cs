@@ -27,7 +27,7 @@ namespace Inventory.Tests
             string photo = Path.Combine(Ui.Dir, "bab.jpg");
             using (var image = new Bitmap(40, 30))
                 image.Save(photo, ImageFormat.Jpeg);
-            string[] pipes = null, codes = null, classesBefore = null, classesAfter = null, manual = null, shafts = null, shaftCodes = null;
+            string[] pipes = null, types = null, codes = null, classesBefore = null, classesAfter = null, manual = null, shafts = null, shaftCodes = null;
             Image shown = null;
 
             InventoryWindow.Run(form =>
@@ -37,6 +37,7 @@ namespace Inventory.Tests
                 form.Tabs.SelectedTab = form.TabStatus;
                 var view = form.StatusDataView;
                 pipes = Column(view.DGVLeft, "ZusInspObjektbezeichnung");
+                types = Column(view.DGVLeft, "ZusInspAnlagentyp");
                 codes = Column(view.DGVRightPipe, "InspRZusInspektionsKode");
                 classesBefore = Column(view.DGVRightPipe, "RZusKlasDichSKDeAuto");
 
@@ -56,11 +57,16 @@ namespace Inventory.Tests
 
                 form.GlobalFilter.ComboBoxType.SelectedIndex = 5; // Knoten
                 shafts = Column(view.DGVLeft, "ZusInspObjektbezeichnung");
+                types = types.Concat(Column(view.DGVLeft, "ZusInspAnlagentyp")).ToArray();
+                // Code-list columns show the code; their list gives its text.
+                types = types.Select(code => ((View.DataGridViewColumns.DataGridViewComboBoxCustomColumn)view.DGVLeft.Columns["ZusInspAnlagentyp"]).GetDataSource()
+                    .Rows.Cast<System.Data.DataRow>().FirstOrDefault(r => (string)r[0] == code)?[1] as string).ToArray();
                 view.DGVLeft.CurrentCell = view.DGVLeft["ZusInspObjektbezeichnung", 0]; // the user picks S1
                 shaftCodes = Column(view.DGVRightShaft, "InspKZusInspektionsKode");
             });
 
             Assert.Equal(new[] { "H1" }, pipes);
+            Assert.Equal(new[] { "Haltung", "Schacht" }, types);
             Assert.Equal(new[] { "BCD", "BAB", "BCE" }, codes);
             Assert.Equal(new[] { "", "", "" }, classesBefore.Select(c => c ?? ""));
             Assert.Equal(new Size(40, 30), shown.Size);

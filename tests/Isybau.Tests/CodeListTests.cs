@@ -13,7 +13,7 @@ namespace Isybau.Tests
         public void GetValue_GivesTheTextOfACode()
         {
             Assert.Equal("Leitung", G200.Instance.GetValue(((int)G200_Kantentyp.Leitung).ToString()));
-            Assert.Equal("Knoten", U103.Instance.GetValue("2"));
+            Assert.Equal("Leitung", U103.Instance.GetValue("2"));
             IReferenceTable table = G300.Instance;
             Assert.Equal(new[] { "0", "1", "2" }, table.Values.Select(v => v.Key));
         }

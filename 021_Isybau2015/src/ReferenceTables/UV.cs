@@ -1,8 +1,8 @@
 namespace Isybau2015.ReferenceTables.U {
     // Code lists of the condition data; the program asks only U103 by code.
     public class U100 : ReferenceTable<U100> { }
-    /// <summary> Anlagentyp of an inspected object. </summary>
-    public class U103 : ReferenceTable<U103> { public U103() { Add("1", "Kante"); Add("2", "Knoten"); } }
+    /// <summary> Anlagentyp of an inspected object: 1 and 2 pipes, 3 a shaft (as 014 and 019 read and write it). </summary>
+    public class U103 : ReferenceTable<U103> { public U103() { Add("1", "Haltung"); Add("2", "Leitung"); Add("3", "Schacht"); } }
     public class U104 : ReferenceTable<U104> { }
     public class U105 : ReferenceTable<U105> { }
     public class U106 : ReferenceTable<U106> { }
