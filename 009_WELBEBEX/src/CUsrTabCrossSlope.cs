@@ -133,6 +133,7 @@ namespace WELBEBEX {
             }
             if (!bChanged) return;
             short iNewIndex;
+            short iOldIndex = selectedItem.ChainIndex;
             if (axis.SetCrossSlopeVertex(isLeft, selectedItem.ChainIndex, dStation, dValue, out iNewIndex)) {
                 // The list is refilled before the item is updated, because setting a station can
                 // reorder the chain and iNewIndex is the vertex's new position.
@@ -140,9 +141,10 @@ namespace WELBEBEX {
                 selectedItem.Set(iNewIndex, dStation, dValue, false);
             }
             if (!isIndependent) {
-                // In mirrored mode the other side gets the same chain index and station with the
-                // negated value, so 2.5 % on one side becomes -2.5 % on the other.
-                if (axis.SetCrossSlopeVertex(!isLeft, selectedItem.ChainIndex, dStation, -dValue, out iNewIndex)) {
+                // In mirrored mode the other side's vertex at the chain index before the edit (the
+                // sides have the same stations) gets the station and the negated value, so 2.5 % on
+                // one side becomes -2.5 % on the other.
+                if (axis.SetCrossSlopeVertex(!isLeft, iOldIndex, dStation, -dValue, out iNewIndex)) {
                     control.FillCrossSlopeList(!isLeft, -1);
                 }
             }

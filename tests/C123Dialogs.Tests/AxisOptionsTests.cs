@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using C123Yard;
 using C123Yard.Examples;
+using Interop.C123YardXRXLib;
 using WELBEBEX;
 using Xunit;
 
@@ -51,6 +52,31 @@ namespace C123Dialogs.Tests
             Assert.Equal(new[] { "Hauptachse", "L 0 0.025 0", "L 100 0.025 0", "R 0 -0.025 0", "R 100 -0.025 0" }, File.ReadAllLines(slopesOut));
             Assert.Equal(new[] { "0 0.025", "60 0.04" }, a.Slopes[0].Select(v => string.Join(" ", v)));
             Assert.Equal(2, a.Slopes[1].Count);
+        }
+
+        /// <summary>Slopes edited on the left only (the right mirrors them): a station moved past the next vertex.</summary>
+        [Fact]
+        public void MirroredSlopeStationMovedPastTheNextVertex()
+        {
+            YardDrawing d = WelbebexModule.CreateDrawing();
+            AxisData a = d.Axes[0];
+            a.Slopes[0].Insert(1, new[] { 50.0, 0.03 });
+            a.Slopes[1].Insert(1, new[] { 50.0, -0.03 });
+            a.CrossSlopeEditMode = ERoadCrossSlopeEditMode.eOnlyLeft;
+            Ui.Show(new CDlg123AXOPT(new ComManager()), Ui.Do(f =>
+            {
+                Ui.Get<TabControl>(f, "tabMain").SelectedTab = Ui.Get<TabPage>(f, "tabXSlope");
+                Control slopes = Ui.Get<Control>(f, "usrCrossSlopes");
+                Ui.Get<CUsrStationValueList>(slopes, "lstLeftXSlope").SelectedIndex = 0;
+                Ui.Text(slopes, "txtStation", "75");
+                Ui.Get<TextBox>(slopes, "txtValue").Focus();
+                Ui.Click(f, "btnOk");
+            }));
+            Ui.ThrowErrors();
+
+            // the vertex at 0 (2.5 %) goes to 75, after the one at 50, on both sides
+            Assert.Equal(new[] { "50 0.03", "75 0.025", "100 0.025" }, a.Slopes[0].Select(v => string.Join(" ", v)));
+            Assert.Equal(new[] { "50 -0.03", "75 -0.025", "100 -0.025" }, a.Slopes[1].Select(v => string.Join(" ", v)));
         }
     }
 }
