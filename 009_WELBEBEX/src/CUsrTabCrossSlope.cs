@@ -441,14 +441,11 @@ namespace WELBEBEX {
                 RemoveVertex(left); 
             }
 
-            // After clearing, vertices are appended until the list count matches the data count.
-            while (items.Items.Count != data.Count) {
-                AddVertex(left);
-            }
-            
-            // Fill in all the properties.
+            // Fill in all the properties. Setting a station reorders the vertices, so each further
+            // vertex is appended after the last one set, just before it is set.
             var index =0;
             foreach (var station in data) {
+                if (index == items.Items.Count) AddVertex(left);
                 var current = (CRoadCrossSlopeItem)items.Items[index++];
 
                 string stationText = station.Station.ToString("0.000", System.Globalization.CultureInfo.CurrentCulture);

@@ -78,5 +78,23 @@ namespace C123Dialogs.Tests
             Assert.Equal(new[] { "50 0.03", "75 0.025", "100 0.025" }, a.Slopes[0].Select(v => string.Join(" ", v)));
             Assert.Equal(new[] { "50 -0.03", "75 -0.025", "100 -0.025" }, a.Slopes[1].Select(v => string.Join(" ", v)));
         }
+
+        /// <summary>A slope file whose stations begin after the axis' first vertex (here at 10 on an axis from 0).</summary>
+        [Fact]
+        public void SlopeFileBeginningAfterTheFirstVertex()
+        {
+            YardDrawing d = WelbebexModule.CreateDrawing();
+            string slopesIn = Path.Combine(Ui.Dir, "ab10.QNG");
+            File.WriteAllLines(slopesIn, new[] { "Ab 10", "L 10 0.02", "L 60 0.04", "L 80 0.01" });
+            Ui.Show(new CDlg123AXOPT(new ComManager()), Ui.Do(f =>
+            {
+                Ui.Get<TabControl>(f, "tabMain").SelectedTab = Ui.Get<TabPage>(f, "tabXSlope");
+                Ui.Click(Ui.Get<Control>(f, "usrCrossSlopes"), "buttonImport");
+                Ui.Click(f, "btnOk");
+            }), slopesIn);
+            Ui.ThrowErrors();
+
+            Assert.Equal(new[] { "10 0.02", "60 0.04", "80 0.01" }, d.Axes[0].Slopes[0].Select(v => string.Join(" ", v)));
+        }
     }
 }
