@@ -550,13 +550,14 @@ namespace WELBEBEX
             this.Hide();
             if (m_bMultiSelect)
             {
-                ListBox.SelectedIndexCollection coll = lstAreas.SelectedIndices;
+                ListBox.SelectedObjectCollection coll = lstAreas.SelectedItems;
                 StringBuilder t = new StringBuilder();
                 for (int i = 0; i < coll.Count; i++)
                 {
-					// Selected list positions are passed as a space-separated string. Example:
-					// positions 0, 2 and 5 give "0 2 5" once the trailing space is removed.
-					t.Append(coll[i].ToString() + " ");
+					// The selected areas' indices (not their list positions: the list is sorted by
+					// SortIndex) are passed as a space-separated string. Example: areas 0, 2 and 5
+					// give "0 2 5" once the trailing space is removed.
+					t.Append(((CAreaListItem)coll[i]).Index.ToString() + " ");
                 }
                 t.Remove(t.Length - 1, 1);
                 m_pArea.PickOriginMultiple(t.ToString());
@@ -592,11 +593,11 @@ namespace WELBEBEX
 
                 if (m_bMultiSelect)
                 {
-                    ListBox.SelectedIndexCollection coll = lstAreas.SelectedIndices;
+                    ListBox.SelectedObjectCollection coll = lstAreas.SelectedItems;
                     StringBuilder t = new StringBuilder();
                     for (int i = 0; i < coll.Count; i++)
 					{
-						t.Append(coll[i].ToString() + " ");
+						t.Append(((CAreaListItem)coll[i]).Index.ToString() + " ");
 					}
 					t.Remove(t.Length - 1, 1);
 

@@ -81,5 +81,27 @@ namespace C123Dialogs.Tests
             Assert.True(d.AreaProofs.All(a => a.Closed));
             Assert.Equal(new[] { 5, 1 }, d.AreaProofs.Select(a => a.StartIndex));
         }
+
+        /// <summary>Two areas selected in the list (sorted by SortIndex, not by index) exported into one file.</summary>
+        [Fact]
+        public void ExportOfTwoSelectedAreas()
+        {
+            YardDrawing d = WelbebexModule.CreateDrawing();
+            d.AddAreaProof("Fläche 3", 40, 0, 50, 0, 50, 10).SortIndex = -1;
+            string file = System.IO.Path.Combine(Ui.Dir, "Nachweis.txt");
+            System.IO.File.Delete(file);
+            Ui.Show(WelbebexModule.Dialog("flaecheopt", new ComManager()), Ui.Do(f =>
+            {
+                // the list: Fläche 3, Fläche 1, Fläche 2
+                var areas = Ui.Get<ListBox>(f, "lstAreas");
+                areas.SetSelected(0, true);
+                Ui.Click(f, "btnExport");
+                Ui.Click(f, "btnOk");
+            }), file);
+            Ui.ThrowErrors();
+
+            Assert.Equal(new[] { "Flächennachweis: Fläche 3", "Fläche: 50.00", "Flächennachweis: Fläche 1", "Fläche: 100.00" },
+                System.IO.File.ReadAllLines(file).Where(l => l.StartsWith("Fl")));
+        }
     }
 }
