@@ -752,6 +752,9 @@ namespace WELBEBEX
                 m_pComMgr.AreaProofIndices.Clear();
                 m_pComMgr.BuildAreaProofArray();
                 FillAreaListbox(iIndex);
+                // The refilled list holds one selection, also after a multi-selection.
+                m_bMultiSelect = false;
+                m_iLastSingleSelectedArea = lstAreas.SelectedIndex;
                 DisplayData();
                 UpdateDialogText();
                 m_bIsUpdating = false;

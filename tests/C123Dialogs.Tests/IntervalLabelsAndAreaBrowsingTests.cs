@@ -82,6 +82,23 @@ namespace C123Dialogs.Tests
             Assert.Equal(new[] { 5, 1 }, d.AreaProofs.Select(a => a.StartIndex));
         }
 
+        /// <summary>Erase with two areas selected: the first is erased, the other is shown alone and takes the edits.</summary>
+        [Fact]
+        public void ErasingOneOfTwoSelectedAreas()
+        {
+            YardDrawing d = WelbebexModule.CreateDrawing();
+            Ui.Show(WelbebexModule.Dialog("flaecheopt", new ComManager()), Ui.Do(f =>
+            {
+                Ui.Get<ListBox>(f, "lstAreas").SetSelected(1, true);
+                Ui.Click(f, "btnErase");
+                Ui.Text(f, "txtDescription", "Fläche 2a");
+                Ui.Click(f, "btnOk");
+            }));
+            Ui.ThrowErrors();
+
+            Assert.Equal("Fläche 1 gelöscht, Fläche 2a", string.Join(", ", d.AreaProofs.Select(a => a.Description + (a.Erased ? " gelöscht" : ""))));
+        }
+
         /// <summary>Two areas selected in the list (sorted by SortIndex, not by index) exported into one file.</summary>
         [Fact]
         public void ExportOfTwoSelectedAreas()
