@@ -83,10 +83,10 @@ namespace WELBEBEX
             usrGeneral.Initialize(this, m_pComMgr);
             usrVertices.Initialize(this, m_pComMgr);
 
-            // Both m_iLastSingleSelectedArea and the list selection start from the area the
-            // drawing marks as current.
-            m_iLastSingleSelectedArea = m_pComMgr.IDwg.GetCurrentAreaProofIndex();
-            FillAreaListbox(m_iLastSingleSelectedArea);
+            // The list selection starts from the area the drawing marks as current;
+            // m_iLastSingleSelectedArea is its list position (the list is sorted by SortIndex).
+            FillAreaListbox(m_pComMgr.IDwg.GetCurrentAreaProofIndex());
+            m_iLastSingleSelectedArea = lstAreas.SelectedIndex;
             m_pLastOpenTab = tabGeneral;
 
             DisplayData();

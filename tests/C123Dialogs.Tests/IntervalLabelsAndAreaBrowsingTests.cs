@@ -82,6 +82,25 @@ namespace C123Dialogs.Tests
             Assert.Equal(new[] { 5, 1 }, d.AreaProofs.Select(a => a.StartIndex));
         }
 
+        /// <summary>Ctrl+click on the only selected area (Fläche 1, second in the list sorted by SortIndex) keeps it selected.</summary>
+        [Fact]
+        public void DeselectingTheOnlySelectedArea()
+        {
+            YardDrawing d = WelbebexModule.CreateDrawing();
+            d.AddAreaProof("Fläche 3", 40, 0, 50, 0, 50, 10).SortIndex = -1;
+            string shown = null;
+            Ui.Show(WelbebexModule.Dialog("flaecheopt", new ComManager()), Ui.Do(f =>
+            {
+                var areas = Ui.Get<ListBox>(f, "lstAreas");
+                areas.SetSelected(1, false);
+                shown = string.Join(" ", areas.SelectedItems.Cast<object>()) + " / " + Ui.Get<TextBox>(f, "txtDescription").Text;
+                Ui.Click(f, "btnOk");
+            }));
+            Ui.ThrowErrors();
+
+            Assert.Equal("Fläche 1 / Fläche 1", shown);
+        }
+
         /// <summary>Erase with two areas selected: the first is erased, the other is shown alone and takes the edits.</summary>
         [Fact]
         public void ErasingOneOfTwoSelectedAreas()
