@@ -732,8 +732,9 @@ namespace WELBEBEX
 				int NewAtBreak = chkHandleBreaks.Checked ? 1 : 0;
 				int NewAtAngleBend = chkHandleAngleBend.Checked ? 1 : 0; 
 				double AngleBendDeg = Convert.ToDouble(txtAngleBend.Text);
-				string BeginRange = txtBeginRange.Text; 
-				string EndRange = txtEndRange.Text;
+				// "Alles" hands no range (the boxes keep what was entered before it was checked).
+				string BeginRange = chkRangeAll.Checked ? "" : txtBeginRange.Text; 
+				string EndRange = chkRangeAll.Checked ? "" : txtEndRange.Text;
 
 				int iCreatedLines = 0;
 

@@ -210,6 +210,28 @@ namespace C123Dialogs.Tests
             Assert.Equal(new[] { "3 2" }, result);
         }
 
+        /// <summary>A range picked, then "Alles" checked again: the second start draws over all blocks.</summary>
+        [Fact]
+        public void LinesOverAllBlocksAfterARange()
+        {
+            YardDrawing d = WelbebexModule.CreateDrawing();
+            Ui.Show(new CDlg123LINIE(new ComManager()), Ui.Do(f =>
+            {
+                Select(Ui.Get<ComboBox>(f, "cmbBlocks"), "SCHACHT");
+                Select(Ui.Get<ComboBox>(f, "cmbAttributes"), "NR");
+                Ui.Get<CheckBox>(f, "chkRangeAll").Checked = false;
+                Ui.Text(f, "txtBeginRange", "2");
+                Ui.Text(f, "txtEndRange", "3");
+                Ui.Click(f, "btnStart");
+                Ui.Get<CheckBox>(f, "chkRangeAll").Checked = true;
+                Ui.Click(f, "btnStart");
+                Ui.Click(f, "btnClose");
+            }), "OK", "OK");
+            Ui.ThrowErrors();
+            // NR 2 to the first 3, then all four shafts (NR 1, 2, 3, 3)
+            Assert.Equal(new[] { 2, 4 }, d.Lines.Select(l => l.Points.Count));
+        }
+
         [Fact]
         public void TerrainLineChosenForTheSection()
         {
