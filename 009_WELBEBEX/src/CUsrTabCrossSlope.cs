@@ -133,6 +133,7 @@ namespace WELBEBEX {
             }
             if (!bChanged) return;
             short iNewIndex;
+            short iOldIndex = selectedItem.ChainIndex;
             if (axis.SetCrossSlopeVertex(isLeft, selectedItem.ChainIndex, dStation, dValue, out iNewIndex)) {
                 // The list is refilled before the item is updated, because setting a station can
                 // reorder the chain and iNewIndex is the vertex's new position.
@@ -140,9 +141,10 @@ namespace WELBEBEX {
                 selectedItem.Set(iNewIndex, dStation, dValue, false);
             }
             if (!isIndependent) {
-                // In mirrored mode the other side gets the same chain index and station with the
-                // negated value, so 2.5 % on one side becomes -2.5 % on the other.
-                if (axis.SetCrossSlopeVertex(!isLeft, selectedItem.ChainIndex, dStation, -dValue, out iNewIndex)) {
+                // In mirrored mode the other side's vertex at the chain index before the edit (the
+                // sides have the same stations) gets the station and the negated value, so 2.5 % on
+                // one side becomes -2.5 % on the other.
+                if (axis.SetCrossSlopeVertex(!isLeft, iOldIndex, dStation, -dValue, out iNewIndex)) {
                     control.FillCrossSlopeList(!isLeft, -1);
                 }
             }
@@ -439,14 +441,11 @@ namespace WELBEBEX {
                 RemoveVertex(left); 
             }
 
-            // After clearing, vertices are appended until the list count matches the data count.
-            while (items.Items.Count != data.Count) {
-                AddVertex(left);
-            }
-            
-            // Fill in all the properties.
+            // Fill in all the properties. Setting a station reorders the vertices, so each further
+            // vertex is appended after the last one set, just before it is set.
             var index =0;
             foreach (var station in data) {
+                if (index == items.Items.Count) AddVertex(left);
                 var current = (CRoadCrossSlopeItem)items.Items[index++];
 
                 string stationText = station.Station.ToString("0.000", System.Globalization.CultureInfo.CurrentCulture);

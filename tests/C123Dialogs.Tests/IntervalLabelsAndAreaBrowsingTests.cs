@@ -81,5 +81,63 @@ namespace C123Dialogs.Tests
             Assert.True(d.AreaProofs.All(a => a.Closed));
             Assert.Equal(new[] { 5, 1 }, d.AreaProofs.Select(a => a.StartIndex));
         }
+
+        /// <summary>Ctrl+click on the only selected area (Fläche 1, second in the list sorted by SortIndex) keeps it selected.</summary>
+        [Fact]
+        public void DeselectingTheOnlySelectedArea()
+        {
+            YardDrawing d = WelbebexModule.CreateDrawing();
+            d.AddAreaProof("Fläche 3", 40, 0, 50, 0, 50, 10).SortIndex = -1;
+            string shown = null;
+            Ui.Show(WelbebexModule.Dialog("flaecheopt", new ComManager()), Ui.Do(f =>
+            {
+                var areas = Ui.Get<ListBox>(f, "lstAreas");
+                areas.SetSelected(1, false);
+                shown = string.Join(" ", areas.SelectedItems.Cast<object>()) + " / " + Ui.Get<TextBox>(f, "txtDescription").Text;
+                Ui.Click(f, "btnOk");
+            }));
+            Ui.ThrowErrors();
+
+            Assert.Equal("Fläche 1 / Fläche 1", shown);
+        }
+
+        /// <summary>Erase with two areas selected: the first is erased, the other is shown alone and takes the edits.</summary>
+        [Fact]
+        public void ErasingOneOfTwoSelectedAreas()
+        {
+            YardDrawing d = WelbebexModule.CreateDrawing();
+            Ui.Show(WelbebexModule.Dialog("flaecheopt", new ComManager()), Ui.Do(f =>
+            {
+                Ui.Get<ListBox>(f, "lstAreas").SetSelected(1, true);
+                Ui.Click(f, "btnErase");
+                Ui.Text(f, "txtDescription", "Fläche 2a");
+                Ui.Click(f, "btnOk");
+            }));
+            Ui.ThrowErrors();
+
+            Assert.Equal("Fläche 1 gelöscht, Fläche 2a", string.Join(", ", d.AreaProofs.Select(a => a.Description + (a.Erased ? " gelöscht" : ""))));
+        }
+
+        /// <summary>Two areas selected in the list (sorted by SortIndex, not by index) exported into one file.</summary>
+        [Fact]
+        public void ExportOfTwoSelectedAreas()
+        {
+            YardDrawing d = WelbebexModule.CreateDrawing();
+            d.AddAreaProof("Fläche 3", 40, 0, 50, 0, 50, 10).SortIndex = -1;
+            string file = System.IO.Path.Combine(Ui.Dir, "Nachweis.txt");
+            System.IO.File.Delete(file);
+            Ui.Show(WelbebexModule.Dialog("flaecheopt", new ComManager()), Ui.Do(f =>
+            {
+                // the list: Fläche 3, Fläche 1, Fläche 2
+                var areas = Ui.Get<ListBox>(f, "lstAreas");
+                areas.SetSelected(0, true);
+                Ui.Click(f, "btnExport");
+                Ui.Click(f, "btnOk");
+            }), file);
+            Ui.ThrowErrors();
+
+            Assert.Equal(new[] { "Flächennachweis: Fläche 3", "Fläche: 50.00", "Flächennachweis: Fläche 1", "Fläche: 100.00" },
+                System.IO.File.ReadAllLines(file).Where(l => l.StartsWith("Fl")));
+        }
     }
 }
