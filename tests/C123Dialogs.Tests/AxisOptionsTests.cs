@@ -54,6 +54,24 @@ namespace C123Dialogs.Tests
             Assert.Equal(2, a.Slopes[1].Count);
         }
 
+        /// <summary>The current axis deleted: the dialog goes on with the axis the drawing makes current, which takes the edits.</summary>
+        [Fact]
+        public void DeletedAxisLeavesAnotherCurrent()
+        {
+            YardDrawing d = WelbebexModule.CreateDrawing();
+            short erased = d.CurrentAxis;
+            Ui.Show(new CDlg123AXOPT(new ComManager()), Ui.Do(f =>
+            {
+                Ui.Click(f, "btnDelete");
+                Ui.Text(f, "txtDescription", "Umbenannt");
+                Ui.Click(f, "btnOk");
+            }));
+            Ui.ThrowErrors();
+
+            Assert.True(d.Axis(erased).Erased);
+            Assert.Equal("Umbenannt", d.Axes.Single(a => !a.Erased).Description);
+        }
+
         /// <summary>Slopes edited on the left only (the right mirrors them): a station moved past the next vertex.</summary>
         [Fact]
         public void MirroredSlopeStationMovedPastTheNextVertex()

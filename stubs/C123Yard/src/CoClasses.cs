@@ -164,7 +164,7 @@ namespace Interop.C123YardXRXLib
 		public ERoadCrossSlopeEditMode CrossSlopeEditMode { get { return A.CrossSlopeEditMode; } set { A.CrossSlopeEditMode = value; } }
 		public void Update() { A.Updates++; }
 		public void ZoomExtents() { }
-		public void Erase() { A.Erased = true; D.CurrentAxis = -1; }
+		public void Erase() { A.Erased = true; D.CurrentAxis = D.Axes.Where(a => !a.Erased).Select(a => a.Index).DefaultIfEmpty((short)-1).First(); }
 
 		public void GetVisibilityMargins(out double startStation, out double endStation)
 		{
