@@ -164,8 +164,9 @@ internal class PipeLabelDrawer
         rotationAngle = MyUtilities.Helpers.Calculations.GetAngleUserTextAdjustedRad(pipeVector.GetAs2d());
 
         // If the text angle faces left, the arrow's points are taken in reverse so that the arrow
-        // keeps pointing along the pipe direction after the flip.
-        var isTextUpSideDown = Math.Cos(rotationAngle) < 0;
+        // keeps pointing along the pipe direction after the flip (the flip below, on the angle
+        // normalised to 0..2π: a pipe due south is flipped there).
+        var isTextUpSideDown = Math.Cos(rotationAngle < 0 ? rotationAngle + 2 * Math.PI : rotationAngle) < 0;
 
         var arrow = data.Tr.CreateEntity<Polyline>(data.Btr);
         var xOrder = new[] { 0, arrowWidth / 2, arrowWidth };
