@@ -136,7 +136,8 @@ namespace SewageCommands.CreatePipe
             // end.
             double textAngleRadian = Calculations.GetAngleUserTextAdjustedRad(pipeDiectionVector3d.GetAs2d());
 
-            bool mirroredText = Math.Cos(textAngleRadian) < 0; // upside down if cos converts to negative value 
+            // upside down if cos converts to negative value, on the angle normalised to 0..2π as the turn below (a pipe due south is turned there)
+            bool mirroredText = Math.Cos(textAngleRadian < 0 ? textAngleRadian + 2 * Math.PI : textAngleRadian) < 0;
 
             var pline = new Polyline();
             modelSpace.AppendEntity(pline);
