@@ -82,5 +82,19 @@ namespace Axis.Tests
             Assert.Equal(expected.Length, polyline.NumberOfVertices);
             Assert.All(Enumerable.Range(0, expected.Length), i => Assert.True(polyline.GetPoint2dAt(i).GetDistanceTo(expected[i]) < 1e-9));
         }
+
+        [Fact]
+        public void CurvesRunningToTheAxisEndAreDeletedAsAWhole()
+        {
+            // the egg of ATMAKE as an axis: line, arc R 100, egg clothoid, arc R 55 at its end
+            var d = new Drawing("endcurve").Run("ATMAKE");
+            d.Run("ATAUTO", d.Entities()[1].Handle.ToString());
+            double s = 1 / System.Math.Sqrt(2);
+            d.Run("ATAXIS", "eggClothBtn", d.Pick(100 * s, -200 - 100 * s), d.Pick(40 + 55 * s, -200 + 55 * s),
+                "ATAXIS", "removeEntityBtn", d.Pick(100, -180));
+            Assert.DoesNotContain("Exception", d.Output);
+            Assert.Equal("Line", Drawing.Types(d.Axis()));
+            Assert.Equal(new[] { "0.000", "100.000" }, d.Texts(Stations));
+        }
     }
 }
