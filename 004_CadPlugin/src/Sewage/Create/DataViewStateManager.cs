@@ -176,7 +176,7 @@ namespace CadPlugin.Sewage.Create
                     deletePipeEndPoint = data.Pipe.AngleSteppingUsed;
                     break;
                 case PipeFields.Slope:
-                    recalculate = data.Pipe.SegmentsUsed;
+                    recalculate = true;
                     deletePipeEndPoint = data.Pipe.SegmentsUsed;
                     break;
                 case PipeFields.MinDelta:
