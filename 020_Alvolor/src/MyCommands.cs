@@ -85,6 +85,7 @@ namespace Alvolor
         //Event for our hatching
         public void OurHatchesEvent(object senderObj, ObjectEventArgs evtArgs)
         {
+            if (!(evtArgs.DBObject is Polyline)) return;
             try
             {
                 #region  //Necessary
@@ -93,7 +94,7 @@ namespace Alvolor
                 Autodesk.AutoCAD.DatabaseServices.Database dbCurrent = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
                 Helper.editor = edCurrent;
                 Helper.database = dbCurrent;
-                // The handler unhooks itself at once, so only the first appended object is
+                // The handler unhooks itself at once, so only the first appended polyline is
                 // hatched, and the dialog cannot fire it again for objects the hatch itself
                 // creates.
                 dbCurrent.ObjectAppended -= OurHatchesEvent;

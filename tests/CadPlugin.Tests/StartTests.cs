@@ -154,5 +154,21 @@ namespace CadPlugin.Tests
             Assert.Contains("Dialog \"Plangleiche Knoten\"", output);
             Directory.Delete(dir, true);
         }
+
+        /// <summary>
+        /// The strip hatches (123Hatches' OurHatches) as the drawing's first command: the plug-in's
+        /// handler adds its toolbar dictionaries when the command ends, before BOUNDARY appends
+        /// the boundary; the boundary is hatched.
+        /// </summary>
+        [Fact]
+        public void HatchesAsTheFirstCommandHatchTheBoundaryAroundThePoint()
+        {
+            string dir = PluginFolder("hatches");
+            string output = Start(dir, "open " + Path.Combine(Bin, "CadPlugin.Tests", "areas.dwg") + "\nOurHatches\n2,2\n\n\nlist\nquit\n");
+
+            Assert.DoesNotContain("Object reference", output);
+            Assert.Contains("\nHATCH ", output);
+            Directory.Delete(dir, true);
+        }
     }
 }
