@@ -207,6 +207,7 @@ namespace CadPlugin.RenlaTro.Isybau
                                 break;
                             case PipeType.Main:
                                 ((Shaft) network.GetMainPathElements().Last()).PipeOutHeight = lastPipe.Start.Z;
+                                shaft.PipeInHeight = lastPipe.End.Z;
                                 // Only main pipes join two shafts on the path. Connection pipes
                                 // and untyped edges are not added here.
                                 network.InsertAfterEndShaft(lastPipe, shaft, true);
