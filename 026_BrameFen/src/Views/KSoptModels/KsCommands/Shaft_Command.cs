@@ -121,7 +121,7 @@ namespace BrameFen.Views.KSoptModels.KsCommands
                     // The move is passed as the offset from the old centre to the dropped point,
                     // not as a new position.
                     helper.Controller.MoveConnectionShaft(helper.Network, mcs, op,
-                        mcs.CenterSMP.GetVectorTo(CADGraphicsConverter.FromCADPoint(js.CurrentPosition)));
+                        mcs.CenterSMP.GetVectorTo(CADGraphicsConverter.FromCADPoint(js.CurrentPosition).GetOnZ(mcs.CenterSMP.Z)));
 
                     helper.Model.RecalculatePath(helper.Model.ConnectionElements.SelectedConnectionPath.EndElement);
 
