@@ -168,7 +168,7 @@ namespace BrameFen.CADModels
 
             // This gives the distance from the start of the segment being cut, which is used to
             // interpolate the height of the new vertex.
-            var length2dToSubstract = distance2d - pipeToSplit.Segments.Take(nextSegmentId - 2).Sum(x => x.Length2d);
+            var length2dToSubstract = distance2d - pipeToSplit.Segments.Take(nextSegmentId - 1).Sum(x => x.Length2d);
             PolylineVertex<Point2d> pointToAdd = newPoints.ElementAt(nextSegmentId);
 
             // The new vertex sits at index nextSegmentId, so the segment it divides is at index
