@@ -292,9 +292,9 @@ public static class CADBlockHelper
             // is used without a null check.
             global::_123ASCII.MyAttribute ma = group.GetAttribute(att.Tag);
             // The value is prefix, then either the fixed value or the column from the row,
-            // then suffix. A column past the end of the row gives an empty middle part, so no
-            // index error is raised.
-            string value = ma.Prefix + ((ma.FixedValue) ? ma.Value : (row.Count > ma.Column ? row[ma.Column] : "")) + ma.Sufix;
+            // then suffix. A column past the end of the row, or none (-1: left unassigned in the
+            // mask), gives an empty middle part, so no index error is raised.
+            string value = ma.Prefix + ((ma.FixedValue) ? ma.Value : (ma.Column >= 0 && row.Count > ma.Column ? row[ma.Column] : "")) + ma.Sufix;
 
             AttributeReference ar = new AttributeReference();
             // The definition's own TextString is overwritten here, so the block definition
