@@ -839,7 +839,7 @@ namespace CadPlugin.Commands
                 // A line counts as left of the station marker when both ends have X at or below
                 // the marker. On the left side the arrow meaning is mirrored, so the same tilt
                 // points up on one side and down on the other.
-                bool left = Math.Round(p1.X - center.X,2) <= 0 && Math.Round(p2.X - center.X) <= 0;
+                bool left = Math.Round(p1.X - center.X,2) <= 0 && Math.Round(p2.X - center.X,2) <= 0;
                 // Up arrow for a rising line right of the marker or a falling line left of it. A
                 // level line (slope 0) gets the up arrow on both sides.
                 bool positive = ((slope >= 0) && !left) || ((slope <= 0) & left);
