@@ -754,12 +754,16 @@ namespace C123GUI
             this._itfRow.SetReasons(p, q, r, s, u, v, w, aa);
             // The lambda captures the eight local flag values, so every row the callback reaches
             // gets the same selection.
-            this.multiUpdate(this._itfRow.Name, x => 
+            string strRow = this._itfRow.Name;
+            this.multiUpdate(strRow, x => 
             {
                 this._itfRow.SetTableRow(x);
             
                 this._itfRow.SetReasons(p, q, r, s, u, v, w, aa);
             });
+            // The callback leaves the row of the last other station set; the details below belong
+            // to this station's row.
+            this._itfRow.SetTableRow(strRow);
             // Only rows of type 8 carry height difference details. This test must match the one in
             // DisplayData that shows the matching controls.
             bool m = this._itfRow.TypeInt == 8;

@@ -139,5 +139,42 @@ namespace C123Dialogs.Tests
             Assert.Equal(new[] { "Abtrag 12", "Auftrag 4", "Auftrag 4" }, d.Sects[1].Areas.Select(a => a.AreaType + " " + a.Value));
             Assert.Equal(3, d.Sects[2].Areas.Count(a => a.AreaType == "Auftrag") + d.Sects[2].Areas.Count(a => a.AreaType == "Abtrag"));
         }
+
+        [Fact]
+        public void RowDetailsAppliedToAnotherStationKeepTheHeightDifferenceOnThisOne()
+        {
+            YardDrawing d = C123GuiModule.CreateDrawing();
+            foreach (SectData s in d.Sects.Where(x => !x.IsLSect))
+                s.AddRow("ROW_3", "Differenz", 8, true).Reasons = new short[] { 0, 1, 0, 0, 0, 0, 0, 0 };
+            var opt = new C123SECTOPT();
+            var dlg = new dlgSectOpt();
+            dlg.Initialize(ref opt);
+            Ui.Show(dlg,
+                Ui.Do(f =>
+                {
+                    Control rows = Tab(f, "tabRows", "usrRowTab");
+                    Ui.Get<CheckBox>(rows, "CheckBoxApplyToMulti").Checked = true;
+                    Ui.Get<ListBox>(rows, "ListBoxMultiProfiles").SelectedIndex = 1;
+                    Ui.Get<ListView>(rows, "lstVisibleRows").Items[2].Selected = true;
+                    Ui.Click(rows, "btnRowEdit");
+                    Ui.Click(f, "btnOk");
+                }),
+                Ui.Do(r =>
+                {
+                    Ui.Get<CheckBox>(r, "chkOwnTerrainVertices").Checked = true;
+                    Ui.Get<ComboBox>(r, "cmb2ndTerrain").SelectedIndex = 1;
+                    Ui.Get<ComboBox>(r, "cmbTerrDiffSign").SelectedIndex = 2;
+                    Ui.Text(r, "txtCorrectionValue", "0.5");
+                    Ui.Click(r, "btnOk");
+                }));
+            Ui.ThrowErrors();
+
+            // the reasons go to both stations, the height difference to the edited row at 0+000 only
+            RowData r0 = d.Sects[0].Rows.Single(x => x.Name == "ROW_3"), r1 = d.Sects[1].Rows.Single(x => x.Name == "ROW_3");
+            Assert.Equal(16, r0.Reasons[1]);
+            Assert.Equal(16, r1.Reasons[1]);
+            Assert.Equal("TERR_1 2 0.5", r0.OtherTerrainForHeightDiff + " " + r0.HeightDiffMode + " " + r0.HeightDiffValue);
+            Assert.Equal(" 0 0", r1.OtherTerrainForHeightDiff + " " + r1.HeightDiffMode + " " + r1.HeightDiffValue);
+        }
     }
 }
