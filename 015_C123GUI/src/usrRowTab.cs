@@ -692,7 +692,12 @@ namespace C123GUI
         public void UpdateData(string strSelRow)
         {
             if (this._iSectIndex != this._itfSect.index)
+            {
+                // The rows shown were stored into their own section before it changed; the row
+                // control must not store them again into the rows of the same names here.
                 this._strLastSelName = null;
+                this.usrRowControl._strRows = null;
+            }
             this._iSectIndex = this._itfSect.index;
             string strSel = strSelRow ?? this._strLastSelName;
             this.lstVisibleRows.BeginUpdate();

@@ -176,5 +176,32 @@ namespace C123Dialogs.Tests
             Assert.Equal("TERR_1 2 0.5", r0.OtherTerrainForHeightDiff + " " + r0.HeightDiffMode + " " + r0.HeightDiffValue);
             Assert.Equal(" 0 0", r1.OtherTerrainForHeightDiff + " " + r1.HeightDiffMode + " " + r1.HeightDiffValue);
         }
+
+        [Fact]
+        public void NextSectionWithARowSelectedKeepsItsRows()
+        {
+            YardDrawing d = C123GuiModule.CreateDrawing();
+            d.Sects[1].Rows[0].Height = 3;
+            var opt = new C123SECTOPT();
+            var dlg = new dlgSectOpt();
+            dlg.Initialize(ref opt);
+            string shown = null;
+            Ui.Show(dlg, Ui.Do(f =>
+            {
+                Control rows = Tab(f, "tabRows", "usrRowTab");
+                var list = Ui.Get<ListView>(rows, "lstVisibleRows");
+                list.Items[0].Selected = true;
+                Ui.Text(Ui.Get<Control>(rows, "usrRowControl"), "txtRowHeight", "2");
+                Ui.Click(f, "btnNextSection");
+                list.Items[0].Selected = true;
+                shown = Ui.Get<TextBox>(Ui.Get<Control>(rows, "usrRowControl"), "txtRowHeight").Text;
+                Ui.Click(f, "btnOk");
+            }));
+            Ui.ThrowErrors();
+
+            // the edit goes to 0+000's row, 0+020's row of the same name keeps its height
+            Assert.Equal(new[] { 2.0, 3.0, 1.0 }, d.Sects.Take(3).Select(s => s.Rows[0].Height));
+            Assert.Equal("3.000", shown);
+        }
     }
 }
