@@ -1280,8 +1280,10 @@ namespace C123GUI
 
                 SetSectionToSelected();
 
-                // After a removal the dialog always shows the General data again, whichever tab is
-                // visible. The index is reset to keep the next save on that same page.
+                // After a removal the dialog always shows the General page again (another page
+                // would still show the erased section). The index is reset to keep the next save
+                // on that same page.
+                tabMain.SelectedIndex = 0;
                 _iLastSelTab = 0;
                 DisplayGeneral();
                 UpdateDialogText();

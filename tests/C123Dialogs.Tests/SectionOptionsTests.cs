@@ -203,5 +203,29 @@ namespace C123Dialogs.Tests
             Assert.Equal(new[] { 2.0, 3.0, 1.0 }, d.Sects.Take(3).Select(s => s.Rows[0].Height));
             Assert.Equal("3.000", shown);
         }
+
+        [Fact]
+        public void RemovedSectionLeavesTheRowsOfTheNextOne()
+        {
+            YardDrawing d = C123GuiModule.CreateDrawing();
+            d.Sects[0].Rows[0].Height = 5;
+            var opt = new C123SECTOPT();
+            var dlg = new dlgSectOpt();
+            dlg.Initialize(ref opt);
+            Ui.Show(dlg, Ui.Do(f =>
+            {
+                Control rows = Tab(f, "tabRows", "usrRowTab");
+                Ui.Get<ListView>(rows, "lstVisibleRows").Items[0].Selected = true;
+                Ui.Click(f, "btnRemoveSection");
+                rows = Tab(f, "tabRows", "usrRowTab");
+                Ui.Get<ListView>(rows, "lstVisibleRows").Items[1].Selected = true;
+                Ui.Click(f, "btnOk");
+            }));
+            Ui.ThrowErrors();
+
+            // 0+000 erased with its row shown; 0+020 keeps its row's height
+            Assert.True(d.Sects[0].Erased);
+            Assert.Equal(1, d.Sects[1].Rows[0].Height);
+        }
     }
 }
