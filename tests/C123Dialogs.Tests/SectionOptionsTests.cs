@@ -169,10 +169,10 @@ namespace C123Dialogs.Tests
                 }));
             Ui.ThrowErrors();
 
-            // the reasons go to both stations, the height difference to the edited row at 0+000 only
+            // the reasons go to both stations (still possible, so shown again), the height difference to the edited row at 0+000 only
             RowData r0 = d.Sects[0].Rows.Single(x => x.Name == "ROW_3"), r1 = d.Sects[1].Rows.Single(x => x.Name == "ROW_3");
-            Assert.Equal(16, r0.Reasons[1]);
-            Assert.Equal(16, r1.Reasons[1]);
+            Assert.Equal(17, r0.Reasons[1]);
+            Assert.Equal(17, r1.Reasons[1]);
             Assert.Equal("TERR_1 2 0.5", r0.OtherTerrainForHeightDiff + " " + r0.HeightDiffMode + " " + r0.HeightDiffValue);
             Assert.Equal(" 0 0", r1.OtherTerrainForHeightDiff + " " + r1.HeightDiffMode + " " + r1.HeightDiffValue);
         }

@@ -968,7 +968,8 @@ namespace Interop.C123YardXRXLib
 			r0 = r[0]; r1 = r[1]; r2 = r[2]; r3 = r[3]; r4 = r[4]; r5 = r[5]; r6 = r[6]; r7 = r[7];
 		}
 
-		public void SetReasons(short r0, short r1, short r2, short r3, short r4, short r5, short r6, short r7) { R.Reasons = new[] { r0, r1, r2, r3, r4, r5, r6, r7 }; }
+		// The dialog sends only the enabled bit (16); which reasons are possible (1) stays the module's.
+		public void SetReasons(short r0, short r1, short r2, short r3, short r4, short r5, short r6, short r7) { R.Reasons = new[] { r0, r1, r2, r3, r4, r5, r6, r7 }.Select((v, i) => (short)(v | R.Reasons[i] & 1)).ToArray(); }
 		public void GetHeightDiffDetails(out short mode, out double value) { mode = R.HeightDiffMode; value = R.HeightDiffValue; }
 		public void SetHeightDiffDetails(short mode, double value) { R.HeightDiffMode = mode; R.HeightDiffValue = value; }
 
