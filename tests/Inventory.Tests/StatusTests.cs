@@ -102,5 +102,33 @@ namespace Inventory.Tests
             Assert.Equal("Deckel lose", created.OptischeInspektion.Bemerkung);
             Assert.Equal(new DateTime(2020, 3, 4), created.OptischeInspektion.Inspektionsdatum);
         }
+
+        /// <summary> The objects clicked in the master-data grid are selected in the status tab when it opens. </summary>
+        [Fact]
+        public void Job4_StatusTabSelectsTheObjectClickedInTheMasterData()
+        {
+            string[] afterL1 = null, afterH1 = null;
+            InventoryWindow.Run(form =>
+            {
+                InventoryWindow.LoadFile(form, InventoryWindow.File("network.xml"));
+                var left = form.StatusDataView.DGVLeft;
+                string[] ClickAndShowStatus(int row)
+                {
+                    form.Tabs.SelectedTab = form.TabMain;
+                    var cell = form.DGVMain.GetCellDisplayRectangle(0, row, false);
+                    var mouse = new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + 5, 0);
+                    typeof(DataGridView).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form.DGVMain, new object[] { mouse });
+                    typeof(DataGridView).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form.DGVMain, new object[] { mouse });
+                    form.Tabs.SelectedTab = form.TabStatus;
+                    return left.SelectedCells.Cast<DataGridViewCell>().Select(c => left[0, c.RowIndex].Value as string).ToArray();
+                }
+                afterL1 = ClickAndShowStatus(1);
+                afterH1 = ClickAndShowStatus(0);
+            });
+
+            // L1 has no inspection: nothing is selected in the status tab (H1, its only pipe, is not).
+            Assert.Empty(afterL1);
+            Assert.Equal(new[] { "H1" }, afterH1);
+        }
     }
 }
