@@ -103,6 +103,33 @@ namespace Inventory.Tests
             Assert.Equal(new DateTime(2020, 3, 4), created.OptischeInspektion.Inspektionsdatum);
         }
 
+        /// <summary> A date the shaft was already inspected on is refused; only the corrected one is taken. </summary>
+        [Fact]
+        public void Job4_ShaftInspectionStatusRefusesAnInspectedDate()
+        {
+            DateTime[] dates = null;
+            InventoryWindow.Run(form =>
+            {
+                InventoryWindow.LoadFile(form, InventoryWindow.File("network.xml"));
+                form.GlobalFilter.ComboBoxType.SelectedIndex = 5; // Knoten
+                form.Tabs.SelectedTab = form.TabMain;
+                form.DGVMain.CurrentCell = form.DGVMain[0, 0]; // S1, inspected on 2016-05-04
+                Ui.Answer("ShaftStatusView", dialog =>
+                {
+                    var view = (View.ShaftInspectionStatus.IShaftStatusView)dialog;
+                    view.Date.Value = new DateTime(2016, 5, 4, 9, 0, 0);
+                    Ui.Click(dialog, "Weiter");
+                    view.Date.Value = new DateTime(2020, 3, 4, 9, 0, 0);
+                    Ui.Click(dialog, "Weiter");
+                });
+                Ui.Click(form, "Schachtinspektion");
+                dates = Manager.Instance.IsybauManager.Identifikation.Datenkollektive.Zustandsdatenkollektiv[0]
+                    .InspizierteAbwassertechnischeAnlagens.Where(i => i.Objektbezeichnung == "S1").Select(i => i.OptischeInspektion.Inspektionsdatum).ToArray();
+            });
+
+            Assert.Equal(new[] { new DateTime(2016, 5, 4), new DateTime(2020, 3, 4) }, dates);
+        }
+
         /// <summary> The objects clicked in the master-data grid are selected in the status tab when it opens. </summary>
         [Fact]
         public void Job4_StatusTabSelectsTheObjectClickedInTheMasterData()

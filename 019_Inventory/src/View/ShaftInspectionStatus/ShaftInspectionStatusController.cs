@@ -111,8 +111,10 @@ namespace Inventory.View.ShaftInspectionStatus
             // belong to enumerator.Current.
             if (currentElement != 0)
             {
-                // The entry is added before validation, so a rejected date still leaves an entry
-                // here and the next Next adds another for the same shaft.
+                // A rejected date keeps the same shaft on screen without advancing (and without
+                // an entry).
+                if (!checkDataValid())
+                    return;
                 selectionsData.Add(new ShaftStatusData()
                 {
                     Shaft = this.enumerator.Current,
@@ -146,10 +148,6 @@ namespace Inventory.View.ShaftInspectionStatus
 
         private bool setNextElement()
         {
-            // A rejected date keeps the same shaft on screen without advancing.
-            if (currentElement > 0 && !checkDataValid())
-                return false;
-
             currentElement++;
             bool res = enumerator.MoveNext();
             if (!res)
