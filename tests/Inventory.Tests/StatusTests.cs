@@ -102,5 +102,60 @@ namespace Inventory.Tests
             Assert.Equal("Deckel lose", created.OptischeInspektion.Bemerkung);
             Assert.Equal(new DateTime(2020, 3, 4), created.OptischeInspektion.Inspektionsdatum);
         }
+
+        /// <summary> A date the shaft was already inspected on is refused; only the corrected one is taken. </summary>
+        [Fact]
+        public void Job4_ShaftInspectionStatusRefusesAnInspectedDate()
+        {
+            DateTime[] dates = null;
+            InventoryWindow.Run(form =>
+            {
+                InventoryWindow.LoadFile(form, InventoryWindow.File("network.xml"));
+                form.GlobalFilter.ComboBoxType.SelectedIndex = 5; // Knoten
+                form.Tabs.SelectedTab = form.TabMain;
+                form.DGVMain.CurrentCell = form.DGVMain[0, 0]; // S1, inspected on 2016-05-04
+                Ui.Answer("ShaftStatusView", dialog =>
+                {
+                    var view = (View.ShaftInspectionStatus.IShaftStatusView)dialog;
+                    view.Date.Value = new DateTime(2016, 5, 4, 9, 0, 0);
+                    Ui.Click(dialog, "Weiter");
+                    view.Date.Value = new DateTime(2020, 3, 4, 9, 0, 0);
+                    Ui.Click(dialog, "Weiter");
+                });
+                Ui.Click(form, "Schachtinspektion");
+                dates = Manager.Instance.IsybauManager.Identifikation.Datenkollektive.Zustandsdatenkollektiv[0]
+                    .InspizierteAbwassertechnischeAnlagens.Where(i => i.Objektbezeichnung == "S1").Select(i => i.OptischeInspektion.Inspektionsdatum).ToArray();
+            });
+
+            Assert.Equal(new[] { new DateTime(2016, 5, 4), new DateTime(2020, 3, 4) }, dates);
+        }
+
+        /// <summary> The objects clicked in the master-data grid are selected in the status tab when it opens. </summary>
+        [Fact]
+        public void Job4_StatusTabSelectsTheObjectClickedInTheMasterData()
+        {
+            string[] afterL1 = null, afterH1 = null;
+            InventoryWindow.Run(form =>
+            {
+                InventoryWindow.LoadFile(form, InventoryWindow.File("network.xml"));
+                var left = form.StatusDataView.DGVLeft;
+                string[] ClickAndShowStatus(int row)
+                {
+                    form.Tabs.SelectedTab = form.TabMain;
+                    var cell = form.DGVMain.GetCellDisplayRectangle(0, row, false);
+                    var mouse = new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + 5, 0);
+                    typeof(DataGridView).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form.DGVMain, new object[] { mouse });
+                    typeof(DataGridView).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form.DGVMain, new object[] { mouse });
+                    form.Tabs.SelectedTab = form.TabStatus;
+                    return left.SelectedCells.Cast<DataGridViewCell>().Select(c => left[0, c.RowIndex].Value as string).ToArray();
+                }
+                afterL1 = ClickAndShowStatus(1);
+                afterH1 = ClickAndShowStatus(0);
+            });
+
+            // L1 has no inspection: nothing is selected in the status tab (H1, its only pipe, is not).
+            Assert.Empty(afterL1);
+            Assert.Equal(new[] { "H1" }, afterH1);
+        }
     }
 }
