@@ -110,7 +110,7 @@ namespace Inventory
             ComboBoxStamm.SelectedIndexChanged += (_, __) => LoadMainData();
             mainTab.RepopulateDataRequest += LoadMainData;
             globalTab.RepopulateDataRequest += () => globalTab.LoadData(manager.IsybauManager.Identifikation);
-            DGVMain.SelectionChanged += (_, __) => mediator.SetMainObjects(mainTab.GetSelectedObjects());
+            mainTab.SelectedObjectChanged += () => mediator.SetMainObjects(mainTab.GetSelectedObjects());
 
             Tabs.SelectedIndexChanged += (_, __) => SelectTab();
             Shown += (_, __) => fileController.CheckAutosave();

@@ -320,9 +320,10 @@ namespace Inventory.View.MainDataControl {
             dataGridView.CellMouseEnter += (_, e) => { status.ShowIsybauColumnDescription(dataGridView, e.ColumnIndex); };
             dataGridView.CellMouseLeave += (_, __) => { status.HideMessage(); };
 
-            // Any move of the current cell counts as a selection change, including moves made in
-            // code. For example, SelectObject sets CurrentCell, which raises this event.
-            dataGridView.CurrentCellChanged += (_, __) => SelectedObjectChanged();
+            // Any change of the selected rows counts, including changes made in code. For example,
+            // SelectObject sets CurrentCell, which selects its row. (The current cell changes
+            // before a click selects its row, so that event would hand on the row before.)
+            dataGridView.SelectionChanged += (_, __) => SelectedObjectChanged();
         }
 
         #region Sorting columns
