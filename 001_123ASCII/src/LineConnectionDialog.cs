@@ -201,13 +201,13 @@ namespace _123ASCII
             if (newGroups != null)
             {
                 groups = new List<string>();
-                dataGridViewLayersGroups.RowCount = newGroups.Count;
                 foreach (String group in newGroups)
                 {
                     // First() needs at least one layer. Every group starts on that first layer.
                     lineSettings.GroupsLayers.Add(group, layers.First()); // Add Group with first Layer
                     groups.Add(group);
                 }
+                dataGridViewLayersGroups.RowCount = groups.Count;
             }
             refreshing = false;
         }
