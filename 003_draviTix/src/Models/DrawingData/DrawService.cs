@@ -211,14 +211,14 @@ namespace _draviTix.Models.DrawingData
         {
             var posies = items.OfType<NAS_Position_Default>().ToList();
             if (!posies.Any()) return;
-            // Maps every definition id to its draw flag; items are skipped only when their id is
-            // missing from this map, not when the flag is false.
+            // Maps every definition id to its draw flag; items are skipped when their flag is
+            // false.
             var drawns = posies.Select(x => x.Definition?.Name.Id ?? "").Distinct().ToDictionary(x => x, x => NASDefinitionManager.Instance.GetIsDrawn(x));
 
             var layers = new HashSet<string>();
             foreach (var item in posies)
             {
-                if (!drawns.ContainsKey(item.Definition.Name.Id ?? "")) continue;
+                if (!drawns.TryGetValue(item.Definition.Name.Id ?? "", out var isDrawn) || !isDrawn) continue;
                 
                 var position = item.Position;
                 // Items without a position get no circle.
@@ -265,7 +265,7 @@ namespace _draviTix.Models.DrawingData
 
                 var node = (NASItemNode)item;
 
-                if (!drawns.ContainsKey(node.Definition.Name.Id ?? "")) continue;
+                if (!drawns.TryGetValue(node.Definition.Name.Id ?? "", out var isDrawn) || !isDrawn) continue;
 
                 // Uses the first input node that carries a position; items without one get no
                 // text.
@@ -305,7 +305,7 @@ namespace _draviTix.Models.DrawingData
             {
                 // Points without a position are skipped before the draw check.
                 if (!item.Position.HasValue) continue;
-                if (!drawns.ContainsKey(item.Definition.Name.Id ?? "")) continue;
+                if (!drawns.TryGetValue(item.Definition.Name.Id ?? "", out var isDrawn) || !isDrawn) continue;
                 
                 precisionBlockDrawer.DrawBlock(item, created);
             }
