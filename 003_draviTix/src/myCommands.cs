@@ -211,7 +211,7 @@ namespace _draviTix
             NASTimeDiagnostics timer = new NASTimeDiagnostics();
             try
             {
-                loadParcelsInternal(timer, true);
+                await loadParcelsInternal(timer, true);
             }
             catch
             {
@@ -228,14 +228,14 @@ namespace _draviTix
             MarkParcelFromText(Doc);
         }
 
-        public static void LoadParcels(Document doc)
+        public static async void LoadParcels(Document doc)
         {
             // The stopwatch is stopped in finally, and the log is flushed even when loading
             // throws.
             NASTimeDiagnostics timer = new NASTimeDiagnostics();
             try
             {
-                loadParcelsInternal(timer);
+                await loadParcelsInternal(timer);
             }
             catch (Exception ex)
             {
@@ -294,7 +294,7 @@ namespace _draviTix
         }
 
 
-        static async void loadParcelsInternal(NASTimeDiagnostics timer, bool debug = false)
+        static async Task loadParcelsInternal(NASTimeDiagnostics timer, bool debug = false)
         {
             // Let the user pick a file
 
