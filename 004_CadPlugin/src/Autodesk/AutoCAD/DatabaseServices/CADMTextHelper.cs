@@ -177,13 +177,13 @@ namespace Autodesk.AutoCAD.DatabaseServices
 			}
 
 
-			var Extents3d = text.GeometricExtents;
-			double width = Extents3d.MaxPoint.X - Extents3d.MinPoint.X;
-			double height = Extents3d.MaxPoint.Y - Extents3d.MinPoint.Y;
-
 			// Reset so that the rotation comes only from transformMatrix, applied to an unrotated
 			// text.
 			text.Rotation = 0;
+
+			var Extents3d = text.GeometricExtents;
+			double width = Extents3d.MaxPoint.X - Extents3d.MinPoint.X;
+			double height = Extents3d.MaxPoint.Y - Extents3d.MinPoint.Y;
 
 			Vector2d vAlignment = GetTextAlignmentVector( width, height, parameters.TextDelta, parameters.TextAlignment ); // moves left bottom corner relative to point object
 
@@ -208,7 +208,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 					text.Location = new Point3d( tl.X, -tl.Y + height, tl.Z );
 				}
 
-				Point3d pMiddle = new Point3d( text.Location.X + width / 2 - deltaX, text.Location.Y - height / 2, text.Location.Z );
+				Point3d pMiddle = new Point3d( text.Location.X + width / 2, text.Location.Y - height / 2, text.Location.Z );
 				// Turning about a point near the text keeps it by the line instead of swinging it
 				// about the origin.
 				transformMatrix = transformMatrix.PreMultiplyBy( Matrix3d.Rotation( Math.PI, new Vector3d( 0, 0, 1 ), pMiddle ) );
