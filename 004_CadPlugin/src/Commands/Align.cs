@@ -113,7 +113,7 @@ namespace CadPlugin.Commands
                             // vertices 2 and 3. The direction is then measured as a straight
                             // chord, so arc segments are not followed.
                             var param = curve.GetParameterAtPoint(curve.GetClosestPointTo(axPoint, false));
-                            var index = (int)param;
+                            var index = (int)System.Math.Min(param, curve.EndParam - 1);
                             var startPoint = curve.GetPointAtParameter(index);
                             var endPoint = curve.GetPointAtParameter(index + 1);
                             // Z is flattened so that the angle is measured in the XY plane only.
