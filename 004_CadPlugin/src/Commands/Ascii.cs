@@ -66,7 +66,8 @@ namespace CadPlugin.Commands
 
             // The document is locked before any transaction writes to it, because the import can
             // run from a modeless context.
-            document.LockDocument();
+            using (DocumentLock docLock = document.LockDocument())
+            {
             if (maskController.Type == _123ASCII.MaskType.Points)
             {
                 //start the transaction
@@ -75,7 +76,8 @@ namespace CadPlugin.Commands
 
                 using (Transaction t = db.TransactionManager.StartTransaction())
                 {
-                    dc.LockDocument();
+                    using (DocumentLock innerLock = dc.LockDocument())
+                    {
 
                     //open the block table.
                     BlockTable bt = (BlockTable)t.GetObject(db.BlockTableId, OpenMode.ForWrite);
@@ -133,6 +135,7 @@ namespace CadPlugin.Commands
                     
                     
                     t.Commit();
+                    }
                 }
 
                 // The list holds running point numbers, not table row numbers, each followed by ",
@@ -453,6 +456,7 @@ namespace CadPlugin.Commands
             // extents option.
             document.SendStringToExecute("ZOOM ", true, false, false);
             document.SendStringToExecute("_e ", true, false, false);
+            }
 
             //Import done
         }
@@ -488,7 +492,8 @@ namespace CadPlugin.Commands
 
             //get the drawing.
             var doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
-            doc.LockDocument();
+            using (DocumentLock docLock = doc.LockDocument())
+            {
             Database db = doc.Database;
 
             // The mask and the line data are indexed by raw table row, comment rows included, and
@@ -777,6 +782,7 @@ namespace CadPlugin.Commands
             doc.Editor.Regen();
             doc.SendStringToExecute("ZOOM ", true, false, false);
             doc.SendStringToExecute("_e ", true, false, false);
+            }
         }
 
         /// <summary>
