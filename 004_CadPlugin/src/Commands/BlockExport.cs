@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
@@ -117,7 +118,7 @@ namespace CadPlugin.Commands
                             row[columnNames[attRef.Tag]] = valI;
                         } catch (Exception) {
                             try {
-                                valD = double.Parse(attRef.TextString);
+                                valD = double.TryParse(attRef.TextString, NumberStyles.Float, CultureInfo.InvariantCulture, out valD) ? valD : double.Parse(attRef.TextString);
                                 row[columnNames[attRef.Tag]] = valD;
                             } catch (Exception) {
                                 row[columnNames[attRef.Tag]] = attRef.TextString;
