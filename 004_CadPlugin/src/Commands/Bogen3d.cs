@@ -216,9 +216,8 @@ namespace CadPlugin.Commands
 
                 var intervall = resultDouble.Value;
 
-                // A negative interval or one longer than the curve is rejected; zero passes this
-                // check and would make the division below infinite.
-                if (intervall < 0 || intervall > plLength)
+                // A negative or zero interval, or one longer than the curve, is rejected.
+                if (intervall <= 0 || intervall > plLength)
                     throw new My.InvalidDataException();
 
                 double heightgradient = endPosition.Value.Z - startPointPosition.Value.Z;
@@ -267,7 +266,9 @@ namespace CadPlugin.Commands
                         // it, not set as its Z.
                         point = point.Value.Add(new Vector3d(0, 0, startHeight));
 
-                        p3d.AppendVertex(new PolylineVertex3d(point.Value));
+                        var vertex = new PolylineVertex3d(point.Value);
+                        p3d.AppendVertex(vertex);
+                        transaction.AddNewlyCreatedDBObject(vertex, true);
                         currentPosition += ((startPointIsEndPoint)? -1 : 1)
                              * intervall;
                         startHeight += changePerStep;
