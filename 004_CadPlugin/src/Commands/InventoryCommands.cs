@@ -73,12 +73,13 @@ namespace CadPlugin.Commands
                     inventory.Dispose();
                     System.Windows.Forms.MessageBox.Show("Error happended which prevented commmand from finishing.\n Check log for details.", "TALNORIO Error");
                 }
+                Application.SetSystemVariable("SDI", sdiVal);
             }
             catch (Exception e)
             {
                 MyLog.MyTraceSource.Error("Error while running inventary module. " + e.Message);
 
-                // SDI is restored here only on an error; the normal path leaves it at 1.
+                // SDI is restored here on an error; the normal path restores it once the form is done.
                 Application.SetSystemVariable("SDI", sdiVal);
                 current = null;
                 doc.SendStringToExecute("._REGENALL \n", false, false, false);
