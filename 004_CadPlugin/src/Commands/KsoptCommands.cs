@@ -209,9 +209,8 @@ namespace CadPlugin.Commands
                         MyTraceSource.Warning($"For current LS {currentIndex} sewage data not found.");
                     else
                         MyTraceSource.Warning($"For current LS {currentIndex} error parsing data <{data}>");
-                    // This returns from the whole method, so no section gets refreshed, the
-                    // original selection is not restored and EndUpdate is not called.
-                    return;
+                    // This section is skipped, and the other sections are still processed.
+                    continue;
                 }
 
                 lsInfo.Add((lsIndex, netId, userdata));
