@@ -380,12 +380,13 @@ namespace CadPlugin.Commands.Private
 				}
 
 				// An open dialog is used to pick the target, so the user must choose an existing
-				// file, which is then overwritten. If the dialog is cancelled, FileName is empty
-				// and WriteAllText throws.
+				// file, which is then overwritten. If the dialog is cancelled, nothing is written.
 				OpenFileDialog ofd = new OpenFileDialog();
-				ofd.ShowDialog();
-				File.WriteAllText(ofd.FileName, sb.ToString());
-				Process.Start(ofd.FileName);
+				if (ofd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+				{
+					File.WriteAllText(ofd.FileName, sb.ToString());
+					Process.Start(ofd.FileName);
+				}
 			}
 		}
 	}
