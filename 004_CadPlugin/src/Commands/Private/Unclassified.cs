@@ -264,6 +264,8 @@ namespace CadPlugin.Commands.Private
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
                 PromptEntityResult per = ed.GetEntity("Wähle Text!");
+                if (per.Status != PromptStatus.OK)
+                    return;
 
                 BlockTable bt = tr.GetObject(db.BlockTableId, OpenMode.ForRead) as BlockTable;
                 BlockTableRecord btr = tr.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
@@ -271,6 +273,8 @@ namespace CadPlugin.Commands.Private
                 DBObject dbo = tr.GetObject(per.ObjectId, OpenMode.ForRead);
                 
                 var mt = dbo as MText;
+                if (mt == null)
+                    return;
 
                 var sup = mt.SupportsCollection("a");
 
