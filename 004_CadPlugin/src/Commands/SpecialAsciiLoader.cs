@@ -21,6 +21,7 @@ namespace CadPlugin.Commands
     {
         public static void Start(Document doc)
         {
+            CultureInfo previousCulture = Thread.CurrentThread.CurrentCulture;
             try
             {
                 Begin(doc);
@@ -29,6 +30,10 @@ namespace CadPlugin.Commands
             {
                 System.Windows.Forms.MessageBox.Show("Unable to load lidar file. Check log for details");
                 MyTraceSource.Error("Unable to process lidar file.\r\nError: " + e);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = previousCulture;
             }
         }
 
