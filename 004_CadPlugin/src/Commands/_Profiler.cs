@@ -280,7 +280,7 @@ namespace CadPlugin.Commands
 
                                 Polyline pl;
 
-                                if (!tid.IsNull)
+                                if (!tid.IsNull && !tid.IsErased)
                                 {
                                     pl = tr.GetObjectWrite<Polyline>(tid, false);
                                     // The existing polyline is cleared before the returned points
