@@ -41,7 +41,8 @@ namespace CadPlugin.Common.CAD
             // While locked, any user selection is emptied straight away by Editor_SelectionAdded.
             doc.Editor.SelectionAdded += Editor_SelectionAdded;
             eraseRule = new EraseOverrule();
-            doc.CommandWillStart += Doc_CommandWillStart;
+            preventUndo = Doc_CommandWillStart;
+            doc.CommandWillStart += preventUndo;
         }
 
         private static void Doc_CommandWillStart(object sender, CommandEventArgs e)
@@ -76,10 +77,10 @@ namespace CadPlugin.Common.CAD
         private static void Editor_SelectionAdded(object sender, SelectionAddedEventArgs e)
         {
             
-            // Each pass removes index 0, and the loop bound is re-read on every pass.
-            for (int i = 0; i < e.AddedObjects.Count; i++)
+            // Each pass removes the highest remaining index, walking down to 0.
+            for (int i = e.AddedObjects.Count - 1; i >= 0; i--)
             {
-                e.Remove(0); 
+                e.Remove(i); 
             }
         }
         /// <summary>
