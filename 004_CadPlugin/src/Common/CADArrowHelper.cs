@@ -51,9 +51,12 @@ namespace CadPlugin.Common
             hPnts.Add(hPnts[0].Add(alignmentVector.Multiply(pars.TailLength)));
             hPnts.Add(hPnts[1].Add(alignmentVector.Multiply(pars.HeadLength)));
 
-            // With Against, the tip sits where the tail would start, but the widths below stay in
-            // vertex order.
-            if (pars.Direction == ArrowDirection.Against) hPnts.Reverse();
+            // With Against, the tip sits where the tail would start, and the head start is placed
+            // one head length from the tip so the widths below keep their vertex order.
+            if (pars.Direction == ArrowDirection.Against) {
+                hPnts.Reverse();
+                hPnts[1] = hPnts[2].Add(alignmentVector.Multiply(pars.HeadLength));
+            }
 
             // offset arrow around specified point
             offset = offset.Add(location.GetAsVector()); // offset arrow
