@@ -143,8 +143,7 @@ namespace CadPlugin.Common
                 DBObject ent = tw.GetObjectWrite<DBObject>(entity, false);
                 ent.Erase();
             }
-            // The name is removed from the table before the record is erased.
-            tw.BlockTable.RemoveField(blockName);
+            // Erasing the record also removes its name from the table.
             blockTable.Erase();
         }
 
@@ -155,9 +154,11 @@ namespace CadPlugin.Common
             // with that name is reused and the file is never opened.
             if (!blockTable.Has(blockName))
             {
-                var sourceDb = new Database(false, true);
-                sourceDb.ReadDwgFile(fullBlockPath, FileOpenMode.OpenForReadAndReadShare, false, "");
-                ObjectId posImportedBlockId = db.Insert(blockName, sourceDb, false);
+                using (var sourceDb = new Database(false, true))
+                {
+                    sourceDb.ReadDwgFile(fullBlockPath, FileOpenMode.OpenForReadAndReadShare, false, "");
+                    ObjectId posImportedBlockId = db.Insert(blockName, sourceDb, false);
+                }
             }
 
             // Reference block.
@@ -353,11 +354,10 @@ namespace CadPlugin.Common
                 var scaleMatr = Matrix3d.Scaling(scale, br.Position);
                 br.TransformBy(scaleMatr);
 
-                // The first attribute's offset from the insertion point is stretched so the
-                // attribute block follows the scaled geometry. MultiplyBy takes hv.Length * scale
-                // as the factor, so the offset grows with its own length. Example: offset (3,4)
-                // has length 5; with scale 2 it becomes (30,40), not (6,8).
-                hv = hv.MultiplyBy(hv.Length * scale);
+                // The first attribute's offset from the insertion point is stretched by the scale
+                // so the attribute block follows the scaled geometry. Example: offset (3,4) with
+                // scale 2 becomes (6,8).
+                hv = hv.MultiplyBy(scale);
                 v = hv.Add(new Vector2d(br.Position.X, br.Position.Y));
 
                 foreach (Tuple<AttributeReference, double, Vector3d, String> item in list)
@@ -421,10 +421,9 @@ namespace CadPlugin.Common
             // it scales about the insertion point.
             br.ScaleFactors = new Scale3d(scaleX, scaleY, scaleZ);
 
-            // As in the uniform overload, the first attribute's offset is multiplied by its own
-            // length times scaleX, and scaleY is not used. Example: offset (0,2) with scaleX 3
-            // becomes (0,12).
-            hv = hv.MultiplyBy(hv.Length * scaleX);
+            // The first attribute's offset is scaled per axis by scaleX and scaleY. Example:
+            // offset (0,2) with scaleX 3 and scaleY 2 becomes (0,4).
+            hv = new Vector2d(hv.X * scaleX, hv.Y * scaleY);
             v = hv.Add(new Vector2d(br.Position.X, br.Position.Y));
 
             //foreach attribute reference set relative position from earlier calculated text line index, height and text
