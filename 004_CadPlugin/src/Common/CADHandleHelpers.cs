@@ -44,7 +44,13 @@ namespace CadPlugin.Common
                 }
                 Handle han = new Handle(longVal);
                 // An unknown handle throws in GetObjectId rather than returning a null id.
-                ObjectId oid = doc.Database.GetObjectId(false, han, 0);
+                ObjectId oid;
+                try {
+                    oid = doc.Database.GetObjectId(false, han, 0);
+                } catch (Exception) {
+                    doc.Editor.WriteMessage("Not valid handle!\n");
+                    continue;
+                }
                 try {
                     // A selection that is refused is reported and the prompt repeats.
                     doc.Editor.SetImpliedSelection(new[] {oid});
