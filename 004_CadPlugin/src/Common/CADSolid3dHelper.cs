@@ -350,7 +350,7 @@ namespace CadPlugin.Common {
                 profile.TransformAll(matrix);
 
                 var displacement = Autodesk.AutoCAD.Geometry.Matrix3d.Displacement(firstPoint.GetAsVector());
-                profile.TransformAll(displacement);
+                profile.BaseProfileEntity.TransformBy(displacement);
                 // apparently there is a bug in autocad when trying to sweep an entity along a vertex that matches with the startpoint
                 // because in those cases it checks if there are intersections and there are none so it fails
                 // lets fix it
@@ -387,8 +387,8 @@ namespace CadPlugin.Common {
             // The result starts as an empty solid and every input is united into it in turn.
             var solid = tw.CreateEntity<Solid3d>();
             foreach (var innerSolid in solids) {
-                // A solid that cannot be united is coloured violet after being erased; erase is
-                // always true, so every input is erased whatever eraseSolids says.
+                // A solid that cannot be united is kept and coloured violet; erase is always true,
+                // so every united input is erased whatever eraseSolids says.
                 bool erase = true, fakeSolid = false;
                 try {
                     solid.BooleanOperation(BooleanOperationType.BoolUnite, innerSolid);
@@ -396,7 +396,7 @@ namespace CadPlugin.Common {
                 catch (System.Exception) {
                     fakeSolid = true;
                 }
-                if (erase) innerSolid.Erase();
+                if (erase && !fakeSolid) innerSolid.Erase();
                 if (fakeSolid) innerSolid.Color = Color.FromColor(System.Drawing.Color.Violet);
             }
             return solid;
