@@ -38,14 +38,14 @@ namespace CadPlugin.Common.Comparers
         {
             public bool Equals(Point2d x, Point2d y)
             {
-                // Points count as equal when within 0.0001 of each other. The hash, however, is
-                // computed from the exact coordinates.
+                // Points count as equal when within 0.0001 of each other. The hash is therefore
+                // constant, so that points counted as equal always share it.
                 return x.IsEqualTo(y, new Tolerance(0, 0.0001));
             }
 
             public int GetHashCode(Point2d obj)
             {
-                return obj.GetHashCode();
+                return 0;
             }
             public static Point2dEquality Instance = new Point2dEquality();
         }
@@ -57,7 +57,7 @@ namespace CadPlugin.Common.Comparers
             }
             public int GetHashCode(Point3d obj)
             {
-                return obj.GetHashCode();
+                return 0;
             }
             public static Point3dEquality Instance = new Point3dEquality();
         }
