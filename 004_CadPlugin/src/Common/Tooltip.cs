@@ -113,6 +113,10 @@ namespace CadPlugin.Common
         }
 
         public void Dispose(){
+            if (_MovementSource != null) {
+                _MovementSource.CursorMoved -= _MovementSource_CursorMovedEventHandler;
+                _MovementSource = null;
+            }
             // A null or already disposed form is skipped, so repeated Dispose calls are harmless.
             if (!Form?.IsDisposed ?? false) {
                 Form.Dispose();
