@@ -369,7 +369,7 @@ namespace CadPlugin.HatchToolbars.Data
 				if (!empty)
 				{
 					var objId = (arrayOfTypedValues[i]).GetObjectId(data.Database);
-					if (objId != ObjectId.Null)
+					if (objId != ObjectId.Null && !objId.IsErased)
 					{
 						var entity = tr.GetObject(objId, OpenMode.ForRead) as Entity;
 						if (entity != null)
@@ -440,9 +440,9 @@ namespace CadPlugin.HatchToolbars.Data
 					result = text.Data != null ? text.Data.AsArray() : null;
 
 					bool empty = false;
-					// Only a missing or empty record is rebuilt here; a record with fewer values
-					// than columns is not widened.
-					if (result == null || result.Length == 0)
+					// A missing record, or one with fewer values than columns, is rebuilt as a
+					// whole with new texts.
+					if (result == null || result.Length < tableSettings.TotalColumnsCount)
 					{
 						empty = true;
 						result = new TypedValue[tableSettings.TotalColumnsCount];
