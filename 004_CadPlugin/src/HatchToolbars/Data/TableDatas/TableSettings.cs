@@ -42,6 +42,7 @@ namespace CadPlugin.HatchToolbars.Data.TableDatas
             // not change this instance's columns.
             var clone = new TableSettings();
             clone.Header = this.Header.Clone();
+            clone.ShowSumRow = this.ShowSumRow;
             foreach (var column in this.Columns) clone.Columns.Add(column.Clone());
             return clone;
         }
