@@ -151,7 +151,7 @@ namespace CadPlugin.HatchToolbars
 
                                     // Names with no entry in the tables dictionary are skipped
                                     // instead of being written as empty elements.
-                                    if(tableDict.GetAt(tableName) == ObjectId.Null)
+                                    if(!tableDict.Contains(tableName) || tableDict.GetAt(tableName) == ObjectId.Null)
                                         continue;
 
                                     DBDictionary curTableDict = tr.GetObject(tableDict.GetAt(tableName), OpenMode.ForRead) as DBDictionary;
