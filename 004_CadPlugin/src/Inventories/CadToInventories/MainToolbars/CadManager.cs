@@ -84,7 +84,11 @@ namespace CadPlugin.Inventories.CadToInventories.MainToolbars
 
                     // Highlight and Unhighlight are called on entities opened for write; an id
                     // that is not an Entity yields null here.
+                    if (id.IsErased)
+                        continue;
                     var entity = acTrans.GetObject(id, OpenMode.ForWrite) as Entity;
+                    if (entity == null)
+                        continue;
                     if (selected)
                         entity.Highlight();
                     else
