@@ -84,7 +84,8 @@ namespace CadPlugin.Inventories.CadToInventories.MainToolbars
 
         void Dgv_CellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
-            textControl.KeyUp -= TextControl_KeyUp;
+            if (textControl != null)
+                textControl.KeyUp -= TextControl_KeyUp;
             eProvider.Clear();
             // The set only holds names while a cell is being edited.
             currentNames.Clear();
