@@ -135,10 +135,14 @@ namespace CadPlugin.Inventories.DataDrawers.Drawers.DamageTextAlignments.Station
             var stationPoint = station.Position.Position;
             stationPoint = heightAdjuster.GetPoint(stationPoint);
 
+            if (station.Texts.Count == 0)
+            {
+                return ret;
+            }
+
             imageDrawWrapper.DrawDamages(data, ret, station, TextHeight, TextHeight);
             
-            // Max throws on an empty Texts list, so this relies on the station having at least one
-            // drawn damage.
+            // Max throws on an empty Texts list, so stations without drawn damages return above.
             DrawDamageStationAndClass(data, station,heightAdjuster, ret,  CADGraphicsConverter.ToCADPoint(stationPoint), 
                 station.Texts.Max(x => x.DamageClass));
 
