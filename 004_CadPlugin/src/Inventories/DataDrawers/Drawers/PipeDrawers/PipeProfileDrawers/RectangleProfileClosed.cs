@@ -25,9 +25,8 @@ namespace CadPlugin.Inventories.DataDrawers.Drawers.PipeDrawers.PipeProfileDrawe
 
         public static double GetOuterDiameter(double diameter)
         {
-            // Reports 20% extra width while the outer rectangle drawn is only 10% wider (5% wall
-            // each side).
-            return diameter * (1 + WallThicknessPercent);
+            // The outer rectangle drawn is 10% wider (5% wall each side).
+            return diameter + 2 * (diameter * 0.05);
         }
 
         public static Entity CreateBaseOuter(double diameter)
