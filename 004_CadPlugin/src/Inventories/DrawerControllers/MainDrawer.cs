@@ -204,6 +204,7 @@ namespace CadPlugin.Inventories.DrawerControllers
                 if (GetDrawer(x.PunktattributAbwasser) is ICustomDrawerPunkt drawer_) // use the proper drawer impl.
                 {
                     var b = drawer_.Draw(data, obj, x, point.ToCADPoint(), blocks, drawer);
+                    if (b == null) continue;
                     b.Layer = layerName;
                     // Only blocks from the drawer of the given type are registered as attribute
                     // blocks; with the default null no drawer type matches.
@@ -249,6 +250,7 @@ namespace CadPlugin.Inventories.DrawerControllers
                     {
                         if (GetDrawer(pk.PunktattributAbwasser) is not ICustomDrawerPunkt drawer_) return;
                         var br = drawer_.Draw(data, obj, pk, pt, blocks, drawer);
+                        if (br == null) return;
                         AdjustBlockReferenceAttributes(data, br, drawer.Shaft.TextSize);
                         drawer.Shaft.CreatedEntities.AddShaftEntity(br);
                     };
