@@ -88,7 +88,7 @@ namespace CadPlugin.Inventories.Drawers.PipeDrawers
             {
                 DamageStation damageStation = station.Station;
                 double startDamagePoint = damageStation.Distance;
-                PositionVector position = pipe.GetPositionAtDistance(startDamagePoint).Value;
+                PositionVector? position = pipe.GetPositionAtDistance(startDamagePoint);
 
                 foreach (SingleDamage damage in damageStation)
                 {
@@ -118,6 +118,9 @@ namespace CadPlugin.Inventories.Drawers.PipeDrawers
                     // Undrawn damages still count toward the worst class above.
                     if (!damage.IsDrawn)
                         continue;
+                    // A station with no position on the pipe has no course to draw along.
+                    if (!position.HasValue)
+                        continue;
                     double endDamagePoint = startDamagePoint + damage.Length;
                     List<Point3d> points = pipe.GetPoints(startDamagePoint, endDamagePoint).ToList();
 
@@ -135,10 +138,13 @@ namespace CadPlugin.Inventories.Drawers.PipeDrawers
                     });
                 }
 
-                foreach (var t in DamageTextManager.DrawText(ColorManager.DamageColor, TextSize.DamageText, IsDrawn3d, damageStation, station.Damages, position))
+                if (position.HasValue)
                 {
-                    t.Layer = layer.Station;
-                    CreatedEntities.AddPipeEntity(t);
+                    foreach (var t in DamageTextManager.DrawText(ColorManager.DamageColor, TextSize.DamageText, IsDrawn3d, damageStation, station.Damages, position.Value))
+                    {
+                        t.Layer = layer.Station;
+                        CreatedEntities.AddPipeEntity(t);
+                    }
                 }
             }
 
