@@ -335,6 +335,9 @@ namespace CadPlugin.Inventories.GeometryAssignment
                 {
                     p1 = CADGraphicsConverter.FromCADPoint(pline.GetPoint3dAt(0));
                     p2 = CADGraphicsConverter.FromCADPoint(pline.GetPoint3dAt(pline.NumberOfVertices - 1));
+
+                    for (int i = 0; i < pline.NumberOfVertices; i++)
+                        pts.Add(CADGraphicsConverter.FromCADPoint(pline.GetPoint3dAt(i)));
                 }
                 else if (pline2d != null)
                 {
@@ -349,6 +352,9 @@ namespace CadPlugin.Inventories.GeometryAssignment
                         c += 1;
 
                     p2 = CADGraphicsConverter.FromCADPoint(pline2d.GetPointAtParameter(c - 1));
+
+                    for (int i = 0; i < c; i++)
+                        pts.Add(CADGraphicsConverter.FromCADPoint(pline2d.GetPointAtParameter(i)));
                 }
                 else if (pline3d != null)
                 {
@@ -359,18 +365,23 @@ namespace CadPlugin.Inventories.GeometryAssignment
                         c += 1;
 
                     p2 = CADGraphicsConverter.FromCADPoint(pline3d.GetPointAtParameter(c - 1));
+
+                    for (int i = 0; i < c; i++)
+                        pts.Add(CADGraphicsConverter.FromCADPoint(pline3d.GetPointAtParameter(i)));
                 }
                 else
                 {
                     return;
                 }
 
-                pts.Add(p1);
-                pts.Add(p2);
+                if (pts.Count == 0)
+                {
+                    pts.Add(p1);
+                    pts.Add(p2);
+                }
 
-                // Only the two end points are stored on every edit, even when the entity has more
-                // vertices.
-                pipeAdapter.AssignGeometry(new List<MyUtilities.Geometry.Point3d>() { p1, p2 }, arg1.ObjectId);
+                // All vertices of the entity are stored on every edit.
+                pipeAdapter.AssignGeometry(pts, arg1.ObjectId);
 
                 // raise "Updated" event
                 if (RaiseObjectUpdatedEvent) PipeUpdated?.Invoke(pipeAdapter);
