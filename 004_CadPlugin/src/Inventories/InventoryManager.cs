@@ -547,15 +547,15 @@ namespace CadPlugin.Inventories
                 // that length.
                 if (startPathIndex == 0)
                 {
-                    var solutionDir = Directory.GetParent(Environment.CurrentDirectory).Parent.FullName;
-                    startPathIndex = solutionDir.Length;
+                    var solutionDir = Directory.GetParent(Environment.CurrentDirectory)?.Parent?.FullName;
+                    startPathIndex = solutionDir?.Length ?? 0;
                 }
 
                 // Only the first recorded source is kept for each handle.
                 var key = e.ObjectId.Handle.Value;
                 if (!EntitySources.ContainsKey(key))
                     EntitySources.Add(e.ObjectId.Handle.Value,
-                        $"{fileName.Substring(startPathIndex)} line:{lineNumber}");
+                        $"{fileName.Substring(Math.Min(startPathIndex, fileName.Length))} line:{lineNumber}");
             }
 
             public void AddAttributeBlock(BlockReference br,
