@@ -75,7 +75,10 @@ namespace CadPlugin.Inventories.Pipes.Segments
             double y;
             x = (x1 - x2) * (x1 * x1 - x3 * x3 + y1 * y1 - y3 * y3) - (x1 - x3) * (x1 * x1 - x2 * x2 + y1 * y1 - y2 * y2);
             x /= 2 * ((y1 - y3) * (x1 - x2) - (x1 - x3) * (y1 - y2));
-            y = ((x1 * x1 - x2 * x2 + y1 * y1 - y2 * y2) - 2 * x * (y1 - y2)) / (2 * (x1 - x2));
+            if (Math.Abs(x1 - x2) >= Math.Abs(x1 - x3))
+                y = ((x1 * x1 - x2 * x2 + y1 * y1 - y2 * y2) - 2 * x * (y1 - y2)) / (2 * (x1 - x2));
+            else
+                y = ((x1 * x1 - x3 * x3 + y1 * y1 - y3 * y3) - 2 * x * (y1 - y3)) / (2 * (x1 - x3));
             if (Double.IsInfinity(x) || Double.IsNaN(x)) throw new ArithmeticException("Not possible to create a circle!");
             if (Double.IsInfinity(y) || Double.IsNaN(y)) throw new ArithmeticException("Not possible to create a circle!");
             return new Autodesk.AutoCAD.Geometry.Point2d(y, x);
@@ -160,7 +163,7 @@ namespace CadPlugin.Inventories.Pipes.Segments
             if (!isInterpolated) interpolate();
             var hasVertex = false;
             // Only checks whether the polyline already has at least one vertex.
-            foreach (Autodesk.AutoCAD.DatabaseServices.PolylineVertex3d e in polyline)
+            foreach (Autodesk.AutoCAD.DatabaseServices.ObjectId e in polyline)
             {
                 hasVertex = true;
                 break;
@@ -192,7 +195,7 @@ namespace CadPlugin.Inventories.Pipes.Segments
             //   *  *    *    * *
             //  *    *  *  *   *
             // *      **    *  *
-            if (DoesBelongToSegment(startDistance) || DoesBelongToSegment(EndDistance))
+            if (startDistance <= EndDistance && endDistance >= StartDistance)
             {
                 var startIndex = 0;
                 var endIndex = NumberOfInterpolationLines - 1;
@@ -250,7 +253,7 @@ namespace CadPlugin.Inventories.Pipes.Segments
         /// </summary>
         void interpolate()
         {
-            int numberOfInterpolationPoints = 10;
+            int numberOfInterpolationPoints = NumberOfInterpolationLines;
 
             Length = 0;
 
