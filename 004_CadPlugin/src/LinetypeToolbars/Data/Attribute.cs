@@ -232,7 +232,7 @@ namespace CadPlugin.LinetypeToolbars.Data
                 this.SetNewPrefix(text.Substring(0, index), false);
                 if (addedInPlace)
                 {
-                    text = text.Trim();
+                    text = text.Substring(index + 1).Trim();
 
                     // The word after the last space is taken as the new suffix, e.g. "L = 12.35
                     // km" gives suffix "km".
@@ -344,6 +344,7 @@ namespace CadPlugin.LinetypeToolbars.Data
             p.AddVertexAt(3, new Point2d(0, -1), 0, 0, 0);
 
             linetypeData.ApplyPattern(p);
+            hatch.Erase();
             ToolbarNodManager.AddAttribute(data, text.ObjectId);
             toReturn.Text.SaveExtensionDataString(data.Transaction, ExtensionDictionaryEntries.ObjectGroupTypeDescription, ExtensionDictionaryEntries.DescriptionAttributeText);
             toReturn.Text.SaveExtensionDataObjectId(data.Transaction, p.ObjectId, ExtensionDictionaryEntries.AttributePolylineLinkId);
