@@ -625,8 +625,7 @@ namespace CadPlugin.LinetypeToolbars.Data
           ObjectId objid = rbResult[i].GetObjectId(data.Database);
           if (objid != ObjectId.Null)
           {
-            Entity textEnt = (Entity)tr.GetObject(
-              objid, OpenMode.ForRead);
+            Entity textEnt = GetEntity(data, rbResult[i]);
             if (textEnt != null) recalculateIds = true;
           }
         }
