@@ -38,6 +38,7 @@ namespace CadPlugin.LinetypeToolbars.Data.TableDatas
             var n = new TableSettings();
             n.Header = Header.Clone();
             foreach (var c in Columns) n.Columns.Add(c.Clone());
+            n.ShowSumRow = ShowSumRow;
 
             return n;
         }
