@@ -496,6 +496,7 @@ namespace CadPlugin.LinetypeToolbars.Data {
                         }
                     }
                 }
+                RemoveRows(data, tableDic, GetAllRowIds(data, tableDic).ToArray());
                 // Entities are erased first because the ids to them are stored in the records
                 // dropped here.
                 settingsTable.Remove(tableId);
