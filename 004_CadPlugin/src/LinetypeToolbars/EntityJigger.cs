@@ -38,7 +38,7 @@ namespace CadPlugin.LinetypeToolbars
             var geo = draw.Geometry;
             if (geo != null)
             {
-                geo.PushModelTransform(UCS);
+                // The entities are world entities, so they are drawn without the UCS transform.
                 // The delta is taken from the last drawn position and that position is advanced at
                 // once, so every move is applied exactly once.
                 var vec = LastMousePosition.GetVectorTo(CurrentMousePosition);
@@ -51,7 +51,6 @@ namespace CadPlugin.LinetypeToolbars
                     ent.TransformBy(mat);
                     geo.Draw(ent);
                 }
-                geo.PopModelTransform();
             }
             return true;
         }
@@ -67,8 +66,9 @@ namespace CadPlugin.LinetypeToolbars
             var ppr = prompts.AcquirePoint(jppo);
             if (ppr.Status == PromptStatus.Cancel || ppr.Status == PromptStatus.Error)
                 return SamplerStatus.Cancel;
+            else if (ppr.Status == PromptStatus.None)
+                return SamplerStatus.NoChange;
             else{
-                var ucspt = ppr.Value.TransformBy(UCS.Inverse());
                 // Returning NoChange for an unchanged point avoids a redraw and a zero-length
                 // transform.
                 if (ppr.Value.Equals(CurrentMousePosition))
