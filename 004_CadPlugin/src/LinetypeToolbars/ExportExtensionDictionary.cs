@@ -97,7 +97,7 @@ namespace CadPlugin.LinetypeToolbars
                                 var tablesDic = tr.GetObject(toolbarDic.GetAt(Data.ToolbarNodManager.Tables), OpenMode.ForRead) as DBDictionary;
                                 if (tablesDic == null)
                                     continue;
-                                if (tablesDic.GetAt(tableId) == ObjectId.Null)
+                                if (!tablesDic.Contains(tableId) || tablesDic.GetAt(tableId) == ObjectId.Null)
                                     continue;
                                 var tableDic = tr.GetObject(tablesDic.GetAt(tableId), OpenMode.ForRead) as DBDictionary;
                                 if (tableDic != null)
