@@ -49,7 +49,7 @@ namespace CadPlugin.LinetypeToolbars {
             Editor editor = doc.Editor;
 
             // Select existing attributes to add to table
-            List<string> classnames = new List<string>() { "PLINE", "HATCH", "MTEXT" };
+            List<string> classnames = new List<string>() { "LWPOLYLINE", "HATCH", "MTEXT" };
             // The filter needs two more slots than class names, for the opening and closing OR
             // brackets. With the three names here that makes 1 + 3 + 1 = 5 entries, and ctr ends
             // at 5.
@@ -709,6 +709,8 @@ namespace CadPlugin.LinetypeToolbars {
                                             }
                                             polylinePoints.Add(p);
                                         }
+
+                                        if (p3d.Closed) polylinePoints.Add(first);
                                         
                                     }
                                 }
