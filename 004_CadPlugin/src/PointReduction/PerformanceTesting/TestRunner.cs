@@ -115,14 +115,25 @@ namespace CadPlugin.PointReduction.PerformanceTesting
 				});
 				tests[i] = tsk;
 			}
-			// Polls every 200 ms instead of blocking on the tasks; if any task faults or is
-			// cancelled, the status never becomes RanToCompletion and this loop never ends.
+			// Polls every 200 ms instead of blocking on the tasks; the loop ends once all tasks
+			// have finished, whether they succeed, fault or are cancelled.
 			var alltasks = Task.Run(() => Task.WhenAll(tests));
 			while (true)
 			{
-				if (alltasks.Status == TaskStatus.RanToCompletion)
+				if (alltasks.IsCompleted)
 					break;
 				Task.Delay(200).Wait();
+			}
+			if (alltasks.Status != TaskStatus.RanToCompletion)
+			{
+				var err = alltasks.Exception != null ? alltasks.Exception.GetBaseException().Message : "Cancelled.";
+				System.Windows.Forms.MessageBox.Show("Performance test failed: " + err, "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+				return;
+			}
+			if (testResults.Any(x => x.Stats.Count == 0))
+			{
+				System.Windows.Forms.MessageBox.Show("A selected file contains no points.", "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+				return;
 			}
 
 			watchGlobal.Stop();
