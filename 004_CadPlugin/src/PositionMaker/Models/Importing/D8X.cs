@@ -201,9 +201,12 @@ namespace CadPlugin.PositionMaker.Models.Importing
                                 var level = string.IsNullOrEmpty(ozIndPos) ? 2 : 3;
                      
                                 SegmentNode seg = null;
+                                // A position of no parent: the price, title and text records of a
+                                // dropped position go to it, not to the previous position.
+                                currentData = new SegmentData(ozTeil, null);
                                 // This continue exits the switch and the current loop pass. A
-                                // position whose group was never declared is dropped silently, and
-                                // currentData keeps its old value.
+                                // position whose group was never declared is dropped silently,
+                                // with its records.
                                 if(!segments.ContainsKey(ozGrup))
                                     continue;
                                 seg = segments[ozGrup];
