@@ -122,6 +122,7 @@ namespace CadPlugin.Profilers
 
                 // All terrain edits for an axis happen between BeginUpdate and EndUpdate.
                 rec.Sect.BeginUpdate();
+                try {
 
                 bool force = true;
                 bool asked = false;
@@ -184,11 +185,14 @@ namespace CadPlugin.Profilers
                             string newTerrain = rec.Sect.AddNewTerrainFromPolyline(plId, lineName, nr);
                         } catch (Exception ex) {
                             Debug.WriteLine("Error when creating terrain. " + ex.Message);
+                            MessageBox.Show($"Fehler bei Horizont <{linie.Value.Level.Level}> in Profil <{profi.Value.Data.Name}>: {ex.Message}", "", MessageBoxButton.OK);
                         }
                     }
                 }
 
-                rec.Sect.EndUpdate();
+                } finally {
+                    rec.Sect.EndUpdate();
+                }
             }
 
             MyTraceSource.Information("Finished profiler!");
