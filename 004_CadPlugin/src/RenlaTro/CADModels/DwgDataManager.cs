@@ -341,13 +341,16 @@ namespace CadPlugin.RenlaTro.CADModels
 
         public void DeleteNetwork(int id)
         {
-            // Removes the listing, the stored data and the drawn entities; the last two steps
-            // throw if the network was never loaded.
+            // Removes the listing, the stored data and the drawn entities; a network not loaded yet
+            // is loaded first, so that its drawing goes with it.
+            if (!HasNetworkBeenLoaded(id))
+                LoadNetwork(id);
             var nwIndex = _allNetworks.FindIndex(x => x.Id == id);
             if (nwIndex > -1)
                 _allNetworks.RemoveAt(nwIndex);
             networkNodManager.DeleteNetwork(id);
-            networks[id].Drawer.DeleteAllVisibleEntities();
+            if (HasNetworkBeenLoaded(id))
+                networks[id].Drawer.DeleteAllVisibleEntities();
             networks.Remove(id);
         }
 
