@@ -208,7 +208,7 @@ namespace CadPlugin.RenlaTro.CADModels.LSection
 					{
 						Layer = splits[0];
 						var aci = int.Parse(splits[1]);
-						Color = Color.FromColorIndex(ColorMethod.ByLayer, (short) aci);
+						Color = Color.FromColorIndex(ColorMethod.ByAci, (short) aci);
 					}
 					catch (Exception)
 					{
