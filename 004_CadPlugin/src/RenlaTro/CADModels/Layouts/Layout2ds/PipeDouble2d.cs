@@ -58,9 +58,9 @@ namespace CadPlugin.RenlaTro.CADModels.Layouts.Layout2ds {
                 Polyline plLeft = tr.GetObjectWrite<Polyline>(PolylineLeft, true);
                 Polyline plRight = tr.GetObjectWrite<Polyline>(PolylineRight, true);
                 Polyline plMiddle = tr.GetObjectWrite<Polyline>(PolylineMiddle, true);
-                plLeft.Erase();
-                plRight.Erase();
-                plMiddle.Erase();
+                if (!plLeft.IsErased) plLeft.Erase();
+                if (!plRight.IsErased) plRight.Erase();
+                if (!plMiddle.IsErased) plMiddle.Erase();
                 PolylineLeft = ObjectId.Null;
                 PolylineRight = ObjectId.Null;
                 PolylineMiddle = ObjectId.Null;
