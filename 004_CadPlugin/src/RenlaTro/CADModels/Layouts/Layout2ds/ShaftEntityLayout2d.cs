@@ -73,8 +73,8 @@ namespace CadPlugin.RenlaTro.CADModels.Layouts.Layout2ds {
             }
 
             cSmp.Diameter = sh.Diameter;
-            // The cover diameter does not get the zero correction that the shaft diameter gets.
-            cDmp.Diameter = sh.DiameterCover;
+            // A zero cover diameter is replaced with 0.0001 on the circle only, not on the shaft.
+            cDmp.Diameter = DoubleHelper.AreEqual(0, sh.DiameterCover) ? 0.0001 : sh.DiameterCover;
         }
 
         public override void Refresh(Shaft sh) {
