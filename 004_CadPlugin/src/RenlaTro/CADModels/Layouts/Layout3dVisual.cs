@@ -40,7 +40,7 @@ namespace CadPlugin.RenlaTro.CADModels.Layouts
 
             foreach (var id in pipeIds)
             {
-                var entity = new PipeEntityLayout3dVisual(id, Helper);
+                var entity = DoesPipeEntityExist(id) ? (PipeEntityLayout3dVisual)GetPipeEntity(id) : new PipeEntityLayout3dVisual(id, Helper);
                 // An id found in storage but not yet in the layout is added and logged, then
                 // loaded either way.
                 if (!DoesPipeEntityExist(id))
@@ -54,7 +54,7 @@ namespace CadPlugin.RenlaTro.CADModels.Layouts
 
             foreach (var id in shaftIds)
             {
-                var entity = new ShaftEntityLayout3dVisual(id, Helper);
+                var entity = DoesShaftEntityExist(id) ? (ShaftEntityLayout3dVisual)GetShaftEntity(id) : new ShaftEntityLayout3dVisual(id, Helper);
                 if(!DoesShaftEntityExist(id))
                 {
                     AddShaftEntity(entity, true);
