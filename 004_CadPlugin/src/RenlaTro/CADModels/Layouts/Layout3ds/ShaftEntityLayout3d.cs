@@ -67,9 +67,12 @@ namespace CadPlugin.RenlaTro.CADModels.Layouts.Layout3ds
                 c1.Erase();
                 c2.Erase();
                 c3.Erase();
+                CircleSMP = ObjectId.Null;
+                CircleDMP = ObjectId.Null;
+                CircleConeBottom = ObjectId.Null;
 
-                // The ids are not cleared after the erase, so IsDrawn still reports true and a
-                // later Refresh would open erased objects.
+                // The ids are cleared after the erase, so IsDrawn reports false and a
+                // later Refresh creates new circles.
                 tr.Commit();
             }
         }
@@ -116,13 +119,13 @@ namespace CadPlugin.RenlaTro.CADModels.Layouts.Layout3ds
                 var space = tr.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
 
                 Circle c1, c2, c3;
-                // If any one circle id is missing, three new circles are created and the old ids
-                // are overwritten without erasing the old circles.
+                // If any circle id is missing, only the missing circles are created; circles
+                // that are already set are reused.
                 if (!IsDrawn)
                 {
-                    c1 = tr.CreateEntity<Circle>(space, Helper.LayerName);
-                    c2 = tr.CreateEntity<Circle>(space, Helper.LayerName);
-                    c3 = tr.CreateEntity<Circle>(space, Helper.LayerName);
+                    c1 = CircleSMP == ObjectId.Null ? tr.CreateEntity<Circle>(space, Helper.LayerName) : tr.GetObjectWrite<Circle>(CircleSMP);
+                    c2 = CircleDMP == ObjectId.Null ? tr.CreateEntity<Circle>(space, Helper.LayerName) : tr.GetObjectWrite<Circle>(CircleDMP);
+                    c3 = CircleConeBottom == ObjectId.Null ? tr.CreateEntity<Circle>(space, Helper.LayerName) : tr.GetObjectWrite<Circle>(CircleConeBottom);
                     this.CircleSMP = c1.ObjectId;
                     this.CircleDMP = c2.ObjectId;
                     this.CircleConeBottom = c3.ObjectId;
