@@ -92,10 +92,12 @@ namespace CadPlugin.RenlaTro.CADModels.Layouts.Layout3ds {
             points.Add(CADGraphicsConverter.ToCADPoint(last.End));
 
             pl.Color = helper.Colors.PipeColor;
-            // The heavier weight is only ever set, never reset, so switching back to SingleLine
-            // keeps a weight set earlier.
+            // The heavier weight is set in SingleLineWidth mode and reset to the layer weight
+            // otherwise.
             if (DrawMode == PipeDrawMode.SingleLineWidth)
                 pl.LineWeight = LineWeight.LineWeight050;
+            else
+                pl.LineWeight = LineWeight.ByLayer;
             CADPolylineHelper.ReplacePoints(pl, tr, points.ToArray());
         }
 
