@@ -71,12 +71,15 @@ namespace CadPlugin.RenlaTro.CADModels.Layouts.Layout3ds
         {
             var points = new List<Common.PolylineVertex<Point3d>>();
             // Add all points
+            Point3d? endPoint = null;
             foreach (var s in p.Segments)
             {
-                // Only segment starts are added, so the end point of the last segment is not part
-                // of this polyline.
+                // Segment starts are added, and the end point of the last segment closes the polyline.
                 points.Add(new PolylineVertex<Point3d>(CADGraphicsConverter.ToCADPoint(s.Start), s.Bulge));
+                endPoint = CADGraphicsConverter.ToCADPoint(s.End);
             }
+            if (endPoint.HasValue)
+                points.Add(new PolylineVertex<Point3d>(endPoint.Value, 0));
 
             // set color and width
             pl.Color = this.helper.Colors.PipeColor;
