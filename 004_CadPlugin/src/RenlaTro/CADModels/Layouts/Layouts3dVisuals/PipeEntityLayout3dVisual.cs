@@ -53,6 +53,7 @@ namespace CadPlugin.RenlaTro.CADModels.Layouts.Layouts3dVisuals
                 obj.Erase();
                 tr.Commit();
             }
+            Solid3d = ObjectId.Null;
         }
 
         /// <summary>
