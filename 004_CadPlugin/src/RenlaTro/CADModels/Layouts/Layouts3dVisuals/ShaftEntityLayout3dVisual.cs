@@ -47,6 +47,7 @@ namespace CadPlugin.RenlaTro.CADModels.Layouts.Layouts3dVisuals
                 var obj = tr.GetObjectWrite<DBObject>(Solid3d);
                 obj.Erase();
                 tr.Commit();
+                Solid3d = ObjectId.Null;
             }
         }
         
