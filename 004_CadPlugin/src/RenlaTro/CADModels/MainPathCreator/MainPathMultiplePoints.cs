@@ -178,10 +178,10 @@ namespace CadPlugin.RenlaTro.CADModels.MainPathCreator
             // When the first two points are apart, the first shaft has only one point. A copy one
             // unit above it is put in front so that every shaft is a pair. The last shaft gets the
             // same treatment, with its copy one unit below.
-            if(points[0].GetVectorTo(points[1]).Length > 0.0001)
+            if(new Vector2d(points[1].X - points[0].X, points[1].Y - points[0].Y).Length > 0.0001)
                 points.Insert(0, points[0].Add(new Vector3d(0, 0, 1)));
 
-            if (points[points.Count - 2].GetVectorTo(points[points.Count - 1]).Length > 0.0001)
+            if (new Vector2d(points[points.Count - 1].X - points[points.Count - 2].X, points[points.Count - 1].Y - points[points.Count - 2].Y).Length > 0.0001)
                 points.Add(points[points.Count - 1].Add(new Vector3d(0, 0, -1)));
         }
 
