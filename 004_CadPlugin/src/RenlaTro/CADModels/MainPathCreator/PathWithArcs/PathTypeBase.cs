@@ -219,6 +219,7 @@ namespace CadPlugin.RenlaTro.CADModels.MainPathCreator.PathWithArcs
                         {
                             isChanged = true;
                             terrainPts[i] = terrainPt;
+                            break;
                         }
                         else
                         {
