@@ -335,9 +335,8 @@ namespace CadPlugin.RenlaTro.CADModels.MainPathCreator.PathWithArcs.PathTypes
                 throw new MyExceptions.NotSupportedException("Invalid number of points for ConnectionAP .\n" + string.Format("{0} does not match (2 + n) ", NumberOfPoints));
 
 
-            // Only every second middle index gets LHP. For 5 points, indices 1 and 3 are set and
-            // index 2 is left null.
-            for (int i = 1; i < NumberOfPoints - 1; i += 2)
+            // Every middle index gets LHP. For 5 points, indices 1, 2 and 3 are set.
+            for (int i = 1; i < NumberOfPoints - 1; i++)
             {
                 setMask(i, SupportedPoint.LHP);
             }
