@@ -51,7 +51,7 @@ namespace CadPlugin.RenlaTro.CADModels.MainPathCreator.PathWithArcs.PathTypes
 
             // Interior points are checked against the current state's path rules. Null points are
             // skipped here.
-            for(int i = 1; i < max - 2; i++)
+            for(int i = 1; i < max - 1; i++)
             {
                 SupportedPoint? mask_i = getMask(i);
                 if(mask_i == null)
@@ -247,7 +247,7 @@ namespace CadPlugin.RenlaTro.CADModels.MainPathCreator.PathWithArcs.PathTypes
             if (obj.OldValue != null && obj.OldValue == SupportedPoint.RAP)
             {
                 int rapCount = 0;
-                for (int i = 1; i < maskCollection.Count() - 2; i++)
+                for (int i = 1; i < maskCollection.Count() - 1; i++)
                 {
                     if (i == obj.Index)
                     {
