@@ -237,7 +237,7 @@ namespace CadPlugin.RenlaTro.CADModels.MainPathCreator.PathWithArcs.PathTypes
 			}
 			// Only interior points are rule-checked here. The four end points are checked
 			// explicitly above.
-			for (int i = 2; i < n - 3; i++)
+			for (int i = 2; i < n - 2; i++)
 			{
 				SupportedPoint? mask = getMask(i);
 				if (mask.HasValue && !currentState.PathRules.CheckRule(mask.Value, i, maskCollection))
@@ -256,7 +256,7 @@ namespace CadPlugin.RenlaTro.CADModels.MainPathCreator.PathWithArcs.PathTypes
 			bool result = true;
 			// The first two and last two points are fixed by Initialize and can never be
 			// reassigned by the user.
-			if (2 > index || NumberOfPoints - 2 < index || !maskInitialized)
+			if (2 > index || NumberOfPoints - 2 <= index || !maskInitialized)
 			{
 				result = false;
 			}
