@@ -209,7 +209,7 @@ namespace CadPlugin.RenlaTro.CADModels.MainPathCreator.PathWithArcs.PathTypes
                 });
             // Interior points left unassigned are not checked here; ProcessPoints later treats
             // them as KMP.
-            for (int i = 1; i < numpoints - 2; ++i)
+            for (int i = 1; i < numpoints - 1; ++i)
             {
                 var pm = getMask(i);
                 if (pm == null)
