@@ -316,7 +316,7 @@ namespace CadPlugin.RenlaTro.CADModels.MainPathCreator.PathWithArcs.PathTypes
 
             // The first and last points are checked above, so this loop only looks at inner
             // points. Unselected (null) points are skipped, not reported.
-            for (int i = 1; i < n - 2; i++)
+            for (int i = 1; i < n - 1; i++)
             {
                 var selected = getMask(i);
                 //not selected
@@ -431,8 +431,8 @@ namespace CadPlugin.RenlaTro.CADModels.MainPathCreator.PathWithArcs.PathTypes
             if (!this.maskInitialized)
                 throw new PathException("Point mask hasn't been set!", null);
 
-            // points refers to mainPoints, so FixPoints below extends mainPoints itself.
-            var points = mainPoints;
+            // points is a copy of mainPoints, so FixPoints below does not extend mainPoints itself.
+            var points = mainPoints.ToList();
 
             if (this.CheckCurrentState() != null)
                 throw new InvalidOperationException("Points are not in valid state!");
@@ -442,6 +442,8 @@ namespace CadPlugin.RenlaTro.CADModels.MainPathCreator.PathWithArcs.PathTypes
             // maskCollection.
             var mask = maskCollection.ToList();
             FixPoints(points, mask);
+            try
+            {
 
             // Any point left unassigned after validation is treated as a KMP pipe point.
             for (var i = 0; i < mask.Count; i++)
@@ -494,7 +496,7 @@ namespace CadPlugin.RenlaTro.CADModels.MainPathCreator.PathWithArcs.PathTypes
                     // on the next shaft's wall. Both RAP points are added around the user's pipe
                     // points.
                     pipePoints.Insert(0, new PipePoint(){Point = s.OutRAP.Value,PointType = SupportedPoint.RAP});
-                    pipePoints.Add(new PipePoint() { Point = ((Point2d)outRAP.Item1).GetAs3d(s.SMP2.Value.Z), PointType = SupportedPoint.RAP });
+                    pipePoints.Add(new PipePoint() { Point = ((Point2d)outRAP.Item1).GetAs3d(points[nextMainStart - 1].Z), PointType = SupportedPoint.RAP });
 
                     var segments = ExtractSegments(pipePoints.ToArray());
 
@@ -511,6 +513,13 @@ namespace CadPlugin.RenlaTro.CADModels.MainPathCreator.PathWithArcs.PathTypes
 
 
             return result;
+            }
+            finally
+            {
+                // The placeholders added to terrainPoints by FixPoints are removed again.
+                terrainPoints?.RemoveAt(0);
+                terrainPoints?.RemoveAt(terrainPoints.Count - 1);
+            }
         }
 
 
