@@ -196,8 +196,8 @@ namespace CadPlugin.RenlaTro.CADModels.MainPathCreator.PathWithArcs.PointSelecti
                 new PromptPointOptions($"Select {currentPointType.ToString()} points:");
             ppo.AllowArbitraryInput = false;
             ppo.AllowNone = true;
-            // Loops until the user confirms a valid state. An empty Enter returns OK and triggers
-            // the rule check, and a pick returns Keyword, which toggles a vertex. Any other status
+            // Loops until the user confirms a valid state. An empty Enter returns None and triggers
+            // the rule check, and a pick returns OK, which toggles a vertex. Any other status
             // cancels.
             while (true)
             {
@@ -206,7 +206,7 @@ namespace CadPlugin.RenlaTro.CADModels.MainPathCreator.PathWithArcs.PointSelecti
                 doc.Editor.SetImpliedSelection(new ObjectId[] { mainPoly3dId });
                 PromptPointResult ppr = doc.Editor.GetPoint(ppo);
 
-                if (ppr.Status == PromptStatus.OK)
+                if (ppr.Status == PromptStatus.None)
                 {
                     List<RuleCheckItem> error = RuleMgr.CheckCurrentState();
                     if (error != null)
@@ -229,7 +229,7 @@ namespace CadPlugin.RenlaTro.CADModels.MainPathCreator.PathWithArcs.PointSelecti
                     break;
                 }
 
-                if (ppr.Status != PromptStatus.Keyword)
+                if (ppr.Status != PromptStatus.OK)
                 {
                     throw new UserCanceledException("");
                 }
