@@ -250,7 +250,7 @@ namespace CadPlugin.RenlaTro.CADModels.MainPathCreator.PathWithArcs.PointSelecti
                 doc.Editor.SetImpliedSelection(new ObjectId[] { mainPoly3dId });
                 PromptPointResult ppr = doc.Editor.GetPoint(ppo);
 
-                if (ppr.Status == PromptStatus.OK)
+                if (ppr.Status == PromptStatus.None)
                 {
                     List<RuleCheckItem> error = RuleMgr.CheckCurrentState();
                     if (error != null)
@@ -272,9 +272,9 @@ namespace CadPlugin.RenlaTro.CADModels.MainPathCreator.PathWithArcs.PointSelecti
                     break;
                 }
 
-                // A vertex pick arrives as Keyword. Any status other than Keyword or OK counts as
+                // A vertex pick arrives as OK. Any status other than OK or None counts as
                 // cancel.
-                if (ppr.Status != PromptStatus.Keyword)
+                if (ppr.Status != PromptStatus.OK)
                 {
                     throw new UserCanceledException("");
                 }
