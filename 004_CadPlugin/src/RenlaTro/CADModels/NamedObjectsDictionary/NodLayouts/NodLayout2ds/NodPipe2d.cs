@@ -44,7 +44,7 @@ namespace CadPlugin.RenlaTro.CADModels.NamedObjectsDictionary.NodLayouts.NodLayo
                     {
                         // The polyline is opened with erased objects allowed, because it may have
                         // been erased while the record still points at it.
-                        Polyline pline = tw.Tr.GetObjectRead<Polyline>(entityId, true);
+                        Polyline pline = tw.GetObjectWrite<Polyline>(entityId, true);
                         pline.Unerase();
                         pipe.SinglePipe.FromExistingEntities(entityId);
                     }
@@ -63,11 +63,11 @@ namespace CadPlugin.RenlaTro.CADModels.NamedObjectsDictionary.NodLayouts.NodLayo
                     // set whenever the middle one is.
                     if (middleId != ObjectId.Null)
                     {
-                        Polyline pline2 = tw.GetObjectWrite<Polyline>(leftId, false);
+                        Polyline pline2 = tw.GetObjectWrite<Polyline>(leftId, true);
                         pline2.Unerase();
-                        pline2 = tw.GetObjectWrite<Polyline>(middleId, false);
+                        pline2 = tw.GetObjectWrite<Polyline>(middleId, true);
                         pline2.Unerase();
-                        pline2 = tw.GetObjectWrite<Polyline>(rightId, false);
+                        pline2 = tw.GetObjectWrite<Polyline>(rightId, true);
                         pline2.Unerase();
                         // The ids are passed as left, right, middle, which is a different order
                         // from the stored record (left, middle, right).
@@ -169,7 +169,7 @@ namespace CadPlugin.RenlaTro.CADModels.NamedObjectsDictionary.NodLayouts.NodLayo
 
             Action<TransactionWrapper> func = delegate (TransactionWrapper t)
             {
-                DBDictionary dic = t.GetObjectRead<DBDictionary>(pipesDictionaryId);
+                DBDictionary dic = t.GetObjectWrite<DBDictionary>(pipesDictionaryId);
                 if (dic.Contains(id)) dic.Remove(id);
             };
             if (tw == null)
