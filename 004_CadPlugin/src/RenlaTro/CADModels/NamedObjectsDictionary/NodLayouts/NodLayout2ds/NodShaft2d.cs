@@ -112,7 +112,11 @@ namespace CadPlugin.RenlaTro.CADModels.NamedObjectsDictionary.NodLayouts.NodLayo
             Action<TransactionWrapper> func = delegate (TransactionWrapper t)
             {
                 DBDictionary dic = t.GetObjectRead<DBDictionary>(shaftsDictionaryId);
-                if (dic.Contains(id)) dic.Remove(id);
+                if (dic.Contains(id))
+                {
+                    if (!dic.IsWriteEnabled) dic.UpgradeOpen();
+                    dic.Remove(id);
+                }
             };
             if (tw == null)
             {
