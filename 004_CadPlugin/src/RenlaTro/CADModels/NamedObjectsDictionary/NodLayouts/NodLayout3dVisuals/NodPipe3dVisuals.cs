@@ -97,7 +97,7 @@ internal class NodPipe3dVisuals {
         string id = NodLayoutBase.ElementIdToString(pe.PipeId);
 
         void Func(TransactionWrapper t) {
-            var pipes = tw.GetObjectRead<DBDictionary>(pipesDictionaryId);
+            var pipes = tw.GetObjectWrite<DBDictionary>(pipesDictionaryId);
             if (pipes.Contains(id)) pipes.Remove(id);
         }
 
