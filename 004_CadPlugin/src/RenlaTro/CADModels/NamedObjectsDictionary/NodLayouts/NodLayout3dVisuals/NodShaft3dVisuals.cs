@@ -49,7 +49,7 @@ namespace CadPlugin.RenlaTro.CADModels.NamedObjectsDictionary.NodLayouts.NodLayo
                 {
                     // Opened with openErased true because the solid may have been erased before
                     // the reload; the cast assumes the entry points at a Solid3d.
-                    Solid3d sol3D = tw.Tr.GetObject(body, OpenMode.ForRead, true) as Solid3d;
+                    Solid3d sol3D = tw.Tr.GetObject(body, OpenMode.ForWrite, true) as Solid3d;
                     // Undeleting must happen before SetExisting so the shaft is handed a live
                     // solid.
                     sol3D.Unerase();
@@ -61,7 +61,7 @@ namespace CadPlugin.RenlaTro.CADModels.NamedObjectsDictionary.NodLayouts.NodLayo
         private void SaveShaftInternal(ShaftEntityLayout3dVisual shaft, TransactionWrapper tw)
         {
             string objectName = NodLayoutBase.ElementIdToString(shaft.ShaftId);
-            DBDictionary shaftsDic = tw.GetObjectRead<DBDictionary>(shaftsDictionaryId, false);
+            DBDictionary shaftsDic = tw.Tr.GetObject(shaftsDictionaryId, OpenMode.ForWrite, false) as DBDictionary;
             // Creates the subdictionary on first save, so saving and loading can run in either
             // order.
             DBDictionary shaftDic = shaftsDic.OpenOrCreateSubDictionary(tw.Tr, objectName);
@@ -127,7 +127,7 @@ namespace CadPlugin.RenlaTro.CADModels.NamedObjectsDictionary.NodLayouts.NodLayo
             Action<TransactionWrapper> del = (t) =>
             {                
                 // usuwanie node danej kanalizacji  
-                DBDictionary objectsDic = t.GetObjectRead<DBDictionary>(this.shaftsDictionaryId, false);
+                DBDictionary objectsDic = t.Tr.GetObject(this.shaftsDictionaryId, OpenMode.ForWrite, false) as DBDictionary;
                 // Deleting a shaft that was never saved does nothing.
                 if (objectsDic.Contains(id))
                     objectsDic.Remove(id);
