@@ -60,7 +60,7 @@ namespace CadPlugin.RenlaTro.CADModels.NamedObjectsDictionary.NodLayouts.NodLayo
                     {
                         // Opened with openErased true because the polyline may be erased; it is
                         // undeleted before the pipe takes it over.
-                        Polyline3d line3D = tw.Tr.GetObject(polyline3D, OpenMode.ForRead, true) as Polyline3d;
+                        Polyline3d line3D = tw.Tr.GetObject(polyline3D, OpenMode.ForWrite, true) as Polyline3d;
                         line3D.Unerase();
                         pipe.SinglePipe.FromExistingEntities(polyline3D);
                     }
@@ -90,11 +90,11 @@ namespace CadPlugin.RenlaTro.CADModels.NamedObjectsDictionary.NodLayouts.NodLayo
                         Polyline3d line3D;
 
                         // Each polyline is opened for write so that Unerase can change it.
-                        line3D = tw.GetObjectWrite<Polyline3d>(left, false);
+                        line3D = tw.GetObjectWrite<Polyline3d>(left, true);
                         line3D.Unerase();
-                        line3D = tw.GetObjectWrite<Polyline3d>(middle, false);
+                        line3D = tw.GetObjectWrite<Polyline3d>(middle, true);
                         line3D.Unerase();
-                        line3D = tw.GetObjectWrite<Polyline3d>(right, false);
+                        line3D = tw.GetObjectWrite<Polyline3d>(right, true);
                         line3D.Unerase();
                         
 
@@ -210,7 +210,7 @@ namespace CadPlugin.RenlaTro.CADModels.NamedObjectsDictionary.NodLayouts.NodLayo
             Action<TransactionWrapper> del = (t) =>
             {
                 // usuwanie node danej kanalizacji  
-                DBDictionary objectsDic = t.GetObjectRead<DBDictionary>(this.pipesDictionaryId, false);
+                DBDictionary objectsDic = t.GetObjectWrite<DBDictionary>(this.pipesDictionaryId, false);
                 // Deleting a pipe with no entry does nothing.
                 if (objectsDic.Contains(id))
                     objectsDic.Remove(id);
