@@ -78,9 +78,9 @@ namespace CadPlugin.RenlaTro.CADModels.NamedObjectsDictionary.NodLayouts.NodLayo
                 {                    
                     // Opened with openErased true so circles erased before the reload can be
                     // undeleted.
-                    Circle sircle3D = tw.Tr.GetObject(circle3Dsmp, OpenMode.ForRead, true) as Circle;
-                    Circle dircle3D = tw.Tr.GetObject(circle3DdMp, OpenMode.ForRead, true) as Circle;
-                    Circle conecircle3D = tw.Tr.GetObject(circle3DConeBot, OpenMode.ForRead, true) as Circle;
+                    Circle sircle3D = tw.Tr.GetObject(circle3Dsmp, OpenMode.ForWrite, true) as Circle;
+                    Circle dircle3D = tw.Tr.GetObject(circle3DdMp, OpenMode.ForWrite, true) as Circle;
+                    Circle conecircle3D = tw.Tr.GetObject(circle3DConeBot, OpenMode.ForWrite, true) as Circle;
                     sircle3D.Unerase();
                     dircle3D.Unerase();
                     conecircle3D.Unerase();
@@ -162,7 +162,7 @@ namespace CadPlugin.RenlaTro.CADModels.NamedObjectsDictionary.NodLayouts.NodLayo
             Action<TransactionWrapper> del = (t) =>
             {
                 // usuwanie node danej kanalizacji  
-                DBDictionary objectsDic = t.GetObjectRead<DBDictionary>(this.shaftsDictionaryId, false);
+                DBDictionary objectsDic = t.GetObjectWrite<DBDictionary>(this.shaftsDictionaryId, false);
                 // Deleting a shaft that was never saved does nothing.
                 if (objectsDic.Contains(id))
                     objectsDic.Remove(id);
