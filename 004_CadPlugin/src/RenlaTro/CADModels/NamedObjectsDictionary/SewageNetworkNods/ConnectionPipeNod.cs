@@ -110,6 +110,16 @@ namespace CadPlugin.RenlaTro.CADModels.NamedObjectsDictionary.SewageNetworkNods
         private void UpdateConnections(Pipe connectionPipe, Transaction tr, DBDictionary connectionPipesDictionary, string pipeId)
         {
             DBDictionary dic = connectionPipesDictionary.OpenOrCreateSubDictionary(tr, "Connections");
+            // The connection pipe belongs to only one main pipe, so it is dropped from every other
+            // main pipe's list.
+            foreach (string key in dic.Cast<DBDictionaryEntry>().Select(e => e.Key).ToList())
+            {
+                if (key == pipeId) continue;
+                Xrecord otherRecord = dic.OpenOrCreateXrecord(tr, key);
+                List<int> otherIds = new XrecordReader(otherRecord).GetAllAs<int>().ToList();
+                if (otherIds.Remove(connectionPipe.Id))
+                    otherRecord.SetData(new ResultBufferBuilder().Add(otherIds.ToArray()));
+            }
             Xrecord xRecord = dic.OpenOrCreateXrecord(tr, pipeId);
 
             var xr = new XrecordReader(xRecord);
