@@ -30,6 +30,9 @@ namespace CadPlugin.RenlaTro.CADModels.NamedObjectsDictionary.SewageNetworkNods
         /// </summary>
         public IEnumerable<int> GetAllMainShaftIds(Transaction tr, DBDictionary inputPipesDictionary)
         {
+            if (!inputPipesDictionary.Contains("Connections"))
+                yield break;
+
             var dic = inputPipesDictionary.OpenSubDictionary(tr, "Connections");
             foreach (var k in dic)
                 yield return int.Parse(k.Key);
