@@ -228,7 +228,7 @@ namespace CadPlugin.RenlaTro.CADModels.Views.MainWindow.Views
 			{
 				this.model.CurrentMain = MainSelection.Pipe;
 
-				if (model.CurrentMain == MainSelection.Pipe)
+				if (model.SelectedMainElement is Pipe)
 					this.model.CurrentPipe = PipeSelection.Connection;
 				else
 					this.model.CurrentPipe = PipeSelection.Input;
@@ -254,7 +254,7 @@ namespace CadPlugin.RenlaTro.CADModels.Views.MainWindow.Views
 			{
 				this.model.CurrentMain = MainSelection.Pipe;
 
-				if (model.CurrentMain == MainSelection.Pipe)
+				if (model.SelectedMainElement is Pipe)
 					this.model.CurrentPipe = PipeSelection.Connection;
 				else
 					this.model.CurrentPipe = PipeSelection.Input;
