@@ -61,16 +61,21 @@ namespace CadPlugin.RenlaTro.Controllers
                 return null;
             }
 
+            SewageElement[] items = mainPathElements.ToArray();
+            // The path must alternate Shaft, Pipe, Shaft ... and end on a Shaft, so its length is
+            // odd. For 5 items, index 0 becomes the start shaft, then pairs (1,2) and (3,4) are
+            // appended. For 4 items, index 3 has no following shaft, so the path is rejected. Items
+            // out of order are rejected too.
+            if (items.Length > 0 && (items.Length % 2 == 0 || items.Where((x, idx) => idx % 2 == 0 ? !(x is Shaft) : !(x is Pipe)).Any()))
+            {
+                throw new PathException("Path format must be: Shaft-[Pipe-[Shaft-Pipe]...]-Shaft");
+            }
+
             SewageNetwork newNetwork = new SewageNetwork();
             // The name below embeds the network Id, so it is set only after the network has been
             // added.
             dwgData.AddAndSaveNewNetwork(newNetwork);
             newNetwork.Name = $"Network {newNetwork.Id}";
-            SewageElement[] items = mainPathElements.ToArray();
-            // The path must alternate Shaft, Pipe, Shaft ... and end on a Shaft, so its length is
-            // odd. For 5 items, index 0 becomes the start shaft, then pairs (1,2) and (3,4) are
-            // appended. For 4 items, index 3 has no following shaft, so the loop throws. Items out
-            // of order fail on the casts.
             for (int i = 0; i < items.Length; i++)
             {
                 if (i == 0)
