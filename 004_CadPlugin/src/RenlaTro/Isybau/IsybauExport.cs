@@ -194,7 +194,7 @@ namespace CadPlugin.RenlaTro.Isybau
                     // is marked as a hydraulic constraint point. A single segment gets end types
                     // on both sides.
                     var sp = i == 0
-                        ? V106_PunktattributAbwasser.HALTUNGSPUNKT.ToString()
+                        ? (isConnection ? V106_PunktattributAbwasser.LEITUNGSPUNKT : V106_PunktattributAbwasser.HALTUNGSPUNKT).ToString()
                         : V106_PunktattributAbwasser.HYDRO_ZWANGSPUNKT.ToString();
                     var ep = i == segments.Length - 1
                         ? (isConnection ? V106_PunktattributAbwasser.LEITUNGSPUNKT : V106_PunktattributAbwasser.HALTUNGSPUNKT).ToString()
