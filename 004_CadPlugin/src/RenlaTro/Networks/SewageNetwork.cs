@@ -752,14 +752,22 @@ namespace CadPlugin.RenlaTro.Networks
             if (pipeItem != null)
             {
                 foreach (var cp in pipeItem.ConnectionPipes)
+                {
                     index.RemoveElement(cp.Pipe.Id);
+                    if (cp.StartShaft != null)
+                        index.RemoveElement(cp.StartShaft.Shaft.Id);
+                }
                 index.RemoveElement(pipeItem.Pipe.Id);
             }
             else
             {
                 var shaftItem = item as ShaftItem;
                 foreach (var cc in shaftItem.InputConnectionPipes)
+                {
                     index.RemoveElement(cc.Pipe.Id);
+                    if (cc.StartShaft != null)
+                        index.RemoveElement(cc.StartShaft.Shaft.Id);
+                }
 
                 index.RemoveElement(shaftItem.Shaft.Id);
             }
