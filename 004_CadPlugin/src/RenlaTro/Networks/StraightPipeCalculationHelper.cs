@@ -16,9 +16,9 @@ namespace CadPlugin.RenlaTro.Networks
         {
             CalculatedLength result = new CalculatedLength();
             result.Length2d = segment.Start.GetAs2d().GetVectorTo(segment.End.GetAs2d()).Length;
-            // The height is interpolated over the full flat length, so the whole start-to-end
-            // height difference feeds into the spatial length.
-            result.Length3d = PipeHelper.InterpolateHeight(segment.Start.Z, segment.End.Z, result.Length2d, result.Length2d);
+            // The flat length is combined with the whole start-to-end
+            // height difference to give the spatial length.
+            result.Length3d = Math.Sqrt(result.Length2d * result.Length2d + (segment.End.Z - segment.Start.Z) * (segment.End.Z - segment.Start.Z));
             return result;
         }
 
