@@ -157,10 +157,10 @@ namespace CadPlugin.RenlaTro.SewageElements
             bool retVal = false;
             foreach (var s in _Segments)
             {
-                // Only a positive distance counts, so a match at distance 0 on a segment is not
-                // taken as on the pipe.
+                // A negative distance means the point is not on this segment. A match at distance
+                // 0 on a segment is taken as on the pipe.
                 var dist = s.GetDistance2dAtPoint(pt.GetAs2d());
-                if (dist > 0)
+                if (dist >= 0)
                 {
                     retVal = true;
                     break;
