@@ -62,7 +62,10 @@ namespace CadPlugin.RenlaTro.SewageElements
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                return ((Name?.GetHashCode() ?? 0) * 397) ^ (Material ?? "").GetHashCode();
+            }
         }
     }
 }
