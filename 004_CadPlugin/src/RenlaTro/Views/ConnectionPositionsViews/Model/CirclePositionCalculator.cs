@@ -140,12 +140,16 @@ namespace CadPlugin.RenlaTro.Views.ConnectionPositionsViews.Model {
                 Point2d secPipeStart = bottomEnd.Add(ptToCentDiam);
 
                 iv = new Point2d();
-                // This relies on the top edge meeting the circle; a null result here would throw.
+                // When the top edge does not meet the circle, it ends opposite the tangent point.
                 Tuple<Point2d, Point2d> intersections = GetIntersectionArcLine(iv, Radius, topPipeStart, secPipeStart);
-                Vector2d v1 = intersections.Item1.GetVectorTo(ConnectionStart);
-                Vector2d v2 = intersections.Item2.GetVectorTo(ConnectionStart);
-                Point2d closestInt = v1.Length < v2.Length ? intersections.Item1 : intersections.Item2;
-                topConnection = closestInt;
+                if (intersections == null) {
+                    topConnection = secPipeStart;
+                } else {
+                    Vector2d v1 = intersections.Item1.GetVectorTo(ConnectionStart);
+                    Vector2d v2 = intersections.Item2.GetVectorTo(ConnectionStart);
+                    Point2d closestInt = v1.Length < v2.Length ? intersections.Item1 : intersections.Item2;
+                    topConnection = closestInt;
+                }
 
 
 
