@@ -65,8 +65,8 @@ namespace CadPlugin.Sewage.Create
             {
                 using (var t = db.TransactionManager.StartTransaction())
                 {
-                    // createdObjects is never cleared, so a second Delete would reopen ids that
-                    // are already erased.
+                    // createdObjects is cleared after commit, so a later Delete does not reopen ids
+                    // that are already erased.
                     foreach (var id in createdObjects)
                     {
                         DBObject obj = t.GetObject(id, OpenMode.ForWrite);
@@ -75,6 +75,7 @@ namespace CadPlugin.Sewage.Create
 
                     t.Commit();
                 }
+                createdObjects.Clear();
 
                 // The layer is removed after the transaction commits, once every entity on it is
                 // erased.
