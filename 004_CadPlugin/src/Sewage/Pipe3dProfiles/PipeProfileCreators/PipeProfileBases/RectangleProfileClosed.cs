@@ -29,9 +29,8 @@ namespace CadPlugin.Sewage.Pipe3dProfiles.PipeProfileCreators.PipeProfileBases
 
         public static double GetOuterDiameter(double diameter)
         {
-            // This reports a 20% wider outline, while CreateBaseOuter adds only 5% of the diameter
-            // per side, giving 10% in total.
-            return diameter * (1+ WallThicknessPercent);
+            // CreateBaseOuter adds 5% of the diameter per side, giving 10% in total.
+            return diameter * (1 + 2 * 0.05);
         }
 
         public static Entity CreateBaseOuter(double diameter)
