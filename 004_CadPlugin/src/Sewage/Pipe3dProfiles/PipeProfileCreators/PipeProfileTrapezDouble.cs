@@ -51,6 +51,8 @@ namespace CadPlugin.Sewage.Pipe3dProfiles.PipeProfileCreators
       bool ok = true;
       ComplexSolidProfile cpp = TrapezProfil.CreateProfile(pipeParameters.Diameter);
       ok = cpp != null;
+      if (!ok)
+        return false;
       Extents3d cpExtents = cpp.BaseProfileEntity.GeometricExtents;
       // Measured from the created entity's actual extents rather than from the diameter, so the
       // spacing follows the real geometry.
