@@ -109,11 +109,10 @@ namespace CadPlugin.SewageHelpers.Geometry
 
                 // Check if helix will fit into points provided
                 var line1Length = pl.GetDistanceAtParameter(1);
-                // On a first segment shorter than the offset, the sample shrinks to about half its
-                // length. Example: length 0.08 gives 0.09, which still reaches slightly past the
-                // start.
+                // On a first segment shorter than the offset, the sample shrinks to half its
+                // length. Example: length 0.08 gives 0.04, which stays within the segment.
                 if (helixOffset >= line1Length)
-                    helixOffset = line1Length * 0.5 + 0.05;
+                    helixOffset = line1Length * 0.5;
                 // Get section around joint
                 var offsetStart = helixOffset;
                 // Zero end offset makes the second sample the joint itself, so the tangent is
