@@ -165,7 +165,7 @@ namespace CadPlugin.SewageHelpers.Geometry
                 {
                     // Each segment is trimmed at its start by the previous joint's cut and at its
                     // end by this joint's cut.
-                    var ss = DrawSegmentReduced(tw, previousVertex.Point, pipeVertex.Point, part, pipeDiameter, previousPartEnd, reducedEnd, previousVertex.Bulge);
+                    var ss = DrawSegmentReduced(tw, previousVertex.Point, pipeVertex.Point, part, pipeDiameter, previousPartEnd, reducedStart, previousVertex.Bulge);
                     solidPartsA.Add(ss);
                 }
 
@@ -187,7 +187,7 @@ namespace CadPlugin.SewageHelpers.Geometry
         {
             public bool IsArc
             {
-                get { return Bulge.AreEqual(0); }
+                get { return !Bulge.AreEqual(0); }
             }
 
             public Point3d Point;
