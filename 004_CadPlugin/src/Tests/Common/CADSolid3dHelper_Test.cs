@@ -256,49 +256,49 @@ namespace CadPlugin.Tests.Common
 
                 profile = TrapezProfil.CreateProfile(d);
                 coll1.Add(toManager(profile));
-                // keyValuePairs is keyed by the manager's profile. Each profile is created twice,
+                // keyValuePairs is keyed by each profile's manager. Each profile is created twice,
                 // so every key is a distinct instance. A value of true means the outline is turned
                 // 180° about Z before use, and only the egg profile keeps its built-in
                 // orientation.
-                keyValuePairs.Add(profile, true);
+                keyValuePairs.Add(coll1.Last(), true);
                 profile = TrapezProfil.CreateProfile(d);
                 coll2.Add(toManager(profile));
-                keyValuePairs.Add(profile, true);
+                keyValuePairs.Add(coll2.Last(), true);
 
                 profile = EggProfile.CreateProfile(d);
                 coll1.Add(toManager(profile));
-                keyValuePairs.Add(profile, false);
+                keyValuePairs.Add(coll1.Last(), false);
                 profile = EggProfile.CreateProfile(d);
                 coll2.Add(toManager(profile));
-                keyValuePairs.Add(profile, false);
+                keyValuePairs.Add(coll2.Last(), false);
 
                 profile = RectangleProfileClosed.CreateProfile(d);
                 coll1.Add(toManager(profile));
-                keyValuePairs.Add(profile, true);
+                keyValuePairs.Add(coll1.Last(), true);
                 profile = RectangleProfileClosed.CreateProfile(d);
                 coll2.Add(toManager(profile));
-                keyValuePairs.Add(profile, true);
+                keyValuePairs.Add(coll2.Last(), true);
 
                 profile = RectangleProfileOpen.CreateProfile(d);
                 coll1.Add(toManager(profile));
-                keyValuePairs.Add(profile, true);
+                keyValuePairs.Add(coll1.Last(), true);
                 profile = RectangleProfileOpen.CreateProfile(d);
                 coll2.Add(toManager(profile));
-                keyValuePairs.Add(profile, true);
+                keyValuePairs.Add(coll2.Last(), true);
 
                 profile = RectangleProfilArc.CreateProfile(d);
                 coll1.Add(toManager(profile));
-                keyValuePairs.Add(profile, true);
+                keyValuePairs.Add(coll1.Last(), true);
                 profile = RectangleProfilArc.CreateProfile(d);
                 coll2.Add(toManager(profile));
-                keyValuePairs.Add(profile, true);
+                keyValuePairs.Add(coll2.Last(), true);
 
                 profile = CircleProfile.CreateProfile(d);
                 coll1.Add(toManager(profile));
-                keyValuePairs.Add(profile, true);
+                keyValuePairs.Add(coll1.Last(), true);
                 profile = CircleProfile.CreateProfile(d);
                 coll2.Add(toManager(profile));
-                keyValuePairs.Add(profile, true);
+                keyValuePairs.Add(coll2.Last(), true);
 
 
                 double currentOffset = 0;
@@ -309,8 +309,8 @@ namespace CadPlugin.Tests.Common
                 directionOfOffset = directionOfOffset.RotateBy(-Math.PI / 2, Vector3d.ZAxis);
                 directionOfOffset = directionOfOffset.GetNormal();
 
-                // Lookups below use the manager itself as the key while entries were added under
-                // the profile. This works only if ComplexSolidEntitiesCollection yields items that
+                // Lookups below use the manager itself as the key, as entries were added under
+                // the manager. This works only if ComplexSolidEntitiesCollection yields items that
                 // match those keys.
                 foreach (var pc1 in coll2)
                 {
@@ -385,7 +385,7 @@ namespace CadPlugin.Tests.Common
                     profClone.AddPoints(pointsProf.Select(x => new Point2d(x.X, x.Y)).ToArray());
                     profClone.Elevation = pointsProf.First().Z;
 
-                    var orientationInverted = keyValuePairs[pc1];
+                    var orientationInverted = keyValuePairs.ContainsKey(pc1) && keyValuePairs[pc1];
                     var baeProfileEntity = pc.BaseProfileEntity;
                     if (orientationInverted)
                     {
@@ -706,10 +706,12 @@ namespace CadPlugin.Tests.Common
                     tr.MS.AppendEntity(profile.BaseProfileEntity);
                     tr.Tr.AddNewlyCreatedDBObject(profile.BaseProfileEntity, true);
 
-                    // If no solid was produced, funcInner must have been given, or profile2 is
-                    // null here.
-                    tr.MS.AppendEntity(profile2.BaseProfileEntity);
-                    tr.Tr.AddNewlyCreatedDBObject(profile2.BaseProfileEntity, true);
+                    // profile2 is null here when funcInner was not given.
+                    if (profile2 != null)
+                    {
+                        tr.MS.AppendEntity(profile2.BaseProfileEntity);
+                        tr.Tr.AddNewlyCreatedDBObject(profile2.BaseProfileEntity, true);
+                    }
 
                 }
 
