@@ -21,15 +21,18 @@ namespace CadPlugin
 
         public VerticesHandler(Curve c){
             Points = new List<Point3d>();
-            // Parameters are sampled at whole numbers from 0 to EndParam, so a polyline yields one
-            // point per vertex; arc bulges are not kept.
-            int cnt = (int)c.EndParam;
+            // Parameters are sampled in whole steps from StartParam up to EndParam, and the end point
+            // is always kept, so a polyline yields one point per vertex; arc bulges are not kept.
+            double sp = c.StartParam;
+            int cnt = (int)(c.EndParam - sp);
             if(c is Autodesk.AutoCAD.DatabaseServices.Line){
                 Points.Add(c.StartPoint);
                 Points.Add(c.EndPoint);
             }else{
                 for (int i = 0; i <= cnt; i++)
-                    Points.Add(c.GetPointAtParameter(i));
+                    Points.Add(c.GetPointAtParameter(sp + i));
+                if (sp + cnt < c.EndParam)
+                    Points.Add(c.EndPoint);
             }
             startPointSingle = false;
             endPointSingle = false;
