@@ -26,16 +26,14 @@ namespace Autotrack.Models
         private object nameAssigningLock = new object();
 
         /// <summary>
-        /// Standard builders take ids from 1 and custom ones from 100. The scan follows list order,
-        /// so an id is only skipped if a taken id appears after the one before it; unordered lists
-        /// may yield an id already in use.
+        /// Standard builders take ids from 1 and custom ones from 100. The lowest id from that
+        /// start which no builder uses is returned, whatever the list order.
         /// </summary>
         private int getComplexId(bool isStandard)
         {
             int idToReturn = isStandard ? 1 : 100;
-            foreach (var builder in customBuilders)
-                if (builder.Id == idToReturn)
-                    idToReturn++;
+            while (customBuilders.Any(x => x.Id == idToReturn))
+                idToReturn++;
             return idToReturn;
         }
 
