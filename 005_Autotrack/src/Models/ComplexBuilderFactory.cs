@@ -338,10 +338,10 @@ namespace Autotrack.Models
             var truckDrawer =
                 cb.TruckBuilder.CreateDrawer(cVeh, builders.Any(), null);
 
-            // dim still holds the truck's dimensions only when there are no trailers. Otherwise it
-            // holds the last trailer's dimensions, so the truck axles are spaced from those.
-            AddFrontAxles(truckDrawer, cb.TruckBuilder.FrontAxlesCount, dim);
-            AddRearAxles(truckDrawer, cb.TruckBuilder.RearAxles, dim);
+            // The truck axles are spaced from the truck's own dimensions, since dim may by now
+            // hold the last trailer's dimensions.
+            AddFrontAxles(truckDrawer, cb.TruckBuilder.FrontAxlesCount, cVeh.Dimensions);
+            AddRearAxles(truckDrawer, cb.TruckBuilder.RearAxles, cVeh.Dimensions);
 
             var cvi = new ComplexVehicleInstance()
             {
