@@ -59,10 +59,12 @@ namespace Autotrack.Models.Drawing.NonVehicleDrawers
 		{
 			var pl = tw.GetObjectWrite<Polyline>(leftSide.ProcessedPlId);
 			pl!.ReplacePoints(calculator.ProcessedPointsLeft);
+			leftSide.ProcessedCount = calculator.ProcessedPointsLeft.Count;
             pl.DowngradeOpen();
 
             pl = tw.GetObjectWrite<Polyline>(rightSide.ProcessedPlId);
 			pl!.ReplacePoints(calculator.ProcessedPointsRight);
+			rightSide.ProcessedCount = calculator.ProcessedPointsRight.Count;
             pl.DowngradeOpen();
 
             pl = tw.GetObjectWrite<Polyline>(leftSide.CurrentPlId);
