@@ -116,7 +116,7 @@ namespace Autotrack.Models.Drawing.VehicleDrawers.Parts
         public override void Draw(TransactionWrapper tw)
         {
             // Built lazily on the first draw, while a transaction is open; the wheel list is empty
-            // only before that.
+            // only before that or after Delete.
             if (!wheels.Any())
             {
                 Initialize(tw);
@@ -149,6 +149,7 @@ namespace Autotrack.Models.Drawing.VehicleDrawers.Parts
             lineId = ObjectId.Null;
             foreach (var wheel in wheels)
                 wheel.Delete(doc);
+            wheels.Clear();
         }
 
         public override void Dispose()
