@@ -270,8 +270,11 @@ namespace Autotrack.Models.Drawing.VehicleDrawers
         }
         public override void Delete(Document doc)
         {
-            // frontAttachId is erased but not reset, unlike the other ids.
+            // frontAttachId is erased and reset, like the other ids.
             doc.Erase(new[] { rearAttachId, rearAttachCircleId, chasisId, hatchId, frontAttachId });
+            frontAttachId = ObjectId.Null;
+            CurrentPosition = new Point2d();
+            CurrentDirection = Vector2d.YAxis;
             rearAttachId = ObjectId.Null;
             rearAttachCircleId = ObjectId.Null;
             hatchId = ObjectId.Null;
