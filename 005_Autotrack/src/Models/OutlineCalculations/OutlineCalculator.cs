@@ -296,10 +296,11 @@ namespace Autotrack.Models.OutlineCalculations
                                 MyUtilities.Geometry.Vector2d vector = direction.GetUnitVector() * (dist + 0.02);
                                 Point2d pt = rightPoints2.Last().Add(vector.ToCADVector());
                                 splitPoint = pt;
-                                loopList.Insert(positions.Length, pt);
+                                int hitchIndex = positions.Length + (centralVehicle.Dimensions.FrontLength < 0.0 ? 1 : 0);
+                                loopList.Insert(hitchIndex, pt);
 
                                 pt = positions.Last().Add(vector.ToCADVector());
-                                loopList.Insert(positions.Length, pt);
+                                loopList.Insert(hitchIndex, pt);
                                 prevTrailerSplitPointLeftRight = pt;
                                 currTrailerSplitPointLeftRight = splitPoint;
                             }
