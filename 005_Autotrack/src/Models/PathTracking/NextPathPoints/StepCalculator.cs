@@ -41,13 +41,14 @@ namespace Autotrack.Models.PathTracking.NextPathPoints
             double currentDistance = p.GetDistanceAtParameter(parameter);
             double nextDistance = currentDistance + step;
 
-            // Within one step of the end, returns true without changing next, until the current
+            // Within one step of the end, targets the polyline end point until the current
             // point reaches the full length.
             if (nextDistance > p.Length)
             {
                 if (currentDistance >= p.Length)
                     return false; //processing completed
 
+                next = p.GetPointAtDist(p.Length).To2d();
                 return true;
             }
 
@@ -58,6 +59,7 @@ namespace Autotrack.Models.PathTracking.NextPathPoints
                 if (parameter >= p.NumberOfVertices - 1)
                     return false; //processing completed
 
+                next = p.GetPointAtDist(p.Length).To2d();
                 return true;
             }
 
