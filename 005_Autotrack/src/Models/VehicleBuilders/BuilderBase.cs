@@ -44,7 +44,7 @@ namespace Autotrack.Models.VehicleBuilders
                     return serializer.Deserialize(reader, objectType);
                 case JsonToken.Boolean:
                 case JsonToken.Null:
-                    return string.Empty;
+                    return null;
                 case JsonToken.Undefined:
                 case JsonToken.EndObject:
                 case JsonToken.EndArray:
