@@ -38,8 +38,8 @@ namespace Autotrack.Models.VehicleBuilders
             get => name;
             set
             {
-                name = value;
                 if (IsStandardVehicle) throw new NotSupportedException("Standard vehicle name can't be changed.");
+                name = value;
                 OnPropertyChanged();
             }
         }
@@ -135,7 +135,9 @@ namespace Autotrack.Models.VehicleBuilders
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // A constant hash stays consistent with the content-based Equals, also while the
+            // builder is edited (trailers added or removed) inside a list or selection.
+            return 0;
         }
 
         /// <summary>
