@@ -37,7 +37,7 @@ namespace Autotrack.Runners.ManualRunners
                 double mRate = 1.0 / distance * 1000.0;
                 // Slower speeds switch to the 0.01 m step. For example, 0.5 m/s with a 0.5 m max
                 // step is 1000 ms per step, which becomes 20 ms per step of 0.01 m.
-                if (mRate > 400.0)
+                if (System.Math.Abs(mRate) > 400.0)
                 {
                     MoveDistance = minMoveDistance;
                     distance = newSpeed.SpeedMS / MoveDistance;
