@@ -78,16 +78,20 @@ namespace Autotrack.Runners
                 System.Diagnostics.Debug.WriteLine($"Too many tasks are blocked {semaphore.CurrentCount}");
 
             semaphore.Wait();
-
-            // The source lives only while a preview runs. Between runs it is null, so
-            // PositionUpdated does nothing.
-            source = new CancellationTokenSource();
-            var t = source.Token;
-            tempDrawer.PrepareMove();
-            ToMousePosition(pt, t);
-            source = null;
-
-            semaphore.Release();
+            try
+            {
+                // The source lives only while a preview runs. Between runs it is null, so
+                // PositionUpdated does nothing.
+                source = new CancellationTokenSource();
+                var t = source.Token;
+                tempDrawer.PrepareMove();
+                ToMousePosition(pt, t);
+            }
+            finally
+            {
+                source = null;
+                semaphore.Release();
+            }
         }
 
         public async Task MoveSourceVehicleToPosition(Point2d pt, RunnerSpeedData speedData, CancellationToken tk)
