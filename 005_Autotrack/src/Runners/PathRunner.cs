@@ -77,7 +77,7 @@ namespace Autotrack.Runners
                 }
 
                 var pt = vehicle.FrontVehicle.Position.FrontPoint.ToCADPoint();
-                if (pt.GetVectorTo(points[0].Point).Length < 0.01) points.Insert(0, new PolylineVertex<Point2d>(pt));
+                if (pt.GetVectorTo(points[0].Point).Length >= 0.01) points.Insert(0, new PolylineVertex<Point2d>(pt));
                 Polyline pl = new Polyline();
                 pl.AddPoints(points);
                 INextPathPoint next = new StepCalculator(vehicle.FrontVehicle, pl);
