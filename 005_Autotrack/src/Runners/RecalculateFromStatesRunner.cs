@@ -37,34 +37,40 @@ namespace Autotrack.Runners
             int finalIndex = states.GetIndexOf(finalState);
             var progress = new ProgressWindow(finalIndex);
             var source = new CancellationTokenSource();
-            Task runner = new Task(async () =>
+            Task runner = new Task(() =>
             {
-                int i;
-                // finalState itself is not replayed. The loop covers indices 0 to finalIndex - 1.
-                for (i = 0; i < finalIndex; i++)
+                try
                 {
-                    var state = states[i];
-                    vehicle.SetState(state);
-                    calculator.Calculate();
-
-                    drawer.AddToQueue1(vehicle);
-                    // A full redraw only every 70th state, e.g. at 0, 70 and 140. Every state is
-                    // still queued.
-                    if (i % 70 == 0) drawer.Draw(vehicle, DrawParts.All);
-                    
-                    progress.AddStep(1);
-                    // Checked after the step, so a cancelled run still includes state i.
-                    if (source.IsCancellationRequested)
+                    int i;
+                    // finalState itself is not replayed. The loop covers indices 0 to finalIndex - 1.
+                    for (i = 0; i < finalIndex; i++)
                     {
-                        break;
-                    }
-                }
+                        var state = states[i];
+                        vehicle.SetState(state);
+                        calculator.Calculate();
 
-                // Keeps states 0 to i. If the loop ran to the end, i equals finalIndex, so
-                // finalState is kept and everything after it is deleted.
-                vehicle.StateManager.DeleteFromIndex(i + 1);
-                var t = myPlugin.DI.Get<ThreadManager>();
-                await t.RunOnUiThreadAsync(() => progress.Close());
+                        drawer.AddToQueue1(vehicle);
+                        // A full redraw only every 70th state, e.g. at 0, 70 and 140. Every state is
+                        // still queued.
+                        if (i % 70 == 0) drawer.Draw(vehicle, DrawParts.All);
+                        
+                        progress.AddStep(1);
+                        // Checked after the step, so a cancelled run still includes state i.
+                        if (source.IsCancellationRequested)
+                        {
+                            break;
+                        }
+                    }
+
+                    // Keeps states 0 to i. If the loop ran to the end, i equals finalIndex, so
+                    // finalState is kept and everything after it is deleted.
+                    vehicle.StateManager.DeleteFromIndex(i + 1);
+                }
+                finally
+                {
+                    var t = myPlugin.DI.Get<ThreadManager>();
+                    t.RunOnUiThreadAsync(() => progress.Close()).GetAwaiter().GetResult();
+                }
             }, source.Token);
             
             runner.Start();
