@@ -14,6 +14,7 @@ namespace Autotrack.Runners
             Mouse = mouse;
             Drive = drive;
             Path = path;
+            CurrentRunner = path;
         }
         
 
