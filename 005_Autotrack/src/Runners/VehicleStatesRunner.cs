@@ -151,7 +151,7 @@ namespace Autotrack.Runners
                 if (stepsToMove > 0) CurrentStateIndex += Math.Sign(runSpeed) * stepsToMove;
                 // Playback stops at either end by zeroing the speed. The loop keeps running until
                 // IsRunning is cleared.
-                if(CurrentStateIndex <= 0 || CurrentStateIndex >= LastStateIndex)
+                if((runSpeed < 0 && CurrentStateIndex <= 0) || (runSpeed > 0 && CurrentStateIndex >= LastStateIndex))
                 {
                     RunSpeed = 0.0;
                 }
