@@ -70,9 +70,10 @@ namespace Autotrack.Views
             dialog.Filter = "JSON files (*.json)|*.json|All files|*.*";
             if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                var manager = new BuilderManagerExport().ImportPreview(dialog.FileName);
+                BuilderForExport manager;
                 try
                 {
+                    manager = new BuilderManagerExport().ImportPreview(dialog.FileName);
                     initialize(model, manager);
                 }
                 catch (Exception)
