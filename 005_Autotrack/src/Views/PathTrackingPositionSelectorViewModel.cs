@@ -42,7 +42,7 @@ namespace Autotrack.Views
         {
             Vehicle = vehicle;
             this.originalTrackOffset = originalTrackOffset;
-
+            trackOffset = originalTrackOffset;
         }
     }
 }
