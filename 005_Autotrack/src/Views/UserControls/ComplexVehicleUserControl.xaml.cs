@@ -121,6 +121,10 @@ namespace Autotrack.Views.UserControls
             this.model.RemoveVehicle(b);
 
             this.refresh();
+            if (SelectedBuilder == b)
+                SelectedBuilder = this.model.AllBuilders.FirstOrDefault();
+            else
+                updateSelected(SelectedBuilder);
 
         }
 
