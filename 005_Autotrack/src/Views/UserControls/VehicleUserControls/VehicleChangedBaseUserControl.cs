@@ -111,9 +111,10 @@ namespace Autotrack.Views.UserControls.VehicleUserControls
         protected void userControl_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             // The control's DataContext is the builder. It is handed to the grid's own model,
-            // which requires that grid's DataContext to be an IModelBuilder.
+            // when that grid's DataContext is an IModelBuilder.
             if (null == gridBase) return;
-            (gridBase.DataContext as Models.IModelBuilder).Builder = e.NewValue as Autotrack.Models.VehicleBuilders.BuilderBase;
+            if (gridBase.DataContext is Models.IModelBuilder modelBuilder)
+                modelBuilder.Builder = e.NewValue as Autotrack.Models.VehicleBuilders.BuilderBase;
         }
     }
 }
