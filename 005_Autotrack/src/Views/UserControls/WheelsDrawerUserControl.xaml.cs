@@ -112,9 +112,9 @@ namespace Autotrack.Views.UserControls
 			l.StrokeThickness = 1;
 			canvas.Children.Add(l);
 
-			// Draws one front axle and one rear axle holding the enum's default value.
+			// Draws the axles held by the model.
 			int count = 1;
-			DrawWheels(count, new RearWheelType[1]);
+			Model_WheelsChanged();
 			// Forces measure and arrange so ActualWidth and the new children are current right
 			// away.
 			canvas.UpdateLayout();
