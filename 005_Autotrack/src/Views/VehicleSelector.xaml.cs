@@ -85,13 +85,14 @@ namespace Autotrack.Views
 
         /// <summary>
         /// Runs on every key press in the top TextBoxes and selects the whole text of the focused
-        /// box, whatever the key.
+        /// box when Ctrl+A is pressed.
         /// </summary>
         private void textBox_SelectAll(object sender, KeyEventArgs e)
         {
             bool isControlKeyDown = e.KeyboardDevice.Modifiers == ModifierKeys.Control;
-            if (isControlKeyDown)
+            if (!isControlKeyDown || e.Key != Key.A)
             {
+                return;
             }
             if (!(Keyboard.FocusedElement is TextBox text))
                 return;
