@@ -34,6 +34,12 @@ namespace Autotrack.debugging
         /// </summary>
         private Document doc => Application.DocumentManager.MdiActiveDocument;
 
+        /// <summary>
+        /// The drawing that was active when the controller was built; the temp layer and cleanup
+        /// belong to it.
+        /// </summary>
+        private readonly Document ownerDoc = Application.DocumentManager.MdiActiveDocument;
+
         private OutlineSliderModel model;
 
         /// <summary>
@@ -81,8 +87,8 @@ namespace Autotrack.debugging
         {
             // A modeless window runs outside the command context, so the document must be locked
             // before writing to it.
-            using(doc.LockDocument())
-            using (TransactionWrapper tw = doc.StartTransaction())
+            using(ownerDoc.LockDocument())
+            using (TransactionWrapper tw = ownerDoc.StartTransaction())
             {
                 foreach (ObjectId id in drawnEntities)
                     tw.GetObjectWrite<Entity>(id).Erase();
@@ -94,7 +100,7 @@ namespace Autotrack.debugging
 
             // Entities are erased and committed first, so the layer no longer holds them when it
             // is deleted.
-            CADLayerHelper.DeleteLayers(doc.Database, TempLayer);
+            CADLayerHelper.DeleteLayers(ownerDoc.Database, TempLayer);
         }
 
 
@@ -121,11 +127,11 @@ namespace Autotrack.debugging
         /// </summary>
         private void Redraw()
         {
-            using(doc.LockDocument())
+            using(ownerDoc.LockDocument())
             {
                 // Erasing runs in its own committed transaction, so the old drawing is gone even
                 // when nothing is selected and the method returns early.
-                using (TransactionWrapper tw = doc.StartTransaction())
+                using (TransactionWrapper tw = ownerDoc.StartTransaction())
                 {
                     foreach (ObjectId id in drawnEntities)
                         tw.GetObjectWrite<Entity>(id).Erase();
@@ -137,7 +143,7 @@ namespace Autotrack.debugging
                 if (model.SelectedIteration == null)
                     return;
 
-                using (TransactionWrapper tw = doc.StartTransaction())
+                using (TransactionWrapper tw = ownerDoc.StartTransaction())
                 {
                     // -1 picks the iteration result instead of a sub-iteration.
                     if(model.SubIterationIndex == -1) // draw error
