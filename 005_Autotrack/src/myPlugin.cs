@@ -130,7 +130,8 @@ namespace Autotrack
 
         private static void DocumentManager_DocumentToBeDestroyed(object sender, DocumentCollectionEventArgs e)
         {
-            controller?.Dispose();
+            if (e.Document == doc)
+                controller?.Dispose();
         }
 
         private static void DocumentManager_DocumentToBeActivated(object sender, DocumentCollectionEventArgs e)
