@@ -125,9 +125,9 @@ namespace BlocksAttributes.C123Blocks
                         }
 
                         // Load returns null when the block is no longer registered. Refresh is
-                        // then called on that null result.
+                        // then skipped for that handle.
                         var brirolix = Load(data, oId);
-                        brirolix.Refresh();
+                        brirolix?.Refresh();
                         CadProgressBar.PerformStep();
                     }
                 }
@@ -481,6 +481,8 @@ namespace BlocksAttributes.C123Blocks
 
             foreach (ObjectId id in br.AttributeCollection)
             {
+                if (id.IsErased)
+                    continue;
                 AttributeReference ar = tr.GetObject(id, OpenMode.ForWrite) as AttributeReference;
 
                 // Only the first attribute sets the rotation and pivot. Every attribute is turned
