@@ -31,7 +31,7 @@ namespace BlocksAttributes.C123Blocks
                 enty = new DBDictionary();
                 // The container stays write-open here; only the top-level dictionary is
                 // downgraded.
-                data.NOD_123Blocks.UpgradeOpen();
+                if (!data.NOD_123Blocks.IsWriteEnabled) data.NOD_123Blocks.UpgradeOpen();
                 data.NOD_123Blocks.SetAt(blockName, enty);
                 data.Transaction.AddNewlyCreatedDBObject(enty, true);
             }
