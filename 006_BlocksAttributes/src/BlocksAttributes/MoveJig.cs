@@ -52,7 +52,7 @@ namespace BlocksAttributes
             WorldGeometry geometry = draw.Geometry;
             if (geometry != null)
             {
-                geometry.PushModelTransform(UCS);
+                geometry.PushModelTransform(Matrix3d.Identity);
                 // calculate displacement
                 Vector3d displacement = CurrentPosition.GetVectorTo(newPoint);
                 // CurrentPosition advances on every redraw, so each move is incremental. Samples
@@ -88,8 +88,8 @@ namespace BlocksAttributes
             // falls through and returns OK.
             if (ppr.Status == PromptStatus.Cancel || ppr.Status == PromptStatus.Error)
                 return SamplerStatus.Cancel;
-            // The sampled point is mapped through the inverse UCS before it is stored.
-            Point3d temp = ppr.Value.TransformBy(UCS.Inverse());
+            // The sampled point is already in world coordinates and is stored as is.
+            Point3d temp = ppr.Value;
             newPoint = temp;
             return SamplerStatus.OK;
         }
@@ -210,7 +210,8 @@ namespace BlocksAttributes
                         ent.UpgradeOpen();
                     ent.TransformBy(transform2);
                 }
-                blockReference.UpgradeOpen();
+                if (!blockReference.IsWriteEnabled)
+                    blockReference.UpgradeOpen();
                 blockReference.TransformBy(transform);
                 geometry.Draw(blockReference);
                 if (leaderLine != null)
