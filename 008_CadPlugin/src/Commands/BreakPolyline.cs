@@ -153,8 +153,8 @@ namespace CadPlugin.Commands
 
             // Ask the user to select a split point:
             PromptPointOptions ppo = new PromptPointOptions("Punkt wählen zum Trennen");
-            // The picked point is used as it is. If it does not lie on the curve, Break throws
-            // ArgumentException and nothing is changed.
+            // The picked point is converted from user to world coordinates. If it does not lie on
+            // the curve, Break throws ArgumentException and nothing is changed.
             PromptPointResult ppr = doc.Editor.GetPoint(ppo);
 
             if (ppr.Status != Autodesk.AutoCAD.EditorInput.PromptStatus.OK)
@@ -189,7 +189,7 @@ namespace CadPlugin.Commands
       
             
             // Get values from selection:
-            Point3d splitPoint = ppr.Value;
+            Point3d splitPoint = ppr.Value.TransformBy(doc.Editor.CurrentUserCoordinateSystem);
 
             using (TransactionWrapper tw = doc.StartTransaction())
             {
