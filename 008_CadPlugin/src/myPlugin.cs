@@ -277,10 +277,12 @@ namespace CadPlugin
 
             cResult = csProvider.CompileAssemblyFromSource(csParams, classCode);
 
-            // Compile errors are only written to debug output; execution still goes on to read
-            // CompiledAssembly.
+            // Compile errors and warnings are written to debug output; on errors the stub is not
+            // loaded and the command stays unregistered.
             if (cResult.Errors.Count > 0)
                 Debug.WriteLine(cResult.Errors);
+            if (cResult.Errors.HasErrors)
+                return;
 
 
             assembly = cResult.CompiledAssembly;
