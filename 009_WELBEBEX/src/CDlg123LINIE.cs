@@ -138,7 +138,7 @@ namespace WELBEBEX
 				// attribute name is looked up in it.
 				UpdateAttributes();
 				idx = cmbAttributes.FindString(m_Defaults.String(C123_RN_ATTR_NAME));
-				cmbAttributes.SelectedIndex = (idx < 0) ? 0 : idx;
+				cmbAttributes.SelectedIndex = (idx < 0 && cmbAttributes.Items.Count > 0) ? 0 : idx;
 
 				// list layers
 				alistBlocks = m_pComMgr.GetLayers();
@@ -600,7 +600,7 @@ namespace WELBEBEX
 			ArrayList list = m_pComMgr.GetAttributesOfBlock(cmbBlocks.Text);
 			for(int i = 0; i < list.Count; i++)
 				cmbAttributes.Items.Add(list[i]);
-			cmbAttributes.SelectedIndex = 0;
+			cmbAttributes.SelectedIndex = (list.Count > 0) ? 0 : -1;
 		}
 
 		private void cmbBlocks_SelectedIndexChanged(object sender, System.EventArgs e)
