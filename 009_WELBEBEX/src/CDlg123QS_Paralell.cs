@@ -202,8 +202,9 @@ namespace WELBEBEX
 		public void GetData(out bool bDrawParalell, out double dDistance, out string sBorderlineCode)
 		{
 			bDrawParalell		= chkDrawParalell.Checked;
-			// No fallback here, unlike the leave handler; this relies on txtOffset_Leave having
-			// already normalised the text.
+			// Normalise the text through the leave handler, which may not have run when the
+			// dialog was closed with the accept button.
+			txtOffset_Leave(txtOffset, EventArgs.Empty);
 			dDistance			= Convert.ToDouble(txtOffset.Text);
 			sBorderlineCode		= txtBorderlineCode.Text;
 		}
