@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.IO;
 using System.Diagnostics;
+using System.Globalization;
 
 namespace WELBEBEX
 {
@@ -706,7 +707,7 @@ namespace WELBEBEX
 					(array[i]==(char)'.') ) )
 				{
 					iLength = i - iStart;
-					dValue = Convert.ToDouble( strIn.Substring(iStart, iLength) );
+					double.TryParse( strIn.Substring(iStart, iLength), NumberStyles.Float, CultureInfo.InvariantCulture, out dValue );
 					return;
 				}
 				i++;
@@ -714,7 +715,7 @@ namespace WELBEBEX
 			if( iStart >= 0)
 			{
 				iLength = ilen - iStart;
-				double.TryParse( strIn.Substring(iStart, iLength), out dValue );
+				double.TryParse( strIn.Substring(iStart, iLength), NumberStyles.Float, CultureInfo.InvariantCulture, out dValue );
 			}
 		}
 		/// <summary>
@@ -767,6 +768,9 @@ namespace WELBEBEX
 					break;
 				case 'R':
 					cLetter = 'T';
+					break;
+				case 'T':
+					cLetter = 'V';
 					break;
 				case 'Z':
 					cLetter = 'A';
