@@ -420,14 +420,14 @@ namespace WELBEBEX
         dStation = selectedItem.Station;
       else
       {
-        dStation = Convert.ToDouble(stationText);
+        if (!Double.TryParse(stationText, out dStation)) return false;
         bChanged = true;
       }
       if (selectedItem.ValueString == valueText)
         dValue = selectedItem.Value;
       else
       {
-        dValue = Convert.ToDouble(valueText);
+        if (!Double.TryParse(valueText, out dValue)) return false;
         bChanged = true;
       }
       if (selectedItem.ConnType == connectionType)
@@ -495,7 +495,7 @@ namespace WELBEBEX
       // If a vertex follows the selected one, the new vertex goes at the midpoint of both. For
       // example, stations 100 and 200 with widths 3.0 and 4.0 give station 150 and width 3.5. The
       // list index equals the chain index because FillWidthList adds items in chain order.
-      if (m_pSelItem != null && m_pSelItem.ChainIndex < iChainCount - 1) {
+      if (m_pSelItem != null && bLeft == m_bLeftSelected && m_pSelItem.ChainIndex < iChainCount - 1) {
         CRoadWidthItem nextItem = (CRoadWidthItem)list.Items[m_pSelItem.ChainIndex + 1];
         if (!m_pAxis.InsertRoadWidthVertex(bLeft,
                                            (m_pSelItem.Station + nextItem.Station) / 2.0,
@@ -548,7 +548,7 @@ namespace WELBEBEX
         FillWidthList(bLeft, -1);
       }
         // item with focus chosen => remove it, only
-      else if (m_pAxis.RemoveRoadWidthVertex(bLeft, (Int16)m_pSelItem.ChainIndex))
+      else if (bLeft == m_bLeftSelected && m_pAxis.RemoveRoadWidthVertex(bLeft, (Int16)m_pSelItem.ChainIndex))
         FillWidthList(bLeft, -1);
     } // RemoveVertex
 
@@ -739,7 +739,7 @@ namespace WELBEBEX
       Int16 newIndex = -1;
       // Resets the remaining vertex to station 0.000, width 2.500 and a linear transition. The
       // strings are compared with the item's display strings to decide whether anything changed.
-      SaveDetails(this, m_pAxis, firstItem, "0.000", "2.500", ERoadWidthConnType.eLinear, isLeft, ref newIndex);
+      SaveDetails(this, m_pAxis, firstItem, (0.0).ToString("0.000"), (2.5).ToString("0.000"), ERoadWidthConnType.eLinear, isLeft, ref newIndex);
       FillWidthList(isLeft, 0);
       ShowDetails();
     }
