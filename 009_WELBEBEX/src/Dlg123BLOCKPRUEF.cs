@@ -249,6 +249,8 @@ namespace WELBEBEX
 			System.Collections.ArrayList	coll = m_pComMgr.GetAttributesOfBlock(m_strBlock);
 			for (int i = 0; i < coll.Count; i++)
 				cmbAttributes.Items.Add(coll[i]);
+			if (coll.Count == 0)
+				return;
 
 			// m_strAttribute is kept across block changes, so an attribute with the same name in
 			// the next block stays selected.
