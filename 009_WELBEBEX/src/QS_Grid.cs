@@ -351,10 +351,29 @@ namespace WELBEBEX
 		{
 			// The form fields change only here, on OK; after Cancel, GetData still returns the
 			// values the dialog was opened with.
+			short iMaxRowsCols;
+			double dRowDistance;
+			double dColumnDistance;
+			try
+			{
+				iMaxRowsCols = Convert.ToInt16(txtMaxRowsCols.Text);
+				dRowDistance = Convert.ToDouble(txtRowDistance.Text);
+				dColumnDistance = Convert.ToDouble(txtColDistance.Text);
+			}
+			catch(FormatException)
+			{
+				this.DialogResult = DialogResult.None;
+				return;
+			}
+			catch(OverflowException)
+			{
+				this.DialogResult = DialogResult.None;
+				return;
+			}
 			m_bFillRowsFirst = chkFillRowsFirst.Checked;
-			m_iMaxRowsCols = Convert.ToInt16(txtMaxRowsCols.Text);
-			m_dRowDistance = Convert.ToDouble(txtRowDistance.Text);
-			m_dColumnDistance = Convert.ToDouble(txtColDistance.Text);
+			m_iMaxRowsCols = iMaxRowsCols;
+			m_dRowDistance = dRowDistance;
+			m_dColumnDistance = dColumnDistance;
 		}
 
 		private void btnHelp_Click(object sender, System.EventArgs e)
