@@ -20,10 +20,13 @@ namespace WELBEBEX {
 		}
 		//----------------------------------------------------------------------------------------------------
 		protected void SetText() {
-			// SubItems.Add appends. A second call replaces Text but adds a further column entry
-			// behind the old value, so call it only once per item.
+			// The value column is added on the first call and updated in place on later calls.
 			Text = StationString;
-			SubItems.Add( ValueString );
+			if( SubItems.Count > 1 ) {
+				SubItems[1].Text = ValueString;
+			} else {
+				SubItems.Add( ValueString );
+			}
 		}
 		//----------------------------------------------------------------------------------------------------
 		//----------------------------------------------------------------------------------------------------
