@@ -44,6 +44,7 @@ namespace DTM.DTM.Save
             // A column listed twice throws ArgumentException here, outside the try, so the
             // exception reaches the caller.
             var columns = columnOrder.ToDictionary(x => x, x => new List<string>());
+            var numberFormat = options.DecimalPlaces > 0 ? "0." + new string('0', options.DecimalPlaces) : "0";
             Action<int, int> AddRow = (rowIndex, rowName) =>
             {
                 foreach (var col in columnOrder)
@@ -51,10 +52,10 @@ namespace DTM.DTM.Save
                     switch (col)
                     {
                         case ASCIIColumns.Name: columns[col].Add(rowName.ToString()); break;
-                        // Coordinates are always written with three decimals.
-                        case ASCIIColumns.ColumnX: columns[col].Add(DoubleHelper.ToStringInvariant(dtm.Vertices[rowIndex].X, "0.000")); break;
-                        case ASCIIColumns.ColumnY: columns[col].Add(DoubleHelper.ToStringInvariant(dtm.Vertices[rowIndex].Y, "0.000")); break;
-                        case ASCIIColumns.ColumnZ: columns[col].Add(DoubleHelper.ToStringInvariant(dtm.Vertices[rowIndex].Z, "0.000")); break;
+                        // Coordinates are written with the configured number of decimals.
+                        case ASCIIColumns.ColumnX: columns[col].Add(DoubleHelper.ToStringInvariant(dtm.Vertices[rowIndex].X, numberFormat)); break;
+                        case ASCIIColumns.ColumnY: columns[col].Add(DoubleHelper.ToStringInvariant(dtm.Vertices[rowIndex].Y, numberFormat)); break;
+                        case ASCIIColumns.ColumnZ: columns[col].Add(DoubleHelper.ToStringInvariant(dtm.Vertices[rowIndex].Z, numberFormat)); break;
                     }
                 }
             };
