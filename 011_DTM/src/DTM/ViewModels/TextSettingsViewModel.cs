@@ -118,7 +118,7 @@ namespace DTM.DTM.ViewModels
             }
             return result;
         }
-        public IEnumerable GetErrors(string propertyName) => errors;
+        public IEnumerable GetErrors(string propertyName) => string.IsNullOrEmpty(propertyName) ? errors : errors.Where(x => x.PropertyName == propertyName);
         public void Close(DialogResult result)
         {
             Result = result;
