@@ -76,7 +76,7 @@ public partial class SaveREB : Form
 			var cell = dataGridViewPositions[e.ColumnIndex, e.RowIndex];
 			// Keeps at most 7 characters, e.g. "12345678" becomes "1234567".
 			if (cell.Value.ToString().Length > 7) cell.Value = cell.Value.ToString().Substring(0, 7);
-			positions[e.RowIndex].Text = (string)cell.Value;
+			positions[e.RowIndex].Text = cell.Value as string ?? "";
 			valueUpdating = false;
 		}
 		if (e.ColumnIndex == ColumnHorizont1.Index)
@@ -329,8 +329,8 @@ public partial class SaveREB : Form
 			dataGridViewPositions.Rows.Add(new object[]
 			{
 				item.Text,
-				new HorizontItem(item.Name1) {OutputName = item.OutputName1},
-				new HorizontItem(item.Name2) {OutputName = item.OutputName2}
+				item.Name1,
+				item.Name2
 			});
 		}
 	}
