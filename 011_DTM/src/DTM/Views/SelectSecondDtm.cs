@@ -27,7 +27,7 @@ namespace DTM.DTM.Views
         public string CurrentDtmName { get => currentDtm.Name; }
         /// <summary>
         /// Set by the selection handler, which the constructor triggers, so it is filled before the
-        /// dialog is shown.
+        /// dialog is shown whenever another surface exists.
         /// </summary>
         public string SecondDtmName { get => secondDtm.Name; }
         public SelectSecondDtm()
@@ -39,8 +39,11 @@ namespace DTM.DTM.Views
             dtmInfoList = DtmManager.Instance.GetDtmListInfo().Where(x => x.Name != currentDtm.Name).ToList();
             comboBoxDtmList.Items.AddRange(dtmInfoList.Select(x => x.Name).ToArray());            
             // Setting the index raises SelectedIndexChanged, which fills secondDtm and the
-            // triangle label. This needs at least one other surface, or index 0 is out of range.
-            comboBoxDtmList.SelectedIndex = 0;
+            // triangle label. With no other surface there is nothing to select, so OK stays disabled.
+            if (dtmInfoList.Count > 0)
+                comboBoxDtmList.SelectedIndex = 0;
+            else
+                okBtn.Enabled = false;
         }
         private void comboBoxDtmList_SelectedIndexChanged(object sender, EventArgs e)
         {
