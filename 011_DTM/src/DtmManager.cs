@@ -483,7 +483,7 @@ namespace DTM
                     foreach (var d in data)
                     {
                         var newName = createName(d.Name);
-                        oldToNewName.Add(d.Name, newName);
+                        oldToNewName[d.Name] = newName;
                         d.Name = newName;
                     }
                     break;
