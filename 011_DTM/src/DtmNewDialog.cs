@@ -727,6 +727,8 @@ namespace DTM
         {
             dtmInfoList = DtmManager.Instance.GetDtmListInfo();
             selectDtmCB.Items.Clear();
+            selectedDtmNumOfVertices = 0;
+            dtmNumOfPointsLB.Text = "Elemente: 0";
 
             if (dtmInfoList.Count > 0)
             {
