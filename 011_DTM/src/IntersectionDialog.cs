@@ -72,13 +72,13 @@ namespace DTM
         {
             dtmInfoList = DtmManager.Instance.GetDtmListInfo();
 
-            // Picks the first model that is not the active one, so a second model must exist when
-            // the first is active.
+            // Picks the first model that is not the active one; SelectedDtm stays unset when the
+            // active model is the only one.
             if (dtmInfoList[0].Name != mainDtm)
             {
                 SelectedDtm = dtmInfoList[0].Name;
             }
-            else
+            else if (dtmInfoList.Count > 1)
             {
                 SelectedDtm = dtmInfoList[1].Name;
             }
