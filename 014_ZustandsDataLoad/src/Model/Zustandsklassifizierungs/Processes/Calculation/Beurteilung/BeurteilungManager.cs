@@ -22,7 +22,7 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
 			// stops here.
 			if (obj.NumberOfProcessingDamages == 0) return;
 			obj.Beurteilung.Untersuchungslange = obj.TotalLenght;
-			double rel = obj.Beurteilung.Schadenslangenzahl / (obj.Beurteilung.VorflaufigeObjektzahl * obj.Beurteilung.Untersuchungslange);
+			double rel = obj.Beurteilung.VorflaufigeObjektzahl == 0 ? 0 : obj.Beurteilung.Schadenslangenzahl / (obj.Beurteilung.VorflaufigeObjektzahl * obj.Beurteilung.Untersuchungslange);
 			obj.Beurteilung.SLZ_OZv_UL = rel;
 
 			// Extra points rise from 0 at a ratio of 0.1 to 40 at 0.5 and stay at 40 beyond that.
