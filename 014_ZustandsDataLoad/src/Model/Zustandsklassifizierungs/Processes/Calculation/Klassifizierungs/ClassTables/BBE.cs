@@ -42,9 +42,9 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
             if (d.Ch1 == "D" || d.Ch1 == "G")
                 d.Dichtheit = true;
             d.Q1MeasureUnit = MeasureUnit.PERCENT;
-            // The lookup key uses "A" in place of Ch1, so every Ch1 is graded with the handlers
-            // stored under A.
-            return GetHandler(f, new string[] { "A", d.Ch2 }).CalculateTheClass(d.Q1);
+            // The Betriebssicherheit lookup key uses "A" in place of Ch1, so every Ch1 is graded with
+            // the handler stored under A; Dichtheit is looked up under Ch1.
+            return GetHandler(f, new string[] { f == FeatureTested.Dichtheit ? d.Ch1 : "A", d.Ch2 }).CalculateTheClass(d.Q1);
         }
 
         #endregion
