@@ -33,9 +33,9 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
                    addHandler(new string[]{ "C", "D", "G", "H" },  new string[]{ "" },  new string[]{ "F" }, FeatureTested.Betriebssicherheit, new C1()); 
                      }
             // Flags and measure unit are reset on every call, whatever the damage held before.
-            d.Dichtheit = true;
-            d.Standsicherheit = true;
-            d.Betriebssicherheit = false;
+            d.Dichtheit = false;
+            d.Standsicherheit = false;
+            d.Betriebssicherheit = true;
             d.Q1MeasureUnit = MeasureUnit.NONE;
 
             return GetHandler(f,d.Ch1,d.Ch2).CalculateTheClass(d.Q1);
