@@ -82,7 +82,7 @@ namespace ZustandsDataLoad.View.ObjectDamagesDataControl
             // Clearing first leaves the "-" placeholders and no rows when the object is null.
             this.Clear();
 
-            if (o == null)
+            if (o == null || o.Beurteilung == null)
                 return;
 
             // All rows are created up front and then filled by index.
