@@ -468,7 +468,8 @@ namespace C123GUI
             if (pQSectLastSelection != null)
             {
                 pQSectLastSelection.m_iType = (short)cmbQSectLSectDrawType.SelectedIndex;
-                pQSectLastSelection.m_dParam = System.Convert.ToDouble(txtQSectLSectDrawParam.Text);
+                if (double.TryParse(txtQSectLSectDrawParam.Text, out double dParam))
+                    pQSectLastSelection.m_dParam = dParam;
             }
         }
 
