@@ -1175,6 +1175,7 @@ namespace C123GUI
                 // UpdateFromDwg works on the active area, so the name is set first.
                 _itfArea.SetActiveArea(pArea._strName);
                 _itfArea.UpdateFromDwg();
+                _pLastSelection = null;
                 DisplayAreas();
             }
             return UpdateAreaFromDwgRet;
