@@ -51,7 +51,7 @@ namespace C123GUI
         /// </summary>
         private const int ROW_HEIGHT = 19;
         private const int PICK_COORDS_BUTTON_LOCATION_Y = 153;
-        private const int MESSAGE_LABEL_LOCATION_Y = 183;
+        private const int MESSAGE_LABEL_LOCATION_Y = 153;
         private const int SLOPE_FIELDS_LOCATION_Y = 129;
 
         private C123SECTOPT _Opt;
