@@ -842,7 +842,8 @@ namespace C123GUI
 			// The rules are bit flags OR-ed together. Example: regular, end of visible range and
 			// terrain edges give 1 | 4 | 16 = 21.
 			_itfSect.PropDrawRules = (short)lDrawRules;
-			_itfSect.PropRegularDistance = Conversions.ToDouble(cmbRegPropDist.Text);
+			if (Information.IsNumeric(cmbRegPropDist.Text))
+				_itfSect.PropRegularDistance = Conversions.ToDouble(cmbRegPropDist.Text);
 
 			// Store properties of the property positions at terrain vertices:
 			foreach (ListViewItem itm in lstPropsAtTerrVertices.Items) {
