@@ -294,7 +294,9 @@ namespace C123GUI
             _Opt = opt;
 
             DisplayData();
-            return ShowDialog();
+            DialogResult result = ShowDialog();
+            strAreaType = _strAreaType;
+            return result;
         }
 
         private void btnHelp_Click(object sender, EventArgs e)
