@@ -780,8 +780,8 @@ namespace C123GUI
                 short al;
                 double am = 0d;
 
-                // An empty box means a correction of 0. Text that is not a number makes the VB
-                // conversion throw, and the height difference details are then not written.
+                // An empty box means a correction of 0. Text that is not a number does not get here:
+                // btnOk_Click keeps the dialog open on it.
                 if (txtCorrectionValue.Text.Length > 0)
                     am = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(txtCorrectionValue.Text);
 
@@ -998,19 +998,20 @@ namespace C123GUI
                 // text unless the user edits it.
                 this.txtCorrectionValue.Text = bq.ToString(global::C123GUI.C123SECTOPT.CoordFormat);
 
-                // These fixed positions replace the designer positions. They sit just below the
-                // gradient checkbox's designer slot at 212 + 24 and must move if rows are added.
-                this.lbl2ndTerrain.Location = new global::System.Drawing.Point(12, 220);
-                this.cmb2ndTerrain.Location = new global::System.Drawing.Point(111, 220);
-                this.lblTerrDiffSign.Location = new global::System.Drawing.Point(12, 245);
-                this.cmbTerrDiffSign.Location = new global::System.Drawing.Point(111, 245);
+                // These positions replace the designer positions. They start at 220 and move down
+                // when the visible reason checkboxes reach below that, and must move if rows are added.
+                int bx = global::System.Math.Max(0, ah - 220);
+                this.lbl2ndTerrain.Location = new global::System.Drawing.Point(12, 220 + bx);
+                this.cmb2ndTerrain.Location = new global::System.Drawing.Point(111, 220 + bx);
+                this.lblTerrDiffSign.Location = new global::System.Drawing.Point(12, 245 + bx);
+                this.cmbTerrDiffSign.Location = new global::System.Drawing.Point(111, 245 + bx);
 
-                this.lblCorrectionValue.Location = new global::System.Drawing.Point(12, 265);
-                this.txtCorrectionValue.Location = new global::System.Drawing.Point(111, 265);
+                this.lblCorrectionValue.Location = new global::System.Drawing.Point(12, 265 + bx);
+                this.txtCorrectionValue.Location = new global::System.Drawing.Point(111, 265 + bx);
 
                 // The taller size makes room for the height difference controls. The shorter size
                 // below cuts them off for other row types.
-                this.Size = new global::System.Drawing.Size(417, 323);
+                this.Size = new global::System.Drawing.Size(417, 323 + bx);
             }
             // Change Size
             else
@@ -1055,6 +1056,13 @@ namespace C123GUI
         /// </summary>
         private void btnOk_Click(object sender, global::System.EventArgs e)
         {
+            if (this._itfRow.TypeInt == 8 && this.txtCorrectionValue.Text.Length > 0 && !Microsoft.VisualBasic.Information.IsNumeric(this.txtCorrectionValue.Text))
+            {
+                this.DialogResult = global::System.Windows.Forms.DialogResult.None;
+                this.txtCorrectionValue.Focus();
+                return;
+            }
+
             this.StoreData();
             this.StoreLocation();
         }
