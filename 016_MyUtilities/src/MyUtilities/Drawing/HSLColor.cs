@@ -49,9 +49,9 @@ namespace MyUtilities.Drawing
 
         public override int GetHashCode()
         {
-            // This hash uses exact text, so two colours that Equals treats as equal can still get
-            // different hash codes.
-            return String.Format("{0}{1}{2}", Hue, Saturation, Luminance).GetHashCode();
+            // Equals uses a tolerance, so any hash built from the components could separate
+            // colours that compare equal; a constant hash keeps such colours together.
+            return 0;
         }
 
     }
