@@ -33,8 +33,7 @@ namespace MyUtilities.Geometry
 
             var K = external.X * external.X + external.Y * external.Y - R * R;
 
-            // Slopes of the two tangent lines through external. Dividing by X² - R² needs
-            // |external.X| to differ from R.
+            // Slopes of the two tangent lines through external.
             var tan1 = (external.X * external.Y + R * Math.Sqrt(K)) / (external.X * external.X - R * R);
             var tan2 = (external.X * external.Y - R * Math.Sqrt(K)) / (external.X * external.X - R * R);
 
@@ -44,16 +43,18 @@ namespace MyUtilities.Geometry
             var i1 = external.Y - tan1 * external.X;
             var i2 = external.Y - tan2 * external.X;
 
-            // Each tangent point is where a tangent meets its perpendicular through the centre.
+            // Each tangent point is taken from external and the radius directly, so vertical or
+            // horizontal tangents also work.
             // E.g. R 1 and external (2,0) give (0.5, -0.866) and (0.5, 0.866).
             var icot1 = center.Y - cot1 * center.X;
             var icot2 = center.Y - cot2 * center.X;
 
-            var x1 = (icot1 - i1) / (tan1 - cot1);
-            var x2 = (icot2 - i2) / (tan2 - cot2);
+            var d2 = external.X * external.X + external.Y * external.Y;
+            var x1 = (R * R * external.X + R * Math.Sqrt(K) * external.Y) / d2;
+            var x2 = (R * R * external.X - R * Math.Sqrt(K) * external.Y) / d2;
 
-            var y1 = tan1 * x1 + i1;
-            var y2 = tan2 * x2 + i2;
+            var y1 = (R * R * external.Y - R * Math.Sqrt(K) * external.X) / d2;
+            var y2 = (R * R * external.Y + R * Math.Sqrt(K) * external.X) / d2;
 
             Point2d result1 = new Point2d(x1, y1);
             Point2d result2 = new Point2d(x2, y2);
