@@ -169,9 +169,10 @@ namespace MyUtilities.Helpers
             y = (x1 - x2) * (x1 * x1 - x3 * x3 + y1 * y1 - y3 * y3) - (x1 - x3) * (x1 * x1 - x2 * x2 + y1 * y1 - y2 * y2);
             y /= 2 * ((y1 - y3) * (x1 - x2) - (x1 - x3) * (y1 - y2));
 
-            // Divides by x1 - x2, so equal X for the first two points yields infinity or NaN and
-            // throws below.
-            double x = (x1 * x1 - x2 * x2 + y1 * y1 - y2 * y2 - 2 * y * (y1 - y2)) / (2 * (x1 - x2));
+            // Divides by x1 - x2, or by x1 - x3 when the first two points share the same X.
+            double x = (x1 == x2)
+                ? (x1 * x1 - x3 * x3 + y1 * y1 - y3 * y3 - 2 * y * (y1 - y3)) / (2 * (x1 - x3))
+                : (x1 * x1 - x2 * x2 + y1 * y1 - y2 * y2 - 2 * y * (y1 - y2)) / (2 * (x1 - x2));
 
             if (double.IsInfinity(y) || double.IsNaN(y))
             {
