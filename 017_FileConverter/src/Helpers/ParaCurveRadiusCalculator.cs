@@ -74,8 +74,8 @@ namespace FileConverter.Helpers
 
                 intersection = new Point2d(intersection_x, intersection_y);
 
-                Vector2d d1 = p1.GetVectorTo(intersection);
-                // Radius is measured from the previous point and not from the tangent point rp11.
+                Vector2d d1 = rp11.GetVectorTo(intersection);
+                // Radius is measured from the tangent point rp11.
                 double r1 = d1.Length;
                 current.Radius = r1;
                 output.IntersectionPoint = intersection.ToCADPoint();
@@ -124,10 +124,9 @@ namespace FileConverter.Helpers
             Point2d rp11 = p2.Add(v12_unit * d2 * -1);
             Point2d rp21 = p2.Add(v23_unit * d2);
 
-            // The perpendiculars are not unit length here, so the offset below scales with the
-            // grade vector's own length and not only with d1.
-            v12 = v12.Rotate(-90);
-            v23 = v23.Rotate(-90);
+            // The perpendiculars are unit length here, so the offset below is exactly d1.
+            v12 = v12.Rotate(-90).GetUnitVector();
+            v23 = v23.Rotate(-90).GetUnitVector();
 
             Point2d rp12 = rp11.Add(v12 * d1);
             Point2d rp22 = rp21.Add(v23 * d1);
