@@ -24,7 +24,11 @@ internal class CurveImport : FileConverter.Loaders.LandXML.Core.ImportBase
         // The sign of the radius is dropped; the bend side comes only from the rot attribute.
         radius = Math.Abs(radius);
 
-        var arcCurve = new CircularArc2d(section.StartPoint.To2d(), center.To2d(), section.EndPoint.To2d());
+        var startVec = center.GetVectorTo(section.StartPoint);
+        var sweep = startVec.GetAngleTo(center.GetVectorTo(section.EndPoint), Vector3d.ZAxis);
+        if (DirectionRotationRad(dir) < 0) sweep -= 2.0 * Math.PI;
+        var midPoint = center + startVec.RotateBy(sweep / 2.0, Vector3d.ZAxis);
+        var arcCurve = new CircularArc2d(section.StartPoint.To2d(), midPoint.To2d(), section.EndPoint.To2d());
 
         // This arc length is computed but unused; the section length comes from the loaded value.
         var length = arcCurve.GetLength(0, arcCurve.GetParameterOf(section.EndPoint.To2d()));
