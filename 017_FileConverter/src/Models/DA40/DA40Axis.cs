@@ -38,6 +38,8 @@ namespace FileConverter.Models.DA40
                     string message = $"Sections {i-1} and {i} (of {Sections.Count}) end and start station do not match (by {stationDiff:0.0000})";
                     throw new DA40FormatException(message);
                 }
+
+                previous = current;
             }
         }
     }
