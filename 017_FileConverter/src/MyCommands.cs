@@ -67,6 +67,7 @@ namespace FileConverter
 				if (parameters.DrawAxisPolyline)
 				{
 					bool drawDiagnostics = parameters.DrawDiagnostics;
+					Models.LandXML.LandXMLLayers.Initialize(doc.Database, drawDiagnostics);
 					var drawManager = new Models.LandXML.DrawManager(index, drawDiagnostics);
 					foreach (var axis in axisResults)
 					{
