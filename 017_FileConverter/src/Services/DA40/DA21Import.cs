@@ -27,10 +27,10 @@ namespace FileConverter.Services.DA40
                 var point = new LandXMLProfile();
 
                 // Fixed columns: station 5..14, height 15..22, radius 23..33. A 33-character line
-                // is accepted, but the radius field then runs past the end and Substring throws.
+                // is accepted, and the radius field is then read up to the end of the line.
                 var station = Parse(line.Substring(5, 10));
                 var height = Parse(line.Substring(15, 8));
-                var radius = Parse(line.Substring(23, 11));
+                var radius = Parse(line.Substring(23, System.Math.Min(11, line.Length - 23)));
                 point.Station = station;
                 point.Height = height;
                 point.Radius = radius;
