@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using System.Xml;
+using System.Xml.Linq;
 using Isybau2015;
 using MyLog;
 
@@ -14,10 +16,21 @@ namespace Inventory.Model.DWA
         private static string ns = "ns";
 		public static Identifikation FromDwa(XmlDocument doc)
 		{
-		    // Clearing the root attributes drops its namespace declarations, so the "HG" and "KG"
-		    // lookups below can match by bare name.
+		    // Clearing the root attributes drops its namespace declarations, but the elements keep
+		    // their namespace; a document in one is therefore read again with bare element names,
+		    // so the "HG" and "KG" lookups below and the loaders' field lookups match by bare name.
 		    if (doc.DocumentElement != null)
+		    {
 				doc.DocumentElement.Attributes?.RemoveAll();
+				if (doc.DocumentElement.NamespaceURI.Length > 0)
+				{
+					var plain = XDocument.Parse(doc.OuterXml);
+					plain.Descendants().Attributes().Where(a => a.IsNamespaceDeclaration).Remove();
+					foreach (var element in plain.Descendants())
+						element.Name = element.Name.LocalName;
+					doc.LoadXml(plain.ToString());
+				}
+		    }
             MyTraceSource.Information("Dwa to isybau convert start.");
 			Identifikation id = new Identifikation();
 			//add required admin data
