@@ -258,7 +258,7 @@ public static class CADBlockHelper
         // name is kept, not replaced.
         if ( !blockTable.Has ( blockName ) )
         {
-            Database blockDb = new ( false, true );
+            using Database blockDb = new ( false, true );
             blockDb.ReadDwgFile ( fullBlockPath, FileOpenMode.OpenForReadAndAllShare, false, "" );
             // Insert copies the file's model space into this database as a block definition named
             // blockName.
@@ -568,7 +568,7 @@ public static class CADBlockHelper
         // Factors are set absolutely, not multiplied onto the current scale.
         br.ScaleFactors = new Scale3d ( scaleX, scaleY, scaleZ );
 
-        insertPoint = insertPoint.MultiplyBy ( insertPoint.Length * scaleX );
+        insertPoint = new Vector2d ( insertPoint.X * scaleX, insertPoint.Y * scaleY );
         startPoint = insertPoint.Add ( new Vector2d ( br.Position.X, br.Position.Y ) );
 
         // Update Attributes tab
