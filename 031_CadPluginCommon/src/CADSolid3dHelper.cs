@@ -355,9 +355,9 @@ namespace CadPlugin.Common
             FixProfileRotation(profile,
                 points.First().ToCADPoint(), points.ElementAt(1).ToCADPoint());
             var m = Matrix3d.Displacement(basePoint.GetAsVector());
-            // TransformAll moves the inner entities as well, and the loop below applies m to each
-            // inner entity a second time.
-            profile.TransformAll(m);
+            // Only the base entity is moved here. The inner entities are moved one by one inside
+            // the loop below.
+            profile.BaseProfileEntity.TransformBy(m);
             var firstPoint = points.First();
             var lastPoint = points.Last();
             if (firstPoint.GetVectorTo(lastPoint).Length < 0.01)
@@ -384,8 +384,8 @@ namespace CadPlugin.Common
             return solid;
         }
         /// <summary>
-        /// Starts from a new empty solid and unites every input into it. The input solids are
-        /// always erased, whether or not the union succeeds, so eraseSolids has no effect.
+        /// Starts from a new empty solid and unites every input into it. The united input solids
+        /// are always erased, so eraseSolids has no effect; one that cannot be united is kept.
         /// </summary>
         public static Solid3d UnionSolids(this TransactionWrapper tw, bool eraseSolids = false, params Solid3d[] solids)
         {
@@ -404,10 +404,9 @@ namespace CadPlugin.Common
                     isError = true;
                 }
 
-                if (isButtonPressed)
+                if (isButtonPressed && !isError)
                     item.Erase();
-                // An input that failed to unite is coloured violet, but it has already been erased
-                // by this point.
+                // An input that failed to unite is kept and coloured violet.
                 if (isError)
                     item.Color = Color.FromColor(System.Drawing.Color.Violet);
 
