@@ -70,9 +70,9 @@ namespace CadPlugin.Inventories.DataDrawers.Drawers.PipeDrawers
                 DamageStation station = filteredStation.Station;
                 double stationDistance = station.Distance;
 
-                // Value throws when the station distance falls outside the pipe, so every filtered
-                // station must lie on the pipe.
-                PositionVector curveStationPosition = pipe.GetPositionAtDistance(stationDistance).Value;
+                // A station outside the pipe has nothing to draw on.
+                if (!pipe.GetPositionAtDistance(stationDistance).HasValue)
+                    continue;
                 foreach (SingleDamage sd in filteredStation.Damages)
                 {
                     if (sd.IsLineDamage && !drawLineDamage)
@@ -128,7 +128,10 @@ namespace CadPlugin.Inventories.DataDrawers.Drawers.PipeDrawers
                 DamageStation station = filteredStation.Station;
                 double stationDistance = station.Distance;
 
-                PositionVector curveStationPosition = pipe.GetPositionAtDistance(stationDistance).Value;
+                PositionVector? stationPositionOnPipe = pipe.GetPositionAtDistance(stationDistance);
+                if (!stationPositionOnPipe.HasValue)
+                    continue;
+                PositionVector curveStationPosition = stationPositionOnPipe.Value;
                 PositionVector curveStationPositionText = curveStationPosition;
                 // Texts are placed at the station's position on the pipe; the damages passed are
                 // the filtered ones, not all damages of the station.
