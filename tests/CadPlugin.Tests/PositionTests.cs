@@ -58,5 +58,30 @@ namespace CadPlugin.Tests
             Assert.Equal(12.5, Price(doc, "01.01.0010"));
             Assert.Equal(1200, Price(doc, "01.01.0020"));                // from the D8X file, unchanged
         }
+
+        /// <summary>
+        /// A position of a group the file never declares (02) is passed over with its price and
+        /// title records: the position before it keeps its own, and the file loads.
+        /// </summary>
+        [Fact]
+        public void PositionOfAnUndeclaredGroupLeavesThePreviousPositionAsItIs()
+        {
+            string d8x = Path.Combine(Path.GetTempPath(), "i46undeclared.d81"), xml = Path.Combine(Path.GetTempPath(), "i46undeclared.xml");
+            var lines = File.ReadAllLines(D8x).ToList();
+            lines.InsertRange(lines.IndexOf(lines.First(l => l.StartsWith("25Rohr DN 300"))) + 1, new[]
+            {
+                "2102010010             00000000000m".PadRight(74),
+                "22          00000009900".PadRight(74),
+                "25Fremde Position".PadRight(74),
+            });
+            File.WriteAllLines(d8x, lines);
+            File.Delete(xml);
+            Host.Run("CPPOSITIONS\nD8X laden\n" + d8x + "\nSpeichern\n" + xml + "\nSchließen\n", null, typeof(PositionTestCommands).Assembly);
+
+            var doc = XDocument.Load(xml);
+            Assert.Equal(85, Price(doc, "01.01.0010"));
+            Assert.Equal("Rohr DN 300 verlegen", doc.Descendants("PositionData").Single(p => (string)p.Attribute("id") == "01.01.0010").Parent.Element("Title").Value);
+            Assert.Equal(4, doc.Descendants("PositionData").Count());
+        }
     }
 }
