@@ -36,9 +36,7 @@ namespace CadPlugin.HatchToolbars
             Autodesk.AutoCAD.GraphicsInterface.WorldGeometry geom = draw.Geometry;
             if ( geom != null )
             {
-                // Every entity is drawn inside the UCS transform, which is popped again after the
-                // loop so later drawing is not affected.
-                geom.PushModelTransform( UCS );
+                // The entities are world entities, so they are drawn without the UCS transform.
 
                 // Only the step since the last draw is applied, so each entity moves
                 // incrementally; e.g. moving from (0,0) to (3,1) and then to (5,1) shifts it by
@@ -61,8 +59,6 @@ namespace CadPlugin.HatchToolbars
                     entity.TransformBy( displacement );
                     geom.Draw( entity );
                 }
-
-                geom.PopModelTransform();
             }
             return true;
         }
@@ -85,10 +81,12 @@ namespace CadPlugin.HatchToolbars
             PromptPointResult ppr = prompts.AcquirePoint( options );
 
             // Cancel and Error stop the jig; a null response (Enter) is accepted by the options
-            // above and passes through here.
+            // above and leaves the entities where they are.
             if ( ppr.Status == PromptStatus.Cancel ||
                 ppr.Status == PromptStatus.Error )
                 return SamplerStatus.Cancel;
+            if ( ppr.Status == PromptStatus.None )
+                return SamplerStatus.NoChange;
 
             // Returns NoChange for an unchanged point so that WorldDraw is not run again for
             // nothing.
