@@ -66,7 +66,7 @@ namespace CadPlugin.HatchToolbars
         {
             var db = doc.Database;
             var ed = doc.Editor;
-            var types = new List<string>() { "PLINE", "HATCH", "MTEXT" };
+            var types = new List<string>() { "LWPOLYLINE", "HATCH", "MTEXT" };
             // Array size is the number of types plus two, for the opening "<OR" and closing "OR>"
             // operators. With three types that is five entries.
             var values = new TypedValue[types.Count + 2];
