@@ -234,7 +234,7 @@ namespace CadPlugin.HatchToolbars.Data
                 this.SetNewPrefix(text.Substring(0, index), false);
                 if (addedInPlace)
                 {
-                    text = text.Trim();
+                    text = text.Substring(index + 1).Trim();
 
                     // The word after the last space is taken as the new suffix, e.g. "L = 12.35
                     // km" gives suffix "km".
