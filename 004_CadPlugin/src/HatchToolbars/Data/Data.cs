@@ -426,8 +426,8 @@ namespace CadPlugin.HatchToolbars.Data
 
         /// <summary>
         /// Erases every entity recorded for the table: boundary, header, column headers, header
-        /// line and sum row. It then removes the table's entry. An unknown id or a missing Tables
-        /// dictionary does nothing.
+        /// line, sum row and the rows still stored. It then removes the table's entry. An unknown
+        /// id or a missing Tables dictionary does nothing.
         /// </summary>
         public static void DeleteTable(TransactionData data, string tableId)
         {
@@ -552,6 +552,7 @@ namespace CadPlugin.HatchToolbars.Data
                         }
                     }
                 }
+                RemoveRows(data, table, GetAllRowIds(data, table).ToArray());
 
                 tables.Remove(tableId);
             }
