@@ -705,9 +705,9 @@ namespace CadPlugin.LinetypeToolbars.Data
             rowDic.GetAt(ToolbarNodManager.RowText), OpenMode.ForWrite);
           rbResult = textIds.Data != null ? textIds.Data.AsArray() : null;
           bool doCreate = false;
-          // Only an empty or missing text list triggers full creation; a non-empty list is assumed
-          // to have a slot per column.
-          if (rbResult == null || rbResult.Length == 0)
+          // A missing text list, or one with fewer values than columns, is rebuilt as a whole
+          // with new texts.
+          if (rbResult == null || rbResult.Length < tableSettings.TotalColumnsCount)
           {
             doCreate = true;
             rbResult = new TypedValue[tableSettings.TotalColumnsCount];
