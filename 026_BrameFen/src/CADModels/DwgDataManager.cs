@@ -351,18 +351,21 @@ namespace BrameFen.CADModels
         }
 
         /// <summary>
-        /// The indexer throws when the network is stored but not loaded, after the list and storage
-        /// entries are already removed.
+        /// A network stored but not loaded is loaded first, so that its drawing goes with it.
         /// </summary>
         public void DeleteNetwork(int id)
         {
+            if (!HasNetworkBeenLoaded(id))
+                LoadNetwork(id);
+
             int idx = _allNetworks.FindIndex(x => x.Id == id);
             if (idx > -1)
                 _allNetworks.RemoveAt(idx);
 
             networkNodManager.DeleteNetwork(id);
 
-            networks[id].Drawer.DeleteAllVisibleEntities();
+            if (HasNetworkBeenLoaded(id))
+                networks[id].Drawer.DeleteAllVisibleEntities();
             networks.Remove(id);
         }
 
