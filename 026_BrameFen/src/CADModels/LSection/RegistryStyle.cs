@@ -116,7 +116,7 @@ namespace BrameFen.CADModels.LSection
 					{
 						Layer = layerName[0];
 						int color = int.Parse(layerName[1]);
-						Color = Color.FromColorIndex(ColorMethod.ByLayer, (short)color);
+						Color = Color.FromColorIndex(ColorMethod.ByAci, (short)color);
 					}
 					catch (Exception)
 					{}
