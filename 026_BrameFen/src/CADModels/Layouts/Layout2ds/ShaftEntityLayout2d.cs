@@ -67,8 +67,8 @@ namespace BrameFen.CADModels.Layouts.Layout2ds
                 MyLog.MyTraceSource.Warning($"Shaft {this.ShaftId} has diameter of 0.0, and is corrected to 0.0001");
             }
             cSmp.Diameter = sh.Diameter;
-            // The cover circle uses DiameterCover, which is not corrected when it is zero.
-            cDmp.Diameter = sh.DiameterCover;
+            // A zero cover diameter is replaced with 0.0001 on the circle only, not on the shaft.
+            cDmp.Diameter = DoubleHelper.AreEqual(0, sh.DiameterCover, 0.00001) ? 0.0001 : sh.DiameterCover;
         }
 
         public override void Refresh(CadPlugin.RenlaTro.SewageElements.Shaft sh)
