@@ -86,7 +86,8 @@ namespace BrameFen.CADModels.Layouts.Layout3ds
             }
 
             cSmp.Diameter = sh.Diameter;
-            cDmp.Diameter = sh.DiameterCover;
+            // A zero cover diameter is replaced with 0.0001 on the circle only, not on the shaft.
+            cDmp.Diameter = DoubleHelper.AreEqual(0, sh.DiameterCover, 1e-05) ? 0.0001 : sh.DiameterCover;
             cCone.Diameter = sh.Diameter;
         }
 
