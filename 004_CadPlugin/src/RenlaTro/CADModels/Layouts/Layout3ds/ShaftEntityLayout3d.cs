@@ -103,9 +103,9 @@ namespace CadPlugin.RenlaTro.CADModels.Layouts.Layout3ds
             }
 
             cSmp.Diameter = sh.Diameter;
-            // The DMP circle uses the cover diameter; the SMP and cone circles use the shaft
-            // diameter.
-            cDmp.Diameter = sh.DiameterCover;
+            // The DMP circle uses the cover diameter (a zero one replaced with 0.0001 on the circle
+            // only); the SMP and cone circles use the shaft diameter.
+            cDmp.Diameter = System.DoubleHelper.AreEqual(0, sh.DiameterCover, 1e-05) ? 0.0001 : sh.DiameterCover;
             cCone.Diameter = sh.Diameter;
         }
 
