@@ -41,10 +41,8 @@ namespace BrameFen.CADModels.Layouts
 
             foreach (int pipeId in allPipeIds)
             {
-                // The entity is always created but only registered when the id is missing.
-                // LoadPipe still fills this object, so for an id already present the registered
-                // entity is not the one that gets loaded.
-                PipeEntityLayout3dVisual pipe = new PipeEntityLayout3dVisual(pipeId, Helper);
+                // An entity already present is loaded itself; a new one is registered first.
+                PipeEntityLayout3dVisual pipe = DoesPipeEntityExist(pipeId) ? (PipeEntityLayout3dVisual)GetPipeEntity(pipeId) : new PipeEntityLayout3dVisual(pipeId, Helper);
                 if (DoesPipeEntityExist(pipeId) == false)
                 {
                     AddPipeEntity(pipe, true);
@@ -57,9 +55,9 @@ namespace BrameFen.CADModels.Layouts
 
             foreach (int shaftId in allShaftIds)
             {
-                // Same pattern as for pipes: the shaft is created, registered only when missing,
+                // Same pattern as for pipes: an existing shaft is reused, a new one registered,
                 // then loaded.
-                ShaftEntityLayout3dVisual shaft = new ShaftEntityLayout3dVisual(shaftId, Helper);
+                ShaftEntityLayout3dVisual shaft = DoesShaftEntityExist(shaftId) ? (ShaftEntityLayout3dVisual)GetShaftEntity(shaftId) : new ShaftEntityLayout3dVisual(shaftId, Helper);
                 if (DoesShaftEntityExist(shaftId) == false)
                 {
                     AddShaftEntity(shaft, true);
