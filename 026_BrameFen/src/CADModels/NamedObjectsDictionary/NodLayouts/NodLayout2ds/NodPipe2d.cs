@@ -51,7 +51,7 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.NodLayouts.NodLayout2ds
                         {
                             // The true flag opens the polyline even if erased, so Unerase can
                             // restore it.
-                            Polyline polyline = tw.Tr.GetObjectRead<Polyline>(polyId, true);
+                            Polyline polyline = tw.GetObjectWrite<Polyline>(polyId, true);
                             polyline.Unerase();
                             pipe.SinglePipe.FromExistingEntities(polyId);
                         }
@@ -76,11 +76,11 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.NodLayouts.NodLayout2ds
                         // Only the right id is checked; the other two are taken as valid with it.
                         if (polyRightId != ObjectId.Null)
                         {
-                            Polyline polyline1 = tw.GetObjectWrite<Polyline>(polyLeftId);
+                            Polyline polyline1 = tw.GetObjectWrite<Polyline>(polyLeftId, true);
                             polyline1.Unerase();
-                            polyline1 = tw.GetObjectWrite<Polyline>(polyRightId);
+                            polyline1 = tw.GetObjectWrite<Polyline>(polyRightId, true);
                             polyline1.Unerase();
-                            polyline1 = tw.GetObjectWrite<Polyline>(polyMiddleId);
+                            polyline1 = tw.GetObjectWrite<Polyline>(polyMiddleId, true);
                             polyline1.Unerase();
 
                             pipe.DoublePipe.SetExistingEntities(polyLeftId, polyMiddleId, polyRightId);
