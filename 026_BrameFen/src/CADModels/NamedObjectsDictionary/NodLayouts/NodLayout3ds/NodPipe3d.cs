@@ -63,7 +63,7 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.NodLayouts.NodLayout3ds
                         {
                             // Opening with the erased flag lets a polyline removed by undo or
                             // erase be fetched and brought back.
-                            Polyline3d polyline = tw.Tr.GetObject(polyId, OpenMode.ForRead, true) as Polyline3d;
+                            Polyline3d polyline = tw.Tr.GetObject(polyId, OpenMode.ForWrite, true) as Polyline3d;
                             polyline.Unerase();
                             pipe.SinglePipe.FromExistingEntities(polyId);
                         }
@@ -91,11 +91,11 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.NodLayouts.NodLayout3ds
                         // valid whenever it is.
                         if (polyRightId != ObjectId.Null)
                         {
-                            Polyline3d polyline1 = tw.GetObjectWrite<Polyline3d>(polyLeftId);
+                            Polyline3d polyline1 = tw.GetObjectWrite<Polyline3d>(polyLeftId, true);
                             polyline1.Unerase();
-                            polyline1 = tw.GetObjectWrite<Polyline3d>(polyRightId);
+                            polyline1 = tw.GetObjectWrite<Polyline3d>(polyRightId, true);
                             polyline1.Unerase();
-                            polyline1 = tw.GetObjectWrite<Polyline3d>(polyMiddleId);
+                            polyline1 = tw.GetObjectWrite<Polyline3d>(polyMiddleId, true);
                             polyline1.Unerase();
 
                             pipe.DoublePipe.SetExistingEntities(polyLeftId, polyMiddleId, polyRightId);
