@@ -69,9 +69,9 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.NodLayouts.NodLayout3ds
                     {
                         // Opened including erased objects so circles erased by undo can be
                         // restored.
-                        Circle circleSMPent = tw.Tr.GetObject(circleSMPId, OpenMode.ForRead, true) as Circle;
-                        Circle circleDMPent = tw.Tr.GetObject(circleDMPId, OpenMode.ForRead, true) as Circle;
-                        Circle circleConeBottomEnt = tw.Tr.GetObject(circleConeBottomId, OpenMode.ForRead, true) as Circle;
+                        Circle circleSMPent = tw.Tr.GetObject(circleSMPId, OpenMode.ForWrite, true) as Circle;
+                        Circle circleDMPent = tw.Tr.GetObject(circleDMPId, OpenMode.ForWrite, true) as Circle;
+                        Circle circleConeBottomEnt = tw.Tr.GetObject(circleConeBottomId, OpenMode.ForWrite, true) as Circle;
                         circleSMPent.Unerase();
                         circleDMPent.Unerase();
                         circleConeBottomEnt.Unerase();
