@@ -38,7 +38,7 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.NodLayouts.NodLayout3dVisual
                 if (solid3dId != ObjectId.Null)
                 {
                     // The last argument opens the solid even when erased, as undo leaves it.
-                    var solid3d = tw.Tr.GetObject(solid3dId, OpenMode.ForRead, true) as Solid3d;
+                    var solid3d = tw.Tr.GetObject(solid3dId, OpenMode.ForWrite, true) as Solid3d;
                     solid3d.Unerase();
                     shaft.SetExisting(solid3dId);
                 }
