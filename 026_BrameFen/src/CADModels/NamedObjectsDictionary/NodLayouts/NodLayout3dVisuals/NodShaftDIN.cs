@@ -44,7 +44,7 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.NodLayouts.NodLayout3dVisual
                     //Значит, просто Unerase()
                     foreach (var oid in objects)
                     {
-                        var obj = tw.GetObjectWrite<Entity>(oid);
+                        var obj = tw.GetObjectWrite<Entity>(oid, true);
                         obj.Unerase();
                     }
                     // Unlike the pipe version, the ids are not passed on; only the existing state
