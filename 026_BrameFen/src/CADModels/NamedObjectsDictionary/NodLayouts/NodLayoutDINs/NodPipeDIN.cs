@@ -45,7 +45,7 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.NodLayouts.NodLayoutDINs
                 //Значит, просто Unerase()
                 foreach (var oid in objects)
                 {
-                    var obj = tw.GetObjectWrite<Entity>(oid);
+                    var obj = tw.GetObjectWrite<Entity>(oid, true);
                     obj.Unerase();
                 }
                 // The same ids are handed back to the pipe so it reuses the restored objects.
