@@ -33,6 +33,8 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.SewageNetworkNods
         /// </summary>
         public IEnumerable<int> GetAllMainShaftIds(Transaction tr, DBDictionary inputPipesDictionary)
         {
+            if (!inputPipesDictionary.Contains("Connections")) yield break;
+
             DBDictionary dic = inputPipesDictionary.OpenSubDictionary(tr, "Connections");
             foreach (DBDictionaryEntry entry in dic)
             {
