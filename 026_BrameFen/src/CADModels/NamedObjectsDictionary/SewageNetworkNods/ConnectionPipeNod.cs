@@ -35,6 +35,8 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.SewageNetworkNods
         /// <returns></returns>
         public IEnumerable<int> GetAllMainPipeIds(Transaction tr, DBDictionary connectionPipesDictionary)
         {
+            if (!connectionPipesDictionary.Contains("Connections"))
+                yield break;
             var dic = connectionPipesDictionary.OpenSubDictionary(tr, "Connections");
             foreach (var connection in dic)
             {
