@@ -26,8 +26,7 @@ namespace CadPlugin.RenlaTro.CADModels.NamedObjectsDictionary.SewageNetworkNods
 
         public IEnumerable<int> GetAllMainPipeIds(Transaction tr, DBDictionary connectionPipesDictionary)
         {
-            // Assumes Connections exists; GetAllConnectionPipeIds checks for Pipes before opening
-            // it.
+            if (!connectionPipesDictionary.Contains("Connections")) yield break;
             DBDictionary dic = connectionPipesDictionary.OpenSubDictionary(tr, "Connections");
             foreach (var item in dic)
                 yield return int.Parse(item.Key);
