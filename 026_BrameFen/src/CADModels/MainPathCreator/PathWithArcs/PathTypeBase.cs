@@ -182,6 +182,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs
                         {
                             matched = true;
                             preSelectedSmp[midx] = terrainPoint;
+                            break;
                         }
                         else
                         {
