@@ -323,10 +323,9 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
             if (!IsPointCountValid(NumberOfPoints))
                 throw new MyExceptions.NotSupportedException("Invalid number of points for ConnectionAP .\n"
                     + string.Format("{0} does not match (2 + n) ", NumberOfPoints));
-            // Only every second interior point becomes LHP (1, 3, 5, ...), and the last point is
-            // never touched. For example, with 5 points, indexes 1 and 3 are set and index 4 keeps
-            // its AP mask.
-            for (int i = 1; i < NumberOfPoints - 1; i += 2)
+            // Every interior point becomes LHP, and the last point is never touched. For example,
+            // with 5 points, indexes 1, 2 and 3 are set and index 4 keeps its AP mask.
+            for (int i = 1; i < NumberOfPoints - 1; i++)
             {
                 setMask(i, SupportedPoint.LHP);
             }
