@@ -219,7 +219,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
                 if (obj.OldValue == SupportedPoint.RAP)
                 {
                     int count = 0;
-                    for (int i = 1; i < maskCollection.Count() - 2; i++)
+                    for (int i = 1; i < maskCollection.Count() - 1; i++)
                     {
                         if (i == obj.Index)
                         {
@@ -273,8 +273,8 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
                     Message = "End point is not RAP.",
                 });
             }
-            // The loop skips index 0 and the last two indices. Unassigned points are not reported.
-            for (int i = 1; i < count - 2; i++)
+            // The loop skips index 0 and the last index. Unassigned points are not reported.
+            for (int i = 1; i < count - 1; i++)
             {
                 if (!(getMask(i) is var selected && selected.HasValue))
                     continue;
