@@ -255,9 +255,9 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
                     Index = 0,
                     Message = "End point is not SMP."
                 });
-            // Only interior points 2 .. length-4 are rule-checked. Unassigned points are skipped,
+            // Only interior points 2 .. length-3 are rule-checked. Unassigned points are skipped,
             // because ProcessPoints later turns them into KMP.
-            for (int i = 2; i < length - 3; i++)
+            for (int i = 2; i < length - 2; i++)
             {
                 SupportedPoint? supportedPoint = this.getMask(i);
                 if (supportedPoint is null)
@@ -279,9 +279,8 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
         public override bool CanUserSelectPoint(int index, SupportedPoint pt)
         {
             bool toReturn = true;
-            // The first two points are fixed and cannot be chosen. Index NumberOfPoints - 2 passes
-            // this check here but is refused by CanUserUnselectPoint.
-            if (index < 2 || index > NumberOfPoints - 2 || !maskInitialized)
+            // The first two and the last two points are fixed and cannot be chosen.
+            if (index < 2 || index >= NumberOfPoints - 2 || !maskInitialized)
             {
                 toReturn = false;
             }
