@@ -212,7 +212,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
                 ticks.Add(new RuleCheckItem()
                 { Index = count - 1, Message = "End point is not SMP." });
 
-            for (int i = 1; i < count - 2; i++)
+            for (int i = 1; i < count - 1; i++)
             {
                 // Points the user has not picked are skipped here. They are only given a type
                 // later, in ProcessPoints.
