@@ -251,7 +251,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
             if (getMask(n - 1) is null || getMask(n - 1) != SupportedPoint.SMP2)
                 issues.Add(new RuleCheckItem() { Index = n - 1, Message = "End point is not SMP2." });
 
-            for (int i = 1; i < n - 2; i++)
+            for (int i = 1; i < n - 1; i++)
             {
                 var current = getMask(i);
                 if (current is null)
@@ -364,7 +364,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
             if (!maskInitialized)
                 throw new PathException("Point mask hasn't been set!");
 
-            List<Point3d> points = mainPoints;
+            List<Point3d> points = mainPoints.ToList();
 
             if (CheckCurrentState() is not null)
                 throw new InvalidOperationException("Points are not in valid state!");
@@ -373,6 +373,8 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
             List<SupportedPoint?> mask = maskCollection.ToList();
 
             FixPoints(points, mask);
+            try
+            {
 
             for (int i = 0; i < mask.Count; i++)
             {
@@ -436,7 +438,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
 
                     pipe.Add(new PipePoint
                     {
-                        Point = in_out_rap_2.Item1.GetAs3d(s.SMP2.Value.Z),
+                        Point = in_out_rap_2.Item1.GetAs3d(points[j - 1].Z),
                         PointType = SupportedPoint.RAP
                     });
 
@@ -454,6 +456,13 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
             }
 
             return final;
+            }
+            finally
+            {
+                // The placeholders FixPoints added to terrainPoints are removed again.
+                terrainPoints?.RemoveAt(0);
+                terrainPoints?.RemoveAt(terrainPoints.Count - 1);
+            }
         }
 
         /// <summary>
