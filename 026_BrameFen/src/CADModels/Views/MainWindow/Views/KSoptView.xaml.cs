@@ -152,7 +152,7 @@ namespace BrameFen.CADModels.Views.MainWindow.Views
             else
             {
                 model.SelectedElement = MainSelection.Pipe;
-                if (model.SelectedElement == MainSelection.Pipe)
+                if (model.MainElements.SelectedElement?.Element is CadPlugin.RenlaTro.SewageElements.Pipe)
                     model.CurrentPipe = PipeSelection.Connection;
                 else
                     model.CurrentPipe = PipeSelection.Input;
@@ -180,7 +180,7 @@ namespace BrameFen.CADModels.Views.MainWindow.Views
             else
             {
                 model.SelectedElement = MainSelection.Pipe;
-                if (model.SelectedElement == MainSelection.Pipe)
+                if (model.MainElements.SelectedElement?.Element is CadPlugin.RenlaTro.SewageElements.Pipe)
                     model.CurrentPipe = PipeSelection.Connection;
                 else
                     model.CurrentPipe = PipeSelection.Input;
