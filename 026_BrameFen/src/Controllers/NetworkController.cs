@@ -49,12 +49,17 @@ namespace BrameFen.Controllers
                 MessageBox.Show(msg, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return null;
             }
+            var main = mainPath.ToArray();
+            // The path must alternate Shaft, Pipe, ..., Shaft, so it is checked before the network
+            // is added to the drawing.
+            if (main.Length > 0 && (main.Length % 2 == 0 || main.Where((x, idx) => idx % 2 == 0 ? !(x is Shaft) : !(x is Pipe)).Any()))
+                throw new PathException("Path format must be: Shaft-[Pipe-[Shaft-Pipe]...]-Shaft", null);
+
             var sn = new SewageNetwork();
             dwgData.AddAndSaveNewNetwork(sn);
             sn.Name = "Network " + sn.Id;
 
             var pipeNo = -1;
-            var main = mainPath.ToArray();
             for(int i = 0; i<main.Length; i++) {
                 if(i == 0) {
                     var shaft = main[i];
