@@ -290,7 +290,8 @@ namespace Autotrack.Models.VehicleBuilders
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equal builders have the same type; the type does not change while a builder is edited.
+            return GetType().GetHashCode();
         }
 
         /// <summary>
