@@ -79,6 +79,18 @@ namespace Autotrack.Tests
             Assert.InRange(traceInner, inner - 0.05, 13);
         }
 
+        // Within the last step of the path the truck still steers to the path's end, not
+        // towards the drawing's origin: it ends on the last leg, heading east.
+        [Fact]
+        public void Path_LastStepKeepsToThePath()
+        {
+            string file = Drawing.RightTurn(out string handle);
+            Drive(file, handle, "Lkw (2020)", 0);
+            var vehicle = TrackTestCommands.Vehicle;
+            Assert.Equal(45, vehicle.FrontVehicle.Position.FrontPoint.Y, 2);
+            Assert.InRange(Heading(vehicle[0]), -0.2, 0.2);
+        }
+
         // The drawbar trailer (drawbar with its axle, then the body) and the articulated bus
         // take the same turn: every part ends heading east, each hanging on the part before.
         [Theory]

@@ -92,6 +92,17 @@ namespace Autotrack.Tests
             Assert.DoesNotContain(mgr.CustomBuilders, b => ReferenceEquals(b, copy));
         }
 
+        // Three new vehicles in a row each get an id of their own.
+        [Fact]
+        public void Selector_NewVehiclesGetDistinctIds()
+        {
+            var mgr = Start();
+            var car = mgr.TemplateTrucks.OfType<CarBuilder>().First();
+            var ids = new[] { AddNew(mgr, car), AddNew(mgr, car), AddNew(mgr, car) }.Select(b => b.Id).ToList();
+            Assert.Equal(3, ids.Distinct().Count());
+            Assert.All(ids, id => Assert.True(id >= ComplexBuilder.StartIdNonStandard));
+        }
+
         // Export writes the header, "##START##" and the custom vehicles as JSON; import adds them
         // to another manager with their parts and measures.
         [Fact]
