@@ -194,7 +194,7 @@ namespace BlocksAttributes
             WorldGeometry geometry = draw.Geometry;
             if (geometry != null)
             {
-                geometry.PushModelTransform(UCS);
+                geometry.PushModelTransform(Matrix3d.Identity);
                 // calculate displacement
                 Vector3d displacement = CurrentPosition.GetVectorTo(newPoint);
                 // This is the reverse of displacement. A block step of (+3,0) shifts the
@@ -240,7 +240,7 @@ namespace BlocksAttributes
             PromptPointResult ppr = prompts.AcquirePoint(po);
             if (ppr.Status == PromptStatus.Cancel || ppr.Status == PromptStatus.Error)
                 return SamplerStatus.Cancel;
-            Point3d temp = ppr.Value.TransformBy(UCS.Inverse());
+            Point3d temp = ppr.Value;
             newPoint = temp;
             return SamplerStatus.OK;
         }
