@@ -152,10 +152,12 @@ namespace CadPlugin
 
             CompilerResults results = cp.CompileAssemblyFromSource(parameters, classCode);
 
-            // Compile errors are only written to debug output; loading continues and fails at
-            // CompiledAssembly.
+            // Compile errors and warnings are written to debug output; on errors the stub is not
+            // loaded and the command stays unregistered.
             if (results.Errors.Count > 0)
                 Debug.WriteLine(results.Errors);
+            if (results.Errors.HasErrors)
+                return;
 
             assembly = results.CompiledAssembly;
             MethodInfo method = assembly.GetType(className).GetMethod(methodName, BindingFlags.Static | BindingFlags.Public);
@@ -163,9 +165,7 @@ namespace CadPlugin
             try
             {
                 // The generated init stores the callback; the compiled command methods then invoke
-                // it, so 123Inventary and 123DC reach MyCommands through this delegate. If
-                // compilation failed, CompiledAssembly or GetType throws before this point and the
-                // exception leaves the static constructor.
+                // it, so 123Inventary and 123DC reach MyCommands through this delegate.
                 method.Invoke(null, new object[] { commandCallback });
             }
             catch (System.Exception ex)
