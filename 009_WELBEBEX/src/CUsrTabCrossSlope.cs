@@ -121,14 +121,15 @@ namespace WELBEBEX {
             if (selectedItem.StationString == stationText) {
                 dStation = selectedItem.Station;
             } else {
-                dStation = Convert.ToDouble(stationText);
+                if (!Double.TryParse(stationText, out dStation)) return;
                 bChanged = true;
             }
             if (selectedItem.ValueString == valueText) {
                 dValue = selectedItem.Value;
             } else {
                 // The box shows percent and the axis stores a fraction, so 2.5 becomes 0.025.
-                dValue = Convert.ToDouble(valueText) / 100;
+                if (!Double.TryParse(valueText, out dValue)) return;
+                dValue /= 100;
                 bChanged = true;
             }
             if (!bChanged) return;
@@ -163,7 +164,7 @@ namespace WELBEBEX {
             // With a selected point that has a successor, the new vertex goes halfway between them
             // in station and value; otherwise it goes one station unit past the last vertex with
             // the same value.
-            if (m_pSelItem != null && m_pSelItem.ChainIndex < iCount - 1) {
+            if (m_pSelItem != null && bLeft == m_bLeftSelected && m_pSelItem.ChainIndex < iCount - 1) {
                 CRoadCrossSlopeItem oItem0 = (CRoadCrossSlopeItem)clist.Items[m_pSelItem.ChainIndex + 1];
                 if (!m_pAxis.InsertCrossSlopeVertex(bLeft, (m_pSelItem.Station + oItem0.Station) / 2, (m_pSelItem.Value + oItem0.Value) / 2, out iNewIndex))
                     return;
@@ -214,7 +215,7 @@ namespace WELBEBEX {
                 if (m_eEditMode != ERoadCrossSlopeEditMode.eIndependent) {
                     FillCrossSlopeList(!bLeft, -1);
                 }
-            } else {
+            } else if (bLeft == m_bLeftSelected) {
                 if (m_pAxis.RemoveCrossSlopeVertex(bLeft, m_pSelItem.ChainIndex)) {
                     FillCrossSlopeList(bLeft, -1);
                 }
