@@ -54,6 +54,27 @@ namespace C123Dialogs.Tests
             Assert.Equal(2, a.Slopes[1].Count);
         }
 
+        /// <summary>A mistyped width left in its box is not taken; the next edit still is.</summary>
+        [Fact]
+        public void MistypedWidthThenAnEdit()
+        {
+            YardDrawing d = WelbebexModule.CreateDrawing();
+            Ui.Show(new CDlg123AXOPT(new ComManager()), Ui.Do(f =>
+            {
+                Ui.Get<TabControl>(f, "tabMain").SelectedTab = Ui.Get<TabPage>(f, "tabWidth");
+                Control widths = Ui.Get<Control>(f, "usrWidths");
+                Ui.Get<CUsrStationValueList>(widths, "lstLeftWidth").SelectedIndex = 0;
+                Ui.Text(widths, "txtValue", "abc");
+                Ui.Get<TextBox>(widths, "txtStation").Focus();
+                Ui.Text(widths, "txtValue", "2.25");
+                Ui.Get<TextBox>(widths, "txtStation").Focus();
+                Ui.Click(f, "btnOk");
+            }));
+            Ui.ThrowErrors();
+
+            Assert.Equal(new[] { "0 2.25 1", "200 3.5 1" }, d.Axes[0].Widths[0].Select(v => string.Join(" ", v)));
+        }
+
         /// <summary>The current axis deleted: the dialog goes on with the axis the drawing makes current, which takes the edits.</summary>
         [Fact]
         public void DeletedAxisLeavesAnotherCurrent()

@@ -232,6 +232,32 @@ namespace C123Dialogs.Tests
             Assert.Equal(new[] { 2, 4 }, d.Lines.Select(l => l.Points.Count));
         }
 
+        /// <summary>A block without attributes chosen in the line and the duplicate check dialogs.</summary>
+        [Fact]
+        public void BlockWithoutAttributes()
+        {
+            YardDrawing d = WelbebexModule.CreateDrawing();
+            d.Blocks["BAUM"] = new System.Collections.Generic.List<string>();
+            int attributes = -1;
+            Ui.Show(new CDlg123LINIE(new ComManager()), Ui.Do(f =>
+            {
+                Select(Ui.Get<ComboBox>(f, "cmbBlocks"), "BAUM");
+                attributes = Ui.Get<ComboBox>(f, "cmbAttributes").Items.Count;
+                Select(Ui.Get<ComboBox>(f, "cmbBlocks"), "SCHACHT");
+                Ui.Click(f, "btnClose");
+            }));
+            Ui.ThrowErrors();
+            Assert.Equal(0, attributes);
+
+            Ui.Show(new Dlg123BLOCKPRUEF(new ComManager(), "BAUM", null), Ui.Do(f =>
+            {
+                attributes = Ui.Get<ComboBox>(f, "cmbAttributes").Items.Count;
+                Ui.Click(f, "btnClose");
+            }));
+            Ui.ThrowErrors();
+            Assert.Equal(0, attributes);
+        }
+
         [Fact]
         public void TerrainLineChosenForTheSection()
         {
