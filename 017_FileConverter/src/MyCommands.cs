@@ -36,6 +36,7 @@ namespace FileConverter
 			// The AxisResult snapshot is taken from the loaded axis before drawing, so it records
 			// the values as loaded.
 			var axes = structure.Axes.Select(x => new { Axis = x, Result = new AxisResult(new AxisData() { AxisName = x.AxisName, LoadedSectionCount = x.Sections.Count, LoadedLength = x.Length, StartStation = x.StationStart, EndStation = x.StationEnd }) }).ToList();
+			Models.LandXML.LandXMLLayers.Initialize(doc.Database, drawDiagnostics);
 			var drawManager = new Models.LandXML.DrawManager(index, drawDiagnostics);
 			foreach (var axe in axes)
 			{
