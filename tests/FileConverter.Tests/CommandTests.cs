@@ -70,6 +70,21 @@ namespace FileConverter.Tests
         }
 
         [Fact]
+        public void ConvertDA40ReadsADA21LineEndingInItsRadius()
+        {
+            var dir = Samples.NewDir();
+            var da40 = Samples.Write(dir, "road.040", Samples.Da40);
+            // the curve's line is 33 characters long: its radius field one blank short
+            var da21 = Samples.Write(dir, "road.021", Samples.Da21.Replace("   5000.000", "  5000.000"));
+
+            var r = HostRun.Script("1234Convert_DA40_LandXML", da40, da21);
+
+            var xml = File.ReadAllText(Path.Combine(dir, "road-1", "road.040.xml"));
+            Assert.Contains("<CircCurve", xml);
+            Assert.Contains("Conversion result: success", r.Output);
+        }
+
+        [Fact]
         public void ConvertedDA40SignsALeftTurnNegativeAndReadsBackTurningLeft()
         {
             var dir = Samples.NewDir();

@@ -163,6 +163,31 @@ namespace Inventory.Tests
         }
 
         /// <summary>
+        /// Another obstacle (BBE) of Ch1 D is rated for leak tightness as well (class 3); 10 % of
+        /// the cross section is operational safety class 2.
+        /// </summary>
+        [Fact]
+        public void Job5_ObstacleOfCh1DIsClassifiedForLeakTightness()
+        {
+            Identifikation id = Network();
+            var zus = id.Datenkollektive.Zustandsdatenkollektiv[0];
+            var bbe = ((Rohrleitung)zus.InspizierteAbwassertechnischeAnlagens[0].OptischeInspektion.Auswahlelement).RZustands[1];
+            bbe.InspektionsKode = "BBE";
+            bbe.Charakterisierung1 = "D";
+            bbe.Charakterisierung2 = null;
+            bbe.Auswahlelement1Numerisch = 10.0;
+
+            var manager = new ZustandsDataLoad.Model.ZustandsDataManager(new ZustandsDataLoad.Model.IsybauStatusWrapper(id, zus.InspizierteAbwassertechnischeAnlagens));
+            manager.ProcessData();
+            ZustandsDataLoad.Model.Calculator.CalculateData(manager.Pipes);
+
+            var damage = manager.Pipes[0].ProcessingDamages.Single().DamageObject;
+            Assert.True(damage.Dichtheit);
+            Assert.Equal(3, damage.Klassifizierung.Dichteit);
+            Assert.Equal(2, damage.Klassifizierung.Betriebssicherheit);
+        }
+
+        /// <summary>
         /// A shaft's class table depends on the shaft area: a wide crack (DAB B A) is leak-tightness
         /// class 2 in area F and 3 in area I, where its stability is not classified.
         /// </summary>

@@ -80,6 +80,28 @@ namespace Inventory.Tests
             Assert.Equal(("film1.mpg", 2), (film.Filmname, film.Filmobjekts.Count));
         }
 
+        /// <summary> The same file with a default namespace on its root gives the same objects and inspections. </summary>
+        [Fact]
+        public void Job6_DwaFileInADefaultNamespaceIsConverted()
+        {
+            string dwa = Path.Combine(Ui.Dir, "dwa-ns.xml");
+            File.WriteAllText(dwa, File.ReadAllText(InventoryWindow.File("dwa.xml")).Replace("<DATA ", "<DATA xmlns=\"urn:dwa-m150\" "));
+            string isybau = Path.Combine(Ui.Dir, "dwa-ns.isybau.xml");
+            Isybau2015.Identifikation id = null;
+
+            using (AnswerEveryMessageBox(new System.Collections.Generic.List<string>()))
+                InventoryWindow.Run(form =>
+                {
+                    LoadDwa(form, dwa, isybau);
+                    id = Manager.Instance.IsybauManager.Identifikation;
+                });
+
+            var objects = id.Datenkollektive.Stammdatenkollektiv.Single().AbwassertechnischeAnlagen.ToDictionary(a => a.Objektbezeichnung);
+            Assert.Equal(new[] { "H1", "S1", "S2" }, objects.Keys.OrderBy(n => n));
+            Assert.Equal("S1", ((Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Objektarts.Kante)objects["H1"].Auswahlelement).KnotenZulauf);
+            Assert.Equal(new[] { "ZUS01", "ZUS02" }, id.Datenkollektive.Zustandsdatenkollektiv.Select(z => z.Kennung));
+        }
+
         /// <summary> A file that is not DWA-M 150 is refused with a message; nothing is loaded. </summary>
         [Fact]
         public void Job6_OtherXmlIsNotConverted()
