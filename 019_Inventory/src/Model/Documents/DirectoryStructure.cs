@@ -118,6 +118,9 @@ namespace Inventory.Model.Documents
             if (!IsDocumentsPath(path))
                 throw new NotSupportedException("Path is not subtree of documents path");
 
+            if (path.Length < DocumentsDirectoryBase.Length)
+                return "";
+
             return path.Substring(DocumentsDirectoryBase.Length);
         }
 
