@@ -143,7 +143,7 @@ namespace Inventory.Model.Documents
             var dir = Path.GetDirectoryName(absolutePath);
             // Only files are counted; Directory.Delete without recursion still throws if
             // subfolders remain, which is caught below.
-            if (Directory.GetFiles(dir).Length == 0)
+            if (Directory.Exists(dir) && Directory.GetFiles(dir).Length == 0)
             {
                 try
                 {
