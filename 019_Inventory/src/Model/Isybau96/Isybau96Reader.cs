@@ -31,7 +31,7 @@ namespace Inventory.Model.Isybau96
                         continue;
 
                     // A non-empty row shorter than two characters throws
-                    // ArgumentOutOfRangeException, which the catch below does not handle.
+                    // ArgumentOutOfRangeException, which the catch below handles like a parse error.
                     var typeLabel = row.Substring(0, 2).ToUpper();
                     switch (typeLabel)
                     {
@@ -50,7 +50,7 @@ namespace Inventory.Model.Isybau96
                             continue;
                     }
                 }
-                catch (MyExceptions.Exception ex)
+                catch (Exception ex) when (ex is MyExceptions.Exception || ex is ArgumentOutOfRangeException || ex is IndexOutOfRangeException)
                 {
                     MyLog.MyTraceSource.Error($"Error while parsing Isybau96 file, on line {iRow}.\n{ex.Message}");
                     items.Clear();
