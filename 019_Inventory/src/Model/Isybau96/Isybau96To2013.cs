@@ -80,7 +80,8 @@ namespace Inventory.Model.Isybau96
 
                         // A pipe whose shaft name is not in the file keeps a default point and
                         // zero diameter here, and ends up with no edge end points.
-                        if (shaftsData.ContainsKey(kante.KnotenZulauf))
+                        if (shaftsData.ContainsKey(kante.KnotenZulauf)
+                            && shaftsData[kante.KnotenZulauf].Shaft1 != null && shaftsData[kante.KnotenZulauf].Shaft2 != null)
                         {
                             var startShaft = shaftsData[kante.KnotenZulauf];
                             _punktStart = new Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries.Geometriedatens.Punkt(geometriedaten);
@@ -94,7 +95,8 @@ namespace Inventory.Model.Isybau96
                             // near-zero width.
                             _startDiameterMM = startShaft.Shaft2.AufbauBreite;
                         }
-                        if (shaftsData.ContainsKey(kante.KnotenAblauf))
+                        if (shaftsData.ContainsKey(kante.KnotenAblauf)
+                            && shaftsData[kante.KnotenAblauf].Shaft1 != null && shaftsData[kante.KnotenAblauf].Shaft2 != null)
                         {
                             var endShaft = shaftsData[kante.KnotenAblauf];
                             _punktEnd = new Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagens.Geometries.Geometriedatens.Punkt(geometriedaten);
