@@ -98,8 +98,7 @@ namespace Inventory.Positions.Definitions
                     // Letters step forward only when the second sibling differs from the first;
                     // otherwise every position repeats the same letter.
                     var nextSister = segment.Parent.Children.ElementAtOrDefault(1);
-                    if (nextSister != null && nextSister.Id != segId)
-                        charSegment.Incremented = true;
+                    charSegment.Incremented = nextSister != null && nextSister.Id != segId;
                 }
                 else
                 {
