@@ -149,7 +149,7 @@ namespace Inventory.View.ColumnNameHelp
 		void SetHelpFormPosition()
 		{
 			if(helpForm != null)
-				helpForm.BottomLeftLocation = Source.PointToScreen(Source.Location);
+				helpForm.BottomLeftLocation = Source.PointToScreen(System.Drawing.Point.Empty);
 		}
 
 		void CloseHelpForm()
