@@ -65,7 +65,10 @@ namespace Inventory.View.DataGridViewColumnReorderingControl
             f.FormClosing += (_, e) =>
                 {
                     if (!this.IsCanceled && this.currentCountOfDisplayedColumns() < 1)
+                    {
                         MessageBox.Show("At least 1 column must be displayed!");
+                        e.Cancel = true;
+                    }
                 };
 
             f.SizeChanged += (_, e) =>
@@ -336,10 +339,9 @@ namespace Inventory.View.DataGridViewColumnReorderingControl
                 view.Groups.Items.Add(newName);
             }
 
-            // Removes the current group but always drops combo item 0, then selects index 0. This
-            // matches only when the current group is listed first.
+            // Removes the current group and its combo item, then selects index 0.
             groupCollection.RemoveGroup(currentGroup);
-            view.Groups.Items.RemoveAt(0);
+            view.Groups.Items.Remove(currentGroup.Name);
             view.Groups.SelectedIndex = 0;
             refreshCurrentGroupDisplay();
         }
@@ -365,7 +367,10 @@ namespace Inventory.View.DataGridViewColumnReorderingControl
         {
             // SelectedItem is already the newly chosen name here. The grid still shows the
             // previous group, whose order is saved into currentGroup before currentGroup is
-            // switched.
+            // switched. Removing the selected item leaves no selection for a moment (Mono raises
+            // the event then); the group switches on the next selection.
+            if (view.Groups.SelectedIndex == -1)
+                return;
             var oldGroupName = (string)view.Groups.SelectedItem;
             updateCurrentGroupOrder();
 
@@ -473,7 +478,11 @@ namespace Inventory.View.DataGridViewColumnReorderingControl
             
         private int currentCountOfDisplayedColumns()
         {
-            // Counts from the group's Column flags, not the grid. These stay in step because
+            // Without a group, counts the checked grid rows.
+            if (currentGroup == null)
+                return view.DataGridViewMain.Rows.Cast<DataGridViewRow>().Count(r => (bool)r.Cells[2].Value);
+
+            // Otherwise counts from the group's Column flags, not the grid. These stay in step because
             // updateIndexes and Toggle write Displayed.
             return currentGroup.Columns.Where(x => x.Displayed).Count();
         }
@@ -485,9 +494,13 @@ namespace Inventory.View.DataGridViewColumnReorderingControl
 
         private void prepareReturnData()
         {
-            // Only the order needs saving here. Displayed flags are already written to the Columns
-            // as they change.
-            this.updateCurrentGroupOrder();
+            // Returns the displayed names in grid order. For a group, only the order needs saving
+            // here. Displayed flags are already written to the Columns as they change.
+            this.ResultColumnNameCollection = (from DataGridViewRow r in view.DataGridViewMain.Rows
+                                               where (bool)r.Cells[2].Value
+                                               select r.Cells[1].Value as string).ToList();
+            if (this.currentGroup != null)
+                this.updateCurrentGroupOrder();
         }
 
         private void MoveCurrentRowUp()
@@ -545,7 +558,8 @@ namespace Inventory.View.DataGridViewColumnReorderingControl
         /// <summary>
         /// Copies each checkbox into its Column and numbers only the displayed rows in a row,
         /// skipping hidden ones. For example, rows checked, unchecked, checked are numbered 0, "",
-        /// 1. Every row must have a Column Tag and a bool in cell 2, otherwise the casts throw.
+        /// 1. Every row must have a bool in cell 2, otherwise the cast throws; rows without a
+        /// Column Tag are only numbered.
         /// </summary>
         private void updateIndexes()
         {
@@ -553,10 +567,11 @@ namespace Inventory.View.DataGridViewColumnReorderingControl
             int index = 0;
             foreach (DataGridViewRow r in d.Rows)
             {
-                var column = (Column)r.Tag;
+                var column = r.Tag as Column;
                 var isDisplayed = (bool)r.Cells[2].Value;
 
-                column.Displayed = isDisplayed;
+                if (column != null)
+                    column.Displayed = isDisplayed;
 
                 if (isDisplayed)
                     r.Cells[0].Value = index++;
