@@ -47,7 +47,7 @@ namespace Inventory.View.DataGridViewColumnReorderingControl {
             // Header row enters carry index -1 and are never a drop target.
             if (e.RowIndex == -1)
                 return;
-            if (isDragging && OnRowAllowedToDrag(e.RowIndex)) {
+            if (isDragging && !draggedRow.IsNewRow && !dgv.Rows[e.RowIndex].IsNewRow && OnRowAllowedToDrag(e.RowIndex)) {
                 dgv.SuspendLayout();
                 // Removing first shifts later indices down by one, so inserting at the entered
                 // index places the row exactly where the mouse is.
