@@ -175,6 +175,10 @@ namespace Inventory.View.DocumentsForms
                 {
                     MessageBox.Show("File not found! " + filePath);
                 }
+                catch (System.ComponentModel.Win32Exception)
+                {
+                    MessageBox.Show("File not found! " + filePath);
+                }
             };
 
             openDir.Click += (_, __) =>
