@@ -245,9 +245,9 @@ namespace Inventory.View.MainDataControl {
             allColumns.Add(IsybauColumns.SchachtUntereSchachtzoneUntereSchachtzoneForm.Name, DGVColumnFactory.CreateComboBoxColumn(IsybauColumns.SchachtUntereSchachtzoneUntereSchachtzoneForm, G308.Instance));
             allColumns.Add(IsybauColumns.SchachtUntereSchachtzoneUebergangplatte.Name, DGVColumnFactory.CreateCheckBoxColumn(IsybauColumns.SchachtUntereSchachtzoneUebergangplatte));
             allColumns.Add(IsybauColumns.SchachtUntereSchachtzoneKonus.Name, DGVColumnFactory.CreateCheckBoxColumn(IsybauColumns.SchachtUntereSchachtzoneKonus));
-            allColumns.Add(IsybauColumns.SchachtUntereSchachtzoneLaengeUnten.Name, DGVColumnFactory.CreateCheckBoxColumn(IsybauColumns.SchachtUntereSchachtzoneLaengeUnten));
-            allColumns.Add(IsybauColumns.SchachtUntereSchachtzoneBreiteUnten.Name, DGVColumnFactory.CreateCheckBoxColumn(IsybauColumns.SchachtUntereSchachtzoneBreiteUnten));
-            allColumns.Add(IsybauColumns.SchachtUntereSchachtzoneHoeheUnten.Name, DGVColumnFactory.CreateCheckBoxColumn(IsybauColumns.SchachtUntereSchachtzoneHoeheUnten));
+            allColumns.Add(IsybauColumns.SchachtUntereSchachtzoneLaengeUnten.Name, DGVColumnFactory.CreateTextBoxColumn(IsybauColumns.SchachtUntereSchachtzoneLaengeUnten));
+            allColumns.Add(IsybauColumns.SchachtUntereSchachtzoneBreiteUnten.Name, DGVColumnFactory.CreateTextBoxColumn(IsybauColumns.SchachtUntereSchachtzoneBreiteUnten));
+            allColumns.Add(IsybauColumns.SchachtUntereSchachtzoneHoeheUnten.Name, DGVColumnFactory.CreateTextBoxColumn(IsybauColumns.SchachtUntereSchachtzoneHoeheUnten));
             allColumns.Add(IsybauColumns.SchachtUntereSchachtzoneMaterialUnten.Name, DGVColumnFactory.CreateComboBoxColumn(IsybauColumns.SchachtUntereSchachtzoneMaterialUnten, G102.Instance));
             allColumns.Add(IsybauColumns.SchachtUntereSchachtzonePodest.Name, DGVColumnFactory.CreateCheckBoxColumn(IsybauColumns.SchachtUntereSchachtzonePodest));
             allColumns.Add(IsybauColumns.SchachtUnterteilUnterteilform.Name, DGVColumnFactory.CreateComboBoxColumn(IsybauColumns.SchachtUnterteilUnterteilform, G308.Instance));
@@ -380,8 +380,9 @@ namespace Inventory.View.MainDataControl {
         }
 
         /// <summary>
-        /// A null value leaves e.Value unset, so the cell shows as empty. Other values are shown as
-        /// their ToString text. For example, a geometry point count of 3 is shown as "3".
+        /// A null value leaves e.Value unset, so the cell shows as empty. Check box columns get the
+        /// check state itself; other values are shown as their ToString text. For example, a
+        /// geometry point count of 3 is shown as "3".
         /// </summary>
         void DataGridView_CellValueNeeded(object sender, DataGridViewCellValueEventArgs e) {
             var value = getValueForCell(e.RowIndex, e.ColumnIndex);
@@ -390,7 +391,7 @@ namespace Inventory.View.MainDataControl {
             string text = value as string;
             if (text == null) text = value.ToString();
 
-            e.Value = text;
+            e.Value = dataGridView.Columns[e.ColumnIndex] is DataGridViewCheckBoxColumn ? value : text;
         }
 
         void OnRepopulateDataRequest() {
