@@ -60,7 +60,8 @@ namespace Inventory.View.StatusDataControl.MediaDisplay {
                 switch (fileType) {
                     case MediaDisplayType.FOTO: {
                             // The bitmap keeps its file open while shown; earlier images are
-                            // replaced without being disposed.
+                            // disposed once replaced.
+                            var previousImage = DisplayedImage;
                             var sizeObtainer = new System.Drawing.Bitmap(absoluteFilePath);
                             view.PictureBoxForImage.Visible = true;
                             view.WindowsMediaPlayer.Visible = false;
@@ -70,12 +71,15 @@ namespace Inventory.View.StatusDataControl.MediaDisplay {
                             view.PictureBoxForImage.Dock = System.Windows.Forms.DockStyle.Fill;
                             view.WindowsMediaPlayer.Dock = System.Windows.Forms.DockStyle.None;
                             view.PictureBoxForImage.Image = DisplayedImage;
+                            previousImage?.Dispose();
                         }; break;
                     case MediaDisplayType.VIDEO: {
                             view.PictureBoxForImage.Visible = false;
                             view.WindowsMediaPlayer.Visible = true;
                             // Clearing the image makes a resize skip ratio fitting while a video
                             // is shown.
+                            view.PictureBoxForImage.Image = null;
+                            DisplayedImage?.Dispose();
                             DisplayedImage = null;
                             view.PictureBoxForImage.Dock = System.Windows.Forms.DockStyle.None;
                             view.WindowsMediaPlayer.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -116,6 +120,10 @@ namespace Inventory.View.StatusDataControl.MediaDisplay {
             view.Visible = false;
         }
 
-        public void Dispose() => ((System.Windows.Forms.Form)view).Dispose();
+        public void Dispose() {
+            ((System.Windows.Forms.Form)view).Dispose();
+            DisplayedImage?.Dispose();
+            DisplayedImage = null;
+        }
     }
 }
