@@ -110,8 +110,9 @@ namespace Inventory.View.StatusDataControl
             {
                 string rohrName = this.leftManager.SelectedObject.Objektbezeichnung;
                 // Shafts have no pipe inspection direction, so the cast yields null and 'O' is
-                // passed to GetFilmName.
-                char rohrDir = (this.leftManager.SelectedObject.OptischeInspektion.Auswahlelement as Rohrleitung)?.Inspektionsrichtung[0] ?? 'O';
+                // passed to GetFilmName; so is a pipe's missing direction.
+                string inspDir = (this.leftManager.SelectedObject.OptischeInspektion.Auswahlelement as Rohrleitung)?.Inspektionsrichtung;
+                char rohrDir = string.IsNullOrEmpty(inspDir) ? 'O' : inspDir[0];
                 string filmName = this.filmManager.GetFilmName(rohrName, rohrDir);
                 return filmName;
             };
@@ -251,10 +252,10 @@ namespace Inventory.View.StatusDataControl
             {
                 if (_manager.IsybauManager.Identifikation != null)
                 {
+                    var owners = GetSelectedOwners();
                     UpdateOwnersComboBox();
 
                     string zusName = view.ComboBoxDataSelection.SelectedItem as string;
-                    var owners = GetSelectedOwners();
 
                     leftManager.PopulateData(_manager.IsybauManager.Identifikation, zusName, owners);
                 }
@@ -497,11 +498,11 @@ namespace Inventory.View.StatusDataControl
                 string rohrName = this.leftManager.GetSelectedObjectName();
                 // The film name is derived from the object name and the first character of its
                 // inspection direction, not taken from the damage data. A null or empty direction
-                // makes the indexer throw.
+                // is passed as 'O', as the film request in need does.
                 string rohrDir = this.leftManager.SelectedObject.GetInspektionDirection();
 
                 // getfilmname(rohrname, inspdir)
-                string filename = this.filmManager.GetFilmName(rohrName, rohrDir[0]);
+                string filename = this.filmManager.GetFilmName(rohrName, string.IsNullOrEmpty(rohrDir) ? 'O' : rohrDir[0]);
 
 
                 string leftPosOrMetersString = view.DGVRightPipe[e.ColumnIndex, e.RowIndex].Value as string;
@@ -554,7 +555,7 @@ namespace Inventory.View.StatusDataControl
                 string rohrDir = this.leftManager.SelectedObject.GetInspektionDirection();
 
                 // getfilmname(rohrname, inspdir)
-                string filename = this.filmManager.GetFilmName(rohrName, rohrDir[0]);
+                string filename = this.filmManager.GetFilmName(rohrName, string.IsNullOrEmpty(rohrDir) ? 'O' : rohrDir[0]);
 
 
                 string leftPosString2 = view.DGVLeft[e.ColumnIndex, e.RowIndex].Value as string;
@@ -597,7 +598,7 @@ namespace Inventory.View.StatusDataControl
                 string rohrDir = this.leftManager.SelectedObject.GetInspektionDirection();
 
                 // getfilmname(rohrname, inspdir)
-                string filename = this.filmManager.GetFilmName(rohrName, rohrDir[0]);
+                string filename = this.filmManager.GetFilmName(rohrName, string.IsNullOrEmpty(rohrDir) ? 'O' : rohrDir[0]);
 
 
                 string leftPosOrMetersString = view.DGVRightPipe[e.ColumnIndex, e.RowIndex].Value as string;
