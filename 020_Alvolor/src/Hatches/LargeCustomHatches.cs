@@ -393,12 +393,12 @@ namespace Alvolor.Hatches
                 LineInfo tempForTest = new LineInfo(Helper.ToPoint3d_Em(firstList[1].intersectionPoint), Helper.ToPoint3d_Em(firstList[0].intersectionPoint));
                 // If moving the ends flipped the direction of an edge, so that it no longer runs
                 // with the hatch direction within 0.1 radians, the piece is dropped.
-                if (Math.Abs(tempForTest.GetVector2d().Angle - vectorForHatchDirection.Angle) > 0.1)
+                if (tempForTest.GetVector2d().GetAngleTo(vectorForHatchDirection) > 0.1)
                 {
                     return; //ne iscrtava se
                 }
                 LineInfo tempForTest2 = new LineInfo(Helper.ToPoint3d_Em(secondList[1].intersectionPoint), Helper.ToPoint3d_Em(secondList[0].intersectionPoint));
-                if (Math.Abs(tempForTest2.GetVector2d().Angle - vectorForHatchDirection.Angle) > 0.1)
+                if (tempForTest2.GetVector2d().GetAngleTo(vectorForHatchDirection) > 0.1)
                 {
                     return; //ne iscrtava se
                 }
@@ -572,7 +572,7 @@ namespace Alvolor.Hatches
 
             tempIntersectios = smallestArc.IntersectWith(firstLine);
             Point2d newCenter2 = Helper.GetCloserPoint(tempIntersectios, tst1);
-            if (Math.Abs(new LineInfo(Helper.ToPoint3d_Em(newCenter2), Helper.ToPoint3d_Em(firstPointOposit)).GetVector2d().Angle - orientationVector.Angle) > 0.1)
+            if (new LineInfo(Helper.ToPoint3d_Em(newCenter2), Helper.ToPoint3d_Em(firstPointOposit)).GetVector2d().GetAngleTo(orientationVector) > 0.1)
             {
                 throw new Exception("smanjio se krug");
             }
