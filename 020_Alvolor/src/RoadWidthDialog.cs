@@ -152,7 +152,7 @@ namespace Alvolor {
                                         // have been picked, because that is what enables this
                                         // group. Otherwise the factory gets 0, 0.0 and false.
                                         if(this.hatchesGB_BI.Enabled) {
-                                            if(this.fixedTriangleRB_BI.Checked) {
+                                            if(this.triangleIslandGB_BI.Enabled && this.fixedTriangleRB_BI.Checked) {
                                                 if(this.fixedTriangleTB_BI.Text == "") {
                                                     MessageBox.Show("Bitte die Textfelder ausfüllen!");
                                                     return;
@@ -171,7 +171,7 @@ namespace Alvolor {
                                             // The radio buttons share one group box, so at most
                                             // one of these two branches applies. Neither checked
                                             // leaves mode 0.
-                                            if(this.calculateTriangleRB_BI.Checked)
+                                            if(this.triangleIslandGB_BI.Enabled && this.calculateTriangleRB_BI.Checked)
                                                 fixedTriangle = 1;
                                             createHatches = this.displayHatchesCB_BI.Checked;
                                         }
@@ -367,6 +367,8 @@ namespace Alvolor {
 
         private void okBTN_CI_Click(object sender, EventArgs e) {
             this.island = IslandFactory.CreateCircleIsland(this.secondaryLine_CI, this.circle_CI);
+            if(this.hatches_CI != null)
+                this.island.Hatches = this.hatches_CI;
             this.Close();
         }
 
