@@ -229,7 +229,7 @@ namespace Klotoida.Axis
             double radius;
             // Commas become dots before parsing with the invariant culture, so "12,5" and "12.5"
             // both give 12.5.
-            if (!double.TryParse(rTB.Text.Replace(',', '.'), NumberStyles.Any, CultureInfo.InvariantCulture, out radius))
+            if (!double.TryParse(rTB.Text.Replace(',', '.'), NumberStyles.Any, CultureInfo.InvariantCulture, out radius) || radius <= 0)
             {
                 MessageBox.Show("Bitte eine “Zahl” eingeben!");
                 return;
