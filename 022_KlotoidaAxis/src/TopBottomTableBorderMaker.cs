@@ -46,8 +46,8 @@ namespace Klotoida.Axis
             cbTop.SetLineWidth(_borderWidth);
             cbTop.SetColorStroke(_borderColor);
             // Rectangle takes x, y, width and height. The width comes from the last row's edges,
-            // and the height is the first boundary's y minus 20.
-            cbTop.Rectangle(tableTopX, leftmostColumnWidthHistory0, tableHeight, table1Y - 20);
+            // and the height is the first boundary's y minus the last boundary's y.
+            cbTop.Rectangle(tableTopX, leftmostColumnWidthHistory0, tableHeight, table1Y - leftmostColumnWidthHistory0);
 
             cbTop.Stroke();
             cbTop.RestoreState();
