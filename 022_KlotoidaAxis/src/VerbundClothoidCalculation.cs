@@ -87,6 +87,10 @@ namespace Klotoida.Axis
                  offsetLine2 = line2.GetOffsetLine2d(-(positionY02 + R));
                  intersectionPoint = offsetLine1.IntersectWith(offsetLine2);
             }
+            if (intersectionPoint == null || intersectionPoint.Length == 0)
+            {
+                return;
+            }
             CircleInfo circleInfo = new CircleInfo(Helper.ToPoint3d_Em(intersectionPoint[0]), R);
             CircleEntity circle = new CircleEntity(circleInfo.GetCircularArc2d());
             // Arc direction matches the turn: counter-clockwise when line2 turns left of line1.
