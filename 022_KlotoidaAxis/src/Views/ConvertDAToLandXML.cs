@@ -42,13 +42,13 @@ namespace Klotoida.Axis.Views
         private void buttonOpenD40Dir_Click(object sender, EventArgs e) {
             // The path is quoted so Explorer gets a path containing spaces as one argument.
             System.Diagnostics.Process.Start(
-            "explorer.exe", "/open,  \"" + selectedD40 + "\"");
+            "explorer.exe", "/open,  \"" + Path.GetDirectoryName(selectedD40) + "\"");
         }
 
         private void buttonOpend21Dir_Click(object sender, EventArgs e)
         {
             System.Diagnostics.Process.Start(
-            "explorer.exe", "/open,  \"" + selectedD21 + "\"");
+            "explorer.exe", "/open,  \"" + Path.GetDirectoryName(selectedD21) + "\"");
         }
 
         private void buttonOpenExportDir_Click(object sender, EventArgs e)
@@ -134,6 +134,7 @@ namespace Klotoida.Axis.Views
                 if (result.Success)
                 {
                     exportFolder = result.ExportDirectory;
+                    checkEnabled();
                     addMsg("File '" + Path.GetFileName(parameters.FullFilePath) + "' converted successfully!");
                     addMsg("Export dir: '" + result.ExportDirectory + "'");
                     addMsg("Created files:");
