@@ -132,7 +132,7 @@ namespace MyLog
                 return;
             }
             WritePrefix(eventType);
-            Write(message);
+            Write("<td>" + message + "</td>");
             Write("</tr>\r\n");
             FlushIfNeeded(eventType);
         }
