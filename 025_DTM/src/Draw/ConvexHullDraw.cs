@@ -45,7 +45,7 @@ namespace DTM.Draw
         /// </remarks>
         private List<Point3d> ComputeConvexHull(Point3d[] inputPoints)
         {
-            Point3d[] sortedPoints = inputPoints.OrderBy(x => x.X).ToArray();
+            Point3d[] sortedPoints = inputPoints.OrderBy(x => x.X).ThenBy(x => x.Y).ToArray();
 
             #region Upper Hull
             List<Point3d> upperHull = new List<Point3d>();
