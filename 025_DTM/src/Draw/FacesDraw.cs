@@ -153,10 +153,11 @@ namespace DTM.Draw
                 eDtm.Point1 = newEdge.Point1;
                 eDtm.Point2 = newEdge.Point2;
 
-                // Throws KeyNotFoundException if either triangle was skipped by the size filter,
-                // because no handle was stored for it.
-                Utility.Helper.EraseObject(_drawnEntitiesHandl[triangleKeys[0]]);
-                Utility.Helper.EraseObject(_drawnEntitiesHandl[triangleKeys[1]]);
+                // A triangle skipped by the size filter has no stored handle and nothing to erase.
+                if (_drawnEntitiesHandl.TryGetValue(triangleKeys[0], out long old0))
+                    Utility.Helper.EraseObject(old0);
+                if (_drawnEntitiesHandl.TryGetValue(triangleKeys[1], out long old1))
+                    Utility.Helper.EraseObject(old1);
 
                 long h1 = 0;
                 long h2 = 0;
