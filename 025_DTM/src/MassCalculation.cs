@@ -260,9 +260,9 @@ namespace DTM
 				tr.Commit();
 			}
 
-			// Aggregate needs at least one task, so this requires at least one first-model
-			// triangle left after identical ones are removed.
-			var cutFillResultsFull = tasks.Select(x => x.Result).ToList().Aggregate((prev, curr) => prev + curr);
+			// Aggregate starts from zero totals, so no first-model triangle left after identical
+			// ones are removed gives zero results.
+			var cutFillResultsFull = tasks.Select(x => x.Result).ToList().Aggregate(new CutFillResults(), (prev, curr) => prev + curr);
 			fillMass = cutFillResultsFull.FillMass;
 			cutMass = cutFillResultsFull.CutMass;
 			fillSurface2D = cutFillResultsFull.FillSurface2DSum;
