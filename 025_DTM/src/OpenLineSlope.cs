@@ -176,9 +176,9 @@ namespace DTM
                         {
                             allJoinedPoints.Add(arcInterPolatedPoints[index]);
                             List<Point3d> tempArcIntersections = LineSegmentAndMeshIntersectionPoints(dtmObject, new LineInfo3D(arcInterPolatedPoints[index], arcInterPolatedPoints[index + 1]));
-                            // Only sorted when more than two crossings are found; the points are
+                            // Only sorted when more than one crossing is found; the points are
                             // ordered starting from the current arc point.
-                            if (tempArcIntersections.Count > 2)
+                            if (tempArcIntersections.Count > 1)
                             {
                                 Point2d refPoint = arcInterPolatedPoints[index].ToPoint2d_Em() + (arcInterPolatedPoints[index].ToPoint2d_Em() - arcInterPolatedPoints[index + 1].ToPoint2d_Em()).GetNormal() * 10000;
                                 tempArcIntersections = tempArcIntersections.OrderBy(o => o.ToPoint2d_Em().GetDistanceTo(refPoint)).ToList();
@@ -192,7 +192,7 @@ namespace DTM
                     else
                     {
                         List<Point3d> tempArcIntersections = LineSegmentAndMeshIntersectionPoints(dtmObject, new LineInfo3D(firstPolyline.Last(), secondPolyline.First()));
-                        if (tempArcIntersections.Count > 2)
+                        if (tempArcIntersections.Count > 1)
                         {
                             Point2d refPoint = firstPolyline.Last().ToPoint2d_Em() + (firstPolyline.Last().ToPoint2d_Em() - secondPolyline.First().ToPoint2d_Em()).GetNormal() * 10000;
                             tempArcIntersections = tempArcIntersections.OrderBy(o => o.ToPoint2d_Em().GetDistanceTo(refPoint)).ToList();
@@ -432,6 +432,10 @@ namespace DTM
 
             // Prepare split delta
             bool decrease = startAngle > endAngle;
+            if (decrease && splitCount == 0)
+            {
+                splitCount = 1;
+            }
             // A split count of zero, which can happen with rounding on a short segment, makes this
             // delta and xDiff infinite or NaN.
             double deltaDecrease = Math.Abs(startAngle - endAngle) / splitCount;
