@@ -84,8 +84,7 @@ namespace DTM.Save
         public string Name;
 
         /// <summary>
-        /// Written with the current culture but read back with the invariant parser, so a culture
-        /// using a comma decimal separator may not round-trip.
+        /// Written and read back with the invariant culture.
         /// </summary>
         public double MaxBreaklineLength;
 
@@ -98,8 +97,7 @@ namespace DTM.Save
         private StringBuilder _sb;
         /// <summary>
         /// Builds Data from the current state. An empty or null collection is written as the word
-        /// "empty" so its field is never blank, because blank fields are dropped by the split on
-        /// reading.
+        /// "empty" so its field is never blank.
         /// </summary>
         public void ConvertToString()
         {
@@ -184,7 +182,7 @@ namespace DTM.Save
             _sb.Append(_fieldDevider);
 
             // Max breakline length
-            _sb.Append(MaxBreaklineLength);
+            _sb.Append(MaxBreaklineLength.ToString(CultureInfo.InvariantCulture));
             _sb.Append(_fieldDevider);
 
             // Entities handles
@@ -276,7 +274,7 @@ namespace DTM.Save
         /// </summary>
         public void ConvertFromString()
         {            
-            string[] splitData = Data.Split(new string[] { _fieldDevider }, StringSplitOptions.RemoveEmptyEntries);
+            string[] splitData = Data.Split(new string[] { _fieldDevider }, StringSplitOptions.None);
 
             // DrawType
             DrawTypeValue = (DrawType)int.Parse(splitData[0]);
