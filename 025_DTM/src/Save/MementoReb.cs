@@ -287,7 +287,7 @@ namespace DTM.Save
                                     // trimmed in PrepareSettings, so untrimmed names will not
                                     // match.
                                     var h = settings.Horizonts.First(x => x.Name == dtmObject.Name);
-                                    if (h.ShouldExport && dtmObject.Triangles != null)
+                                    if (h.ShouldExport && settings.Export45 && dtmObject.Triangles != null)
                                     {
                                         var j = 1;
                                         foreach (var d in dtmObject.Triangles)
