@@ -44,10 +44,10 @@ namespace DTM.Save
         public void ConvertFromString()
         {
             MementoObjectList = new List<MementoDtmObject>();
-            // RemoveEmptyEntries drops an empty part, so an empty ActiveDtmName leaves only one
-            // element and v[1] throws. An object whose data contains a separator string splits
+            // Empty parts are kept, so an empty object list or an empty ActiveDtmName still
+            // yields two elements. An object whose data contains a separator string splits
             // incorrectly.
-            var v = Data.Split(new string[] { _fieldDevider }, StringSplitOptions.RemoveEmptyEntries);
+            var v = Data.Split(new string[] { _fieldDevider }, StringSplitOptions.None);
             var s = v[0].Split(new string[] { _arrayDevider }, StringSplitOptions.RemoveEmptyEntries);
 
             foreach (var t in s)
