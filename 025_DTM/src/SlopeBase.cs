@@ -305,10 +305,10 @@ namespace DTM
             {
                 throw new Exception("Line to line - No intersection, but it should be!");
             }
-            var radius = lineInfo1.StartPoint2D.GetDistanceTo(innIntPoints[0]);
+            var radius = startPoint1.GetDistanceTo(innIntPoints[0]);
             var centerPoint = innIntPoints[0];
             // Fixed step of 1 degree.
-            var arcPoints = InterpolateArc(lineInfo1, lineInfo2, radius, centerPoint, 1d);
+            var arcPoints = InterpolateArc(lineInfo1, lineInfo2, startPoint1, startPoint2, radius, centerPoint, 1d);
             arcPoints.Add(startPoint2);
             var p3d = new List<Point3d>();
             foreach (var point in arcPoints)
@@ -321,6 +321,11 @@ namespace DTM
 
         protected List<Point2d> InterpolateArc(LineInfo3D lineInfo1, LineInfo3D lineInfo2, double radius, Point2d centerPoint, double radiusStep)
         {
+            return InterpolateArc(lineInfo1, lineInfo2, lineInfo1.StartPoint2D, lineInfo2.StartPoint2D, radius, centerPoint, radiusStep);
+        }
+
+        private List<Point2d> InterpolateArc(LineInfo3D lineInfo1, LineInfo3D lineInfo2, Point2d startPoint1, Point2d startPoint2, double radius, Point2d centerPoint, double radiusStep)
+        {
             List<Point2d> points = new List<Point2d>();
             // radiusStep is an angle in degrees and must be positive; a step of zero never ends
             // the loop.
@@ -328,11 +333,11 @@ namespace DTM
             double radiusOffset = radius;
             //input is in degrees
             var currentAngleStepRad = Helper.DegreeToRad(radiusStep);
-            Vector2d normalV1 = lineInfo1.StartPoint2D - centerPoint;
+            Vector2d normalV1 = startPoint1 - centerPoint;
             normalV1 = normalV1.GetNormal();
 
             var angle11 = normalV1.Angle;
-            var angle2 = (lineInfo2.StartPoint2D - centerPoint).Angle;
+            var angle2 = (startPoint2 - centerPoint).Angle;
             var totalAng = angle2 - angle11;
             // Wraps the counter-clockwise sweep from the first start point to the second into 0 to
             // 360 degrees.
