@@ -38,7 +38,7 @@ namespace BrameFen.CADModels
 
         public virtual void SaveData(Document doc, ObjectId id, NetworkEntityData data)
         {
-            using (TransactionWrapper tw = doc.StartTransaction(forWrite: false))
+            using (TransactionWrapper tw = doc.StartTransaction(forWrite: true))
             {
                 Entity entity = tw.GetObjectWrite<Entity>(id);
 
