@@ -188,7 +188,7 @@ namespace BrameFen.CADModels.LSection.LSDrawers
                                 // position in the path, not to shaft count.
                                 if (drawOk)
                                     rowDrawer.DrawShaftRows(doc, ls, currentLStation, shaft, created, indexElement == 0, indexElement + 1 == count);
-                                lastStation = currentStation;
+                                lastStation = currentLStation;
                                 lastShaft = shaft;
                                 indexTest++;
                             }
@@ -274,7 +274,7 @@ namespace BrameFen.CADModels.LSection.LSDrawers
                 C123COMPoint3d smp = new C123COMPoint3d { dX = shaft.CenterSMP.X, dY = shaft.CenterSMP.Y, dZ = shaft.CenterSMP.Z };
                 double station = ls.SectTerrain.GetStationAt3d(ref smp);
                 double stationLS = ls.SectTerrain.GetStationAsLSStation(station);
-                C123COMPoint3d shaftPosition = ls.SectTerrain.GetPosition2dAtStation(station);
+                C123COMPoint3d shaftPosition = ls.SectTerrain.GetPosition2dAtStation(stationLS);
                 Point3d center = new Point3d(shaftPosition.dX, lsStartPosition.dY + (smpHeight - ls.Sect.RefHeight + position.Distance2d) * ls.Sect.HeightFactor, 0);
 
                 using (TransactionWrapper t = doc.StartTransaction(false))
