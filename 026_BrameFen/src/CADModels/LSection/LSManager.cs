@@ -253,6 +253,7 @@ namespace BrameFen.CADModels.LSection
 				IEnumerable<int> networksIds = ls.Sect.GetAllNetworksIds();
 				foreach (var id in networksIds)
 				{
+					ls.Sect.SetActiveLSect((short)lsIndex);
 					// Networks still referenced by the section but gone from the data manager lose
 					// their sewage row instead of being redrawn.
 					if (!mgr.DoesNetworkExist(id))
@@ -269,6 +270,7 @@ namespace BrameFen.CADModels.LSection
 				}
 
 				// One Update after all networks are processed, rather than one per network.
+				ls.Sect.SetActiveLSect((short)lsIndex);
 				ls.Sect.Update();
 			}
 		}
@@ -595,7 +597,7 @@ namespace BrameFen.CADModels.LSection
 							// station sits past it.
 							double stationCurrent = ls.SectTerrain.GetStationAt3d(ref currentCtlPoint) + 1;
 							if (next == null)
-								stationBetween++;
+								stationBetween = stationCurrent;
 							else
 							{
 								var nextCoord = next.CenterSMP;
