@@ -67,7 +67,7 @@ namespace BrameFen.CADModels.LSection
 
 			NeedsAdjusting = true;
 			// No adjusting is needed when the whole terrain lies within the visible stations.
-			if (startVisibleStation <= startTerrainStation && endTerrainStation <= endVisibleStation)
+			if (startVisibleStation <= startLSTerrainStation && endLSTerrainStation <= endVisibleStation)
 			{
 				NeedsAdjusting = false;
 			}
