@@ -64,12 +64,13 @@ namespace BrameFen.CADModels.Labels
                 {
                     //the block didn't exist!
                     block = null;
+                    blockIds.RemoveAt(0);
                 }
             }
             if (block == null)
             {
                 block = CADBlockHelper.CreateBlockReference(tw, BlockName, plStart.GetAs2d().ToCADPoint());
-                blockIds.Add(block.Id);
+                blockIds.Insert(0, block.Id);
             }
             block.Layer = layerName;
             // Adds the external attribute label before the values are written. Delete removes that
@@ -92,6 +93,8 @@ namespace BrameFen.CADModels.Labels
             _TALNORIOAttributes.BlockAttributesFacade.DeleteLabel(tw.Doc, tw.Db, blockIds);
             foreach (var obj in blockIds)
             {
+                if (obj.IsNull || !obj.IsValid || obj.IsErased)
+                    continue;
                 // Opening for write with true, so blocks that were already erased can still be
                 // opened.
                 tw.GetObjectWrite<Entity>(obj, true).Erase();
