@@ -52,6 +52,11 @@ namespace BrameFen.CADModels.Labels
         public void CreateOrUpdate(TransactionWrapper tw, string layerName, Pipe pipe, Shaft start, bool drawIn2d, LabelTextScale scale)
         {
             int count = pipe.Segments.Count();
+            for (int j = segmentObjects.Count - 1; j >= count; j--)
+            {
+                segmentObjects[j].DeleteAll(tw);
+                segmentObjects.RemoveAt(j);
+            }
             for (int i = 0; i < count; i++)
             {
                 // Pads the list so index i always exists; reused entries keep their object ids, so
