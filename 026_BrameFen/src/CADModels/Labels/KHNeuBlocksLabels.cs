@@ -75,11 +75,11 @@ namespace BrameFen.CADModels.Labels
                         blockName = RAPOutBlockName;
                         break;
                 }
-                // An id that is set but erased is still not null, so it is opened for write rather
-                // than recreated.
+                // An id that is set but erased is still not null, so it is checked as well and the
+                // block is recreated.
                 var id = Ids[(int)index];
                 BlockReference block;
-                if (id.IsNull)
+                if (id.IsNull || id.IsErased)
                 {
                     block = CadPlugin.Common.CADBlockHelper.CreateBlockReference(tw, blockName, point.To2d(), dic);
                     CadPlugin.Common.CADBlockHelper.SetPosition(block, point);
@@ -276,8 +276,8 @@ namespace BrameFen.CADModels.Labels
                     block = label.GetOrCreateBlock(BlockLabelData.IndexType.RAPIn, tw, rapPointIn, inDic);
                     // Copies of the inlet and outlet values go into outDic, so the pipe branches
                     // must run before the SMP block is written.
-                    outDic["A-HOEHE"] = inDic["HOEHE"];
-                    outDic["A-DN"] = inDic["DURCHMESSER"];
+                    outDic["E1-HOEHE"] = inDic["HOEHE"];
+                    outDic["E1-DN"] = inDic["DURCHMESSER"];
                 }
                 else
                     label.Delete(BlockLabelData.IndexType.RAPIn, tw);
@@ -289,8 +289,8 @@ namespace BrameFen.CADModels.Labels
                     dmpDic["DURCHMESSER"] = adaptToExport(pipeOut.Diameter).ToString();
                     dmpDic["TYPE"] = "RAP";
                     block = label.GetOrCreateBlock(BlockLabelData.IndexType.RAPOut, tw, rapPointOut, dmpDic);
-                    outDic["E1-HOEHE"] = dmpDic["HOEHE"];
-                    outDic["E1-DN"] = dmpDic["DURCHMESSER"];
+                    outDic["A-HOEHE"] = dmpDic["HOEHE"];
+                    outDic["A-DN"] = dmpDic["DURCHMESSER"];
                 }
                 else
                     label.Delete(BlockLabelData.IndexType.RAPOut, tw);
