@@ -103,6 +103,11 @@ namespace BrameFen.CADModels.Labels
                     entity.Layer = layerName;
                 }
             }
+            while (segmentObjects.Count > count)
+            {
+                segmentObjects[count].DeleteAll(tw);
+                segmentObjects.RemoveAt(count);
+            }
         }
 
 
