@@ -41,10 +41,9 @@ namespace BrameFen.CADModels.Layouts
 
             foreach (int pipeId in allPipeIds)
             {
-                // The entity is created for every id, but it is only registered when none exists
-                // yet. LoadPipe then fills this new object either way, so for ids already present
-                // the registered entity is not the one loaded.
-                PipeEntityLayoutDIN pipe = new PipeEntityLayoutDIN(pipeId, Helper);
+                // The registered entity is taken when present; otherwise a new one is created and
+                // registered. LoadPipe then fills that entity either way.
+                PipeEntityLayoutDIN pipe = DoesPipeEntityExist(pipeId) ? (PipeEntityLayoutDIN)GetPipeEntity(pipeId) : new PipeEntityLayoutDIN(pipeId, Helper);
                 if (DoesPipeEntityExist(pipeId) == false)
                 {
                     AddPipeEntity(pipe, true);
@@ -57,9 +56,9 @@ namespace BrameFen.CADModels.Layouts
 
             foreach (int shaftId in allShaftIds)
             {
-                // Same pattern as for pipes: the shaft is created, registered only when missing,
-                // then loaded.
-                ShaftEntityLayoutDIN shaft = new ShaftEntityLayoutDIN(shaftId, Helper);
+                // Same pattern as for pipes: the registered shaft is taken, or created and
+                // registered when missing, then loaded.
+                ShaftEntityLayoutDIN shaft = DoesShaftEntityExist(shaftId) ? (ShaftEntityLayoutDIN)GetShaftEntity(shaftId) : new ShaftEntityLayoutDIN(shaftId, Helper);
                 if (DoesShaftEntityExist(shaftId) == false)
                 {
                     AddShaftEntity(shaft, true);
