@@ -45,7 +45,7 @@ namespace BrameFen.CADModels.Layouts
 
         /// <summary>
         /// Unknown strings, empty strings and null fall back to Layout2d. "visual" reads back as
-        /// Layout3d, so Layout3dVisual does not round-trip.
+        /// Layout3dVisual.
         /// </summary>
         public static LayoutModes FromString(string s)
         {
@@ -58,7 +58,7 @@ namespace BrameFen.CADModels.Layouts
                     m = LayoutModes.Layout3d;
                     break;
                 case "visual":
-                    m = LayoutModes.Layout3d;
+                    m = LayoutModes.Layout3dVisual;
                     break;
                 case "din":
                     m = LayoutModes.DIN;
