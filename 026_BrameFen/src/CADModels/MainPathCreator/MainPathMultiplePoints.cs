@@ -59,6 +59,8 @@ namespace BrameFen.CADModels.MainPathCreator
 				default: break;
 			}
 
+			if( loadedPoints == null )
+				throw new KSopt.Exceptions.PathException( $"Shaft points layout {usedPoints} is not supported!", null );
 			LoadedShaftPoints[] lsps = loadedPoints.ToArray();
 
 			SewageElements = new List<SewageElement>();
