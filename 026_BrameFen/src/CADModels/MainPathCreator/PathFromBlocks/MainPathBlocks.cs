@@ -91,6 +91,8 @@ namespace BrameFen.CADModels.MainPathCreator.PathFromBlocks
             var peo = new PromptEntityOptions("Select Block (Esc to cancel, Enter for OK):");
             // Enter ends the picking as accepted, while Esc ends it as cancelled.
             peo.AllowNone = true;
+            peo.SetRejectMessage("Not a Block!");
+            peo.AddAllowedClass(typeof(BlockReference), true);
             bool cancelled = false;
             var bid = selectedBlockId.Value;
             while (true)
