@@ -247,7 +247,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs
                         {
                             break;
                         }
-                        if (res.Status != PromptStatus.OK) yield return null;
+                        if (res.Status != PromptStatus.OK) { yield return null; yield break; }
 
                         if (MainPathPolyline3d == res.ObjectId)
                         {
@@ -321,6 +321,8 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs
                             Pipe pipe = element as Pipe;
 
                             IEnumerable<ILoadedPoints> loadedPoints = selection.GetPoints();
+                            // Null: the point selection was cancelled, which ends the picking as above.
+                            if (loadedPoints == null) { yield return null; yield break; }
                             // A connection is made of exactly one start manhole and one pipe.
                             // Anything else aborts the whole enumeration.
                             if (loadedPoints.Count() != 2) throw new PathException("Connection must have 2 points.");
