@@ -62,10 +62,12 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PointSelections
             pio.AllowNone = false;
 
             PromptIntegerResult pir = doc.Editor.GetInteger(pio);
+            if (pir.Status == PromptStatus.Cancel)
+                return null;
 
             // Any value other than 1, including 0 or 2, leads to manual LHP picking with the rest
             // becoming KMP.
-            bool autoCompleteLHP = (pir.Value == 1);
+            bool autoCompleteLHP = pir.Status == PromptStatus.Keyword ? (pir.StringResult == "1") : (pir.Value == 1);
 
             CADZoomHelper.ZoomToEntities(doc, new[] { mainPoly3dId }, 5);
 
