@@ -126,8 +126,12 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PointSelections
             pio.AllowNone = false;
 
             PromptIntegerResult pir = doc.Editor.GetInteger(pio);
+            if (pir.Status != PromptStatus.OK && pir.Status != PromptStatus.Keyword)
+                throw new UserCanceledException("");
 
-            bool autoCompleteLHP = (pir.Value == 1);
+            bool autoCompleteLHP = pir.Status == PromptStatus.Keyword
+                ? pir.StringResult == "1"
+                : (pir.Value == 1);
 
             CADZoomHelper.ZoomToEntities(doc, new[] { mainPoly3dId }, 5);
 
