@@ -58,14 +58,16 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods.Labels
 						var labelDic = segmentsDic.OpenOrCreateSubDictionary(tw, iKey);
 						labelDic.SetXrecordData(tw, "Arrow", arrow);
 						labelDic.SetXrecordData(tw, "Texts", texts);
-						// --------------------------------------------------------------------
-						// Blocks
-						// --------------------------------------------------------------------
-						var blocksArray = label.Blocks.Select(x => x.ToTypedValue()).ToArray();
-						// This writes the same pipe-level block list once per segment, so a label
-						// with no segments never gets its "Blocks" entry written.
-						pipeDic.SetXrecordData(tw, "Blocks", blocksArray);
 					}
+
+					segmentsDic.RemoveUnusedEntries(tw, Enumerable.Range(0, labelCount).Select(x => x.ToString()).ToArray());
+
+					// --------------------------------------------------------------------
+					// Blocks
+					// --------------------------------------------------------------------
+					var blocksArray = label.Blocks.Select(x => x.ToTypedValue()).ToArray();
+					// This writes the pipe-level block list once per label.
+					pipeDic.SetXrecordData(tw, "Blocks", blocksArray);
 
 
 				}
@@ -122,8 +124,7 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods.Labels
 						// Blocks
 						// --------------------------------------------------------------------
 						var blocksDic = pipeDic.OpenXrecordReader(tw, "Blocks");
-						// Loading fails for a label without a "Blocks" entry, so a label saved
-						// with zero segments is skipped.
+						// Loading fails for a label without a "Blocks" entry.
 						var blocks = blocksDic.GetAllAs<ObjectId>().ToList();
 						// -----------------------------------------------------------------
 						var pipeLable = new ConnectionPipeLabel(id, pipeSegmentsLabels, blocks);
