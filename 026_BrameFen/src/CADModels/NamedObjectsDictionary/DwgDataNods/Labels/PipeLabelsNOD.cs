@@ -42,6 +42,7 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods.Labels
 
 
 					int labelCount = label.SegmentLabels.Count();
+					segmentsDic.RemoveUnusedEntries(tw, Enumerable.Range(0, labelCount).Select(x => x.ToString()).ToArray());
 
 					// Segments are keyed by their index in order. Load walks "0" up to Count-1, so
 					// a gap in the keys makes the whole label fail to load.
