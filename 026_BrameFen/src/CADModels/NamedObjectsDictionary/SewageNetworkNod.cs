@@ -251,9 +251,9 @@ namespace BrameFen.CADModels.NamedObjectsDictionary
                     //clear
                     Action<DBDictionary> clearDic = (dic) =>
                     {
-                        foreach (var e in dic)
+                        foreach (var key in dic.Cast<DBDictionaryEntry>().Select(x => x.Key).ToList())
                         {
-                            dic.Remove(e.Key);
+                            dic.Remove(key);
                         }
                     };
                     // Element dictionaries are emptied first so elements removed from the network
