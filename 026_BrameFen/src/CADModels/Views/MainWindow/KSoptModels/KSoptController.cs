@@ -40,6 +40,7 @@ namespace BrameFen.CADModels.Views.MainWindow.KSoptModels
         static KSoptView view = null;
         static SemaphoreSlim semaphore = new SemaphoreSlim(1,1);
         static Document current = null;
+        static Document requested = null;
 
         enum NetworkOperation
         {
@@ -64,26 +65,26 @@ namespace BrameFen.CADModels.Views.MainWindow.KSoptModels
 
         public void CreateNew(Document doc)
         {
-            current = doc; 
+            requested = doc; 
             internalInvoke(() => show(doc, NetworkOperation.New_MainPathWithArcs));
         }
 
         public void CreateNewFromBlocks(Document doc)
         {
-            current = doc;
+            requested = doc;
             internalInvoke(() => show(doc, NetworkOperation.New_Blocks));
         }
 
         public void EditExisting(Document doc)
         {
-            current = doc;
+            requested = doc;
             internalInvoke(() => show(doc, NetworkOperation.Edit));
         }
 
         public void EditSelected(Document doc,
                                  int networkId)
         {
-            current = doc;
+            requested = doc;
             internalInvoke(() => show(doc, NetworkOperation.Edit, networkId));
         }
 
@@ -106,11 +107,6 @@ namespace BrameFen.CADModels.Views.MainWindow.KSoptModels
         /// </summary>
         void internalInvoke(Func<bool> act)
         {
-            // BeginUpdate here is paired with EndUpdate in Cleanup. It runs before the semaphore
-            // check, so a rejected second start calls BeginUpdate without a matching EndUpdate.
-            using (var kssect = LSCOMWrapper.CreateWrapper())
-                kssect.Sect.BeginUpdate();
-
             // Waits at most 20 ms; a second start while a session is open is refused with a
             // message instead of blocking the CAD thread.
             var allowed = semaphore.Wait(20);
@@ -125,6 +121,13 @@ namespace BrameFen.CADModels.Views.MainWindow.KSoptModels
                                 MessageBoxImage.Hand);
                 return;
             }
+
+            current = requested;
+
+            // BeginUpdate here is paired with EndUpdate in Cleanup. It runs after the semaphore
+            // check, so a rejected second start does not call it.
+            using (var kssect = LSCOMWrapper.CreateWrapper())
+                kssect.Sect.BeginUpdate();
 
             // Both handlers are detached again in Cleanup; they stay attached for the whole
             // modeless session, not just this call.
@@ -431,6 +434,7 @@ namespace BrameFen.CADModels.Views.MainWindow.KSoptModels
                             if (!mgr.HasNetworkBeenLoaded(toDisplay.Id))
                                 mgr.LoadNetwork(toDisplay.Id);
                             network = mgr.GetNetwork(toDisplay.Id);
+                            settings = mgr.GetSettings(toDisplay.Id);
                             createView();
                         }
                         catch
