@@ -19,4 +19,8 @@ namespace System.Windows.Controls
     public class ListBox
     {
     }
+
+    public class ContextMenu
+    {
+    }
 }

@@ -27,12 +27,14 @@ namespace BrameFen.CADModels.Views.MainWindow.Views
         DrawingSettings settings { get; set; }
         NetworkController networkController { get; set; }
         DataGridEditManager mainEditManager { get; set; }
+        ContextMenu mainContextMenu { get; set; }
 
         public KSoptView()
         {
             InitializeComponent();
             
             mainEditManager = new DataGridEditManager(datagrid);
+            mainContextMenu = datagrid.ContextMenu;
             foreach (var item in datagrid.Items)
             {
                 DataGridRow row = datagrid.ItemContainerGenerator.ContainerFromItem(item) as DataGridRow;
@@ -80,6 +82,7 @@ namespace BrameFen.CADModels.Views.MainWindow.Views
             // Main path rows alternate shaft and pipe, so an even index is a shaft and an odd
             // index is a pipe. For example, 0 is a shaft, 1 is a pipe and 2 is a shaft.
             int i = datagrid.Items.IndexOf(model.MainElements.SelectedElement);
+            datagrid.ContextMenu = mainContextMenu;
 
             if (i == -1)
             {
@@ -109,6 +112,7 @@ namespace BrameFen.CADModels.Views.MainWindow.Views
                 return;
 
             int i = datagrid.Items.IndexOf(model.MainElements.SelectedElement);
+            datagrid.ContextMenu = mainContextMenu;
 
             if (i == -1)
             {
@@ -144,7 +148,7 @@ namespace BrameFen.CADModels.Views.MainWindow.Views
             if (i == -1)
                 model.SelectedElement = MainSelection.None;
 
-            if (i % 2 == 0)
+            else if (i % 2 == 0)
             {
                 model.SelectedElement = MainSelection.Shaft;
                 model.CurrentShaft = ShaftSelection.Connection;
@@ -172,7 +176,7 @@ namespace BrameFen.CADModels.Views.MainWindow.Views
             if (i == -1)
                 model.SelectedElement = MainSelection.None;
 
-            if (i % 2 == 0)
+            else if (i % 2 == 0)
             {
                 model.SelectedElement = MainSelection.Shaft;
                 model.CurrentShaft = ShaftSelection.Connection;
