@@ -293,8 +293,13 @@ namespace Profiler.Actions
 
             Axis myAxis = Provider.Instance.GetAllAxes()[0];
             // Stations are matched by index, not by distance. The file needs at least as many
-            // stations as the axis, or indexing fails. Only level numbers that the station lacks
-            // are added. Existing ones are never overwritten.
+            // stations as the axis, or the user is warned and nothing changes. Only level numbers
+            // that the station lacks are added. Existing ones are never overwritten.
+            if (axis.GetStations().Count() < myAxis.NumberOfStations)
+            {
+                System.Windows.Forms.MessageBox.Show("66 file has fewer stations than the loaded axis!");
+                return;
+            }
             for (int i = 0; i < myAxis.NumberOfStations; i++)
             {
                 Station066 newStation = axis.GetStations()[i];
