@@ -148,7 +148,7 @@ namespace Profiler.Condition
                 x *= -1;
             if (x < points[0].X)
                 index = 0;
-            else if (x > points[points.Count - 1].X)
+            else if (x >= points[points.Count - 1].X)
                 index = points.Count - 2;
             else
             {
