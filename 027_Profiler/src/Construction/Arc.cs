@@ -150,6 +150,7 @@ namespace Profiler.Construction
 			// n counts the start point plus the interpolated points. With 3 interpolated points, n
 			// is 4 and m is 1, so the label sits midway between points 1 and 2; with 4, n is 5 and
 			// the label is on point 1.
+			List<Point2D> points = GetPoints();
 			int n = (InterpolatedPoints.Count + 1);
 			int m = n / 2 - 1;
 			
@@ -166,8 +167,8 @@ namespace Profiler.Construction
 			}
 			else
 			{
-				Point2D p1 = InterpolatedPoints[m];
-				Point2D p2 = InterpolatedPoints[m + 1];
+				Point2D p1 = points[m];
+				Point2D p2 = points[m + 1];
 				
 				x = (p1.X + p2.X) / 2;
 				y = (p1.Y + p2.Y) / 2;
