@@ -37,9 +37,10 @@ namespace Profiler.Construction
 			// is (4+25)/4 = 7.25.
 			r = (f * f + e * e) / (2 * f);
 			Radius = r;
-			// Half of the angle left outside the arc's sweep; the sweep is pi minus twice this.
+			// Half of the angle left outside the arc's sweep (negative when the arc is larger than a
+			// semicircle); the sweep is pi minus twice this.
 			// Depth 0 gives an infinite radius.
-			a1 = Math.Acos(e / r);
+			a1 = f > e ? -Math.Acos(e / r) : Math.Acos(e / r);
 			// Offsets x by half the chord so the first point is relative to a chord end.
 			a0 = e;
 			y0 = (r) * Math.Sin(a1);
