@@ -63,8 +63,8 @@ namespace Profiler.Construction
                 // get version of document so we can operate with old saves
                 string[] version = root.Attributes["version"].Value.Split('.');
                 
-                // A version part that is not a number makes int.Parse throw. The outer catch ends
-                // the load quietly and nothing is added.
+                // A version part that is not a number makes int.Parse throw. The outer catch
+                // reports it to the user, ends the load, and nothing is added.
                 int major = int.Parse(version[0]);
 
                 if (version.Length > 1)
@@ -130,6 +130,7 @@ namespace Profiler.Construction
             }
             catch (System.Exception)
             {
+                MessageBox.Show("invalid construction");
                 return;
             }
             finally
