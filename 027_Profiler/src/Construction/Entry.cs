@@ -401,7 +401,7 @@ namespace Profiler.Construction
                 {
 
 
-                    foreach (KeyValuePair<int, List<Point>> levelEntry in sideEntry.Value)
+                    foreach (KeyValuePair<int, List<Point>> levelEntry in sideEntry.Value.OrderBy(e => e.Key))
                     {
                         foreach (Point point in levelEntry.Value)
                         {
@@ -1403,7 +1403,7 @@ namespace Profiler.Construction
                 }
             }
             // name can not be used if middle points or polylines use the name
-            else if (this.NameUsed(name, side))
+            else if (this.NameUsed(name, side) || this.points[DisplaySide.MIDDLE].ContainsKey(name))
             {
                 return false;
             }
