@@ -34,8 +34,8 @@ namespace Profiler.Construction {
             // by both.
             this.points = points;
             bool firstPoint = false;
-            // Bounds start from the first point. With an empty list they stay 0, so the first
-            // AddPoint only extends a range that already contains 0.
+            // Bounds start from the first point. With an empty list they stay 0 until the first
+            // AddPoint sets them from that point.
             foreach (Point2D point in points) {
                 double x, y;
                 if (!firstPoint) {
@@ -86,6 +86,11 @@ namespace Profiler.Construction {
                 YMin = y;
             } else if (y > YMax) {
                 YMax = y;
+            }
+
+            if (points.Count == 0) {
+                XMin = XMax = x;
+                YMin = YMax = y;
             }
 
             // Finds the first point with a smaller X and inserts before it, which keeps the list
