@@ -177,9 +177,9 @@ namespace Profiler.Construction {
             PointParameter param = this.PointParameter;
             if (isIntersection) {
                 Point2D intersection = IntersectionPoints.Instance.GetIntersectionPoint(this.name, side).CalculatePosition(myEntry.Station);
-                // Rebuilds the parameter only when the intersection has moved, so it stays fixed
-                // between refreshes that leave it in place.
-                if (ReferenceEquals(Position, null) || !intersection.Equals((object)Position)) {
+                // Rebuilds the parameter only when it no longer leads from the parent to the
+                // intersection, so it stays fixed between refreshes that leave both in place.
+                if (ReferenceEquals(Position, null) || !intersection.Equals((object)(startPoint.Position + param.GetRelativeCoordinates(myEntry, side)))) {
                     // Stores a parameter that is later read back through ParameterType and
                     // ParameterValue.
                     param = this.PointParameter = new PointParameter(startPoint.Position, intersection);
