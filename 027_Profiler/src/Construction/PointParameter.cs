@@ -196,9 +196,8 @@ namespace Profiler.Construction
         }
         
         /// <summary>
-        /// Builds a DEGREE parameter from two absolute points. Vertical segments get 90 degrees;
-        /// Atan only returns -90..90, so a segment pointing left gives the angle of its reversed
-        /// direction.
+        /// Builds a DEGREE parameter from two absolute points. Vertical segments get 90 or -90
+        /// degrees; Atan2 keeps the quadrant, so a segment pointing left keeps its own direction.
         /// </summary>
         public PointParameter(Point2D start, Point2D end)
         {
@@ -208,11 +207,11 @@ namespace Profiler.Construction
             this.Lenght = Math.Sqrt(dx * dx + dy * dy);
             if(dx == 0)
             {
-                this.Value = 90;
+                this.Value = (dy < 0) ? -90 : 90;
             }
             else
             {
-                this.Value = Angle.ToDegrees(Math.Atan(dy / dx));
+                this.Value = Angle.ToDegrees(Math.Atan2(dy, dx));
             }
             this.UseSlopeLenght = false;
             this.UseDeltaHorizontally = false;
