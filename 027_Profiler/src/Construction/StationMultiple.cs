@@ -109,55 +109,70 @@ namespace Profiler.Construction {
                         polylinesByAdded.Add(new ID(0, 0, p.Name, DisplaySide.MIDDLE), null);
                     }
                 } else {
-                    // Only the plain lists are narrowed; the *ByAdded dictionaries keep every name
-                    // from the first station, so GetAll* can return objects that are missing from
-                    // the other selected stations.
+                    // The plain lists and the *ByAdded dictionaries are narrowed together, so
+                    // GetAll* only returns objects present in every selected station.
                     List<string> elements = new List<string>();
                     foreach(string name in points[DisplaySide.LEFT]) {
                         if(station.GetPointForEdit(name, DisplaySide.LEFT) != null)
                             elements.Add(name);
+                        else
+                            pointsByAdded.Remove(new ID(0, 0, name, DisplaySide.LEFT));
                     }
                     points[DisplaySide.LEFT] = elements;
                     elements = new List<string>();
                     foreach(string name in points[DisplaySide.RIGHT]) {
                         if(station.GetPointForEdit(name, DisplaySide.RIGHT) != null)
                             elements.Add(name);
+                        else
+                            pointsByAdded.Remove(new ID(0, 0, name, DisplaySide.RIGHT));
                     }
                     points[DisplaySide.RIGHT] = elements;
                     elements = new List<string>();
                     foreach(string name in points[DisplaySide.MIDDLE]) {
                         if(station.GetPointForEdit(name, DisplaySide.MIDDLE) != null)
                             elements.Add(name);
+                        else
+                            pointsByAdded.Remove(new ID(0, 0, name, DisplaySide.MIDDLE));
                     }
                     points[DisplaySide.MIDDLE] = elements;
                     elements = new List<string>();
                     foreach(string name in lines[DisplaySide.LEFT]) {
                         if(station.GetLineForEdit(name, DisplaySide.LEFT) != null)
                             elements.Add(name);
+                        else
+                            linesByAdded.Remove(new ID(0, 0, name, DisplaySide.LEFT));
                     }
                     lines[DisplaySide.LEFT] = elements;
                     elements = new List<string>();
                     foreach(string name in lines[DisplaySide.RIGHT]) {
                         if(station.GetLineForEdit(name, DisplaySide.RIGHT) != null)
                             elements.Add(name);
+                        else
+                            linesByAdded.Remove(new ID(0, 0, name, DisplaySide.RIGHT));
                     }
                     lines[DisplaySide.RIGHT] = elements;
                     elements = new List<string>();
                     foreach(string name in arcs[DisplaySide.LEFT]) {
                         if(station.GetArcForEdit(name, DisplaySide.LEFT) != null)
                             elements.Add(name);
+                        else
+                            arcsByAdded.Remove(new ID(0, 0, name, DisplaySide.LEFT));
                     }
                     arcs[DisplaySide.LEFT] = elements;
                     elements = new List<string>();
                     foreach(string name in arcs[DisplaySide.RIGHT]) {
                         if(station.GetArcForEdit(name, DisplaySide.RIGHT) != null)
                             elements.Add(name);
+                        else
+                            arcsByAdded.Remove(new ID(0, 0, name, DisplaySide.RIGHT));
                     }
                     arcs[DisplaySide.RIGHT] = elements;
                     elements = new List<string>();
                     foreach(string name in polylines) {
                         if(station.GetPolylineForEdit(name) != null)
                             elements.Add(name);
+                        else
+                            polylinesByAdded.Remove(new ID(0, 0, name, DisplaySide.MIDDLE));
                     }
                     polylines = elements;
                 }
