@@ -84,8 +84,8 @@ namespace Profiler.Controllers
             bool ret = true;
             if (name.Trim() == "")
                 ret = false;
-            else if (this.CheckName && !Provider.Instance.IsConditionNameAllowed(name, side) &&
-                Conditions.Instance.DoesConditionExist(name, side) && Provider.Instance.IsConditionNameDefault(name))
+            else if (this.CheckName && (!Provider.Instance.IsConditionNameAllowed(name, side) ||
+                Conditions.Instance.DoesConditionExist(name, side) || Provider.Instance.IsConditionNameDefault(name)))
                 ret = false;
 
             if (point1 == "")
@@ -166,8 +166,8 @@ namespace Profiler.Controllers
 
         /// <summary>
         /// Level names are added only when the station has those points. In edit mode only the
-        /// condition's first point is added, and only if it is valid in this station. The result is
-        /// cached after the first call.
+        /// condition's first and second points are added, and only if it is valid in this
+        /// station. The result is cached after the first call.
         /// </summary>
         internal List<string> GetLeftPoints()
         {
@@ -201,6 +201,8 @@ namespace Profiler.Controllers
                     {
                         this.LeftPoints.Add(this.condition.FirstPoint);
                         this.RightPoints.Add(this.condition.FirstPoint);
+                        this.LeftPoints.Add(this.condition.SecondPoint);
+                        this.RightPoints.Add(this.condition.SecondPoint);
                     }
                 }
                 else
