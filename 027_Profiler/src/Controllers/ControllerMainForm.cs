@@ -204,7 +204,7 @@ namespace Profiler.Controllers
                 }
                 // axesIds has no slot for the toggle entry, so this index is one past the matching
                 // axis. PopulateAxes adds axes to axesIds in the same order as the list items.
-                Provider.Instance.SetAxisDisplayed(axesIds[index], !oldValue);
+                Provider.Instance.SetAxisDisplayed(axesIds[index - 1], !oldValue);
                 PopulateAxes();
                 PopulateStations();
             }
