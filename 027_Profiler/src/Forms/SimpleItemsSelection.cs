@@ -33,6 +33,7 @@ namespace Profiler.Forms
             // The static mode flag must be set before ShowDialog, because the OK handler reads it
             // rather than anything on the instance.
             singleSelect = false;
+            result2 = null;
             SimpleItemsSelection panel = new SimpleItemsSelection(lefts, rights);
             panel.ShowDialog();
             return result2;
@@ -44,6 +45,7 @@ namespace Profiler.Forms
         public static string SelectItem(List<string> items)
         {
             singleSelect = true;
+            result1 = null;
             SimpleItemsSelection panel = new SimpleItemsSelection(items);
             panel.ShowDialog();
             return result1;
