@@ -70,7 +70,7 @@ namespace Profiler.PDFSupport
 
         public bool IsFinished()
         {
-            return enumerator.Current != null;
+            return enumerator.Current == null;
         }
 
 
