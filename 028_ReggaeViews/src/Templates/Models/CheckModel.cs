@@ -45,8 +45,8 @@ namespace Reggae.Views.Templates.Models
         }
 
         /// <summary>
-        /// Writes "1" or "0" back on every IsChecked change, including the one UpdateSource makes
-        /// while loading.
+        /// Writes "1" or "0" back on every IsChecked change made after a property is attached;
+        /// the one UpdateSource makes while loading is not written back.
         /// </summary>
         private void LayerModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
@@ -70,9 +70,8 @@ namespace Reggae.Views.Templates.Models
             {
                 property.PropertyChanged -= Property_PropertyChanged;
             }
-            property = sp;
+            property = null;
 
-            property.PropertyChanged += Property_PropertyChanged;
             // Text that is not an integer, such as an empty value, loads as unchecked.
             if (int.TryParse(sp.Value, out int value))
             {
@@ -82,6 +81,9 @@ namespace Reggae.Views.Templates.Models
             {
                 IsChecked = false;
             }
+
+            property = sp;
+            property.PropertyChanged += Property_PropertyChanged;
 
             Label = sp.Label;
             OnPropertyChanged(nameof(Label));
