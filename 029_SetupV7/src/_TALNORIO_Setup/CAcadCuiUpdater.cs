@@ -29,11 +29,12 @@ namespace _TALNORIO_Setup
 
         public bool Run(string strFilename)
         {
+            string strNewFilename = null;
             try
             {
                 // The original is moved aside first and the edited document is saved under the
                 // original name, so the numbered copy keeps the untouched content.
-                string strNewFilename = RenameOriginalFile(strFilename);
+                strNewFilename = RenameOriginalFile(strFilename);
 
                 _pXml.Load(strNewFilename);
 
@@ -96,6 +97,10 @@ namespace _TALNORIO_Setup
             }
             catch
             {
+                if (strNewFilename != null)
+                {
+                    try { File.Copy(strNewFilename, strFilename, true); } catch { }
+                }
                 return false;
             }
 
