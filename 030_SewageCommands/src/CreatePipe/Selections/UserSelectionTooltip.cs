@@ -41,6 +41,7 @@ namespace SewageCommands.CreatePipe.Selections
                 if (!this.dropDown.Visible)
                 {                 
                     ed.PointMonitor -= this.Ed_PointMonitor;
+                    this.IsDisplayed = false;
                 }
             };
         }
@@ -88,8 +89,8 @@ namespace SewageCommands.CreatePipe.Selections
 
         private void Ed_PointMonitor(object sender, Autodesk.AutoCAD.EditorInput.PointMonitorEventArgs e)
         {            
-            // The computed point is truncated to int and used directly as a screen position.
-            this.dropDown.Show(new System.Drawing.Point((int)e.Context.ComputedPoint.X, (int)e.Context.ComputedPoint.Y));
+            // The current cursor position in screen pixels is used as the drop-down position.
+            this.dropDown.Show(System.Windows.Forms.Cursor.Position);
         }
 
         public void HideTooltip()
@@ -104,6 +105,8 @@ namespace SewageCommands.CreatePipe.Selections
         {
             // Items are cleared before the drop-down is disposed, and the host is then disposed
             // separately.
+            if (this.ed != null)
+                this.ed.PointMonitor -= this.Ed_PointMonitor;
             this.dropDown.Items.Clear();
             this.dropDown?.Dispose();
             this.host?.Dispose();
