@@ -60,7 +60,7 @@ namespace SewageCommands.CreateShaftBlock
             labelBlockName.Text = settings.BlockName;
 
             listBoxAttributes.DisplayMember = "Name";
-            listBoxAttributes.ValueMember = "ShaftBlockAttributeSettings";
+            listBoxAttributes.ValueMember = string.Empty;
             // The list holds the same settings objects as the dictionary, so edits made through
             // the list items change the settings directly.
             listBoxAttributes.DataSource = settings.Attributes.Values.ToList();
