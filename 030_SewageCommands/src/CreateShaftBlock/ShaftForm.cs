@@ -334,7 +334,7 @@ namespace SewageCommands.CreateShaftBlock
                 errorProvider1.SetError(item, null);
 
             // Each pair i < j is compared once.
-            for (int i = 0; i < boxes.Length - 1; i++)
+            for (int i = 0; i < boxes.Length; i++)
             {
                 var firstBox = boxes[i];
 
