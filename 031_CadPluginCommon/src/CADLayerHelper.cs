@@ -174,13 +174,12 @@ namespace CadPlugin.Common
                     else
                     {
                         bool found = false;
-                        // The table lookup said the name exists, but here the match is exact
-                        // string equality; a name that differs only in letter case is not found
-                        // and the method throws.
+                        // The table lookup said the name exists, and here the match likewise
+                        // ignores letter case, so the existing layer is found.
                         foreach (var id in lt)
                         {
                             var ltr = tr.GetObject(id, OpenMode.ForRead) as LayerTableRecord;
-                            if (ltr.Name == layer)
+                            if (string.Equals(ltr.Name, layer, System.StringComparison.OrdinalIgnoreCase))
                             {
                                 res = id;
                                 found = true;
@@ -212,14 +211,14 @@ namespace CadPlugin.Common
             {
                 LayerTable lt = (LayerTable)tr.GetObject(db.LayerTableId, OpenMode.ForWrite);
 
-                // Only the record whose name matches exactly is changed; each record visited is
-                // opened for write until then.
+                // Only the record whose name matches, ignoring letter case as the table lookup
+                // does, is changed; each record visited is opened for write until then.
                 if (lt.Has(layer))
                 {
                     foreach (var id in lt)
                     {
                         var ltr = tr.GetObject(id, OpenMode.ForWrite) as LayerTableRecord;
-                        if (ltr.Name == layer)
+                        if (string.Equals(ltr.Name, layer, System.StringComparison.OrdinalIgnoreCase))
                         {
                             ltr.LinetypeObjectId = linetypeId;
                             // Commit is reached only on a match, so if nothing matches, disposing
