@@ -117,7 +117,7 @@ internal class PlSection3dIntersection : PlSection
         Point3dCollection collection,
         Intersect intersect = Intersect.OnBothOperands)
     {
-        pl.IntersectWith(entity, intersect, collection, default, default);
+        pl.IntersectWith(entity, intersect, plane, collection, default, default);
     }
 
     public override double GetSlopeDistanceAtPoint(Point3d point)
