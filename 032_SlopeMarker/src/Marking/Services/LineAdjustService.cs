@@ -137,7 +137,7 @@ namespace SlopeMarker.Marking.Services
             var start = sourceSection.GetSlopeDistanceAtPoint(lastLine.StartPoint);
             var start1 = sourceSection.GetSlopeDistanceAtPoint(currentLine.StartPoint);
 
-            var end = otherSection.GetSlopeDistanceAtPoint(currentLine.StartPoint);
+            var end = otherSection.GetSlopeDistanceAtPoint(lastLine.EndPoint);
             var end1 = otherSection.GetSlopeDistanceAtPoint(currentLine.EndPoint);
             var length = end1 - end;
             // The span is split into count + 2 parts. For example, a group of 2 over a length of 8
