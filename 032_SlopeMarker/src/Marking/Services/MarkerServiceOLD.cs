@@ -168,9 +168,9 @@ namespace SlopeMarker.Marking.Services {
 						var dist2 = pl2.GetDistAtPoint(lastIp.Value);
 						dist2 += step * UseLastIPWhenIntersectsScale;
 
-						// The moved end is capped at distanceCheck, a distance along the first
-						// curve used here as a distance along the second.
-						if (dist2 > distanceCheck) dist2 = distanceCheck;
+						// The moved end is capped at the end of the second curve.
+						var pl2EndDist = pl2.GetDistanceAtParameter(pl2.EndParam);
+						if (dist2 > pl2EndDist) dist2 = pl2EndDist;
 
 						var ipIntersection = pl2.GetPointAtDist(dist2);
 						result.FoundPoint.Intersection = ipIntersection;
@@ -196,7 +196,8 @@ namespace SlopeMarker.Marking.Services {
 					var dist2 = pl2.GetDistAtPoint(lastIp.Value);
 					dist2 += step * UseLastIPWhenIntersectsScale;
 
-					if (dist2 > distanceCheck) dist2 = distanceCheck;
+					var pl2EndDist = pl2.GetDistanceAtParameter(pl2.EndParam);
+					if (dist2 > pl2EndDist) dist2 = pl2EndDist;
 
 					var ipIntersection = pl2.GetPointAtDist(dist2);
 					if (UseLastIPWhenIntersects) {
@@ -374,9 +375,7 @@ namespace SlopeMarker.Marking.Services {
 			var distance2 = distance + shift;
 
 			if (distance2 > curveLength) {
-				var temp = distance;
-				distance = distance2;
-				distance2 = temp;
+				distance2 = distance - shift;
 			}
 
 			var p1 = c.GetPointAtDist(distance);
@@ -411,7 +410,7 @@ namespace SlopeMarker.Marking.Services {
 			var width = 0.6;
 			var curveLength = c.GetDistanceAtParameter(c.EndParam);
 
-			var id = CreateNormalLine(tw, c, curveLength, 0, width / 2, width / 2, null);
+			var id = CreateNormalLine(tw, c, curveLength, c.GetDistAtPoint(curvePoint), width / 2, width / 2, null);
 		}
 	}
 }
