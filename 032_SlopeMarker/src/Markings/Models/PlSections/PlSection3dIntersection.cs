@@ -92,7 +92,7 @@ namespace SlopeMarker.Markings.Models.PlSections
 
         public override void IntersectWith(Entity entity, Plane plane, Point3dCollection collection, Intersect intersect)
         {
-            pl.IntersectWith(entity, intersect, collection, IntPtr.Zero, IntPtr.Zero);
+            pl.IntersectWith(entity, intersect, plane, collection, IntPtr.Zero, IntPtr.Zero);
         }
 
         public override double GetSlopeDistanceAtPoint(Point3d point)
