@@ -262,6 +262,10 @@ namespace SlopeMarker.Markings.Services
                 {
                     left.ReverseCurve();
                 }
+                else
+                {
+                    right.ReverseCurve();
+                }
             }
 
             return result;
