@@ -63,7 +63,9 @@ namespace SlopeMarker.Markings.Services
             for (int i = 0; i < intersectionPoints.Count; i++)
             {
                 var leftStart = intersectionPoints[i];
-                var rightEnd = intersectionPoints[i];
+                var rightEnd = i + 1 == intersectionPoints.Count
+                    ? intersectionPoints[i]
+                    : rightPl.GetClosestPointTo(intersectionPoints[i], Vector3d.ZAxis, false);
 
                 if (i + 1 == intersectionPoints.Count)
                 {
@@ -115,7 +117,7 @@ namespace SlopeMarker.Markings.Services
             if (intersectionPoints.Any())
             {
                 var ip = intersectionPoints.First();
-                if (pl1.GetDistAtPoint(ip) < tolerance || pl2.GetDistAtPoint(ip) < tolerance)
+                if (pl1.GetDistAtPoint(ip) < tolerance || pl2.GetDistAtPoint(pl2.GetClosestPointTo(ip, Vector3d.ZAxis, false)) < tolerance)
                 {
                     intersectionPoints.RemoveAt(0);
                 }
@@ -127,7 +129,7 @@ namespace SlopeMarker.Markings.Services
                 var ip = intersectionPoints.Last();
                 // Remaining length to the end is total length minus distance to the point.
                 if (-pl1.GetDistAtPoint(ip) + pl1.GetDistanceAtParameter(pl1.EndParam) < tolerance ||
-                    -pl2.GetDistAtPoint(ip) + pl2.GetDistanceAtParameter(pl2.EndParam) < tolerance)
+                    -pl2.GetDistAtPoint(pl2.GetClosestPointTo(ip, Vector3d.ZAxis, false)) + pl2.GetDistanceAtParameter(pl2.EndParam) < tolerance)
                 {
                     intersectionPoints.RemoveAt(intersectionPoints.Count - 1);
                 }
