@@ -26,12 +26,12 @@ namespace SlopeMarker
                 var left = tr.GetObjectRead<Entity>(leftPolyline);
                 var right = tr.GetObjectRead<Entity>(rightPolyline);
 
-                // Either side being a lightweight Polyline passes this check. Otherwise either
-                // side being a Polyline2d passes.
-                if (left is Polyline || right is Polyline)
+                // Both sides being lightweight Polylines passes this check. Otherwise both
+                // sides being Polyline2d passes.
+                if (left is Polyline && right is Polyline)
                 {
                 }
-                else if (left is Polyline2d || right is Polyline2d)
+                else if (left is Polyline2d && right is Polyline2d)
                 {
                 }
                 else
