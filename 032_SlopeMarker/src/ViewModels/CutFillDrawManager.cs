@@ -53,19 +53,24 @@ namespace SlopeMarker.ViewModels
                 var sectionCoordinates = GetSectionPoints(leftCurve, rightCurve);
 
                 var splitPoints = new List<Point3d>();
+                var rightSplitPoints = new List<Point3d>();
                 // The end of every section except the last becomes a split point. For example,
                 // three sections give two points and three pieces per curve.
-                for (var i = 0; i < sectionCoordinates.Count - 1; i++) splitPoints.Add(sectionCoordinates[i].EndLeft);
+                for (var i = 0; i < sectionCoordinates.Count - 1; i++)
+                {
+                    splitPoints.Add(sectionCoordinates[i].EndLeft);
+                    rightSplitPoints.Add(sectionCoordinates[i].EndRight);
+                }
 
                 var leftCurves = new List<Entity>();
                 var rightCurves = new List<Entity>();
 
                 if (splitPoints.Any())
                 {
-                    // The same left-side points are used to split both curves.
+                    // Each curve is split at its own section end points.
                     var points = new Point3dCollection(splitPoints.ToArray());
                     var curvesLeft = leftCurve.GetSplitCurves(points);
-                    var curvesRight = rightCurve.GetSplitCurves(points);
+                    var curvesRight = rightCurve.GetSplitCurves(new Point3dCollection(rightSplitPoints.ToArray()));
 
                     // Piece i of each side is paired with section i, so the two sides must yield
                     // equal counts.
