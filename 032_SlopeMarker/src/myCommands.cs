@@ -89,8 +89,8 @@ namespace SlopeMarker
 
             using TransactionWrapper tw = doc.StartTransaction(true);
 
-            // The source curve is opened for write, but only its split copies are added; the
-            // original entity stays in the drawing.
+            // The source curve is opened for write so that it can be erased once its split copies
+            // are added.
             var curve = tw.GetObjectWrite<Curve>(per.ObjectId)!;
 
             // GetDistAtPoint throws when the point is not on the curve, so it serves as an
@@ -123,6 +123,7 @@ namespace SlopeMarker
                 // added to model space.
                 splittedCurves.ForEach(x => tw.AppendNewToModelSpace(x));
             }
+            curve.Erase();
         }
 
         [CommandMethod("Command_GUI")]
@@ -417,6 +418,7 @@ namespace SlopeMarker
             var pio = new PromptIntegerOptions("Pair index (in single group): ");
             // The last used pair index is offered as the default, and Enter keeps it.
             pio.DefaultValue = pairIndex;
+            pio.UseDefaultValue = true;
             pio.AllowNone = true;
             var pir = doc.Editor.GetInteger(pio);
             if (pir.Status != PromptStatus.OK && pir.Status != PromptStatus.None) return;
