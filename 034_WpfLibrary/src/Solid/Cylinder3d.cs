@@ -83,8 +83,8 @@ namespace WpfLibrary.Solid
                 triangleMesh.TriangleIndices.Add(p1i);
                 triangleMesh.TriangleIndices.Add(1);
                 triangleMesh.TriangleIndices.Add(p1zi);
-                triangleMesh.TextureCoordinates.Add(new System.Windows.Point(xangle_prev + 0.5, yangle_prev + 0.5));
-                triangleMesh.TextureCoordinates.Add(new System.Windows.Point(xangle + 0.5, yangle + 0.5));
+                triangleMesh.TextureCoordinates.Add(new System.Windows.Point(xangle / 2 + 0.5, yangle / 2 + 0.5));
+                triangleMesh.TextureCoordinates.Add(new System.Windows.Point(xangle_prev / 2 + 0.5, yangle_prev / 2 + 0.5));
 
                 triangleMesh.Positions.Add(triangleMesh.Positions[p1i]);
                 triangleMesh.Positions.Add(triangleMesh.Positions[p1zi]);
