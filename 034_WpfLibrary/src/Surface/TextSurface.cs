@@ -134,11 +134,11 @@ namespace WpfLibrary.Surface
             Point3d topleft = b.Origin;
             topleft = AlignPosition(topleft,b.OriginAlignment, up, xaxis, width, height);
 
-            // Unlike AlignPosition, the edges use up and xaxis without normalising them. Non-unit
-            // vectors therefore scale the panel.
-            Point3d bottomleft = topleft.Add(up.Multiply(-height));
-            Point3d topright = topleft.Add(xaxis.Multiply(width));
-            Point3d bottomright = topright.Add(up.Multiply(-height));
+            // Like AlignPosition, the edges use the unit vectors of up and xaxis, so their length
+            // does not scale the panel.
+            Point3d bottomleft = topleft.Add(up.GetUnitVector().Multiply(-height));
+            Point3d topright = topleft.Add(xaxis.GetUnitVector().Multiply(width));
+            Point3d bottomright = topright.Add(up.GetUnitVector().Multiply(-height));
 
             Point3d p0 = topleft;
             Point3d p1 = topright;
