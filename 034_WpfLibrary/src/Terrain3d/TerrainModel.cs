@@ -178,9 +178,9 @@ namespace WpfLibrary.Terrain3d
             double hr = 0.01;
             double hc = 0.01;
             // define all triangles
-            for (int irow = 0; irow < rowCount; irow++)
+            for (int irow = 1; irow < rowCount; irow++)
             {
-                for (int icol = 0; icol < colCount; icol++)
+                for (int icol = 1; icol < colCount; icol++)
                 {
 
                     Point3d pt = points[irow, icol];
