@@ -59,5 +59,30 @@ namespace Inventory.Tests
             Assert.Equal(new[] { "DMP", "SMP" }, s1.Geometrie.GeometrieDaten.Punkts.Select(p => p.PunktattributAbwasser));
             Assert.Equal(2, objects.Single(o => o.Objektbezeichnung == "S2").Geometrie.GeoObjektart); // rectangular
         }
+
+        /// <summary> A start shaft given only by its record 2 (no position): the pipe is taken without edge end points. </summary>
+        [Fact]
+        public void Job6_Isybau96ShaftWithOneRecordIsTaken()
+        {
+            string file = Path.Combine(Ui.Dir, "half.i96");
+            File.WriteAllLines(file, new[]
+            {
+                Row((0, "KS"), (3, "2"), (4, "S1"), (27, "R"), (28, "1.00"), (33, "1.00"), (56, "98.00")),
+                Row((0, "KS"), (3, "1"), (4, "S2"), (24, "10.00"), (35, "0.00"), (48, "100.00")),
+                Row((0, "KS"), (3, "2"), (4, "S2"), (27, "R"), (28, "1.00"), (33, "1.00"), (56, "97.50")),
+                Row((0, "KH"), (3, "1"), (4, "H1"), (24, "S1"), (34, "S2"), (44, "98.00"), (52, "97.50"), (63, "0"), (64, "0300"), (68, "0300")),
+            });
+            AbwassertechnischeAnlagen[] objects = null;
+
+            InventoryWindow.Run(form =>
+            {
+                Ui.AnswerFile(file);
+                Ui.Click(form, "ISYBAU-96 laden...");
+                objects = Manager.Instance.IsybauManager.Identifikation.Datenkollektive.Stammdatenkollektiv.Single().AbwassertechnischeAnlagen.ToArray();
+            });
+
+            Assert.Equal(new[] { "S1", "S2", "H1" }, objects.Select(o => o.Objektbezeichnung));
+            Assert.Null(objects.Single(o => o.Objektbezeichnung == "H1").Geometrie.GeometrieDaten.Kantes.Single().Start);
+        }
     }
 }

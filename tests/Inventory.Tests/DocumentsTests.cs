@@ -61,5 +61,47 @@ namespace Inventory.Tests
             Assert.Equal(0, documentsAfterRemove);
             Assert.False(File.Exists(copied));
         }
+
+        /// <summary> A document whose folder was deleted on disk is still removed from the object. </summary>
+        [Fact]
+        public void Job6_DocumentWithoutItsFolderIsRemoved()
+        {
+            string docs = Path.Combine(Ui.Dir, "docs");
+            if (Directory.Exists(docs)) Directory.Delete(docs, true);
+            Directory.CreateDirectory(docs);
+            var settings = typeof(FormMain).Assembly.GetType("Inventory.Properties.Settings");
+            settings.GetProperty("LastDocumentsDirectory").SetValue(settings.GetProperty("Default").GetValue(null), docs);
+            string plan = Path.Combine(Ui.Dir, "plan.pdf");
+            File.WriteAllText(plan, "plan");
+            int documentsAfterRemove = -1;
+
+            InventoryWindow.Run(form =>
+            {
+                InventoryWindow.LoadFile(form, InventoryWindow.File("network.xml"));
+                form.Tabs.SelectedTab = form.TabMain;
+                form.DGVMain.CurrentCell = form.DGVMain[0, 0]; // H1
+                Ui.Answer("DocumentsView", view =>
+                {
+                    var grid = Ui.All<DataGridView>(view).Single();
+                    Ui.Answer("AddDocumentsView", add =>
+                    {
+                        Ui.AnswerFile(plan);
+                        Ui.Click(add, "Dateien...");
+                        Ui.All<TextBox>(add).Single().Text = "Alt";
+                        Ui.Click(add, "OK");
+                    });
+                    Ui.Click(view, "Hinzufügen...");
+                    Directory.Delete(Path.Combine(docs, "Sewage", "Mitte_Hauptstrasse", "H1", "Haltung", "Alt"), true);
+
+                    grid.CurrentCell = grid[0, 0];
+                    Ui.Click(view, "Entfernen");
+                    documentsAfterRemove = Manager.Instance.IsybauManager.Identifikation.Datenkollektive.Stammdatenkollektiv[0].AbwassertechnischeAnlagen[0].Dokuments.Count;
+                    view.Close();
+                });
+                Ui.Click(form, "Dokumente...");
+            });
+
+            Assert.Equal(0, documentsAfterRemove);
+        }
     }
 }

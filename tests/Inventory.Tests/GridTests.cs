@@ -81,6 +81,48 @@ namespace Inventory.Tests
             Assert.False(visibleAfter);
         }
 
+        /// <summary> Check box columns get the object's check state (here: no flood area given). </summary>
+        [Fact]
+        public void Job3_CheckBoxColumnShowsTheCheckState()
+        {
+            object flood = null;
+            InventoryWindow.Run(form =>
+            {
+                InventoryWindow.LoadFile(form, InventoryWindow.File("network.xml"));
+                form.Tabs.SelectedTab = form.TabMain;
+                flood = form.DGVMain["AbwasserLageUeber", 0].Value; // H1
+            });
+
+            Assert.Equal(CheckState.Indeterminate, flood);
+        }
+
+        /// <summary> A new column group deleted again in the column dialog leaves only the groups that remain listed. </summary>
+        [Fact]
+        public void Job3_DeletedColumnGroupLeavesTheList()
+        {
+            File.Delete(Path.Combine(DirectoryManager.Instance.DocumentsSewageDir, "Inventary", "column groups.xml"));
+            string[] groups = null;
+            InventoryWindow.Run(form =>
+            {
+                Ui.Answer("DataGridViewColumnReorderingView", dialog =>
+                {
+                    Ui.Answer("Group_name", name =>
+                    {
+                        Ui.All<TextBox>(name).Single().Text = "Zwei";
+                        Ui.Click(name, "OK");
+                    });
+                    Ui.Click(dialog, "Neue Gruppe");
+                    Ui.Click(dialog, "Gruppe löschen");
+                    groups = Ui.All<ComboBox>(dialog).Single().Items.Cast<string>().ToArray();
+                    dialog.Close();
+                });
+                form.Tabs.SelectedTab = form.TabMain;
+                Ui.Click(form.TabMain, "Spalten...");
+            });
+
+            Assert.Equal(new[] { "[default]" }, groups);
+        }
+
         [Fact]
         public void Job3_GlobalGridShowsPropertyAndLocation()
         {

@@ -28,7 +28,7 @@ namespace Inventory.Tests
             using (var image = new Bitmap(40, 30))
                 image.Save(photo, ImageFormat.Jpeg);
             string[] pipes = null, types = null, codes = null, classesBefore = null, classesAfter = null, manual = null, shafts = null, shaftCodes = null;
-            Image shown = null;
+            Size shown = Size.Empty;
 
             InventoryWindow.Run(form =>
             {
@@ -44,7 +44,7 @@ namespace Inventory.Tests
                 Click(view.DGVRightPipe, "InspRZusFotodatei", 1);
                 Application.DoEvents();
                 var media = Application.OpenForms.OfType<View.StatusDataControl.MediaDisplay.MediaDisplayView>().Single();
-                shown = media.PictureBoxForImage.Image;
+                shown = media.PictureBoxForImage.Image.Size;
 
                 // The damage calculator on the selected object (H1): its classes come back into the
                 // grid, the manual class the user typed stays.
@@ -69,7 +69,7 @@ namespace Inventory.Tests
             Assert.Equal(new[] { "Haltung", "Schacht" }, types);
             Assert.Equal(new[] { "BCD", "BAB", "BCE" }, codes);
             Assert.Equal(new[] { "", "", "" }, classesBefore.Select(c => c ?? ""));
-            Assert.Equal(new Size(40, 30), shown.Size);
+            Assert.Equal(new Size(40, 30), shown);
             Assert.Equal(new[] { "", "3", "" }, classesAfter.Select(c => c ?? ""));
             Assert.Equal(new[] { "2", "3" }, manual);
             Assert.Equal(new[] { "S1" }, shafts);
