@@ -63,7 +63,7 @@ namespace Klotoida.Axis
             else
             {
                 // The comma is swapped for a dot, so "12,5" and "12.5" both give 12.5.
-                if (!double.TryParse(rTB.Text.Replace(',', '.'), NumberStyles.Any, CultureInfo.InvariantCulture, out double converted))
+                if (!double.TryParse(rTB.Text.Replace(',', '.'), NumberStyles.Any, CultureInfo.InvariantCulture, out double converted) || converted <= 0)
                 {
                     MessageBox.Show("Bitte eine “Zahl” eingeben!");
                 }
