@@ -122,6 +122,26 @@ namespace Axis.Tests
             Assert.Equal(new[] { "0.000", "71.792", "108.738", "133.321", "194.280", "314.280" }, d.Texts("123_AX_Stationierung_Text_2"));
         }
 
+        [Fact]
+        public void ClothoidRadiusZeroIsRefusedAndTheDialogGoesOn()
+        {
+            // the message box takes "OK"; then the dialog is still there for "Cancel"
+            var d = CornerArc("radiuszero");
+            d.Run("ATAXIS", "clothBtn", d.Pick(30, 0), d.Pick(111.2132, 8.7868), "rTB=0", "Change", "OK", "Cancel");
+            Assert.Contains("Dialog \"ClothoideDialog\": Cancel", d.Output);
+            Assert.Equal("Line,Circle,Line,Line", Drawing.Types(d.Axis()));
+            Assert.Empty(d.Entities().OfType<Circle>());
+        }
+
+        [Fact]
+        public void NoVerbundCurveBetweenLinesInOneStraightRun()
+        {
+            var d = new Drawing("straight").Run("ATAXIS", "newAxisBtn", "0,0", "100,0", "200,0", "");
+            d.Run("ATAXIS", "verbundKurveBtn", d.Pick(50, 0), d.Pick(150, 0), "OK");
+            Assert.Contains("Keine Verbundkurve: die Geraden sind parallel.", d.Output);
+            Assert.Equal("Line,Line", Drawing.Types(d.Axis()));
+        }
+
         /// <summary> The polylines of BTMAKE made axes (S-curve, egg, corner), in drawing order. </summary>
         static Drawing Made(string name)
         {

@@ -23,6 +23,32 @@ namespace FileConverter.Tests
             Assert.Contains("Axis (Axis 1) is drawn. Loaded lenght: 200.0000", r.Output);
         }
 
+        // The drawing already holds the axis' layer, spelt in small letters: the axis goes onto it.
+        [Fact]
+        public void LoadLandXMLUsesTheLayerSpeltInOtherLetterCase()
+        {
+            var dir = Samples.NewDir();
+            var xml = Samples.Write(dir, "road.xml", Samples.LandXml);
+            string dwg = Path.Combine(dir, "layer.dwg");
+            using (var db = new Database(true, true))
+            {
+                using (var tr = db.TransactionManager.StartTransaction())
+                {
+                    var lt = (LayerTable)tr.GetObject(db.LayerTableId, OpenMode.ForWrite);
+                    var layer = new LayerTableRecord { Name = "123_landxml_import_axis_1" };
+                    lt.Add(layer);
+                    tr.AddNewlyCreatedDBObject(layer, true);
+                    tr.Commit();
+                }
+                db.SaveAs(dwg, DwgVersion.Current);
+            }
+
+            var r = AcadHost.Host.Run("1234LoadLandXML\n" + xml + "\n", dwg, typeof(FileConverter.MyCommands).Assembly);
+
+            var axis = HostRun.Entities(r.Document).OfType<Polyline>().Single(p => string.Equals(p.Layer, "123_LandXML_Import_Axis_1", System.StringComparison.OrdinalIgnoreCase));
+            Assert.Equal(200.0, axis.Length, 1);
+        }
+
         [Fact]
         public void LoadDA40DrawsTheAxisAndWritesGeneratedLandXML()
         {

@@ -44,6 +44,19 @@ namespace Islands.Tests
                 }
         }
 
+        // A full turn is the same direction: 360° draws the strips of 0°, none dropped where the
+        // strip's edge angle wraps round zero.
+        [Fact]
+        public void OurHatches_Angle360_DrawsTheStripsOfAngle0()
+        {
+            int Strips(string angle) => Drawing.ModelSpace(Host.Run("OurHatches\n5,5\nangleTB=" + angle + "\n\n\n", Rectangle(), typeof(Alvolor.MyCommands).Assembly))
+                .OfType<Polyline>().Count(p => p.Layer == HatchLayer);
+
+            int strips = Strips("0");
+            Assert.NotEqual(0, strips);
+            Assert.Equal(strips, Strips("360"));
+        }
+
         [Fact]
         public void OurHatches_DialogCancelled_NothingDrawnBoundaryStillErased()
         {

@@ -98,6 +98,29 @@ namespace SetupV7.Tests
             }
         }
 
+        /// <summary> A menu file that does not load is left under its own name, untouched. </summary>
+        [Fact]
+        public void UnreadableMenuFileStaysInPlace()
+        {
+            using (var product = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Autodesk\AutoCAD\R24.0\" + cur))
+            {
+                product.SetValue("Language", "Deutsch");
+                product.SetValue("ProductName", "AutoCAD 2021");
+                product.SetValue("AcadLocation", @"C:\AutoCAD");
+            }
+            string dir = Path.Combine(Root, cur.Replace(':', '_'), "Broken");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "acad.CUI"), "<CustSection>");
+            using (var config = Registry.CurrentUser.CreateSubKey(@"Software\Autodesk\AutoCAD\R24.0\" + cur + @"\Profiles\Broken\General Configuration"))
+                config.SetValue("MenuFile", Path.Combine(dir, "acad"));
+
+            var acad = new AcadProduct(new C123Install());
+            Assert.True(acad.BuildProductInfos(Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Autodesk\AutoCAD"), cur, "R24.0", "AcadLocation"));
+
+            Assert.False(Assert.Single(acad.Profiles.Cast<AcadProfile>()).WriteMenuToProfile());
+            Assert.Equal("<CustSection>", File.ReadAllText(Path.Combine(dir, "acad.CUI")));
+        }
+
         /// <summary> A product without profiles is listed grey; one with a key short of its values is refused. </summary>
         [Fact]
         public void ProductWithoutProfilesOrValues()
