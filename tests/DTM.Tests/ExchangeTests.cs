@@ -69,6 +69,15 @@ namespace DTM.Tests
             Assert.NotEmpty(Drawing.ModelSpace(result));
         }
 
+        // REB with "DA45" unticked in the settings dialog (DA58 left ticked): the file is written,
+        // without points.
+        [Fact]
+        public void Reb_ExportWithoutPoints()
+        {
+            Export("exportRebBtn", "REB Export", out string reb, ".reb", "checkBox45=No", "OK");
+            Assert.DoesNotContain(File.ReadAllLines(reb), l => l.StartsWith("45"));
+        }
+
         // ASCII: the export dialog (XYZ, padded columns), then the file: one row per vertex,
         // numbered from 1, coordinates with three decimals.
         [Fact]

@@ -105,6 +105,37 @@ namespace DTM.Tests
             }
         }
 
+        // "Massen" of a horizon against an unchanged copy of it (both from the same grid points):
+        // every triangle is the same, so cut and fill are 0.
+        [Fact]
+        public void Mass_OfTwoIdenticalHorizonsIsZero()
+        {
+            var entities = new System.Collections.Generic.List<Entity>();
+            for (int x = 0; x <= 40; x += 10)
+                for (int y = 0; y <= 40; y += 10)
+                    entities.Add(new DBPoint(new Point3d(x, y, Drawing.Plane(x, y))));
+            var handles = new System.Collections.Generic.List<string>();
+            string file = Drawing.Save(entities, handles);
+            string points = string.Join(" ", handles);
+            using (new DialogHands(d =>
+            {
+                DialogHands.Type(d, "dtmNameTB", "Gelaende");
+                DialogHands.Click(d, "renameBtn");
+                DialogHands.Click(d, "selectPointsBtn");
+                DialogHands.Click(d, "triangulateBtn");
+                DialogHands.Type(d, "dtmNameTB", "Planum");
+                DialogHands.Click(d, "createDtmBtn");
+                DialogHands.Click(d, "selectPointsBtn");
+                DialogHands.Click(d, "triangulateBtn");
+            }))
+            {
+                var r = Host.Run(string.Join("\n", "DTM", points, points, "Beenden", "DTM", "Massen", "OK", "60,0", ""), file, typeof(MyCommands).Assembly);
+                var texts = Drawing.ModelSpace(r).OfType<DBText>().Select(t => t.TextString).ToList();
+                Assert.Equal(0, Number(texts, "Abtragsvolumen: "), 6);
+                Assert.Equal(0, Number(texts, "Auftragsvolumen: "), 6);
+            }
+        }
+
         // "Massen" with "Single DGM": the readable report of the active horizon alone (areas of
         // the flat 40 x 40 horizon), panel at the picked point, report file beside the drawing.
         [Fact]
