@@ -141,7 +141,7 @@ namespace BrameFen.CADModels.NamedObjectsDictionary
         public static void RemoveUnusedEntries(this DBDictionary dict, Transaction tr, IEnumerable<string> usedKeys)
         {
             var used = new HashSet<string>(usedKeys, StringComparer.OrdinalIgnoreCase);
-            foreach (DBDictionaryEntry entry in dict)
+            foreach (DBDictionaryEntry entry in dict.Cast<DBDictionaryEntry>().ToList())
             {
                 if (used.Contains(entry.Key))
                     continue;
