@@ -276,6 +276,60 @@ namespace Profiler.Tests
         }
 
         [Fact]
+        public void Load066WithFewerStationsChangesNoStation()
+        {
+            // Level 30 for the first two of the three stations only.
+            string file = Path.Combine(Ui.Dir, "two-stations.066");
+            File.WriteAllLines(file, new[]
+            {
+                "66     30        0 1   -3500 100400       0 100450    3500 100400",
+                "66     30    16060 1   -3500 100900       0 100950    3500 100900",
+            });
+            Ui.Run("load066", form =>
+            {
+                Ui.Tab(form, "tabPageLevellines");
+                Ui.AnswerFile(file);
+                Ui.AnswerMessageBox("OK");
+                Ui.Click(form, "buttonLoad66File");
+                Assert.DoesNotContain(Provider.Instance.GetAllAxes()[0].GetAllStations(), s => s.DoesLevellineExists(30));
+            });
+        }
+
+        [Fact]
+        public void EditedConditionKeepsItsSecondPoint()
+        {
+            Ui.Run("condition", form =>
+            {
+                Ui.Find<RadioButton>(form, "radioButtonSingleSelection").Checked = true;
+                AddPoint(form, "P1", "A", "-5", "3");
+                Ui.Tab(form, "tabPageConditions");
+                Ui.Answer<ConditionForm>(condition =>
+                {
+                    condition.textBoxName.Text = "C1";
+                    condition.comboBoxPoint1.SelectedItem = "GroundLevel";
+                    condition.comboBoxPoint2.SelectedItem = "P1";
+                    condition.buttonOK_Click(null, null);
+                });
+                Ui.Click(form, "buttonAddCondition");
+
+                // Only the comparison changes, to GroundLevel < P1; a dialog that refuses is closed.
+                form.DataGridViewConditions.CurrentCell = form.DataGridViewConditions.Rows.Cast<DataGridViewRow>().First(r => ((ID)r.Tag).ObjectName == "C1").Cells[0];
+                Ui.Answer<ConditionForm>(condition =>
+                {
+                    condition.comboBoxOperation.SelectedIndex = 5;
+                    condition.buttonOK_Click(null, null);
+                    if (condition.DialogResult != DialogResult.OK)
+                    {
+                        condition.Close();
+                    }
+                });
+                Ui.Click(form, "buttonEditCondition");
+                Assert.Equal("P1", Condition.Conditions.Instance.GetCondition("C1", DisplaySide.LEFT).SecondPoint);
+                Assert.True(Condition.Conditions.Instance.ConditionValue("C1", DisplaySide.LEFT, Selection.SelectedStation));
+            });
+        }
+
+        [Fact]
         public void HumusLineIsTheGroundLevelMovedDownInEveryStation()
         {
             Ui.Run("humus", form =>
