@@ -40,7 +40,9 @@ namespace SlopeMarker.Marking.Models.Builders
             for (int i = 0; i < intersectionPoints.Count; i++)
             {
                 var end1 = intersectionPoints[i];
-                var end2 = intersectionPoints[i];
+                var end2 = (i + 1) == intersectionPoints.Count
+                    ? intersectionPoints[i]
+                    : pl2.GetClosestPointTo(intersectionPoints[i], Vector3d.ZAxis, false);
 
                 if ((i + 1) == intersectionPoints.Count)
                 {
@@ -70,7 +72,7 @@ namespace SlopeMarker.Marking.Models.Builders
             if (intersectionPoints.Any())
             {
                 var first = intersectionPoints.First();
-                if (pl1.GetDistAtPoint(first) < eps || pl2.GetDistAtPoint(first) < eps)
+                if (pl1.GetDistAtPoint(first) < eps || pl2.GetDistAtPoint(pl2.GetClosestPointTo(first, Vector3d.ZAxis, false)) < eps)
                 {
                     intersectionPoints.RemoveAt(0);
                 }
@@ -82,7 +84,7 @@ namespace SlopeMarker.Marking.Models.Builders
                 // Remaining length from the last crossing to the curve end, compared with the same
                 // 1 cm tolerance.
                 if ((-pl1.GetDistAtPoint(last) + pl1.GetDistanceAtParameter(pl1.EndParam)) < eps ||
-                    (-pl2.GetDistAtPoint(last) + pl2.GetDistanceAtParameter(pl2.EndParam)) < eps)
+                    (-pl2.GetDistAtPoint(pl2.GetClosestPointTo(last, Vector3d.ZAxis, false)) + pl2.GetDistanceAtParameter(pl2.EndParam)) < eps)
                 {
                     intersectionPoints.RemoveAt(intersectionPoints.Count - 1);
                 }
