@@ -53,6 +53,28 @@ namespace SlopeMarker.Tests
             }
         }
 
+        /// <summary> Two parallel 2d edges 10.005 long, y = 10 and y = 0: the older algorithm's last step finds no end. </summary>
+        [CommandMethod("STEDGESODD")]
+        public static void EdgesOddLength()
+        {
+            using (var tw = Doc.StartTransaction())
+            {
+                tw.CreateEntity<Polyline>().AddPoints(new Point2d(0, 10), new Point2d(10.005, 10));
+                tw.CreateEntity<Polyline>().AddPoints(new Point2d(0, 0), new Point2d(10.005, 0));
+            }
+        }
+
+        /// <summary> 3d edges crossing in plan at (10, 3): one at height 5, the other at height 0. </summary>
+        [CommandMethod("STEDGES3DX")]
+        public static void Edges3dCrossing()
+        {
+            using (var tw = Doc.StartTransaction())
+            {
+                tw.CreateEntity<Polyline3d>().AddPoints(new Point3d(0, 0, 5), new Point3d(20, 6, 5));
+                tw.CreateEntity<Polyline3d>().AddPoints(new Point3d(0, 6, 0), new Point3d(20, 0, 0));
+            }
+        }
+
         /// <summary>
         /// The window on the two curves: calculate with cut/fill colours, flip the first section's
         /// side, then Apply or Clear, and Close.
