@@ -197,7 +197,7 @@ namespace CadPlugin.Common
             if (diameter < 0.005) diameter = 0.005;
             Solid3d cylinder = solidToUpdate ?? tr.CreateEntity<Solid3d>();
             Point3d basePoint = points.First().ToCADPoint();
-            // This spline path is never erased, so it stays in the transaction after the sweep.
+            // The spline path is created through the transaction and erased after the sweep.
             Spline path = tr.CreateEntity<Spline>();
             int j = 0;
             foreach (var item in points)
@@ -227,6 +227,7 @@ namespace CadPlugin.Common
             }
 
             circle.Dispose();
+            path.Erase();
             return cylinder;
         }
         public static Solid3d CreateCuboidAlongPath(TransactionWrapper tr, IEnumerable<MyUtilities.Geometry.Point3d> points, double lengthX,
