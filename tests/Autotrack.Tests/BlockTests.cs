@@ -9,7 +9,7 @@ using Xunit;
 namespace Autotrack.Tests
 {
     /// <summary>
-    /// Job 2, "Profil": the vehicle's block drawing from the installed vehicle blocks folder (Common
+    /// "Profil": the vehicle's block drawing from the installed vehicle blocks folder (Common
     /// Files\TALNORIO Blöcke\Vehicles; under Mono Common Files is the root) is inserted with the
     /// vehicle's measures as attributes and dragged into place.
     /// </summary>

@@ -7,7 +7,7 @@ using Xunit;
 namespace Autotrack.Tests
 {
     /// <summary>
-    /// Job 3, manual driving: speed and steering from the drive window, the vehicle moving on its
+    /// Manual driving: speed and steering from the drive window, the vehicle moving on its
     /// Ackermann circle; "Markieren" leaves a copy on the mark layer.
     /// </summary>
     public class ManualDriveTests

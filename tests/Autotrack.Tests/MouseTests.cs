@@ -7,7 +7,7 @@ using Xunit.Abstractions;
 namespace Autotrack.Tests
 {
     /// <summary>
-    /// Job 3, mouse following: the vehicle drives to the picked point.
+    /// Mouse following: the vehicle drives to the picked point.
     /// </summary>
     public class MouseTests
     {

@@ -25,7 +25,7 @@ namespace Autotrack.Tests
 
         static double Heading(Vehicle v) => Math.Atan2(v.Position.Direction.Y, v.Position.Direction.X) * 180 / Math.PI;
 
-        // Job 3: a semi-trailer truck driven along a picked polyline (straight, right turn of
+        // A semi-trailer truck driven along a picked polyline (straight, right turn of
         // radius 15, straight): the front axle keeps to the path, the vehicle ends on the last
         // leg heading east with the trailer straightened, and the drawing holds the vehicle and
         // its envelope on the 123_Track layers.

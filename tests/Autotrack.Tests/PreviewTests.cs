@@ -6,7 +6,7 @@ using Xunit;
 namespace Autotrack.Tests
 {
     /// <summary>
-    /// Job 2: the vehicle previewed at a picked point; ENTER keeps it on the mark layer, ESC
+    /// The vehicle previewed at a picked point; ENTER keeps it on the mark layer, ESC
     /// removes it. The drawing's layers are as before either way.
     /// </summary>
     public class PreviewTests

@@ -14,7 +14,7 @@ using Xunit;
 namespace Autotrack.Tests
 {
     /// <summary>
-    /// Job 1, the vehicle selector: what its buttons do (VehicleSelectorController's handlers)
+    /// The vehicle selector: what its buttons do (VehicleSelectorController's handlers)
     /// on the manager and the window's model, after 123DCNeu started a kernel for the drawing.
     /// </summary>
     public class VehicleSelectorTests : IDisposable

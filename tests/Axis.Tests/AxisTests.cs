@@ -6,7 +6,7 @@ using Xunit;
 namespace Axis.Tests
 {
     /// <summary>
-    /// Job 1: axes made, selected, renamed, stationed, reversed and deleted, elements added and
+    /// Axes made, selected, renamed, stationed, reversed and deleted, elements added and
     /// deleted, through the menu of 123Axis (Klotoida.MyCommands.CommandAxis).
     /// </summary>
     public class AxisTests

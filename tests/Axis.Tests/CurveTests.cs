@@ -8,7 +8,7 @@ using Xunit;
 namespace Axis.Tests
 {
     /// <summary>
-    /// Job 2: arcs and clothoids put into axes through the menu of 123Axis and their dialogs,
+    /// Arcs and clothoids put into axes through the menu of 123Axis and their dialogs,
     /// drawn as the axis polyline with station nodes on the 123_AX_ layers.
     /// </summary>
     public class CurveTests

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Axis.Tests
 {
-    /// <summary> Job 3: an axis exported as DA040 and LandXML and imported again; its table printed to PDF. </summary>
+    /// <summary> An axis exported as DA040 and LandXML and imported again; its table printed to PDF. </summary>
     public class FileTests
     {
         static string Fresh(string name)
@@ -51,7 +51,7 @@ namespace Axis.Tests
         }
     
         /// <summary>
-        /// Job 4: the menu's converter dialogs (LandXML to DA040/DA021 and back, through 017) and
+        /// The menu's converter dialogs (LandXML to DA040/DA021 and back, through 017) and
         /// "Draw LandXML", on a LandXML file of the axis.
         /// </summary>
         [Fact]
@@ -78,7 +78,7 @@ namespace Axis.Tests
             Assert.True(d.AxisPolylines()[0].EndPoint.DistanceTo(drawn.EndPoint) < 1e-3);
         }
 
-        /// <summary> Job 5: 123Auto makes an axis of a polyline's lines and arcs; other objects are refused. </summary>
+        /// <summary> 123Auto makes an axis of a polyline's lines and arcs; other objects are refused. </summary>
         [Fact]
         public void AutoMakesAnAxisOfAPolyline()
         {

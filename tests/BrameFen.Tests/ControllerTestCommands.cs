@@ -8,7 +8,7 @@ using CadPlugin.Commands;
 namespace BrameFen.Tests
 {
     /// <summary>
-    /// The test plug-in's part for the sewage network editor's controller (issue 18, job 6):
+    /// The test plug-in's part for the sewage network editor's controller:
     /// KSoptController as 004's commands start it after the licence check (123KS, 123KSOPT), and its
     /// section refresh. Under Mono each session ends at its first WPF window, which does not run.
     /// </summary>

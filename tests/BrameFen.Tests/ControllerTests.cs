@@ -7,7 +7,7 @@ using Xunit;
 namespace BrameFen.Tests
 {
     /// <summary>
-    /// The sewage network editor's controller (issue 18, job 6) as 004's commands start it
+    /// The sewage network editor's controller as 004's commands start it
     /// (ControllerTestCommands). Under Mono a session runs up to its first WPF window, whose
     /// construction fails; the controller catches that and ends the session. A longitudinal section
     /// in the C123Yard stand-in counts the section updates a session ends (its Cleanup), so a second

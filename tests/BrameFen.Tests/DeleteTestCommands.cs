@@ -7,7 +7,7 @@ using BrameFen.CADModels.LSection;
 namespace BrameFen.Tests
 {
     /// <summary>
-    /// The test plug-in's part for deleting a stored network (issue 18): what the network selection
+    /// The test plug-in's part for deleting a stored network: what the network selection
     /// window's delete calls through KSoptController.DeleteNetwork, after 123KSOPT's licence check.
     /// </summary>
     public class DeleteTestCommands

@@ -10,7 +10,7 @@ using Xunit;
 namespace BrameFen.Tests
 {
     /// <summary>
-    /// Issue 18 job 2, a new network from existing blocks: the SCHACHT blocks CPKSBLOCKSDRAW draws
+    /// A new network from existing blocks: the SCHACHT blocks CPKSBLOCKSDRAW draws
     /// (FromBlocksTestCommands) read as LoadedBlocks and their attributes mapped to shaft data by
     /// SewageElementPropertiesAssigner, with the mapping the attribute window (WPF) would fill in
     /// its model; and the template block prompt. MainPathBlocks' picking loop runs only after that

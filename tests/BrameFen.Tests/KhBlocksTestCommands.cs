@@ -3,7 +3,7 @@ using Autodesk.AutoCAD.Runtime;
 namespace BrameFen.Tests
 {
     /// <summary>
-    /// The test plug-in's part for the network's KH-Neu blocks (issue 48): the editor's drawing
+    /// The test plug-in's part for the network's KH-Neu blocks: the editor's drawing
     /// settings with the KH-Neu blocks switched on, for the first stored network.
     /// </summary>
     public class KhBlocksTestCommands

@@ -12,7 +12,7 @@ namespace BrameFen.Tests
 {
     /// <summary>
     /// The test plug-in's part for 123KS's other path types, the connections and LHP points picked
-    /// while creating, and the DIN layout (issue 18, job 1).
+    /// while creating, and the DIN layout.
     /// </summary>
     public class PathTypeTestCommands
     {

@@ -8,7 +8,7 @@ using BrameFen.CADModels.LSection;
 namespace BrameFen.Tests
 {
     /// <summary>
-    /// The test plug-in's part for the sewage network editor's longitudinal sections (issue 18, job 5):
+    /// The test plug-in's part for the sewage network editor's longitudinal sections:
     /// what the editor's section command calls after the licence check.
     /// </summary>
     public class SectionTestCommands

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace C123Dialogs.Tests
 {
-    /// <summary>009 job 1: axis options (CDlg123AXOPT): general data, road widths and cross slopes with their files.</summary>
+    /// <summary>009: axis options (CDlg123AXOPT): general data, road widths and cross slopes with their files.</summary>
     public class AxisOptionsTests
     {
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace C123Dialogs.Tests
 {
-    /// <summary>015 job 4: cross-section quantities (dlg123QSElling): sums per axis group, null sections, billing positions.</summary>
+    /// <summary>015: cross-section quantities (dlg123QSElling): sums per axis group, null sections, billing positions.</summary>
     public class QuantitiesTests
     {
         static string[] Column(ListView list, int column)

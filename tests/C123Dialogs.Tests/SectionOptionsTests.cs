@@ -7,7 +7,7 @@ using Xunit;
 
 namespace C123Dialogs.Tests
 {
-    /// <summary>015 job 3: section options (dlgSectOpt) of a cross section: general data, terrains, rows, areas, several stations at once.</summary>
+    /// <summary>015: section options (dlgSectOpt) of a cross section: general data, terrains, rows, areas, several stations at once.</summary>
     public class SectionOptionsTests
     {
         static Control Tab(Form f, string tab, string control)

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace C123Dialogs.Tests
 {
-    /// <summary>009 job 2: a text file's columns written as a REB DA11 file (CDlg123TXT2DA11).</summary>
+    /// <summary>009: a text file's columns written as a REB DA11 file (CDlg123TXT2DA11).</summary>
     public class Txt2Da11Tests
     {
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace C123Dialogs.Tests
 {
-    /// <summary>009 job 1: the other dialogs of the road and label commands.</summary>
+    /// <summary>009: the other dialogs of the road and label commands.</summary>
     public class WelbebexDialogTests
     {
         static void Select(ComboBox c, string text)

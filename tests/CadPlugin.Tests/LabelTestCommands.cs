@@ -10,7 +10,7 @@ using MyUtilities.Geometry;
 namespace CadPlugin.Tests
 {
     /// <summary>
-    /// The test plug-in's part for the sewage network editor's labels (issue 18): what CadDrawer
+    /// The test plug-in's part for the sewage network editor's labels: what CadDrawer
     /// does after drawing a network, on a network of its own.
     /// </summary>
     public class LabelTestCommands

@@ -7,7 +7,7 @@ using Xunit;
 namespace CadPlugin.Tests
 {
     /// <summary>
-    /// 123Positions (job 4): the positions of a D8X file (Positionen.d81, written in the published
+    /// 123Positions: the positions of a D8X file (Positionen.d81, written in the published
     /// fixed-column layout) get their quantities from the drawing in the PositionMaker window and
     /// are saved as XML.
     /// </summary>

@@ -11,7 +11,7 @@ using Xunit;
 namespace CadPlugin.Tests
 {
     /// <summary>
-    /// 004's plug-in start (job 1), run by the host program as a user starts it: CadPlugin.dll in a
+    /// 004's plug-in start, run by the host program as a user starts it: CadPlugin.dll in a
     /// plug-in folder of its own (a copy of bin/) with the module DLLs beside it, a home folder of
     /// its own (the log, and the HKCU registry Mono keeps under it).
     /// </summary>
@@ -98,7 +98,7 @@ namespace CadPlugin.Tests
         }
 
         /// <summary>
-        /// Job 2: every command whose name the check maps to a module opens the licence manager and
+        /// Every command whose name the check maps to a module opens the licence manager and
         /// prints its refusal; BlockRefresh's name is mapped to none and it is refused silently; an
         /// unguarded command runs (123VersionInfo lists the loaded assemblies' versions).
         /// </summary>

@@ -8,7 +8,7 @@ namespace DTM.Tests
 {
     public class DebugCommandsTests
     {
-        // Job 4, "TEST": the vertices of the picked polyline, joined in order as one closed
+        // "TEST": the vertices of the picked polyline, joined in order as one closed
         // boundary, are triangulated without the outside (the notch of an L-shaped outline stays
         // empty) and drawn as 3D faces: a 6-corner outline gives 4 triangles. "TEST2" reads the
         // picked faces and changes nothing.

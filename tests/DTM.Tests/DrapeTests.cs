@@ -8,7 +8,7 @@ namespace DTM.Tests
 {
     public class DrapeTests
     {
-        // Job 2, drape: the dialog's "DRAPE" closes it, then the picked 2D line is laid onto the
+        // Drape: the dialog's "DRAPE" closes it, then the picked 2D line is laid onto the
         // model as a 3D polyline on 123_DGM_Projeziert and the line is erased. Where it crosses
         // the ridge (at 21,31.25) the polyline reaches the ridge's height.
         [Fact]
@@ -29,7 +29,7 @@ namespace DTM.Tests
             }
         }
 
-        // Job 3: "DRAPE" (004's "123QDrape"): breaklines first, then the 2D lines; each crossing
+        // "DRAPE" (004's "123QDrape"): breaklines first, then the 2D lines; each crossing
         // takes the breakline's height there, and the crossings become one 3D polyline.
         [Fact]
         public void QuickDrape_TakesTheBreaklineHeightsAtTheCrossings()

@@ -8,7 +8,7 @@ namespace DTM.Tests
 {
     public class DrawTypesTests
     {
-        // Job 1, drawing: each item of the dialog's draw list in turn, then "DRAW": lines (one per
+        // Drawing: each item of the dialog's draw list in turn, then "DRAW": lines (one per
         // edge), 3D faces (one per triangle), polyface mesh, SubD mesh, hull, grid, contour lines
         // (one per whole metre above the lowest and below the highest triangle corner, at its
         // height; the lowest corner here is exactly at 102, where the line would be a point).

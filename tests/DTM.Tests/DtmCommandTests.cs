@@ -10,7 +10,7 @@ namespace DTM.Tests
 {
     public class DtmCommandTests
     {
-        // Job 1: "DTM" (004's "123Dtm" calls it after its licence check). In the dialog the user
+        // "DTM" (004's "123Dtm" calls it after its licence check). In the dialog the user
         // renames the horizon, picks the points, the ridge breakline, the outer boundary and the
         // island, triangulates and draws (default: polyface mesh), creates a second horizon and
         // deletes it; "Beenden" closes it and the models are written to the drawing. After save and

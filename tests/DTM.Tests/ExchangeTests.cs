@@ -7,7 +7,7 @@ using Xunit;
 namespace DTM.Tests
 {
     /// <summary>
-    /// Job 2, exchange: the dialog's export and import buttons are picture buttons; the hands give
+    /// Exchange: the dialog's export and import buttons are picture buttons; the hands give
     /// them a caption so that the script presses them and answers the file dialogs they open.
     /// </summary>
     public class ExchangeTests

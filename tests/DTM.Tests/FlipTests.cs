@@ -9,7 +9,7 @@ namespace DTM.Tests
 {
     public class FlipTests
     {
-        // Job 2, flip: on the saved drawing (terrain drawn as polyface mesh), "FLIP" closes the
+        // Flip: on the saved drawing (terrain drawn as polyface mesh), "FLIP" closes the
         // dialog; a pick near an inner edge turns it to the other diagonal of its two triangles
         // and the mesh is drawn again; cancel ends the picking.
         [Fact]
@@ -39,7 +39,7 @@ namespace DTM.Tests
             Assert.NotEqual(oldMesh, mesh.Handle.Value);
         }
 
-        // Job 2, flip with 3D faces drawn up to a longest side of 12 m (the draw options): an edge
+        // Flip with 3D faces drawn up to a longest side of 12 m (the draw options): an edge
         // between a drawn face and a triangle left out for its length is turned as well; the drawn
         // face gives way to the two new ones.
         [Fact]

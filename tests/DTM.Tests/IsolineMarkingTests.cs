@@ -10,7 +10,7 @@ namespace DTM.Tests
 {
     public class IsolineMarkingTests
     {
-        // Job 2, contour labels: the terrain drawn as contour lines and saved; in the marking
+        // Contour labels: the terrain drawn as contour lines and saved; in the marking
         // dialog "Single" labels the picked line at the picked point (cancel ends the picking),
         // "An Linie" every line the drawn line (21,22 to 21,38) crosses, with its height.
         [Fact]

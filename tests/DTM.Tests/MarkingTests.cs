@@ -7,7 +7,7 @@ namespace DTM.Tests
 {
     public class MarkingTests
     {
-        // Job 2, marking: "Beschriftung" opens the marking dialog; each of its buttons closes both
+        // Marking: "Beschriftung" opens the marking dialog; each of its buttons closes both
         // dialogs and the DTM command writes the labels (the horizon is read back from the drawing
         // each time).
         [Fact]

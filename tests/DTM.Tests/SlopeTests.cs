@@ -8,7 +8,7 @@ namespace DTM.Tests
 {
     public class SlopeTests
     {
-        // Job 2, slope: "Böschung" opens the slope dialog; "Polylinie wählen" steps aside for the
+        // Slope: "Böschung" opens the slope dialog; "Polylinie wählen" steps aside for the
         // pick of the road edge (an open 3D polyline 1 m above the terrain), "OK" keeps 45° on the
         // left. The slope's foot line is drawn on the terrain where a 45° face from the edge meets
         // it: 1 m down less the terrain's rise across the edge (0.6 / |(16,2)| per metre), so

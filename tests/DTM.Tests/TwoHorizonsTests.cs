@@ -8,7 +8,7 @@ using Xunit;
 namespace DTM.Tests
 {
     /// <summary>
-    /// Job 2 with a second horizon: "Planum", flat at 103 m over the terrain's square, is made in
+    /// A second horizon: "Planum", flat at 103 m over the terrain's square, is made in
     /// the same dialog (new horizon, its four corner points, triangulate) and stays the active one.
     /// </summary>
     public class TwoHorizonsTests

@@ -10,7 +10,7 @@ using Xunit;
 namespace DraviTix.Tests
 {
     /// <summary>
-    /// Job 1, 1234NASConnections, on 003's embedded Test_NAS.xml: what the command does between
+    /// 1234NASConnections, on 003's embedded Test_NAS.xml: what the command does between
     /// its windows (declaration, load, chains), with the two WPF windows followed through their
     /// models (LoadSelectionViewModel, NASConnectionViewModel).
     /// </summary>

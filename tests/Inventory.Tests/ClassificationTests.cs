@@ -20,7 +20,7 @@ using KZustand = Isybau2015.Identifikations.Datenkollektives.Zustandsdatenkollek
 
 namespace Inventory.Tests
 {
-    /// <summary> Job 5: the damage calculator (014) on the status data of one pipe and one shaft. </summary>
+    /// <summary> The damage calculator (014) on the status data of one pipe and one shaft. </summary>
     public class ClassificationTests
     {
         /// <summary>

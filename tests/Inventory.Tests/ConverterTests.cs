@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Inventory.Tests
 {
-    /// <summary> Job 6: an ISYBAU-96 file (fixed columns) taken into the project as master data. </summary>
+    /// <summary> An ISYBAU-96 file (fixed columns) taken into the project as master data. </summary>
     public class ConverterTests
     {
         /// <summary> A record: the text of each field at its column. </summary>

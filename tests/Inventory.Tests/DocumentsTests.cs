@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Inventory.Tests
 {
-    /// <summary> Job 6: the documents of an object (copied into the object's folder under the documents folder). </summary>
+    /// <summary> The documents of an object (copied into the object's folder under the documents folder). </summary>
     public class DocumentsTests
     {
         [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 namespace Inventory.Tests
 {
     /// <summary>
-    /// Job 1: the inventory window as 004's 123Inventary opens it (behind the licence check:
+    /// The inventory window as 004's 123Inventary opens it (behind the licence check:
     /// RunFacade.PrepareForm and ShowDialog); "Zeichnen" hands the chosen objects to the CAD side.
     /// </summary>
     public class DrawTests

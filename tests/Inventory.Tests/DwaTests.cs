@@ -8,7 +8,7 @@ using Xunit;
 namespace Inventory.Tests
 {
     /// <summary>
-    /// Job 6: "DWA-M 150 laden..." converts a DWA-M 150 file into an ISYBAU file and takes that into
+    /// "DWA-M 150 laden..." converts a DWA-M 150 file into an ISYBAU file and takes that into
     /// the project.
     /// </summary>
     public class DwaTests

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Inventory.Tests
 {
-    /// <summary> Job 2: ISYBAU files loaded into a project, recent files, autosave; export. </summary>
+    /// <summary> ISYBAU files loaded into a project, recent files, autosave; export. </summary>
     public class FilesTests
     {
         [Fact]

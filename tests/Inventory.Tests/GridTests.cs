@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Inventory.Tests
 {
-    /// <summary> Job 3: the master-data grid (code lists, sorting, filter, column groups) and the global data grid. </summary>
+    /// <summary> The master-data grid (code lists, sorting, filter, column groups) and the global data grid. </summary>
     public class GridTests
     {
         static string[] Names(DataGridView grid) => Enumerable.Range(0, grid.RowCount).Select(i => (string)grid[0, i].Value).ToArray();

@@ -7,7 +7,7 @@ using Xunit;
 namespace Inventory.Tests
 {
     /// <summary>
-    /// Job 6: an order (Auftrag) with its measure's location data and material values, edited for
+    /// An order (Auftrag) with its measure's location data and material values, edited for
     /// the object chosen in the master-data grid ("Auftrag..."), and saved with the export.
     /// </summary>
     public class OrderTests

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Inventory.Tests
 {
-    /// <summary> Job 4: the status-data tab (inspections, states, photos, classes) and the shaft inspection status. </summary>
+    /// <summary> The status-data tab (inspections, states, photos, classes) and the shaft inspection status. </summary>
     public class StatusTests
     {
         static string[] Column(DataGridView grid, string column) => Enumerable.Range(0, grid.RowCount).Select(i => grid[column, i].Value as string).ToArray();

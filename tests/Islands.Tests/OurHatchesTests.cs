@@ -21,7 +21,7 @@ namespace Islands.Tests
             }, new System.Collections.Generic.List<string>());
         }
 
-        // Job 2: "OurHatches" (004's "123Hatches" calls the same method after its licence check).
+        // "OurHatches" (004's "123Hatches" calls the same method after its licence check).
         // The script picks the point for BOUNDARY, accepts the dialog (empty line) and ends BOUNDARY.
         [Fact]
         public void OurHatches_StripsInsideTheBoundary_TemporaryBoundaryErased()
