@@ -62,7 +62,7 @@ namespace Inventory.Tests
         }
 
         [Fact]
-        public void Job5_ClassifiesShowsAndExportsObjects()
+        public void ClassifiesShowsAndExportsObjects()
         {
             Identifikation id = Network();
             var zus = id.Datenkollektive.Zustandsdatenkollektiv[0];
@@ -126,7 +126,7 @@ namespace Inventory.Tests
         /// without a bending class stops the classification.
         /// </summary>
         [Fact]
-        public void Job5_DeformationAsksForTheMaterial()
+        public void DeformationAsksForTheMaterial()
         {
             Identifikation id = Network(material: "XX");
             var zus = id.Datenkollektive.Zustandsdatenkollektiv[0];
@@ -167,7 +167,7 @@ namespace Inventory.Tests
         /// the cross section is operational safety class 2.
         /// </summary>
         [Fact]
-        public void Job5_ObstacleOfCh1DIsClassifiedForLeakTightness()
+        public void ObstacleOfCh1DIsClassifiedForLeakTightness()
         {
             Identifikation id = Network();
             var zus = id.Datenkollektive.Zustandsdatenkollektiv[0];
@@ -192,7 +192,7 @@ namespace Inventory.Tests
         /// class 2 in area F and 3 in area I, where its stability is not classified.
         /// </summary>
         [Fact]
-        public void Job5_ShaftDamageIsClassifiedForItsArea()
+        public void ShaftDamageIsClassifiedForItsArea()
         {
             Identifikation id = Network();
             var zus = id.Datenkollektive.Zustandsdatenkollektiv[0];

@@ -20,7 +20,7 @@ namespace Inventory.Tests
         }
 
         [Fact]
-        public void Job6_Isybau96FileBecomesMasterData()
+        public void Isybau96FileBecomesMasterData()
         {
             string file = Path.Combine(Ui.Dir, "net.i96");
             File.WriteAllLines(file, new[]
@@ -62,7 +62,7 @@ namespace Inventory.Tests
 
         /// <summary> A start shaft given only by its record 2 (no position): the pipe is taken without edge end points. </summary>
         [Fact]
-        public void Job6_Isybau96ShaftWithOneRecordIsTaken()
+        public void Isybau96ShaftWithOneRecordIsTaken()
         {
             string file = Path.Combine(Ui.Dir, "half.i96");
             File.WriteAllLines(file, new[]

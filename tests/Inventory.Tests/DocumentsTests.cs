@@ -9,7 +9,7 @@ namespace Inventory.Tests
     public class DocumentsTests
     {
         [Fact]
-        public void Job6_DocumentsAreAddedToTheObjectAndRemoved()
+        public void DocumentsAreAddedToTheObjectAndRemoved()
         {
             string docs = Path.Combine(Ui.Dir, "docs");
             if (Directory.Exists(docs)) Directory.Delete(docs, true);
@@ -64,7 +64,7 @@ namespace Inventory.Tests
 
         /// <summary> A document whose folder was deleted on disk is still removed from the object. </summary>
         [Fact]
-        public void Job6_DocumentWithoutItsFolderIsRemoved()
+        public void DocumentWithoutItsFolderIsRemoved()
         {
             string docs = Path.Combine(Ui.Dir, "docs");
             if (Directory.Exists(docs)) Directory.Delete(docs, true);

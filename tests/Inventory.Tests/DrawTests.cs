@@ -30,7 +30,7 @@ namespace Inventory.Tests
         }
 
         [Fact]
-        public void Job1_DrawHandsTheSelectedObjectsToCad()
+        public void DrawHandsTheSelectedObjectsToCad()
         {
             InventoryWindow.Run(form =>
             {
@@ -55,7 +55,7 @@ namespace Inventory.Tests
         /// unchecked in the dialog is drawn without them. Closing without drawing sets no action.
         /// </summary>
         [Fact]
-        public void Job1_DrawAllObjectsWithTheirInspections()
+        public void DrawAllObjectsWithTheirInspections()
         {
             InventoryWindow.Run(form =>
             {
@@ -76,7 +76,7 @@ namespace Inventory.Tests
 
         /// <summary> "Geometrie zuweisen" raises AssignGeometry with the selected pipes and shafts. </summary>
         [Fact]
-        public void Job1_AssignGeometryRaisesTheEventWithTheSelection()
+        public void AssignGeometryRaisesTheEventWithTheSelection()
         {
             CAD.GeometryAssignment.Data.DataManagerEventArgs args = null;
             InventoryWindow.Run(form =>

@@ -38,7 +38,7 @@ namespace Inventory.Tests
         }
 
         [Fact]
-        public void Job6_DwaFileBecomesMasterAndStatusData()
+        public void DwaFileBecomesMasterAndStatusData()
         {
             string isybau = Path.Combine(Ui.Dir, "dwa.isybau.xml");
             var captions = new System.Collections.Generic.List<string>();
@@ -82,7 +82,7 @@ namespace Inventory.Tests
 
         /// <summary> The same file with a default namespace on its root gives the same objects and inspections. </summary>
         [Fact]
-        public void Job6_DwaFileInADefaultNamespaceIsConverted()
+        public void DwaFileInADefaultNamespaceIsConverted()
         {
             string dwa = Path.Combine(Ui.Dir, "dwa-ns.xml");
             File.WriteAllText(dwa, File.ReadAllText(InventoryWindow.File("dwa.xml")).Replace("<DATA ", "<DATA xmlns=\"urn:dwa-m150\" "));
@@ -104,7 +104,7 @@ namespace Inventory.Tests
 
         /// <summary> A file that is not DWA-M 150 is refused with a message; nothing is loaded. </summary>
         [Fact]
-        public void Job6_OtherXmlIsNotConverted()
+        public void OtherXmlIsNotConverted()
         {
             string isybau = Path.Combine(Ui.Dir, "other.isybau.xml");
             var captions = new System.Collections.Generic.List<string>();

@@ -10,7 +10,7 @@ namespace Inventory.Tests
     public class FilesTests
     {
         [Fact]
-        public void Job2_LoadsTwoFilesExportsAndAutosaves()
+        public void LoadsTwoFilesExportsAndAutosaves()
         {
             string network = InventoryWindow.File("network.xml"), second = InventoryWindow.File("second.xml");
             string export = Path.Combine(Ui.Dir, "export.xml");
@@ -52,7 +52,7 @@ namespace Inventory.Tests
     
         /// <summary> The next start offers the autosave of the last session and loads it on Yes. </summary>
         [Fact]
-        public void Job2_NextStartLoadsTheAutosave()
+        public void NextStartLoadsTheAutosave()
         {
             InventoryWindow.Run(form => InventoryWindow.LoadFile(form, InventoryWindow.File("network.xml")));
             string[] names = null;

@@ -19,7 +19,7 @@ namespace Inventory.Tests
         }
 
         [Fact]
-        public void Job3_MasterDataGridShowsSortsAndFilters()
+        public void MasterDataGridShowsSortsAndFilters()
         {
             string[] pipes = null, sorted = null, nodes = null, inTown = null;
             string objektart = null, kantenTyp = null;
@@ -55,7 +55,7 @@ namespace Inventory.Tests
 
         /// <summary> A column hidden in the column dialog stays hidden in the next session (column groups file). </summary>
         [Fact]
-        public void Job3_ColumnChoiceIsKeptAcrossSessions()
+        public void ColumnChoiceIsKeptAcrossSessions()
         {
             File.Delete(Path.Combine(DirectoryManager.Instance.DocumentsSewageDir, "Inventary", "column groups.xml"));
             bool visibleBefore = false, visibleAfter = true;
@@ -83,7 +83,7 @@ namespace Inventory.Tests
 
         /// <summary> Check box columns get the object's check state (here: no flood area given). </summary>
         [Fact]
-        public void Job3_CheckBoxColumnShowsTheCheckState()
+        public void CheckBoxColumnShowsTheCheckState()
         {
             object flood = null;
             InventoryWindow.Run(form =>
@@ -98,7 +98,7 @@ namespace Inventory.Tests
 
         /// <summary> A new column group deleted again in the column dialog leaves only the groups that remain listed. </summary>
         [Fact]
-        public void Job3_DeletedColumnGroupLeavesTheList()
+        public void DeletedColumnGroupLeavesTheList()
         {
             File.Delete(Path.Combine(DirectoryManager.Instance.DocumentsSewageDir, "Inventary", "column groups.xml"));
             string[] groups = null;
@@ -124,7 +124,7 @@ namespace Inventory.Tests
         }
 
         [Fact]
-        public void Job3_GlobalGridShowsPropertyAndLocation()
+        public void GlobalGridShowsPropertyAndLocation()
         {
             string[] row = null;
             InventoryWindow.Run(form =>

@@ -32,7 +32,7 @@ namespace Inventory.Tests
         }
 
         [Fact]
-        public void Job6_OrderForTheChosenObjectIsSavedInTheExport()
+        public void OrderForTheChosenObjectIsSavedInTheExport()
         {
             string export = Path.Combine(Ui.Dir, "orders.xml");
             File.Delete(export);
@@ -68,7 +68,7 @@ namespace Inventory.Tests
         /// not a number unsets it; cancelling the object choice changes nothing.
         /// </summary>
         [Fact]
-        public void Job6_ExistingOrderUpdatesTheObjectsMeasure()
+        public void ExistingOrderUpdatesTheObjectsMeasure()
         {
             Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektiv stamm = null;
             int ordersAfterCancel = 0;

@@ -22,7 +22,7 @@ namespace Inventory.Tests
         }
 
         [Fact]
-        public void Job4_StatusTabShowsStatesPhotoAndClasses()
+        public void StatusTabShowsStatesPhotoAndClasses()
         {
             string photo = Path.Combine(Ui.Dir, "bab.jpg");
             using (var image = new Bitmap(40, 30))
@@ -78,7 +78,7 @@ namespace Inventory.Tests
 
         /// <summary> A status entered for a selected shaft becomes a shaft inspection of the status data. </summary>
         [Fact]
-        public void Job4_ShaftInspectionStatusForTheSelectedShaft()
+        public void ShaftInspectionStatusForTheSelectedShaft()
         {
             InspizierteAbwassertechnischeAnlagen created = null;
             InventoryWindow.Run(form =>
@@ -105,7 +105,7 @@ namespace Inventory.Tests
 
         /// <summary> A date the shaft was already inspected on is refused; only the corrected one is taken. </summary>
         [Fact]
-        public void Job4_ShaftInspectionStatusRefusesAnInspectedDate()
+        public void ShaftInspectionStatusRefusesAnInspectedDate()
         {
             DateTime[] dates = null;
             InventoryWindow.Run(form =>
@@ -132,7 +132,7 @@ namespace Inventory.Tests
 
         /// <summary> The objects clicked in the master-data grid are selected in the status tab when it opens. </summary>
         [Fact]
-        public void Job4_StatusTabSelectsTheObjectClickedInTheMasterData()
+        public void StatusTabSelectsTheObjectClickedInTheMasterData()
         {
             string[] afterL1 = null, afterH1 = null;
             InventoryWindow.Run(form =>

@@ -30,7 +30,7 @@ namespace Profiler.Tests
         }
 
         [Fact]
-        public void Job1_SelectedStationsAndLevellinesAreDrawn()
+        public void SelectedStationsAndLevellinesAreDrawn()
         {
             Ui.Run("job1", form =>
             {
@@ -61,7 +61,7 @@ namespace Profiler.Tests
         }
 
         [Fact]
-        public void Job4_SavesBothOrdersOf066AndThePdfTable()
+        public void SavesBothOrdersOf066AndThePdfTable()
         {
             string byStations = Path.Combine(Ui.Dir, "job4-stations.066");
             string byLevels = Path.Combine(Ui.Dir, "job4-levels.066");
@@ -128,7 +128,7 @@ namespace Profiler.Tests
         }
 
         [Fact]
-        public void Job3_ConstructionTemplateAndJournalAreReplayed()
+        public void ConstructionTemplateAndJournalAreReplayed()
         {
             string cns = Path.Combine(Ui.Dir, "job3.cns");
             File.Delete(cns);
@@ -157,7 +157,7 @@ namespace Profiler.Tests
         }
 
         [Fact]
-        public void Job2_ConstructionsThroughTheirDialogsAndCutAndFill()
+        public void ConstructionsThroughTheirDialogsAndCutAndFill()
         {
             string cns = Path.Combine(Ui.Dir, "job2.cns");
             File.Delete(cns);
