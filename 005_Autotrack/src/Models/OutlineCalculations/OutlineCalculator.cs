@@ -368,17 +368,17 @@ namespace Autotrack.Models.OutlineCalculations
                             if (j > 0)
                             {
                                 Point2d last = intersectionPoints[j - 1];
-                                double por = pl2.GetParameterAtPoint(last.To3d());
-                                start = (int)por + 1;
+                                double previousPar = pl2.GetParameterAtPoint(last.To3d());
+                                start = (int)previousPar + 1;
                                 start %= pl2.NumberOfVertices;
 
                                 // A later crossing with a smaller parameter means the walk wraps
                                 // past the last vertex of the closed loop. Example: 10 vertices,
                                 // previous crossing at 7.2, this one at 2.5: start is 8 and length
                                 // is (10+3)-8 = 5, which copies vertices 8,9,0,1,2.
-                                if (par < por)
+                                if (par < previousPar)
                                 {
-                                    length = (pl2.NumberOfVertices + endPoint) - ((int)por + 1);
+                                    length = (pl2.NumberOfVertices + endPoint) - ((int)previousPar + 1);
                                 }
                                 else length -= start;
                             }
@@ -531,24 +531,24 @@ namespace Autotrack.Models.OutlineCalculations
 
                     else
                     {
-                        bool auto = false;
-                        // auto tells which polyline is further out at the start. It decides
+                        bool newLayoutMoreOut = false;
+                        // newLayoutMoreOut tells which polyline is further out at the start. It decides
                         // whether the first point comes from the previous outline, and which
                         // polyline supplies the even crossings.
-                        auto = data.IsSegmentPl1MoreOut(loopPl, prevPoly, interPt);
+                        newLayoutMoreOut = data.IsSegmentPl1MoreOut(loopPl, prevPoly, interPt);
 
-                        // b4 is true when the crossing count and its parity match. When it is
+                        // endsOnNewLayout is true when the crossing count and its parity match. When it is
                         // false, the walk ends on the wrong polyline, and the new layout's last
                         // point closes the border.
-                        bool b4 = interPt.Count % 2 == (auto ? 0 : 1);
+                        bool endsOnNewLayout = interPt.Count % 2 == (newLayoutMoreOut ? 0 : 1);
                         
                         //add first point
-                        if (auto)
+                        if (newLayoutMoreOut)
                             finalPoints.Add(prevPoly.GetPoint2dAt(0));
 
                         checkForDoubles(finalPoints);
                         Polyline[] polylines = null;
-                        if (auto)
+                        if (newLayoutMoreOut)
                             polylines = new Polyline[] { loopPl, prevPoly };
 
                         else
@@ -560,27 +560,27 @@ namespace Autotrack.Models.OutlineCalculations
                         for (int j = 0; j < interPt.Count; j++)
                         {
                             var inpt = interPt[j];
-                            int pStar = j % 2;
-                            var plx = polylines[pStar];
-                            double aa = plx.GetParameterAtPoint(inpt);
-                            int start = (int)aa;
+                            int polylineIndex = j % 2;
+                            var polyline = polylines[polylineIndex];
+                            double parameter = polyline.GetParameterAtPoint(inpt);
+                            int start = (int)parameter;
 
-                            var r3d3 = 0;
+                            var firstVertex = 0;
                             if (j > 0)
                             {
                                 Point3d beforePt = interPt[j - 1];
-                                double bb = plx.GetParameterAtPoint(beforePt);
-                                r3d3 = (int)bb + 1;
+                                double previousParameter = polyline.GetParameterAtPoint(beforePt);
+                                firstVertex = (int)previousParameter + 1;
                             }
 
-                            int d3d3 = r3d3;
+                            int vertex = firstVertex;
                             // Vertices from the one after the previous crossing up to the start
                             // vertex of this crossing's segment are copied, and then the crossing
                             // itself.
-                            while (d3d3 <= start)
+                            while (vertex <= start)
                             {
-                                finalPoints.Add(polylines[pStar].GetPoint2dAt(d3d3));
-                                d3d3++;
+                                finalPoints.Add(polylines[polylineIndex].GetPoint2dAt(vertex));
+                                vertex++;
                             }
 
                             if (finalPoints.Last().GetVectorTo(inpt.To2d()).Length > 0.0001)
@@ -593,26 +593,26 @@ namespace Autotrack.Models.OutlineCalculations
                         //This is done to finalize the connection between segments
                         int k = interPt.Count % 2;
                         Point3d last1 = interPt[interPt.Count - 1];
-                        double c93 = polylines[k].GetParameterAtPoint(last1);
-                        int d93 = (int)c93;
-                        int e93 = d93 + 1;
-                        int f93 = e93;
-                        while (f93 < polylines[k].NumberOfVertices)
+                        double lastParameter = polylines[k].GetParameterAtPoint(last1);
+                        int lastSegment = (int)lastParameter;
+                        int firstRemaining = lastSegment + 1;
+                        int remainingVertex = firstRemaining;
+                        while (remainingVertex < polylines[k].NumberOfVertices)
                         {
-                            finalPoints.Add(polylines[k].GetPoint2dAt(f93));
-                            f93++;
+                            finalPoints.Add(polylines[k].GetPoint2dAt(remainingVertex));
+                            remainingVertex++;
                         }
 
                         //in last iteration in previous loop we had the same color as the second polyline. 
                         //To end the borders we add the last point to close the polyline
-                        if (!b4)
+                        if (!endsOnNewLayout)
                             finalPoints.Add(loopPl.GetPoint2dAt(loopPl.NumberOfVertices - 1));
 
                         checkForDoubles(finalPoints);
 
                         // When the new layout is further out, the old first point is final, so it
                         // moves to ProcessedPoints.
-                        if (auto)
+                        if (newLayoutMoreOut)
                         {
                             data.ProcessedPoints.Add(finalPoints[0]);
                             finalPoints.RemoveAt(0);
@@ -689,8 +689,8 @@ namespace Autotrack.Models.OutlineCalculations
             {
                 try
                 {
-                    var a1 = index < minimumPoints ? true : data.IsPointBehindVehicle(referentPoint, points[1]);
-                    if (a1)
+                    var moveFront = index < minimumPoints ? true : data.IsPointBehindVehicle(referentPoint, points[1]);
+                    if (moveFront)
                     {
                         data.ProcessedPoints.Add(points[0]);
 
