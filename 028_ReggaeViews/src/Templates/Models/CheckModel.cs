@@ -36,7 +36,7 @@ namespace Reggae.Views.Templates.Models
 
         public CheckModel()
         {
-            this.PropertyChanged += LayerModel_PropertyChanged;
+            this.PropertyChanged += CheckModel_PropertyChanged;
         }
 
         private void Property_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -48,7 +48,7 @@ namespace Reggae.Views.Templates.Models
         /// Writes "1" or "0" back on every IsChecked change made after a property is attached;
         /// the one UpdateSource makes while loading is not written back.
         /// </summary>
-        private void LayerModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        private void CheckModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             if (e.PropertyName == nameof(IsChecked))
             {

@@ -48,7 +48,7 @@ namespace Reggae.Views.Templates.Models
         public LineModel()
         {
             source = new LinetypeSettings();
-            this.PropertyChanged += LayerModel_PropertyChanged;
+            this.PropertyChanged += LineModel_PropertyChanged;
         }
 
         private void Property_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -60,7 +60,7 @@ namespace Reggae.Views.Templates.Models
         /// Ignores the registry flag to avoid a feedback loop, and ignores changes raised during a
         /// load so the stored value is not rewritten.
         /// </summary>
-        private void LayerModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        private void LineModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             if (e.PropertyName == nameof(IsRegistryDifferent))
             {

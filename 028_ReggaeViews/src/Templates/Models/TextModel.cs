@@ -71,7 +71,7 @@ namespace Reggae.Views.Templates.Models
         public TextModel()
         {
             source = new TextStyleSettings();
-            this.PropertyChanged += LayerModel_PropertyChanged;
+            this.PropertyChanged += TextModel_PropertyChanged;
         }
 
         private void Property_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -83,7 +83,7 @@ namespace Reggae.Views.Templates.Models
         /// Skips the registry flag, since echoing it would trigger another write back, and skips
         /// changes raised during a load, so loading never overwrites the stored value.
         /// </summary>
-        private void LayerModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        private void TextModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             if (e.PropertyName == nameof(IsRegistryDifferent))
             {
