@@ -122,9 +122,7 @@ namespace Autotrack.Models.Drawing.VehicleDrawers.Parts {
         }
 
         protected virtual Vector2d GetNewDirection() {
-            var newDirection = this.Vehicle.Position.Direction.ToCADVector();
-
-            return newDirection;
+            return this.Vehicle.Position.Direction.ToCADVector();
         }
 
         /// <summary>
