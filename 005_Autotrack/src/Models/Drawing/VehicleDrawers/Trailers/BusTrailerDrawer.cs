@@ -84,9 +84,7 @@ namespace Autotrack.Models.Drawing.VehicleDrawers.Trailers
 			if (outerRadiusOfRotation <= outerOffset) outerRadiusOfRotation = outerOffset;
 
 			//calculate distance between 2 inner points
-			var innerOffset = Math.Sqrt(outerRadiusOfRotation * outerRadiusOfRotation - (outerOffset * outerOffset));
-
-			return innerOffset;
+			return Math.Sqrt(outerRadiusOfRotation * outerRadiusOfRotation - (outerOffset * outerOffset));
 		}
 
 		/// <summary>
