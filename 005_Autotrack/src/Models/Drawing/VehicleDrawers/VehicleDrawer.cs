@@ -158,8 +158,7 @@ namespace Autotrack.Models.Drawing.VehicleDrawers
             foreach (var axle in RearAxles)
                 list.AddRange(axle.GetObjectIds());
 
-            var result = list.Where(x => !x.IsNull).ToList();
-            return result;
+            return list.Where(x => !x.IsNull).ToList();
         }
         public void AddFrontAxle(double frontDistance)
         {
