@@ -93,8 +93,7 @@ namespace Autotrack.Models.ImportExport
                 throw new FileFormatException("Vehicles json is empty");
             try
             {
-                var v = Serializer.Deserialize<BuilderForExport>(json);
-                return v;
+                return Serializer.Deserialize<BuilderForExport>(json);
             }
             catch (Exception)
             {
