@@ -41,8 +41,7 @@ namespace Autotrack.Models.PathTracking
             var vecToPivot = frontPoint.GetVectorTo(pivot);
             vecToPivot = vecToPivot.RotateBy(sign * System.Math.PI / 2);
 
-            var angle = CADGraphicsConverter.FromCADVector(vecToPivot).GetAngleDeg(dir);
-            return angle;
+            return CADGraphicsConverter.FromCADVector(vecToPivot).GetAngleDeg(dir);
         }
 
         protected override Point2d GetCurrentPosition() => positionSource.GetPosition(firstVehicle);
