@@ -15,8 +15,7 @@ namespace Autotrack.Models
             {
                 TypeNameHandling = Newtonsoft.Json.TypeNameHandling.Auto
             };
-            string result = JsonConvert.SerializeObject(builder, Newtonsoft.Json.Formatting.Indented, settings);
-            return result;
+            return JsonConvert.SerializeObject(builder, Newtonsoft.Json.Formatting.Indented, settings);
         }
 
         public static T Deserialize<T>(string content) where T : class
@@ -26,16 +25,14 @@ namespace Autotrack.Models
                 TypeNameHandling = Newtonsoft.Json.TypeNameHandling.Auto,
                 SerializationBinder = typeBinder
             };
-            T result = JsonConvert.DeserializeObject<T>(content, settings);
-            return result;
+            return JsonConvert.DeserializeObject<T>(content, settings);
         }
 
         public static T Clone<T>(T source) where T : class
         {
             // The clone is a full JSON round trip, so only serialized members are copied.
             var serialized = Serialize(source);
-            var result = Deserialize<T>(serialized);
-            return result;
+            return Deserialize<T>(serialized);
         }
 
         private sealed class BuilderTypeBinder : DefaultSerializationBinder
