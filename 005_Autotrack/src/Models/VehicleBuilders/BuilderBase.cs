@@ -301,8 +301,7 @@ namespace Autotrack.Models.VehicleBuilders
         protected T Clone<T>() where T : class
         {
             string serialized = Serializer.Serialize(this);
-            T clone = Serializer.Deserialize<T>(serialized);
-            return clone;
+            return Serializer.Deserialize<T>(serialized);
         }
         public abstract IBuilder DeepClone();
 
