@@ -68,8 +68,7 @@ namespace Autotrack.Models.VehicleBuilders.Builders.TruckBuilders
         public override VehicleDrawer CreateDrawer(Vehicle v, bool drawRearAttach = false, Vehicle frontVehicle = null)
         {
             // drawers know their vehicle
-            VehicleDrawer newDrawer = new VanDrawer(v, drawRearAttach);
-            return newDrawer;
+            return new VanDrawer(v, drawRearAttach);
         }
 
         public override CurrentPosition CreatePosition(Dimensions dimensions, Vector2d initialDirection, Point2d initialPosition)
@@ -87,8 +86,7 @@ namespace Autotrack.Models.VehicleBuilders.Builders.TruckBuilders
         /// </summary>
         public override Vehicle CreateVehicle(VehicleModels.Geometry gm, CurrentPosition position)
         {
-            Vehicle v = new Vehicles.Truck(position, position.Dimensions, gm);
-            return v;
+            return new Vehicles.Truck(position, position.Dimensions, gm);
         }
         public override IBuilder DeepClone()
         {
