@@ -145,8 +145,7 @@ namespace Autotrack.Models.VehicleBuilders
         /// </summary>
         public IBuilder DeepClone()
         {
-            ComplexBuilder clone = Serializer.Clone(this);
-            return clone;
+            return Serializer.Clone(this);
         }
     }
 }
