@@ -27,8 +27,7 @@ namespace Autotrack.Views.DriveView.Models
                     break;
             }
             if (name == null) return null;
-            var uri = new Uri("pack://application:,,,/Autotrack;component/images/" + name);
-            return uri;
+            return new Uri("pack://application:,,,/Autotrack;component/images/" + name);
         }
 
         /// <summary>
