@@ -35,8 +35,7 @@ namespace Autotrack.Views.UserControls.WheelDrawerModels
 		/// </summary>
 		public Vector2d ConvertToDisplay(Vector2d vector)
 		{
-			var converted = vector.Multiply(Scale);
-			return converted;
+			return vector.Multiply(Scale);
 		}
 		public Vector2d ConvertToVehicle(Vector2d vector) => vector.Multiply(1 / Scale);
 		public Point2d ConvertToDisplay(Point2d point)
@@ -70,9 +69,7 @@ namespace Autotrack.Views.UserControls.WheelDrawerModels
             var cancel = point.Add(neg);
 			var cancel2 = cancel.GetAsVector();
 			cancel2 = cancel2.Multiply(1 / Scale);
-			var cancel3 = cancel2.GetAsPoint();
-
-			return cancel3;
+			return cancel2.GetAsPoint();
 		}
 	}
 }
