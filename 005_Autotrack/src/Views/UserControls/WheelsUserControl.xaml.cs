@@ -150,9 +150,7 @@ namespace Autotrack.Views.UserControls
 			var b = Math.Abs(vehicle.SteerDeg);
 
 			var c2 = Calculations.DegreesToRadians(b);
-			var a = a2 / Math.Tan(c2);
-
-			return a;
+			return a2 / Math.Tan(c2);
 		}
 	}
 }
