@@ -30,8 +30,7 @@ namespace Autotrack.Views.ValueConverters
             var decimals = GetDecimals(parameter);
             // Fixed-point format in the binding culture, e.g. 3.14159 with 2 decimals gives
             // "3.14".
-            var result = ((double)value).ToString("F" + decimals, culture);
-            return result;
+            return ((double)value).ToString("F" + decimals, culture);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
