@@ -27,8 +27,7 @@ namespace Autotrack.WheelCalculations
             double[] offsets = AxleOffset(numberOfAxles, wheelLength);
             // Returns the wheelbase limit that BuilderBase computes from the axle offsets and the
             // count of fixed axles.
-            double maxWheelbase = BuilderBase.CalculateMaxAckermannWheelbase(wheelbase, offsets, fixedAxleCount);
-            return maxWheelbase;
+            return BuilderBase.CalculateMaxAckermannWheelbase(wheelbase, offsets, fixedAxleCount);
         }
 
         /// <summary>
@@ -142,8 +141,7 @@ namespace Autotrack.WheelCalculations
             double n1 = pt.Y - pivot.Y;
             double n2 = pivot.X - pt.X;
             double w1Sinus = Math.Atan(n1 / n2);
-            double w1 = w1Sinus * 180 / Math.PI;
-            return w1;
+            return w1Sinus * 180 / Math.PI;
         }
 
         /// <summary>
