@@ -71,9 +71,7 @@ internal abstract class PlSection : IPlSection, IDisposable
         var p1 = GetSlopePointAtDistance(distance);
         var p2 = GetSlopePointAtDistance(distance + smallDistance);
 
-        var vec = p1.GetAs2d().GetVectorTo(p2.GetAs2d()).GetNormal();
-
-        return vec;
+        return p1.GetAs2d().GetVectorTo(p2.GetAs2d()).GetNormal();
     }
 
     public virtual void Dispose()
