@@ -36,9 +36,7 @@ internal class PlSection2d<T> : PlSection where T : Curve
         }
 
         var d = StartDistance + distance;
-        var pt = pl.GetPointAtDist(d);
-
-        return pt;
+        return pl.GetPointAtDist(d);
     }
 
     public override void IntersectWith(
