@@ -123,8 +123,7 @@ internal class PlSection3dIntersection : PlSection
     public override double GetSlopeDistanceAtPoint(Point3d point)
     {
         // The point is dropped to Z = 0 so it is measured on the flat projection.
-        var d = section2d.GetSlopeDistanceAtPoint(point.GetOnZ(0));
-        return d;
+        return section2d.GetSlopeDistanceAtPoint(point.GetOnZ(0));
     }
 
     /// <summary>
