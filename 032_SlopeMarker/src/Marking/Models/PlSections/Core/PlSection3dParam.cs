@@ -68,9 +68,7 @@ namespace SlopeMarker.Marking.Models.PlSections.Core
             // both having the same vertices in the same order.
             var param = helpPl2d.GetParameterAtDistance(targetDistance);
 
-            var point = pl.GetPointAtParameter(param);
-
-            return point;
+            return pl.GetPointAtParameter(param);
         }
 
         // IntersectWith
