@@ -240,8 +240,7 @@ namespace SlopeMarker.Marking.Services {
 			var v1 = p1Pt.GetVectorTo(pl1.GetPointAtDist(distance + 0.01)).GetWithZ(0);
 			var v2 = p1Pt.GetVectorTo(p2Pt).GetWithZ(0);
 
-			var sideCheck = new SideCheckOLD(v1, v2);
-			return sideCheck;
+			return new SideCheckOLD(v1, v2);
 		}
 
 		public static void Process (
