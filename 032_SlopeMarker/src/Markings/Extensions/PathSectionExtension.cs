@@ -10,8 +10,7 @@ namespace SlopeMarker.Markings.Extensions
     {
         public static IPlSection GetSourcePlSection(this PathSection section, PathSectionSide fromSide)
         {
-            var plFrom = fromSide == PathSectionSide.Left ? section.Left : section.Right;
-            return plFrom;
+            return fromSide == PathSectionSide.Left ? section.Left : section.Right;
         }
 
         /// <summary>
@@ -19,8 +18,7 @@ namespace SlopeMarker.Markings.Extensions
         /// </summary>
         public static IPlSection GetOtherPlSection(this PathSection section, PathSectionSide fromSide)
         {
-            var plFrom = fromSide == PathSectionSide.Left ? section.Right : section.Left;
-            return plFrom;
+            return fromSide == PathSectionSide.Left ? section.Right : section.Left;
         }
 
         public static (IPlSection source, IPlSection other) GetPlSectionPair(this PathSection section, PathSectionSide fromSide)
