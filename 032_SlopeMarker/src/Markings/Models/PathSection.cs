@@ -157,8 +157,7 @@ namespace SlopeMarker.Markings.Models
 		public IDisposable GetToken(TransactionWrapper tw)
 		{
             StartingTransaction(tw);
-			var token = new TransactionToken(this);
-			return token;
+			return new TransactionToken(this);
 		}
 
 		private void StartingTransaction(TransactionWrapper tw)
