@@ -43,8 +43,7 @@ namespace SlopeMarker.Markings.Models.PlSections
             }
 
             double currentDistance = StartDistance + distance;
-            var pt = pl.GetPointAtDist(currentDistance);
-            return pt;
+            return pl.GetPointAtDist(currentDistance);
         }
 
         public override void IntersectWith(IPlSection other, Point3dCollection collection, Intersect intersect)
