@@ -99,8 +99,7 @@ namespace SlopeMarker.Markings.Models.PlSections
         {
             // The point is flattened first because distances come from the flat projection, not
             // the 3D path.
-            var distance = section2d.GetSlopeDistanceAtPoint(point.GetOnZ());
-            return distance;
+            return section2d.GetSlopeDistanceAtPoint(point.GetOnZ());
         }
 
         /// <summary>
