@@ -61,8 +61,7 @@ namespace SlopeMarker.Markings.Models.PlSections
             // For example, a distance landing halfway along the second flat segment gives
             // parameter 1.5, which is the point halfway along the second 3D segment.
             var par = helpPl2d.GetParameterAtDistance(StartDistance + distance);
-            var pt = pl.GetPointAtParameter(par);
-            return pt;
+            return pl.GetPointAtParameter(par);
         }
 
         public override void IntersectWith(IPlSection other, Point3dCollection collection, Intersect intersect = Intersect.OnBothOperands)
