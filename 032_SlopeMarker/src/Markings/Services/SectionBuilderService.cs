@@ -16,23 +16,19 @@ namespace SlopeMarker.Markings.Services
         [Trace]
         public List<PathSection> Execute(TransactionMediator entitiesManager, Polyline2d left, Polyline2d right)
         {
-            var result = CreateSections<PlSection2d<Polyline2d>>(entitiesManager, left, right);
-
-            return result;
+            return CreateSections<PlSection2d<Polyline2d>>(entitiesManager, left, right);
         }
 
         [Trace]
         public List<PathSection> Execute(TransactionMediator entitiesManager, Polyline left, Polyline right)
         {
-            var result = CreateSections<PlSection2d<Polyline>>(entitiesManager, left, right);
-            return result;
+            return CreateSections<PlSection2d<Polyline>>(entitiesManager, left, right);
         }
 
         [Trace]
         public List<PathSection> Execute(TransactionMediator entitiesManager, Polyline3d left, Polyline3d right)
         {
-            List<PathSection> result = CreateSections<PlSection3dParam>(entitiesManager, left, right);
-            return result;
+            return CreateSections<PlSection3dParam>(entitiesManager, left, right);
         }
 
         /// <summary>
