@@ -137,9 +137,7 @@ namespace SlopeMarker.PolylineReader
             }
 
             // Any other entity type leaves res2 empty, producing "data.Add()".
-            var r = string.Format(template, res2);
-
-            return r;
+            return string.Format(template, res2);
         }
 
     }
