@@ -53,8 +53,7 @@ namespace SlopeMarker.PolylineReader
                 Formatting = Newtonsoft.Json.Formatting.Indented
             };
 
-            var serialized = JsonConvert.SerializeObject(source, settings);
-            return serialized;
+            return JsonConvert.SerializeObject(source, settings);
         }
 
         /// <summary>
@@ -83,8 +82,7 @@ namespace SlopeMarker.PolylineReader
 
             var c1Str = JsonConvert.SerializeObject(data1, JsonSettings);
             var c2Str = JsonConvert.SerializeObject(data2, JsonSettings);
-            var fullResult = string.Join(",\r\n", new string[] { c1Str, c2Str });
-            return fullResult;
+            return string.Join(",\r\n", new string[] { c1Str, c2Str });
         }
 
         public static string GetSinglePolylineString(
@@ -96,8 +94,7 @@ namespace SlopeMarker.PolylineReader
             string prefix = $"P{pairIndex}";
             var data = GetPolylineData(tw, pairIndex, prefix, c);
 
-            var cStr = JsonConvert.SerializeObject(data, JsonSettings);
-            return cStr;
+            return JsonConvert.SerializeObject(data, JsonSettings);
         }
 
         /// <summary>
