@@ -9,7 +9,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autotrack.Models.VehicleBuilders;
 using MyUtilities.Extensions;
-using DrEye = System.Drawing.Color;
+using DrawingColor = System.Drawing.Color;
 
 namespace Autotrack.Models.Drawing.NonVehicleDrawers
 {
@@ -25,19 +25,19 @@ namespace Autotrack.Models.Drawing.NonVehicleDrawers
 
 			// Note that the field named blue holds purple and the field named purple holds blue;
 			// the processed polylines use the field purple.
-			red = Color.FromColor(DrEye.Red);
-			blue = Color.FromColor(DrEye.Purple);
-			purple = Color.FromColor(DrEye.Blue);
+			red = Color.FromColor(DrawingColor.Red);
+			blue = Color.FromColor(DrawingColor.Purple);
+			purple = Color.FromColor(DrawingColor.Blue);
 
 			leftSide = new SingleSide();
 			rightSide = new SingleSide();
 		}
 
-		public void DrawPolyline(TransactionWrapper tw, IEnumerable<Point2d> points, DrEye? color = null)
+		public void DrawPolyline(TransactionWrapper tw, IEnumerable<Point2d> points, DrawingColor? color = null)
 		{
 			var pl = tw.CreateEntity<Polyline>();
 			pl.LineWeight = LineWeight.LineWeight040;
-			pl.Color = Color.FromColor(color ?? DrEye.Red);
+			pl.Color = Color.FromColor(color ?? DrawingColor.Red);
 			pl.AddPoints(points);
 		}
 
@@ -118,7 +118,7 @@ namespace Autotrack.Models.Drawing.NonVehicleDrawers
 				if (p.CurrentPlId.IsNull)
 				{
                     pl = tw.CreateEntity<Polyline>(getSettings().Layers.Outline);
-                    pl.Color = Color.FromColor(DrEye.Orange);
+                    pl.Color = Color.FromColor(DrawingColor.Orange);
                     p.CurrentPlId = pl.Id;
 				}
 				else
