@@ -119,7 +119,7 @@ namespace Autotrack.Runners
 
                 Vehicle.Move(step);
                 calculator.Calculate();
-                drawManager.AddToQueue1(Vehicle);
+                drawManager.AddToQueue(Vehicle);
                 if (!moveLimiter.PerformStep(step))
                 {
                     break;

@@ -98,7 +98,7 @@ namespace Autotrack.Runners
 
                         vehicle.Move(settings.CurrentMaxStep);
                         calculator.Calculate();
-                        drawManager.AddToQueue1(vehicle);
+                        drawManager.AddToQueue(vehicle);
 
                         if (!SpeedData.FastCalculation)
                         {

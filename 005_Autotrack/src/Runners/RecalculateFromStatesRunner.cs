@@ -49,7 +49,7 @@ namespace Autotrack.Runners
                         vehicle.SetState(state);
                         calculator.Calculate();
 
-                        drawer.AddToQueue1(vehicle);
+                        drawer.AddToQueue(vehicle);
                         // A full redraw only every 70th state, e.g. at 0, 70 and 140. Every state is
                         // still queued.
                         if (i % 70 == 0) drawer.Draw(vehicle, DrawParts.All);

@@ -134,7 +134,7 @@ namespace Autotrack.Models.Drawing
             thread.RunOnUiThread(run);
         }
 
-        public void AddToQueue1(ComplexVehicle vehicle)
+        public void AddToQueue(ComplexVehicle vehicle)
         {
             List<NonVehicleDrawer> drawers = new List<NonVehicleDrawer>();
             if (drawersNonVehicle.ContainsKey(vehicle))
