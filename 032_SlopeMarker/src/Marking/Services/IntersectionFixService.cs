@@ -20,7 +20,7 @@ namespace SlopeMarker.Marking.Services
         private Curve _pl2 { get; }
         private LineWrapper _shortLine = null;
         private readonly List<LineWrapper> _intersectLines = new List<LineWrapper>();
-        private Point3dCollection _points3 = new Point3dCollection();
+        private Point3dCollection _intersectionPoints = new Point3dCollection();
 
 
         public IntersectionFixService(TransactionWrapper tw, Curve pl1, Curve pl2)
@@ -60,15 +60,15 @@ namespace SlopeMarker.Marking.Services
             }
 
             // The collection is reused between calls, so it must start empty.
-            _points3.Clear();
-            _shortLine.Line.IntersectWith(line, Intersect.OnBothOperands, _points3, System.IntPtr.Zero, System.IntPtr.Zero);
+            _intersectionPoints.Clear();
+            _shortLine.Line.IntersectWith(line, Intersect.OnBothOperands, _intersectionPoints, System.IntPtr.Zero, System.IntPtr.Zero);
 
-            if (_points3.Count == 0)
+            if (_intersectionPoints.Count == 0)
             {
                 return false;
             }
 
-            _points3.Clear();
+            _intersectionPoints.Clear();
             return true;
         }
 
