@@ -221,9 +221,9 @@ namespace Autotrack.Models.OutlineCalculations
                         // is positive or plus |RearLength| when it is negative, with a 0.02
                         // margin. Two points are inserted between the left and right sides, and
                         // the right-side one becomes the split point.
-                        if (((Dimensions)centralVehicle.Dimensions).IsAttachBehindVehicle)
+                        if (centralVehicle.Dimensions.IsAttachBehindVehicle)
                         {
-                            Dimensions dims = (Dimensions)centralVehicle.Dimensions;
+                            Dimensions dims = centralVehicle.Dimensions;
                             double dist = Math.Abs(dims.RearAttachDistance);
                             if (dims.RearLength < 0.0)
                                 dist += Math.Abs(dims.RearLength);
@@ -281,9 +281,9 @@ namespace Autotrack.Models.OutlineCalculations
 
                         if ((i + 1) < leftSideData.Data.Count)
                         {
-                            if (((Dimensions)centralVehicle.Dimensions).IsAttachBehindVehicle)
+                            if (centralVehicle.Dimensions.IsAttachBehindVehicle)
                             {
-                                Dimensions dims = (Dimensions)centralVehicle.Dimensions;
+                                Dimensions dims = centralVehicle.Dimensions;
                                 double dist = Math.Abs(dims.RearAttachDistance);
                                 if (dims.RearLength < 0.0)
                                     dist += Math.Abs(dims.RearLength);
