@@ -31,7 +31,7 @@ namespace Autotrack.Models
         /// </summary>
         private int getComplexId(bool isStandard)
         {
-            int idToReturn = isStandard ? 1 : 100;
+            int idToReturn = isStandard ? ComplexBuilder.StartIdStandard : ComplexBuilder.StartIdNonStandard;
             while (customBuilders.Any(x => x.Id == idToReturn))
                 idToReturn++;
             return idToReturn;
