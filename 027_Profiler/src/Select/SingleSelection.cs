@@ -65,7 +65,7 @@ namespace Profiler.Select
             {
                 foreach (StringBoolPair condition in this.Conditions)
                 {
-                    string conditionName = (string)condition.TextValue;
+                    string conditionName = condition.TextValue;
                     DisplaySide conditionSide = (DisplaySide)condition.Tag;
                     foreach (Station s in stations)
                     {
@@ -87,7 +87,7 @@ namespace Profiler.Select
             {
                 foreach (StringBoolPair intersectionPoint in this.IntersectionPoints)
                 {
-                    string intersectionPointName = (string)intersectionPoint.TextValue;
+                    string intersectionPointName = intersectionPoint.TextValue;
                     DisplaySide intersectionPointSide = (DisplaySide)intersectionPoint.Tag;
                     foreach (Station s in stations)
                     {

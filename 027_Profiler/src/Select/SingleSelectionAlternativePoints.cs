@@ -32,7 +32,7 @@ namespace Profiler.Select
                 throw new System.NullReferenceException();
             }
 
-            string ipName = (string)IntersectionPoints[0].TextValue;
+            string ipName = IntersectionPoints[0].TextValue;
             DisplaySide ipSide = (DisplaySide)IntersectionPoints[0].Tag;
             IntersectionPointSingle ilp = Profiler.IntersectionPoint.IntersectionPoints.Instance.DoesIntersectionPointExist(ipName, ipSide) ? Profiler.IntersectionPoint.IntersectionPoints.Instance.GetIntersectionPoint(ipName, ipSide) : null;
 
