@@ -20,8 +20,7 @@ namespace Klotoida.Axis.SaveToDB
                     // the formatter fall back to its default type lookup.
                     if (assemVer == asm.FullName.Split(',')[0])
                     {
-                        Type typeToDeserialize = asm.GetType(typeName);
-                        return typeToDeserialize;
+                        return asm.GetType(typeName);
                     }
                 }
             }

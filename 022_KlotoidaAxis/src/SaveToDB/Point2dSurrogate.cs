@@ -21,8 +21,7 @@ namespace Klotoida.Axis.SaveToDB
         public Object SetObjectData(Object obj, SerializationInfo info, StreamingContext context, ISurrogateSelector selector)
         {
             // A new point is built from the stored values; the incoming obj is ignored.
-            Point2d point = new Point2d(info.GetDouble("X"), info.GetDouble("Y"));
-            return point;
+            return new Point2d(info.GetDouble("X"), info.GetDouble("Y"));
 
         }
     }

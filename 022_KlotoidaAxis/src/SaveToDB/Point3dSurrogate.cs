@@ -22,8 +22,7 @@ namespace Klotoida.Axis.SaveToDB
         public Object SetObjectData(Object obj, SerializationInfo info, StreamingContext context, ISurrogateSelector selector)
         {
             // A new point is built from the stored values; the incoming obj is ignored.
-            Point3d point = new Point3d(info.GetDouble("X"), info.GetDouble("Y"), info.GetDouble("Z"));
-            return point;
+            return new Point3d(info.GetDouble("X"), info.GetDouble("Y"), info.GetDouble("Z"));
 
         }
     }

@@ -30,8 +30,7 @@ namespace Klotoida.Axis.SaveToDB
                            ISurrogateSelector selector)
         {
             // A new vector is built from the stored values and returned; obj is not filled in.
-            Vector2d v = new Vector2d(info.GetDouble("X"), info.GetDouble("Y"));
-            return v;
+            return new Vector2d(info.GetDouble("X"), info.GetDouble("Y"));
         }
     }
 }
