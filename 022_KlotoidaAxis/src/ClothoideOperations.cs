@@ -20,8 +20,7 @@ namespace Klotoida.Axis
             clothoidCalculation.CalculateClotPoints();
 
             ClothoideInfo clothInf = new ClothoideInfo(clothoidCalculation.A, clothoidCalculation.R, clothoidCalculation.L, clothoidCalculation._Tau, clothoidCalculation.startPoint, clothoidCalculation.endPoint);
-            ClothoideEntity clothoide = new ClothoideEntity(clothInf, lineEntity.line, circleEntity.circle);
-            return clothoide;
+            return new ClothoideEntity(clothInf, lineEntity.line, circleEntity.circle);
         }
 
         public static EggClothoideEntity CalculateEggClothoide(CircleEntity circle1, CircleEntity circle2)
@@ -42,8 +41,7 @@ namespace Klotoida.Axis
 
             EggClothoideInfo suncInf = new EggClothoideInfo(egg.R1, egg.R2, egg.L1, egg.L2, egg.A, egg.D, egg.firstInterPoint, egg.secondInterPoint, egg._startClotPoint);
 
-            EggClothoideEntity sunc = new EggClothoideEntity(suncInf, circle1.circle, circle2.circle, egg.axisLine);
-            return sunc;
+            return new EggClothoideEntity(suncInf, circle1.circle, circle2.circle, egg.axisLine);
 
 
         }
@@ -64,8 +62,7 @@ namespace Klotoida.Axis
             // points are stored exactly as passed in.
             EggClothoideInfo suncInf = new EggClothoideInfo(egg.R1, egg.R2, egg.L1, egg.L2, parA, egg.D, firstP, secondP, egg._startClotPoint);
 
-            EggClothoideEntity sunc = new EggClothoideEntity(suncInf, circle1.circle, circle2.circle, axLineInfo);
-            return sunc;
+            return new EggClothoideEntity(suncInf, circle1.circle, circle2.circle, axLineInfo);
 
 
         }
