@@ -78,12 +78,11 @@ namespace Klotoida.Axis
         public double CalculatePositionX(double length)
         {
             double _epsilon = 1e-8;
-            var klo = SimpsonIntegrator.Integrate(
+            return SimpsonIntegrator.Integrate(
                                             a => Math.Cos((Math.Pow(a, 2) / (2 * clothoide.A * clothoide.A))),
                                             0,
                                             length,
                                             _epsilon);
-            return klo;
         }
 
         /// <summary>
@@ -93,12 +92,11 @@ namespace Klotoida.Axis
         {
             double _epsilon = 1e-8;
 
-            var klo = SimpsonIntegrator.Integrate(
+            return SimpsonIntegrator.Integrate(
                                             a => Math.Sin((Math.Pow(a, 2) / (2 * clothoide.A * clothoide.A))),
                                             0,
                                             length,
                                             _epsilon);
-            return klo;
         }
 
         /// <summary>
