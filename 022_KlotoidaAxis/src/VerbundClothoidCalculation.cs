@@ -153,14 +153,12 @@ namespace Klotoida.Axis
             double accuracy = 1e-8; // Beliebige Genauigkeit bei der Integration
             // Clothoid x = ∫cos(s²/2A²) ds. With L = 10 and A = 20 the end tangent angle is
             // 100/800 = 0.125 rad, equal to Tau at R = 40.
-            double positionX = SimpsonIntegrator.Integrate(x => Math.Cos(x * x / (2 * A * A)), 0, length, accuracy);
-            return (positionX);
+            return SimpsonIntegrator.Integrate(x => Math.Cos(x * x / (2 * A * A)), 0, length, accuracy);
         }
         public double CalculatePositionY(double length, double A)
         {
             double accuracy = 1e-8; // Beliebige Genauigkeit bei der Integration
-            double positionY = SimpsonIntegrator.Integrate(x => Math.Sin(x * x / (2 * A * A)), 0, length, accuracy);
-            return (positionY);
+            return SimpsonIntegrator.Integrate(x => Math.Sin(x * x / (2 * A * A)), 0, length, accuracy);
         }
 
         private Handle DrawPolyline(Point2d point)
