@@ -72,10 +72,10 @@ namespace Profiler
                 string applicationFolder = System.Reflection.Assembly.GetExecutingAssembly().Location;
                 // Keeps the folder part including the trailing backslash.
                 applicationFolder = applicationFolder.Substring(0, applicationFolder.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1);
-                string asd = applicationFolder + @"language.xml";
-                if (System.IO.File.Exists(asd))
+                string languageFile = applicationFolder + @"language.xml";
+                if (System.IO.File.Exists(languageFile))
                 {
-                    Profiler.Language.LanguageLoader.LoadLanguageFile(asd, Enums.Languages.German);
+                    Profiler.Language.LanguageLoader.LoadLanguageFile(languageFile, Enums.Languages.German);
                 }
                 SourceProgram = type;
                 TEST_PROJECT = true;
