@@ -21,11 +21,11 @@ namespace Klotoida.Axis
           
             // widths holds one array of column-edge x values per row. heights holds the y of each
             // row boundary, decreasing down the page.
-            float[] rightmostColumnWidthHistory = widths[0];
+            float[] firstRowEdges = widths[0];
             float[] topHistory = widths[widths.Length - 1];
 
-            float tableLeftX = rightmostColumnWidthHistory[0];
-            float tableWidth = rightmostColumnWidthHistory[rightmostColumnWidthHistory.Length - 1] - tableLeftX;
+            float tableLeftX = firstRowEdges[0];
+            float tableWidth = firstRowEdges[firstRowEdges.Length - 1] - tableLeftX;
 
             float tableTopX = topHistory[0];
             float tableHeight = topHistory[topHistory.Length - 1] - tableTopX;
