@@ -22,13 +22,13 @@ namespace Klotoida.Axis
             // widths holds one array of column-edge x values per row. heights holds the y of each
             // row boundary, decreasing down the page.
             float[] firstRowEdges = widths[0];
-            float[] topHistory = widths[widths.Length - 1];
+            float[] lastRowEdges = widths[widths.Length - 1];
 
             float tableLeftX = firstRowEdges[0];
             float tableWidth = firstRowEdges[firstRowEdges.Length - 1] - tableLeftX;
 
-            float tableTopX = topHistory[0];
-            float tableHeight = topHistory[topHistory.Length - 1] - tableTopX;
+            float tableTopX = lastRowEdges[0];
+            float tableHeight = lastRowEdges[lastRowEdges.Length - 1] - tableTopX;
 
             float table1Y = heights[0];
             float borderHeight = heights[1] - table1Y;
