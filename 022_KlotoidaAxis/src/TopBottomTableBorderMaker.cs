@@ -28,7 +28,7 @@ namespace Klotoida.Axis
             float tableWidth = firstRowEdges[firstRowEdges.Length - 1] - tableLeftX;
 
             float lastRowLeftX = lastRowEdges[0];
-            float tableHeight = lastRowEdges[lastRowEdges.Length - 1] - lastRowLeftX;
+            float lastRowWidth = lastRowEdges[lastRowEdges.Length - 1] - lastRowLeftX;
 
             float table1Y = heights[0];
             float borderHeight = heights[1] - table1Y;
@@ -47,7 +47,7 @@ namespace Klotoida.Axis
             cbTop.SetColorStroke(_borderColor);
             // Rectangle takes x, y, width and height. The width comes from the last row's edges,
             // and the height is the first boundary's y minus the last boundary's y.
-            cbTop.Rectangle(lastRowLeftX, leftmostColumnWidthHistory0, tableHeight, table1Y - leftmostColumnWidthHistory0);
+            cbTop.Rectangle(lastRowLeftX, leftmostColumnWidthHistory0, lastRowWidth, table1Y - leftmostColumnWidthHistory0);
 
             cbTop.Stroke();
             cbTop.RestoreState();
