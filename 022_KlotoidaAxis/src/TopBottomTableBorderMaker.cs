@@ -37,8 +37,8 @@ namespace Klotoida.Axis
 
 
 
-            float leftmostColumnWidthHistory0 = heights[heights.Length - 1];
-            float rowHeight0 = heights[heights.Length - 2] - leftmostColumnWidthHistory0;
+            float tableBottomY = heights[heights.Length - 1];
+            float rowHeight0 = heights[heights.Length - 2] - tableBottomY;
             PdfContentByte cbTop = canvases[PdfPTable.LINECANVAS];
             // SaveState/RestoreState keep this line width and stroke colour from affecting later
             // drawing on the canvas.
@@ -47,7 +47,7 @@ namespace Klotoida.Axis
             cbTop.SetColorStroke(_borderColor);
             // Rectangle takes x, y, width and height. The width comes from the last row's edges,
             // and the height is the first boundary's y minus the last boundary's y.
-            cbTop.Rectangle(lastRowLeftX, leftmostColumnWidthHistory0, lastRowWidth, table1Y - leftmostColumnWidthHistory0);
+            cbTop.Rectangle(lastRowLeftX, tableBottomY, lastRowWidth, table1Y - tableBottomY);
 
             cbTop.Stroke();
             cbTop.RestoreState();
