@@ -660,98 +660,98 @@ namespace C123GUI
         /// </summary>
         public void StoreData()
         {
-            short p;
+            short allTerrainVertices;
 
             // A hidden checkbox always stores DISABLED, whatever its Checked state. A reason that
             // was not possible for this row is therefore never switched on.
             if (this.chkAllTerrainVertices.Visible && this.chkAllTerrainVertices.Checked)
             {
-                p = C123_STRR_ENABLED;
+                allTerrainVertices = C123_STRR_ENABLED;
             }
             else
             {
-                p = C123_STRR_DISABLED;
+                allTerrainVertices = C123_STRR_DISABLED;
             }
 
-            short q;
+            short ownTerrainVertices;
 
             if (this.chkOwnTerrainVertices.Visible && this.chkOwnTerrainVertices.Checked)
             {
-                q = C123_STRR_ENABLED;
+                ownTerrainVertices = C123_STRR_ENABLED;
             }
             else
             {
-                q = C123_STRR_DISABLED;
+                ownTerrainVertices = C123_STRR_DISABLED;
             }
 
-            short r;
+            short otherTerrainVertices;
 
             if (this.chkOtherTerrainVertices.Visible && this.chkOtherTerrainVertices.Checked)
             {
-                r = C123_STRR_ENABLED;
+                otherTerrainVertices = C123_STRR_ENABLED;
             }
             else
             {
-                r = C123_STRR_DISABLED;
+                otherTerrainVertices = C123_STRR_DISABLED;
             }
 
-            short s;
+            short regularProps;
 
             if (this.chkRegularProps.Visible && this.chkRegularProps.Checked)
             {
-                s = C123_STRR_ENABLED;
+                regularProps = C123_STRR_ENABLED;
             }
             else
             {
-                s = C123_STRR_DISABLED;
+                regularProps = C123_STRR_DISABLED;
             }
 
-            short u;
+            short customProps;
 
             if (this.chkCustomProps.Visible && this.chkCustomProps.Checked)
             {
-                u = C123_STRR_ENABLED;
+                customProps = C123_STRR_ENABLED;
             }
             else
             {
-                u = C123_STRR_DISABLED;
+                customProps = C123_STRR_DISABLED;
             }
 
-            short v;
+            short visibilityMargins;
 
             if (this.chkVisibilityMargins.Visible && this.chkVisibilityMargins.Checked)
             {
-                v = C123_STRR_ENABLED;
+                visibilityMargins = C123_STRR_ENABLED;
             }
             else
             {
-                v = C123_STRR_DISABLED;
+                visibilityMargins = C123_STRR_DISABLED;
             }
 
-            short w;
+            short qSects;
 
             if (this.chkQSects.Visible && this.chkQSects.Checked)
             {
-                w = C123_STRR_ENABLED;
+                qSects = C123_STRR_ENABLED;
             }
             else
             {
-                w = C123_STRR_DISABLED;
+                qSects = C123_STRR_DISABLED;
             }
 
-            short aa;
+            short gradientProps;
 
             if (this.chkGradientProps.Visible && this.chkGradientProps.Checked)
             {
-                aa = C123_STRR_ENABLED;
+                gradientProps = C123_STRR_ENABLED;
             }
             else
             {
-                aa = C123_STRR_DISABLED;
+                gradientProps = C123_STRR_DISABLED;
             }
 
             // The flags go to the current row first. They are then passed on through multiUpdate.
-            this._itfRow.SetReasons(p, q, r, s, u, v, w, aa);
+            this._itfRow.SetReasons(allTerrainVertices, ownTerrainVertices, otherTerrainVertices, regularProps, customProps, visibilityMargins, qSects, gradientProps);
             // The lambda captures the eight local flag values, so every row the callback reaches
             // gets the same selection.
             string strRow = this._itfRow.Name;
@@ -759,37 +759,37 @@ namespace C123GUI
             {
                 this._itfRow.SetTableRow(x);
             
-                this._itfRow.SetReasons(p, q, r, s, u, v, w, aa);
+                this._itfRow.SetReasons(allTerrainVertices, ownTerrainVertices, otherTerrainVertices, regularProps, customProps, visibilityMargins, qSects, gradientProps);
             });
             // The callback leaves the row of the last other station set; the details below belong
             // to this station's row.
             this._itfRow.SetTableRow(strRow);
             // Only rows of type 8 carry height difference details. This test must match the one in
             // DisplayData that shows the matching controls.
-            bool m = this._itfRow.TypeInt == 8;
+            bool hasHeightDiff = this._itfRow.TypeInt == 8;
 
-            if (m)
+            if (hasHeightDiff)
             {
-                var ak = (global::C123GUI.UsrTerrTab.TerrainListBoxItem)this.cmb2ndTerrain.SelectedItem;
+                var otherTerrainItem = (global::C123GUI.UsrTerrTab.TerrainListBoxItem)this.cmb2ndTerrain.SelectedItem;
                 // If no entry is selected, the stored reference terrain stays as it was.
-                if (ak != null)
+                if (otherTerrainItem != null)
                 {
-                    this._itfRow.OtherTerrainForHeightDiff = ak._strName;
+                    this._itfRow.OtherTerrainForHeightDiff = otherTerrainItem._strName;
                 }
 
-                short al;
-                double am = 0d;
+                short diffSign;
+                double correction = 0d;
 
                 // An empty box means a correction of 0. Text that is not a number does not get here:
                 // btnOk_Click keeps the dialog open on it.
                 if (txtCorrectionValue.Text.Length > 0)
-                    am = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(txtCorrectionValue.Text);
+                    correction = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(txtCorrectionValue.Text);
 
                 // The list index is also the stored sign code: 0 absolute value, 1 own minus
                 // reference, 2 reference minus own. With no selection, -1 is passed on.
-                al = System.Convert.ToInt16(cmbTerrDiffSign.SelectedIndex);
+                diffSign = System.Convert.ToInt16(cmbTerrDiffSign.SelectedIndex);
 
-                this._itfRow.SetHeightDiffDetails(al, am);
+                this._itfRow.SetHeightDiffDetails(diffSign, correction);
             }
         }
 
@@ -802,157 +802,157 @@ namespace C123GUI
             this.Text = this._itfRow.Description;
 
             // Show possibe reasons
-            short e;
-            short m;
-            short o;
-            short t;
-            short x;
-            short y;
-            short z;
-            short ag;
+            short allTerrainVertices;
+            short ownTerrainVertices;
+            short otherTerrainVertices;
+            short regularProps;
+            short customProps;
+            short visibilityMargins;
+            short qSects;
+            short gradientProps;
 
             // Each value may hold the POSSIBLE bit (1) and the ENABLED bit (16), in the order: all
             // terrain points, own terrain, other terrains, regular stations, custom stations, view
             // edges, cross sections, gradient points.
-            this._itfRow.GetReasons(out e, out m, out o, out t, out x, out y, out z, out ag);
+            this._itfRow.GetReasons(out allTerrainVertices, out ownTerrainVertices, out otherTerrainVertices, out regularProps, out customProps, out visibilityMargins, out qSects, out gradientProps);
 
             // Next free y position for a reason checkbox. The first checkbox is already at 30 in
             // the designer, so it is not moved.
-            int ah = 30;
+            int nextY = 30;
 
-            bool ai = (0 != (e & C123_STRR_POSSIBLE));
-            bool aj = (0 != (e & C123_STRR_ENABLED));
+            bool allTerrainVerticesPossible = (0 != (allTerrainVertices & C123_STRR_POSSIBLE));
+            bool allTerrainVerticesEnabled = (0 != (allTerrainVertices & C123_STRR_ENABLED));
 
-            this.chkAllTerrainVertices.Visible = ai;
-            if (ai)
+            this.chkAllTerrainVertices.Visible = allTerrainVerticesPossible;
+            if (allTerrainVerticesPossible)
             {
-                this.chkAllTerrainVertices.Checked = aj;
+                this.chkAllTerrainVertices.Checked = allTerrainVerticesEnabled;
                 // Checked arithmetic throws on overflow rather than wrapping. With at most eight
                 // rows of 26, the value stays far below that limit.
-                ah = checked(ah + C123_STRR_ROW_HEIGHT);
+                nextY = checked(nextY + C123_STRR_ROW_HEIGHT);
             }
 
-            bool ak = (0 != (m & C123_STRR_POSSIBLE));
-            bool al = (0 != (m & C123_STRR_ENABLED));
+            bool ownTerrainVerticesPossible = (0 != (ownTerrainVertices & C123_STRR_POSSIBLE));
+            bool ownTerrainVerticesEnabled = (0 != (ownTerrainVertices & C123_STRR_ENABLED));
 
             // Reasons that are not possible are hidden and take no space. The visible ones close
             // up in this fixed order. Example: if only "own terrain" and "regular stations" are
             // possible, they land at y = 30 and y = 56.
-            this.chkOwnTerrainVertices.Visible = ak;
-            if (ak)
+            this.chkOwnTerrainVertices.Visible = ownTerrainVerticesPossible;
+            if (ownTerrainVerticesPossible)
             {
-                this.chkOwnTerrainVertices.Checked = al;
-                this.chkOwnTerrainVertices.Location = new global::System.Drawing.Point(this.chkOwnTerrainVertices.Location.X, ah);
-                ah = checked(ah + C123_STRR_ROW_HEIGHT);
+                this.chkOwnTerrainVertices.Checked = ownTerrainVerticesEnabled;
+                this.chkOwnTerrainVertices.Location = new global::System.Drawing.Point(this.chkOwnTerrainVertices.Location.X, nextY);
+                nextY = checked(nextY + C123_STRR_ROW_HEIGHT);
             }
 
-            bool am = (0 != (o & C123_STRR_POSSIBLE));
-            bool an = (0 != (o & C123_STRR_ENABLED));
+            bool otherTerrainVerticesPossible = (0 != (otherTerrainVertices & C123_STRR_POSSIBLE));
+            bool otherTerrainVerticesEnabled = (0 != (otherTerrainVertices & C123_STRR_ENABLED));
 
-            this.chkOtherTerrainVertices.Visible = am;
-            if (am)
+            this.chkOtherTerrainVertices.Visible = otherTerrainVerticesPossible;
+            if (otherTerrainVerticesPossible)
             {
-                this.chkOtherTerrainVertices.Checked = an;
-                this.chkOtherTerrainVertices.Location = new global::System.Drawing.Point(this.chkOtherTerrainVertices.Location.X, ah);
-                ah = checked(ah + C123_STRR_ROW_HEIGHT);
+                this.chkOtherTerrainVertices.Checked = otherTerrainVerticesEnabled;
+                this.chkOtherTerrainVertices.Location = new global::System.Drawing.Point(this.chkOtherTerrainVertices.Location.X, nextY);
+                nextY = checked(nextY + C123_STRR_ROW_HEIGHT);
             }
 
-            bool ao = (0 != (t & C123_STRR_POSSIBLE));
-            bool ap = (0 != (t & C123_STRR_ENABLED));
+            bool regularPropsPossible = (0 != (regularProps & C123_STRR_POSSIBLE));
+            bool regularPropsEnabled = (0 != (regularProps & C123_STRR_ENABLED));
 
-            this.chkRegularProps.Visible = ao;
-            if (ao)
+            this.chkRegularProps.Visible = regularPropsPossible;
+            if (regularPropsPossible)
             {
-                this.chkRegularProps.Checked = ap;
-                this.chkRegularProps.Location = new global::System.Drawing.Point(this.chkRegularProps.Location.X, ah);
-                ah = checked(ah + C123_STRR_ROW_HEIGHT);
+                this.chkRegularProps.Checked = regularPropsEnabled;
+                this.chkRegularProps.Location = new global::System.Drawing.Point(this.chkRegularProps.Location.X, nextY);
+                nextY = checked(nextY + C123_STRR_ROW_HEIGHT);
             }
 
-            bool aq = (0 != (x & C123_STRR_POSSIBLE));
-            bool ar = (0 != (x & C123_STRR_ENABLED));
+            bool customPropsPossible = (0 != (customProps & C123_STRR_POSSIBLE));
+            bool customPropsEnabled = (0 != (customProps & C123_STRR_ENABLED));
 
-            this.chkCustomProps.Visible = aq;
-            if (aq)
+            this.chkCustomProps.Visible = customPropsPossible;
+            if (customPropsPossible)
             {
-                this.chkCustomProps.Checked = ar;
-                this.chkCustomProps.Location = new global::System.Drawing.Point(this.chkCustomProps.Location.X, ah);
-                ah = checked(ah + C123_STRR_ROW_HEIGHT);
+                this.chkCustomProps.Checked = customPropsEnabled;
+                this.chkCustomProps.Location = new global::System.Drawing.Point(this.chkCustomProps.Location.X, nextY);
+                nextY = checked(nextY + C123_STRR_ROW_HEIGHT);
             }
 
-            bool @as = (0 != (y & C123_STRR_POSSIBLE));
-            bool at = (0 != (y & C123_STRR_ENABLED));
+            bool visibilityMarginsPossible = (0 != (visibilityMargins & C123_STRR_POSSIBLE));
+            bool visibilityMarginsEnabled = (0 != (visibilityMargins & C123_STRR_ENABLED));
 
-            this.chkVisibilityMargins.Visible = @as;
-            if (@as)
+            this.chkVisibilityMargins.Visible = visibilityMarginsPossible;
+            if (visibilityMarginsPossible)
             {
-                this.chkVisibilityMargins.Checked = at;
-                this.chkVisibilityMargins.Location = new global::System.Drawing.Point(this.chkVisibilityMargins.Location.X, ah);
-                ah = checked(ah + C123_STRR_ROW_HEIGHT);
+                this.chkVisibilityMargins.Checked = visibilityMarginsEnabled;
+                this.chkVisibilityMargins.Location = new global::System.Drawing.Point(this.chkVisibilityMargins.Location.X, nextY);
+                nextY = checked(nextY + C123_STRR_ROW_HEIGHT);
             }
 
-            bool au = (0 != (z & C123_STRR_POSSIBLE));
-            bool av = (0 != (z & C123_STRR_ENABLED));
+            bool qSectsPossible = (0 != (qSects & C123_STRR_POSSIBLE));
+            bool qSectsEnabled = (0 != (qSects & C123_STRR_ENABLED));
 
-            this.chkQSects.Visible = au;
-            if (au)
+            this.chkQSects.Visible = qSectsPossible;
+            if (qSectsPossible)
             {
-                this.chkQSects.Checked = av;
-                this.chkQSects.Location = new global::System.Drawing.Point(this.chkQSects.Location.X, ah);
-                ah = checked(ah + C123_STRR_ROW_HEIGHT);
+                this.chkQSects.Checked = qSectsEnabled;
+                this.chkQSects.Location = new global::System.Drawing.Point(this.chkQSects.Location.X, nextY);
+                nextY = checked(nextY + C123_STRR_ROW_HEIGHT);
             }
 
-            bool aw = (0 != (ag & C123_STRR_POSSIBLE));
-            bool ax = (0 != (ag & C123_STRR_ENABLED));
+            bool gradientPropsPossible = (0 != (gradientProps & C123_STRR_POSSIBLE));
+            bool gradientPropsEnabled = (0 != (gradientProps & C123_STRR_ENABLED));
 
-            this.chkGradientProps.Visible = aw;
-            if (aw)
+            this.chkGradientProps.Visible = gradientPropsPossible;
+            if (gradientPropsPossible)
             {
-                this.chkGradientProps.Checked = ax;
-                this.chkGradientProps.Location = new global::System.Drawing.Point(this.chkGradientProps.Location.X, ah);
-                ah = checked(ah + C123_STRR_ROW_HEIGHT);
+                this.chkGradientProps.Checked = gradientPropsEnabled;
+                this.chkGradientProps.Location = new global::System.Drawing.Point(this.chkGradientProps.Location.X, nextY);
+                nextY = checked(nextY + C123_STRR_ROW_HEIGHT);
             }
 
             // Same type test as in StoreData. The correction label and text box are not toggled
             // here, only moved below.
-            bool ay = this._itfRow.TypeInt == 8;
+            bool hasHeightDiff = this._itfRow.TypeInt == 8;
 
-            this.lbl2ndTerrain.Visible = ay;
-            this.cmb2ndTerrain.Visible = ay;
-            this.lblTerrDiffSign.Visible = ay;
-            this.cmbTerrDiffSign.Visible = ay;
+            this.lbl2ndTerrain.Visible = hasHeightDiff;
+            this.cmb2ndTerrain.Visible = hasHeightDiff;
+            this.lblTerrDiffSign.Visible = hasHeightDiff;
+            this.cmbTerrDiffSign.Visible = hasHeightDiff;
 
-            if (ay)
+            if (hasHeightDiff)
             {
-                string bj = this._itfRow.BaseTerrain;
-                string bk = this._itfRow.OtherTerrainForHeightDiff;
+                string baseTerrain = this._itfRow.BaseTerrain;
+                string otherTerrain = this._itfRow.OtherTerrainForHeightDiff;
 
                 // Rebuilt on every call, so calling DisplayData again does not add duplicate
                 // entries.
                 this.cmb2ndTerrain.Items.Clear();
                 // Create List of all terrain objects that are not the base object.
 
-                string[] bl = (string[])this._Opt.ISect.GetTerrains();
-                int bm = -1;
+                string[] terrains = (string[])this._Opt.ISect.GetTerrains();
+                int selectedIndex = -1;
 
                 // UBound of an empty array is -1, so the loop is skipped and only the gradient
                 // entry, if any, is offered.
-                int br = Microsoft.VisualBasic.Information.UBound(bl, 1);
+                int lastIndex = Microsoft.VisualBasic.Information.UBound(terrains, 1);
 
-                for (int bo = 0; bo <= br; bo = checked(bo + 1))
-                    if (Microsoft.VisualBasic.CompilerServices.Operators.CompareString(bj, bl[bo], false) != 0)
+                for (int i = 0; i <= lastIndex; i = checked(i + 1))
+                    if (Microsoft.VisualBasic.CompilerServices.Operators.CompareString(baseTerrain, terrains[i], false) != 0)
                     {
                         // Switches the shared terrain object to this terrain only to read its
                         // description. It stays on the last terrain listed afterwards.
-                        this._Opt.ITerr.SetTerrain(bl[bo]);
-                        var bt = new global::C123GUI.UsrTerrTab.TerrainListBoxItem();
-                        bt._strName = bl[bo];
-                        bt._strDescr = this._Opt.ITerr.Description;
-                        int bn = this.cmb2ndTerrain.Items.Add(bt);
+                        this._Opt.ITerr.SetTerrain(terrains[i]);
+                        var item = new global::C123GUI.UsrTerrTab.TerrainListBoxItem();
+                        item._strName = terrains[i];
+                        item._strDescr = this._Opt.ITerr.Description;
+                        int index = this.cmb2ndTerrain.Items.Add(item);
                         // Marks the stored reference terrain so it can be preselected. If no entry
-                        // matches, bm stays -1 and nothing is selected.
-                        if (Microsoft.VisualBasic.CompilerServices.Operators.CompareString(bk, bl[bo], false) == 0)
+                        // matches, selectedIndex stays -1 and nothing is selected.
+                        if (Microsoft.VisualBasic.CompilerServices.Operators.CompareString(otherTerrain, terrains[i], false) == 0)
                         {
-                            bm = bn;
+                            selectedIndex = index;
                         }
                     }
 
@@ -960,32 +960,32 @@ namespace C123GUI
                 // is always the last entry.
                 if (this._Opt.IsLSect && this._Opt.ISect.HasGradient != 0)
                 {
-                    var bw = new global::C123GUI.UsrTerrTab.TerrainListBoxItem();
-                    bw._strName = C123_TERR_GRADIENT;
-                    bw._strDescr = "Gradiente";
+                    var gradientItem = new global::C123GUI.UsrTerrTab.TerrainListBoxItem();
+                    gradientItem._strName = C123_TERR_GRADIENT;
+                    gradientItem._strDescr = "Gradiente";
                     // "Gradient" by default (constant!)
 
-                    int bn = this.cmb2ndTerrain.Items.Add(bw);
-                    if (Microsoft.VisualBasic.CompilerServices.Operators.CompareString(bk, C123_TERR_GRADIENT, false) == 0)
+                    int index = this.cmb2ndTerrain.Items.Add(gradientItem);
+                    if (Microsoft.VisualBasic.CompilerServices.Operators.CompareString(otherTerrain, C123_TERR_GRADIENT, false) == 0)
                     {
-                        bm = bn;
+                        selectedIndex = index;
                     }
                 }
 
-                this.cmb2ndTerrain.SelectedIndex = bm;
+                this.cmb2ndTerrain.SelectedIndex = selectedIndex;
 
-                short bp;
-                double bq;
+                short sign;
+                double correction;
 
-                this._itfRow.GetHeightDiffDetails(out bp, out bq);
+                this._itfRow.GetHeightDiffDetails(out sign, out correction);
 
                 // Stored sign codes 1 and 2 map to the same list index. Any other value, including
                 // 0 or out-of-range codes, shows as "absolute value".
-                if ((bp == 1))
+                if ((sign == 1))
                 {
                     this.cmbTerrDiffSign.SelectedIndex = 1;
                 }
-                else if ((bp == 2))
+                else if ((sign == 2))
                 {
                     this.cmbTerrDiffSign.SelectedIndex = 2;
                 }
@@ -996,22 +996,22 @@ namespace C123GUI
 
                 // Formatted with the shared coordinate format, so StoreData reads back the same
                 // text unless the user edits it.
-                this.txtCorrectionValue.Text = bq.ToString(global::C123GUI.C123SECTOPT.CoordFormat);
+                this.txtCorrectionValue.Text = correction.ToString(global::C123GUI.C123SECTOPT.CoordFormat);
 
                 // These positions replace the designer positions. They start at 220 and move down
                 // when the visible reason checkboxes reach below that, and must move if rows are added.
-                int bx = global::System.Math.Max(0, ah - 220);
-                this.lbl2ndTerrain.Location = new global::System.Drawing.Point(12, 220 + bx);
-                this.cmb2ndTerrain.Location = new global::System.Drawing.Point(111, 220 + bx);
-                this.lblTerrDiffSign.Location = new global::System.Drawing.Point(12, 245 + bx);
-                this.cmbTerrDiffSign.Location = new global::System.Drawing.Point(111, 245 + bx);
+                int offsetY = global::System.Math.Max(0, nextY - 220);
+                this.lbl2ndTerrain.Location = new global::System.Drawing.Point(12, 220 + offsetY);
+                this.cmb2ndTerrain.Location = new global::System.Drawing.Point(111, 220 + offsetY);
+                this.lblTerrDiffSign.Location = new global::System.Drawing.Point(12, 245 + offsetY);
+                this.cmbTerrDiffSign.Location = new global::System.Drawing.Point(111, 245 + offsetY);
 
-                this.lblCorrectionValue.Location = new global::System.Drawing.Point(12, 265 + bx);
-                this.txtCorrectionValue.Location = new global::System.Drawing.Point(111, 265 + bx);
+                this.lblCorrectionValue.Location = new global::System.Drawing.Point(12, 265 + offsetY);
+                this.txtCorrectionValue.Location = new global::System.Drawing.Point(111, 265 + offsetY);
 
                 // The taller size makes room for the height difference controls. The shorter size
                 // below cuts them off for other row types.
-                this.Size = new global::System.Drawing.Size(417, 323 + bx);
+                this.Size = new global::System.Drawing.Size(417, 323 + offsetY);
             }
             // Change Size
             else
