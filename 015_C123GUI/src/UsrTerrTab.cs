@@ -806,10 +806,10 @@ namespace C123GUI
                 // SetTerrain switches _itfTerr to each terrain in turn to read its description.
                 // After the loop it points at the last terrain listed, not the selected one.
                 _itfTerr.SetTerrain(sName);
-                var itLtBxtThp = new TerrainListBoxItem();
-                itLtBxtThp._strName = sName;
-                itLtBxtThp._strDescr = _itfTerr.Description;
-                iIndex = lstTerrains.Items.Add(itLtBxtThp);
+                var item = new TerrainListBoxItem();
+                item._strName = sName;
+                item._strDescr = _itfTerr.Description;
+                iIndex = lstTerrains.Items.Add(item);
                 // Binary comparison, so names must match exactly, including case.
                 if (Operators.CompareString(sNewCurrent, sName, false) == 0)
                     idx = iIndex;
