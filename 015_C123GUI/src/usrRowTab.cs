@@ -439,10 +439,10 @@ namespace C123GUI
                 if (sectRow != null)
                     this._strLastSelName = sectRow._strName;
                 else
-                    this._strLastSelName = (string) null;
+                    this._strLastSelName = null;
             }
             else
-                this._strLastSelName = (string) null;
+                this._strLastSelName = null;
             string strLastSelName = this._strLastSelName;
             // Set after EnableButtons on purpose, so the CanDuplicateRow result replaces the value
             // EnableButtons chose for this button.
@@ -605,7 +605,7 @@ namespace C123GUI
                     // TypeInt is read from _itfRow, the row interface taken in Initialize, not
                     // from the selected list item. Edit is enabled only for types 1, 2, 3, 5, 8
                     // and 12.
-                    int num = (int) this._itfRow.TypeInt;
+                    int num = this._itfRow.TypeInt;
                     if (num == 1 | num == 2 | num == 3 | num == 5 | num == 8 | num == 12)
                         val = true;
                 }
@@ -613,7 +613,7 @@ namespace C123GUI
                 bool flag1 = false;
                 if (collSelRows.Count == 1)
                 {
-                    int num = (int) this._itfRow.TypeInt;
+                    int num = this._itfRow.TypeInt;
                     // & binds tighter than |, so this means 1..5, 8..10, 12 or 15.
                     if (num >= 1 & num <= 5 | num >= 8 & num <= 10 | num == 12 | num == 15)
                         flag1 = true;
