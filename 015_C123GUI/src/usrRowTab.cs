@@ -658,7 +658,7 @@ namespace C123GUI
             // The dialog gets ApplyRowUpdateToMultiStations so its row edits can follow the same
             // checkbox and profile selection. The dialog result is ignored.
             dlgSectRowDetails.Initialize(ref this._Opt, new Action<string, Action<string>>(this.ApplyRowUpdateToMultiStations));
-            int num = (int) dlgSectRowDetails.ShowDialog();
+            dlgSectRowDetails.ShowDialog();
         }
 
         /// <summary>
