@@ -53,8 +53,7 @@ namespace _TALNORIO_COM_Diagnose.Models
         {
             // Minor is padded to at least two digits, so 21 and 3 give "21.03"; a minor of 123
             // gives "21.123".
-            string output = string.Format("{0}.{1:00}", Major, Minor);
-            return output;
+            return string.Format("{0}.{1:00}", Major, Minor);
         }
     }
 }
