@@ -644,16 +644,16 @@ namespace _TALNORIO_Setup
 
             //AutoLoader-Verzeichnis bestimmen
 
-            string s1,s2,s3;
+            string sAppKeyPath,sLoaderFile,sAppName;
 
-            s2 = @"";
-			s3 = "TALNORIO ingenieursoftware NET";
+            sLoaderFile = @"";
+			sAppName = "TALNORIO ingenieursoftware NET";
 
             if (m_pParent.IsLT)
             {
-                s1 = "SOFTWARE\\Autodesk\\AutoCAD LT";
-                s1 += "\\" + m_pParent.Version + "\\" + m_pParent.CurVersion + "\\Applications\\" + s3;
-                s2 = "Autocad.dll";
+                sAppKeyPath = "SOFTWARE\\Autodesk\\AutoCAD LT";
+                sAppKeyPath += "\\" + m_pParent.Version + "\\" + m_pParent.CurVersion + "\\Applications\\" + sAppName;
+                sLoaderFile = "Autocad.dll";
             }
             else if (m_pParent.IsBricscad)
             {
@@ -661,31 +661,31 @@ namespace _TALNORIO_Setup
                 // containing "x64" marks a 64-bit build.
                 if (!Environment.Is64BitOperatingSystem || m_pParent.AcadCode.Contains("x64"))
                 {
-                    s1 = @"Software\Bricsys\ObjectDRX\";
+                    sAppKeyPath = @"Software\Bricsys\ObjectDRX\";
                 }
                 else
                 {
-                    s1 = @"Software\Wow6432Node\Bricsys\ObjectDRX\";
+                    sAppKeyPath = @"Software\Wow6432Node\Bricsys\ObjectDRX\";
                 }
-                s1 += m_pParent.Version + "\\Applications\\" + s3;
-                s2 = "Bricscad.dll";
+                sAppKeyPath += m_pParent.Version + "\\Applications\\" + sAppName;
+                sLoaderFile = "Bricscad.dll";
             }
             else
             {
-                s1 = "SOFTWARE\\Autodesk\\AutoCAD";
-                s1 += "\\" + m_pParent.Version + "\\" + m_pParent.CurVersion + "\\Applications\\" + s3;
-                s2 = "Autocad.dll";
+                sAppKeyPath = "SOFTWARE\\Autodesk\\AutoCAD";
+                sAppKeyPath += "\\" + m_pParent.Version + "\\" + m_pParent.CurVersion + "\\Applications\\" + sAppName;
+                sLoaderFile = "Autocad.dll";
             }
 
             //Anwendungsschlüssel öffnen und setzen
-            RegistryKey pAppSection = Registry.LocalMachine.CreateSubKey(s1);
+            RegistryKey pAppSection = Registry.LocalMachine.CreateSubKey(sAppKeyPath);
 
             pAppSection.SetValue("DESCRIPTION", "TALNORIO 3.9");
             pAppSection.SetValue("LOADCTRLS", 2, RegistryValueKind.DWord);
             pAppSection.SetValue("MANAGED", 1, RegistryValueKind.DWord);
             // LOADER is the install folder plus the DLL name, so LocationDir needs a trailing
             // backslash.
-            pAppSection.SetValue("LOADER", sLocationDir + s2);
+            pAppSection.SetValue("LOADER", sLocationDir + sLoaderFile);
 
             return true;
         }
@@ -710,9 +710,9 @@ namespace _TALNORIO_Setup
 
             //AutoLoader-Verzeichnis setzen
 
-            string s1="";
-            string s3="";
-			string s1x = "TALNORIO ingenieursoftware";
+            string sAppKeyPath="";
+            string sLoaderFile="";
+			string sAppName = "TALNORIO ingenieursoftware";
 
             if (m_pParent.IsBricscad)
             {
@@ -720,22 +720,22 @@ namespace _TALNORIO_Setup
 
                 if (!Environment.Is64BitOperatingSystem || bx64)
                 {
-                    s1 = @"Software\Bricsys\ObjectDRX\";
+                    sAppKeyPath = @"Software\Bricsys\ObjectDRX\";
                     // A version starting "V20" with "x64" in it gives "TALNORIO_3_9_V20_x64.brx".
                     // Without "x64" on 64-bit Windows, the _Win32 name under Wow6432Node is used.
-                    s3 = "TALNORIO_3_9_" + m_pParent.Version.Substring(0, 3) + (bx64 ? "_x64" : "") + ".brx";
+                    sLoaderFile = "TALNORIO_3_9_" + m_pParent.Version.Substring(0, 3) + (bx64 ? "_x64" : "") + ".brx";
                 }
                 else
                 {
-                    s1 = @"Software\Wow6432Node\Bricsys\ObjectDRX\";
-                    s3 = "TALNORIO_3_9_" + m_pParent.Version.Substring(0, 3) + "_Win32.brx";
+                    sAppKeyPath = @"Software\Wow6432Node\Bricsys\ObjectDRX\";
+                    sLoaderFile = "TALNORIO_3_9_" + m_pParent.Version.Substring(0, 3) + "_Win32.brx";
                 }
-                s1 += m_pParent.Version + "\\Applications\\" + s1x;
+                sAppKeyPath += m_pParent.Version + "\\Applications\\" + sAppName;
             }
             else
             {
-                s1 = m_pParent.IsLT ? @"SOFTWARE\Autodesk\AutoCAD LT" : @"SOFTWARE\Autodesk\AutoCAD";
-                s1 += @"\" + m_pParent.Version + "\\" + m_pParent.CurVersion + @"\Applications\" + s1x;
+                sAppKeyPath = m_pParent.IsLT ? @"SOFTWARE\Autodesk\AutoCAD LT" : @"SOFTWARE\Autodesk\AutoCAD";
+                sAppKeyPath += @"\" + m_pParent.Version + "\\" + m_pParent.CurVersion + @"\Applications\" + sAppName;
 
                 // The fifth character is the sub version. On 64-bit Windows "R19.1" gives
                 // "TALNORIO_3_9_R19_1_x64.arx" and "R20.0" gives "TALNORIO_3_9_R20_x64.arx". A zero,
@@ -745,19 +745,19 @@ namespace _TALNORIO_Setup
 
                 if (Environment.Is64BitOperatingSystem)
                 {
-                    s3 = "TALNORIO_3_9_" + m_pParent.Version.Substring(0, 3) + sSubVersion + "_x64.arx";
+                    sLoaderFile = "TALNORIO_3_9_" + m_pParent.Version.Substring(0, 3) + sSubVersion + "_x64.arx";
                 }
                 else
                 {
-                    s3 = "TALNORIO_3_9_" + m_pParent.Version.Substring(0, 3) + sSubVersion + ".arx";
+                    sLoaderFile = "TALNORIO_3_9_" + m_pParent.Version.Substring(0, 3) + sSubVersion + ".arx";
                 }
             }
 
-            RegistryKey pAppSection = Registry.LocalMachine.CreateSubKey(s1);
+            RegistryKey pAppSection = Registry.LocalMachine.CreateSubKey(sAppKeyPath);
 
             pAppSection.SetValue("DESCRIPTION", "TALNORIO 3.9");
             pAppSection.SetValue("LOADCTRLS", 2, RegistryValueKind.DWord);
-            pAppSection.SetValue("LOADER", sLocationDir + s3);
+            pAppSection.SetValue("LOADER", sLocationDir + sLoaderFile);
 
             return true;
         }
