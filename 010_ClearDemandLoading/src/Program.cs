@@ -140,14 +140,14 @@ namespace ClearDemandLoading
                 // separately.
                 if (Environment.Is64BitOperatingSystem)
                 {
-                    const string mainPathY = @"Software\Wow6432Node\Bricsys\ObjectDRX";
-                    using (RegistryKey rkY = Registry.LocalMachine.OpenSubKey(mainPathY))
+                    const string mainPathWow = @"Software\Wow6432Node\Bricsys\ObjectDRX";
+                    using (RegistryKey rkWow = Registry.LocalMachine.OpenSubKey(mainPathWow))
                     {
-                        if (rkY != null)
+                        if (rkWow != null)
                         {
-                            foreach (string subkeyName in rkY.GetSubKeyNames())
+                            foreach (string subkeyName in rkWow.GetSubKeyNames())
                             {
-                                using (RegistryKey subkey = rkY.OpenSubKey(subkeyName))
+                                using (RegistryKey subkey = rkWow.OpenSubKey(subkeyName))
                                 {
                                     removeDemandLoadKeys(subkey);
                                 }
