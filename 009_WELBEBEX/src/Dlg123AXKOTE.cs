@@ -1246,8 +1246,8 @@ namespace WELBEBEX
 			{
 				// The combo index selects quarter turns in radians, e.g. index 2 ("+180°") gives
 				// π.
-				double ba = (double)cmbAlignRotation.SelectedIndex * Math.PI / 2d;
-				_pComMgr.IAxisKote.SetRotation(ba);
+				double dRotation = (double)cmbAlignRotation.SelectedIndex * Math.PI / 2d;
+				_pComMgr.IAxisKote.SetRotation(dRotation);
 			}
 			if (cmbBlocks.Text == STR_NO_SELECTION)
 			{
