@@ -288,13 +288,13 @@ namespace WELBEBEX
 
 			for (int i = 0; i < objArray.Length; i++)
 			{
-				string	t1				= objArray.GetValue(i).ToString();
+				string	entry				= objArray.GetValue(i).ToString();
 				// Each entry has the form "text|count"; the last '|' is used as the separator so
 				// the attribute text may itself contain '|'. For "A|B|3", attrText is "A|B" and
 				// the count is "3".
-				int		pos				= t1.LastIndexOf("|");
-				string	attrText		= t1.Substring(0, pos);
-				string	attrMultiply	= t1.Substring(pos + 1);
+				int		pos				= entry.LastIndexOf("|");
+				string	attrText		= entry.Substring(0, pos);
+				string	attrMultiply	= entry.Substring(pos + 1);
 
 				ListViewItem	item	= new ListViewItem(attrText);
 				item.SubItems.Add(attrMultiply);
