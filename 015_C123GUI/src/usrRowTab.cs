@@ -475,11 +475,11 @@ namespace C123GUI
             // Remember the active profile. SetActiveQSect below switches the shared _itfSect, so
             // it has to be switched back afterwards.
             short index = this._itfSect.index;
-            foreach (int num in this.ListBoxMultiProfiles.SelectedItems.Cast<dlgSectOpt.ListBoxSectItem>().Select<dlgSectOpt.ListBoxSectItem, int>((Func<dlgSectOpt.ListBoxSectItem, int>) (t => t._iIndex)))
+            foreach (int profileIndex in this.ListBoxMultiProfiles.SelectedItems.Cast<dlgSectOpt.ListBoxSectItem>().Select<dlgSectOpt.ListBoxSectItem, int>((Func<dlgSectOpt.ListBoxSectItem, int>) (t => t._iIndex)))
             {
                 // A checked cast: a profile index outside the short range throws
                 // OverflowException.
-                short Index = checked((short) num);
+                short Index = checked((short) profileIndex);
                 if (Index != index)
                 {
                     this._itfSect.SetActiveQSect(Index);
@@ -574,12 +574,12 @@ namespace C123GUI
           ref ListView.SelectedListViewItemCollection collSelRows)
         {
             this.btnRowVisible.Enabled = this.lstOtherRows.SelectedItems.Count == 1;
-            bool flag = false;
+            bool noSelection = false;
             if (collSelRows == null)
-                flag = true;
+                noSelection = true;
             else if (collSelRows.Count == 0)
-                flag = true;
-            if (flag)
+                noSelection = true;
+            if (noSelection)
             {
                 this.btnRowUp.Enabled = false;
                 this.btnRowDown.Enabled = false;
@@ -599,26 +599,26 @@ namespace C123GUI
                 this.btnRowDown.Enabled = collSelRows.Count == 1 & sectRow._iRowIndex < (int) this._itfSect.VisibleRowCount - 1;
                 this.btnDuplicateRow.Enabled = collSelRows.Count == 1;
                 this.btnRowInvisible.Enabled = collSelRows.Count == 1;
-                bool val = false;
+                bool canEdit = false;
                 if (collSelRows.Count == 1)
                 {
                     // TypeInt is read from _itfRow, the row interface taken in Initialize, not
                     // from the selected list item. Edit is enabled only for types 1, 2, 3, 5, 8
                     // and 12.
-                    int num = this._itfRow.TypeInt;
-                    if (num == 1 | num == 2 | num == 3 | num == 5 | num == 8 | num == 12)
-                        val = true;
+                    int rowType = this._itfRow.TypeInt;
+                    if (rowType == 1 | rowType == 2 | rowType == 3 | rowType == 5 | rowType == 8 | rowType == 12)
+                        canEdit = true;
                 }
-                this.btnRowEdit.Enabled = val;
-                bool flag1 = false;
+                this.btnRowEdit.Enabled = canEdit;
+                bool canSave = false;
                 if (collSelRows.Count == 1)
                 {
-                    int num = this._itfRow.TypeInt;
+                    int rowType = this._itfRow.TypeInt;
                     // & binds tighter than |, so this means 1..5, 8..10, 12 or 15.
-                    if (num >= 1 & num <= 5 | num >= 8 & num <= 10 | num == 12 | num == 15)
-                        flag1 = true;
+                    if (rowType >= 1 & rowType <= 5 | rowType >= 8 & rowType <= 10 | rowType == 12 | rowType == 15)
+                        canSave = true;
                 }
-                this.btnRowSave.Enabled = flag1;
+                this.btnRowSave.Enabled = canSave;
             }
         }
 
