@@ -260,20 +260,20 @@ namespace C123GUI
 
 		private void DisplayOwnStation()
 		{
-			bool flag = _itfTerr.OwnStation != 0;
-			chkOwnStation.Checked = flag;
-			EnableBackwardsCheck(flag);
-			EnableOwnStation(flag);
+			bool ownStation = _itfTerr.OwnStation != 0;
+			chkOwnStation.Checked = ownStation;
+			EnableBackwardsCheck(ownStation);
+			EnableOwnStation(ownStation);
 			// Asserts that Backwards is only set when own stationing is on: ~Backwards is 0 only
-			// when Backwards is -1, and then the flag term must be nonzero.
-			Debug.Assert(((~_itfTerr.Backwards) | -(flag ? 1 : 0)) != 0);
+			// when Backwards is -1, and then the ownStation term must be nonzero.
+			Debug.Assert(((~_itfTerr.Backwards) | -(ownStation ? 1 : 0)) != 0);
 			chkBackwards.Checked = _itfTerr.Backwards != 0;
 		}
 
 		private void StoreOwnStation()
 		{
-			bool flag = chkOwnStation.Checked;
-			if (flag)
+			bool ownStation = chkOwnStation.Checked;
+			if (ownStation)
 			{
 				_itfTerr.OwnStation = 1;
 			}
@@ -284,7 +284,7 @@ namespace C123GUI
 			// Backwards is written only for 3D lines without a 2D section base, the same condition
 			// under which EnableBackwardsCheck enables the box; otherwise the stored value stays
 			// untouched.
-			if (flag && _itfTerr.Sect2dBase == 0 && _itfTerr.ThirdDimension != 0)
+			if (ownStation && _itfTerr.Sect2dBase == 0 && _itfTerr.ThirdDimension != 0)
 			{
 				if (chkBackwards.Checked)
 				{
@@ -295,7 +295,7 @@ namespace C123GUI
 					_itfTerr.Backwards = 0;
 				}
 			}
-			if (flag && _itfTerr.ThirdDimension != 0)
+			if (ownStation && _itfTerr.ThirdDimension != 0)
 			{
 				if (Operators.CompareString(txtOwnStartStation.Text, "", TextCompare: false) == 0)
 				{
@@ -313,9 +313,9 @@ namespace C123GUI
 
 		private void DisplayParallelTerrain()
 		{
-			bool flag = _itfTerr.HasParallel != 0;
-			chkParallel.Checked = flag;
-			EnableParallel(flag);
+			bool hasParallel = _itfTerr.HasParallel != 0;
+			chkParallel.Checked = hasParallel;
+			EnableParallel(hasParallel);
 		}
 
 		private void StoreParallelTerrain()
