@@ -573,28 +573,28 @@ namespace C123GUI
 					Debug.Assert(withBlock._aAreaTypes.Count > 0);
 
 					// Station
-					var New_ = new TreeNode();
+					var stationNode = new TreeNode();
 					{
-						var withBlock1 = New_;
+						var withBlock1 = stationNode;
 						double argnum = Sect.GetStation();
 						withBlock1.Text = argnum.ToString("#0.000");
 						withBlock1.Tag = Sect;
 					}
 
 					// dieser Station zugeordnet alle Typen
-					trvNullQSects.Nodes.Add(New_);
+					trvNullQSects.Nodes.Add(stationNode);
 
 					int m;
 					var loopTo1 = checked(withBlock._aAreaTypes.Count - 1);
 					for (m = 0; m <= loopTo1; m = checked(m + 1))
 					{
 						// Typ-Eintrag
-						var New2 = new TreeNode();
+						var typeNode = new TreeNode();
 						{
-							var withBlock2 = New2;
+							var withBlock2 = typeNode;
 							withBlock2.Text = Conversions.ToString(NewLateBinding.LateGet(withBlock._aAreaTypes[m], null, "_strName", new object[0], null, null, null));
 							withBlock2.Tag = RuntimeHelpers.GetObjectValue(withBlock._aAreaTypes[m]);
-							New_.Nodes.Add(New2);
+							stationNode.Nodes.Add(typeNode);
 						}
 					}
 				}
