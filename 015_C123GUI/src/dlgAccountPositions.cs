@@ -494,8 +494,8 @@ public partial class dlgAccountPositions : Form
 	{
 		this.lstAccountPos.Items.Clear();
 		ArrayList aAccountPos = _Elling._aAccountPos;
-		int o = aAccountPos.Count - 1;
-		for (int n = 0; n <= o; n++)
+		int last = aAccountPos.Count - 1;
+		for (int n = 0; n <= last; n++)
 		{
 			object[] args = new object[]{this.lstAccountPos};
 			// copyBack asks the late binder to write args[0] back, and the control is reassigned
