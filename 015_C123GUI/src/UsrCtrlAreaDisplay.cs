@@ -46,14 +46,14 @@ namespace C123GUI
             // Maps a world X to a pixel column: offset from the start, scale, floor, then add the
             // 5 px left margin. For example, start 100, factor 2 and dX 110 give 20 + 5 = 25.
             // checked makes an out-of-range result throw OverflowException rather than wrap.
-            return checked((int)System.Math.Round(Microsoft.VisualBasic.Conversion.Int((dX - this._dStartX) * this._dFactor) + 5d));
+            return checked((int)System.Math.Round(Microsoft.VisualBasic.Conversion.Int((dX - this._dStartX) * this._dFactor) + C123AD_HOR_SPACING));
         }
 
         public int GetGraphY(double dY)
         {
             // Screen Y grows downward, so the scaled value is subtracted from the panel height,
             // keeping a 5 px margin at the bottom.
-            return checked((int)System.Math.Round(this.Height - Microsoft.VisualBasic.Conversion.Int((dY - this._dStartY) * this._dFactor) - 5));
+            return checked((int)System.Math.Round(this.Height - Microsoft.VisualBasic.Conversion.Int((dY - this._dStartY) * this._dFactor) - C123AD_VER_SPACING));
         }
 
         /// <summary>
