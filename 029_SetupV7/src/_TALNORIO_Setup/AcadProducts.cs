@@ -414,10 +414,10 @@ namespace _TALNORIO_Setup
             if(Parent.IsLT)
             {
                 // LT R18 to R20 use acadlt.exe, later versions aclt.exe.
-                bool bVer182 = Parent.LT_Version.StartsWith("R18") ||
+                bool bVerR18ToR20 = Parent.LT_Version.StartsWith("R18") ||
                                Parent.LT_Version.StartsWith("R19") ||
                                Parent.LT_Version.StartsWith("R20");
-                sExecutable = Parent.Path + (bVer182 ? @"\acadlt.exe" : @"\aclt.exe");
+                sExecutable = Parent.Path + (bVerR18ToR20 ? @"\acadlt.exe" : @"\aclt.exe");
             }
             else if (Parent.IsBricscad)
             {
