@@ -83,34 +83,34 @@ namespace MyLog
             {
                 var tempFile = Path.Combine(Path.GetDirectoryName(currentFile),
                     Path.GetFileNameWithoutExtension(currentFile) + "temp" + Path.GetExtension(currentFile));
-                var _fs2 = new FileStream(tempFile, FileMode.Create);
-                var _wr = new StreamWriter(_fs2);
+                var tempFileStream = new FileStream(tempFile, FileMode.Create);
+                var writer = new StreamWriter(tempFileStream);
                 // The append stream must be closed before the file can be read, deleted and
                 // replaced.
                 currentFileStream.Close();
-                var _fs1 = new StreamReader(currentFile);
+                var reader = new StreamReader(currentFile);
                 var lineCounter = 0;
-                while (_fs1.ReadLine() != null)
+                while (reader.ReadLine() != null)
                     ++lineCounter;
                 // Keeps about the last quarter. With 1000 lines, linesToRemove is 750, and since
                 // copying starts at line 750 inclusive, 251 lines are kept.
                 int linesToRemove = (int)(lineCounter * 0.75);
                 //Move the get pointer at the beginning of the file
-                _fs1.BaseStream.Seek(0, System.IO.SeekOrigin.Begin);
+                reader.BaseStream.Seek(0, System.IO.SeekOrigin.Begin);
                 //Copy only last 25% of the log file to the temporary one
                 int _cLine = 0;
                 String _strLine = "";
                 //Read till EndOfStream which can be determined by Null char.
-                while ((_strLine = _fs1.ReadLine()) != null)
+                while ((_strLine = reader.ReadLine()) != null)
                 {
                     _cLine++; //Update number of current line
                     //Decide the copying start line
                     if (_cLine >= linesToRemove) 
-                        _wr.WriteLine(_strLine);
+                        writer.WriteLine(_strLine);
                 }
-                _wr.Flush();
-                _wr.Close();
-                _fs1.Close();
+                writer.Flush();
+                writer.Close();
+                reader.Close();
                 // swap old and new file
                 File.Delete(currentFile);
                 File.Move(tempFile, currentFile);
