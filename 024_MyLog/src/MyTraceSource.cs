@@ -15,7 +15,7 @@ namespace MyLog
 
         static Task initializerTask;
 
-        static TraceSource __Curr;
+        static TraceSource current;
         /// <summary>
         /// Blocks until the background setup has finished, so callers never see a null source.
         /// </summary>
@@ -28,7 +28,7 @@ namespace MyLog
                 if (initializerTask == null)
                     throw new NullReferenceException("MyTraceSource is not initialized!");
                 initializerTask.Wait();
-                return __Curr;
+                return current;
             }
         }
 
@@ -55,22 +55,22 @@ namespace MyLog
                     var sw = new Stopwatch();
                     sw.Start();
                     var fileName = "";
-                    __Curr = MyTraceSourceFactory.Create(ref fileName);
+                    current = MyTraceSourceFactory.Create(ref fileName);
                     CurrentSourceFileName = fileName;
                     // Handlers are registered inside the task, after the source exists, so neither
-                    // one can see a null __Curr.
+                    // one can see a null current.
                     AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
                     AppDomain.CurrentDomain.ProcessExit += (_, __) =>
                     {
-                        __Curr.TraceInformation("Finished!" + "\r\n" + "***********************\r\n");
+                        current.TraceInformation("Finished!" + "\r\n" + "***********************\r\n");
                         // Sends the closing event before Close so the HTML listener can finish its
                         // document while the stream is still open.
-                        __Curr.TraceEvent(TraceEventType.Stop, TraceClosingEventId);
-                        __Curr.Close();
+                        current.TraceEvent(TraceEventType.Stop, TraceClosingEventId);
+                        current.Close();
                     };
                     sw.Stop();
                     var loadTimeString = "\r\n\r\nStarted: " + DateTime.Now.ToString();
-                    __Curr.Information(loadTimeString);
+                    current.Information(loadTimeString);
                 });
             }
         }
@@ -80,7 +80,7 @@ namespace MyLog
             var _strE = e.ExceptionObject.ToString();
             // Puts each stack frame of the exception text on its own line.
             _strE = _strE.Replace(" at ", "\r\n at ");
-            __Curr.Critical("Unhandled exception: " + _strE);
+            current.Critical("Unhandled exception: " + _strE);
         }
 
         public static void Verbose(
