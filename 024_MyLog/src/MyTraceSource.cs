@@ -77,10 +77,10 @@ namespace MyLog
 
         private static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
-            var _strE = e.ExceptionObject.ToString();
+            var exceptionText = e.ExceptionObject.ToString();
             // Puts each stack frame of the exception text on its own line.
-            _strE = _strE.Replace(" at ", "\r\n at ");
-            current.Critical("Unhandled exception: " + _strE);
+            exceptionText = exceptionText.Replace(" at ", "\r\n at ");
+            current.Critical("Unhandled exception: " + exceptionText);
         }
 
         public static void Verbose(
