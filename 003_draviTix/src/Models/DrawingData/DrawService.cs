@@ -168,8 +168,7 @@ namespace _draviTix.Models.DrawingData
             definitionText.VerifyLayerExists(tw.Doc);
             guide.VerifyLayerExists(tw.Doc);
 
-            var objs = parcels.Select(p => new CADDrawerParcel(tw, definition, definitionText, guide, p)).ToList();
-            return objs;
+            return parcels.Select(p => new CADDrawerParcel(tw, definition, definitionText, guide, p)).ToList();
         }
         private List<CADDrawerBuilding> CreateBuildingDrawers(bool debug, TransactionWrapper tw, CreatedEntitiesCollection created)
         {
@@ -184,8 +183,7 @@ namespace _draviTix.Models.DrawingData
             definitionText.VerifyLayerExists(tw.Doc);
             guide.VerifyLayerExists(tw.Doc);
 
-            var objs = buildings.Select(b => new CADDrawerBuilding(tw, definition, definitionText, guide, b)).ToList();
-            return objs;
+            return buildings.Select(b => new CADDrawerBuilding(tw, definition, definitionText, guide, b)).ToList();
         }
 
         public static void AlignText(Polyline pl, MText text)
