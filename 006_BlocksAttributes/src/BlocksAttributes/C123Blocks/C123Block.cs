@@ -273,9 +273,7 @@ namespace BlocksAttributes.C123Blocks
 
             if (!DoesBlockExist(data, blockRef))
                 return null;
-            var block = new C123Block(data, blockRef);
-
-            return block;
+            return new C123Block(data, blockRef);
         }
         #endregion
 
