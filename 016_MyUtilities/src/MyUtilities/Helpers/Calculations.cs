@@ -67,9 +67,7 @@ namespace MyUtilities.Helpers
             var currentX = current.X;
             var currentY = current.Y;
 
-            var currentZ = (a * x + b * y + c * z - a * currentX - b * currentY) / c;
-
-            return currentZ;
+            return (a * x + b * y + c * z - a * currentX - b * currentY) / c;
         }
 
         /// <summary>
@@ -99,9 +97,7 @@ namespace MyUtilities.Helpers
             var fac = (bx - p1x - (by - p1y) * vAngle)/(s1x - s1y * vAngle);
             var gac = (by - p1y - s1y * fac) / s2y;
 
-            var currentZ = p1z + (fac) * s1z + (gac) * s2z; 
-
-            return currentZ;
+            return p1z + (fac) * s1z + (gac) * s2z; 
         }
 
         /// <summary>
@@ -121,9 +117,7 @@ namespace MyUtilities.Helpers
                 return double.NaN;
             }
 
-            var slope = (p1.Z - p2.Z) / (length);
-
-            return slope;
+            return (p1.Z - p2.Z) / (length);
         }
 
         public static double GetSlope(Vector3d v)
@@ -139,18 +133,14 @@ namespace MyUtilities.Helpers
             }
 
             // Positive when the vector points down. A vertical vector gives -v.Z times 1e6.
-            var slope = -v.Z / (length);
-
-            return slope;
+            return -v.Z / (length);
         }
 
         public static double GetAngleUserTextAdjustedRad(Vector2d v1)
         {
             Vector2d v2 = new Vector2d(1, 0);
 
-            var angle = v2.GetAngleRad(v1);
-
-            return angle; 
+            return v2.GetAngleRad(v1);
         }
 
         public static Point2d GetArcCenter(Point2d p1, Point2d p2, Point2d p3)
