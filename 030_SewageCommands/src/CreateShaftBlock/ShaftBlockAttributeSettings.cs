@@ -28,8 +28,7 @@ namespace SewageCommands.CreateShaftBlock
         /// </summary>
         public ShaftBlockAttributeSettings Clone()
         {
-            var att = new ShaftBlockAttributeSettings(Name, Prefix, Suffix, DecimalCount);
-            return att;
+            return new ShaftBlockAttributeSettings(Name, Prefix, Suffix, DecimalCount);
         }
     }
 }
