@@ -48,7 +48,7 @@ namespace BlocksAttributes
         static BlockReference selectBlockReference(TransactionData data, bool includeAnyElement, bool recordMousePosition = false)
         {
             Point3d pointInWindow = new Point3d();
-            PromptEntityResult rtVL;
+            PromptEntityResult result;
             // The monitor tracks the cursor during the pick so drag commands can start from where
             // the user clicked rather than from the block's insertion point.
             PointMonitorEventHandler handler = (sender, e) => {
@@ -59,9 +59,9 @@ namespace BlocksAttributes
                 if (recordMousePosition)
                     data.Editor.PointMonitor += handler;
                 if (includeAnyElement)
-                    rtVL = userSelectAnyBlockElement(data.Editor);
+                    result = userSelectAnyBlockElement(data.Editor);
                 else
-                    rtVL = userSelectBlockReference(data.Editor);
+                    result = userSelectBlockReference(data.Editor);
             }
             finally {
                 // Detaching in finally keeps the handler from staying attached after a cancel or
@@ -69,7 +69,7 @@ namespace BlocksAttributes
                 data.Editor.PointMonitor -= handler;
             }
 
-            if (rtVL.Status == PromptStatus.OK )
+            if (result.Status == PromptStatus.OK )
             {
                 // currentMouse is only overwritten on a successful pick, so after a cancel it
                 // keeps the point from an earlier command.
@@ -78,7 +78,7 @@ namespace BlocksAttributes
 
                 // Opened for write because the callers modify or drag the selected objects within
                 // this transaction.
-                DBObject obj = data.Transaction.GetObject(rtVL.ObjectId, OpenMode.ForWrite);
+                DBObject obj = data.Transaction.GetObject(result.ObjectId, OpenMode.ForWrite);
                 BlockReference block = (obj as BlockReference);
                 if (block == null)
                     block = C123Block.GetBlockReferenceForObject(data, obj, false);
