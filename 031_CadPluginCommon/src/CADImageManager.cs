@@ -131,17 +131,17 @@ namespace CadPlugin.Common
                 // DirectionVector is flattened to the XY plane and normalised, then scaled by
                 // width for the S axis and, rotated a quarter turn about Z, by height for the T
                 // axis.
-                var sVialPoint = info.Properties.DirectionVector;
-                sVialPoint = sVialPoint.GetAs2d().GetAs3d(0);
-                sVialPoint = sVialPoint.GetUnitVector();
-                Vector3d sv2 = CADGraphicsConverter.ToCADVector(sVialPoint.Multiply(width));
+                var sDirection = info.Properties.DirectionVector;
+                sDirection = sDirection.GetAs2d().GetAs3d(0);
+                sDirection = sDirection.GetUnitVector();
+                Vector3d sv2 = CADGraphicsConverter.ToCADVector(sDirection.Multiply(width));
 
                 double rotAngle = Math.PI / 2;
 
-                var tVialPoint = info.Properties.DirectionVector;
-                tVialPoint = tVialPoint.GetAs2d().GetAs3d(0);
-                tVialPoint = tVialPoint.GetUnitVector();
-                Vector3d tv2 = CADGraphicsConverter.ToCADVector(tVialPoint.Multiply(height))
+                var tDirection = info.Properties.DirectionVector;
+                tDirection = tDirection.GetAs2d().GetAs3d(0);
+                tDirection = tDirection.GetUnitVector();
+                Vector3d tv2 = CADGraphicsConverter.ToCADVector(tDirection.Multiply(height))
                                                                     .RotateBy(rotAngle, Vector3d.ZAxis);
 
                 var oCooord = new CoordinateSystem3d(CADGraphicsConverter.ToCADPoint(basePoint), sv2, tv2);
