@@ -144,14 +144,14 @@ namespace CadPlugin.Common
                 Vector3d tv2 = CADGraphicsConverter.ToCADVector(tDirection.Multiply(height))
                                                                     .RotateBy(rotAngle, Vector3d.ZAxis);
 
-                var oCooord = new CoordinateSystem3d(CADGraphicsConverter.ToCADPoint(basePoint), sv2, tv2);
+                var coordinateSystem = new CoordinateSystem3d(CADGraphicsConverter.ToCADPoint(basePoint), sv2, tv2);
                 // The system built from sv2 and tv2 is replaced right away; placement always uses
                 // the world X and Y axes scaled by width and height, and rotation comes only from
                 // ImageRotationRad.
-                oCooord = new CoordinateSystem3d(CADGraphicsConverter.ToCADPoint(basePoint),
+                coordinateSystem = new CoordinateSystem3d(CADGraphicsConverter.ToCADPoint(basePoint),
                                                    new Vector3d(width, 0, 0),
                                                    new Vector3d(0, height, 0));
-                rImg.Orientation = oCooord;
+                rImg.Orientation = coordinateSystem;
 
                 // Rotations under 0.001 rad are treated as zero, so near-zero values are not
                 // applied.
