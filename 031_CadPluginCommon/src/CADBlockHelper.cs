@@ -633,16 +633,16 @@ public static class CADBlockHelper
             var newWidth = width * scaleX;
             var newHeight = height * scaleY;
 
-            var newWidthC = newWidth / 2;
+            var newWidthHalf = newWidth / 2;
             var newHeightHalf = newHeight / 2;
 
             var centerX = 0.0d;
             var centerY = 0.0d;
 
-            topLeft = new UtilPoint2d ( centerX - newWidthC, centerY + newHeightHalf );
-            topRight = new UtilPoint2d ( centerX + newWidthC, centerY + newHeightHalf );
-            bottomRight = new UtilPoint2d ( centerX + newWidthC, centerY - newHeightHalf );
-            bottomLeft = new UtilPoint2d ( centerX - newWidthC, centerY - newHeightHalf );
+            topLeft = new UtilPoint2d ( centerX - newWidthHalf, centerY + newHeightHalf );
+            topRight = new UtilPoint2d ( centerX + newWidthHalf, centerY + newHeightHalf );
+            bottomRight = new UtilPoint2d ( centerX + newWidthHalf, centerY - newHeightHalf );
+            bottomLeft = new UtilPoint2d ( centerX - newWidthHalf, centerY - newHeightHalf );
 
             line.AddVertexAt ( 0, bottomLeft.ToCADPoint (), 0.0d, 0.0d, 0.0d );
             line.AddVertexAt ( 0, bottomRight.ToCADPoint (), 0.0d, 0.0d, 0.0d );
