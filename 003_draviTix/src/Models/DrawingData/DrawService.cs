@@ -207,14 +207,14 @@ namespace _draviTix.Models.DrawingData
 
         private void DrawPositions(bool debug, TransactionWrapper tw, CreatedEntitiesCollection created)
         {
-            var posies = items.OfType<NAS_Position_Default>().ToList();
-            if (!posies.Any()) return;
+            var positions = items.OfType<NAS_Position_Default>().ToList();
+            if (!positions.Any()) return;
             // Maps every definition id to its draw flag; items are skipped when their flag is
             // false.
-            var drawns = posies.Select(x => x.Definition?.Name.Id ?? "").Distinct().ToDictionary(x => x, x => NASDefinitionManager.Instance.GetIsDrawn(x));
+            var drawns = positions.Select(x => x.Definition?.Name.Id ?? "").Distinct().ToDictionary(x => x, x => NASDefinitionManager.Instance.GetIsDrawn(x));
 
             var layers = new HashSet<string>();
-            foreach (var item in posies)
+            foreach (var item in positions)
             {
                 if (!drawns.TryGetValue(item.Definition.Name.Id ?? "", out var isDrawn) || !isDrawn) continue;
                 
