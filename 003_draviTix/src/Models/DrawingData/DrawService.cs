@@ -114,14 +114,14 @@ namespace _draviTix.Models.DrawingData
                 //------------------------
                 #region [ SEHException expected ]
                 System.Diagnostics.Debug.WriteLine("*** SEHException expected in following region (caused by Hatch on invalid polyline)");
-                var cc = tasksParcel.Count;
-                for (int i = 0; i < cc; i++)
+                var parcelCount = tasksParcel.Count;
+                for (int i = 0; i < parcelCount; i++)
                 {
                     // All parcel hatches are drawn before any precision block; hatching an invalid
                     // outline is expected to raise an SEHException inside this region.
                     tasksParcel[i].DrawHatch(created);
                 }
-                for (int i = 0; i < cc; i++)
+                for (int i = 0; i < parcelCount; i++)
                 {
                     tasksParcel[i].DrawPrecisionBlock(precisionBlockDrawer, created);
                 }
