@@ -32,7 +32,7 @@ namespace _123ASCII
         private List<String> files;
         private int[] decimalPlaces;
 
-        private static Waiting w = new Waiting();
+        private static Waiting formattingWaiting = new Waiting();
 
         private System.ComponentModel.IContainer components = null;
 
@@ -325,8 +325,8 @@ namespace _123ASCII
 
             // Let the heavy work of formatting run in another thread and wait until thread is done
             PatternColumnFormat format = new PatternColumnFormat(columnDivider, divider, textBoxComment.Text.Trim(), false);
-            // Formatting runs on a worker thread while w.ShowDialog blocks this thread modally.
-            // FormattingFinished closes w to release it.
+            // Formatting runs on a worker thread while formattingWaiting.ShowDialog blocks this thread modally.
+            // FormattingFinished closes formattingWaiting to release it.
             Thread t = new Thread(() => 
             {
                 _myASCIIController.FormatSourceFile(format);
@@ -336,7 +336,7 @@ namespace _123ASCII
             _myASCIIController.FormattingFinishedEvent -= this.FormattingFinished;
             _myASCIIController.FormattingFinishedEvent += this.FormattingFinished;
             t.Start();
-            w.ShowDialog();
+            formattingWaiting.ShowDialog();
 
 
             return true;
@@ -372,7 +372,7 @@ namespace _123ASCII
         public void FormattingFinished()
         {
             // Display Result on richTextBox
-            // The close below is skipped while w has no handle yet, so this pause gives ShowDialog
+            // The close below is skipped while formattingWaiting has no handle yet, so this pause gives ShowDialog
             // time to create it.
             Thread.Sleep(200); //wait for a while, or the form is not closed
 
@@ -382,8 +382,8 @@ namespace _123ASCII
             // drawing library now and then).
             richTextBoxColumnsSeparated.Invoke(new EventHandler((o,e) => DisplayFormattedColumns((RichTextBox)o)), richTextBoxColumnsSeparated, null);
 
-            if (w.Created)
-                w.Invoke(new EventHandler((o, e) => { if(w.Created) w.Close(); }));
+            if (formattingWaiting.Created)
+                formattingWaiting.Invoke(new EventHandler((o, e) => { if(formattingWaiting.Created) formattingWaiting.Close(); }));
         }
 
         /// <summary>
