@@ -165,18 +165,18 @@ namespace _123ASCII
                 if (file != null)
                 {
                     //Datei einlesen
-                    Waiting wt = new Waiting();
-                    wt.StartPosition = FormStartPosition.CenterScreen;
+                    Waiting loadingWaiting = new Waiting();
+                    loadingWaiting.StartPosition = FormStartPosition.CenterScreen;
                     // The waiting window runs its own message loop on a separate STA thread,
                     // because this UI thread is blocked while the file is read.
                     Thread t = new Thread(() => 
                     {
-                        wt.ShowDialog();
+                        loadingWaiting.ShowDialog();
 
                     });
                     // set once the form is up and in its message loop (Shown), where Close is heard
                     ManualResetEvent shown = new ManualResetEvent(false);
-                    wt.Shown += (o, e1) => shown.Set();
+                    loadingWaiting.Shown += (o, e1) => shown.Set();
                     t.SetApartmentState(ApartmentState.STA);
                     t.Start();
 
@@ -198,7 +198,7 @@ namespace _123ASCII
                         // shown after the close would stay open); also when that failed, before
                         // the error message (left open, it kept this dialog from closing).
                         shown.WaitOne();
-                        wt.Invoke(new EventHandler((o,e1) => wt.Close()));
+                        loadingWaiting.Invoke(new EventHandler((o,e1) => loadingWaiting.Close()));
                     }
                 }
 
