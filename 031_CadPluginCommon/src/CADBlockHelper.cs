@@ -776,9 +776,9 @@ public static class CADBlockHelper
         for ( int i = 0; i < attReferences.Count; i++ )
         {
             var att = attReferences[ i ];
-            double defaultSize2 = defaultSize;
+            double textSize = defaultSize;
             if ( attributes != null && attributes.ContainsKey ( att.Tag ) )
-                defaultSize2 = attributes[ att.Tag ];
+                textSize = attributes[ att.Tag ];
 
             if ( i >= 1 )
             {
@@ -789,11 +789,11 @@ public static class CADBlockHelper
                 var pos = att.Position;
                 // For example, previous y 10, gap 2 and new size 1.5 give y 6.5. The X and Z
                 // coordinates are kept.
-                att.Position = new CADPoint ( pos.X, previousY - heightOfCurrent - defaultSize2, pos.Z );
+                att.Position = new CADPoint ( pos.X, previousY - heightOfCurrent - textSize, pos.Z );
             }
 
             // Tags in attributes override defaultSize. All other attributes get defaultSize.
-            att.Height = defaultSize2;
+            att.Height = textSize;
             att.DowngradeOpen ();
         }
 
