@@ -40,7 +40,7 @@ namespace FileConverter.Models.LandXML.Calculations
             int log2MaxFunctionEvals, out int functionEvalsUsed, out double estimatedError)
         {
             double integralEst = 0.0;
-            double fatbetac = 0.0;
+            double fmidpt = 0.0;
             double fmidptEvals = 0.0;
             double integralEstLastIter = 0.0;
             double sumfatbetac = 0.0;
@@ -61,7 +61,7 @@ namespace FileConverter.Models.LandXML.Calculations
                 else
                 {
                     int intervals = 1 << (iterationsp1 - 1); // number of intervals is 2^(iterationsp1-1)
-                    fatbetac = 0.0;
+                    fmidpt = 0.0;
 
                     double width = (b - a) / intervals; // width of each new interval, there are intervals of them;
 
@@ -69,11 +69,11 @@ namespace FileConverter.Models.LandXML.Calculations
                     double x = a + 0.5 * width;
 
                     // can't parallelize accumulation
-                    for (int i = 0; i < intervals; i++) fatbetac += f(x + i * width);
+                    for (int i = 0; i < intervals; i++) fmidpt += f(x + i * width);
 
                     functionEvalsUsed += intervals;
-                    fatbetac *= 4.0; // since fmidpt is really used to compute at 1/4 points
-                    sumfatbetac += fatbetac - 0.5 * fmidptEvals;  // the 0.5 scales the already counted function evals at the ends
+                    fmidpt *= 4.0; // since fmidpt is really used to compute at 1/4 points
+                    sumfatbetac += fmidpt - 0.5 * fmidptEvals;  // the 0.5 scales the already counted function evals at the ends
                     // Combined weights give the Simpson estimate on 2^k subintervals.
                     integralEst = sumfatbetac * (b - a) / ((1 << iterationsp1) * 3.0);
 
@@ -91,7 +91,7 @@ namespace FileConverter.Models.LandXML.Calculations
                     }
 
                     // save these values for future use
-                    fmidptEvals = fatbetac;
+                    fmidptEvals = fmidpt;
                     integralEstLastIter = integralEst;
                 }
             }
