@@ -43,7 +43,7 @@ namespace FileConverter.Models.LandXML.Calculations
             double fmidpt = 0.0;
             double fmidptEvals = 0.0;
             double integralEstLastIter = 0.0;
-            double sumfatbetac = 0.0;
+            double weightedSum = 0.0;
 
             functionEvalsUsed = 0;
             estimatedError = double.MaxValue;
@@ -53,10 +53,10 @@ namespace FileConverter.Models.LandXML.Calculations
             {
                 if (iterationsp1 == 0)
                 {
-                    sumfatbetac = f(a) + f(b);
+                    weightedSum = f(a) + f(b);
                     functionEvalsUsed = 2;
                     // The first pass is a trapezoid over the end points only.
-                    integralEst = sumfatbetac * 0.5 * (b - a);
+                    integralEst = weightedSum * 0.5 * (b - a);
                 }
                 else
                 {
@@ -73,9 +73,9 @@ namespace FileConverter.Models.LandXML.Calculations
 
                     functionEvalsUsed += intervals;
                     fmidpt *= 4.0; // since fmidpt is really used to compute at 1/4 points
-                    sumfatbetac += fmidpt - 0.5 * fmidptEvals;  // the 0.5 scales the already counted function evals at the ends
+                    weightedSum += fmidpt - 0.5 * fmidptEvals;  // the 0.5 scales the already counted function evals at the ends
                     // Combined weights give the Simpson estimate on 2^k subintervals.
-                    integralEst = sumfatbetac * (b - a) / ((1 << iterationsp1) * 3.0);
+                    integralEst = weightedSum * (b - a) / ((1 << iterationsp1) * 3.0);
 
                     // Early estimates can agree by chance, so convergence is checked only from
                     // iteration 5.
