@@ -91,10 +91,10 @@ namespace Alvolor.Islands
 			Point2d intersectionPoint = Helper.GetCloserPoint(res, segPoint);
 
 			Line2d tengentLine = rightBotLine.GetLine2d();
-			Point2d pingLocation = intersectionPoint;
+			Point2d mainTangentLocation = intersectionPoint;
 			// The line is perpendicular to the radius at the intersection point, so a circle
 			// centered on it, where it meets the tangent line, passes through that point.
-			Line2d pingLine = new Line2d(pingLocation, new LineInfo(Helper.ToPoint3d_Em(intersectionPoint), mainCircle.CenterPoint).GetVector2d().GetPerpendicularVector() * -1);
+			Line2d pingLine = new Line2d(mainTangentLocation, new LineInfo(Helper.ToPoint3d_Em(intersectionPoint), mainCircle.CenterPoint).GetVector2d().GetPerpendicularVector() * -1);
 
 			Point2d turnCenterPoint = pingLine.IntersectWith(tengentLine)[0];
 
