@@ -94,9 +94,9 @@ namespace Alvolor.Islands
 			Point2d mainTangentLocation = intersectionPoint;
 			// The line is perpendicular to the radius at the intersection point, so a circle
 			// centered on it, where it meets the tangent line, passes through that point.
-			Line2d pingLine = new Line2d(mainTangentLocation, new LineInfo(Helper.ToPoint3d_Em(intersectionPoint), mainCircle.CenterPoint).GetVector2d().GetPerpendicularVector() * -1);
+			Line2d mainTangentLine = new Line2d(mainTangentLocation, new LineInfo(Helper.ToPoint3d_Em(intersectionPoint), mainCircle.CenterPoint).GetVector2d().GetPerpendicularVector() * -1);
 
-			Point2d turnCenterPoint = pingLine.IntersectWith(tengentLine)[0];
+			Point2d turnCenterPoint = mainTangentLine.IntersectWith(tengentLine)[0];
 
 			double dist = intersectionPoint.GetDistanceTo(turnCenterPoint);
 			CircularArc2d turnCircle = new CircularArc2d(turnCenterPoint, dist);
