@@ -109,11 +109,11 @@ namespace Alvolor.Islands
 			Point2d tangentPoint = Helper.GetCloserPoint(res, tangentLocation);
 
 			Point2d dada = intersectionPoint;
-			Line2d dadaLine = new Line2d(dada, new LineInfo(Helper.ToPoint3d_Em(turnCenterPoint), Helper.ToPoint3d_Em(intersectionPoint)).GetVector2d().GetPerpendicularVector() * -1);
+			Line2d turnTangentLine = new Line2d(dada, new LineInfo(Helper.ToPoint3d_Em(turnCenterPoint), Helper.ToPoint3d_Em(intersectionPoint)).GetVector2d().GetPerpendicularVector() * -1);
 			Point2d tangeTan = tangentPoint;
 			Line2d tangentTan = new Line2d(tangeTan, rightBotLine.GetVector2d().GetNormal().GetPerpendicularVector() * -1);
 
-			Point2d intersectTangentTurnLine = dadaLine.IntersectWith(tangentTan)[0];
+			Point2d intersectTangentTurnLine = turnTangentLine.IntersectWith(tangentTan)[0];
 			double rad = intersectTangentTurnLine.GetDistanceTo(intersectionPoint);
 			CircularArc2d circTangentTurnCircle = new CircularArc2d(intersectTangentTurnLine, rad);
 
