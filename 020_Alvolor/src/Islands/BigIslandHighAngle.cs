@@ -108,8 +108,8 @@ namespace Alvolor.Islands
 
 			Point2d tangentPoint = Helper.GetCloserPoint(res, tangentLocation);
 
-			Point2d dada = intersectionPoint;
-			Line2d turnTangentLine = new Line2d(dada, new LineInfo(Helper.ToPoint3d_Em(turnCenterPoint), Helper.ToPoint3d_Em(intersectionPoint)).GetVector2d().GetPerpendicularVector() * -1);
+			Point2d turnTangentLocation = intersectionPoint;
+			Line2d turnTangentLine = new Line2d(turnTangentLocation, new LineInfo(Helper.ToPoint3d_Em(turnCenterPoint), Helper.ToPoint3d_Em(intersectionPoint)).GetVector2d().GetPerpendicularVector() * -1);
 			Point2d tangeTan = tangentPoint;
 			Line2d tangentTan = new Line2d(tangeTan, rightBotLine.GetVector2d().GetNormal().GetPerpendicularVector() * -1);
 
