@@ -110,8 +110,8 @@ namespace Alvolor.Islands
 
 			Point2d turnTangentLocation = intersectionPoint;
 			Line2d turnTangentLine = new Line2d(turnTangentLocation, new LineInfo(Helper.ToPoint3d_Em(turnCenterPoint), Helper.ToPoint3d_Em(intersectionPoint)).GetVector2d().GetPerpendicularVector() * -1);
-			Point2d tangeTan = tangentPoint;
-			Line2d tangentTan = new Line2d(tangeTan, rightBotLine.GetVector2d().GetNormal().GetPerpendicularVector() * -1);
+			Point2d tangentTanLocation = tangentPoint;
+			Line2d tangentTan = new Line2d(tangentTanLocation, rightBotLine.GetVector2d().GetNormal().GetPerpendicularVector() * -1);
 
 			Point2d intersectTangentTurnLine = turnTangentLine.IntersectWith(tangentTan)[0];
 			double rad = intersectTangentTurnLine.GetDistanceTo(intersectionPoint);
