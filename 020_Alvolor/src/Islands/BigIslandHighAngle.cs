@@ -275,9 +275,9 @@ namespace Alvolor.Islands
 			// guide line, so the circle touches both.
 			Line2d mainLineOffset = this.mainLine.GetOffsetLine2d(this.turnCircleRadius);
 			Line2d circleLineOffset = this.lineCircleParOffset.GetOffsetLine2d(-this.turnCircleRadius * this.Side());
-			Point2d[] sdes = mainLineOffset.IntersectWith(circleLineOffset);
+			Point2d[] intersections = mainLineOffset.IntersectWith(circleLineOffset);
 
-			this.rightTurnCircle = new CircleInfo(Helper.ToPoint3d_Em(sdes[0]), this.turnCircleRadius);
+			this.rightTurnCircle = new CircleInfo(Helper.ToPoint3d_Em(intersections[0]), this.turnCircleRadius);
 		}
 
 		private void CalculateLeftTurnCircle_4()
