@@ -425,15 +425,15 @@ namespace Alvolor.Islands
 
 			Point2d[] result = botIslandCenter.IntersectWith(botIslandTang);
 
-			Point2d teglLoc = result[0];
+			Point2d botArcStart = result[0];
 
 			info1 = new LineInfo(this.botIslandCircle.CenterPoint, leftBottomCircleArc.CenterPoint);
 			Vector2d v = info1.GetVector2d();
 			double end4 = v.Angle;
 
-			this.DrawLineAndArc(this.rightBotLine.StartPoint, Helper.ToPoint3d_Em(teglLoc), this.From(end3, end4), this.To(end3, end4));
+			this.DrawLineAndArc(this.rightBotLine.StartPoint, Helper.ToPoint3d_Em(botArcStart), this.From(end3, end4), this.To(end3, end4));
 
-			info1 = new LineInfo(Helper.ToPoint3d_Em(teglLoc), this.botIslandCircle.CenterPoint);
+			info1 = new LineInfo(Helper.ToPoint3d_Em(botArcStart), this.botIslandCircle.CenterPoint);
 
 			double end5 = info1.GetVector2d().Angle;
 			this.DrawBotArc(this.From(end4, end5), this.To(end4, end5));
