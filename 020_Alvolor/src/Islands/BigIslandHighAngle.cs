@@ -236,7 +236,7 @@ namespace Alvolor.Islands
 			Line2d roadLine = this.mainLine.GetOffsetLine2d(bigRoadBot);
 			// The main circle center lies on the main line offset by the bottom lane and 50 units
 			// from the secondary line, which matches MainCircleRadiusConst.
-			Line2d offSetLine = this.secondaryLine.GetOffsetLine2d(-50 * this.Side());
+			Line2d offSetLine = this.secondaryLine.GetOffsetLine2d(-MainCircleRadiusConst * this.Side());
 
 			Point2d[] res = roadLine.IntersectWith(offSetLine);
 
