@@ -615,9 +615,9 @@ namespace Alvolor.Hatches
             Line2d temp1 = temp.GetOffsetLine2d(-BoundarySpace);
             Line2d temp2 = temp.GetOffsetLine2d(+BoundarySpace);
             Point2d tempForTest = firstPoint + orientationVector * (-distanceToOffsetConst);
-            Line2d tempTesg = new Line2d(tempForTest, temp.GetVector2d());
+            Line2d tempTestLine = new Line2d(tempForTest, temp.GetVector2d());
             Line2d pogodjena;
-            if (tempTesg.GetDistanceTo(temp1.PointOnLine) > tempTesg.GetDistanceTo(temp2.PointOnLine))
+            if (tempTestLine.GetDistanceTo(temp1.PointOnLine) > tempTestLine.GetDistanceTo(temp2.PointOnLine))
             {
                 pogodjena = temp2;
             }
