@@ -316,10 +316,10 @@ namespace DTM.Save
                             var ms49 = writ49.GetStream();
                             ms49.Seek(0, SeekOrigin.Begin);
                             // пишем 45
-                            using (TextReader speReader = new StreamReader(ms45, Encoding.UTF8))
+                            using (TextReader reader45 = new StreamReader(ms45, Encoding.UTF8))
                             {
                                 string line;
-                                while ((line = speReader.ReadLine()) != null)
+                                while ((line = reader45.ReadLine()) != null)
                                     memWriter.WriteLine(line);
                             }
 
