@@ -2642,9 +2642,9 @@ namespace DTM
 			{
 				return true;
 			}
-			Line2d line1ett = new Line2d(line1.StartPoint2D, line1.EndPoint2D);
+			Line2d infiniteLine1 = new Line2d(line1.StartPoint2D, line1.EndPoint2D);
 			Line2d line2ett = new Line2d(line2.StartPoint2D, line2.EndPoint2D);
-			var retBool = line1ett.IsColinearTo(line2ett);
+			var retBool = infiniteLine1.IsColinearTo(line2ett);
 			return retBool;
 		}
 
