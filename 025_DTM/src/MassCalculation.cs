@@ -2643,8 +2643,8 @@ namespace DTM
 				return true;
 			}
 			Line2d infiniteLine1 = new Line2d(line1.StartPoint2D, line1.EndPoint2D);
-			Line2d line2ett = new Line2d(line2.StartPoint2D, line2.EndPoint2D);
-			var retBool = infiniteLine1.IsColinearTo(line2ett);
+			Line2d infiniteLine2 = new Line2d(line2.StartPoint2D, line2.EndPoint2D);
+			var retBool = infiniteLine1.IsColinearTo(infiniteLine2);
 			return retBool;
 		}
 
