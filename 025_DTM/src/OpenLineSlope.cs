@@ -350,7 +350,7 @@ namespace DTM
 
             // This builds a one-element list and then clears it, which leaves an empty list of the
             // tuple type.
-            List<u<double,double,int>> lineSegmentAngleAndSplitCount = new List<u<double, double, int>> { new u<double, double, int>(1, 1, 1) }.ToList();
+            List<SlopeSegmentAngles<double,double,int>> lineSegmentAngleAndSplitCount = new List<SlopeSegmentAngles<double, double, int>> { new SlopeSegmentAngles<double, double, int>(1, 1, 1) }.ToList();
             lineSegmentAngleAndSplitCount.Clear();
 
             bool decreaseAngle = startAngle > endAngle;
@@ -380,7 +380,7 @@ namespace DTM
                 }
 
                 double tempLength = Helper.DistanceBetween3dPoints(polylinePoints[i], polylinePoints[i + 1]) / completeLength;
-                lineSegmentAngleAndSplitCount.Add(new u<double, double, int>(currentStartAngle, currentEndAngle, (int)Math.Round(lineSegmentSplitCountStep * tempLength)));
+                lineSegmentAngleAndSplitCount.Add(new SlopeSegmentAngles<double, double, int>(currentStartAngle, currentEndAngle, (int)Math.Round(lineSegmentSplitCountStep * tempLength)));
 
                 currentLength += Helper.DistanceBetween3dPoints(polylinePoints[i], polylinePoints[i + 1]);
             }
