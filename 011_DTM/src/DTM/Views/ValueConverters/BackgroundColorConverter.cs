@@ -14,8 +14,7 @@ namespace DTM.DTM.Views.ValueConverters
         {
             // The value must be a System.Drawing.Color; anything else fails the unboxing cast.
             var color = (System.Drawing.Color)value;
-            var mediaColor = new SolidColorBrush(Color.FromArgb(color.A, color.R, color.G, color.B));
-            return mediaColor;
+            return new SolidColorBrush(Color.FromArgb(color.A, color.R, color.G, color.B));
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
