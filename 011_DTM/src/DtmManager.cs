@@ -386,8 +386,7 @@ namespace DTM
             // Reads from the stream's current position, so the stream must be positioned at the
             // start.
             var reader = new StreamReader(ms);
-            string myStr = reader.ReadToEnd();
-            return myStr;
+            return reader.ReadToEnd();
         }
 
         public static void LoadFromDB()
@@ -412,8 +411,7 @@ namespace DTM
                       dict.GetAt(kMyData),
                       OpenMode.ForRead
                     );
-                    var ar = NewFromResBuf(myData.Data);
-                    return ar;
+                    return NewFromResBuf(myData.Data);
                 }
                 // No stored entry: the caller gets null rather than an empty manager.
                 return null;
