@@ -22,14 +22,12 @@ namespace FileConverter.Helpers
         public static double DegToGon(double angleDeg)
         {
             // 90° / 360 * 400 = 100 gon.
-            double gon = angleDeg / 360 * 400;
-            return gon;
+            return angleDeg / 360 * 400;
         }
 
         public static double GonToDeg(double angleGon)
         {
-            double deg = angleGon / 400 * 360;
-            return deg;
+            return angleGon / 400 * 360;
         }
     }
 }
