@@ -23,8 +23,7 @@ namespace FileConverter.Loaders.LandXML.Core
 		/// </summary>
 		protected static Rotation GetDirection(XmlWrapper xml, XElement el)
 		{
-			var rot = XmlHelper.GetAttribute(xml, el, "rot").ToLower() == "cw" ? Rotation.Clockwise : Rotation.CounterClockwise;
-			return rot;
+			return XmlHelper.GetAttribute(xml, el, "rot").ToLower() == "cw" ? Rotation.Clockwise : Rotation.CounterClockwise;
 		}
 		/// <summary>
 		/// Gives the signed quarter turn for a rotation sense: -π/2 for clockwise, +π/2 otherwise.
