@@ -48,8 +48,7 @@ namespace FileConverter.Models.DA40.Generator
 
         protected string GetLineInternal()
         {
-            var str = string.Join("", this.buffer);
-            return str;
+            return string.Join("", this.buffer);
         }
     }
 }
