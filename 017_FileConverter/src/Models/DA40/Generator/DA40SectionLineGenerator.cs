@@ -87,8 +87,7 @@ namespace FileConverter.Models.DA40.Generator
         }
         public string GetLine()
         {
-            string output =  this.GetLineInternal();
-            return output;
+            return this.GetLineInternal();
         }
     }
 }
