@@ -29,8 +29,7 @@ namespace FileConverter.Models.LandXML.Calculations
                 vertices.Add(x2.To3d(0));
             }
 
-            var output = new ClothoideResult(vertices);
-            return output;
+            return new ClothoideResult(vertices);
         }
 
         public static Point2d GetPointInClothoideSpace(double A, double length)
@@ -49,16 +48,14 @@ namespace FileConverter.Models.LandXML.Calculations
         {
             double A2 = A * A;
             double desiredRelativeError = 1e-08; // double has 15 significant digits
-            double fresnelArcCos = SimpsonIntegrator.Integrate(f: (x) => Cos(x * x / (2.0 * A2)), a: 0.0, b: length, desiredRelativeError);
-            return fresnelArcCos;
+            return SimpsonIntegrator.Integrate(f: (x) => Cos(x * x / (2.0 * A2)), a: 0.0, b: length, desiredRelativeError);
         }
 
         private static double CalculatePositionY(double A, double length)
         {
             double A2 = A * A;
             double desiredRelativeError = 1e-08; // double has 15 significant digits
-            double fresnelArcSin = SimpsonIntegrator.Integrate(f: (x) => Sin(x * x / (2.0 * A2)), a: 0.0, b: length, desiredRelativeError);
-            return fresnelArcSin;
+            return SimpsonIntegrator.Integrate(f: (x) => Sin(x * x / (2.0 * A2)), a: 0.0, b: length, desiredRelativeError);
         }
     }
 }
