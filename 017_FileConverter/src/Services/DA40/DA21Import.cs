@@ -11,8 +11,7 @@ namespace FileConverter.Services.DA40
         public List<LandXMLProfile> Import(string filename)
         {
             var lines = File.ReadAllLines(filename);
-            var profiles = parseLines(lines);
-            return profiles;
+            return parseLines(lines);
         }
 
         private List<LandXMLProfile> parseLines(string[] lines)
