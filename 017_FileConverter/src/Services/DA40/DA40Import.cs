@@ -18,8 +18,7 @@ namespace FileConverter.Services.DA40
         {
             var fileLines = LoadLines(fileName);
             var sections = LoadSections(fileLines);
-            var structure = CreateStructure(sections);
-            return structure;
+            return CreateStructure(sections);
         }
 
         private static DA40Structure CreateStructure(List<(int, DA40Section)> sections)
