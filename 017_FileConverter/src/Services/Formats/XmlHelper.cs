@@ -18,29 +18,25 @@ namespace FileConverter.Services.Formats
             if (pointEl == null) return null;
 
             var parts = pointEl.Value.Trim();
-            var p = LandXML.Helper.LoadPointInvariant(parts);
-            return p;
+            return LandXML.Helper.LoadPointInvariant(parts);
         }
 
         public static XElement AddChildPointYXZ(this XmlWrapper xml, XElement parent, string name, Point3d p)
         {
             var partsStr = LandXML.Helper.PointToString(p);
-            var el = xml.AddChild(parent, name, partsStr);
-            return el;
+            return xml.AddChild(parent, name, partsStr);
         }
 
         public static string GetAttribute(this XmlWrapper xml, XElement element, string attribute)
         {
             // A missing attribute throws here and never comes back as null.
-            var str = element.Attribute(attribute).Value;
-            return str;
+            return element.Attribute(attribute).Value;
         }
 
         public static double GetAttributeAsDouble(this XmlWrapper xml, XElement element, string attribute)
         {
             var str = GetAttribute(xml, element, attribute);
-            var d = LandXML.Helper.ParseDoubleInvariant(str);
-            return d;
+            return LandXML.Helper.ParseDoubleInvariant(str);
         }
 
         public static void AddAttribute(this XmlWrapper xml, XElement el, string attribute, double value)
