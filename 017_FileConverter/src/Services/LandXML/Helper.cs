@@ -13,8 +13,7 @@ namespace FileConverter.Services.LandXML
 		public static double ParseDoubleInvariant(string s)
 		{
 			var str = s.Replace(',', '.');
-			var d = DoubleHelper.ParseInvariantDouble(str);
-			return d;
+			return DoubleHelper.ParseInvariantDouble(str);
 		}
 
 		/// <summary>
@@ -24,8 +23,7 @@ namespace FileConverter.Services.LandXML
 		public static bool AreEqual(double d1, double d2)
 		{
 			double delta = 0.001;
-			bool ret = System.Math.Abs(d1 - d2) < delta;
-			return ret;
+			return System.Math.Abs(d1 - d2) < delta;
 		}
 		
 		/// <summary>
@@ -59,8 +57,7 @@ namespace FileConverter.Services.LandXML
 			string x = DoubleHelper.ToStringInvariant(p.X, 9);
 			string y = DoubleHelper.ToStringInvariant(p.Y, 9);
 			string z = DoubleHelper.ToStringInvariant(p.Z, 9);
-			string ret = string.Join(" ", new string[] { y, x, z });
-			return ret;
+			return string.Join(" ", new string[] { y, x, z });
 		}
 	}
 }
