@@ -61,8 +61,7 @@ namespace Alvolor
             Vector2d perpendicularVector = strightVector.GetPerpendicularVector();
             perpendicularVector *= offsetValue;
 
-            Line2d offsetLine = new Line2d(StartPoint2D.Add(perpendicularVector), EndPoint2D.Add(perpendicularVector));
-            return offsetLine;
+            return new Line2d(StartPoint2D.Add(perpendicularVector), EndPoint2D.Add(perpendicularVector));
         }
 
         public LineInfo GetOffsetLineInfo(double offsetValue)
@@ -73,8 +72,7 @@ namespace Alvolor
             Vector2d perpendicularVector = strightVector.GetPerpendicularVector();
             perpendicularVector *= offsetValue;
 
-            LineInfo offsetLine = new LineInfo(Helper.ToPoint3d_Em(StartPoint2D.Add(perpendicularVector)), Helper.ToPoint3d_Em(EndPoint2D.Add(perpendicularVector)));
-            return offsetLine;
+            return new LineInfo(Helper.ToPoint3d_Em(StartPoint2D.Add(perpendicularVector)), Helper.ToPoint3d_Em(EndPoint2D.Add(perpendicularVector)));
         }
 
         public Line2d GetLine2d()
