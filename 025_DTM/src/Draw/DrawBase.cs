@@ -64,8 +64,7 @@ namespace DTM.Draw
             // The new diagonal joins the two apexes that lie opposite the shared edge.
             int index1 = GetDifferentPoint(triangle1, edge);
             int index2 = GetDifferentPoint(triangle2, edge);
-            EdgeDtm newEdge = new EdgeDtm(dtmObject.Vertices[index1], dtmObject.Vertices[index2], index1, index2);
-            return newEdge;
+            return new EdgeDtm(dtmObject.Vertices[index1], dtmObject.Vertices[index2], index1, index2);
         }
 
         /// <summary>
