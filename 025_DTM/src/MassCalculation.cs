@@ -1504,8 +1504,7 @@ namespace DTM
 			var tasksArray = task.ToArray();
 			Task.WaitAll(tasksArray);
 
-			var number = task.Sum(x => x.Result);
-			return number;
+			return task.Sum(x => x.Result);
 		}
 
 		/// <summary>
@@ -2644,8 +2643,7 @@ namespace DTM
 			}
 			Line2d infiniteLine1 = new Line2d(line1.StartPoint2D, line1.EndPoint2D);
 			Line2d infiniteLine2 = new Line2d(line2.StartPoint2D, line2.EndPoint2D);
-			var retBool = infiniteLine1.IsColinearTo(infiniteLine2);
-			return retBool;
+			return infiniteLine1.IsColinearTo(infiniteLine2);
 		}
 
 		/// <summary>
@@ -3117,8 +3115,7 @@ namespace DTM
 
             Func<double, string> func = d =>
             {
-                var retString = DoubleHelper.ToStringInvariant(Math.Round(d, 3, MidpointRounding.AwayFromZero), "0.000");
-                return retString;
+                return DoubleHelper.ToStringInvariant(Math.Round(d, 3, MidpointRounding.AwayFromZero), "0.000");
             };
 
 
