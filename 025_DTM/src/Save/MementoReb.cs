@@ -141,8 +141,7 @@ namespace DTM.Save
                 System.Windows.Forms.MessageBox.Show( mes, "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
             }
             // vm stays -1 when no triangle was measured, which gives 0.
-            var res = Math.Sqrt(vm >= 0 ? vm : 0);
-            return res;
+            return Math.Sqrt(vm >= 0 ? vm : 0);
         }
 
         /// <summary>
