@@ -123,8 +123,7 @@ namespace DTM.Save
 
             // Writer45.Add takes Y first, then X, then Z, matching the order used for type 45
             // records elsewhere.
-            var nIndex = writer45.Add(pt3.Y, pt3.X, pt3.Z);
-            return nIndex;
+            return writer45.Add(pt3.Y, pt3.X, pt3.Z);
         }
 
         private int getPointIndex(Point2d pt2)
@@ -140,8 +139,7 @@ namespace DTM.Save
             }
 
             // A 2D point is stored with Z = 0 and is matched only against Points2d.
-            var nIndex = writer45.Add(pt2.Y, pt2.X, 0);
-            return nIndex;
+            return writer45.Add(pt2.Y, pt2.X, 0);
         }
 
         /// <summary>
