@@ -70,11 +70,11 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs
             // Narrowing only happens when moving to an earlier state. Going back to LhpPoint
             // clears the KMP selections, and going back to MainPoint also clears LHP.
             if (old <= newState) return;
-            if (newState == PointSelectionState.LhpPoint) ht(SupportedPoint.KMP);
+            if (newState == PointSelectionState.LhpPoint) removePoints(SupportedPoint.KMP);
             if (newState == PointSelectionState.MainPoint)
             {
-                ht(SupportedPoint.KMP);
-                ht(SupportedPoint.LHP);
+                removePoints(SupportedPoint.KMP);
+                removePoints(SupportedPoint.LHP);
             }
         }
         protected void setMask(int index, SupportedPoint? newType)
@@ -351,9 +351,9 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs
             }
             return result;
         }
-        private void ht(SupportedPoint pt)
+        private void removePoints(SupportedPoint pt)
         {
-            // ht clears each point that has the given type and raises PointChanged for each one.
+            // removePoints clears each point that has the given type and raises PointChanged for each one.
             for (int i = 0; i < maskCollection.Count(); i++)
             {
                 SupportedPoint? maskPoint = getMask(i);
