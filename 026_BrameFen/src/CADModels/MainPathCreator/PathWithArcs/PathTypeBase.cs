@@ -99,7 +99,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs
         {
             if (mainPoints == null) throw new InvalidOperationException("Main points not set!");
 
-            List<int> newXmeltPoints = new List<int>();
+            List<int> newSmpPoints = new List<int>();
             bool success = true;
             Point3d?[] preSelectedSmp = new Point3d?[mainPoints.Count];
             foreach (Point3d terrainPoint in terrain)
@@ -111,7 +111,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs
                     if (mainPoint.GetAs2d().GetVectorTo(terrainPoint.GetAs2d()).Length < 1e-4)
                     {
                         SupportedPoint? maskedPoint = getMask(midx);
-                        //0 is PointSelectionI, all allowed can be xmelt point
+                        //0 is PointSelectionI, all allowed can be SMP point
                         if (maskedPoint != null)
                         {
                             if (maskedPoint != SupportedPoint.PointSelectionI && maskedPoint != SupportedPoint.SMP2)
@@ -122,7 +122,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs
                         }
                         else
                         {
-                            //Check next one if main for start xmelt
+                            //Check next one if main for start SMP
                             int selection = midx;
                             if (selection + 1 < mainPoints.Count)
                             {
@@ -135,7 +135,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs
                             if (CanUserSelectPoint(selection, SupportedPoint.SMP))
                             {
                                 ((IPointsRuleCheck)this).SelectIndex(selection, SupportedPoint.SMP);
-                                newXmeltPoints.Add(selection);
+                                newSmpPoints.Add(selection);
                             }
                             else success = false;
                         }
@@ -155,7 +155,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs
             {
                 // On failure, only the SMPs selected during this call are rolled back; selections
                 // made earlier stay as they were.
-                foreach (int location in newXmeltPoints) ((IPointsRuleCheck)this).UnselectIndex(location);
+                foreach (int location in newSmpPoints) ((IPointsRuleCheck)this).UnselectIndex(location);
             }
             terrainPoints = success ? preSelectedSmp.ToList() : null;
             TerrainPointsUsed = success;
