@@ -200,9 +200,9 @@ namespace CadPlugin.RenlaTro.Views.ConnectionPositionsViews.Model {
             double angleDeg = MyUtilities.Helpers.Calculations.RadiansToDegrees(angleRad);
 
 
-            Vector2d newPtraDir = ConnectionStart.GetVectorTo(topPoint).GetUnitVector();
+            Vector2d toTopPointDir = ConnectionStart.GetVectorTo(topPoint).GetUnitVector();
             Matrix2d createRotation = Matrix2d.CreateRotation(-angleDeg);
-            Vector2d transform = createRotation.Transform(newPtraDir).Multiply(ConnectionDiameter);
+            Vector2d transform = createRotation.Transform(toTopPointDir).Multiply(ConnectionDiameter);
 
             if (IsLeftSide)
                 transform = transform.Negate();
