@@ -123,10 +123,10 @@ namespace SewageUtilities.Pipes.PipeCreaters
             var spTemp = data.StartPipe.GetAsVector();
             var epTemp = data.EndPipe.GetAsVector();
 
-            var dgvAxis = epTemp - spTemp;
+            var pipeAxis = epTemp - spTemp;
             // Z is dropped so the side offset is perpendicular in plan only.
-            dgvAxis = new Vector3d(dgvAxis.X, dgvAxis.Y, 0);
-            Vector3d normal = dgvAxis.GetNormal();
+            pipeAxis = new Vector3d(pipeAxis.X, pipeAxis.Y, 0);
+            Vector3d normal = pipeAxis.GetNormal();
 
             Point3d sp = new Point3d(spTemp.X, spTemp.Y, spTemp.Z);
             Point3d ep = new Point3d(epTemp.X, epTemp.Y, epTemp.Z);
