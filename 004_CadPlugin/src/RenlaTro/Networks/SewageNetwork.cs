@@ -141,15 +141,13 @@ namespace CadPlugin.RenlaTro.Networks
 
         public virtual bool IsConnectionPipe(Pipe pipe)
         {
-            bool isconn = index.GetElement<ConnectionPipeItem>(pipe.Id) != null;
-            return isconn;
+            return index.GetElement<ConnectionPipeItem>(pipe.Id) != null;
         }
 
         public virtual bool IsOnMainPath(int id)
         {
-            bool inmain = index.GetElement<PipeItem>(id) != null ||
+            return index.GetElement<PipeItem>(id) != null ||
                 index.GetElement<ShaftItem>(id) != null;
-            return inmain;
         }
 
         public virtual bool IsOnMainPath(SewageElement el)

@@ -148,8 +148,7 @@ namespace CadPlugin.RenlaTro.SewageElements
             double d2 = distance2d + sensitivity < Length2d ? distance2d + sensitivity : distance2d;
             var lowP = GetPointAtDistance2d(d1);
             var highP = GetPointAtDistance2d(d2);
-            var v = lowP.GetVectorTo(highP).GetUnitVector();
-            return v;
+            return lowP.GetVectorTo(highP).GetUnitVector();
         }
 
         public virtual bool IsPointOnPipe(Point3d pt)

@@ -3,8 +3,7 @@ using System;
 namespace CadPlugin.RenlaTro.SewageElements {
     class PipeCalculations {
         public double GetPipeSlopePercent(Pipe p) {
-            double d = this.GetPipeSlope(p) * 100d;
-            return d;
+            return this.GetPipeSlope(p) * 100d;
         }
 
         public double GetPipeSlope(Pipe p) {
@@ -14,8 +13,7 @@ namespace CadPlugin.RenlaTro.SewageElements {
                 return Double.MaxValue;            
             // A positive result means the pipe falls from Start to End; for example, a 0.5 drop
             // over a length of 100 gives 0.005.
-            double res = (p.Start.Z - p.End.Z) / p.Length2d;
-            return res;
+            return (p.Start.Z - p.End.Z) / p.Length2d;
         }
     }
 }

@@ -55,8 +55,7 @@ namespace CadPlugin.RenlaTro.Calculations.Connections
             inputPipe = inputPipe.Negate();
             Vector2d v2D = inputPipe.GetAs2d();
             Vector2d axis = new Vector2d(1, 0);
-            double angleDeg = axis.GetAngleDeg(v2D);
-            return angleDeg;
+            return axis.GetAngleDeg(v2D);
         }
 
         /// <summary>

@@ -41,8 +41,7 @@ namespace CadPlugin.RenlaTro.Views.ConnectionPositionsViews.Model {
             // The point is taken as a vector from the origin, so the angle is measured about the
             // main pipe's centre from the positive X axis.
             Vector2d toCenter = pt.GetAsVector();
-            double angle = Vector2d.XAxis.GetAngleDeg(toCenter);
-            return angle;
+            return Vector2d.XAxis.GetAngleDeg(toCenter);
         }
 
         /// <summary>
@@ -188,8 +187,7 @@ namespace CadPlugin.RenlaTro.Views.ConnectionPositionsViews.Model {
             // suche die zwei Tangenten und nimm den Punkt der höher liegt
             Point2d center = new Point2d();
             Tuple<Point2d, Point2d> tps = GetTangentPointsWithPoint(center, Radius, ConnectionStart);
-            Point2d t = tps.Item1.Y > tps.Item2.Y ? tps.Item1 : tps.Item2;
-            return t;
+            return tps.Item1.Y > tps.Item2.Y ? tps.Item1 : tps.Item2;
         }
 
         private Point2d GetBottomPoint(Point2d topPoint) {
@@ -213,8 +211,7 @@ namespace CadPlugin.RenlaTro.Views.ConnectionPositionsViews.Model {
             Vector2d v1 = intersections.Item1.GetVectorTo(ConnectionStart);
             Vector2d v2 = intersections.Item2.GetVectorTo(ConnectionStart);
             // The small tolerance makes Item1 the winner when both crossings are equally far away.
-            Point2d pt = v1.Length < v2.Length + 0.0001 ? intersections.Item1 : intersections.Item2;
-            return pt;
+            return v1.Length < v2.Length + 0.0001 ? intersections.Item1 : intersections.Item2;
         }
 
         /// <summary>
@@ -229,8 +226,7 @@ namespace CadPlugin.RenlaTro.Views.ConnectionPositionsViews.Model {
             Matrix2d rot90 = Matrix2d.CreateRotation(IsLeftSide ? 90 : -90);
             Vector2d rotDir = rot90.Transform(ptToEnd);
             rotDir = rotDir.Multiply(ConnectionDiameter);
-            Point2d topPipeStart = ConnectionStart.Add(rotDir);
-            return topPipeStart;
+            return ConnectionStart.Add(rotDir);
         }
     }
 }

@@ -18,8 +18,7 @@ namespace CadPlugin.RenlaTro.Views.ConnectionPositionsViews.Model {
 
     public Point2d ConvertTo2d(Point3d pt) {      
       Point3d world=pt.Add(Center3d.GetAsVector().Negate());      
-      Point2d pt2D = world.GetAs2d();
-      return pt2D;
+      return world.GetAs2d();
     }
   }
 }
