@@ -11,8 +11,7 @@ namespace BrameFen.CADModels.LSection
 		{
 			try
 			{
-				var ls = new COM123CADWrapper();
-				return ls;
+				return new COM123CADWrapper();
 			}
 			catch (System.Runtime.InteropServices.COMException)
 			{

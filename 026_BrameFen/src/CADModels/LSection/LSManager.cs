@@ -166,8 +166,7 @@ namespace BrameFen.CADModels.LSection
 		{
 			using (var ls = LSCOMWrapper.CreateWrapper())
 			{
-				var ret = GetAllNetworkLS(doc, ls, network);
-				return ret;
+				return GetAllNetworkLS(doc, ls, network);
 			}
 		}
 
@@ -455,8 +454,7 @@ namespace BrameFen.CADModels.LSection
 		{
 			using (var ls = LSCOMWrapper.CreateWrapper())
 			{
-				string terrain = ls.Sect.GetNetworkTerrain(network.Id);
-				return terrain;
+				return ls.Sect.GetNetworkTerrain(network.Id);
 			}
 		}
 

@@ -342,8 +342,7 @@ namespace BrameFen.CADModels.LSection
         public override string GetTextShaft(CadPlugin.RenlaTro.SewageElements.Shaft se)
         {
             var h = se.TotalDepth;
-            var text = h.ToStringInvariant(DecimalCount);
-            return text;
+            return h.ToStringInvariant(DecimalCount);
         }
     }
     class RowShaftSMPHeight : SingleSewageRow
@@ -359,8 +358,7 @@ namespace BrameFen.CADModels.LSection
         public override string GetTextShaft(CadPlugin.RenlaTro.SewageElements.Shaft se)
         {
             var h = se.CenterSMP.Z;
-            var text = h.ToStringInvariant(DecimalCount);
-            return text;
+            return h.ToStringInvariant(DecimalCount);
         }
     }
     class RowPipeLength : SingleSewageRow
@@ -415,8 +413,7 @@ namespace BrameFen.CADModels.LSection
         {
             // Ratio converted to per mille: 0.005 is shown as 5.00 with the default precision.
             var h = p.GetCurrentSlopeRatio() * 1000;
-            var text = h.ToStringInvariant(DecimalCount);
-            return text;
+            return h.ToStringInvariant(DecimalCount);
         }
     }
     class RowShaftRAP : SingleSewageRow

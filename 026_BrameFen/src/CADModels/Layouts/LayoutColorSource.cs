@@ -27,8 +27,7 @@ namespace BrameFen.CADModels.Layouts
             if (Settings.ColorSource == SewageColorSource.Custom || pipe == null)
                 return Settings.Colors.PipeColor;
 
-            var c = SewageColorsDefinitions.GetEntwaesserungsartColor(pipe.Entwaesserungsart);
-            return c;
+            return SewageColorsDefinitions.GetEntwaesserungsartColor(pipe.Entwaesserungsart);
         }
 
         public Color GetColor(Shaft shaft)
@@ -38,8 +37,7 @@ namespace BrameFen.CADModels.Layouts
             if (Settings.ColorSource == SewageColorSource.Custom || shaft == null)
                 return Settings.Colors.ShaftColor;
 
-            var c = Autodesk.AutoCAD.Colors.Color.FromColor(System.Drawing.Color.Black);
-            return c;
+            return Autodesk.AutoCAD.Colors.Color.FromColor(System.Drawing.Color.Black);
         }
     }
 }

@@ -154,8 +154,7 @@ namespace BrameFen.CADModels.MainPathCreator
 
 		private IEnumerable<LoadedShaftPoints> GetPoints_SMP( List<Point3d> points )
 		{
-			List<LoadedShaftPoints> lsps = points.Select( x => new LoadedShaftPoints() { SMP = x } ).ToList();
-			return lsps;
+			return points.Select( x => new LoadedShaftPoints() { SMP = x } ).ToList();
 		}
 
 

@@ -154,8 +154,7 @@ namespace BrameFen.CADModels.NamedObjectsDictionary {
         protected DBDictionary GetDbDictionary(TransactionWrapper tw) {
             ObjectId dictId = GetDbDictionaryId();
             // Opened for write on every call.
-            var dict = tw.GetObjectWrite<DBDictionary>(dictId);
-            return dict;
+            return tw.GetObjectWrite<DBDictionary>(dictId);
         }
 
         protected virtual ObjectId GetParentDictionary() => ObjectId.Null;

@@ -39,8 +39,7 @@ namespace BrameFen.CADModels.Layouts.LayoutDINs
         /// </summary>
         public override ElementEntities GetEntities(int id)
         {
-            ElementEntities entities = new ElementEntities();
-            return entities;
+            return new ElementEntities();
         }
     }
 }

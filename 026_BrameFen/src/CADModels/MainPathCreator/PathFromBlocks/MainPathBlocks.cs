@@ -36,8 +36,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathFromBlocks
         /// </summary>
         public IEnumerable<ConnectionPipeData> GetConnectionPipes()
         {
-            var pipes = new List<ConnectionPipeData>();
-            return pipes;
+            return new List<ConnectionPipeData>();
         }
 
         public static ObjectId? SelectTemplateBlock(Document doc)

@@ -312,8 +312,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
 
         public override bool IsPointCountValid(int pointCount)
         {
-            bool result = pointCount >= 2;
-            return result;
+            return pointCount >= 2;
         }
 
         public override void AutoAssign()

@@ -570,8 +570,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
         {
             // Requires a positive multiple of four, matching 4 + 4 * n. For example, 8 and 12 are
             // valid, but 10 is not.
-            bool ret = pointCount >= MinimumPointsCount && ((pointCount) % 4 == 0);
-            return ret;
+            return pointCount >= MinimumPointsCount && ((pointCount) % 4 == 0);
         }
 
         public override void AutoAssign()

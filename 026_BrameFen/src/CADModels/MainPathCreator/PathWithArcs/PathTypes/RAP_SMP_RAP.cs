@@ -413,8 +413,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
         {
             // Valid counts are 4 + 3n, one RAP-SMP-RAP triple per extra manhole: 4, 7, 10, and so
             // on.
-            bool toReturn = pointCount >= MinimumPointsCount && (pointCount - 4) % 3 == 0;
-            return toReturn;
+            return pointCount >= MinimumPointsCount && (pointCount - 4) % 3 == 0;
         }
 
         public override void AutoAssign()

@@ -398,8 +398,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
 
         public override bool IsPointCountValid(int pointCount)
         {
-            bool retVal = pointCount >= MinimumPointsCount;
-            return retVal;
+            return pointCount >= MinimumPointsCount;
         }
 
         public override void AutoAssign()

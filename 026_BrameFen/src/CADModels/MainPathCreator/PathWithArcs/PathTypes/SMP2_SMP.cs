@@ -471,8 +471,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
         /// </summary>
         public override bool IsPointCountValid(int pointCount)
         {
-            var result = pointCount >= MinimumPointsCount && pointCount % 2 == 0;
-            return result;
+            return pointCount >= MinimumPointsCount && pointCount % 2 == 0;
         }
 
         /// <summary>
