@@ -51,9 +51,7 @@ namespace CadPlugin.Inventories
             if (a.Auswahlelement == null)
                 return null;
 
-            Sc b = a.Auswahlelement as Sc;
-
-            return b;
+            return a.Auswahlelement as Sc;
         }
 
         /// <summary>

@@ -210,8 +210,7 @@ namespace CadPlugin.Profilers
 
         public static string CreateLevellineName(int index)
         {
-            var name = ProfilerPolylinesName + index;
-            return name;
+            return ProfilerPolylinesName + index;
         }
 
         /// <summary>

@@ -70,8 +70,7 @@ namespace CadPlugin.SewageHelpers
         {
             var heightDiff = startHeight - endHeight;
             var heightDiffJ = length2d * heightDiff / total2dLength;
-            var heightJ = startHeight - heightDiffJ;
-            return heightJ;
+            return startHeight - heightDiffJ;
         }
     }
 }

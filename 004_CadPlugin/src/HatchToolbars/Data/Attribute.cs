@@ -388,8 +388,7 @@ namespace CadPlugin.HatchToolbars.Data
                 ObjectId? oId = ent.LoadFromExtensionDataObjectId(data.Transaction, data.Database, ExtensionDictionaryEntries.AttributeTextLinkId, 0);
                 if (oId.HasValue && oId.Value != ObjectId.Null)
                 {
-                    MText t = (MText)data.Transaction.GetObject(oId.Value, OpenMode.ForRead, openErased);
-                    return t;
+                    return (MText)data.Transaction.GetObject(oId.Value, OpenMode.ForRead, openErased);
                 }
             }
 

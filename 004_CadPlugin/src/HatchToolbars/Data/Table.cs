@@ -262,8 +262,7 @@ namespace CadPlugin.HatchToolbars.Data
 		/// </summary>
 		private static string AssignNewId(TransactionData tr, TableSettings tableSetting)
 		{
-			var id = ToolbarNodManager.CreateAndInitializeTableId(tr, tableSetting);
-			return id;
+			return ToolbarNodManager.CreateAndInitializeTableId(tr, tableSetting);
 		}
 
 		/// <summary>
@@ -288,8 +287,7 @@ namespace CadPlugin.HatchToolbars.Data
 			var ttsvc = data.ToolbarEntry.OpenSubDictionary(data.Transaction, ToolbarNodManager.Tables);
 			if (ttsvc != null && !ttsvc.Contains(id))
 				return null;
-			Table res = new Table(data, id);
-			return res;
+			return new Table(data, id);
 		}
 
 		public override bool Equals(object obj)
@@ -674,8 +672,7 @@ namespace CadPlugin.HatchToolbars.Data
 			try
 			{
 				var objId = val.GetObjectId(data.Database);
-				Entity entity = data.Transaction.GetObject(objId, OpenMode.ForWrite) as Entity;
-				return entity;
+				return data.Transaction.GetObject(objId, OpenMode.ForWrite) as Entity;
 			}
 			catch (Autodesk.AutoCAD.Runtime.Exception)
 			{

@@ -150,9 +150,7 @@ namespace CadPlugin.HatchToolbars.Persistence
                 return new List<CadPlugin.HatchToolbars.Data.TableDatas.TableColumn>();
 
             // The stored int is cast back to ColumnType without a range check.
-            var columns = HatchToolbar.Default.SelectedColumn.Select(x => new Data.TableDatas.TableColumn(x.Id, (ColumnType)x.Type, x.Name)).ToList();
-
-            return columns;
+            return HatchToolbar.Default.SelectedColumn.Select(x => new Data.TableDatas.TableColumn(x.Id, (ColumnType)x.Type, x.Name)).ToList();
         }
 
         public static void SaveShowTableSumRow(bool sumRow)

@@ -128,8 +128,7 @@ namespace CadPlugin.Inventories.DrawerControllers
 
         protected string GetLayerName(AbwassertechnischeAnlagen ab)
         {
-            var name = LayerManager.Instance.GetMainDataLayer(ab, false);
-            return name;
+            return LayerManager.Instance.GetMainDataLayer(ab, false);
         }
 
         /// <summary>

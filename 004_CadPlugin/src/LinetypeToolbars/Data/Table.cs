@@ -500,8 +500,7 @@ namespace CadPlugin.LinetypeToolbars.Data
     
     private static string AssignNewId(TransactionData tr, TableSettings tableSetting)
     {
-      string res = ToolbarNodManager.CreateAndInitializeTableId(tr, tableSetting);
-      return res;
+      return ToolbarNodManager.CreateAndInitializeTableId(tr, tableSetting);
     }
     
     public static Table Create(TransactionData data, IEnumerable<Attribute> attributes, TableSettings tableSetting)
@@ -522,8 +521,7 @@ namespace CadPlugin.LinetypeToolbars.Data
       // Returns null only when the tables dictionary exists and lacks the id; otherwise the
       // constructor throws if the table entry cannot be found.
       if (dic != null && !dic.Contains(id)) return null;
-      Table res = new Table(data, id);
-      return res;
+      return new Table(data, id);
     }
 #endregion
 

@@ -262,8 +262,7 @@ namespace CadPlugin.LinetypeToolbars.Data {
             if (tableIdDic == null)
                 return null;
             // GetAt throws when no table has this id, and the table is opened for write.
-            var table = data.Transaction.GetObject(tableIdDic.GetAt(name), OpenMode.ForWrite) as DBDictionary;
-            return table;
+            return data.Transaction.GetObject(tableIdDic.GetAt(name), OpenMode.ForWrite) as DBDictionary;
         }
 
 

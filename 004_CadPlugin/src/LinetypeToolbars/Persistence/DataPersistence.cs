@@ -126,8 +126,7 @@ namespace CadPlugin.LinetypeToolbars.Persistence
         {
             if (LinetypeToolbar.Default.SelectedColumn == null) return new List<TableColumn>();
 
-            var res = LinetypeToolbar.Default.SelectedColumn.Select(x => new TableColumn(x.Id, (ColumnType)x.Type, x.Name)).ToList();
-            return res;
+            return LinetypeToolbar.Default.SelectedColumn.Select(x => new TableColumn(x.Id, (ColumnType)x.Type, x.Name)).ToList();
         }
 
         public static void SaveShowTableSumRow(bool sumRow)

@@ -764,8 +764,7 @@ namespace CadPlugin.Sewage.Create
 						}
 					}
 
-					TerrainCalculator calc = new PointTerrainHeight(new Point3d(pntHres.Value.X, pntHres.Value.Y, z));
-					return calc;
+					return new PointTerrainHeight(new Point3d(pntHres.Value.X, pntHres.Value.Y, z));
 				}
 			}
 		}

@@ -96,9 +96,7 @@ namespace CadPlugin.SewageHelpers.Geometry
                 var p3ds = new List<MyUtilities.Geometry.Point3d>()
                     {CADGraphicsConverter.FromCADPoint(localStart), CADGraphicsConverter.FromCADPoint(localEnd)};
 
-                var solidLine = CADSolid3dHelper.CreateSolidAlongPath(tw, p3ds, profileManager);
-
-                return solidLine;
+                return CADSolid3dHelper.CreateSolidAlongPath(tw, p3ds, profileManager);
             }
         }
 
@@ -108,8 +106,7 @@ namespace CadPlugin.SewageHelpers.Geometry
             // The helix is built for a diameter 1% larger, but the cylinder keeps the real
             // diameter.
             var helix = Pipe3dDrawer.DrawSegmentsJointWithHelix(tw, jointPosition, startSegment, startBulge, endSegment, bulge, pipeDiameter * 1.01);
-            var helixSolid = CADSolid3dHelper.CreateCylinderAlongHelix(tw, helix, pipeDiameter);
-            return helixSolid;
+            return CADSolid3dHelper.CreateCylinderAlongHelix(tw, helix, pipeDiameter);
         }
 
         /// <summary>

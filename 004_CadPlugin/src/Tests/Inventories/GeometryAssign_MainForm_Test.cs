@@ -98,8 +98,7 @@ namespace CadPlugin.Tests.Inventories
             // Only the profile width, 150, is set. Every other profile value keeps its default.
             profil.Profilbreite = 150;
             pipe.Profil = profil;
-            Pipe result = new Pipe(auswahlElement);
-            return result;
+            return new Pipe(auswahlElement);
         }
 
         private static Shaft Createshaft(string name)
@@ -111,8 +110,7 @@ namespace CadPlugin.Tests.Inventories
             // in CreatePipe.
             auswahlElement.Auswahlelement = shaft;
            
-            Shaft result = new Shaft(auswahlElement);
-            return result;
+            return new Shaft(auswahlElement);
         }
     }
 }

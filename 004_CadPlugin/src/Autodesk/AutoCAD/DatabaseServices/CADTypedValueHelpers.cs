@@ -44,8 +44,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 			int handleCode = (int) DxfCode.Handle;
 			// Stores the handle, which persists in the drawing, rather than the ObjectId, which is
 			// valid only for the session.
-			var r = new TypedValue( handleCode, oid.Handle );
-			return r;
+			return new TypedValue( handleCode, oid.Handle );
 		}
 	}
 }

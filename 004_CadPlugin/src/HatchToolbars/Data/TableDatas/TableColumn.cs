@@ -21,8 +21,7 @@ namespace CadPlugin.HatchToolbars.Data.TableDatas
         /// </summary>
         public TableColumn Clone()
         {
-            TableColumn col = new TableColumn(ColumnId, Column, Name);
-            return col;
+            return new TableColumn(ColumnId, Column, Name);
         }
     }
 }

@@ -54,8 +54,7 @@ internal class DamageRingSize
     {
         var d = (int)dmg;
         d++;
-        var pr = pipeDiameter * classesPercentage[d];
-        return pr;
+        return pipeDiameter * classesPercentage[d];
     }
 
     /// <summary>

@@ -16,8 +16,7 @@ namespace CadPlugin.Inventories.Drawers.Colors
         public override Autodesk.AutoCAD.Colors.Color GetObjectColor()
         {
             // Fixed colour by index, independent of the assigned object.
-            var col = Autodesk.AutoCAD.Colors.Color.FromColorIndex(Autodesk.AutoCAD.Colors.ColorMethod.ByColor, (short)ColorIndex.BLACK);
-            return col;
+            return Autodesk.AutoCAD.Colors.Color.FromColorIndex(Autodesk.AutoCAD.Colors.ColorMethod.ByColor, (short)ColorIndex.BLACK);
         }
     }
 }

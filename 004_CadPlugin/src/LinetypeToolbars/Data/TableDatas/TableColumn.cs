@@ -17,8 +17,7 @@ namespace CadPlugin.LinetypeToolbars.Data.TableDatas {
         /// Returns a new instance holding the same three values.
         /// </summary>
         public TableColumn Clone() {
-            TableColumn tb = new TableColumn(ColumnId, Column, Name);
-            return tb;
+            return new TableColumn(ColumnId, Column, Name);
         }
     }
 }

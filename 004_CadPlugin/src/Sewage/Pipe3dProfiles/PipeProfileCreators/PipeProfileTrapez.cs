@@ -32,8 +32,7 @@ namespace CadPlugin.Sewage.Pipe3dProfiles.PipeProfileCreators
     /// </summary>
     public double GetBaseTotalWidth(PipeParameters pipeParameters)
     {
-      var result = TrapezProfil.GetOuterDiameter(pipeParameters.Diameter);
-      return result;
+      return TrapezProfil.GetOuterDiameter(pipeParameters.Diameter);
     }
 
     /// <summary>

@@ -38,8 +38,7 @@ namespace CadPlugin.Sewage.Pipe3dProfiles.PipeProfileCreators
 
     public double CenterOffset(PipeParameters parameters)
     {
-      var result = TrapezProfil.GetBottom(parameters.Diameter);
-      return result;
+      return TrapezProfil.GetBottom(parameters.Diameter);
     }
 
     /// <summary>

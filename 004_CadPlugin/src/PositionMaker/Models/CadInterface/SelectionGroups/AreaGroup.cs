@@ -28,8 +28,7 @@ namespace CadPlugin.PositionMaker.Models.CadInterface.SelectionGroups
                         new TypedValue((int)DxfCode.Operator, "and>"),
                    new TypedValue((int)DxfCode.Operator, "or>"),
              };
-            var filter = new SelectionFilter(types);
-            return filter;
+            return new SelectionFilter(types);
         }
 
         /// <summary>

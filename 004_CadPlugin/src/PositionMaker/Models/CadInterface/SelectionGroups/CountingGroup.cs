@@ -18,8 +18,7 @@ namespace CadPlugin.PositionMaker.Models.CadInterface.SelectionGroups
                     new TypedValue((int)DxfCode.Operator, "or>"),
              };
 
-            var filter = new SelectionFilter(types);
-            return filter;
+            return new SelectionFilter(types);
         }
 
         /// <summary>
@@ -28,8 +27,7 @@ namespace CadPlugin.PositionMaker.Models.CadInterface.SelectionGroups
         /// </summary>
         public double PerformCalculation(TransactionData data, IEnumerable<ObjectId> objects)
         {
-            int count = objects.Count();
-            return count;
+            return objects.Count();
         }
 
         public string DisplayMessage { get; } = "Select Point and Circle objects for counting:";

@@ -13,8 +13,7 @@ namespace CadPlugin.Sewage.Pipe3dProfiles.PipeProfileCreators.PipeProfileBases
     public static ComplexSolidProfile CreateProfile(double diameter)
     {
       Entity outer = CreateBase(diameter);
-      ComplexSolidProfile result = new ComplexSolidProfile(outer);
-      return result;
+      return new ComplexSolidProfile(outer);
     }
 
     /// <summary>

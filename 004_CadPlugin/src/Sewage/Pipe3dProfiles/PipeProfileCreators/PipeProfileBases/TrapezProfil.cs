@@ -21,9 +21,7 @@ namespace CadPlugin.Sewage.Pipe3dProfiles.PipeProfileCreators.PipeProfileBases
         public static ComplexSolidProfile CreateProfile(double diameter)
         {
             var outer = CreateBaseOuter(diameter);
-            var result = new ComplexSolidProfile(outer);
-
-            return result;
+            return new ComplexSolidProfile(outer);
         }
         /// <summary>
         /// Gets the bottom.

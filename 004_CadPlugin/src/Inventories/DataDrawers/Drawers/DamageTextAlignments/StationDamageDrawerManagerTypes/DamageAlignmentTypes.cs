@@ -41,9 +41,7 @@ namespace CadPlugin.Inventories.DataDrawers.Drawers.DamageTextAlignments.Station
         {
 
             double clockAngleDeg = -clock * 30;
-            double clockAngleRad = clockAngleDeg * Math.PI / 180.0;
-
-            return clockAngleRad;
+            return clockAngleDeg * Math.PI / 180.0;
         }
 
         public override StationDamageDescriptionAligned

@@ -14,8 +14,7 @@ namespace CadPlugin.Inventories.DataDrawers.Drawers.PipeDrawers.PipeProfileDrawe
         {
             var profile = CreateBase(diameter);
 
-            ComplexSolidProfile csp = new ComplexSolidProfile(profile);
-            return csp;
+            return new ComplexSolidProfile(profile);
         }
 
         public static Entity CreateBase(double diameter)

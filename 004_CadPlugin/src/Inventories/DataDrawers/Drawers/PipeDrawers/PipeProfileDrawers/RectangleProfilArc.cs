@@ -17,8 +17,7 @@ namespace CadPlugin.Inventories.DataDrawers.Drawers.PipeDrawers.PipeProfileDrawe
         {
             var outerProfile = CreateBaseOuter(diameter);
 
-            ComplexSolidProfile csp = new ComplexSolidProfile(outerProfile);
-            return csp;
+            return new ComplexSolidProfile(outerProfile);
         }
 
         public static double GetOuterDiameter(double diameter)

@@ -21,8 +21,7 @@ namespace CadPlugin.Inventories.DataDrawers.Drawers.PipeDrawers.PipeProfileDrawe
         {
             // There is no inner entity; the wall band itself is the solid.
             Entity outerProfile = CreateBaseOuter(diameter);
-            ComplexSolidProfile profile = new ComplexSolidProfile(outerProfile);
-            return profile;
+            return new ComplexSolidProfile(outerProfile);
         }
 
         public static double GetOuterDiameter(double diameter)

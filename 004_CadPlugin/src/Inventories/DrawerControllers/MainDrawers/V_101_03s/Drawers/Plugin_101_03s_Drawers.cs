@@ -73,9 +73,7 @@ namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_03s.Drawers
 
             // Unlike the other point drawers here, no scaling or hiding follows, so the block
             // keeps its defined size.
-            var blockRef = MainDrawer.CreateBlockReference(data, typeof(V_101_03), GetType(), blocks, sewageObject, point, position, att);
-
-            return blockRef;
+            return MainDrawer.CreateBlockReference(data, typeof(V_101_03), GetType(), blocks, sewageObject, point, position, att);
         }
     }
 

@@ -23,8 +23,7 @@ namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_14s.Drawers
             // The height is written with three decimals, so Z = 7.25 becomes "7.250".
             instancesData.Add("HOEHE", position.Z.ToStringInvariant(3));
             string name = blocks.GetBlockPath(typeof(V_101_14), this.GetType()).Name;
-            var br = MainDrawer.CreateBlockReference(data, typeof(V_101_14), this.GetType(), blocks, sy, point, position, instancesData);
-            return br;
+            return MainDrawer.CreateBlockReference(data, typeof(V_101_14), this.GetType(), blocks, sy, point, position, instancesData);
         }
     }
 

@@ -31,9 +31,7 @@ namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_15s.Drawers
             var blockName=blocks.GetBlockPath(typeof(V_101_15), GetType()).Name;
             // This block is neither scaled nor hidden, so it keeps its definition size and visible
             // attributes.
-            var blockReference = MainDrawer.CreateBlockReference(data, typeof(V_101_15), GetType(), blocks, objAbw, point, position, attributes);
-           
-                return blockReference;
+            return MainDrawer.CreateBlockReference(data, typeof(V_101_15), GetType(), blocks, objAbw, point, position, attributes);
         }
 
 

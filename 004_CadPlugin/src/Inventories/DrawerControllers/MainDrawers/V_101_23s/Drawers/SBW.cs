@@ -24,8 +24,7 @@ namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_23s.Drawers 
 
             var blockPath = blocks.GetBlockPath( typeof(V_101_23), GetType()).Name;
 
-            var br = MainDrawer.CreateBlockReference(data, typeof(V_101_23), GetType(), blocks, _obj, point, position, tags);
-            return br;
+            return MainDrawer.CreateBlockReference(data, typeof(V_101_23), GetType(), blocks, _obj, point, position, tags);
         }
     }
 }

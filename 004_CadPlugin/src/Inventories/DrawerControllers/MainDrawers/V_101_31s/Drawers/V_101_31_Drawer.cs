@@ -40,8 +40,7 @@ namespace CadPlugin.Inventories.DrawerControllers.MainDrawers.V_101_31s.Drawers
 
 			// The block file is chosen from V_101_31 together with this class name, so renaming
 			// SBW changes which block is looked up.
-			BlockReference blockReference = MainDrawer.CreateBlockReference(data, typeof(V_101_31), GetType(), blocks, abwasser, point, position, atts);
-			return blockReference;
+			return MainDrawer.CreateBlockReference(data, typeof(V_101_31), GetType(), blocks, abwasser, point, position, atts);
 		}
     }
 
