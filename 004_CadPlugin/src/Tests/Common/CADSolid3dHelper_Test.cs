@@ -158,7 +158,7 @@ namespace CadPlugin.Tests.Common
 
                     double currentOffset = 0;
                     // Spacing between side-by-side copies: d * 3, which is 6 for d = 2.
-                    double l = (double)d * 3;
+                    double l = d * 3;
 
                     // Die Richtung senkrecht auf den Wegpunkten.
                     var directionOfOffset = points.ElementAt(0).GetVectorTo(points.ElementAt(1));
@@ -302,7 +302,7 @@ namespace CadPlugin.Tests.Common
 
 
                 double currentOffset = 0;
-                double l = (double)d * 2;
+                double l = d * 2;
 
                 // Die Richtung senkrecht auf den Wegpunkten.
                 var directionOfOffset = points.ElementAt(0).GetVectorTo(points.ElementAt(1));
@@ -366,7 +366,7 @@ namespace CadPlugin.Tests.Common
                 // Resetting the offset lets the swept solids line up with the outlines drawn in
                 // the first loop.
                 currentOffset = 0;
-                l = (double)d * 2;
+                l = d * 2;
 
                 foreach (var pc1 in coll1)
                 {
@@ -541,7 +541,7 @@ namespace CadPlugin.Tests.Common
 
 
                 double currentOffset = 0;
-                double l = (double)d * 3;
+                double l = d * 3;
 
                 // Die Richtung senkrecht auf den Wegpunkten.
                 var directionOfOffset = points.ElementAt(0).GetVectorTo(points.ElementAt(1));
@@ -551,7 +551,7 @@ namespace CadPlugin.Tests.Common
                 currentOffset = 0;
                 // These assignments override the values set just above, so the spacing used is d *
                 // 2.
-                l = (double)d * 2;
+                l = d * 2;
 
 
                 foreach (var inds in ComplexSolidEntitiesCollection)
