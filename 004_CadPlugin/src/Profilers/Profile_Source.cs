@@ -110,7 +110,7 @@ namespace CadPlugin.Profilers
                 Dictionary<int, int> sectionSations = new Dictionary<int, int>();
                 for (short j = 0; j < sections.Length; j++) {
                     short idx22 = (short)sections[j];
-                    rec.Sect.SetActiveQSect((short)idx22);
+                    rec.Sect.SetActiveQSect(idx22);
 
                     var distance = rec.Sect.QSStation;
                     // Stations are keyed by tenths of a thousandth, the same scale as
