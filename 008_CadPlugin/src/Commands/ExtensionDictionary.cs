@@ -73,7 +73,7 @@ namespace CadPlugin.Commands
                 doc.Editor.WriteMessage("ExtensionDictionary values for entity:\n");
                 // Handle.Value is a long, printed here in decimal.
                 doc.Editor.WriteMessage("Handle: " + per.ObjectId.Handle.Value.ToString() + "\n");
-                foreach (string xedd in xeddValues) doc.Editor.WriteMessage((string)xedd + "\n");
+                foreach (string xedd in xeddValues) doc.Editor.WriteMessage(xedd + "\n");
                 doc.Editor.WriteMessage("-----------------\n");
             }
         }
