@@ -138,10 +138,10 @@ namespace CadPlugin.Profilers
         public TStation()
         {
             Distance = 0;
-            GL = 10;
-            COTR = 20;
-            Links = 30;
-            Rechts = 40;
+            GL = CustomSettings.GroundLevelIndex;
+            COTR = CustomSettings.CrownOfTheRoadIndex;
+            Links = CustomSettings.LinksIndex;
+            Rechts = CustomSettings.RechtIndex;
             GLPoints = new List<Point2d>();
             COTRPoints = new List<Point2d>();
             LinksPoints = new List<Point2d>();
