@@ -33,7 +33,7 @@ namespace CadPlugin.Sewage.Pipe3dProfiles.PipeProfileCreators.PipeProfileBases
             var innerRadius = diameter / 2;
             // Walls are 20% of the radius, so the total width is diameter * 1.2, the same as
             // GetOuterDiameter. E.g. diameter 2 gives walls 0.2 and width 2.4.
-            var wallThickness = innerRadius * 0.2;
+            var wallThickness = innerRadius * WallThicknessPercent;
 
             var polyline = new Polyline();
             polyline.Closed = true;

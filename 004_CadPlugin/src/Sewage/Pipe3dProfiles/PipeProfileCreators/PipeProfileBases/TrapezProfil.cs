@@ -40,7 +40,7 @@ namespace CadPlugin.Sewage.Pipe3dProfiles.PipeProfileCreators.PipeProfileBases
             var innerRadius = diameter / 2;
             // The offset distance is 20% of the radius. GetOuterDiameter reports diameter * 1.2,
             // which assumes that offset widens the top by this amount on each side.
-            var wallThickness = innerRadius * 0.2;
+            var wallThickness = innerRadius * WallThicknessPercent;
 
             var polyline = new Polyline();
             polyline.Closed = true;
