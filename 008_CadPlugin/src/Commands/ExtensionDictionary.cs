@@ -27,19 +27,19 @@ namespace CadPlugin.Commands
                 using (TransactionWrapper tw = doc.StartTransaction())
                 {
                     // Info from ExtensionDictionary
-                    Entity entity = (Entity)tw.GetObjectRead<Entity>(per.ObjectId);
+                    Entity entity = tw.GetObjectRead<Entity>(per.ObjectId);
                     // An entity without an extension dictionary has a null id, and that id cannot
                     // be opened.
                     if (!entity.ExtensionDictionary.IsNull)
                     {
-                        DBDictionary dictionary = (DBDictionary)tw.GetObjectRead<DBDictionary>(entity.ExtensionDictionary);
+                        DBDictionary dictionary = tw.GetObjectRead<DBDictionary>(entity.ExtensionDictionary);
                         foreach (DBDictionaryEntry item in dictionary)
                         {
                             String typeData = "";
                             // An Xrecord has all its values listed, and a nested dictionary is
                             // only noted as present. Any other object adds an empty line, so there
                             // is still one line per entry.
-                            DBObject dBObject = (DBObject)tw.GetObjectRead<DBObject>(item.Value);
+                            DBObject dBObject = tw.GetObjectRead<DBObject>(item.Value);
                             Xrecord xrecord = dBObject as Xrecord;
                             DBDictionary dBDictionary = dBObject as DBDictionary;
                             if (xrecord != null)
