@@ -8,7 +8,7 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
     private bool initialized = false;
     public override string GetDescription() => "DAH – Schadhafter Anschluss";
 
-    public override System.Drawing.Image GetImage() => (System.Drawing.Image)ZustandsDataLoad.Properties.Resources.DAH;
+    public override System.Drawing.Image GetImage() => ZustandsDataLoad.Properties.Resources.DAH;
 
     public override int CalculateClass(Damage d, FeatureTested f)
     {
@@ -16,8 +16,8 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
       {
         this.initialized = true;
         // B, C and D share handlers. A is not registered, only B–D and Z.
-        this.addHandler(new string[3]{ "B", "C", "D" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, (IClassifier) new DAH.A1());
-        this.addHandler(new string[3]{ "B", "C", "D" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, (IClassifier) new DAH.A2());
+        this.addHandler(new string[3]{ "B", "C", "D" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, new DAH.A1());
+        this.addHandler(new string[3]{ "B", "C", "D" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, new DAH.A2());
         this.addHandler(new string[1]{ "Z" }, new string[1]{ "" }, new string[7]
         {
           "C",
@@ -27,7 +27,7 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
           "H",
           "I",
           "J"
-        }, FeatureTested.Dichtheit, (IClassifier) new DAH.A3());
+        }, FeatureTested.Dichtheit, new DAH.A3());
       }
       d.Dichtheit = true;
       d.Standsicherheit = false;

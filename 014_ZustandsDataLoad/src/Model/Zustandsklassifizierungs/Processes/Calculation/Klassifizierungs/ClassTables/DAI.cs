@@ -13,7 +13,7 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
 
     public override System.Drawing.Image GetImage()
     {
-      return (System.Drawing.Image) ZustandsDataLoad.Properties.Resources.DAI;
+      return ZustandsDataLoad.Properties.Resources.DAI;
     }
 
     public override int CalculateClass(Damage d, FeatureTested f)
@@ -22,12 +22,12 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
       {
         this.initialized = true;
         // A requires a detail code Ch2 of A, B or C. Z is registered only with an empty Ch2.
-        this.addHandler(new string[1]{ "A" }, new string[3]{ "A", "B", "C" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, (IClassifier) new DAI.A1());
+        this.addHandler(new string[1]{ "A" }, new string[3]{ "A", "B", "C" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, new DAI.A1());
         this.addHandler(new string[1]{ "A" }, new string[3]{ "A", "B", "C" }, new string[2]
         {
           "I",
           "J"
-        }, FeatureTested.Dichtheit, (IClassifier) new DAI.A2());
+        }, FeatureTested.Dichtheit, new DAI.A2());
         // The handler named A3 serves code Z, for operational safety only.
         this.addHandler(new string[1]{ "Z" }, new string[1]{ "" }, new string[5]
         {
@@ -36,7 +36,7 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
           "D",
           "E",
           "F"
-        }, FeatureTested.Betriebssicherheit, (IClassifier) new DAI.A3());
+        }, FeatureTested.Betriebssicherheit, new DAI.A3());
       }
       d.Dichtheit = true;
       d.Standsicherheit = false;

@@ -14,7 +14,7 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
 
     public override System.Drawing.Image GetImage()
     {
-      return (System.Drawing.Image) ZustandsDataLoad.Properties.Resources.DAJ;
+      return ZustandsDataLoad.Properties.Resources.DAJ;
     }
 
     public override int CalculateClass(Damage d, FeatureTested f)
@@ -23,14 +23,14 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
       {
         this.initialized = true;
         // The stability entry has a different third list from the tightness entry.
-        this.addHandler(new string[3]{ "A", "B", "C" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, (IClassifier) new DAJ.A1());
+        this.addHandler(new string[3]{ "A", "B", "C" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, new DAJ.A1());
         this.addHandler(new string[3]{ "A", "B", "C" }, new string[1]{ "" }, new string[4]
         {
           "B",
           "C",
           "D",
           "F"
-        }, FeatureTested.Standsicherheit, (IClassifier) new DAJ.A2());
+        }, FeatureTested.Standsicherheit, new DAJ.A2());
       }
       d.Dichtheit = true;
       d.Standsicherheit = true;

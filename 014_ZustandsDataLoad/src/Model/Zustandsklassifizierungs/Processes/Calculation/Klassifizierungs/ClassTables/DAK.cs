@@ -13,7 +13,7 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
 
     public override System.Drawing.Image GetImage()
     {
-      return (System.Drawing.Image) ZustandsDataLoad.Properties.Resources.DAK;
+      return ZustandsDataLoad.Properties.Resources.DAK;
     }
 
     public override int CalculateClass(Damage d, FeatureTested f)
@@ -25,43 +25,43 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
         this.initialized = true;
         // A is graded on Q1 in percent for operational safety, with separate bands when the third
         // list is I/J.
-        this.addHandler(new string[1]{ "A" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Betriebssicherheit, (IClassifier) new DAK.A1());
-        this.addHandler(new string[1]{ "A" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Betriebssicherheit, (IClassifier) new DAK.A2());
-        this.addHandler(new string[1]{ "B" }, new string[1]{ "" }, new string[7]{ "C", "D", "E", "F", "H", "I", "J" }, FeatureTested.Dichtheit, (IClassifier) new DAK.B1());
-        this.addHandler(new string[1]{ "C" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, (IClassifier) new DAK.C1());
-        this.addHandler(new string[1]{ "C" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, (IClassifier) new DAK.C2());
+        this.addHandler(new string[1]{ "A" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Betriebssicherheit, new DAK.A1());
+        this.addHandler(new string[1]{ "A" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Betriebssicherheit, new DAK.A2());
+        this.addHandler(new string[1]{ "B" }, new string[1]{ "" }, new string[7]{ "C", "D", "E", "F", "H", "I", "J" }, FeatureTested.Dichtheit, new DAK.B1());
+        this.addHandler(new string[1]{ "C" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, new DAK.C1());
+        this.addHandler(new string[1]{ "C" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, new DAK.C2());
         // C has two I/J entries that differ only in aspect, so the aspect passed in chooses
         // between C2 and C3.
-        this.addHandler(new string[1]{ "C" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Betriebssicherheit, (IClassifier) new DAK.C3());
+        this.addHandler(new string[1]{ "C" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Betriebssicherheit, new DAK.C3());
         // For D the detail code matters. Operational safety accepts Ch2 A–D, while stability is
         // registered only for Ch2 C.
-        this.addHandler(new string[1]{ "D" }, new string[4]{ "A", "B", "C", "D" }, new string[2]{ "I", "J" }, FeatureTested.Betriebssicherheit, (IClassifier) new DAK.D1());
-        this.addHandler(new string[1]{ "D" }, new string[1]{ "C" }, new string[7]{ "C", "D", "E", "F", "H", "I", "J" }, FeatureTested.Standsicherheit, (IClassifier) new DAK.D2());
-        this.addHandler(new string[1]{ "D" }, new string[1]{ "C" }, new string[2]{ "I", "J" }, FeatureTested.Betriebssicherheit, (IClassifier) new DAK.D3());
+        this.addHandler(new string[1]{ "D" }, new string[4]{ "A", "B", "C", "D" }, new string[2]{ "I", "J" }, FeatureTested.Betriebssicherheit, new DAK.D1());
+        this.addHandler(new string[1]{ "D" }, new string[1]{ "C" }, new string[7]{ "C", "D", "E", "F", "H", "I", "J" }, FeatureTested.Standsicherheit, new DAK.D2());
+        this.addHandler(new string[1]{ "D" }, new string[1]{ "C" }, new string[2]{ "I", "J" }, FeatureTested.Betriebssicherheit, new DAK.D3());
         // E is fixed at class 2 for stability and graded on Q1 for operational safety.
-        this.addHandler(new string[1]{ "E" }, new string[1]{ "" }, new string[7]{ "C", "D", "E", "F", "H", "I", "J" }, FeatureTested.Standsicherheit, (IClassifier) new DAK.E1());
-        this.addHandler(new string[1]{ "E" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Betriebssicherheit, (IClassifier) new DAK.E2());
-        this.addHandler(new string[1]{ "E" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Betriebssicherheit, (IClassifier) new DAK.E3());
-        this.addHandler(new string[1]{ "F" }, new string[1]{ "" }, new string[7]{ "C", "D", "E", "F", "H", "I", "J" }, FeatureTested.Standsicherheit, (IClassifier) new DAK.F1());
-        this.addHandler(new string[1]{ "G" }, new string[1]{ "" }, new string[7]{ "C", "D", "E", "F", "H", "I", "J" }, FeatureTested.Betriebssicherheit, (IClassifier) new DAK.G1());
-        this.addHandler(new string[1]{ "H" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Betriebssicherheit, (IClassifier) new DAK.H1());
-        this.addHandler(new string[1]{ "I" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, (IClassifier) new DAK.I1());
-        this.addHandler(new string[1]{ "I" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, (IClassifier) new DAK.I2());
-        this.addHandler(new string[1]{ "J" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, (IClassifier) new DAK.J1());
-        this.addHandler(new string[1]{ "J" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, (IClassifier) new DAK.J2());
-        this.addHandler(new string[1]{ "K" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, (IClassifier) new DAK.K1());
-        this.addHandler(new string[1]{ "K" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, (IClassifier) new DAK.K2());
-        this.addHandler(new string[1]{ "L" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, (IClassifier) new DAK.L1());
-        this.addHandler(new string[1]{ "L" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, (IClassifier) new DAK.L2());
+        this.addHandler(new string[1]{ "E" }, new string[1]{ "" }, new string[7]{ "C", "D", "E", "F", "H", "I", "J" }, FeatureTested.Standsicherheit, new DAK.E1());
+        this.addHandler(new string[1]{ "E" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Betriebssicherheit, new DAK.E2());
+        this.addHandler(new string[1]{ "E" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Betriebssicherheit, new DAK.E3());
+        this.addHandler(new string[1]{ "F" }, new string[1]{ "" }, new string[7]{ "C", "D", "E", "F", "H", "I", "J" }, FeatureTested.Standsicherheit, new DAK.F1());
+        this.addHandler(new string[1]{ "G" }, new string[1]{ "" }, new string[7]{ "C", "D", "E", "F", "H", "I", "J" }, FeatureTested.Betriebssicherheit, new DAK.G1());
+        this.addHandler(new string[1]{ "H" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Betriebssicherheit, new DAK.H1());
+        this.addHandler(new string[1]{ "I" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, new DAK.I1());
+        this.addHandler(new string[1]{ "I" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, new DAK.I2());
+        this.addHandler(new string[1]{ "J" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, new DAK.J1());
+        this.addHandler(new string[1]{ "J" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, new DAK.J2());
+        this.addHandler(new string[1]{ "K" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, new DAK.K1());
+        this.addHandler(new string[1]{ "K" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, new DAK.K2());
+        this.addHandler(new string[1]{ "L" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, new DAK.L1());
+        this.addHandler(new string[1]{ "L" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, new DAK.L2());
         // L is the one code besides D, E, F and Z with a stability handler.
-        this.addHandler(new string[1]{ "L" }, new string[1]{ "" }, new string[7]{ "C", "D", "E", "F", "H", "I", "J" }, FeatureTested.Standsicherheit, (IClassifier) new DAK.L3());
-        this.addHandler(new string[1]{ "M" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, (IClassifier) new DAK.M1());
-        this.addHandler(new string[1]{ "M" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, (IClassifier) new DAK.M2());
-        this.addHandler(new string[1]{ "N" }, new string[1]{ "" }, new string[7]{ "C", "D", "E", "F", "H", "I", "J" }, FeatureTested.Dichtheit, (IClassifier) new DAK.N1());
+        this.addHandler(new string[1]{ "L" }, new string[1]{ "" }, new string[7]{ "C", "D", "E", "F", "H", "I", "J" }, FeatureTested.Standsicherheit, new DAK.L3());
+        this.addHandler(new string[1]{ "M" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, new DAK.M1());
+        this.addHandler(new string[1]{ "M" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, new DAK.M2());
+        this.addHandler(new string[1]{ "N" }, new string[1]{ "" }, new string[7]{ "C", "D", "E", "F", "H", "I", "J" }, FeatureTested.Dichtheit, new DAK.N1());
         // Z registers identical keys once per aspect, and each returns class 2.
-        this.addHandler(new string[1]{ "Z" }, new string[1]{ "" }, new string[7]{ "C", "D", "E", "F", "H", "I", "J" }, FeatureTested.Dichtheit, (IClassifier) new DAK.Z1());
-        this.addHandler(new string[1]{ "Z" }, new string[1]{ "" }, new string[7]{ "C", "D", "E", "F", "H", "I", "J" }, FeatureTested.Standsicherheit, (IClassifier) new DAK.Z2());
-        this.addHandler(new string[1]{ "Z" }, new string[1]{ "" }, new string[7]{ "C", "D", "E", "F", "H", "I", "J" }, FeatureTested.Betriebssicherheit, (IClassifier) new DAK.Z3());
+        this.addHandler(new string[1]{ "Z" }, new string[1]{ "" }, new string[7]{ "C", "D", "E", "F", "H", "I", "J" }, FeatureTested.Dichtheit, new DAK.Z1());
+        this.addHandler(new string[1]{ "Z" }, new string[1]{ "" }, new string[7]{ "C", "D", "E", "F", "H", "I", "J" }, FeatureTested.Standsicherheit, new DAK.Z2());
+        this.addHandler(new string[1]{ "Z" }, new string[1]{ "" }, new string[7]{ "C", "D", "E", "F", "H", "I", "J" }, FeatureTested.Betriebssicherheit, new DAK.Z3());
       }
       // Flags are rewritten on every call.
       d.Dichtheit = true;

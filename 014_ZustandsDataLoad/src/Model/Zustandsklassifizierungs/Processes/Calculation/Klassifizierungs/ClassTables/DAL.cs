@@ -9,7 +9,7 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
     private bool initialized = false;
     public override string GetDescription() => "DAL – Schadhafte Reparatur";
 
-    public override System.Drawing.Image GetImage() => (System.Drawing.Image)ZustandsDataLoad.Properties.Resources.DAL;
+    public override System.Drawing.Image GetImage() => ZustandsDataLoad.Properties.Resources.DAL;
 
     public override int CalculateClass(Damage d, FeatureTested f)
     {
@@ -21,20 +21,20 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
         this.initialized = true;
         // For A, C, D, F and G, the fixed class depends on the third list: C–H gives one class and
         // I/J another.
-        this.addHandler(new string[1]{ "A" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, (IClassifier) new DAL.A1());
-        this.addHandler(new string[1]{ "A" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, (IClassifier) new DAL.A2());
-        this.addHandler(new string[1]{ "B" }, new string[1]{ "" }, new string[7]{ "C", "D", "E", "F", "H", "I", "J" }, FeatureTested.Dichtheit, (IClassifier) new DAL.B1());
-        this.addHandler(new string[1]{ "C" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, (IClassifier) new DAL.C1());
-        this.addHandler(new string[1]{ "C" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, (IClassifier) new DAL.C2());
-        this.addHandler(new string[1]{ "D" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, (IClassifier) new DAL.D1());
-        this.addHandler(new string[1]{ "D" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, (IClassifier) new DAL.D2());
+        this.addHandler(new string[1]{ "A" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, new DAL.A1());
+        this.addHandler(new string[1]{ "A" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, new DAL.A2());
+        this.addHandler(new string[1]{ "B" }, new string[1]{ "" }, new string[7]{ "C", "D", "E", "F", "H", "I", "J" }, FeatureTested.Dichtheit, new DAL.B1());
+        this.addHandler(new string[1]{ "C" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, new DAL.C1());
+        this.addHandler(new string[1]{ "C" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, new DAL.C2());
+        this.addHandler(new string[1]{ "D" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, new DAL.D1());
+        this.addHandler(new string[1]{ "D" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, new DAL.D2());
         // E is the only DAL code graded on Q1, in percent. The I/J entry below uses wider bands.
-        this.addHandler(new string[1]{ "E" }, new string[1]{ "" }, new string[8]{ "A", "B", "C", "D", "E", "F", "G", "H" }, FeatureTested.Betriebssicherheit, (IClassifier) new DAL.E1());
-        this.addHandler(new string[1]{ "E" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Betriebssicherheit, (IClassifier) new DAL.E2());
-        this.addHandler(new string[1]{ "F" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, (IClassifier) new DAL.F1());
-        this.addHandler(new string[1]{ "F" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, (IClassifier) new DAL.F2());
-        this.addHandler(new string[1]{ "G" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, (IClassifier) new DAL.G1());
-        this.addHandler(new string[1]{ "G" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, (IClassifier) new DAL.G2());
+        this.addHandler(new string[1]{ "E" }, new string[1]{ "" }, new string[8]{ "A", "B", "C", "D", "E", "F", "G", "H" }, FeatureTested.Betriebssicherheit, new DAL.E1());
+        this.addHandler(new string[1]{ "E" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Betriebssicherheit, new DAL.E2());
+        this.addHandler(new string[1]{ "F" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, new DAL.F1());
+        this.addHandler(new string[1]{ "F" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, new DAL.F2());
+        this.addHandler(new string[1]{ "G" }, new string[1]{ "" }, new string[5]{ "C", "D", "E", "F", "H" }, FeatureTested.Dichtheit, new DAL.G1());
+        this.addHandler(new string[1]{ "G" }, new string[1]{ "" }, new string[2]{ "I", "J" }, FeatureTested.Dichtheit, new DAL.G2());
         // Z registers the same keys twice, once per aspect, so only the aspect passed in tells Z1
         // from Z2.
         this.addHandler(new string[1]{ "Z" }, new string[1]{ "" }, new string[10]
@@ -49,7 +49,7 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
           "H",
           "I",
           "J"
-        }, FeatureTested.Dichtheit, (IClassifier) new DAL.Z1());
+        }, FeatureTested.Dichtheit, new DAL.Z1());
         this.addHandler(new string[1]{ "Z" }, new string[1]{ "" }, new string[10]
         {
           "A",
@@ -62,7 +62,7 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
           "H",
           "I",
           "J"
-        }, FeatureTested.Betriebssicherheit, (IClassifier) new DAL.Z2());
+        }, FeatureTested.Betriebssicherheit, new DAL.Z2());
       }
       // These flags are rewritten on every call and must match the aspects that have handlers
       // above.
