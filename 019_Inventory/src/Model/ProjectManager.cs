@@ -41,8 +41,7 @@ namespace Inventory.Model
         public static bool AutosaveExists()
         {
             var file = FileInventaryAutosave;
-            var result = File.Exists(file);
-            return result;
+            return File.Exists(file);
         }
 
         /// <summary>

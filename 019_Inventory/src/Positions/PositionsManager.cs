@@ -236,11 +236,10 @@ namespace Inventory.Positions
         /// <returns>Segments containing position data and not groups.</returns>
         public IEnumerable<SegmentData> GetAllSegmentData()
         {
-            List<SegmentData> ret = GetAllSegments()
+            return GetAllSegments()
                 .Where(x => x is SegmentData)
                 .Select(x => (SegmentData)x)
                 .ToList();
-            return ret;
         }
 
         /// <summary>
@@ -310,8 +309,7 @@ namespace Inventory.Positions
                 {
                     if (path.Length == 1)     // current node is what we want
                     {
-                        var b =  n;
-                        return b;
+                        return n;
                     }
                     // go iteratively to the next node, shortening the array with segment we have popped from top
                     return GetSegmentRecursive(n,
@@ -386,8 +384,7 @@ namespace Inventory.Positions
         {
             // Invariant culture always gives comma thousands and a dot decimal: 1234.5 becomes
             // "1,234.50". The leading 0 pads small values, so 5 becomes "05.00".
-            string form = price.ToString("0,0.00", CultureInfo.InvariantCulture);
-            return form;
+            return price.ToString("0,0.00", CultureInfo.InvariantCulture);
         }
     }
 }

@@ -128,16 +128,14 @@ namespace Inventory.Model.Documents
 
         private static string RemoveNonAllowedCharacters(string source)
         {
-            string ret = new string(source.Where(x => !invalidCharacters.Contains(x)).ToArray());
-            return ret;
+            return new string(source.Where(x => !invalidCharacters.Contains(x)).ToArray());
         }
 
         public static string GetDateString(DateTime dt)
         {
             // Same pattern that GetDateFromFolderName searches for, e.g. 5 March 2016 gives
             // "05.03.2016".
-            string ret = dt.ToString("dd.MM.yyyy");
-            return ret;
+            return dt.ToString("dd.MM.yyyy");
         }
 
         public static bool IsDateFolderName(string directory)

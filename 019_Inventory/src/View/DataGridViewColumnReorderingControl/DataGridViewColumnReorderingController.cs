@@ -177,9 +177,7 @@ namespace Inventory.View.DataGridViewColumnReorderingControl
                 dgv.Rows.Add("", nonDisplayedColumn, false);
             }
 
-            var result = f.ShowDialog();
-
-            return result;
+            return f.ShowDialog();
         }
 
         /// <summary>
@@ -323,9 +321,7 @@ namespace Inventory.View.DataGridViewColumnReorderingControl
 
             refreshCurrentGroupDisplay();
 
-            var result = f.ShowDialog();
-
-            return result;
+            return f.ShowDialog();
         }
 
         private void View_DeleteGroup()

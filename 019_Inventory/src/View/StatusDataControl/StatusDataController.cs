@@ -102,8 +102,7 @@ namespace Inventory.View.StatusDataControl
             this.leftManager = new LeftDGVManager(view.DGVLeft, status);
             leftManager.FilmNameNeeded += (vid) =>
             {
-                string filmName1 = filmManager.GetFilmNameById(vid);
-                return filmName1;
+                return filmManager.GetFilmNameById(vid);
             };
 
             Func<string> need = () =>
