@@ -35,7 +35,7 @@ namespace Inventory.View.DataGridViewColumnReorderingControl
         {
             this.groupCollection = columns;
 
-            return this.displayTheForm1(headerText, this.fixedColumns);
+            return this.displayTheGroupsForm(headerText, this.fixedColumns);
         }
 
         public DialogResult OpenForm(IEnumerable<string> allColumns, IList<string> displayedColumns, string headerText, IEnumerable<string> fixedColumns = null)
@@ -185,7 +185,7 @@ namespace Inventory.View.DataGridViewColumnReorderingControl
         /// IsFixed flags are read from that Column rather than from the fixedColumns set. Expects
         /// groupCollection to hold at least one group.
         /// </summary>
-        private DialogResult displayTheForm1(string headerText, IEnumerable<string> fixedColumns)
+        private DialogResult displayTheGroupsForm(string headerText, IEnumerable<string> fixedColumns)
         {
             this.fixedColumns.Clear();
             if (fixedColumns != null) this.fixedColumns = new HashSet<string>(fixedColumns);
