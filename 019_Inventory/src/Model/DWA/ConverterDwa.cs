@@ -66,13 +66,13 @@ namespace Inventory.Model.DWA
 
 		    // Pipes are loaded before shafts, and duplicate handling and film generation run only
 		    // after both loops, so they see every loaded record.
-		    XmlNodeList rootNodes = doc.DocumentElement.SelectNodes("HG", nsmgr);
-			foreach (XmlNode node in rootNodes)
+		    XmlNodeList pipeNodes = doc.DocumentElement.SelectNodes("HG", nsmgr);
+			foreach (XmlNode node in pipeNodes)
 		    {
 		        PipeDwaLoader.LoadPipe(node, nsmgr, ld, filmMgr);
 			}
-            XmlNodeList rootNodes2 = doc.DocumentElement.SelectNodes("KG", nsmgr);
-			foreach (XmlNode node in rootNodes2)
+            XmlNodeList shaftNodes = doc.DocumentElement.SelectNodes("KG", nsmgr);
+			foreach (XmlNode node in shaftNodes)
             {
 		        ShaftDwaLoader.LoadShaft(node, nsmgr,ld);
 			}
