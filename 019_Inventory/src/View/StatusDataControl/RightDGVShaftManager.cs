@@ -238,24 +238,24 @@ namespace Inventory.View.StatusDataControl
             
             // Only the first index of the comparison order decides the toggle state. This throws
             // if the order has no indexes.
-            int test = columns.Indexes.First();
+            int columnIndex = columns.Indexes.First();
             
-            DataGridViewColumn clickedColumn = dataGridView.Columns[test];
+            DataGridViewColumn clickedColumn = dataGridView.Columns[columnIndex];
 
             ////Determine the columnSortOrder
             if (columnSortIndex == -1) {
                 this.columnSortOrder = SortOrder.Ascending;
-                this.columnSortIndex = test;
+                this.columnSortIndex = columnIndex;
             }
             else
             {
                 // Sortierindex ist gleich und es gibt schon eine sortierung. Einfach nur Sortierreihenfolge des Spaltensortierindex ändern
-                if (columnSortIndex == test) {
+                if (columnSortIndex == columnIndex) {
                     this.columnSortOrder = (columnSortOrder == SortOrder.Ascending) ? SortOrder.Descending : SortOrder.Ascending;
                 }
                 // Sortierindex ist ungleich. Da wir eine Komplettsortierung durchführen wird einfach die Spalte nur zwischengespeichert
                 else {
-                    this.columnSortIndex = test;
+                    this.columnSortIndex = columnIndex;
                     this.columnSortOrder = SortOrder.Ascending;
                 }
             }
