@@ -36,8 +36,8 @@ namespace Inventory.View.StatusDataControl {
         /// All-years and all-months share one empty list, so both mean "no restriction" through the
         /// empty check.
         /// </summary>
-        public void SetAllYears() => Years = __temp; static System.Collections.Generic.List<int> __temp = new System.Collections.Generic.List<int>();
-        public void SetAllMonths() => Months = __temp;
+        public void SetAllYears() => Years = emptyList; static System.Collections.Generic.List<int> emptyList = new System.Collections.Generic.List<int>();
+        public void SetAllMonths() => Months = emptyList;
         public void SetYears(params int[] years) => Years = years.ToList();
         public void SetMonths(params int[] months) => Months = months.ToList();
 
