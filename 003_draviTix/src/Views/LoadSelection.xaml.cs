@@ -1,5 +1,5 @@
 using _draviTix.ViewModel.LoadSelectionModels;
-using MOUT1 = _draviTix.ViewModel.LoadSelectionViewModel;
+using LoadSelectionViewModel = _draviTix.ViewModel.LoadSelectionViewModel;
 
 
 namespace _draviTix.Views
@@ -45,19 +45,19 @@ namespace _draviTix.Views
         private void ToggleClick(object sender, System.Windows.RoutedEventArgs e)
         {
             // The DataContext must be a LoadSelectionViewModel, or this cast throws.
-            MOUT1 model = (MOUT1)this.DataContext;
+            LoadSelectionViewModel model = (LoadSelectionViewModel)this.DataContext;
             model.ToggleLoadAll();
         }
 
 
         private void LoadPredefinedClick(object sender, System.Windows.RoutedEventArgs e)
         {
-            MOUT1 model = (MOUT1)this.DataContext;
+            LoadSelectionViewModel model = (LoadSelectionViewModel)this.DataContext;
             model.LoadPredefined();
         }
         private void LoadNotPredefinedClick(object sender, System.Windows.RoutedEventArgs e)
         {
-            MOUT1 model = (MOUT1)this.DataContext;
+            LoadSelectionViewModel model = (LoadSelectionViewModel)this.DataContext;
             model.LoadNotPredefined();
         }
     }
