@@ -348,7 +348,7 @@ namespace Autotrack.Models
                 CVehicle = complexVeh
             };
 
-            var cult = new List<VehicleDrawer>();
+            var vehicleDrawers = new List<VehicleDrawer>();
 
             // Add the corresponding vehichle drawer to his vehicle
             // i.e. truckdrawer <=> truck vehicle
@@ -359,7 +359,7 @@ namespace Autotrack.Models
             cvi.OtherDrawers.Add(
                 new Tuple<Vehicle, List<NonVehicleDrawer>>(cVeh, new List<NonVehicleDrawer>()));
 
-            cult.Add(truckDrawer);
+            vehicleDrawers.Add(truckDrawer);
 
             // Iterate all "pleaceholder" vehicles + builders
             for (int i = 0; i < builders.Count; i++)
@@ -385,7 +385,7 @@ namespace Autotrack.Models
                 cvi.OtherDrawers.Add(
                     new Tuple<Vehicle, List<NonVehicleDrawer>>(vehicle, new List<NonVehicleDrawer>()));
 
-                cult.Add(trailerDrawer);
+                vehicleDrawers.Add(trailerDrawer);
             }
 
             var cbvehicles = this.builders.FirstOrDefault(x => ReferenceEquals(x.Builder, cb));
@@ -398,9 +398,9 @@ namespace Autotrack.Models
             cbvehicles.Instances.Add(cvi);
 
             // Drawers are handed to the DrawManager in part order, and the colour step below
-            // indexes cult by that same order.
+            // indexes vehicleDrawers by that same order.
             var drawMan = (DrawManager) myPlugin.DI.Get(typeof(DrawManager));
-            drawMan.AddDrawers(complexVeh, cult);
+            drawMan.AddDrawers(complexVeh, vehicleDrawers);
 
             // Color!
             var set = (GlobalSettings) myPlugin.DI.Get(typeof(GlobalSettings));
@@ -413,7 +413,7 @@ namespace Autotrack.Models
                     var color = IsMarkVehicle ? set.ColorSettings.Mark : set.ColorSettings.Vehicle;
                     // The index and part count are passed along, so each drawer can vary its
                     // colour by position in the chain.
-                    cult[i].AssignColor(color, i, complexVeh.Count);
+                    vehicleDrawers[i].AssignColor(color, i, complexVeh.Count);
                 }
             }
 
