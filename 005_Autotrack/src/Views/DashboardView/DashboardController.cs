@@ -116,8 +116,8 @@ namespace Autotrack.Views.DashboardView
                     foreach (var color in colorData)
                     {
                         var pivot = new AxlePositionSource(vehicle, color.position);
-                        var drawer00 = new PivotLineDrawer(vehicle, pivot, Autodesk.AutoCAD.Colors.Color.FromColor(color.color));
-                        line.Add(drawer00);
+                        var wheelPivotDrawer = new PivotLineDrawer(vehicle, pivot, Autodesk.AutoCAD.Colors.Color.FromColor(color.color));
+                        line.Add(wheelPivotDrawer);
                     }
                     // The orange line pivots on a point AckermannWheelbase behind the vehicle
                     // origin, in the vehicle's own coordinates.
