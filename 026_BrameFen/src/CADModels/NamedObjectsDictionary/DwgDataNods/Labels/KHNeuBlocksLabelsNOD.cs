@@ -54,17 +54,17 @@ namespace BrameFen.CADModels.NamedObjectsDictionary.DwgDataNods.Labels
 
 				if (blocksDic == null) return;
 
-				List<KHNeuBlocksLabels.BlockLabelData> pls = new List<KHNeuBlocksLabels.BlockLabelData>();
+				List<KHNeuBlocksLabels.BlockLabelData> blockLabels = new List<KHNeuBlocksLabels.BlockLabelData>();
 
 				foreach (DBDictionaryEntry entry in blocksDic)
 				{
 					var item = LoadItem(tw, entry);
 					// LoadItem returns null for an entry it cannot read, and that null is added to
 					// the list too.
-					pls.Add(item);
+					blockLabels.Add(item);
 				}
 
-				labels.Assign(pls);
+				labels.Assign(blockLabels);
 			}
 		}
 
