@@ -108,7 +108,7 @@ namespace Autotrack.Views.DashboardView
                 colorData.Add((position: AxlePositionSource.AxlePosition.FrontRightWheelCenter, color: System.Drawing.Color.Red));
                 colorData.Add((position: AxlePositionSource.AxlePosition.RearLeftWheelCenter, color: System.Drawing.Color.Red));
                 colorData.Add((position: AxlePositionSource.AxlePosition.RearRightWheelCenter, color: System.Drawing.Color.Blue));
-                var line = new List<Autotrack.Models.Drawing.VehicleDrawers.NonVehicleDrawer>();
+                var pivotLineDrawers = new List<Autotrack.Models.Drawing.VehicleDrawers.NonVehicleDrawer>();
                 foreach (var vehicle in Vehicle)
                 {
                     // Connection trailers get no Ackermann lines.
@@ -117,16 +117,16 @@ namespace Autotrack.Views.DashboardView
                     {
                         var pivot = new AxlePositionSource(vehicle, color.position);
                         var wheelPivotDrawer = new PivotLineDrawer(vehicle, pivot, Autodesk.AutoCAD.Colors.Color.FromColor(color.color));
-                        line.Add(wheelPivotDrawer);
+                        pivotLineDrawers.Add(wheelPivotDrawer);
                     }
                     // The orange line pivots on a point AckermannWheelbase behind the vehicle
                     // origin, in the vehicle's own coordinates.
                     IPositionSource position = new CustomPositionSource(
                         new Autodesk.AutoCAD.Geometry.Vector2d(0, -vehicle.Dimensions.AckermannWheelbase)); 
                     var drawer = new PivotLineDrawer(vehicle, position, Autodesk.AutoCAD.Colors.Color.FromColor(System.Drawing.Color.Orange));
-                    line.Add(drawer);
+                    pivotLineDrawers.Add(drawer);
                 }
-                drawManager.AddDrawers(Vehicle, line);
+                drawManager.AddDrawers(Vehicle, pivotLineDrawers);
             }
 
 
