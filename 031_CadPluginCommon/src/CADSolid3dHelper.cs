@@ -15,10 +15,10 @@ namespace CadPlugin.Common
 {
     public static class CADSolid3dHelper
     {
-        public static Solid3d CreateCylinderAlignedTo(TransactionWrapper data, MyUtilities.Geometry.Point3d start, MyUtilities.Geometry.Point3d end, double diameter)
+        public static Solid3d CreateCylinderAlignedTo(TransactionWrapper tw, MyUtilities.Geometry.Point3d start, MyUtilities.Geometry.Point3d end, double diameter)
         {
             MyUtilities.Geometry.Vector3d centerVector = start.GetVectorTo(end);
-            return CreateCylinderAlignedTo(data, start, centerVector, diameter);
+            return CreateCylinderAlignedTo(tw, start, centerVector, diameter);
 
         }
         public static Solid3d CreateCylinderAlignedTo(TransactionWrapper tr, MyUtilities.Geometry.Point3d start, MyUtilities.Geometry.Vector3d centerVector, double diameter)
@@ -422,11 +422,11 @@ namespace CadPlugin.Common
         /// (0,0,-height/2) to bottom. Example: height 10 puts the base at z = -5, and the shift is
         /// bottom minus (0,0,-5).
         /// </summary>
-        public static Solid3d CreateCircularCutCone(TransactionWrapper td, Point3d bottom, double height, double bottomDiameter,
+        public static Solid3d CreateCircularCutCone(TransactionWrapper tw, Point3d bottom, double height, double bottomDiameter,
             double topDiameter)
         {
-            var doc = td.Db;
-            var solid = td.Tr.CreateEntity<Solid3d>(td.MS, null);
+            var doc = tw.Db;
+            var solid = tw.Tr.CreateEntity<Solid3d>(tw.MS, null);
             var heightFinal = height / 2.0;
             solid.CreateFrustum(height, bottomDiameter / 2.0, bottomDiameter / 2.0, topDiameter / 2.0);
             solid.TransformBy(Matrix3d.Displacement(new Point3d(0, 0, -heightFinal).GetVectorTo(bottom)));
