@@ -267,8 +267,8 @@ namespace SewageCommands.CreatePipe
             foreach (var t in textsWithSpacing)
             {
                 tester.TextString = t;
-                RectangleD site = tester.GeometricExtents.ToRectangle();
-                testerWidth += site.Width;
+                RectangleD extents = tester.GeometricExtents.ToRectangle();
+                testerWidth += extents.Width;
             }
 
             if (testerWidth < pipeWidth * 0.9)
