@@ -384,10 +384,9 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
 
                     retVal.Add(pipeLoadedPoints);
                 }
-                int tt = nextIndex;
                 // The loop jumps straight to the next shaft. For the last point, nextIndex equals
                 // ls.Count, so the loop ends.
-                i += (tt - i);
+                i += (nextIndex - i);
             }
 
             return retVal;
