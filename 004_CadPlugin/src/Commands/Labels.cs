@@ -525,10 +525,10 @@ namespace CadPlugin.Commands
 
                             int axeid = (short)sectxr.Data.AsArray()[0].Value;
                             sectxr = (Xrecord)tr.GetObject(e.GetAt("MORE"), OpenMode.ForRead);
-                            TypedValue[] morted = sectxr.Data.AsArray();
+                            TypedValue[] moreValues = sectxr.Data.AsArray();
                             // Slot 0 of MORE is the distance from the start marker circle to the
                             // section's station line.
-                            double dist = (double)morted[0].Value;
+                            double dist = (double)moreValues[0].Value;
 
 
                             // Get station marker position
