@@ -45,9 +45,9 @@ namespace CadPlugin.BlockAttributeManagers
 						if (data.HasDataChanged)
 							if (data.AttributeData.ContainsKey(attTag))
 							{
-								var asd = data.AttributeData[attTag];
-								ar.Invisible = !asd.Visible;
-								ar.TextString = asd.AdjustAttributeContent(ar.TextString);
+								var attributeSettings = data.AttributeData[attTag];
+								ar.Invisible = !attributeSettings.Visible;
+								ar.TextString = attributeSettings.AdjustAttributeContent(ar.TextString);
 							}
 					}
 
