@@ -252,8 +252,8 @@ namespace CadPlugin.HatchToolbars.Data
 			var id = ent.LoadExtensionString(data.Transaction, ExtensionDictionaryEntries.TableId);
 			// A missing or empty id is returned as it stands.
 			if (string.IsNullOrEmpty(id)) return id;
-			var tsvc = data.ToolbarEntry.OpenSubDictionary(data.Transaction, ToolbarNodManager.Tables);
-			if (tsvc == null) return null;
+			var tablesDic = data.ToolbarEntry.OpenSubDictionary(data.Transaction, ToolbarNodManager.Tables);
+			if (tablesDic == null) return null;
 			return id;
 		}
 
@@ -284,8 +284,8 @@ namespace CadPlugin.HatchToolbars.Data
 		/// </summary>
 		public static Table Load(TransactionData data, string id, bool openErased = false)
 		{
-			var ttsvc = data.ToolbarEntry.OpenSubDictionary(data.Transaction, ToolbarNodManager.Tables);
-			if (ttsvc != null && !ttsvc.Contains(id))
+			var tablesDic = data.ToolbarEntry.OpenSubDictionary(data.Transaction, ToolbarNodManager.Tables);
+			if (tablesDic != null && !tablesDic.Contains(id))
 				return null;
 			return new Table(data, id);
 		}
