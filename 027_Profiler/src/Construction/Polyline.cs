@@ -115,8 +115,8 @@ namespace Profiler.Construction
             }
             
             Point2D previousPoint = null;
-            Point2D points = null;
-            Point2D pointe = null;
+            Point2D startPoint = null;
+            Point2D endPoint = null;
             foreach (ID id in this.Objects)
             {
 
@@ -126,28 +126,28 @@ namespace Profiler.Construction
 
                 if ((arc = myEntry.GetArc(id.ObjectName, id.ObjectSide)) != null)
                 {
-                    points = new Point2D(myEntry.GetPoint(arc.StartPoint, arc.Side).Position);
-                    pointe = new Point2D(arc.ArcPoint);
+                    startPoint = new Point2D(myEntry.GetPoint(arc.StartPoint, arc.Side).Position);
+                    endPoint = new Point2D(arc.ArcPoint);
                     // Left-side objects are mirrored to negative x; start and end are swapped so
                     // the connecting segment joins the end nearest the previous element when
                     // walking left to right.
                     if (id.ObjectSide == Enums.DisplaySide.LEFT)
                     {
-                        points.X *= -1;
-                        pointe.X *= -1;
-                        var pom = points;
-                        points = pointe;
-                        pointe = pom;
+                        startPoint.X *= -1;
+                        endPoint.X *= -1;
+                        var pom = startPoint;
+                        startPoint = endPoint;
+                        endPoint = pom;
                     }
 
                     if (previousPoint != null)
                     {
-                        drawer.DrawLine(previousPoint.X, previousPoint.Y, points.X, points.Y,
+                        drawer.DrawLine(previousPoint.X, previousPoint.Y, startPoint.X, startPoint.Y,
                             AppSettings.Polyline);
                     }
                     arc.Draw(drawer,AppSettings.Polyline);
 
-                    previousPoint = pointe;
+                    previousPoint = endPoint;
 
 
                     continue;
@@ -156,21 +156,21 @@ namespace Profiler.Construction
                 if ((point = myEntry.GetPoint(id.ObjectName, id.ObjectSide)) != null)
                 {
                     
-                        points = new Point2D(point.Position);
+                        startPoint = new Point2D(point.Position);
                         if (id.ObjectSide == Enums.DisplaySide.LEFT)
                         {
-                            points.X *= -1;
+                            startPoint.X *= -1;
                         }
-                        drawer.DrawPoint(points.X,points.Y,AppSettings.Polyline);
+                        drawer.DrawPoint(startPoint.X,startPoint.Y,AppSettings.Polyline);
 
                     if (previousPoint != null)
                     {
                         
-                        drawer.DrawLine(previousPoint.X, previousPoint.Y, points.X, points.Y, AppSettings.Polyline);
+                        drawer.DrawLine(previousPoint.X, previousPoint.Y, startPoint.X, startPoint.Y, AppSettings.Polyline);
                         
                         point.Draw(drawer, AppSettings.Polyline);
                     }
-                    previousPoint = points;
+                    previousPoint = startPoint;
 
                     continue;
                 }
@@ -178,26 +178,26 @@ namespace Profiler.Construction
                 {
                     
 
-                    points = new Point2D(myEntry.GetPoint(line.StartPoint, line.Side).Position);
-                    pointe = new Point2D(myEntry.GetPoint(line.EndPoint, line.Side).Position);
+                    startPoint = new Point2D(myEntry.GetPoint(line.StartPoint, line.Side).Position);
+                    endPoint = new Point2D(myEntry.GetPoint(line.EndPoint, line.Side).Position);
                     if(id.ObjectSide == Enums.DisplaySide.LEFT)
                     {
-                        points.X *= -1;
-                        pointe.X *= -1;
-                        var pom = points;
-                        points = pointe;
-                        pointe = pom;
+                        startPoint.X *= -1;
+                        endPoint.X *= -1;
+                        var pom = startPoint;
+                        startPoint = endPoint;
+                        endPoint = pom;
                     }
 
                     if (previousPoint != null)
                     {
-                        drawer.DrawLine(previousPoint.X, previousPoint.Y, points.X, points.Y, 
+                        drawer.DrawLine(previousPoint.X, previousPoint.Y, startPoint.X, startPoint.Y, 
                             AppSettings.Polyline);
                     }
                     
                     line.Draw(drawer,AppSettings.Polyline);
 
-                    previousPoint = pointe;
+                    previousPoint = endPoint;
 
 
                     continue;
