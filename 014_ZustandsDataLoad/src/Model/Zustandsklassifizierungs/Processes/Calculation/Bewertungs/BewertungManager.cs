@@ -107,13 +107,13 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
 			int d = p.Dichtheit ? pipe.EinzelschadenszahlSZe.Dichteit : 0;
 			int st = p.Standsicherheit ? pipe.EinzelschadenszahlSZe.Standsicherheit : 0;
 			int b = p.Betriebssicherheit ? pipe.EinzelschadenszahlSZe.Betriebssicherheit : 0;
-			int pips = d > st ? d : st;
-			if (b > pips) pips = b;
-			p.PointsSZe = pips;
-			p.KlassSKe = classFromPoints(pips);
-			if (d == pips) p.MaxPointsType = FeatureTested.Dichtheit;
-			else if (st == pips) p.MaxPointsType = FeatureTested.Standsicherheit;
-			else if (b == pips) p.MaxPointsType = FeatureTested.Betriebssicherheit;
+			int maxPoints = d > st ? d : st;
+			if (b > maxPoints) maxPoints = b;
+			p.PointsSZe = maxPoints;
+			p.KlassSKe = classFromPoints(maxPoints);
+			if (d == maxPoints) p.MaxPointsType = FeatureTested.Dichtheit;
+			else if (st == maxPoints) p.MaxPointsType = FeatureTested.Standsicherheit;
+			else if (b == maxPoints) p.MaxPointsType = FeatureTested.Betriebssicherheit;
 		}
 		private static void bewertungsShaft(DamageShaft s)
 		{
@@ -161,13 +161,13 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
 			int d = s.Dichtheit ? shaft.EinzelschadenszahlSZe.Dichteit : 0;
 			int st = s.Standsicherheit ? shaft.EinzelschadenszahlSZe.Standsicherheit : 0;
 			int b = s.Betriebssicherheit ? shaft.EinzelschadenszahlSZe.Betriebssicherheit : 0;
-			int pips = d > st ? d : st;
-			if (b > pips) pips = b;
-			s.PointsSZe = pips;
-			s.KlassSKe = classFromPoints(pips);
-			if (d == pips) s.MaxPointsType = FeatureTested.Dichtheit;
-			else if (st == pips) s.MaxPointsType = FeatureTested.Standsicherheit;
-			else if (b == pips) s.MaxPointsType = FeatureTested.Betriebssicherheit;
+			int maxPoints = d > st ? d : st;
+			if (b > maxPoints) maxPoints = b;
+			s.PointsSZe = maxPoints;
+			s.KlassSKe = classFromPoints(maxPoints);
+			if (d == maxPoints) s.MaxPointsType = FeatureTested.Dichtheit;
+			else if (st == maxPoints) s.MaxPointsType = FeatureTested.Standsicherheit;
+			else if (b == maxPoints) s.MaxPointsType = FeatureTested.Betriebssicherheit;
 		}
 
 		private static BewertungDataPipe GetPipeData(DamagePipe d)
