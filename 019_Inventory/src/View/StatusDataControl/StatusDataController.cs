@@ -391,26 +391,26 @@ namespace Inventory.View.StatusDataControl
                 HashSet<int> availableMonth = new HashSet<int>();
                 foreach (var zus in id.Datenkollektive.Zustandsdatenkollektiv)
                 {
-                    foreach (var osm in zus.InspizierteAbwassertechnischeAnlagens)
+                    foreach (var inspected in zus.InspizierteAbwassertechnischeAnlagens)
                     {
                         // Objects without an inspection date or a plant type are skipped, so they
                         // add no years or months to the filters.
-                        if (osm.OptischeInspektion == null || osm.OptischeInspektion.InspektionsdatumFormatted == "") continue;
-                        if (osm.AnlagentypFormatted == "") continue;
+                        if (inspected.OptischeInspektion == null || inspected.OptischeInspektion.InspektionsdatumFormatted == "") continue;
+                        if (inspected.AnlagentypFormatted == "") continue;
 
                         // Only years and months of the currently shown main object kind are
                         // offered. Types 1 and 2 count as pipes, and type 3 is used otherwise.
                         if (DataFilter.Instance.CurrentMainObject == MainObjects.PIPE)
                         {
-                            if (osm.Anlagentyp != 1 && osm.Anlagentyp != 2) continue;
+                            if (inspected.Anlagentyp != 1 && inspected.Anlagentyp != 2) continue;
                         }
                         else
                         {
-                            if (osm.Anlagentyp != 3) continue;
+                            if (inspected.Anlagentyp != 3) continue;
                         }
 
-                        if (!availableYears.Contains(osm.OptischeInspektion.Inspektionsdatum.Year)) availableYears.Add(osm.OptischeInspektion.Inspektionsdatum.Year);
-                        if (!availableMonth.Contains(osm.OptischeInspektion.Inspektionsdatum.Month)) availableMonth.Add(osm.OptischeInspektion.Inspektionsdatum.Month);
+                        if (!availableYears.Contains(inspected.OptischeInspektion.Inspektionsdatum.Year)) availableYears.Add(inspected.OptischeInspektion.Inspektionsdatum.Year);
+                        if (!availableMonth.Contains(inspected.OptischeInspektion.Inspektionsdatum.Month)) availableMonth.Add(inspected.OptischeInspektion.Inspektionsdatum.Month);
                     }
                 }
 
