@@ -239,13 +239,13 @@ namespace Format066Holder
         private static void writeSingleLevelline(StringBuilder destination, Level066 level, double distance)
         {
             // формируем неполные строки
-            int temp1 = level.NumberOfPoints / 4;
-            int temp2;
+            int fullLineCount = level.NumberOfPoints / 4;
+            int partialLineCount;
             if (level.NumberOfPoints % 4 == 0)
-                temp2 = 0;
+                partialLineCount = 0;
             else
-                temp2 = 1;
-            for (int j = 0; j < temp1 + temp2; j++)
+                partialLineCount = 1;
+            for (int j = 0; j < fullLineCount + partialLineCount; j++)
             {
                 // The fields are "66", five spaces, then the level number (width 2), the distance
                 // (width 9) and the line index (width 2). Each point follows as X (width 8) and Y
@@ -309,13 +309,13 @@ namespace Format066Holder
                     if (currentLevelId <= -1) continue;
                     var tmpLevel = stations[i].GetLevels()[currentLevelId];
                     // формируем неполные строки
-                    int temp1 = tmpLevel.NumberOfPoints / 4;
-                    int temp2;
+                    int fullLineCount = tmpLevel.NumberOfPoints / 4;
+                    int partialLineCount;
                     if (tmpLevel.NumberOfPoints % 4 == 0)
-                        temp2 = 0;
+                        partialLineCount = 0;
                     else
-                        temp2 = 1;
-                    for (int j = 0; j < temp1 + temp2; j++)
+                        partialLineCount = 1;
+                    for (int j = 0; j < fullLineCount + partialLineCount; j++)
                     {
                         builder.Append("66     " +
                             String.Format("{0,2}", tmpLevel.LevelNumber) +
