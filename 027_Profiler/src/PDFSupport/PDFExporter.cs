@@ -249,7 +249,7 @@ namespace Profiler.PDFSupport
 
                         //TEXT
                         string addition = "";
-                        double tempoff = 0;
+                        double centerOffset = 0;
                         if (isEven)
                         {
                             if (col == 2)
@@ -257,8 +257,8 @@ namespace Profiler.PDFSupport
                                 // Shows the distance from the station in the row above to the
                                 // station after it. MoveNext ran right after that row was filled.
                                 addition = data.DistanceDifference;
-                                tempoff = w / 2 - Arial.TextWidth(dataTextSize, addition) / 2;
-                                content.DrawText(Arial, dataTextSize, xx + tempoff, yy + textOffset, addition);
+                                centerOffset = w / 2 - Arial.TextWidth(dataTextSize, addition) / 2;
+                                content.DrawText(Arial, dataTextSize, xx + centerOffset, yy + textOffset, addition);
                             }
                         }
                         else
@@ -326,8 +326,8 @@ namespace Profiler.PDFSupport
                             }
                             if (col != 2)
                             {
-                                tempoff = w / 2 - Arial.TextWidth(dataTextSize, addition) / 2;
-                                content.DrawText(Arial, dataTextSize, xx + tempoff, yy + textOffset, addition);
+                                centerOffset = w / 2 - Arial.TextWidth(dataTextSize, addition) / 2;
+                                content.DrawText(Arial, dataTextSize, xx + centerOffset, yy + textOffset, addition);
                             }
                             #endregion
                         }
@@ -370,8 +370,8 @@ namespace Profiler.PDFSupport
                 if (i == numberOfColumns - 1)
                     content.DrawLine(xx + width, yy, xx + width, yy + rowHeight);
 
-                double tempo = Arial.TextWidth(headerTextSize, name);
-                content.DrawText(Arial, headerTextSize, xx + width / 2 - tempo / 2, yy + textOffset, name);
+                double textWidth = Arial.TextWidth(headerTextSize, name);
+                content.DrawText(Arial, headerTextSize, xx + width / 2 - textWidth / 2, yy + textOffset, name);
                 if (i == 3 || i == 7 || i == 11 || i == 12 || i == 16)
                 {
                     double width2 = 0;
@@ -382,8 +382,8 @@ namespace Profiler.PDFSupport
                         width2 = columnSize[i] + columnSize[i + 1] + columnSize[i + 2] + columnSize[i + 3];
                     var name2 = enumer.Current;
                     enumer.MoveNext();
-                    tempo = Arial.TextWidth(headerTextSize, name2);
-                    content.DrawText(Arial, headerTextSize, xx + width2 / 2 - tempo / 2, yy + rowHeight + textOffset, name2);
+                    textWidth = Arial.TextWidth(headerTextSize, name2);
+                    content.DrawText(Arial, headerTextSize, xx + width2 / 2 - textWidth / 2, yy + rowHeight + textOffset, name2);
                     content.DrawLine(xx, yy + 2 * rowHeight, xx, yy);
                 }
                 else
