@@ -172,18 +172,18 @@ namespace Format066Holder
         /// </summary>
         private static Hashtable _readStations(string[] source)
         {
-            var tmp = -1;
+            var previousDistance = -1;
             var stations = new Hashtable();
-            int _tmp;
+            int distance;
             foreach (var line in source)
             {
                 if (line.Length <= 2 || line[0] != '6' || line[1] != '6') continue;
-                _tmp = Int32.Parse(line.Substring(9, 9));
-                if (tmp == _tmp) continue;
-                tmp = _tmp;
-                if (!stations.ContainsKey(_tmp))
+                distance = Int32.Parse(line.Substring(9, 9));
+                if (previousDistance == distance) continue;
+                previousDistance = distance;
+                if (!stations.ContainsKey(distance))
                 {
-                    stations.Add(_tmp, new Station066(_tmp));
+                    stations.Add(distance, new Station066(distance));
                 }
             }
             return stations;
