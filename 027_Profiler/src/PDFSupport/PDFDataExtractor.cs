@@ -304,7 +304,7 @@ namespace Profiler.PDFSupport
             double ratio = 0;
 
             string text;
-            int outt;
+            int wholeNumber;
 
             if (yy <= xx)
             {
@@ -315,8 +315,8 @@ namespace Profiler.PDFSupport
                 text = "";
                 if (Math.Abs(xx - (int)xx) < boundary)
                 {
-                    outt = (int)xx;
-                    text = outt.ToString();
+                    wholeNumber = (int)xx;
+                    text = wholeNumber.ToString();
                 }
                 else
                 {
@@ -333,8 +333,8 @@ namespace Profiler.PDFSupport
                 string text2 = "";
                 if (Math.Abs(yy - (int)yy) < boundary)
                 {
-                    outt = (int)yy;
-                    text2 = outt.ToString();
+                    wholeNumber = (int)yy;
+                    text2 = wholeNumber.ToString();
                 }
                 else
                 {
