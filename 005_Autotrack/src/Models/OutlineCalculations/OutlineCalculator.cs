@@ -537,10 +537,10 @@ namespace Autotrack.Models.OutlineCalculations
                         // polyline supplies the even crossings.
                         newLayoutMoreOut = data.IsSegmentPl1MoreOut(loopPl, prevPoly, interPt);
 
-                        // endsOnNewLayout is true when the crossing count and its parity match. When it is
+                        // parityMatches is true when the crossing count and its parity match. When it is
                         // false, the walk ends on the wrong polyline, and the new layout's last
                         // point closes the border.
-                        bool endsOnNewLayout = interPt.Count % 2 == (newLayoutMoreOut ? 0 : 1);
+                        bool parityMatches = interPt.Count % 2 == (newLayoutMoreOut ? 0 : 1);
                         
                         //add first point
                         if (newLayoutMoreOut)
@@ -605,7 +605,7 @@ namespace Autotrack.Models.OutlineCalculations
 
                         //in last iteration in previous loop we had the same color as the second polyline. 
                         //To end the borders we add the last point to close the polyline
-                        if (!endsOnNewLayout)
+                        if (!parityMatches)
                             finalPoints.Add(loopPl.GetPoint2dAt(loopPl.NumberOfVertices - 1));
 
                         checkForDoubles(finalPoints);
