@@ -509,11 +509,11 @@ namespace CadPlugin.Commands
                     // An empty section dictionary ends the refresh without committing.
                     if (d.Count == 0) return;
 
-                    // Any exception ends the section loop. Changes made so far are still committed
-                    // below.
-                    try
+                    // An exception ends the refresh of its section only, so the other sections are
+                    // still refreshed. Changes made so far are committed below.
+                    foreach (DBDictionaryEntry de in d)
                     {
-                        foreach (DBDictionaryEntry de in d)
+                        try
                         {
                             DBDictionary e = (DBDictionary)tr.GetObject(de.Value, OpenMode.ForWrite);
                             if (e == null)
@@ -632,9 +632,9 @@ namespace CadPlugin.Commands
                                 }
                             }
                         }
-                    }
-                    catch (System.Exception)
-                    {
+                        catch (System.Exception)
+                        {
+                        }
                     }
                 }
 
