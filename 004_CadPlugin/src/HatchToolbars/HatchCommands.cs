@@ -678,8 +678,8 @@ namespace CadPlugin.HatchToolbars
                     bool cancel = false;
                     bool createPolyline = false;
                     // Each pass either takes one point or keyword, or takes one polyline or
-                    // keyword, depending on createPolyline. Loading a polyline, Error or Cancel
-                    // leaves the loop.
+                    // keyword, depending on createPolyline. Loading a polyline, Enter in point
+                    // mode, Error or Cancel leaves the loop.
                     while (true)
                     {
 
@@ -689,7 +689,7 @@ namespace CadPlugin.HatchToolbars
                             getPointOptions.Keywords.Add("Polylinie");
                             getPointOptions.Keywords.Add("Zurück");
                             // AllowNone lets Enter end point entry. That returns None, which
-                            // matches no branch, so the loop prompts again.
+                            // leaves the loop like Error.
                             getPointOptions.AllowNone = true;
 
                             if (lastPoint.HasValue)
