@@ -33,7 +33,7 @@ namespace CadPlugin.Inventories.Drawers.Colors
                 if (!this.selectedClasses.Contains(s))
                     this.selectedClasses.Add(s);
 
-            // The static colour is shared by every instance, and the shaft variant also reads it.
+            // The static colour is shared by every instance; the shaft variant has its own.
             // Each construction writes it again.
             NonSelectedClass = Color.FromColor(System.Drawing.Color.Gray);
         }

@@ -21,9 +21,9 @@ namespace CadPlugin.Inventories.Drawers.Colors
         public static Color NonSelectedClass { get; private set; }
 
         /// <summary>
-        /// Unlike the pipe variant, this constructor never sets NonSelectedClass, so it stays null
-        /// unless a PipeDamageColorSelectedClass has set its own static.
+        /// Erstellt das Objekt
         /// </summary>
+        /// <param name="selected">Welche Schadensklassen sollen dargestellt werden, die anderen grau</param>
         public ShaftDamageColorSelectedClass(IEnumerable<DamageClass> selected)
         {
             this.selectedClasses = new HashSet<DamageClass>();
@@ -31,14 +31,15 @@ namespace CadPlugin.Inventories.Drawers.Colors
             foreach (var s in selected)
                 if (!this.selectedClasses.Contains(s))
                     this.selectedClasses.Add(s);
+
+            NonSelectedClass = Color.FromColor(System.Drawing.Color.Gray);
         }
 
         public override Color GetDamageColor(DamageClass dg)
         {
             if (this.selectedClasses.Contains(dg))
                 return ColorAssociations.GetDamageClassColor(dg);
-            // Non-selected classes get the static colour NonSelectedClass, which may still be null
-            // here.
+            // Non-selected classes get the static colour NonSelectedClass (grey).
             return NonSelectedClass;
         }
     }
