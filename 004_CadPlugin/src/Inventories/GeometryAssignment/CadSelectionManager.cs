@@ -74,9 +74,8 @@ namespace CadPlugin.Inventories.GeometryAssignment {
 
                     List<Entity> entities = new List<Entity>();
                     foreach (var oid in objectIds) {
-                        // The entities are opened for write but left unchanged; the committed
-                        // transaction only touches them.
-                        var entity = tr.GetObject(oid, OpenMode.ForWrite) as Entity;
+                        // The entities are only read; labels on locked layers can be shown too.
+                        var entity = tr.GetObject(oid, OpenMode.ForRead) as Entity;
                         entities.Add(entity);
                     }
                     tr.Commit();
