@@ -79,11 +79,11 @@ namespace CadPlugin.Profilers
                         levels.Add(new LevelLine(level.LevelNumber, level.Name, points));
                     }
                     // AddOtherPoints ignores an empty list, so a station with no levels keeps its
-                    // earlier other points.
+                    // earlier other points, which are globalized already.
                     p.AddOtherPoints(levels);
-                    // This must follow AddOtherPoints; it globalizes every stored line again,
-                    // including ones kept from earlier calls.
-                    p.GlobalizeOtherPoints();
+                    // This must follow AddOtherPoints; only newly added lines are globalized.
+                    if (levels.Count > 0)
+                        p.GlobalizeOtherPoints();
                 }
             }
         }
