@@ -244,17 +244,17 @@ namespace CadPlugin
             dynamicCurvesAssembly = null;
             loadedAssemblies = new List<string>();
             // Handlers are attached before LoadModules so that every assembly loaded during module
-            // loading is recorded, and MyLog can be found in the Libraries folder; both are
-            // detached again right after loading.
+            // loading is recorded, and MyLog can be found in the Libraries folder; the load handler
+            // is detached right after loading, the resolve handler once logging has started.
             AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(CurrentDomain_AssemblyResolve);
             AppDomain.CurrentDomain.AssemblyLoad += new AssemblyLoadEventHandler(CurrentDomain_AssemblyLoad);
             System.Windows.Application.ResourceAssembly = Assembly.GetExecutingAssembly();
             LoadModules();
             AppDomain.CurrentDomain.AssemblyLoad -= new AssemblyLoadEventHandler(CurrentDomain_AssemblyLoad);
-            AppDomain.CurrentDomain.AssemblyResolve -= new ResolveEventHandler(CurrentDomain_AssemblyResolve);
             // Logging starts only after module loading, because MyLog may itself be resolved
             // during loading; the collected load messages are written afterwards.
             FlushMessages();
+            AppDomain.CurrentDomain.AssemblyResolve -= new ResolveEventHandler(CurrentDomain_AssemblyResolve);
         }
 
         private static void FlushMessages()

@@ -156,6 +156,27 @@ namespace CadPlugin.Tests
         }
 
         /// <summary>
+        /// The logger MyLog kept only in the Libraries subfolder is found there when the start
+        /// begins to log: the plug-in starts and writes its log.
+        /// </summary>
+        [Fact]
+        public void LoggerFromTheLibrariesSubfolderIsFoundWhenTheStartLogs()
+        {
+            string dir = PluginFolder("mylog");
+            string libraries = Path.Combine(dir, "Libraries");
+            Directory.CreateDirectory(libraries);
+            foreach (var module in new[] { "Islands acad.dll", "Axis acad.dll", "DTM acad.dll", "MyLog.dll" })
+                File.Move(Path.Combine(dir, module), Path.Combine(libraries, module));
+
+            string output = Start(dir, "Islands\n*cancel*\nquit\n");
+
+            Assert.DoesNotContain("TypeInitializationException", output);
+            Assert.Contains("Dialog \"Plangleiche Knoten\"", output);
+            Assert.Contains("Asembly loaded: Islands acad", Log(dir));
+            Directory.Delete(dir, true);
+        }
+
+        /// <summary>
         /// The strip hatches (123Hatches' OurHatches) as the drawing's first command: the plug-in's
         /// handler adds its toolbar dictionaries when the command ends, before BOUNDARY appends
         /// the boundary; the boundary is hatched.
