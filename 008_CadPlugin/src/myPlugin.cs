@@ -307,9 +307,9 @@ namespace CadPlugin
         /// <summary>
         /// Handler order matters here. AssemblyResolve is attached before LoadModules so references
         /// to MyLog resolve from the libraries folder while modules load. AssemblyLoad only buffers
-        /// names, because the log is initialised later in FlushMessages. Both handlers are detached
-        /// before logging starts, and the DI modules are registered only after all libraries are
-        /// loaded.
+        /// names, because the log is initialised later in FlushMessages. AssemblyLoad is detached
+        /// before logging starts, AssemblyResolve once it has started (MyLog is resolved then), and
+        /// the DI modules are registered only after all libraries are loaded.
         /// </summary>
         static MyPlugin()
         {
@@ -322,9 +322,10 @@ namespace CadPlugin
             LoadModules();
 
             AppDomain.CurrentDomain.AssemblyLoad -= new AssemblyLoadEventHandler(CurrentDomain_AssemblyLoad);
-            AppDomain.CurrentDomain.AssemblyResolve -= new ResolveEventHandler(CurrentDomain_AssemblyResolve);
 
             FlushMessages();
+
+            AppDomain.CurrentDomain.AssemblyResolve -= new ResolveEventHandler(CurrentDomain_AssemblyResolve);
 
             SharedUtilities.GlobalDependencyInjection.GlobalDI.LoadModule<CadPlugin.Common.DIModule>();
             SharedUtilities.GlobalDependencyInjection.GlobalDI.LoadModuleCad<CadPlugin.Common.DIModuleCad>();
