@@ -63,8 +63,9 @@ namespace CadPlugin.RenlaTro.CADModels.MainPathCreator
             }
 
 
-            // When RAP is chosen, or the dialog yields no case, shaftPoints stays null and this
-            // line throws.
+            // RAP alone, or a value the dialog yields for no case, leaves shaftPoints null.
+            if (shaftPoints == null)
+                throw new PathException($"Shaft points layout {pointsUsed} is not supported!");
             var shafts = shaftPoints.ToArray();
 
 
