@@ -116,8 +116,8 @@ namespace BrameFen.CADModels
 
 
         /// <summary>
-        /// Only the closest point on the segment to pt is returned; k and n and the collection
-        /// resultPoints take no part in the result, and the result is never null.
+        /// The point where the segment meets the line y = k * x + n; of two such points the one
+        /// nearer to pt. Null when they do not meet.
         /// </summary>
         public MyUtilities.Geometry.Point2d? GetIntersectionToLine(PipeSegment segment, MyUtilities.Geometry.Point2d pt, double k, double n)
         {
@@ -128,7 +128,11 @@ namespace BrameFen.CADModels
                     new PolylineVertex<Point2d>(CADGraphicsConverter.ToCADPoint(segment.End.GetAs2d())));//BulgesAreDone is false.
 
                 var resultPoints = new Point3dCollection();
-                var closestPoint = pl.GetClosestPointTo(CADGraphicsConverter.ToCADPoint(pt.GetAsPoint3d()), false);
+                using (var line = new Line(new Point3d(0, n, 0), new Point3d(1, k + n, 0)))
+                    pl.IntersectWith(line, Intersect.ExtendArgument, resultPoints, IntPtr.Zero, IntPtr.Zero);
+                if (resultPoints.Count == 0)
+                    return null;
+                var closestPoint = resultPoints.Cast<Point3d>().OrderBy(x => x.DistanceTo(CADGraphicsConverter.ToCADPoint(pt.GetAsPoint3d()))).First();
 
                 return CADGraphicsConverter.FromCADPoint(closestPoint.GetAs2d());
             }            
