@@ -117,8 +117,8 @@ namespace CadPlugin.RenlaTro.CADModels
 
 
 		/// <summary>
-		/// Only the point on the segment closest to pt is computed; k and n are not read, and a
-		/// value is always returned.
+		/// The point where the segment meets the line y = k * x + n; of two such points the one
+		/// nearer to pt. Null when they do not meet.
 		/// </summary>
 		public Point2d? GetIntersectionToLine(PipeSegment segment, Point2d pt, double k, double n)
 		{
@@ -129,7 +129,12 @@ namespace CadPlugin.RenlaTro.CADModels
 																		  segment.Bulge),
 					new PolylineVertex<Autodesk.AutoCAD.Geometry.Point2d>(CADGraphicsConverter.ToCADPoint(segment.End.GetAs2d())));
 
-				var closest = polyline.GetClosestPointTo(CADGraphicsConverter.ToCADPoint(pt.GetAsPoint3d()), false);
+				var intersections = new Point3dCollection();
+				using (var line = new Line(new Autodesk.AutoCAD.Geometry.Point3d(0, n, 0), new Autodesk.AutoCAD.Geometry.Point3d(1, k + n, 0)))
+					polyline.IntersectWith(line, Intersect.ExtendArgument, intersections, IntPtr.Zero, IntPtr.Zero);
+				if (intersections.Count == 0)
+					return null;
+				var closest = intersections.Cast<Autodesk.AutoCAD.Geometry.Point3d>().OrderBy(x => x.DistanceTo(CADGraphicsConverter.ToCADPoint(pt.GetAsPoint3d()))).First();
 				return CADGraphicsConverter.FromCADPoint(closest.GetAs2d());
 			}
 		}
