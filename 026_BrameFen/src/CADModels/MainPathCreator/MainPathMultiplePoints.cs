@@ -160,17 +160,17 @@ namespace BrameFen.CADModels.MainPathCreator
 
 
 		/// <summary>
-		/// Needs an even count of at least 2. A first pair more than 0.0001 apart gets a partner 1
-		/// unit above the first point. Example: (0,0,5) then (3,0,4) prepends (0,0,6). The end gets
-		/// a partner 1 unit below.
+		/// Needs an even count of at least 2. A first pair more than 0.0001 apart in plan gets a
+		/// partner 1 unit above the first point. Example: (0,0,5) then (3,0,4) prepends (0,0,6).
+		/// The end gets a partner 1 unit below.
 		/// </summary>
 		private void FixDoubleSMP( List<Point3d> points )
 		{
 			if( points.Count < 2 || points.Count % 2 != 0 )
 				throw new KSopt.Exceptions.PathPointsCountException( $"Invalid number of points ({points.Count}) (vSMP-SMP).", null );
-			if( points[ 0 ].GetVectorTo( points[ 1 ] ).Length > 0.0001 )
+			if( new Vector2d( points[ 1 ].X - points[ 0 ].X, points[ 1 ].Y - points[ 0 ].Y ).Length > 0.0001 )
 				points.Insert( 0, points[ 0 ].Add( new Vector3d( 0, 0, 1 ) ) );
-			if( points[ points.Count - 2 ].GetVectorTo( points[ points.Count - 1 ] ).Length > 0.0001 )
+			if( new Vector2d( points[ points.Count - 1 ].X - points[ points.Count - 2 ].X, points[ points.Count - 1 ].Y - points[ points.Count - 2 ].Y ).Length > 0.0001 )
 				points.Add( points[ points.Count - 1 ].Add( new Vector3d( 0, 0, -1 ) ) );
 		}
 
