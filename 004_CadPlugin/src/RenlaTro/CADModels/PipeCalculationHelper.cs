@@ -185,8 +185,11 @@ namespace CadPlugin.RenlaTro.CADModels
 			previousSegment.Start = CADGraphicsConverter.FromCADPoint(intersection.Point.GetAs3d(interpolatedHeight));
 			previousSegment.Bulge = intersection.Bulge;
 
-			// The old segment is replaced before the moved segments are placed in the new pipe.
+			// The old segment is replaced, and the segments after it are removed from this pipe,
+			// before the moved segments are placed in the new pipe.
 			pipeToSplit.Replace(oldSegment, newSegment);
+			if (pipeToSplit.Segments.Count() > index)
+				pipeToSplit.RemovePipeSegmentToEnd(pipeToSplit.Segments.ElementAt(index));
 			newPipe.InsertBeggining(pipeSegmentsNew.ToArray());
 
 			return true;
