@@ -188,6 +188,28 @@ namespace Inventory.Tests
         }
 
         /// <summary>
+        /// A joint displaced (BAJ B) by 25 mm is leak-tightness class 3: the bands run at 10, 20,
+        /// 30 and 50 mm.
+        /// </summary>
+        [Fact]
+        public void DisplacedJointIsClassifiedByItsDisplacementBand()
+        {
+            Identifikation id = Network();
+            var zus = id.Datenkollektive.Zustandsdatenkollektiv[0];
+            var baj = ((Rohrleitung)zus.InspizierteAbwassertechnischeAnlagens[0].OptischeInspektion.Auswahlelement).RZustands[1];
+            baj.InspektionsKode = "BAJ";
+            baj.Charakterisierung1 = "B";
+            baj.Charakterisierung2 = null;
+            baj.Auswahlelement1Numerisch = 25.0;
+
+            var manager = new ZustandsDataLoad.Model.ZustandsDataManager(new ZustandsDataLoad.Model.IsybauStatusWrapper(id, zus.InspizierteAbwassertechnischeAnlagens));
+            manager.ProcessData();
+            ZustandsDataLoad.Model.Calculator.CalculateData(manager.Pipes);
+
+            Assert.Equal(3, manager.Pipes[0].ProcessingDamages.Single().DamageObject.Klassifizierung.Dichteit);
+        }
+
+        /// <summary>
         /// A shaft's class table depends on the shaft area: a wide crack (DAB B A) is leak-tightness
         /// class 2 in area F and 3 in area I, where its stability is not classified.
         /// </summary>

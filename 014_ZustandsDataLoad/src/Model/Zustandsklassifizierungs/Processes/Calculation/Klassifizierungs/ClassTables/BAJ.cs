@@ -184,11 +184,11 @@ namespace ZustandsDataLoad.Model.Zustandsklassifizierungs.Processes.Calculation.
             {
                 if (DoubleComparator.LessThan(x, 10))
                     return 1;
-                else if (DoubleComparator.LessThan(x, 50))
-                    return 2;
                 else if (DoubleComparator.LessThan(x, 20))
-                    return 3;
+                    return 2;
                 else if (DoubleComparator.LessThan(x, 30))
+                    return 3;
+                else if (DoubleComparator.LessThan(x, 50))
                     return 4;
                 else
                     return 5;
