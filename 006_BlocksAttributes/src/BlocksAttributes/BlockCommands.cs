@@ -148,7 +148,7 @@ namespace BlocksAttributes
                 {
                     foreach (var block in blocks)
                     {
-                        if (!C123Block.DoesBlockExist(data, block))
+                        if (block == null || !C123Block.DoesBlockExist(data, block))
                             continue;
                         try
                         {
