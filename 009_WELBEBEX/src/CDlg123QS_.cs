@@ -929,9 +929,9 @@ namespace WELBEBEX
 
 		private void btnAdd_Click(object sender, System.EventArgs e)
 		{
-			// Stations are picked on the active axis, which is the last one passed to
-			// SetActiveAxis, not necessarily the one shown in cmbAxis.
-			CRoadAxis pAxis = m_pComMgr.GetActiveAxis();
+			// Stations are picked on the axis chosen in cmbAxis, made active here.
+			C123ViewComboBoxItem item = (C123ViewComboBoxItem) cmbAxis.SelectedItem;
+			CRoadAxis pAxis = m_pComMgr.SetActiveAxis((short)item.Index);
 
 			double dStation;
 			bool bPicked = pAxis.PickStation(this, out dStation);	

@@ -66,7 +66,7 @@ namespace C123Dialogs.Tests
                 Ui.Get<TextBox>(f, "txtLeftWidth").Text = "12.5";
                 Ui.Get<TextBox>(f, "txtRightWidth").Text = "10";
                 Ui.Click(f, "btnMultiAdd");
-                // the pick is on the axis made active last (here by the range dialog: the chosen axis)
+                // the pick is on the chosen axis
                 Ui.Click(f, "btnAdd");
                 images.Add(Ui.Get<Button>(f, "btnRowCols").ImageIndex);
                 Ui.Click(f, "btnRowCols");
@@ -103,6 +103,28 @@ namespace C123Dialogs.Tests
             Assert.Equal(4, q.RowColSize);
             Assert.Equal(60, q.RowDistance);
             Assert.Equal(80, q.ColumnDistance);
+        }
+
+        /// <summary>With two axes and the first one chosen, the added station is picked on the first.</summary>
+        [Fact]
+        public void StationAddedOnTheChosenAxis()
+        {
+            YardDrawing d = WelbebexModule.CreateDrawing();
+            d.Picks.Enqueue(new[] { 50.0, 3 });
+            var mgr = new ComManager();
+            Ui.Show(WelbebexModule.Dialog("qs", mgr), Ui.Do(f =>
+            {
+                Select(Ui.Get<ComboBox>(f, "cmbAxis"), "Achse 1");
+                Ui.Click(f, "btnAdd");
+                Ui.Click(f, "btnOk");
+            }));
+            Ui.ThrowErrors();
+
+            double station;
+            string descr;
+            mgr.IQSectMultiInsert.GetQSect(0, out station, out descr);
+            Assert.Equal(0, mgr.IQSectMultiInsert.AxisIndex);
+            Assert.Equal(50, station);
         }
 
         [Fact]
