@@ -283,11 +283,14 @@ namespace WELBEBEX {
                 if ((iFlags & 1) == 0)
                     dValue = m_pSelItem.Value;
                 short iNewIndex;
-                if (m_pAxis.SetCrossSlopeVertex(m_bLeftSelected, m_pSelItem.ChainIndex, dStation, dValue, out iNewIndex)) {
+                // Refilling the list selects the vertex at its new place, so the other side's
+                // vertex is taken at the chain index before the edit, as in SaveDetails.
+                short iOldIndex = m_pSelItem.ChainIndex;
+                if (m_pAxis.SetCrossSlopeVertex(m_bLeftSelected, iOldIndex, dStation, dValue, out iNewIndex)) {
                     FillCrossSlopeList(m_bLeftSelected, iNewIndex);
                 }
                 if (m_eEditMode != ERoadCrossSlopeEditMode.eIndependent) {
-                    if (m_pAxis.SetCrossSlopeVertex(!m_bLeftSelected, m_pSelItem.ChainIndex, dStation, -dValue, out iNewIndex)) {
+                    if (m_pAxis.SetCrossSlopeVertex(!m_bLeftSelected, iOldIndex, dStation, -dValue, out iNewIndex)) {
                         FillCrossSlopeList(!m_bLeftSelected, -1);
                     }
                 }

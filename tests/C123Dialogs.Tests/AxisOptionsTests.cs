@@ -118,6 +118,31 @@ namespace C123Dialogs.Tests
             Assert.Equal(new[] { "50 -0.03", "75 -0.025", "100 -0.025" }, a.Slopes[1].Select(v => string.Join(" ", v)));
         }
 
+        /// <summary>Slopes edited on the left only: a station picked past the next vertex.</summary>
+        [Fact]
+        public void MirroredSlopeStationPickedPastTheNextVertex()
+        {
+            YardDrawing d = WelbebexModule.CreateDrawing();
+            AxisData a = d.Axes[0];
+            a.Slopes[0].Insert(1, new[] { 50.0, 0.03 });
+            a.Slopes[1].Insert(1, new[] { 50.0, -0.03 });
+            a.CrossSlopeEditMode = ERoadCrossSlopeEditMode.eOnlyLeft;
+            d.Picks.Enqueue(new[] { 75.0, 3 });
+            Ui.Show(new CDlg123AXOPT(new ComManager()), Ui.Do(f =>
+            {
+                Ui.Get<TabControl>(f, "tabMain").SelectedTab = Ui.Get<TabPage>(f, "tabXSlope");
+                Control slopes = Ui.Get<Control>(f, "usrCrossSlopes");
+                Ui.Get<CUsrStationValueList>(slopes, "lstLeftXSlope").SelectedIndex = 0;
+                Ui.Click(slopes, "btnPickCoords");
+                Ui.Click(f, "btnOk");
+            }));
+            Ui.ThrowErrors();
+
+            // the vertex at 0 (2.5 %) goes to 75, after the one at 50, on both sides
+            Assert.Equal(new[] { "50 0.03", "75 0.025", "100 0.025" }, a.Slopes[0].Select(v => string.Join(" ", v)));
+            Assert.Equal(new[] { "50 -0.03", "75 -0.025", "100 -0.025" }, a.Slopes[1].Select(v => string.Join(" ", v)));
+        }
+
         /// <summary>A slope file whose stations begin after the axis' first vertex (here at 10 on an axis from 0).</summary>
         [Fact]
         public void SlopeFileBeginningAfterTheFirstVertex()
