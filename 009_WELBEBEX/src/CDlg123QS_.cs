@@ -1003,10 +1003,10 @@ namespace WELBEBEX
 			{
 				pDlg.GetData(out dMin, out dMax, out dInterval, out iStartIndex, out sPrefix, out sSuffix);
 
-				// Rows are only generated when the range is not reversed. Example: start 0, end
-				// 100, interval 20, start index 1, prefix "QP" gives stations 0, 20, 40, 60, 80,
-				// 100 named QP1 to QP6. An interval of zero or less never lets the loop end.
-				if (dMax >= dMin)
+				// Rows are only generated when the range is not reversed and the interval is above
+				// zero (otherwise the loop would never end). Example: start 0, end 100, interval 20,
+				// start index 1, prefix "QP" gives stations 0, 20, 40, 60, 80, 100 named QP1 to QP6.
+				if (dMax >= dMin && dInterval > 0)
 				{
 					int iNumber = 0;
 					// Repeated floating point addition can drift, so the end station may be missed

@@ -127,6 +127,29 @@ namespace C123Dialogs.Tests
             Assert.Equal(50, station);
         }
 
+        /// <summary>A range with an interval of 0 adds no rows (and ends).</summary>
+        [Fact]
+        public void RangeWithAZeroInterval()
+        {
+            WelbebexModule.CreateDrawing();
+            int rows = -1;
+            Ui.Show(WelbebexModule.Dialog("qs", new ComManager()), Ui.Do(f =>
+            {
+                Ui.Click(f, "btnMultiAdd");
+                rows = Ui.Get<ListView>(f, "lstQSects").Items.Count;
+                Ui.Click(f, "btnCancel");
+            }), Ui.Do(m =>
+            {
+                Ui.Text(m, "txtStartStation", "100");
+                Ui.Text(m, "txtEndStation", "150");
+                Ui.Text(m, "txtInterval", "0");
+                Ui.Click(m, "btnOk");
+            }));
+            Ui.ThrowErrors();
+
+            Assert.Equal(0, rows);
+        }
+
         [Fact]
         public void HeightLabelsAtTheAxisPoints()
         {
