@@ -228,9 +228,8 @@ namespace Alvolor.Islands
             Island island = CreateBigIslandObject(angle, lineMain, lineSecondary, db, ed);
 
             // isTriangle 1 only sets the mode; 2 also passes the fixed value. Other values are
-            // ignored. The cast assumes the mid-angle class and gives null for low and high
-            // angles.
-            if (triangleStatus)
+            // ignored, and so are both for low and high angles, whose islands have no triangle.
+            if (triangleStatus && island is BigIslandMidAngle)
             {
                 if(isTriangle == 1)
                 {
