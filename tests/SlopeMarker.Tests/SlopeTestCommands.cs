@@ -6,6 +6,8 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
 using CadPlugin.Common;
 using SlopeMarker.Markings.Models;
+using SlopeMarker.Markings.Services;
+using SlopeMarker.Markings.Services.PostProcessors;
 using SlopeMarker.ViewModels;
 using SlopeMarker.ViewModels.SlopeViews;
 
@@ -73,6 +75,25 @@ namespace SlopeMarker.Tests
                 tw.CreateEntity<Polyline3d>().AddPoints(new Point3d(0, 0, 5), new Point3d(20, 6, 5));
                 tw.CreateEntity<Polyline3d>().AddPoints(new Point3d(0, 6, 0), new Point3d(20, 0, 0));
             }
+        }
+
+        /// <summary>
+        /// SlopeMarkerMain's job after its adjust window (WPF, which does not run here): the message
+        /// step in the chain, then the path drawn from the left curve, the higher one.
+        /// </summary>
+        [CommandMethod("STMESSAGES")]
+        public static void Messages()
+        {
+            var ids = new List<ObjectId>();
+            using (var tw = Doc.StartTransaction())
+                foreach (ObjectId id in tw.ModelSpace)
+                    if (tw.GetObjectRead<Entity>(id) is Curve)
+                        ids.Add(id);
+
+            PostCalculationService.Current.ClearChain();
+            PostCalculationService.Current.Chain.Add(new PostMessagePrint(Doc, 0.2));
+            MainService.Draw(Doc, ids[0], ids[1], new PathConfig { DrawDiagnostics = true }, PathSectionSide.Left, PathSectionSide.Left);
+            PostCalculationService.Current.ClearChain();
         }
 
         /// <summary>

@@ -71,8 +71,8 @@ namespace SlopeMarker.Markings.Services.PostProcessors
                 return null;
             }
 
-            // Measurements start from the first text's lower-left and the last text's upper-right
-            // corner. This assumes later lines stack downward.
+            // The block runs from the first text's top-left corner down to the last text's bottom,
+            // as wide as its widest line. This assumes later lines stack downward.
             double minX = -1;
             double minY = -1;
             double maxX = -1;
@@ -93,18 +93,19 @@ namespace SlopeMarker.Markings.Services.PostProcessors
                 if (i == 0)
                 {
                     minX = bounds.MinPoint.X;
-                    minY = bounds.MinPoint.Y;
+                    maxY = bounds.MaxPoint.Y;
                 }
 
-                maxX = bounds.MaxPoint.X;
-                maxY = bounds.MaxPoint.Y;
+                maxX = i == 0 ? bounds.MaxPoint.X : System.Math.Max(maxX, bounds.MaxPoint.X);
+                minY = bounds.MinPoint.Y;
                 sectionEntities.AddPostDrawn(mText.Id);
 
                 // Each line sits 1.2 text heights below the previous one.
                 start = start.Add(new Vector3d(0, -TextHeight * 1.2, 0));
+                i++;
             }
-            // Returns a top-left anchor, but minY is the bottom of the first line.
-            return (minX, minY, maxX - minX, maxY - minY);
+            // Returns the top-left corner, the width and the height of the block.
+            return (minX, maxY, maxX - minX, maxY - minY);
         }
     }
 }
