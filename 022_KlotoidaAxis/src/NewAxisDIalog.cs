@@ -244,7 +244,6 @@ namespace Klotoida.Axis
 
 		private void renameAxisBtn_Click(object sender, EventArgs e)
 		{
-			Operation = AxisCommandType.RenameAxis;
 			// Only an empty name is rejected; a name made of spaces is passed on as typed.
 			if (axisNameTB.Text == "")
 			{
@@ -253,6 +252,7 @@ namespace Klotoida.Axis
 			}
 			else
 			{
+				Operation = AxisCommandType.RenameAxis;
 				StringParameter = axisNameTB.Text;
 				Close();
 			}

@@ -37,6 +37,15 @@ namespace Axis.Tests
         }
 
         [Fact]
+        public void EmptyNameIsRefusedAndClosingTheMenuLeavesTheAxis()
+        {
+            // the message box takes "OK", then the menu is closed without another choice
+            var d = new Drawing("emptyname").Run("ATAXIS", "newAxisBtn", "0,0", "100,0", "",
+                "ATAXIS", "renameAxisBtn", "OK", "*cancel*");
+            Assert.Equal("Achse 1", d.Axis().Name);
+        }
+
+        [Fact]
         public void SelectedAxisIsDeletedAndOnlyAxesAreSelected()
         {
             var d = new Drawing("select").Run("ATMAKE",
