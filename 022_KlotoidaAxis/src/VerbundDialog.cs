@@ -142,9 +142,9 @@ namespace Klotoida.Axis
                 SetChangedParam(ref a1, ref l1, ref r);
                 l1 = (a1 * a1) / r;
                 Calculate(a1, l1, r);
-                ChangeReset();
                 l1TB.Text = l1.ToString("0.0000");
                 l2TB.Text = l1.ToString("0.0000");
+                ChangeReset();
             }
             else
             {
@@ -166,9 +166,9 @@ namespace Klotoida.Axis
                 SetChangedParam(ref a1, ref l1, ref r);
                 a1 = System.Math.Sqrt(l1 * r);
                 Calculate(a1, l1, r);
-                ChangeReset();
                 a1TB.Text = a1.ToString("0.0000");
                 a2TB.Text = a1.ToString("0.0000");
+                ChangeReset();
             }
             else
             {
@@ -195,9 +195,9 @@ namespace Klotoida.Axis
                 SetChangedParam(ref a1, ref l1, ref r);
                 a1 = System.Math.Sqrt(l1 * r);
                 Calculate(a1, l1, r);
-                ChangeReset();
                 a1TB.Text = a1.ToString("0.0000");
                 a2TB.Text = a1.ToString("0.0000");
+                ChangeReset();
             }
             else
             {
@@ -215,9 +215,9 @@ namespace Klotoida.Axis
                 SetChangedParam(ref a1, ref l1, ref r);
                 l1 = (a1 * a1) / r;
                 Calculate(a1, l1, r);
-                ChangeReset();
                 l1TB.Text = l1.ToString("0.0000");
                 l2TB.Text = l1.ToString("0.0000");
+                ChangeReset();
             }
             else
             {
@@ -241,8 +241,8 @@ namespace Klotoida.Axis
                 Verbund.A1 = a1;
                 Verbund.L1 = l1;
                 Verbund.RecalculateByParameters();
-                ChangeReset();
                 l1TB.Text = l1.ToString("0.0000");
+                ChangeReset();
             }
             else if (l1IsChanged)
             {
@@ -254,8 +254,8 @@ namespace Klotoida.Axis
                 Verbund.A1 = a1;
                 Verbund.L1 = l1;
                 Verbund.RecalculateByParameters();
-                ChangeReset();
                 a1TB.Text = a1.ToString("0.0000"); ;
+                ChangeReset();
             }
             else if (a2IsChanged)
             {
@@ -267,8 +267,8 @@ namespace Klotoida.Axis
                 Verbund.A2 = a1;
                 Verbund.L2 = l1;
                 Verbund.RecalculateByParameters();
-                ChangeReset();
                 l2TB.Text = l1.ToString("0.0000");
+                ChangeReset();
             }
             else if (l2IsChanged)
             {
@@ -280,8 +280,8 @@ namespace Klotoida.Axis
                 Verbund.A2 = a1;
                 Verbund.L2 = l1;
                 Verbund.RecalculateByParameters();
-                ChangeReset();
                 a2TB.Text = a1.ToString("0.0000"); 
+                ChangeReset();
             }
         }
 
