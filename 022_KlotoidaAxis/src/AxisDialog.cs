@@ -452,7 +452,6 @@ namespace Klotoida.Axis
 
         private void renameAxisBtn_Click(object sender, EventArgs e)
         {
-            Operation = 16;
             // An empty name shows the message and leaves the dialog open. A name that is only
             // spaces passes this check.
             if (renameAxisTB.Text.Equals(""))
@@ -460,6 +459,7 @@ namespace Klotoida.Axis
                 MessageBox.Show("Bitte die Textfelder ausfüllen!");
             }
             else {
+                Operation = 16;
                 StringParameter = renameAxisTB.Text;
                 this.Close();
             }

@@ -46,6 +46,13 @@ namespace Axis.Tests
         }
 
         [Fact]
+        public void OlderMenuLeavesNoChoiceAfterAnEmptyName()
+        {
+            var d = new Drawing("oldmenu").Run("ATOLDMENU", "renameAxisBtn", "OK", "*cancel*");
+            Assert.Contains("Operation 0", d.Output);
+        }
+
+        [Fact]
         public void SelectedAxisIsDeletedAndOnlyAxesAreSelected()
         {
             var d = new Drawing("select").Run("ATMAKE",
