@@ -260,8 +260,6 @@ namespace Klotoida.Axis
 
 		private void changeAxisStartBtn_Click(object sender, EventArgs e)
 		{
-			Operation = AxisCommandType.SetStartPoint;
-
 			double startStation;
 			// Commas become dots so both decimal marks parse under the invariant culture: "12,5"
 			// and "12.5" both give 12.5. Text that already has a thousands separator, such as
@@ -273,6 +271,7 @@ namespace Klotoida.Axis
 			}
 			else
 			{
+				Operation = AxisCommandType.SetStartPoint;
 				DoubleParameter = startStation;
 				Close();
 			}

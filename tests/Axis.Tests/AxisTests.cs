@@ -37,12 +37,15 @@ namespace Axis.Tests
         }
 
         [Fact]
-        public void EmptyNameIsRefusedAndClosingTheMenuLeavesTheAxis()
+        public void EmptyNameOrStationIsRefusedAndClosingTheMenuLeavesTheAxis()
         {
             // the message box takes "OK", then the menu is closed without another choice
             var d = new Drawing("emptyname").Run("ATAXIS", "newAxisBtn", "0,0", "100,0", "",
-                "ATAXIS", "renameAxisBtn", "OK", "*cancel*");
+                "ATAXIS", "renameAxisBtn", "OK", "*cancel*",
+                "ATFIELD", "axisStartingPointTB", "1000,5", "changeAxisStartBtn",
+                "ATAXIS", "changeAxisStartBtn", "OK", "*cancel*");
             Assert.Equal("Achse 1", d.Axis().Name);
+            Assert.Equal(1000.5, d.Axis().StartStation);
         }
 
         [Fact]
