@@ -467,7 +467,6 @@ namespace Klotoida.Axis
 
         private void setStartPointBtn_Click(object sender, EventArgs e)
         {
-            Operation = 17;
             double d;
 
             // Commas become dots before parsing with the invariant culture, so either decimal
@@ -479,6 +478,7 @@ namespace Klotoida.Axis
                 MessageBox.Show("Bitte eine “Zahl” eingeben!");
             }
             else {
+                Operation = 17;
                 this.DoubleParameter = d;
                 this.Close();
             }

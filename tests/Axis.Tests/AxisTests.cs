@@ -49,9 +49,11 @@ namespace Axis.Tests
         }
 
         [Fact]
-        public void OlderMenuLeavesNoChoiceAfterAnEmptyName()
+        public void OlderMenuLeavesNoChoiceAfterAnEmptyNameOrStation()
         {
             var d = new Drawing("oldmenu").Run("ATOLDMENU", "renameAxisBtn", "OK", "*cancel*");
+            Assert.Contains("Operation 0", d.Output);
+            d.Run("ATOLDMENU", "setStartPointBtn", "OK", "*cancel*");
             Assert.Contains("Operation 0", d.Output);
         }
 
