@@ -104,9 +104,9 @@ namespace BrameFen.CADModels.LSection
                     );
                 // The entity is created and positioned whether or not it is kept. When no
                 // description is shown it is erased instead of being registered.
-                if (isDescriptionSelected) created.AddRange(header.Id); else header.Erase();
                 var hMoveParams = new CADMTextHelper.MTextParameters { TextAlignment = CADMTextHelper.TextAlignment.MidCenter };
                 CADMTextHelper.AlignWithVector(header, hCenter.FromCADPoint(), MyUtilities.Geometry.Vector2d.YAxis, hMoveParams);
+                if (isDescriptionSelected) created.AddRange(header.Id); else header.Erase();
 
                 var b1 = tw.CreateEntity<Line>(CADLayer.Lschnitt_KSOpt_LS_Objekte);
                 // The vertical divider between the title strip and the captions. It sits
