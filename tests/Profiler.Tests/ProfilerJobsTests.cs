@@ -105,6 +105,34 @@ namespace Profiler.Tests
             }
         }
 
+        [Fact]
+        public void PdfTableGoesOnWithTheDifferenceRowOnTheNextPage()
+        {
+            // 23 stations with the levels of road.066's first one: 10 m apart up to 200, then
+            // 207.5 and 220. A page holds 41 rows, so the first one ends on the value row of the
+            // station at 200; the gap of 7.5 to the next one opens the second page.
+            string[] first = File.ReadAllLines(Path.Combine(Path.GetDirectoryName(typeof(Ui).Assembly.Location), "ProfilerTests", "road.066")).Take(3).ToArray();
+            int[] distances = Enumerable.Range(0, 21).Select(i => i * 10000).Concat(new[] { 207500, 220000 }).ToArray();
+            string[] lines = distances.SelectMany(d => first.Select(l => l.Substring(0, 9) + d.ToString().PadLeft(9) + l.Substring(18))).ToArray();
+            string pdf = Path.Combine(Ui.Dir, "pages.pdf");
+            File.Delete(pdf);
+            Ui.Run("pages", form =>
+            {
+                ChooseLines(0, 0);
+                Ui.AnswerFile(pdf);
+                Ui.Click(form, "buttonPDFExport");
+            }, lines: lines);
+
+            PdfSharp.Pdf.PdfDocument document = PdfSharp.Pdf.IO.PdfReader.Open(pdf, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import);
+            string[] tables = document.Pages.Cast<PdfSharp.Pdf.PdfPage>().Select(page =>
+                System.Text.Encoding.GetEncoding(28591).GetString(page.Contents.Elements.GetDictionary(0).Stream.UnfilteredValue)).ToArray();
+            Assert.Equal(2, tables.Length);
+            Assert.Contains("(200.000)", tables[0]);
+            Assert.DoesNotContain("(7.500)", tables[0]);
+            Assert.Contains("(7.500)", tables[1]);
+            Assert.Contains("(12.500)", tables[1]);
+        }
+
         /// <summary> Adds a point of the left side from A through the point dialog. </summary>
         internal static void AddPoint(MainForm form, string name, string from, string degrees, string length)
         {

@@ -26,13 +26,21 @@ namespace Profiler.Tests
         }
 
         /// <summary>
-        /// Runs the program on a copy of road.066 named name.066; the script runs in the main
-        /// window, which then closes through its import button. Returns the axes handed back.
+        /// Runs the program on a copy of road.066 (or on the given lines) named name.066; the script
+        /// runs in the main window, which then closes through its import button. Returns the axes
+        /// handed back.
         /// </summary>
-        internal static AxesHolder Run(string name, Action<MainForm> script, bool keepJournal = false)
+        internal static AxesHolder Run(string name, Action<MainForm> script, bool keepJournal = false, string[] lines = null)
         {
             string file = Path.Combine(Dir, name + ".066");
-            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(Ui).Assembly.Location), "ProfilerTests", "road.066"), file, true);
+            if (lines != null)
+            {
+                File.WriteAllLines(file, lines);
+            }
+            else
+            {
+                File.Copy(Path.Combine(Path.GetDirectoryName(typeof(Ui).Assembly.Location), "ProfilerTests", "road.066"), file, true);
+            }
             if (!keepJournal)
             {
                 File.Delete(AppSettings.DefaultProjectFolder + name + ".123prj");

@@ -210,6 +210,9 @@ namespace Profiler.PDFSupport
                 // An axis without stations ends in the error message box in ExportFile.
                 throw new NullReferenceException();
             }
+            // Kept across pages: a page that ends on a value row is followed by that station's
+            // difference row at the top of the next page.
+            bool isEven = false;
             // One pass of this loop builds one page. It ends only when the extractor runs out of
             // stations.
             while (true)
@@ -221,7 +224,6 @@ namespace Profiler.PDFSupport
                 //draw Header
                 PopulateHeader();
                 content.SetLineWidth(normalLineWidth);
-                bool isEven = false;
                 double yy;
                 // The first data row lies below the two header rows. Rows are filled downward
                 // until the bottom limit.
