@@ -358,6 +358,35 @@ namespace Profiler.Tests
         }
 
         [Fact]
+        public void CrownKeepsItsAxisPointWhenAnotherLevelFailsTheCrownShape()
+        {
+            // Level 30 at every station has two points at the axis (x = 0), so it is no crown
+            // candidate; the crown is the default level 20, axis point the second of three.
+            string road = Path.Combine(Path.GetDirectoryName(typeof(Ui).Assembly.Location), "ProfilerTests", "road.066");
+            string[] lines = File.ReadAllLines(road).Concat(new[]
+            {
+                "66     30        0 1   -5000 100000   -3000 100100       0 100200       0 100300",
+                "66     30        0 2    4000 100400",
+                "66     30    16060 1   -5000 100000   -3000 100100       0 100200       0 100300",
+                "66     30    16060 2    4000 100400",
+                "66     30    40000 1   -5000 100000   -3000 100100       0 100200       0 100300",
+                "66     30    40000 2    4000 100400",
+            }).ToArray();
+            Ui.Run("crown", form =>
+            {
+                Assert.Equal(20, Construction.Level.CrownOfTheRoad);
+                // A new level (the humus line), then the crown candidates as the crown list reads them.
+                Ui.Find<TextBox>(form, "textBoxOffset").Text = "0.3";
+                Ui.Click(form, "buttonCreateHumus");
+                Assert.DoesNotContain(30, Construction.Level.GetLevellinesForCOTR());
+                foreach (Construction.Station station in Provider.Instance.GetAllAxes()[0].GetAllStations())
+                {
+                    Assert.Equal(station.GetCrownOfTheRoadPoints(), station.StationLevel.GetCrownOfTheRoadPoints());
+                }
+            }, lines: lines);
+        }
+
+        [Fact]
         public void HumusLineIsTheGroundLevelMovedDownInEveryStation()
         {
             Ui.Run("humus", form =>

@@ -347,10 +347,10 @@ namespace Profiler.Construction {
 
                             } else {
                                 allLevels[(levels[i])] = false;
-                                // Stores j on the station even though the level has just been
-                                // rejected. This touches the station's crown index without any
-                                // selection being made.
-                                station.StationLevel.crownOfTheRoadAxisPointIndex = j;
+                                // Stores j on the station only when the rejected level is the
+                                // selected crown, so another level's index never replaces the
+                                // crown's axis point index.
+                                if (levels[i] == crownOfTheRoad) station.StationLevel.crownOfTheRoadAxisPointIndex = j;
                             }
                         }
                     }
