@@ -138,11 +138,11 @@ namespace BlocksAttributes.C123Blocks
 
             // underline = attribute width + 0.3 * text height
             double attributeReferenceWidth = extents.RightX - extents.LeftX;
-            // Throws if no attribute was visible with non-empty text, since attributeReference
-            // stays null.
-            double attributeReferenceHeight = attributeReference.Height;
+            // If no attribute is visible with non-empty text, the underline has no height and
+            // starts at the insertion point, around which the extents then lie.
+            double attributeReferenceHeight = attributeReference?.Height ?? 0;
             double underlineLength = attributeReferenceHeight * 0.3;
-            Vector2d attributeReferencePosition = new Vector2d(attributeReference.Position.X, attributeReference.Position.Y);
+            Vector2d attributeReferencePosition = attributeReference == null ? blockReferencePosition.GetAsVector() : new Vector2d(attributeReference.Position.X, attributeReference.Position.Y);
             // Calculate position of underline
             Vector2d underlinePosition = new Vector2d(attributeReferenceWidth + underlineLength, 0);
             underlinePosition = underlinePosition.RotateBy(BlockReference.Rotation);
