@@ -86,31 +86,44 @@ namespace Klotoida.Axis
 
         /// <summary>
         /// Only the first set flag is read, in the order A1, L1, R, A2, L2. A2 and L2 values go
-        /// into the a1/l1 slots. double.Parse uses the current culture and throws on empty or
-        /// non-numeric text.
+        /// into the a1/l1 slots. Numbers are read in the current culture; empty or non-numeric
+        /// text is refused (see Parse).
         /// </summary>
         void SetChangedParam(ref double a1, ref double l1, ref double r)
         {
             if (a1IsChanged)
             {
-                a1 = double.Parse(a1TB.Text);
+                a1 = Parse(a1TB, a1);
             }
             else if (l1IsChanged)
             {
-                l1 = double.Parse(l1TB.Text);
+                l1 = Parse(l1TB, l1);
             }
             else if (rIsChanged)
             {
-                r = double.Parse(rTB.Text);
+                r = Parse(rTB, r);
             }
             else if (a2IsChanged)
             {
-                a1 = double.Parse(a2TB.Text);
+                a1 = Parse(a2TB, a1);
             }
             else if (l2IsChanged)
             {
-                l1 = double.Parse(l2TB.Text);
+                l1 = Parse(l2TB, l1);
             }
+        }
+
+        /// <summary>
+        /// The box's number; empty or non-numeric text shows the message, and the box gets the
+        /// kept value back, which is returned.
+        /// </summary>
+        double Parse(TextBox box, double value)
+        {
+            if (double.TryParse(box.Text, out double parsed))
+                return parsed;
+            MessageBox.Show("Bitte eine “Zahl” eingeben!");
+            box.Text = value.ToString("0.0000");
+            return value;
         }
         /// <summary>
         /// The same A and L are written to both spirals, so this path always gives a symmetric
@@ -226,8 +239,7 @@ namespace Klotoida.Axis
         }
 
         /// <summary>
-        /// Changes only the edited side and keeps R, so the two spirals can differ. If Parse
-        /// throws, the flags stay set.
+        /// Changes only the edited side and keeps R, so the two spirals can differ.
         /// </summary>
         void lAndACalc()
         {

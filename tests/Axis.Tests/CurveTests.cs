@@ -143,11 +143,14 @@ namespace Axis.Tests
         }
 
         [Fact]
-        public void VerbundRadiusChangedAfterAnAEditIsTaken()
+        public void VerbundRadiusChangedAfterAnAEditIsTakenAndAnEmptyFieldRefused()
         {
             // A1 25 applied on entering R (L1 = 625 / 40); then R 50 applied on entering A1, L1 kept
             var d = new Drawing("verbundfields").Run("ATVERBUND", "a1TB=25", "rTB", "rTB=50", "a1TB", "");
             Assert.Contains("A1 27.9508 L1 15.6250 R 50.0000", d.Output);
+            // the message box takes "OK"; A1 25 is kept
+            d.Run("ATVERBUND", "a1TB=25", "rTB", "a1TB=", "rTB", "OK", "");
+            Assert.Contains("A1 25.0000 L1 15.6250 R 40.0000", d.Output);
         }
 
         /// <summary> The polylines of BTMAKE made axes (S-curve, egg, corner), in drawing order. </summary>
