@@ -751,9 +751,11 @@ namespace WELBEBEX
 		{
 			if (m_pLastSelection != null)
 			{
-				// Only acts while a row is being edited; a non numeric station text throws here.
-				double dStation = Convert.ToDouble(txtQSectStation.Text);
-				m_pLastSelection.Text = dStation.ToString(ComManager.StationMask);
+				// Only acts while a row is being edited; a non numeric station text is not taken,
+				// the row keeps its station.
+				double dStation;
+				if (double.TryParse(txtQSectStation.Text, out dStation))
+					m_pLastSelection.Text = dStation.ToString(ComManager.StationMask);
 
 				if (m_pLastSelection.SubItems.Count > 1)
 				{
@@ -887,8 +889,9 @@ namespace WELBEBEX
 		{
 			if (m_pLastSelection != null)
 			{
-				double dStation = Convert.ToDouble(txtQSectStation.Text);
-				m_pLastSelection.Text = dStation.ToString(ComManager.StationMask);
+				double dStation;
+				if (double.TryParse(txtQSectStation.Text, out dStation))
+					m_pLastSelection.Text = dStation.ToString(ComManager.StationMask);
 
 				if (m_pLastSelection.SubItems.Count > 1)
 				{

@@ -127,6 +127,30 @@ namespace C123Dialogs.Tests
             Assert.Equal(50, station);
         }
 
+        /// <summary>A mistyped station left in its box, then another row selected or Ok: the row keeps its station.</summary>
+        [Fact]
+        public void MistypedStationThenAnotherRowAndOk()
+        {
+            YardDrawing d = WelbebexModule.CreateDrawing();
+            d.Picks.Enqueue(new[] { 50.0, 3 });
+            d.Picks.Enqueue(new[] { 80.0, 3 });
+            var mgr = new ComManager();
+            Ui.Show(WelbebexModule.Dialog("qs", mgr), Ui.Do(f =>
+            {
+                Ui.Click(f, "btnAdd");
+                Ui.Click(f, "btnAdd");
+                Ui.Text(f, "txtQSectStation", "abc");
+                Ui.Get<ListView>(f, "lstQSects").Items[0].Selected = true;
+                Ui.Text(f, "txtQSectStation", "");
+                Ui.Click(f, "btnOk");
+            }));
+            Ui.ThrowErrors();
+
+            var q = mgr.IQSectMultiInsert;
+            var stations = Enumerable.Range(0, q.GetQSectInsertCount()).Select(i => { double st; string descr; q.GetQSect(i, out st, out descr); return st; });
+            Assert.Equal(new[] { 50.0, 80 }, stations.OrderBy(s => s));
+        }
+
         /// <summary>A range with an interval of 0 adds no rows (and ends).</summary>
         [Fact]
         public void RangeWithAZeroInterval()
