@@ -836,10 +836,15 @@ namespace WELBEBEX
 				m_pComMgr.IQSectMultiInsert.UseSurface1					=	0;
 			}
 
-			double	dLeftWidth		= Convert.ToDouble(txtLeftWidth.Text);
+			// A non numeric width keeps the dialog open, as in the grid dialog.
+			double	dLeftWidth;
+			if (!double.TryParse(txtLeftWidth.Text, out dLeftWidth))
+				return;
 			m_pComMgr.IQSectMultiInsert.LeftWidth	=	dLeftWidth;
 			m_Default.SetDouble(C123_RN_QSECT_MI_LEFT_WIDTH, dLeftWidth);
-			double	dRightWidth		= Convert.ToDouble(txtRightWidth.Text);
+			double	dRightWidth;
+			if (!double.TryParse(txtRightWidth.Text, out dRightWidth))
+				return;
 			m_pComMgr.IQSectMultiInsert.RightWidth	=	dRightWidth;
 			m_Default.SetDouble(C123_RN_QSECT_MI_RIGHT_WIDTH, dRightWidth);
 

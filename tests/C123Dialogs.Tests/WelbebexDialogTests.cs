@@ -151,6 +151,28 @@ namespace C123Dialogs.Tests
             Assert.Equal(new[] { 50.0, 80 }, stations.OrderBy(s => s));
         }
 
+        /// <summary>A mistyped width and Ok: the dialog stays open; Ok after the width is mended takes it.</summary>
+        [Fact]
+        public void MistypedWidthThenOk()
+        {
+            WelbebexModule.CreateDrawing().Picks.Enqueue(new[] { 50.0, 3 });
+            var mgr = new ComManager();
+            bool open = false;
+            Ui.Show(WelbebexModule.Dialog("qs", mgr), Ui.Do(f =>
+            {
+                Ui.Click(f, "btnAdd");
+                Ui.Text(f, "txtLeftWidth", "abc");
+                Ui.Click(f, "btnOk");
+                open = f.Visible && f.DialogResult == DialogResult.None;
+                Ui.Text(f, "txtLeftWidth", "12.5");
+                Ui.Click(f, "btnOk");
+            }));
+            Ui.ThrowErrors();
+
+            Assert.True(open);
+            Assert.Equal(12.5, mgr.IQSectMultiInsert.LeftWidth);
+        }
+
         /// <summary>A range with an interval of 0 adds no rows (and ends).</summary>
         [Fact]
         public void RangeWithAZeroInterval()
