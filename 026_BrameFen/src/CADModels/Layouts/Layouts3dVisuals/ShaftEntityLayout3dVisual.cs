@@ -109,6 +109,8 @@ namespace BrameFen.CADModels.Layouts.Layouts3dVisuals
                     MyLog.MyTraceSource.Error(error);
                     Debug.WriteLine(error);
                 }
+                // The cone is a solid of its own in the drawing; once united (or not), it is erased.
+                cone.Erase();
 
                 tr.Commit();
             }
