@@ -33,7 +33,7 @@ namespace CadPlugin.RenlaTro.CADModels.LSection
             // This position among the main-path shafts is used directly as the terrain vertex
             // index. It relies on the terrain vertices following the shafts in main-path order, as
             // in the 3D polyline that AddNewLS builds. A shaft that is not on the main path gives
-            // -1.
+            // -1 and moves no vertex.
             int index = network.GetMainPathShafts().ToList().IndexOf(shaft);
 
             using (var ls = new C123InteropWrapper.COM123CADWrapper())
@@ -62,7 +62,8 @@ namespace CadPlugin.RenlaTro.CADModels.LSection
                         }
 
                         ls.SectTerrain.SetTerrain(terrain);
-                        ls.SectTerrain.UpdateVertex3d((short)index, shaft.CenterDMP.X, shaft.CenterDMP.Y, shaft.CenterDMP.Z);
+                        if (index >= 0)
+                            ls.SectTerrain.UpdateVertex3d((short)index, shaft.CenterDMP.X, shaft.CenterDMP.Y, shaft.CenterDMP.Z);
                     }
                 }
 
