@@ -71,9 +71,9 @@ namespace Format066Holder
                             Point2D p;
                             // Each point takes two 7-character fields, and a point with either
                             // field blank is left out. Values are thousandths, so "  12345"
-                            // becomes 12.345.
+                            // becomes 12.345. A blank Y at the end of the line was trimmed off.
                             x = tmpLine.Substring(21, 7).Trim();
-                            y = tmpLine.Substring(28, 7).Trim();
+                            y = tmpLine.Length > 28 ? tmpLine.Substring(28, 7).Trim() : "";
                             if (!string.IsNullOrEmpty(x) && !string.IsNullOrEmpty(y))
                             {
                                 p = new Point2D(0, 0);

@@ -54,5 +54,16 @@ namespace Base.Tests
             Assert.StartsWith("Line 2 has data in invalid format", e.Message);
             File.Delete(file);
         }
+
+        [Fact]
+        public void PointWithABlankYAtTheLineEndIsLeftOut()
+        {
+            var file = TempFile(Lines[3], "66      2     2010 1    5000");
+
+            var station = File066.LoadFile(file).GetAllAxes().Single().GetStations().Single();
+            Assert.Equal(0, station.GetLevel(2).NumberOfPoints);
+            Assert.Equal(2, station.GetLevel(1).NumberOfPoints);
+            File.Delete(file);
+        }
     }
 }
