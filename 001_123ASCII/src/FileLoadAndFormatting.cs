@@ -246,7 +246,7 @@ namespace _123ASCII
 
                 if (String.IsNullOrEmpty(firstValidRow))
                 {
-                    dataGridViewIndexes.Columns.Add(new DataGridViewColumn());
+                    dataGridViewIndexes.Columns.Add(new DataGridViewColumn(new DataGridViewTextBoxCell()));
                     string msg = englishText ? "No valid lines in file!" : "Keine Linien in Datei vorhanden.";
                     dataGridViewIndexes.Rows.Add(msg);
                 }

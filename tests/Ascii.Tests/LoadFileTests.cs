@@ -71,6 +71,21 @@ namespace Ascii.Tests
         }
 
         [Fact]
+        public void FileOfCommentsOnlyShowsNoValidLines()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "asciitests-comments.txt");
+            AsciiTestCommands.Loaded = null;
+            File.WriteAllText(file, "# Name X Y\n# P1 1000 2000\n");
+            object guide = null;
+            // the index guide once the comment character leaves no valid line: its one column
+            using (new FormDriver().On<FileLoadAndFormatting>(f => guide = FormDriver.Find<DataGridView>(f, "dataGridViewIndexes").Rows[0].Cells[0].Value,
+                f => FormDriver.Find<DataGridView>(f, "dataGridViewIndexes").ColumnCount == 1))
+                Host.Run("ATLOAD\n" + file + "\ntextBoxComment=#\nZuweisen\nOK\n", null, Plugin);
+            Assert.Equal("Keine Linien in Datei vorhanden.", guide);
+            Assert.Equal(new[] { true, true }, AsciiTestCommands.Loaded.GetCommentMask());
+        }
+
+        [Fact]
         public void CharacterDividerKeepsEmptyCellsAndDecimalPoints()
         {
             string file = Path.Combine(Path.GetTempPath(), "asciitests-points.csv");
