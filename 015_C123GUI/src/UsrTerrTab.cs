@@ -887,9 +887,9 @@ namespace C123GUI
             if ((lstVertices.SelectedItems.Count > 0) & _terrVertex.bReal != 0)
             {
                 btnRemoveVertex.Enabled = true;
-                // Fix Start needs a selected row index above 1. Fix Ende needs the selection not
-                // to be the last row, because the segment always reaches to the next vertex.
-                buttonChangeStartSlope.Enabled = lstVertices.SelectedItems[0].Index > 1;
+                // Fix Start needs a selected row index above 1. Both need the selection not to be
+                // the last row, because the segment always reaches to the next vertex.
+                buttonChangeStartSlope.Enabled = lstVertices.SelectedItems[0].Index > 1 && lstVertices.SelectedItems[0].Index < lstVertices.Items.Count - 1;
                 buttonChangeEndSlope.Enabled = lstVertices.SelectedItems[0].Index < lstVertices.Items.Count - 1;
             }
             else

@@ -78,6 +78,29 @@ namespace C123Dialogs.Tests
         }
 
         [Fact]
+        public void FixStartOnTheLastVertexChangesNothing()
+        {
+            YardDrawing d = C123GuiModule.CreateDrawing();
+            var opt = new C123SECTOPT();
+            var dlg = new dlgSectOpt();
+            dlg.Initialize(ref opt);
+            Ui.Show(dlg, Ui.Do(f =>
+            {
+                Control terr = Tab(f, "tabTerrains", "usrTerrTab");
+                SelectTerrain(terr, "Urgelände");
+                var vertices = Ui.Get<ListView>(terr, "lstVertices");
+                vertices.Items[vertices.Items.Count - 1].Selected = true;
+                Ui.Text(terr, "textBoxSlope", "5");
+                // the user's click: the segment to the next vertex has no next vertex here
+                Ui.Get<Button>(terr, "buttonChangeStartSlope").PerformClick();
+                Ui.Click(f, "btnOk");
+            }));
+            Ui.ThrowErrors();
+
+            Assert.Equal(new[] { 100, 100.5, 100 }, d.Sects[0].Terrains[0].Vertices.Select(v => v.dZ));
+        }
+
+        [Fact]
         public void LongitudinalSectionGeneralDataAndARowHidden()
         {
             YardDrawing d = C123GuiModule.CreateDrawing();
