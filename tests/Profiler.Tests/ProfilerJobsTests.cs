@@ -387,6 +387,32 @@ namespace Profiler.Tests
         }
 
         [Fact]
+        public void LevelMissingFromTheStationsKeepsTheChosenLevels()
+        {
+            // The first run on road.066 with level 30 takes it as the default humus line; the next
+            // run on road.066 alone replays that choice from the journal.
+            string road = Path.Combine(Path.GetDirectoryName(typeof(Ui).Assembly.Location), "ProfilerTests", "road.066");
+            string[] lines = File.ReadAllLines(road).Concat(new[]
+            {
+                "66     30        0 1   -3500 100400       0 100450    3500 100400",
+                "66     30    16060 1   -3500 100900       0 100950    3500 100900",
+                "66     30    40000 1   -3500 101400       0 101450    3500 101400",
+            }).ToArray();
+            Ui.Run("missing", form => Assert.Equal(30, Construction.Level.HumusLevel), lines: lines);
+            Ui.AnswerMessageBox("Yes");
+            Ui.Run("missing", form =>
+            {
+                // The refused levels leave the chosen ones, which every station still reads.
+                Construction.Station station = Provider.Instance.GetAllAxes()[0].GetAllStations()[0];
+                Assert.Null(station.GetHumuslinePoints());
+                Assert.Throws<System.Exception>(() => Provider.Instance.SetGroundLevel(30));
+                Assert.Throws<System.Exception>(() => Provider.Instance.SetCrownOfTheRoad(30));
+                Assert.Equal(7, station.GetGroundlevelPoints().Count);
+                Assert.Equal(3, station.GetCrownOfTheRoadPoints().Count);
+            }, keepJournal: true);
+        }
+
+        [Fact]
         public void HumusLineIsTheGroundLevelMovedDownInEveryStation()
         {
             Ui.Run("humus", form =>

@@ -94,45 +94,38 @@ namespace Profiler.Construction {
         }
 
         /// <summary>
-        /// The static value is assigned before the check. An unknown level still becomes the shared
-        /// ground level even though the exception is thrown.
+        /// The static value is assigned after the check, so a level this station lacks throws and
+        /// leaves the shared ground level as it was; -1 clears it.
         /// </summary>
         public virtual void SetGroundLevel(int level) {
-            groundLevel = level;
-            if (level == -1) {
-                return;
-            }
-            if (!this.levellines.ContainsKey(level)) {
+            if (level != -1 && !this.levellines.ContainsKey(level)) {
                 throw new Exception("Select existing levelline");
             }
+            groundLevel = level;
         }
 
         /// <summary>
-        /// Same order as SetGroundLevel: the shared humus line is changed before the existence
-        /// check can throw.
+        /// Same order as SetGroundLevel: the shared humus line is changed only after the existence
+        /// check has passed.
         /// </summary>
         public virtual void SetHumusLine(int level) {
-            humusLine = level;
-            if (level == -1) {
-                return;
-            }
-            if (!this.levellines.ContainsKey(level)) {
+            if (level != -1 && !this.levellines.ContainsKey(level)) {
                 throw new Exception("Select existing levelline");
             }
+            humusLine = level;
         }
         
         /// <summary>
-        /// Sets the shared crown level for all stations, then finds this station's axis point. If
-        /// no point has X at zero, the index ends up equal to the point count.
+        /// Sets the shared crown level for all stations once this station has it, then finds this
+        /// station's axis point. If no point has X at zero, the index ends up equal to the point count.
         /// </summary>
         public virtual void SetCrownOfTheRoad(int level) {
+            if (level != -1 && !this.levellines.ContainsKey(level)) {
+                throw new Exception("Select existing levelline");
+            }
             crownOfTheRoad = level;
             if (level == -1) {
                 return;
-            }
-
-            if (!this.levellines.ContainsKey(level)) {
-                throw new Exception("Select existing levelline");
             }
 
             List<Point2D> thisPoints = this.levellines[level].GetPoints();
