@@ -413,6 +413,48 @@ namespace Profiler.Tests
         }
 
         [Fact]
+        public void LeftIntersectionMeetsTheGroundSegmentAcrossTheAxis()
+        {
+            // The ground's only point right of the axis is its last one, (4, 100.9); the line falls
+            // 45° from A (0, 100.5) to the left and meets the ground between -6 and 4.
+            string[] lines =
+            {
+                "66     10        0 1  -12000  99200   -6000  99700    4000 100900",
+                "66     20        0 1   -3500 100430       0 100500    3500 100430",
+            };
+            Ui.Run("leftcross", form =>
+            {
+                Ui.Find<RadioButton>(form, "radioButtonSingleSelection").Checked = true;
+                Construction.Station station = Selection.SelectedStation;
+                AddPoint(form, "P1", "A", "-45", "3");
+                Ui.Tab(form, "tabPageLines");
+                Ui.Answer<LineForm>(line =>
+                {
+                    line.textBoxName.Text = "L1";
+                    line.comboBoxStartPoint.SelectedItem = "A";
+                    line.comboBoxEndPoint.SelectedItem = "P1";
+                    line.buttonOK_Click(null, null);
+                });
+                Ui.Click(form, "buttonAddLine");
+                Ui.Tab(form, "tabPageIntersection");
+                Ui.Answer<IntersectionPointForm>(intersection =>
+                {
+                    intersection.textBoxName.Text = "I1";
+                    intersection.comboBoxFirstLine.SelectedItem = "L1";
+                    intersection.comboBoxSecondLine.SelectedItem = "GroundLevel";
+                    intersection.buttonOK_Click(null, null);
+                });
+                Ui.Click(form, "buttonAddIntersectionPoint");
+                form.DataGridViewIntersection.CurrentCell = form.DataGridViewIntersection.Rows[0].Cells[0];
+                Ui.Click(form, "buttonApplyIntersectionPointCurrent");
+                // The ground there is 100.42 - 0.12 x (left side, x to the left), the line 100.5 - x.
+                Format066Holder.Point2D i1 = station.GetPointForEdit("I1", DisplaySide.LEFT).Position;
+                Assert.Equal(0.08 / 0.88, i1.X, 2);
+                Assert.Equal(100.5 - 0.08 / 0.88, i1.Y, 2);
+            }, lines: lines);
+        }
+
+        [Fact]
         public void HumusLineIsTheGroundLevelMovedDownInEveryStation()
         {
             Ui.Run("humus", form =>

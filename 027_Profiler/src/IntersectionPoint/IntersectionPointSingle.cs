@@ -239,7 +239,7 @@ namespace Profiler.IntersectionPoint
                     int sc = ptsd.Count;
                     // Keeps one point past the axis, so the segment crossing X = 0 is tested,
                     // unless the last kept point already lies exactly on the axis.
-                    if (i + 1 < sc && !ptsd[i].X.IsZero())
+                    if (i < sc && !ptsd[i].X.IsZero())
                         ++i;
 
                     // skrcivanje liste
