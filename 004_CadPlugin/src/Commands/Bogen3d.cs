@@ -262,9 +262,8 @@ namespace CadPlugin.Commands
                         else if(objectType == My.ObjectType.POLYLINE)
                            point = polyline.GetPointAtDist(currentPosition);
 
-                        // The curve point's own Z is kept and the interpolated height is added to
-                        // it, not set as its Z.
-                        point = point.Value.Add(new Vector3d(0, 0, startHeight));
+                        // The interpolated height replaces the curve point's own Z (its elevation).
+                        point = new Point3d(point.Value.X, point.Value.Y, startHeight);
 
                         var vertex = new PolylineVertex3d(point.Value);
                         p3d.AppendVertex(vertex);
