@@ -39,6 +39,13 @@ namespace CadPlugin.Tests
             Commands.HatchToolbar.ExportExtensionDic(Doc);
         }
 
+        /// <summary>The length toolbar's ExportExtensionDic (no command of its own).</summary>
+        [CommandMethod("CPLTEXPORT")]
+        public static void LinetypeExtensionExport()
+        {
+            Commands.LinetypeToolbar.ExportExtensionDic(Doc);
+        }
+
         /// <summary>Presses the button of an open toolbar whose text is the next answer.</summary>
         [CommandMethod("CPCLICK")]
         public static void Click()

@@ -186,8 +186,8 @@ namespace CadPlugin.HatchToolbars
 
         /// <summary>
         /// Writes a dictionary recursively: each Xrecord becomes an element with one attribute per
-        /// value, named after its DXF code, and each sub-dictionary becomes a nested element. Other
-        /// object types are skipped.
+        /// value, named after its DXF code (numbered from its second use on), and each
+        /// sub-dictionary becomes a nested element. Other object types are skipped.
         /// </summary>
         static void ExportSingleDBDictionary(Transaction tr, DBDictionary dic, XmlTextWriter writer)
         {
@@ -202,8 +202,13 @@ namespace CadPlugin.HatchToolbars
                 {
                     writer.WriteStartElement(entry.Key);
                     var values = xRecord.Data.AsArray();
-                    foreach ( var value in values )
-                        writer.WriteAttributeString(((DxfCode)value.TypeCode).ToString(), value.Value.ToString());
+                    for ( int i = 0; i < values.Length; i++ )
+                    {
+                        // A DXF code met again on the record gets its count appended (Text,
+                        // Text2, ...), as an element takes each attribute name once.
+                        int count = values.Take(i + 1).Count(v => v.TypeCode == values[i].TypeCode);
+                        writer.WriteAttributeString(((DxfCode)values[i].TypeCode).ToString() + (count > 1 ? count.ToString() : ""), values[i].Value.ToString());
+                    }
 
                     writer.WriteEndElement();
                 }
@@ -245,12 +250,15 @@ namespace CadPlugin.HatchToolbars
                             writer.WriteAttributeString("error","handle=" + entry.Value.Handle + " no xrec");
                         else if(xRecord.Data != null)
                         {
-                            foreach ( var value in xRecord.Data.AsArray() )
+                            var values = xRecord.Data.AsArray();
+                            for ( int i = 0; i < values.Length; i++ )
                             {
-                                // An Xrecord with several values repeats the "type" and "val"
-                                // attribute names on the same element.
-                                writer.WriteAttributeString("type", value.TypeCode + ":" + ((DxfCode)value.TypeCode).ToString());
-                                writer.WriteAttributeString("val", value.Value.ToString());
+                                // The second and later values of an Xrecord get their number
+                                // appended ("type2", "val2", ...), as an element takes each
+                                // attribute name once.
+                                string number = i == 0 ? "" : (i + 1).ToString();
+                                writer.WriteAttributeString("type" + number, values[i].TypeCode + ":" + ((DxfCode)values[i].TypeCode).ToString());
+                                writer.WriteAttributeString("val" + number, values[i].Value.ToString());
                             }    
                         }
                     }

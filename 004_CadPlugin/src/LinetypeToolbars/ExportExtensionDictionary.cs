@@ -122,7 +122,7 @@ namespace CadPlugin.LinetypeToolbars
 
         /// <summary>
         /// Recursively writes nested dictionaries as nested elements and each Xrecord as one
-        /// element whose attributes are named by DXF code.
+        /// element whose attributes are named by DXF code (numbered from its second use on).
         /// </summary>
         private static void ExportSingleDBDictionary(Transaction tr, DBDictionary dic, XmlTextWriter writer)
         {
@@ -135,8 +135,13 @@ namespace CadPlugin.LinetypeToolbars
                 {
                     writer.WriteStartElement(entry.Key);
                     var ar = rec.Data.AsArray();
-                    foreach (var e in ar)
-                        writer.WriteAttributeString(((DxfCode)e.TypeCode).ToString(), e.Value.ToString());
+                    for (int i = 0; i < ar.Length; i++)
+                    {
+                        // A DXF code met again on the record gets its count appended (Text,
+                        // Text2, ...), as an element takes each attribute name once.
+                        int count = ar.Take(i + 1).Count(v => v.TypeCode == ar[i].TypeCode);
+                        writer.WriteAttributeString(((DxfCode)ar[i].TypeCode).ToString() + (count > 1 ? count.ToString() : ""), ar[i].Value.ToString());
+                    }
                     writer.WriteEndElement();
                 }
                 else
@@ -171,12 +176,14 @@ namespace CadPlugin.LinetypeToolbars
                         if (rec.Data != null)
                         {
                             var ar = rec.Data.AsArray();
-                            foreach (var e in ar)
+                            for (int i = 0; i < ar.Length; i++)
                             {
-                                // Each value writes "type" and "val" attributes again, so an
-                                // Xrecord holding more than one value repeats attribute names.
-                                writer.WriteAttributeString("type", e.TypeCode.ToString() + ":" + ((DxfCode)e.TypeCode).ToString());
-                                writer.WriteAttributeString("val", e.Value.ToString());
+                                // The second and later values of an Xrecord get their number
+                                // appended ("type2", "val2", ...), as an element takes each
+                                // attribute name once.
+                                string number = i == 0 ? "" : (i + 1).ToString();
+                                writer.WriteAttributeString("type" + number, ar[i].TypeCode.ToString() + ":" + ((DxfCode)ar[i].TypeCode).ToString());
+                                writer.WriteAttributeString("val" + number, ar[i].Value.ToString());
                             }
                         }
                 }
