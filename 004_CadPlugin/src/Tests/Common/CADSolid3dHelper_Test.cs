@@ -100,9 +100,8 @@ namespace CadPlugin.Tests.Common
                 }
                 else
                 {
-                    // Both allowed classes pass the prompt, but the object is read as a Polyline
-                    // here.
-                    var plo = tr.GetObjectWrite<Polyline>(per.ObjectId);
+                    // Both allowed classes pass the prompt, so the object is read as an Entity.
+                    var plo = tr.GetObjectWrite<Entity>(per.ObjectId);
 
                     // Klone erzeugen
                     var clone = (Entity)plo.Clone();
@@ -116,13 +115,13 @@ namespace CadPlugin.Tests.Common
                     per = ed.GetEntity(prOpt);
                     if (per.Status != PromptStatus.OK)
                         return;
-                    plo = tr.GetObjectWrite<Polyline>(per.ObjectId);
+                    plo = tr.GetObjectWrite<Entity>(per.ObjectId);
                     Entity path = plo;
 
                     IEnumerable<Point3d> points = null;
-                    // This tests the clone's type, not the path's, so the base and path polylines
-                    // are assumed to be of the same kind.
-                    if (clone is Polyline)
+                    // The path's own type tells how its points are read; the base may be of the
+                    // other kind.
+                    if (path is Polyline)
                     {
                         var pll = (Polyline)path;
                         // A 2D polyline's vertices carry no height, so each point gets the
@@ -190,9 +189,12 @@ namespace CadPlugin.Tests.Common
 
 
                     Entity solid = null;
-                    // The solid is swept along the picked path itself, with the cloned base entity
-                    // as its profile. This cast requires a 2D Polyline path.
-                    solid = CADSolid3dHelper.CreateSolidAlongPath(tr, (Polyline)path, new ComplexSolidProfileManager(new ComplexSolidProfile(clone)));
+                    // The solid is swept with the cloned base entity as its profile: along a 2D
+                    // path itself, along a 3D path's points.
+                    var profileManager = new ComplexSolidProfileManager(new ComplexSolidProfile(clone));
+                    solid = path is Polyline pathPolyline
+                        ? CADSolid3dHelper.CreateSolidAlongPath(tr, pathPolyline, profileManager)
+                        : CADSolid3dHelper.CreateSolidAlongPath(tr, points.Select(x => x.FromCADPoint()), profileManager);
 
 
                     tr.MS.AppendEntity(solid);
@@ -443,7 +445,7 @@ namespace CadPlugin.Tests.Common
             {
                 ((DBObject)tr.MS).UpgradeOpen();
 
-                Polyline path;
+                Entity path;
                 if (customPoly)
                 {
                     // Poly - Linie wählen
@@ -457,13 +459,14 @@ namespace CadPlugin.Tests.Common
                         return;
                     // The picked entity is opened for write because it is moved by TransformBy
                     // later in the loop.
-                    path = tr.GetObjectWrite<Polyline>(per.ObjectId);
+                    path = tr.GetObjectWrite<Entity>(per.ObjectId);
                 }
                 else
                 {
-                    path = tr.CreateEntity<Polyline>();
-                    path.AddPoints(new Point2d[] { new Point2d(1, 0), new Point2d(1, 3) });
-                    path.Elevation = 1.5;
+                    var straightPath = tr.CreateEntity<Polyline>();
+                    straightPath.AddPoints(new Point2d[] { new Point2d(1, 0), new Point2d(1, 3) });
+                    straightPath.Elevation = 1.5;
+                    path = straightPath;
                 }
 
                 Entity pline = path;
@@ -607,9 +610,12 @@ namespace CadPlugin.Tests.Common
 
                         Entity solid = null;
                         // A picked path is swept as an entity at its current, already moved
-                        // position. The fixed path uses the shifted point list.
+                        // position (a 3D one along its points there). The fixed path uses the
+                        // shifted point list.
                         if (customPoly)
-                            solid = CADSolid3dHelper.CreateSolidAlongPath(tr, path, item);
+                            solid = path is Polyline pathPolyline
+                                ? CADSolid3dHelper.CreateSolidAlongPath(tr, pathPolyline, item)
+                                : CADSolid3dHelper.CreateSolidAlongPath(tr, ((Polyline3d)path).GetPoints(tr).Select(x => x.FromCADPoint()), item);
                         else
                             solid = CADSolid3dHelper.CreateSolidAlongPath(tr, pointsProf.Select(x => x.FromCADPoint()), item);
 
