@@ -195,10 +195,7 @@ namespace CadPlugin.Tests.Common
                     solid = path is Polyline pathPolyline
                         ? CADSolid3dHelper.CreateSolidAlongPath(tr, pathPolyline, profileManager)
                         : CADSolid3dHelper.CreateSolidAlongPath(tr, points.Select(x => x.FromCADPoint()), profileManager);
-
-
-                    tr.MS.AppendEntity(solid);
-                    tr.Tr.AddNewlyCreatedDBObject(solid, true);
+                    // CreateSolidAlongPath has added the solid to model space already.
 
                     tr.Commit();
                 }
@@ -406,8 +403,7 @@ namespace CadPlugin.Tests.Common
                     // The sweep takes the shifted point list rather than an entity, so the
                     // original path is left unchanged.
                     solid = CADSolid3dHelper.CreateSolidAlongPath(tr, pointsProf.Select(x => x.FromCADPoint()), pc1);
-                    tr.MS.AppendEntity(solid);
-                    tr.Tr.AddNewlyCreatedDBObject(solid, true);
+                    // CreateSolidAlongPath has added the solid to model space already.
                     pc.Dispose();
                 }
 
@@ -619,8 +615,7 @@ namespace CadPlugin.Tests.Common
                         else
                             solid = CADSolid3dHelper.CreateSolidAlongPath(tr, pointsProf.Select(x => x.FromCADPoint()), item);
 
-                        tr.MS.AppendEntity(solid);
-                        tr.Tr.AddNewlyCreatedDBObject(solid, true);
+                        // CreateSolidAlongPath has added the solid to model space already.
                         pc.Dispose();
                     }
                 }
@@ -699,9 +694,7 @@ namespace CadPlugin.Tests.Common
 
                 if (solid != null)
                 {
-                    tr.MS.AppendEntity(solid);
-                    tr.Tr.AddNewlyCreatedDBObject(solid, true);
-
+                    // CreateSolidAlongPath has added the solid to model space already.
                     // Once a solid exists, the profile outlines are disposed instead of being
                     // added to the drawing.
                     profile.BaseProfileEntity.Dispose();
