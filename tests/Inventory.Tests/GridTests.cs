@@ -136,5 +136,21 @@ namespace Inventory.Tests
 
             Assert.Equal(new[] { "[Liegenchaft bezeichnung]", "4711", "", "Hauptstrasse", "", "Mitte" }, row);
         }
+
+        /// <summary> A grid that sizes its columns to their cells asks for the values while the rows are being added. </summary>
+        [Fact]
+        public void GlobalGridSizedToItsCellsShowsTheLocation()
+        {
+            string[] row = null;
+            InventoryWindow.Run(form =>
+            {
+                form.DGVGlobal.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells;
+                InventoryWindow.LoadFile(form, InventoryWindow.File("network.xml"));
+                form.Tabs.SelectedTab = form.TabGlobal;
+                row = Enumerable.Range(0, 6).Select(c => form.DGVGlobal[c, 0].Value as string).ToArray();
+            });
+
+            Assert.Equal(new[] { "[Liegenchaft bezeichnung]", "4711", "", "Hauptstrasse", "", "Mitte" }, row);
+        }
     }
 }

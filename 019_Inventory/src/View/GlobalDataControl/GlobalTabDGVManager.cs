@@ -200,13 +200,13 @@ namespace Inventory.View.GlobalDataControl
                     identifikation = id;
                     displayedData = new Isybau2015.Identifikations.Datenkollektives.Stammdatenkollektivs.AbwassertechnischeAnlagen[
                         id.Datenkollektive.Stammdatenkollektiv[0].AbwassertechnischeAnlagen.Count];
-                    // RowCount is set before displayedData is filled. CellValueNeeded can only be
-                    // answered once every slot has been populated.
-                    dataGridView.RowCount = id.Datenkollektive.Stammdatenkollektiv[0].AbwassertechnischeAnlagen.Count;
                     for (int i = 0; i < displayedData.Length; i++)
                     {
                         displayedData[i] = id.Datenkollektive.Stammdatenkollektiv[0].AbwassertechnischeAnlagen[i];
                     }
+                    // RowCount is set once every slot is filled, as the grid may ask for cell
+                    // values (CellValueNeeded) while the rows are being added.
+                    dataGridView.RowCount = id.Datenkollektive.Stammdatenkollektiv[0].AbwassertechnischeAnlagen.Count;
                 }
             }
             finally
