@@ -96,6 +96,46 @@ namespace Inventory.Tests
             Assert.Equal(CheckState.Indeterminate, flood);
         }
 
+        /// <summary>
+        /// OK with every column unticked (a stored group without a fixed column) warns and keeps the
+        /// dialog open, so the user ticks a column again before it closes.
+        /// </summary>
+        [Fact]
+        public void ColumnDialogStaysOpenWithoutAColumnShown()
+        {
+            string groups = Path.Combine(DirectoryManager.Instance.DocumentsSewageDir, "Inventary", "column groups.xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(groups));
+            File.WriteAllText(groups, "<GroupCollection><Section Section=\"Global\"><Selected>[default]</Selected><Group Name=\"[default]\">"
+                + "<Column Visible=\"True\">AdminLiegenBezeichnung</Column></Group></Section></GroupCollection>");
+            bool warned = false;
+            int shown = -1;
+            InventoryWindow.Run(form =>
+            {
+                Ui.Answer("DataGridViewColumnReorderingView", dialog =>
+                {
+                    Ui.Answer("MessageBoxForm", box =>
+                    {
+                        warned = true;
+                        Ui.Click(box, "OK");
+                        Ui.Answer("DataGridViewColumnReorderingView", again =>
+                        {
+                            Ui.Click(again, "Alle ein/aus");
+                            Ui.Click(again, "OK");
+                        });
+                    });
+                    Ui.Click(dialog, "Alle ein/aus");
+                    Ui.Click(dialog, "OK");
+                });
+                form.Tabs.SelectedTab = form.TabGlobal;
+                Ui.Click(form.TabGlobal, "Spalten...");
+                shown = form.DGVGlobal.Columns.Cast<DataGridViewColumn>().Count(c => c.Visible);
+            });
+            File.Delete(groups);
+
+            Assert.True(warned);
+            Assert.Equal(1, shown);
+        }
+
         /// <summary> A new column group deleted again in the column dialog leaves only the groups that remain listed. </summary>
         [Fact]
         public void DeletedColumnGroupLeavesTheList()

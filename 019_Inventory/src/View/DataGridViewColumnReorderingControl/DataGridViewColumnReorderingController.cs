@@ -213,7 +213,10 @@ namespace Inventory.View.DataGridViewColumnReorderingControl
             f.FormClosing += (_, e) =>
             {
                 if (!this.IsCanceled && this.currentCountOfDisplayedColumns() < 1)
+                {
                     MessageBox.Show("At least 1 column must be displayed!");
+                    e.Cancel = true;
+                }
             };
 
             f.SizeChanged += (_, e) =>
