@@ -163,6 +163,30 @@ namespace Inventory.Tests
             Assert.Equal(new[] { "[default]" }, groups);
         }
 
+        /// <summary> Deleting the only column group (the first start's "[default]") leaves a new "[default]" group of every column. </summary>
+        [Fact]
+        public void DeletedOnlyColumnGroupLeavesADefaultGroup()
+        {
+            File.Delete(Path.Combine(DirectoryManager.Instance.DocumentsSewageDir, "Inventary", "column groups.xml"));
+            string[] groups = null;
+            int rows = 0;
+            InventoryWindow.Run(form =>
+            {
+                Ui.Answer("DataGridViewColumnReorderingView", dialog =>
+                {
+                    Ui.Click(dialog, "Gruppe löschen");
+                    groups = Ui.All<ComboBox>(dialog).Single().Items.Cast<string>().ToArray();
+                    rows = Ui.All<DataGridView>(dialog).Single().RowCount;
+                    dialog.Close();
+                });
+                form.Tabs.SelectedTab = form.TabGlobal;
+                Ui.Click(form.TabGlobal, "Spalten...");
+            });
+
+            Assert.Equal(new[] { "[default]" }, groups);
+            Assert.Equal(9, rows);
+        }
+
         [Fact]
         public void GlobalGridShowsPropertyAndLocation()
         {

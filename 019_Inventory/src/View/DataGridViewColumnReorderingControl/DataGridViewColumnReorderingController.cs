@@ -329,11 +329,13 @@ namespace Inventory.View.DataGridViewColumnReorderingControl
 
         private void View_DeleteGroup()
         {
-            // A group collection must never end up empty. When deleting the last group, a
-            // "[default]" group is added first so there is something to switch to.
+            // A group collection must never end up empty. When deleting the last group, it is taken
+            // out and a new "[default]" group is added first (the last group may bear that name),
+            // so there is something to switch to.
             if (view.Groups.Items.Count == 1)
             {
                 var newName = "[default]";
+                groupCollection.RemoveGroup(currentGroup);
                 groupCollection.AddGroup(newName);
                 view.Groups.Items.Add(newName);
             }
