@@ -201,6 +201,21 @@ namespace Inventory.Tests
             Assert.Equal(new[] { "[Liegenchaft bezeichnung]", "4711", "", "Hauptstrasse", "", "Mitte" }, row);
         }
 
+        /// <summary> A file without admin data (Admindaten) shows the placeholders of the property columns. </summary>
+        [Fact]
+        public void GlobalGridShowsAFileWithoutAdminData()
+        {
+            string[] row = null;
+            InventoryWindow.Run(form =>
+            {
+                InventoryWindow.LoadFile(form, InventoryWindow.File("second.xml"));
+                form.Tabs.SelectedTab = form.TabGlobal;
+                row = Enumerable.Range(0, 2).Select(c => form.DGVGlobal[c, 0].Value as string).ToArray();
+            });
+
+            Assert.Equal(new[] { "[Liegenchaft bezeichnung]", "[Liegenschaft nummer]" }, row);
+        }
+
         /// <summary> A grid that sizes its columns to their cells asks for the values while the rows are being added. </summary>
         [Fact]
         public void GlobalGridSizedToItsCellsShowsTheLocation()

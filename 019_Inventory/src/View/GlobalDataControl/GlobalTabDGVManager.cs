@@ -231,10 +231,10 @@ namespace Inventory.View.GlobalDataControl
             {
 
                 // Columns 0 and 1 come from the site admin data and repeat the same value on every
-                // row. They return a bracketed placeholder when there is no site record, and they
-                // are answered before the Lage check.
-                case 0: return identifikation.Admindaten.Liegenschaft?.Liegenschaftsbezeichnung ?? "[Liegenchaft bezeichnung]";
-                case 1: return identifikation.Admindaten.Liegenschaft?.Liegenschaftsnummer ?? "[Liegenschaft nummer]";
+                // row. They return a bracketed placeholder when there is no admin data or site
+                // record, and they are answered before the Lage check.
+                case 0: return identifikation.Admindaten?.Liegenschaft?.Liegenschaftsbezeichnung ?? "[Liegenchaft bezeichnung]";
+                case 1: return identifikation.Admindaten?.Liegenschaft?.Liegenschaftsnummer ?? "[Liegenschaft nummer]";
                 default: break;
             }
             if(obj.Lage==null)
