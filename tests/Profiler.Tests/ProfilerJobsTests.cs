@@ -150,6 +150,36 @@ namespace Profiler.Tests
             Ui.Click(form, "buttonAddPoint");
         }
 
+        /// <summary> Adds a line between two points through the line dialog. </summary>
+        internal static void AddLine(MainForm form, string name, string start, string end)
+        {
+            Ui.Tab(form, "tabPageLines");
+            Ui.Answer<LineForm>(line =>
+            {
+                line.textBoxName.Text = name;
+                line.comboBoxStartPoint.SelectedItem = start;
+                line.comboBoxEndPoint.SelectedItem = end;
+                line.buttonOK_Click(null, null);
+            });
+            Ui.Click(form, "buttonAddLine");
+        }
+
+        /// <summary> Adds the intersection of two lines through its dialog and applies it to the current station. </summary>
+        internal static void AddIntersection(MainForm form, string name, string first, string second)
+        {
+            Ui.Tab(form, "tabPageIntersection");
+            Ui.Answer<IntersectionPointForm>(intersection =>
+            {
+                intersection.textBoxName.Text = name;
+                intersection.comboBoxFirstLine.SelectedItem = first;
+                intersection.comboBoxSecondLine.SelectedItem = second;
+                intersection.buttonOK_Click(null, null);
+            });
+            Ui.Click(form, "buttonAddIntersectionPoint");
+            form.DataGridViewIntersection.CurrentCell = form.DataGridViewIntersection.Rows[0].Cells[0];
+            Ui.Click(form, "buttonApplyIntersectionPointCurrent");
+        }
+
         private static bool HasPoint(int station, string name)
         {
             return Provider.Instance.GetAllAxes()[0].GetAllStations()[station].GetPointForEdit(name, DisplaySide.LEFT) != null;
@@ -195,15 +225,7 @@ namespace Profiler.Tests
                 Construction.Station station = Selection.SelectedStation;
                 AddPoint(form, "P1", "A", "-5", "3");
 
-                Ui.Tab(form, "tabPageLines");
-                Ui.Answer<LineForm>(line =>
-                {
-                    line.textBoxName.Text = "L1";
-                    line.comboBoxStartPoint.SelectedItem = "A";
-                    line.comboBoxEndPoint.SelectedItem = "P1";
-                    line.buttonOK_Click(null, null);
-                });
-                Ui.Click(form, "buttonAddLine");
+                AddLine(form, "L1", "A", "P1");
 
                 Ui.Tab(form, "tabPageArcs");
                 Ui.Answer<ArcForm>(arc =>
@@ -254,17 +276,7 @@ namespace Profiler.Tests
                 });
                 Ui.Click(form, "buttonAddCondition");
 
-                Ui.Tab(form, "tabPageIntersection");
-                Ui.Answer<IntersectionPointForm>(intersection =>
-                {
-                    intersection.textBoxName.Text = "I1";
-                    intersection.comboBoxFirstLine.SelectedItem = "L1";
-                    intersection.comboBoxSecondLine.SelectedItem = "GroundLevel";
-                    intersection.buttonOK_Click(null, null);
-                });
-                Ui.Click(form, "buttonAddIntersectionPoint");
-                form.DataGridViewIntersection.CurrentCell = form.DataGridViewIntersection.Rows[0].Cells[0];
-                Ui.Click(form, "buttonApplyIntersectionPointCurrent");
+                AddIntersection(form, "I1", "L1", "GroundLevel");
 
                 Assert.NotNull(station.GetLineForEdit("L1", DisplaySide.LEFT));
                 Assert.NotNull(station.GetArcForEdit("B1", DisplaySide.LEFT));
@@ -427,26 +439,8 @@ namespace Profiler.Tests
                 Ui.Find<RadioButton>(form, "radioButtonSingleSelection").Checked = true;
                 Construction.Station station = Selection.SelectedStation;
                 AddPoint(form, "P1", "A", "-45", "3");
-                Ui.Tab(form, "tabPageLines");
-                Ui.Answer<LineForm>(line =>
-                {
-                    line.textBoxName.Text = "L1";
-                    line.comboBoxStartPoint.SelectedItem = "A";
-                    line.comboBoxEndPoint.SelectedItem = "P1";
-                    line.buttonOK_Click(null, null);
-                });
-                Ui.Click(form, "buttonAddLine");
-                Ui.Tab(form, "tabPageIntersection");
-                Ui.Answer<IntersectionPointForm>(intersection =>
-                {
-                    intersection.textBoxName.Text = "I1";
-                    intersection.comboBoxFirstLine.SelectedItem = "L1";
-                    intersection.comboBoxSecondLine.SelectedItem = "GroundLevel";
-                    intersection.buttonOK_Click(null, null);
-                });
-                Ui.Click(form, "buttonAddIntersectionPoint");
-                form.DataGridViewIntersection.CurrentCell = form.DataGridViewIntersection.Rows[0].Cells[0];
-                Ui.Click(form, "buttonApplyIntersectionPointCurrent");
+                AddLine(form, "L1", "A", "P1");
+                AddIntersection(form, "I1", "L1", "GroundLevel");
                 // The ground there is 100.42 - 0.12 x (left side, x to the left), the line 100.5 - x.
                 Format066Holder.Point2D i1 = station.GetPointForEdit("I1", DisplaySide.LEFT).Position;
                 Assert.Equal(0.08 / 0.88, i1.X, 2);
