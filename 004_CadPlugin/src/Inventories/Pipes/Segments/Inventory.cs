@@ -292,9 +292,10 @@ namespace CadPlugin.Inventories.Pipes.Segments
             }
 
             InterpolatedPoints.Add(EndPoint);
-            // Step recomputed from the chord length, so station distances map onto the drawn
-            // chords.
+            // Step and end distance recomputed from the chord length, so station distances map
+            // onto the drawn chords.
             interpolationStep = Length / numberOfInterpolationPoints;
+            EndDistance = StartDistance + Length;
             isInterpolated = true;
         }
 
