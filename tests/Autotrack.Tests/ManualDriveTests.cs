@@ -2,6 +2,10 @@ using System;
 using System.Linq;
 using AcadHost;
 using Autodesk.AutoCAD.DatabaseServices;
+using Autotrack.Models;
+using Autotrack.Models.Drawing.VehicleDrawers.Parts;
+using CadPlugin.Common;
+using Ninject;
 using Xunit;
 
 namespace Autotrack.Tests
@@ -75,6 +79,29 @@ namespace Autotrack.Tests
             vehicle[1].Steer(10);
             Assert.Equal(0, vehicle[1].SteerAngleDeg);
             Assert.False(vehicle[1].IsTurning);
+        }
+
+        // A steerable wheel deleted and drawn again (Wheel.Delete clears its ids so the next Draw
+        // rebuilds it) still turns with the steering, like a wheel that was never deleted.
+        [Fact]
+        public void Steering_TurnsAWheelRedrawnAfterDelete()
+        {
+            var result = Host.Run("ATINIT\n", null, typeof(myPlugin).Assembly, typeof(TrackTestCommands).Assembly);
+            var builder = myPlugin.DI.Get<BuilderManager>().CustomBuilders.First(x => x.Name == "Pkw (2020)");
+            var car = myPlugin.DI.Get<ComplexBuilderFactory>().CreateInstance(builder, new MyUtilities.Geometry.Point2d(0, 0)).FrontVehicle;
+            var source = new CustomPositionSource(new Autodesk.AutoCAD.Geometry.Vector2d(0.8, 0));
+            var wheel = new SteerableWheel(car, source, WheelSide.Front);
+            var kept = new SteerableWheel(car, source, WheelSide.Front);
+            Action draw = () => { using (var tw = result.Document.StartTransaction()) { wheel.Draw(tw); kept.Draw(tw); } };
+            draw();
+            wheel.Delete(result.Document);
+            draw();
+            car.Steer(-20);
+            draw();
+            Assert.NotEqual(0, kept.SteerAngleDeg);
+            Assert.Equal(kept.SteerAngleDeg, wheel.SteerAngleDeg, 6);
+            Assert.Equal(kept.CurrentDirection.X, wheel.CurrentDirection.X, 6);
+            Assert.Equal(kept.CurrentDirection.Y, wheel.CurrentDirection.Y, 6);
         }
     }
 }

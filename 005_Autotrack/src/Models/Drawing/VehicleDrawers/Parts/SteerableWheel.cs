@@ -3,7 +3,9 @@ using MyUtilities.Helpers;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
+using CadPlugin.Common;
 using System;
+using System.Linq;
 
 namespace Autotrack.Models.Drawing.VehicleDrawers.Parts
 {
@@ -58,9 +60,23 @@ namespace Autotrack.Models.Drawing.VehicleDrawers.Parts
             return base.GetNewDirection().RotateBy(-SteerAngleRad);
         }
 
+        public override void Draw(TransactionWrapper tw)
+        {
+            // A wheel rebuilt after Delete follows the steering again and takes the current angle;
+            // removing first keeps a single subscription.
+            if (!GetObjectIds().Any())
+            {
+                Vehicle.SteerChanged -= Vehicle_SteerChanged;
+                Vehicle.SteerChanged += Vehicle_SteerChanged;
+                Vehicle_SteerChanged();
+            }
+            base.Draw(tw);
+        }
+
         public override void Delete(Document doc)
         {
-            // Unsubscribed here so a deleted wheel no longer reacts to steering changes.
+            // Unsubscribed here so a deleted wheel no longer reacts to steering changes; Draw
+            // subscribes again when it rebuilds the wheel.
             Vehicle.SteerChanged -= Vehicle_SteerChanged;
             base.Delete(doc);
         }
