@@ -408,11 +408,13 @@ namespace WELBEBEX {
             AddVertex(side == Side.Left);
             
             var items = side == Side.Left ? lstLeftXSlope : lstRightXSlope;
-            // The appended vertex is the last list item; making it the selection lets StoreData
-            // write its values.
+            // The appended vertex is the last list item; it takes the data's station and value (in
+            // percent), written as in Replace but on the given side and kept mirrored as an edit is.
             var current = (CRoadCrossSlopeItem)items.Items[items.Items.Count - 1];
             m_pSelItem = current;
-            StoreData();
+            string stationText = data.Station.ToString("0.000", System.Globalization.CultureInfo.CurrentCulture);
+            string valueText = (data.Value * 100).ToString("0.0000", System.Globalization.CultureInfo.CurrentCulture);
+            SaveDetails(this, m_pAxis, current, stationText, valueText, side == Side.Left, m_eEditMode == ERoadCrossSlopeEditMode.eIndependent);
             m_pSelItem = null;
         }
 

@@ -143,6 +143,25 @@ namespace C123Dialogs.Tests
             Assert.Equal(new[] { "50 -0.03", "75 -0.025", "100 -0.025" }, a.Slopes[1].Select(v => string.Join(" ", v)));
         }
 
+        /// <summary>A slope added through the import's interface on the right while a left vertex is selected.</summary>
+        [Fact]
+        public void SlopeAddedWithItsStationData()
+        {
+            YardDrawing d = WelbebexModule.CreateDrawing();
+            Ui.Show(new CDlg123AXOPT(new ComManager()), Ui.Do(f =>
+            {
+                Ui.Get<TabControl>(f, "tabMain").SelectedTab = Ui.Get<TabPage>(f, "tabXSlope");
+                var slopes = Ui.Get<CUsrTabCrossSlope>(f, "usrCrossSlopes");
+                Ui.Get<CUsrStationValueList>(slopes, "lstLeftXSlope").SelectedIndex = 0;
+                slopes.AddSlope(new WELBEBEX.Export.StationData { Station = 50, Value = -0.03 }, WELBEBEX.ExportImport.Core.Side.Right);
+                Ui.Click(f, "btnOk");
+            }));
+            Ui.ThrowErrors();
+
+            Assert.Equal(new[] { "0 0.025", "100 0.025" }, d.Axes[0].Slopes[0].Select(v => string.Join(" ", v)));
+            Assert.Equal(new[] { "0 -0.025", "50 -0.03", "100 -0.025" }, d.Axes[0].Slopes[1].Select(v => string.Join(" ", v)));
+        }
+
         /// <summary>A slope file whose stations begin after the axis' first vertex (here at 10 on an axis from 0).</summary>
         [Fact]
         public void SlopeFileBeginningAfterTheFirstVertex()
