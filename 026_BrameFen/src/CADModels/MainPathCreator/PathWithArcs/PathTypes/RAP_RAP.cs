@@ -403,13 +403,14 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
         }
         /// <summary>
         /// Builds an alternating sequence: a shaft for each RAP pair, then a pipe up to the next
-        /// RAP. The state must be valid, and FixPoints changes pts and the mask copy in place.
+        /// RAP. The state must be valid, and FixPoints pads the copies pts and list; the padding of
+        /// terrainPoints is removed again at the end.
         /// </summary>
         public override IEnumerable<ILoadedPoints> ProcessPoints()
         {
             if (!maskInitialized)
                 throw new KSopt.Exceptions.PathException("Point mask hasn't been set!");
-            List<Point3d> pts = mainPoints;
+            List<Point3d> pts = mainPoints.ToList();
             
 
             if (CheckCurrentState() != null)
@@ -419,6 +420,8 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
             var list = maskCollection.ToList();
 
             FixPoints(pts, list);
+            try
+            {
 
             // LHP type cannot occur in this configuration
             for (int j = 0; j < list.Count; j++)
@@ -474,6 +477,13 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
                 i += numOfPoints;
             }
             return LPS;
+            }
+            finally
+            {
+                // The placeholders FixPoints added to terrainPoints are removed again.
+                terrainPoints?.RemoveAt(0);
+                terrainPoints?.RemoveAt(terrainPoints.Count - 1);
+            }
         }
 
         /// <summary>

@@ -486,7 +486,7 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
             if (!maskInitialized)
                 throw new KSopt.Exceptions.PathException("Point mask hasn't been set!");
 
-            List<Point3d> points = this.mainPoints;
+            List<Point3d> points = this.mainPoints.ToList();
 
             if (CheckCurrentState() != null)
                 throw new InvalidOperationException("Points are not in valid state!");
@@ -495,9 +495,11 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
 
             List<SupportedPoint?> mask = maskCollection.ToList();
 
-            // Mutates both the point list and the mask copy, adding two points at each end. The
+            // Pads the copies of the points and the mask, adding two points at each end. The
             // loop below depends on the mask then starting with RAP, SMP2.
             FixPoints(points, mask);
+            try
+            {
 
             // Unassigned positions are treated as KMP so that every mask entry has a value. This
             // must run after FixPoints so the inserted entries are not overwritten.
@@ -564,6 +566,13 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
 
             #endregion
             return pointsList;
+            }
+            finally
+            {
+                // The placeholders FixPoints added to terrainPoints are removed again.
+                terrainPoints?.RemoveRange(0, 2);
+                terrainPoints?.RemoveRange(terrainPoints.Count - 2, 2);
+            }
         }
 
         public override bool IsPointCountValid(int pointCount)

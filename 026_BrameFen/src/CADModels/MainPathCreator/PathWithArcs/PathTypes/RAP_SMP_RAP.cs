@@ -355,15 +355,17 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
         {
             if (!this.maskInitialized)
                 throw new PathException("Point mask hasn't been set!", null);
-            List<Point3d> refPoints = this.mainPoints;
+            List<Point3d> refPoints = this.mainPoints.ToList();
             if (CheckCurrentState() != null)
                 throw new InvalidOperationException("Points are not in valid state!");
             List<ILoadedPoints> toReturn = new List<ILoadedPoints>();
             List<SupportedPoint?> mask = this.maskCollection.ToList();
             // Padding shifts every index by one, so the real first SMP sits at 1 and each shaft
-            // can read refPoints[i - 1] without a bounds check. It also mutates mainPoints itself,
-            // because refPoints is the same list, not a copy.
+            // can read refPoints[i - 1] without a bounds check. refPoints is a copy, so mainPoints
+            // keeps the picked points; the padding of terrainPoints is removed again below.
             FixPoints(refPoints, mask);
+            try
+            {
             //point to KMP if not selected
             for (int i = 0; i < mask.Count; i++)
                 if (!mask[i].HasValue)
@@ -407,6 +409,13 @@ namespace BrameFen.CADModels.MainPathCreator.PathWithArcs.PathTypes
                 i += steps;
             }
             return toReturn;
+            }
+            finally
+            {
+                // The placeholders FixPoints added to terrainPoints are removed again.
+                this.terrainPoints?.RemoveAt(0);
+                this.terrainPoints?.RemoveAt(this.terrainPoints.Count - 1);
+            }
         }
 
         public override bool IsPointCountValid(int pointCount)
