@@ -669,7 +669,8 @@ namespace C123GUI
             textBoxSlope.Name = "textBoxSlope";
             textBoxSlope.Size = new Size(32, 20);
             textBoxSlope.TabIndex = 0;
-            textBoxSlope.Text = "5.0";
+            // In the current culture, as the slope clicks parse it.
+            textBoxSlope.Text = 5.0.ToString("#0.0");
             // 
             // Label1
             // 

@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using C123GUI;
 using C123Yard;
@@ -98,6 +100,37 @@ namespace C123Dialogs.Tests
             Ui.ThrowErrors();
 
             Assert.Equal(new[] { 100, 100.5, 100 }, d.Sects[0].Terrains[0].Vertices.Select(v => v.dZ));
+        }
+
+        [Fact]
+        public void FixEndWithTheDefaultSlopeInGermanCulture()
+        {
+            YardDrawing d = C123GuiModule.CreateDrawing();
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var opt = new C123SECTOPT();
+                var dlg = new dlgSectOpt();
+                dlg.Initialize(ref opt);
+                Ui.Show(dlg, Ui.Do(f =>
+                {
+                    Control terr = Tab(f, "tabTerrains", "usrTerrTab");
+                    SelectTerrain(terr, "Urgelände");
+                    Ui.Get<ListView>(terr, "lstVertices").Items[0].Selected = true;
+                    // the default slope as shown, 5 %
+                    Ui.Get<Button>(terr, "buttonChangeEndSlope").PerformClick();
+                    Ui.Click(f, "btnOk");
+                }));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Ui.ThrowErrors();
+
+            // 5 % over the 10 m to the next vertex: 0.5 lower, not 5
+            Assert.Equal(new[] { 100, 99.5, 100 }, d.Sects[0].Terrains[0].Vertices.Select(v => v.dZ));
         }
 
         [Fact]
